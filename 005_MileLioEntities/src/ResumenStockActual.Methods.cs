@@ -1,0 +1,31 @@
+namespace MileLio.Entities
+{
+    using System.Data.Objects.DataClasses;
+    using MileLio.Commons.Utils;
+
+
+    public partial class ResumenStockActual {
+
+        /// <summary>
+        /// Reference hash. Equals compares keys, so two equal instances can give different hashes;
+        /// hash-based collections will not treat them as one.
+        /// </summary>
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        public override bool Equals(object o)
+        {
+            ResumenStockActual other = o as ResumenStockActual;
+            if (other == null)
+            {
+                return false;
+            }
+            // Two rows are equal when both key parts match, for example SKU 10 at branch 2 equals
+            // another SKU 10 at branch 2, whatever CantActual holds.
+            return this.IDSKUEmpresa == other.IDSKUEmpresa &&
+                this.IDSucursal == other.IDSucursal;
+        }
+    }
+}

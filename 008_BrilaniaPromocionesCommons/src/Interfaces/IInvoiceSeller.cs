@@ -1,0 +1,10 @@
+namespace Brilania.PromocionesCommons.Interfaces
+{
+    public interface IInvoiceSeller
+    {
+        /// <summary>
+        /// Employee identifier of the seller.
+        /// </summary>
+        string EmployeeID { get; }
+    }
+}

@@ -1,0 +1,1373 @@
+using System;
+using System.Linq;
+using System.Text;
+using System.Collections;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+using System.ComponentModel.DataAnnotations;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
+
+namespace IO.Swagger.Model
+{
+    /// <summary>
+    /// This is the reply to a purchase, serialized through DataContract member names. All members
+    /// are optional and nullable. A member left null is omitted from JSON output and skipped by the
+    /// hash.
+    /// </summary>
+    [DataContract]
+    public class BuyResponse : IEquatable<BuyResponse>, IValidatableObject
+    {
+        /// <summary>
+        /// Gets or Sets TransactionResponseType
+        /// </summary>
+        [JsonConverter(typeof(StringEnumConverter))]
+        public enum TransactionResponseTypeEnum
+        {
+            
+            /// <summary>
+            /// Enum Buy for "Buy"
+            /// </summary>
+            [EnumMember(Value = "Buy")]
+            Buy = 1
+            
+        }
+
+        /// <summary>
+        /// Buy is the only member. Its value starts at 1, so the enum's default 0 is not a named
+        /// member. Null, not 0, marks an absent value.
+        /// </summary>
+        [DataMember(Name="TransactionResponseType", EmitDefaultValue=false)]
+        public TransactionResponseTypeEnum? TransactionResponseType { get; set; }
+        /// <summary>
+        /// Gets or Sets CardType
+        /// </summary>
+        [JsonConverter(typeof(StringEnumConverter))]
+        public enum CardTypeEnum
+        {
+            
+            /// <summary>
+            /// Enum C for "C"
+            /// </summary>
+            [EnumMember(Value = "C")]
+            C = 1,
+            
+            /// <summary>
+            /// Enum D for "D"
+            /// </summary>
+            [EnumMember(Value = "D")]
+            D = 2,
+            
+            /// <summary>
+            /// Enum P for "P"
+            /// </summary>
+            [EnumMember(Value = "P")]
+            P = 3,
+            
+            /// <summary>
+            /// Enum T for "T"
+            /// </summary>
+            [EnumMember(Value = "T")]
+            T = 4,
+            
+            /// <summary>
+            /// Enum I for "I"
+            /// </summary>
+            [EnumMember(Value = "I")]
+            I = 5,
+            
+            /// <summary>
+            /// Enum U for "U"
+            /// </summary>
+            [EnumMember(Value = "U")]
+            U = 6
+            
+        }
+
+        /// <summary>
+        /// The wire values are the single letters of the EnumMember attributes. The numeric values
+        /// 1 to 6 are not what is sent or read over JSON.
+        /// </summary>
+        [DataMember(Name="CardType", EmitDefaultValue=false)]
+        public CardTypeEnum? CardType { get; set; }
+        /// <summary>
+        /// Gets or Sets CardTypeDescription
+        /// </summary>
+        [JsonConverter(typeof(StringEnumConverter))]
+        public enum CardTypeDescriptionEnum
+        {
+            
+            /// <summary>
+            /// Enum Credit for "Credit"
+            /// </summary>
+            [EnumMember(Value = "Credit")]
+            Credit = 1,
+            
+            /// <summary>
+            /// Enum Debit for "Debit"
+            /// </summary>
+            [EnumMember(Value = "Debit")]
+            Debit = 2,
+            
+            /// <summary>
+            /// Enum Points for "Points"
+            /// </summary>
+            [EnumMember(Value = "Points")]
+            Points = 3,
+            
+            /// <summary>
+            /// Enum TaxFree for "Tax Free"
+            /// </summary>
+            [EnumMember(Value = "Tax Free")]
+            TaxFree = 4,
+            
+            /// <summary>
+            /// Enum ImmediatePayment for "Immediate Payment"
+            /// </summary>
+            [EnumMember(Value = "Immediate Payment")]
+            ImmediatePayment = 5,
+            
+            /// <summary>
+            /// Enum Unknown for "Unknown"
+            /// </summary>
+            [EnumMember(Value = "Unknown")]
+            Unknown = 6
+            
+        }
+
+        /// <summary>
+        /// Descriptions go on the wire with spaces, such as "Tax Free" and "Immediate Payment".
+        /// JSON input must use those exact strings, not the C# names.
+        /// </summary>
+        [DataMember(Name="CardTypeDescription", EmitDefaultValue=false)]
+        public CardTypeDescriptionEnum? CardTypeDescription { get; set; }
+        /// <summary>
+        /// Gets or Sets MerchantPaymentMethodSupportsCashback
+        /// </summary>
+        [JsonConverter(typeof(StringEnumConverter))]
+        public enum MerchantPaymentMethodSupportsCashbackEnum
+        {
+            
+            /// <summary>
+            /// Enum _0 for "0"
+            /// </summary>
+            [EnumMember(Value = "0")]
+            _0 = 1,
+            
+            /// <summary>
+            /// Enum _1 for "1"
+            /// </summary>
+            [EnumMember(Value = "1")]
+            _1 = 2
+            
+        }
+
+        /// <summary>
+        /// The wire values are the strings "0" and "1", mapped to _0 = 1 and _1 = 2. The numeric
+        /// value of the enum never equals the digit it carries.
+        /// </summary>
+        [DataMember(Name="MerchantPaymentMethodSupportsCashback", EmitDefaultValue=false)]
+        public MerchantPaymentMethodSupportsCashbackEnum? MerchantPaymentMethodSupportsCashback { get; set; }
+        /// <summary>
+        /// Gets or Sets CardInputMode
+        /// </summary>
+        [JsonConverter(typeof(StringEnumConverter))]
+        public enum CardInputModeEnum
+        {
+            
+            /// <summary>
+            /// Enum C for "C"
+            /// </summary>
+            [EnumMember(Value = "C")]
+            C = 1,
+            
+            /// <summary>
+            /// Enum M for "M"
+            /// </summary>
+            [EnumMember(Value = "M")]
+            M = 2,
+            
+            /// <summary>
+            /// Enum B for "B"
+            /// </summary>
+            [EnumMember(Value = "B")]
+            B = 3,
+            
+            /// <summary>
+            /// Enum L for "L"
+            /// </summary>
+            [EnumMember(Value = "L")]
+            L = 4,
+            
+            /// <summary>
+            /// Enum Q for "Q"
+            /// </summary>
+            [EnumMember(Value = "Q")]
+            Q = 5
+            
+        }
+
+        /// <summary>
+        /// The single-letter wire codes are read only through their EnumMember values. Adding a
+        /// mode needs a new member with its own EnumMember string.
+        /// </summary>
+        [DataMember(Name="CardInputMode", EmitDefaultValue=false)]
+        public CardInputModeEnum? CardInputMode { get; set; }
+        /// <summary>
+        /// Gets or Sets CardInputModeDescription
+        /// </summary>
+        [JsonConverter(typeof(StringEnumConverter))]
+        public enum CardInputModeDescriptionEnum
+        {
+            
+            /// <summary>
+            /// Enum EMVCHIP for "EMV CHIP"
+            /// </summary>
+            [EnumMember(Value = "EMV CHIP")]
+            EMVCHIP = 1,
+            
+            /// <summary>
+            /// Enum MANUAL for "MANUAL"
+            /// </summary>
+            [EnumMember(Value = "MANUAL")]
+            MANUAL = 2,
+            
+            /// <summary>
+            /// Enum MAGNETICSTRIP for "MAGNETIC STRIP"
+            /// </summary>
+            [EnumMember(Value = "MAGNETIC STRIP")]
+            MAGNETICSTRIP = 3,
+            
+            /// <summary>
+            /// Enum CONTACTLESS for "CONTACTLESS"
+            /// </summary>
+            [EnumMember(Value = "CONTACTLESS")]
+            CONTACTLESS = 4,
+            
+            /// <summary>
+            /// Enum QR for "QR"
+            /// </summary>
+            [EnumMember(Value = "QR")]
+            QR = 5
+            
+        }
+
+        /// <summary>
+        /// The wire text carries spaces, such as "EMV CHIP" and "MAGNETIC STRIP", while the C#
+        /// names drop them.
+        /// </summary>
+        [DataMember(Name="CardInputModeDescription", EmitDefaultValue=false)]
+        public CardInputModeDescriptionEnum? CardInputModeDescription { get; set; }
+        /// <summary>
+        /// Gets or Sets AccountTypeDescription
+        /// </summary>
+        [JsonConverter(typeof(StringEnumConverter))]
+        public enum AccountTypeDescriptionEnum
+        {
+            
+            /// <summary>
+            /// Enum Cajadeahorroenpesos for "Caja de ahorro en pesos"
+            /// </summary>
+            [EnumMember(Value = "Caja de ahorro en pesos")]
+            Cajadeahorroenpesos = 1,
+            
+            /// <summary>
+            /// Enum Cuentacorrienteenpesos for "Cuenta corriente en pesos"
+            /// </summary>
+            [EnumMember(Value = "Cuenta corriente en pesos")]
+            Cuentacorrienteenpesos = 2,
+            
+            /// <summary>
+            /// Enum Cajadeahorroendolares for "Caja de ahorro en dolares"
+            /// </summary>
+            [EnumMember(Value = "Caja de ahorro en dolares")]
+            Cajadeahorroendolares = 3,
+            
+            /// <summary>
+            /// Enum Cuentacorrienteendolares for "Cuenta corriente en dolares"
+            /// </summary>
+            [EnumMember(Value = "Cuenta corriente en dolares")]
+            Cuentacorrienteendolares = 4
+            
+        }
+
+        /// <summary>
+        /// Each wire value is a full Spanish phrase with spaces. JSON input must match it exactly
+        /// for the converter to map it.
+        /// </summary>
+        [DataMember(Name="AccountTypeDescription", EmitDefaultValue=false)]
+        public AccountTypeDescriptionEnum? AccountTypeDescription { get; set; }
+        /// <summary>
+        /// Gets or Sets PhoneCompanyIdentification
+        /// </summary>
+        [JsonConverter(typeof(StringEnumConverter))]
+        public enum PhoneCompanyIdentificationEnum
+        {
+            
+            /// <summary>
+            /// Enum C for "C"
+            /// </summary>
+            [EnumMember(Value = "C")]
+            C = 1,
+            
+            /// <summary>
+            /// Enum M for "M"
+            /// </summary>
+            [EnumMember(Value = "M")]
+            M = 2,
+            
+            /// <summary>
+            /// Enum P for "P"
+            /// </summary>
+            [EnumMember(Value = "P")]
+            P = 3,
+            
+            /// <summary>
+            /// Enum MP for "MP"
+            /// </summary>
+            [EnumMember(Value = "MP")]
+            MP = 4,
+            
+            /// <summary>
+            /// Enum GDT for "GDT"
+            /// </summary>
+            [EnumMember(Value = "GDT")]
+            GDT = 5
+            
+        }
+
+        /// <summary>
+        /// "MP" and "GDT" are multi-letter codes next to single letters. Wire values are matched as
+        /// whole strings.
+        /// </summary>
+        [DataMember(Name="PhoneCompanyIdentification", EmitDefaultValue=false)]
+        public PhoneCompanyIdentificationEnum? PhoneCompanyIdentification { get; set; }
+        /// <summary>
+        /// Gets or Sets PhoneCompanyDescription
+        /// </summary>
+        [JsonConverter(typeof(StringEnumConverter))]
+        public enum PhoneCompanyDescriptionEnum
+        {
+            
+            /// <summary>
+            /// Enum Claro for "Claro"
+            /// </summary>
+            [EnumMember(Value = "Claro")]
+            Claro = 1,
+            
+            /// <summary>
+            /// Enum Movistar for "Movistar"
+            /// </summary>
+            [EnumMember(Value = "Movistar")]
+            Movistar = 2,
+            
+            /// <summary>
+            /// Enum Personal for "Personal"
+            /// </summary>
+            [EnumMember(Value = "Personal")]
+            Personal = 3,
+            
+            /// <summary>
+            /// Enum MovilPark for "MovilPark"
+            /// </summary>
+            [EnumMember(Value = "MovilPark")]
+            MovilPark = 4,
+            
+            /// <summary>
+            /// Enum GranDT for "Gran DT"
+            /// </summary>
+            [EnumMember(Value = "Gran DT")]
+            GranDT = 5
+            
+        }
+
+        /// <summary>
+        /// "Gran DT" is sent with a space, while the C# name is GranDT.
+        /// </summary>
+        [DataMember(Name="PhoneCompanyDescription", EmitDefaultValue=false)]
+        public PhoneCompanyDescriptionEnum? PhoneCompanyDescription { get; set; }
+        /// <summary>
+        /// Initializes a new instance of the <see cref="BuyResponse" /> class.
+        /// </summary>
+        /// <param name="resultCode">ResultCode.</param>
+        /// <param name="resultMessage">ResultMessage.</param>
+        /// <param name="hostResultCode">HostResultCode.</param>
+        /// <param name="hostResultMessage">HostResultMessage.</param>
+        /// <param name="transactionResponseType">TransactionResponseType.</param>
+        /// <param name="session">Session.</param>
+        /// <param name="transactionDate">TransactionDate.</param>
+        /// <param name="transactionTime">TransactionTime.</param>
+        /// <param name="cardType">CardType.</param>
+        /// <param name="cardTypeDescription">CardTypeDescription.</param>
+        /// <param name="paymentMethodDescription">PaymentMethodDescription.</param>
+        /// <param name="merchantPaymentMethodID">MerchantPaymentMethodID.</param>
+        /// <param name="merchantPaymentMethodType">MerchantPaymentMethodType.</param>
+        /// <param name="merchantPaymentMethodSupportsCashback">MerchantPaymentMethodSupportsCashback.</param>
+        /// <param name="cardNumber">CardNumber.</param>
+        /// <param name="cardInputMode">CardInputMode.</param>
+        /// <param name="cardInputModeDescription">CardInputModeDescription.</param>
+        /// <param name="hostAuthorizationCode">HostAuthorizationCode.</param>
+        /// <param name="hostTicketNumber">HostTicketNumber.</param>
+        /// <param name="transactionCurrencySymbol">TransactionCurrencySymbol.</param>
+        /// <param name="transactionAmount">TransactionAmount.</param>
+        /// <param name="accountType">AccountType.</param>
+        /// <param name="accountTypeDescription">AccountTypeDescription.</param>
+        /// <param name="transactionFacilitiesType">TransactionFacilitiesType.</param>
+        /// <param name="transactionInstallments">TransactionInstallments.</param>
+        /// <param name="hostMerchantIdentification">HostMerchantIdentification.</param>
+        /// <param name="hostTerminalIdentification">HostTerminalIdentification.</param>
+        /// <param name="terminalIdentification">TerminalIdentification.</param>
+        /// <param name="transactionCashbackAmount">TransactionCashbackAmount.</param>
+        /// <param name="receiptNumber">ReceiptNumber.</param>
+        /// <param name="hostIdentification">HostIdentification.</param>
+        /// <param name="hostBatchNumber">HostBatchNumber.</param>
+        /// <param name="phoneCompanyIdentification">PhoneCompanyIdentification.</param>
+        /// <param name="phoneCompanyDescription">PhoneCompanyDescription.</param>
+        /// <param name="customerPhone">CustomerPhone.</param>
+        /// <param name="operationCode">OperationCode.</param>
+        /// <param name="issuerEntity">IssuerEntity.</param>
+        /// <param name="lastContractVersionAvailable">LastContractVersionAvailable.</param>
+        /// <param name="contractVersion">ContractVersion.</param>
+        /// <param name="responseActions">ResponseActions.</param>
+        /// <param name="transactionPromotionalMessage">TransactionPromotionalMessage.</param>
+        /// <param name="qRData">QRData.</param>
+        public BuyResponse(int? resultCode = default(int?), string resultMessage = default(string), int? hostResultCode = default(int?), string hostResultMessage = default(string), TransactionResponseTypeEnum? transactionResponseType = default(TransactionResponseTypeEnum?), int? session = default(int?), string transactionDate = default(string), string transactionTime = default(string), CardTypeEnum? cardType = default(CardTypeEnum?), CardTypeDescriptionEnum? cardTypeDescription = default(CardTypeDescriptionEnum?), string paymentMethodDescription = default(string), string merchantPaymentMethodID = default(string), string merchantPaymentMethodType = default(string), MerchantPaymentMethodSupportsCashbackEnum? merchantPaymentMethodSupportsCashback = default(MerchantPaymentMethodSupportsCashbackEnum?), string cardNumber = default(string), CardInputModeEnum? cardInputMode = default(CardInputModeEnum?), CardInputModeDescriptionEnum? cardInputModeDescription = default(CardInputModeDescriptionEnum?), string hostAuthorizationCode = default(string), int? hostTicketNumber = default(int?), string transactionCurrencySymbol = default(string), decimal? transactionAmount = default(decimal?), int? accountType = default(int?), AccountTypeDescriptionEnum? accountTypeDescription = default(AccountTypeDescriptionEnum?), string transactionFacilitiesType = default(string), int? transactionInstallments = default(int?), string hostMerchantIdentification = default(string), string hostTerminalIdentification = default(string), string terminalIdentification = default(string), decimal? transactionCashbackAmount = default(decimal?), string receiptNumber = default(string), int? hostIdentification = default(int?), int? hostBatchNumber = default(int?), PhoneCompanyIdentificationEnum? phoneCompanyIdentification = default(PhoneCompanyIdentificationEnum?), PhoneCompanyDescriptionEnum? phoneCompanyDescription = default(PhoneCompanyDescriptionEnum?), int? customerPhone = default(int?), int? operationCode = default(int?), int? issuerEntity = default(int?), string lastContractVersionAvailable = default(string), string contractVersion = default(string), string responseActions = default(string), List<RedemptionResponseTransactionPromotionalMessage> transactionPromotionalMessage = default(List<RedemptionResponseTransactionPromotionalMessage>), RedemptionResponseQRData qRData = default(RedemptionResponseQRData))
+        {
+            // Every argument defaults to null, so any subset can be given. Values are assigned as
+            // passed, with no checks. Field lengths and ranges are only tested by Validate, never
+            // here.
+            this.ResultCode = resultCode;
+            this.ResultMessage = resultMessage;
+            this.HostResultCode = hostResultCode;
+            this.HostResultMessage = hostResultMessage;
+            this.TransactionResponseType = transactionResponseType;
+            this.Session = session;
+            this.TransactionDate = transactionDate;
+            this.TransactionTime = transactionTime;
+            this.CardType = cardType;
+            this.CardTypeDescription = cardTypeDescription;
+            this.PaymentMethodDescription = paymentMethodDescription;
+            this.MerchantPaymentMethodID = merchantPaymentMethodID;
+            this.MerchantPaymentMethodType = merchantPaymentMethodType;
+            this.MerchantPaymentMethodSupportsCashback = merchantPaymentMethodSupportsCashback;
+            this.CardNumber = cardNumber;
+            this.CardInputMode = cardInputMode;
+            this.CardInputModeDescription = cardInputModeDescription;
+            this.HostAuthorizationCode = hostAuthorizationCode;
+            this.HostTicketNumber = hostTicketNumber;
+            this.TransactionCurrencySymbol = transactionCurrencySymbol;
+            this.TransactionAmount = transactionAmount;
+            this.AccountType = accountType;
+            this.AccountTypeDescription = accountTypeDescription;
+            this.TransactionFacilitiesType = transactionFacilitiesType;
+            this.TransactionInstallments = transactionInstallments;
+            this.HostMerchantIdentification = hostMerchantIdentification;
+            this.HostTerminalIdentification = hostTerminalIdentification;
+            this.TerminalIdentification = terminalIdentification;
+            this.TransactionCashbackAmount = transactionCashbackAmount;
+            this.ReceiptNumber = receiptNumber;
+            this.HostIdentification = hostIdentification;
+            this.HostBatchNumber = hostBatchNumber;
+            this.PhoneCompanyIdentification = phoneCompanyIdentification;
+            this.PhoneCompanyDescription = phoneCompanyDescription;
+            this.CustomerPhone = customerPhone;
+            this.OperationCode = operationCode;
+            this.IssuerEntity = issuerEntity;
+            this.LastContractVersionAvailable = lastContractVersionAvailable;
+            this.ContractVersion = contractVersion;
+            this.ResponseActions = responseActions;
+            // The list reference passed in is stored as is. Later changes made through that
+            // reference show up in this object.
+            this.TransactionPromotionalMessage = transactionPromotionalMessage;
+            this.QRData = qRData;
+        }
+        
+        /// <summary>
+        /// Gets or Sets ResultCode
+        /// </summary>
+        [DataMember(Name="ResultCode", EmitDefaultValue=false)]
+        public int? ResultCode { get; set; }
+
+        /// <summary>
+        /// Gets or Sets ResultMessage
+        /// </summary>
+        [DataMember(Name="ResultMessage", EmitDefaultValue=false)]
+        public string ResultMessage { get; set; }
+
+        /// <summary>
+        /// Gets or Sets HostResultCode
+        /// </summary>
+        [DataMember(Name="HostResultCode", EmitDefaultValue=false)]
+        public int? HostResultCode { get; set; }
+
+        /// <summary>
+        /// Gets or Sets HostResultMessage
+        /// </summary>
+        [DataMember(Name="HostResultMessage", EmitDefaultValue=false)]
+        public string HostResultMessage { get; set; }
+
+
+        /// <summary>
+        /// Gets or Sets Session
+        /// </summary>
+        [DataMember(Name="Session", EmitDefaultValue=false)]
+        public int? Session { get; set; }
+
+        /// <summary>
+        /// Gets or Sets TransactionDate
+        /// </summary>
+        [DataMember(Name="TransactionDate", EmitDefaultValue=false)]
+        public string TransactionDate { get; set; }
+
+        /// <summary>
+        /// Gets or Sets TransactionTime
+        /// </summary>
+        [DataMember(Name="TransactionTime", EmitDefaultValue=false)]
+        public string TransactionTime { get; set; }
+
+
+        /// <summary>
+        /// Gets or Sets PaymentMethodDescription
+        /// </summary>
+        [DataMember(Name="PaymentMethodDescription", EmitDefaultValue=false)]
+        public string PaymentMethodDescription { get; set; }
+
+        /// <summary>
+        /// Gets or Sets MerchantPaymentMethodID
+        /// </summary>
+        [DataMember(Name="MerchantPaymentMethodID", EmitDefaultValue=false)]
+        public string MerchantPaymentMethodID { get; set; }
+
+        /// <summary>
+        /// Gets or Sets MerchantPaymentMethodType
+        /// </summary>
+        [DataMember(Name="MerchantPaymentMethodType", EmitDefaultValue=false)]
+        public string MerchantPaymentMethodType { get; set; }
+
+
+        /// <summary>
+        /// Gets or Sets CardNumber
+        /// </summary>
+        [DataMember(Name="CardNumber", EmitDefaultValue=false)]
+        public string CardNumber { get; set; }
+
+
+        /// <summary>
+        /// Gets or Sets HostAuthorizationCode
+        /// </summary>
+        [DataMember(Name="HostAuthorizationCode", EmitDefaultValue=false)]
+        public string HostAuthorizationCode { get; set; }
+
+        /// <summary>
+        /// Gets or Sets HostTicketNumber
+        /// </summary>
+        [DataMember(Name="HostTicketNumber", EmitDefaultValue=false)]
+        public int? HostTicketNumber { get; set; }
+
+        /// <summary>
+        /// Gets or Sets TransactionCurrencySymbol
+        /// </summary>
+        [DataMember(Name="TransactionCurrencySymbol", EmitDefaultValue=false)]
+        public string TransactionCurrencySymbol { get; set; }
+
+        /// <summary>
+        /// Gets or Sets TransactionAmount
+        /// </summary>
+        [DataMember(Name="TransactionAmount", EmitDefaultValue=false)]
+        public decimal? TransactionAmount { get; set; }
+
+        /// <summary>
+        /// Gets or Sets AccountType
+        /// </summary>
+        [DataMember(Name="AccountType", EmitDefaultValue=false)]
+        public int? AccountType { get; set; }
+
+
+        /// <summary>
+        /// Gets or Sets TransactionFacilitiesType
+        /// </summary>
+        [DataMember(Name="TransactionFacilitiesType", EmitDefaultValue=false)]
+        public string TransactionFacilitiesType { get; set; }
+
+        /// <summary>
+        /// Gets or Sets TransactionInstallments
+        /// </summary>
+        [DataMember(Name="TransactionInstallments", EmitDefaultValue=false)]
+        public int? TransactionInstallments { get; set; }
+
+        /// <summary>
+        /// Gets or Sets HostMerchantIdentification
+        /// </summary>
+        [DataMember(Name="HostMerchantIdentification", EmitDefaultValue=false)]
+        public string HostMerchantIdentification { get; set; }
+
+        /// <summary>
+        /// Gets or Sets HostTerminalIdentification
+        /// </summary>
+        [DataMember(Name="HostTerminalIdentification", EmitDefaultValue=false)]
+        public string HostTerminalIdentification { get; set; }
+
+        /// <summary>
+        /// Gets or Sets TerminalIdentification
+        /// </summary>
+        [DataMember(Name="TerminalIdentification", EmitDefaultValue=false)]
+        public string TerminalIdentification { get; set; }
+
+        /// <summary>
+        /// Gets or Sets TransactionCashbackAmount
+        /// </summary>
+        [DataMember(Name="TransactionCashbackAmount", EmitDefaultValue=false)]
+        public decimal? TransactionCashbackAmount { get; set; }
+
+        /// <summary>
+        /// Gets or Sets ReceiptNumber
+        /// </summary>
+        [DataMember(Name="ReceiptNumber", EmitDefaultValue=false)]
+        public string ReceiptNumber { get; set; }
+
+        /// <summary>
+        /// Gets or Sets HostIdentification
+        /// </summary>
+        [DataMember(Name="HostIdentification", EmitDefaultValue=false)]
+        public int? HostIdentification { get; set; }
+
+        /// <summary>
+        /// Gets or Sets HostBatchNumber
+        /// </summary>
+        [DataMember(Name="HostBatchNumber", EmitDefaultValue=false)]
+        public int? HostBatchNumber { get; set; }
+
+
+        /// <summary>
+        /// Gets or Sets CustomerPhone
+        /// </summary>
+        [DataMember(Name="CustomerPhone", EmitDefaultValue=false)]
+        public int? CustomerPhone { get; set; }
+
+        /// <summary>
+        /// Gets or Sets OperationCode
+        /// </summary>
+        [DataMember(Name="OperationCode", EmitDefaultValue=false)]
+        public int? OperationCode { get; set; }
+
+        /// <summary>
+        /// Gets or Sets IssuerEntity
+        /// </summary>
+        [DataMember(Name="IssuerEntity", EmitDefaultValue=false)]
+        public int? IssuerEntity { get; set; }
+
+        /// <summary>
+        /// Gets or Sets LastContractVersionAvailable
+        /// </summary>
+        [DataMember(Name="LastContractVersionAvailable", EmitDefaultValue=false)]
+        public string LastContractVersionAvailable { get; set; }
+
+        /// <summary>
+        /// Gets or Sets ContractVersion
+        /// </summary>
+        [DataMember(Name="ContractVersion", EmitDefaultValue=false)]
+        public string ContractVersion { get; set; }
+
+        /// <summary>
+        /// Gets or Sets ResponseActions
+        /// </summary>
+        [DataMember(Name="ResponseActions", EmitDefaultValue=false)]
+        public string ResponseActions { get; set; }
+
+        /// <summary>
+        /// Gets or Sets TransactionPromotionalMessage
+        /// </summary>
+        [DataMember(Name="TransactionPromotionalMessage", EmitDefaultValue=false)]
+        public List<RedemptionResponseTransactionPromotionalMessage> TransactionPromotionalMessage { get; set; }
+
+        /// <summary>
+        /// Gets or Sets QRData
+        /// </summary>
+        [DataMember(Name="QRData", EmitDefaultValue=false)]
+        public RedemptionResponseQRData QRData { get; set; }
+
+        /// <summary>
+        /// Returns the string presentation of the object
+        /// </summary>
+        /// <returns>String presentation of the object</returns>
+        public override string ToString()
+        {
+            // This is a line-per-member dump. A null member appends nothing, so its line ends
+            // right after the colon and space. Enum members print their C# names, such as
+            // "TaxFree" or "_0", not their wire values.
+            var sb = new StringBuilder();
+            sb.Append("class BuyResponse {\n");
+            sb.Append("  ResultCode: ").Append(ResultCode).Append("\n");
+            sb.Append("  ResultMessage: ").Append(ResultMessage).Append("\n");
+            sb.Append("  HostResultCode: ").Append(HostResultCode).Append("\n");
+            sb.Append("  HostResultMessage: ").Append(HostResultMessage).Append("\n");
+            sb.Append("  TransactionResponseType: ").Append(TransactionResponseType).Append("\n");
+            sb.Append("  Session: ").Append(Session).Append("\n");
+            sb.Append("  TransactionDate: ").Append(TransactionDate).Append("\n");
+            sb.Append("  TransactionTime: ").Append(TransactionTime).Append("\n");
+            sb.Append("  CardType: ").Append(CardType).Append("\n");
+            sb.Append("  CardTypeDescription: ").Append(CardTypeDescription).Append("\n");
+            sb.Append("  PaymentMethodDescription: ").Append(PaymentMethodDescription).Append("\n");
+            sb.Append("  MerchantPaymentMethodID: ").Append(MerchantPaymentMethodID).Append("\n");
+            sb.Append("  MerchantPaymentMethodType: ").Append(MerchantPaymentMethodType).Append("\n");
+            sb.Append("  MerchantPaymentMethodSupportsCashback: ").Append(MerchantPaymentMethodSupportsCashback).Append("\n");
+            sb.Append("  CardNumber: ").Append(CardNumber).Append("\n");
+            sb.Append("  CardInputMode: ").Append(CardInputMode).Append("\n");
+            sb.Append("  CardInputModeDescription: ").Append(CardInputModeDescription).Append("\n");
+            sb.Append("  HostAuthorizationCode: ").Append(HostAuthorizationCode).Append("\n");
+            sb.Append("  HostTicketNumber: ").Append(HostTicketNumber).Append("\n");
+            sb.Append("  TransactionCurrencySymbol: ").Append(TransactionCurrencySymbol).Append("\n");
+            sb.Append("  TransactionAmount: ").Append(TransactionAmount).Append("\n");
+            sb.Append("  AccountType: ").Append(AccountType).Append("\n");
+            sb.Append("  AccountTypeDescription: ").Append(AccountTypeDescription).Append("\n");
+            sb.Append("  TransactionFacilitiesType: ").Append(TransactionFacilitiesType).Append("\n");
+            sb.Append("  TransactionInstallments: ").Append(TransactionInstallments).Append("\n");
+            sb.Append("  HostMerchantIdentification: ").Append(HostMerchantIdentification).Append("\n");
+            sb.Append("  HostTerminalIdentification: ").Append(HostTerminalIdentification).Append("\n");
+            sb.Append("  TerminalIdentification: ").Append(TerminalIdentification).Append("\n");
+            sb.Append("  TransactionCashbackAmount: ").Append(TransactionCashbackAmount).Append("\n");
+            sb.Append("  ReceiptNumber: ").Append(ReceiptNumber).Append("\n");
+            sb.Append("  HostIdentification: ").Append(HostIdentification).Append("\n");
+            sb.Append("  HostBatchNumber: ").Append(HostBatchNumber).Append("\n");
+            sb.Append("  PhoneCompanyIdentification: ").Append(PhoneCompanyIdentification).Append("\n");
+            sb.Append("  PhoneCompanyDescription: ").Append(PhoneCompanyDescription).Append("\n");
+            sb.Append("  CustomerPhone: ").Append(CustomerPhone).Append("\n");
+            sb.Append("  OperationCode: ").Append(OperationCode).Append("\n");
+            sb.Append("  IssuerEntity: ").Append(IssuerEntity).Append("\n");
+            sb.Append("  LastContractVersionAvailable: ").Append(LastContractVersionAvailable).Append("\n");
+            sb.Append("  ContractVersion: ").Append(ContractVersion).Append("\n");
+            sb.Append("  ResponseActions: ").Append(ResponseActions).Append("\n");
+            // Appending a List prints the list's type name, not its elements.
+            sb.Append("  TransactionPromotionalMessage: ").Append(TransactionPromotionalMessage).Append("\n");
+            // This relies on QRData's own ToString. A null QRData leaves the value empty.
+            sb.Append("  QRData: ").Append(QRData).Append("\n");
+            sb.Append("}\n");
+            return sb.ToString();
+        }
+  
+        /// <summary>
+        /// Returns the JSON string presentation of the object
+        /// </summary>
+        /// <returns>JSON string presentation of the object</returns>
+        public virtual string ToJson()
+        {
+            // Members are written under their DataMember names. Null members are left out because
+            // EmitDefaultValue is false. Enum members are written as their EnumMember strings
+            // through StringEnumConverter, for example "Tax Free" for TaxFree. The output is
+            // indented across lines.
+            return JsonConvert.SerializeObject(this, Newtonsoft.Json.Formatting.Indented);
+        }
+
+        /// <summary>
+        /// Returns true if objects are equal
+        /// </summary>
+        /// <param name="input">Object to be compared</param>
+        /// <returns>Boolean</returns>
+        public override bool Equals(object input)
+        {
+            // The "as" cast yields null for any object that is not a BuyResponse, including null
+            // itself. The typed overload then returns false.
+            return this.Equals(input as BuyResponse);
+        }
+
+        /// <summary>
+        /// Returns true if BuyResponse instances are equal
+        /// </summary>
+        /// <param name="input">Instance of BuyResponse to be compared</param>
+        /// <returns>Boolean</returns>
+        public bool Equals(BuyResponse input)
+        {
+            // A null argument is never equal. Comparing an instance with itself still walks every
+            // member and returns true.
+            if (input == null)
+                return false;
+
+            // Each member matches when both sides are equal by "==" (which covers both null) or
+            // when this side is non-null and Equals the other. A null on one side only makes the
+            // whole result false. String members compare ordinally and case-sensitively, so "Visa"
+            // and "VISA" differ.
+            return 
+                (
+                    this.ResultCode == input.ResultCode ||
+                    (this.ResultCode != null &&
+                    this.ResultCode.Equals(input.ResultCode))
+                ) && 
+                (
+                    this.ResultMessage == input.ResultMessage ||
+                    (this.ResultMessage != null &&
+                    this.ResultMessage.Equals(input.ResultMessage))
+                ) && 
+                (
+                    this.HostResultCode == input.HostResultCode ||
+                    (this.HostResultCode != null &&
+                    this.HostResultCode.Equals(input.HostResultCode))
+                ) && 
+                (
+                    this.HostResultMessage == input.HostResultMessage ||
+                    (this.HostResultMessage != null &&
+                    this.HostResultMessage.Equals(input.HostResultMessage))
+                ) && 
+                (
+                    this.TransactionResponseType == input.TransactionResponseType ||
+                    (this.TransactionResponseType != null &&
+                    this.TransactionResponseType.Equals(input.TransactionResponseType))
+                ) && 
+                (
+                   this.Session == input.Session ||
+                    (this.Session != null &&
+                    this.Session.Equals(input.Session))
+                ) && 
+                (
+                    this.TransactionDate == input.TransactionDate ||
+                    (this.TransactionDate != null &&
+                    this.TransactionDate.Equals(input.TransactionDate))
+                ) && 
+                (
+                    this.TransactionTime == input.TransactionTime ||
+                    (this.TransactionTime != null &&
+                    this.TransactionTime.Equals(input.TransactionTime))
+                ) && 
+                (
+                   this.CardType == input.CardType ||
+                    (this.CardType != null &&
+                    this.CardType.Equals(input.CardType))
+                ) && 
+                (
+                   this.CardTypeDescription == input.CardTypeDescription ||
+                    (this.CardTypeDescription != null &&
+                    this.CardTypeDescription.Equals(input.CardTypeDescription))
+                ) && 
+                (
+                    this.PaymentMethodDescription == input.PaymentMethodDescription ||
+                    (this.PaymentMethodDescription != null &&
+                    this.PaymentMethodDescription.Equals(input.PaymentMethodDescription))
+                ) && 
+                (
+                    this.MerchantPaymentMethodID == input.MerchantPaymentMethodID ||
+                    (this.MerchantPaymentMethodID != null &&
+                    this.MerchantPaymentMethodID.Equals(input.MerchantPaymentMethodID))
+                ) && 
+                (
+                    this.MerchantPaymentMethodType == input.MerchantPaymentMethodType ||
+                    (this.MerchantPaymentMethodType != null &&
+                    this.MerchantPaymentMethodType.Equals(input.MerchantPaymentMethodType))
+                ) && 
+                (
+                   this.MerchantPaymentMethodSupportsCashback == input.MerchantPaymentMethodSupportsCashback ||
+                    (this.MerchantPaymentMethodSupportsCashback != null &&
+                    this.MerchantPaymentMethodSupportsCashback.Equals(input.MerchantPaymentMethodSupportsCashback))
+                ) && 
+                (
+                    this.CardNumber == input.CardNumber ||
+                    (this.CardNumber != null &&
+                    this.CardNumber.Equals(input.CardNumber))
+                ) && 
+                (
+                   this.CardInputMode == input.CardInputMode ||
+                    (this.CardInputMode != null &&
+                    this.CardInputMode.Equals(input.CardInputMode))
+                ) && 
+                (
+                   this.CardInputModeDescription == input.CardInputModeDescription ||
+                    (this.CardInputModeDescription != null &&
+                    this.CardInputModeDescription.Equals(input.CardInputModeDescription))
+                ) && 
+                (
+                    this.HostAuthorizationCode == input.HostAuthorizationCode ||
+                    (this.HostAuthorizationCode != null &&
+                    this.HostAuthorizationCode.Equals(input.HostAuthorizationCode))
+                ) && 
+                (
+                   this.HostTicketNumber == input.HostTicketNumber ||
+                    (this.HostTicketNumber != null &&
+                    this.HostTicketNumber.Equals(input.HostTicketNumber))
+                ) && 
+                (
+                    this.TransactionCurrencySymbol == input.TransactionCurrencySymbol ||
+                    (this.TransactionCurrencySymbol != null &&
+                    this.TransactionCurrencySymbol.Equals(input.TransactionCurrencySymbol))
+                ) && 
+                (
+                   this.TransactionAmount == input.TransactionAmount ||
+                    (this.TransactionAmount != null &&
+                    this.TransactionAmount.Equals(input.TransactionAmount))
+                ) && 
+                (
+                   this.AccountType == input.AccountType ||
+                    (this.AccountType != null &&
+                    this.AccountType.Equals(input.AccountType))
+                ) && 
+                (
+                   this.AccountTypeDescription == input.AccountTypeDescription ||
+                    (this.AccountTypeDescription != null &&
+                    this.AccountTypeDescription.Equals(input.AccountTypeDescription))
+                ) && 
+                (
+                    this.TransactionFacilitiesType == input.TransactionFacilitiesType ||
+                    (this.TransactionFacilitiesType != null &&
+                    this.TransactionFacilitiesType.Equals(input.TransactionFacilitiesType))
+                ) && 
+                (
+                   this.TransactionInstallments == input.TransactionInstallments ||
+                    (this.TransactionInstallments != null &&
+                    this.TransactionInstallments.Equals(input.TransactionInstallments))
+                ) && 
+                (
+                    this.HostMerchantIdentification == input.HostMerchantIdentification ||
+                    (this.HostMerchantIdentification != null &&
+                    this.HostMerchantIdentification.Equals(input.HostMerchantIdentification))
+                ) && 
+                (
+                    this.HostTerminalIdentification == input.HostTerminalIdentification ||
+                    (this.HostTerminalIdentification != null &&
+                    this.HostTerminalIdentification.Equals(input.HostTerminalIdentification))
+                ) && 
+                (
+                    this.TerminalIdentification == input.TerminalIdentification ||
+                    (this.TerminalIdentification != null &&
+                    this.TerminalIdentification.Equals(input.TerminalIdentification))
+                ) && 
+                (
+                   this.TransactionCashbackAmount == input.TransactionCashbackAmount ||
+                    (this.TransactionCashbackAmount != null &&
+                    this.TransactionCashbackAmount.Equals(input.TransactionCashbackAmount))
+                ) && 
+                (
+                    this.ReceiptNumber == input.ReceiptNumber ||
+                    (this.ReceiptNumber != null &&
+                    this.ReceiptNumber.Equals(input.ReceiptNumber))
+                ) && 
+                (
+                   this.HostIdentification == input.HostIdentification ||
+                    (this.HostIdentification != null &&
+                    this.HostIdentification.Equals(input.HostIdentification))
+                ) && 
+                (
+                   this.HostBatchNumber == input.HostBatchNumber ||
+                    (this.HostBatchNumber != null &&
+                    this.HostBatchNumber.Equals(input.HostBatchNumber))
+                ) && 
+                (
+                   this.PhoneCompanyIdentification == input.PhoneCompanyIdentification ||
+                    (this.PhoneCompanyIdentification != null &&
+                    this.PhoneCompanyIdentification.Equals(input.PhoneCompanyIdentification))
+                ) && 
+                (
+                   this.PhoneCompanyDescription == input.PhoneCompanyDescription ||
+                    (this.PhoneCompanyDescription != null &&
+                    this.PhoneCompanyDescription.Equals(input.PhoneCompanyDescription))
+                ) && 
+                (
+                   this.CustomerPhone == input.CustomerPhone ||
+                    (this.CustomerPhone != null &&
+                    this.CustomerPhone.Equals(input.CustomerPhone))
+                ) && 
+                (
+                   this.OperationCode == input.OperationCode ||
+                    (this.OperationCode != null &&
+                    this.OperationCode.Equals(input.OperationCode))
+                ) && 
+                (
+                   this.IssuerEntity == input.IssuerEntity ||
+                    (this.IssuerEntity != null &&
+                    this.IssuerEntity.Equals(input.IssuerEntity))
+                ) && 
+                (
+                    this.LastContractVersionAvailable == input.LastContractVersionAvailable ||
+                    (this.LastContractVersionAvailable != null &&
+                    this.LastContractVersionAvailable.Equals(input.LastContractVersionAvailable))
+                ) && 
+                (
+                    this.ContractVersion == input.ContractVersion ||
+                    (this.ContractVersion != null &&
+                    this.ContractVersion.Equals(input.ContractVersion))
+                ) && 
+                (
+                    this.ResponseActions == input.ResponseActions ||
+                    (this.ResponseActions != null &&
+                    this.ResponseActions.Equals(input.ResponseActions))
+                ) && 
+                (
+                    this.TransactionPromotionalMessage == input.TransactionPromotionalMessage ||
+                    this.TransactionPromotionalMessage != null &&
+                    input.TransactionPromotionalMessage != null &&
+                    this.TransactionPromotionalMessage.SequenceEqual(input.TransactionPromotionalMessage)
+                ) && 
+                (
+                    this.QRData == input.QRData ||
+                    (this.QRData != null &&
+                    this.QRData.Equals(input.QRData))
+                );
+        }
+
+        /// <summary>
+        /// Gets the hash code
+        /// </summary>
+        /// <returns>Hash code</returns>
+        public override int GetHashCode()
+        {
+            // The products overflow int once enough members are set. Unchecked lets them wrap
+            // instead of throwing OverflowException in a checked build.
+            unchecked // Overflow is fine, just wrap
+            {
+                // The hash starts at 41. Each non-null member is folded in as hash * 59 +
+                // memberHash. For example, if only ResultCode = 5 is set, the result is 41 * 59 +
+                // 5 = 2424. Null members are skipped rather than mixed in as zero. The order of
+                // these steps changes the result, so reordering them changes every hash.
+                int hashCode = 41;
+                if (this.ResultCode != null)
+                    hashCode = hashCode * 59 + this.ResultCode.GetHashCode();
+                if (this.ResultMessage != null)
+                    hashCode = hashCode * 59 + this.ResultMessage.GetHashCode();
+                if (this.HostResultCode != null)
+                    hashCode = hashCode * 59 + this.HostResultCode.GetHashCode();
+                if (this.HostResultMessage != null)
+                    hashCode = hashCode * 59 + this.HostResultMessage.GetHashCode();
+                if (this.TransactionResponseType != null)
+                    hashCode = hashCode * 59 + this.TransactionResponseType.GetHashCode();
+                if (this.Session != null)
+                    hashCode = hashCode * 59 + this.Session.GetHashCode();
+                if (this.TransactionDate != null)
+                    hashCode = hashCode * 59 + this.TransactionDate.GetHashCode();
+                if (this.TransactionTime != null)
+                    hashCode = hashCode * 59 + this.TransactionTime.GetHashCode();
+                if (this.CardType != null)
+                    hashCode = hashCode * 59 + this.CardType.GetHashCode();
+                if (this.CardTypeDescription != null)
+                    hashCode = hashCode * 59 + this.CardTypeDescription.GetHashCode();
+                if (this.PaymentMethodDescription != null)
+                    hashCode = hashCode * 59 + this.PaymentMethodDescription.GetHashCode();
+                if (this.MerchantPaymentMethodID != null)
+                    hashCode = hashCode * 59 + this.MerchantPaymentMethodID.GetHashCode();
+                if (this.MerchantPaymentMethodType != null)
+                    hashCode = hashCode * 59 + this.MerchantPaymentMethodType.GetHashCode();
+                if (this.MerchantPaymentMethodSupportsCashback != null)
+                    hashCode = hashCode * 59 + this.MerchantPaymentMethodSupportsCashback.GetHashCode();
+                if (this.CardNumber != null)
+                    hashCode = hashCode * 59 + this.CardNumber.GetHashCode();
+                if (this.CardInputMode != null)
+                    hashCode = hashCode * 59 + this.CardInputMode.GetHashCode();
+                if (this.CardInputModeDescription != null)
+                    hashCode = hashCode * 59 + this.CardInputModeDescription.GetHashCode();
+                if (this.HostAuthorizationCode != null)
+                    hashCode = hashCode * 59 + this.HostAuthorizationCode.GetHashCode();
+                if (this.HostTicketNumber != null)
+                    hashCode = hashCode * 59 + this.HostTicketNumber.GetHashCode();
+                if (this.TransactionCurrencySymbol != null)
+                    hashCode = hashCode * 59 + this.TransactionCurrencySymbol.GetHashCode();
+                if (this.TransactionAmount != null)
+                    hashCode = hashCode * 59 + this.TransactionAmount.GetHashCode();
+                if (this.AccountType != null)
+                    hashCode = hashCode * 59 + this.AccountType.GetHashCode();
+                if (this.AccountTypeDescription != null)
+                    hashCode = hashCode * 59 + this.AccountTypeDescription.GetHashCode();
+                if (this.TransactionFacilitiesType != null)
+                    hashCode = hashCode * 59 + this.TransactionFacilitiesType.GetHashCode();
+                if (this.TransactionInstallments != null)
+                    hashCode = hashCode * 59 + this.TransactionInstallments.GetHashCode();
+                if (this.HostMerchantIdentification != null)
+                    hashCode = hashCode * 59 + this.HostMerchantIdentification.GetHashCode();
+                if (this.HostTerminalIdentification != null)
+                    hashCode = hashCode * 59 + this.HostTerminalIdentification.GetHashCode();
+                if (this.TerminalIdentification != null)
+                    hashCode = hashCode * 59 + this.TerminalIdentification.GetHashCode();
+                if (this.TransactionCashbackAmount != null)
+                    hashCode = hashCode * 59 + this.TransactionCashbackAmount.GetHashCode();
+                if (this.ReceiptNumber != null)
+                    hashCode = hashCode * 59 + this.ReceiptNumber.GetHashCode();
+                if (this.HostIdentification != null)
+                    hashCode = hashCode * 59 + this.HostIdentification.GetHashCode();
+                if (this.HostBatchNumber != null)
+                    hashCode = hashCode * 59 + this.HostBatchNumber.GetHashCode();
+                if (this.PhoneCompanyIdentification != null)
+                    hashCode = hashCode * 59 + this.PhoneCompanyIdentification.GetHashCode();
+                if (this.PhoneCompanyDescription != null)
+                    hashCode = hashCode * 59 + this.PhoneCompanyDescription.GetHashCode();
+                if (this.CustomerPhone != null)
+                    hashCode = hashCode * 59 + this.CustomerPhone.GetHashCode();
+                if (this.OperationCode != null)
+                    hashCode = hashCode * 59 + this.OperationCode.GetHashCode();
+                if (this.IssuerEntity != null)
+                    hashCode = hashCode * 59 + this.IssuerEntity.GetHashCode();
+                if (this.LastContractVersionAvailable != null)
+                    hashCode = hashCode * 59 + this.LastContractVersionAvailable.GetHashCode();
+                if (this.ContractVersion != null)
+                    hashCode = hashCode * 59 + this.ContractVersion.GetHashCode();
+                if (this.ResponseActions != null)
+                    hashCode = hashCode * 59 + this.ResponseActions.GetHashCode();
+                // This adds the list's own reference-based hash code, not a hash of its elements.
+                if (this.TransactionPromotionalMessage != null)
+                    hashCode = hashCode * 59 + this.TransactionPromotionalMessage.GetHashCode();
+                if (this.QRData != null)
+                    hashCode = hashCode * 59 + this.QRData.GetHashCode();
+                // The value depends on the current member values. An instance that is mutated
+                // after being stored in a hashed collection will hash differently.
+                return hashCode;
+            }
+        }
+
+        /// <summary>
+        /// To validate all properties of the instance
+        /// </summary>
+        /// <param name="validationContext">Validation context</param>
+        /// <returns>Validation Result</returns>
+        IEnumerable<System.ComponentModel.DataAnnotations.ValidationResult> IValidatableObject.Validate(ValidationContext validationContext)
+        {
+            // ResultMessage (string) maxLength
+            if(this.ResultMessage != null && this.ResultMessage.Length > 100)
+            {
+                // Lengths from 1 to 100 pass, since the check is "> 100" and the next one is "<
+                // 1". A null ResultMessage skips both checks, so the field is optional. A message
+                // that is present but empty fails. Every failing check yields its own result, and
+                // the method never stops at the first failure. One object can therefore report the
+                // same member more than once, for example with both a too-long and a too-empty
+                // check in other fields.
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for ResultMessage, length must be less than 100.", new [] { "ResultMessage" });
+            }
+
+            // ResultMessage (string) minLength
+            if(this.ResultMessage != null && this.ResultMessage.Length < 1)
+            {
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for ResultMessage, length must be greater than 1.", new [] { "ResultMessage" });
+            }
+
+            // HostResultMessage (string) maxLength
+            if(this.HostResultMessage != null && this.HostResultMessage.Length > 50)
+            {
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for HostResultMessage, length must be less than 50.", new [] { "HostResultMessage" });
+            }
+
+            // HostResultMessage (string) minLength
+            if(this.HostResultMessage != null && this.HostResultMessage.Length < 1)
+            {
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for HostResultMessage, length must be greater than 1.", new [] { "HostResultMessage" });
+            }
+
+            // Session (int?) maximum
+            if(this.Session > (int?)65535)
+            {
+                // Comparing an int? with ">" is false when Session is null, so a missing Session
+                // passes both range checks. A present Session must lie in 1..65535 inclusive. For
+                // example, 65535 passes and 65536 fails.
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for Session, must be a value less than or equal to 65535.", new [] { "Session" });
+            }
+
+            // Session (int?) minimum
+            if(this.Session < (int?)1)
+            {
+                // A Session of 0 or any negative value fails here. Null does not, because lifted
+                // "<" on a null operand is false.
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for Session, must be a value greater than or equal to 1.", new [] { "Session" });
+            }
+
+            // TransactionDate (string) maxLength
+            if(this.TransactionDate != null && this.TransactionDate.Length > 10)
+            {
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for TransactionDate, length must be less than 10.", new [] { "TransactionDate" });
+            }
+
+            // TransactionDate (string) minLength
+            if(this.TransactionDate != null && this.TransactionDate.Length < 10)
+            {
+                // Together with the check above, this pins TransactionDate to exactly 10
+                // characters when it is present. Only the length is checked, not the format. Any
+                // 10-character string passes, and null skips both checks.
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for TransactionDate, length must be greater than 10.", new [] { "TransactionDate" });
+            }
+
+            // TransactionTime (string) maxLength
+            if(this.TransactionTime != null && this.TransactionTime.Length > 8)
+            {
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for TransactionTime, length must be less than 8.", new [] { "TransactionTime" });
+            }
+
+            // TransactionTime (string) minLength
+            if(this.TransactionTime != null && this.TransactionTime.Length < 8)
+            {
+                // Together with the maxLength check above, TransactionTime must be exactly 8
+                // characters when present. Only the length is enforced, so any 8-character string
+                // passes.
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for TransactionTime, length must be greater than 8.", new [] { "TransactionTime" });
+            }
+
+            // PaymentMethodDescription (string) maxLength
+            if(this.PaymentMethodDescription != null && this.PaymentMethodDescription.Length > 12)
+            {
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for PaymentMethodDescription, length must be less than 12.", new [] { "PaymentMethodDescription" });
+            }
+
+            // PaymentMethodDescription (string) minLength
+            if(this.PaymentMethodDescription != null && this.PaymentMethodDescription.Length < 1)
+            {
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for PaymentMethodDescription, length must be greater than 1.", new [] { "PaymentMethodDescription" });
+            }
+
+            // MerchantPaymentMethodID (string) maxLength
+            if(this.MerchantPaymentMethodID != null && this.MerchantPaymentMethodID.Length > 4)
+            {
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for MerchantPaymentMethodID, length must be less than 4.", new [] { "MerchantPaymentMethodID" });
+            }
+
+            // MerchantPaymentMethodID (string) minLength
+            if(this.MerchantPaymentMethodID != null && this.MerchantPaymentMethodID.Length < 1)
+            {
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for MerchantPaymentMethodID, length must be greater than 1.", new [] { "MerchantPaymentMethodID" });
+            }
+
+            // MerchantPaymentMethodType (string) maxLength
+            if(this.MerchantPaymentMethodType != null && this.MerchantPaymentMethodType.Length > 4)
+            {
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for MerchantPaymentMethodType, length must be less than 4.", new [] { "MerchantPaymentMethodType" });
+            }
+
+            // MerchantPaymentMethodType (string) minLength
+            if(this.MerchantPaymentMethodType != null && this.MerchantPaymentMethodType.Length < 1)
+            {
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for MerchantPaymentMethodType, length must be greater than 1.", new [] { "MerchantPaymentMethodType" });
+            }
+
+            // CardNumber (string) maxLength
+            if(this.CardNumber != null && this.CardNumber.Length > 20)
+            {
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for CardNumber, length must be less than 20.", new [] { "CardNumber" });
+            }
+
+            // CardNumber (string) minLength
+            if(this.CardNumber != null && this.CardNumber.Length < 13)
+            {
+                // Together with the maxLength check above, a present CardNumber must be 13 to 20
+                // characters long. Only the length is tested, so a 13-character string of any
+                // content passes.
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for CardNumber, length must be greater than 13.", new [] { "CardNumber" });
+            }
+
+            // HostAuthorizationCode (string) maxLength
+            if(this.HostAuthorizationCode != null && this.HostAuthorizationCode.Length > 6)
+            {
+                // HostAuthorizationCode has only an upper bound. An empty string passes, and so
+                // does any code of up to 6 characters.
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for HostAuthorizationCode, length must be less than 6.", new [] { "HostAuthorizationCode" });
+            }
+
+            // TransactionCurrencySymbol (string) maxLength
+            if(this.TransactionCurrencySymbol != null && this.TransactionCurrencySymbol.Length > 3)
+            {
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for TransactionCurrencySymbol, length must be less than 3.", new [] { "TransactionCurrencySymbol" });
+            }
+
+            // TransactionCurrencySymbol (string) minLength
+            if(this.TransactionCurrencySymbol != null && this.TransactionCurrencySymbol.Length < 1)
+            {
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for TransactionCurrencySymbol, length must be greater than 1.", new [] { "TransactionCurrencySymbol" });
+            }
+
+            // TransactionFacilitiesType (string) maxLength
+            if(this.TransactionFacilitiesType != null && this.TransactionFacilitiesType.Length > 1)
+            {
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for TransactionFacilitiesType, length must be less than 1.", new [] { "TransactionFacilitiesType" });
+            }
+
+            // TransactionFacilitiesType (string) minLength
+            if(this.TransactionFacilitiesType != null && this.TransactionFacilitiesType.Length < 1)
+            {
+                // Together with the maxLength check above, TransactionFacilitiesType must be
+                // exactly one character when present.
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for TransactionFacilitiesType, length must be greater than 1.", new [] { "TransactionFacilitiesType" });
+            }
+
+            // HostMerchantIdentification (string) maxLength
+            if(this.HostMerchantIdentification != null && this.HostMerchantIdentification.Length > 15)
+            {
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for HostMerchantIdentification, length must be less than 15.", new [] { "HostMerchantIdentification" });
+            }
+
+            // HostMerchantIdentification (string) minLength
+            if(this.HostMerchantIdentification != null && this.HostMerchantIdentification.Length < 1)
+            {
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for HostMerchantIdentification, length must be greater than 1.", new [] { "HostMerchantIdentification" });
+            }
+
+            // HostTerminalIdentification (string) maxLength
+            if(this.HostTerminalIdentification != null && this.HostTerminalIdentification.Length > 8)
+            {
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for HostTerminalIdentification, length must be less than 8.", new [] { "HostTerminalIdentification" });
+            }
+
+            // HostTerminalIdentification (string) minLength
+            if(this.HostTerminalIdentification != null && this.HostTerminalIdentification.Length < 1)
+            {
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for HostTerminalIdentification, length must be greater than 1.", new [] { "HostTerminalIdentification" });
+            }
+
+            // TerminalIdentification (string) maxLength
+            if(this.TerminalIdentification != null && this.TerminalIdentification.Length > 8)
+            {
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for TerminalIdentification, length must be less than 8.", new [] { "TerminalIdentification" });
+            }
+
+            // TerminalIdentification (string) minLength
+            if(this.TerminalIdentification != null && this.TerminalIdentification.Length < 1)
+            {
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for TerminalIdentification, length must be greater than 1.", new [] { "TerminalIdentification" });
+            }
+
+            // ReceiptNumber (string) maxLength
+            if(this.ReceiptNumber != null && this.ReceiptNumber.Length > 12)
+            {
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for ReceiptNumber, length must be less than 12.", new [] { "ReceiptNumber" });
+            }
+
+            // ReceiptNumber (string) minLength
+            if(this.ReceiptNumber != null && this.ReceiptNumber.Length < 1)
+            {
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for ReceiptNumber, length must be greater than 1.", new [] { "ReceiptNumber" });
+            }
+
+            // LastContractVersionAvailable (string) maxLength
+            if(this.LastContractVersionAvailable != null && this.LastContractVersionAvailable.Length > 11)
+            {
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for LastContractVersionAvailable, length must be less than 11.", new [] { "LastContractVersionAvailable" });
+            }
+
+            // LastContractVersionAvailable (string) minLength
+            if(this.LastContractVersionAvailable != null && this.LastContractVersionAvailable.Length < 5)
+            {
+                // A present LastContractVersionAvailable must be 5 to 11 characters long. The
+                // content is not parsed.
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for LastContractVersionAvailable, length must be greater than 5.", new [] { "LastContractVersionAvailable" });
+            }
+
+            // ContractVersion (string) maxLength
+            if(this.ContractVersion != null && this.ContractVersion.Length > 11)
+            {
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for ContractVersion, length must be less than 11.", new [] { "ContractVersion" });
+            }
+
+            // ContractVersion (string) minLength
+            if(this.ContractVersion != null && this.ContractVersion.Length < 5)
+            {
+                // A present ContractVersion must be 5 to 11 characters long, the same bounds as
+                // LastContractVersionAvailable.
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for ContractVersion, length must be greater than 5.", new [] { "ContractVersion" });
+            }
+
+            // ResponseActions (string) maxLength
+            if(this.ResponseActions != null && this.ResponseActions.Length > 50)
+            {
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for ResponseActions, length must be less than 50.", new [] { "ResponseActions" });
+            }
+
+            // ResponseActions (string) minLength
+            if(this.ResponseActions != null && this.ResponseActions.Length < 5)
+            {
+                // A present ResponseActions must be 5 to 50 characters long. A string of up to 4
+                // characters fails here.
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for ResponseActions, length must be greater than 5.", new [] { "ResponseActions" });
+            }
+
+            // This ends the iterator. Enumerating the result runs all the checks lazily each time
+            // it is enumerated, so callers get a fresh evaluation per enumeration.
+            yield break;
+        }
+    }
+}
