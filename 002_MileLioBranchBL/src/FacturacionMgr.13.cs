@@ -244,7 +244,7 @@ namespace MileLio.Branch.BL
             return Context.EmptyFacturaMedioPagoSet
                 .Where(x => x.Factura.Suspendida
                          && x.Factura.POS.IDCajaAcumula == Pos.IDCajaAcumula
-                         && x.TipoMedioPago.tMedioPago == (int)TipoMPago.TarjetaDeCredito
+                         && x.TipoMedioPago.tMedioPago == (int)TipoMPago.TarjetaCredito
                          && x.TarjetaCreditoAutorizacionExterna == false)
                 .Any();
         }

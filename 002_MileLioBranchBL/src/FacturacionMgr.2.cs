@@ -84,7 +84,7 @@ namespace MileLio.Branch.BL
                     {
                         // Only the first cash value in the float's currency is reduced. A currency
                         // with no cash value is skipped.
-                        var valor = arqueo.Valores.Where(x => x.TipoMedioPago.TipoMPago == TipoMPago.EFECTIVO && x.Moneda.IDMoneda == fondoFijoItem.IDMoneda).FirstOrDefault();
+                        var valor = arqueo.Valores.Where(x => x.TipoMedioPago.TipoMPago == TipoMPago.Efectivo && x.Moneda.IDMoneda == fondoFijoItem.IDMoneda).FirstOrDefault();
                         if (valor != null)
                         {
                             valor.MontoTeorico -= fondoFijoItem.Monto;
@@ -100,13 +100,13 @@ namespace MileLio.Branch.BL
             {
                 // With this setting every cash value drops to 0 and is removed below, so no cash
                 // is sent at all.
-                arqueo.Valores.Where(x => x.TipoMedioPago.TipoMPago == TipoMPago.EFECTIVO).ToList().ForEach(x => x.MontoTeorico = 0);
+                arqueo.Valores.Where(x => x.TipoMedioPago.TipoMPago == TipoMPago.Efectivo).ToList().ForEach(x => x.MontoTeorico = 0);
             }
 
             // Values with nothing to send are removed, and so are negative cash balances. Negative
             // balances of other payment methods stay in the list.
             arqueo.Valores.Where(x => x.MontoTeorico == 0).ToList().ForEach(x => arqueo.Valores.Remove(x));
-            arqueo.Valores.Where(x => x.MontoTeorico < 0 && x.TipoMedioPago.TipoMPago == TipoMPago.EFECTIVO).ToList().ForEach(x => arqueo.Valores.Remove(x));
+            arqueo.Valores.Where(x => x.MontoTeorico < 0 && x.TipoMedioPago.TipoMPago == TipoMPago.Efectivo).ToList().ForEach(x => arqueo.Valores.Remove(x));
 
             arqueo.Valores.ToList().ForEach(x => x.MontoReal = x.MontoTeorico);
             return arqueo.Valores.ToList();
@@ -159,7 +159,7 @@ namespace MileLio.Branch.BL
                     if (valor.TipoMedioPago.IDTipoMedioDePagoRemesa.HasValue)
                     {
                         idMedioPagoDestino = valor.TipoMedioPago.IDTipoMedioDePagoRemesa.Value;
-                        if (valor.TipoMedioPago.TipoDeMedioDePagoAlRemesar != null && valor.TipoMedioPago.TipoDeMedioDePagoAlRemesar.TipoMPago == TipoMPago.COMPENSACION_VALORES)
+                        if (valor.TipoMedioPago.TipoDeMedioDePagoAlRemesar != null && valor.TipoMedioPago.TipoDeMedioDePagoAlRemesar.TipoMPago == TipoMPago.CompensacionValores)
                             planPagosManual = planPagosEID;
                         else
                             planPagosManual = null;

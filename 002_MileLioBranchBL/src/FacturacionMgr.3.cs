@@ -116,7 +116,7 @@ namespace MileLio.Branch.BL
                 // throws.
                 var medio = medios.Where(x => x.ID == mov.ID_Tipo_Medio_Pago).First();
                 PlanPagos plan = null;
-                if (medio.TipoMPago == TipoMPago.TARJETA)
+                if (medio.TipoMPago == TipoMPago.TarjetaCredito)
                 {
                     plan = planes.Where(x => x.IDPlanPagos == mov.ID_Plan_Pagos).FirstOrDefault();
                     // A card movement without a plan is accepted only when it does not come from
@@ -153,7 +153,7 @@ namespace MileLio.Branch.BL
                         IDPlanPagos = plan.IdOrNull(),
                         IDTipoDocVale = (long?)mov.ID_Tipo_Documento_Vale
                     };
-                    if (valor.TipoMedioPago.TipoMPago == TipoMPago.TARJETA)
+                    if (valor.TipoMedioPago.TipoMPago == TipoMPago.TarjetaCredito)
                     {
                         if (plan == null)
                         {

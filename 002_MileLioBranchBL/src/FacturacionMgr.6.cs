@@ -252,7 +252,7 @@ namespace MileLio.Branch.BL
                 // With no payments, one zero-amount cash movement in the local cash type is still
                 // recorded, so the document always appears in the register. If no cash payment
                 // type exists, nothing is recorded.
-                var tipoMedioPago = this.Context.EmptyTipoMedioPagoSet.Where(x => x.tMedioPago == TipoMPago.EFECTIVO).FirstOrDefault();
+                var tipoMedioPago = this.Context.EmptyTipoMedioPagoSet.Where(x => x.tMedioPago == (int)TipoMPago.Efectivo).FirstOrDefault();
                 if (tipoMedioPago != null)
                 {
                     CreateMovimientoCaja(new MovimientoCaja()
@@ -276,11 +276,11 @@ namespace MileLio.Branch.BL
                 //movimientos de caja para factura, uno por cada medio de pago
 
                 //Primero los medios de pago de EFECTIVO
-                var tipoMedioPagoEfectivo = this.Context.EmptyTipoMedioPagoSet.Where(x => x.tMedioPago == TipoMPago.EFECTIVO).FirstOrDefault();
+                var tipoMedioPagoEfectivo = this.Context.EmptyTipoMedioPagoSet.Where(x => x.tMedioPago == (int)TipoMPago.Efectivo).FirstOrDefault();
 
                 // Cash payments are recorded first, each as its own movement, using the generic
                 // cash payment type instead of the payment's own type.
-                factura.IFacturaMediosPagoSinVales.Where(x => x.TipoMPago == TipoMPago.EFECTIVO)
+                factura.IFacturaMediosPagoSinVales.Where(x => x.TipoMPago == TipoMPago.Efectivo)
                     .ToList().ForEach(mp =>
                     {
                         var movimiento = new MovimientoCaja()
@@ -314,7 +314,7 @@ namespace MileLio.Branch.BL
                     });
 
                 //Luego los medios de pago que no son EFECTIVO
-                var lis = factura.IFacturaMediosPagoSinVales.Where(x => x.TipoMPago != TipoMPago.NINGUNO && x.TipoMPago != TipoMPago.EFECTIVO)
+                var lis = factura.IFacturaMediosPagoSinVales.Where(x => x.TipoMPago != TipoMPago.None && x.TipoMPago != TipoMPago.Efectivo)
                     .ToList();
 
 
@@ -345,7 +345,7 @@ namespace MileLio.Branch.BL
                         // A vale payment points at either a saved vale or a temporary one; the
                         // document type comes from Vale when present, otherwise from ValeTemp. For
                         // any other payment type IDTipoDocVale stays null.
-                        movimiento.IDTipoDocVale = mp.TipoMPago == TipoMPago.NO_CAMBIA_VALE ? (((FacturaMedioPago)mp).Vale != null ? ((Documento)((FacturaMedioPago)mp).Vale).IDTipoDocumento : ((Documento)((FacturaMedioPago)mp).ValeTemp).IDTipoDocumento) : (long?)null;
+                        movimiento.IDTipoDocVale = mp.TipoMPago == TipoMPago.NoCambiaVale ? (((FacturaMedioPago)mp).Vale != null ? ((Documento)((FacturaMedioPago)mp).Vale).IDTipoDocumento : ((Documento)((FacturaMedioPago)mp).ValeTemp).IDTipoDocumento) : (long?)null;
                         movimiento.NroComprobante = ((FacturaMedioPago)mp).TarjetaCreditoNroTicket;
                         movimiento.FacturaMedioPago = (FacturaMedioPago)mp;
                     }

@@ -219,7 +219,7 @@ namespace MileLio.Branch.BL
             }
 
             //actualizo TODOS los vales que hayan sido vinculados a la factura a borrar para reflejar que ya no fueron utilizados
-            foreach (var vale in Context.EmptyFacturaMedioPagoSet.Where(x => x.IDFactura == factura.ID && x.TipoMedioPago.tMedioPago == (int)TipoMedioPagoEnum.Vale).Select(x => x.Vale).ToList())
+            foreach (var vale in Context.EmptyFacturaMedioPagoSet.Where(x => x.IDFactura == factura.ID && x.TipoMedioPago.tMedioPago == (int)TipoMPago.Vale).Select(x => x.Vale).ToList())
             {
                 vale.StartTracking();
                 vale.FechaUso = null;

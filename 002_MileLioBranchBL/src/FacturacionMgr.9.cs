@@ -382,7 +382,7 @@ namespace MileLio.Branch.BL
                             newFMP.TarjetaCreditoTipoCuenta = fmp.TarjetaCreditoTipoCuenta;
                             break;
                         }
-                    case TipoMPago.TarjetaFidelidad:
+                    case TipoMPago.TarjetaFidelizacion:
                         {
                             newFMP.Descripcion = fmp.Descripcion + " | " + Messages.AnulacionFactura_MedioPago_DescripcionPrefijo;
                             newFMP.TarjetaFidIDFidelizacionCliente = fmp.TarjetaFidIDFidelizacionCliente;

@@ -201,7 +201,7 @@ namespace MileLio.Common.BL
                         CuentaContable cuentaParaAsignarOV = null;
 
                         switch (mov.TipoMedioPago.TipoMPago) {
-                            case TipoMPago.TARJETA_CREDITO:
+                            case TipoMPago.TarjetaCredito:
 
                                 // Card payments need a payment plan, both to find the card account
                                 // and for the comment text.
@@ -221,7 +221,7 @@ namespace MileLio.Common.BL
                                 SetCuentaToAsientoLinea(mainLine, cierreCaja.Caja.Sucursal, confContTarjeta.CuentaContable, confContEmpresa.NombreAuxiliarSucursales);
                                 break;
 
-                            case TipoMPago.VALES:
+                            case TipoMPago.Vale:
 
                                 ConfiguracionContableVale confContTipoVale = confContVale.Where(x => x.IDTipoDocumento == mov.IDTipoDocVale && x.IDMoneda == mov.IDMoneda).FirstOrDefault();
 

@@ -332,7 +332,7 @@ namespace MileLio.Common.BL
 
                     // This only sets the state to rejected. Nothing else about the invoice or its
                     // fiscal data changes here.
-                    cfe.Estado = EstadoCFE.Rechazado;
+                    cfe.Estado = EstadoCFE.RECHAZADO;
                     ctx.SaveChanges();
                 }
             }

@@ -317,7 +317,7 @@ namespace MileLio.Common.BL
             if (tipoDoc.Modo == ModoTipoDocumento.Fiscal && tipoDoc.Tipo == TipoDoc.NotaCredito)
             {
                 // si es aceptado o contingencia
-                if (cfeData.Estado == EstadoCFE.Aceptado || cfeData.Estado == EstadoCFE.Contingencia)
+                if (cfeData.Estado == EstadoCFE.ACEPTADO || cfeData.Estado == EstadoCFE.CONTINGENCIA)
                 {
                     // si existe => no crear otro
                     cfeExists = ctx.EmptyCFE_DATA.Any(x => x.IDDocumento == cfeData.IDDocumento);

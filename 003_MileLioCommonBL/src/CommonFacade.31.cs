@@ -89,21 +89,21 @@ namespace MileLio.Common.BL
 
 					// A Rechazado state from the signer skips the CFE_DATA checks and goes
 					// straight to removal.
-					if (estadoCFE != EstadoCFE.Rechazado)
+					if (estadoCFE != EstadoCFE.RECHAZADO)
 					{
 						CFEData cae = context.EmptyCFE_DATA.Where(x => x.IDDocumento == idDocumento.ID).FirstOrDefault();
 
 						// For Procesado or NoProcesado a CFE_DATA row must exist; the next block
 						// reads cae.Estado and relies on this check having thrown when it is null.
-						if (estadoCFE == EstadoCFE.Procesado || estadoCFE == EstadoCFE.NoProcesado)
+						if (estadoCFE == EstadoCFE.ACEPTADO || estadoCFE == EstadoCFE.ESPERANDO_RESULTADO)
 						{
 							if (cae == null)
 								throw new BusinessException("El comporbante está aceptado, debe levantar la firma", ExceptionType.User);
 						}
 
-						if (estadoCFE == EstadoCFE.Procesado || estadoCFE == EstadoCFE.NoProcesado)
+						if (estadoCFE == EstadoCFE.ACEPTADO || estadoCFE == EstadoCFE.ESPERANDO_RESULTADO)
 						{
-							if (cae.Estado != EstadoCFE.Rechazado)
+							if (cae.Estado != EstadoCFE.RECHAZADO)
 								throw new BusinessException("Solo puede eliminar CFE Rechazados", ExceptionType.User);
 						}
 

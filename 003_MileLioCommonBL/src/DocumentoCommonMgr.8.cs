@@ -416,7 +416,7 @@ namespace MileLio.Common.BL
 
             //Si la factura ya esta firmada no se la puede eliminar
             if (fact.CFEData != null
-                && fact.CFEData.Estado != EstadoCFE.ParaNoFirmar)
+                && fact.CFEData.Estado != EstadoCFE.PARA_NO_FIRMAR)
             {
                 // A CFE with a state other than ParaNoFirmar blocks deletion only when a
                 // pre-printed number has already been assigned.
@@ -439,15 +439,15 @@ namespace MileLio.Common.BL
 
             switch (estado)
             {
-                case EstadoCFE.CONRESULTADO:
-                case EstadoCFE.ENCOLA:
-                case EstadoCFE.ERROR:
+                case EstadoCFE.ACEPTADO:
+                case EstadoCFE.ESPERANDO_RESULTADO:
+                case EstadoCFE.RECHAZADO:
                     throw new BusinessException(StringUtils.FormatString("La factura {0} ya está firmada, no es posible eliminarla", factura.ID), ExceptionType.Information);
                 // Only NOFISCAL reaches the marking step below; every other state either throws or
                 // returns.
-                case EstadoCFE.NOFISCAL:
+                case EstadoCFE.PENDIENTE_FIRMA:
                     break;
-                case EstadoCFE.ParaNoFirmar:
+                case EstadoCFE.PARA_NO_FIRMAR:
                     //Ya esta marcada para no firmar
                     return;
                 default:

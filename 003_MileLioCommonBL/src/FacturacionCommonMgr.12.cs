@@ -89,7 +89,7 @@ namespace MileLio.Common.BL
         {
             var tipoMedioPago = Context.TipoMedioPagoSet
                                        .Include(x => x.TiposMediosPagoEmpresa)
-                                       .Where(x => x.tMedioPago == (int)eTipoMedioPago.AUTOMATICO).FirstOrDefault();
+                                       .Where(x => x.tMedioPago == (int)TipoMPago.Automatico).FirstOrDefault();
 
             if (tipoMedioPago == null)
             {
@@ -105,7 +105,7 @@ namespace MileLio.Common.BL
 
             var tipoMedioPago = Context.TipoMedioPagoSet
                                        .Include(x => x.TiposMediosPagoEmpresa)
-                                       .Where(x => x.tMedioPago == (int)eTipoMedioPago.EFEC ).FirstOrDefault();
+                                       .Where(x => x.tMedioPago == (int)TipoMPago.Efectivo ).FirstOrDefault();
 
             if(tipoMedioPago == null)
             {
@@ -121,7 +121,7 @@ namespace MileLio.Common.BL
 
             var tipoMedioPago = Context.TipoMedioPagoSet
                                        .Include(x => x.TiposMediosPagoEmpresa)
-                                       .Where(x => x.tMedioPago == (int)eTipoMedioPago.TARJETA ).FirstOrDefault();
+                                       .Where(x => x.tMedioPago == (int)TipoMPago.TarjetaCredito ).FirstOrDefault();
 
             if(tipoMedioPago == null)
             {
@@ -137,7 +137,7 @@ namespace MileLio.Common.BL
 
             var tipoMedioPago = Context.TipoMedioPagoSet
                                        .Include(x => x.TiposMediosPagoEmpresa)
-                                       .Where(x => x.tMedioPago == (int)eTipoMedioPago.CHEQUE ).FirstOrDefault();
+                                       .Where(x => x.tMedioPago == (int)TipoMPago.Cheque ).FirstOrDefault();
 
             if(tipoMedioPago == null)
             {
@@ -153,7 +153,7 @@ namespace MileLio.Common.BL
 
             var tipoMedioPago = Context.TipoMedioPagoSet
                                        .Include(x => x.TiposMediosPagoEmpresa)
-                                       .Where(x => x.tMedioPago == (int)eTipoMedioPago.VALE ).FirstOrDefault();
+                                       .Where(x => x.tMedioPago == (int)TipoMPago.Vale ).FirstOrDefault();
 
             if(tipoMedioPago == null)
             {
@@ -169,7 +169,7 @@ namespace MileLio.Common.BL
 
             var tipoMedioPago = Context.TipoMedioPagoSet
                                        .Include(x => x.TiposMediosPagoEmpresa)
-                                       .Where(x => x.tMedioPago == (int)eTipoMedioPago.TARJETA_FIDELIZACION ).FirstOrDefault();
+                                       .Where(x => x.tMedioPago == (int)TipoMPago.TarjetaFidelizacion ).FirstOrDefault();
 
             if(tipoMedioPago == null)
             {
@@ -186,7 +186,7 @@ namespace MileLio.Common.BL
         public List<TipoMedioPago> GetTiposMediosPagoExternos()
         {
             //Dentro de los medios de pago hay todos los que son externos.
-            return GetAllTiposMedioPago().Where(x => x.tMedioPago == (int)eTipoMedioPago.EXTERNO).ToList();
+            return GetAllTiposMedioPago().Where(x => x.tMedioPago == (int)TipoMPago.Externo).ToList();
         }
 
         public List<TipoMedioPago> GetAllTiposMedioPago()

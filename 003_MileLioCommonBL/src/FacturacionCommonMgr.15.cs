@@ -178,12 +178,12 @@ namespace MileLio.Common.BL
 
             if (mediosPago != null)
             {
-                if (mediosPago.Any(mdp => mdp.TipoMPago == TipoMPago.Tarjeta))
+                if (mediosPago.Any(mdp => mdp.TipoMPago == TipoMPago.TarjetaCredito))
                 {
                     // The detection above checks mdp.TipoMPago, but this line selects by
                     // TipoMedioPago.TipoMPago. SingleOrDefault throws if more than one card
                     // payment matches.
-                    ReciboMedioPago tarjetaMDP = mediosPago.Where(mdp => mdp.TipoMedioPago.TipoMPago == TipoMPago.Tarjeta).SingleOrDefault();
+                    ReciboMedioPago tarjetaMDP = mediosPago.Where(mdp => mdp.TipoMedioPago.TipoMPago == TipoMPago.TarjetaCredito).SingleOrDefault();
                     // A missing loyalty ID becomes 0, and First then throws unless a
                     // FidelizacionCliente with ID 0 exists.
                     long idFidelizacion = tarjetaMDP.TarjetaFidIDFidelizacionCliente ?? 0;

@@ -188,7 +188,7 @@ namespace MileLio.Common.BL
             // cash payment type is configured, nothing is posted.
             if (!factura.IFacturaMediosPagoSinVales.Any())
             {
-                TipoMedioPago tipoMedioPagoSinPagos = Context.EmptyTipoMedioPagoSet.FirstOrDefault(x => x.tMedioPago == TipoMPago.Efectivo);
+                TipoMedioPago tipoMedioPagoSinPagos = Context.EmptyTipoMedioPagoSet.FirstOrDefault(x => x.tMedioPago == (int)TipoMPago.Efectivo);
 
                 if (tipoMedioPagoSinPagos != null)
                 {
@@ -214,7 +214,7 @@ namespace MileLio.Common.BL
             }
 
             // Looked up once. If it is null, the first cash payment below fails on .ID.
-            TipoMedioPago tipoMedioPagoEfectivo = Context.EmptyTipoMedioPagoSet.FirstOrDefault(x => x.tMedioPago == TipoMPago.Efectivo);
+            TipoMedioPago tipoMedioPagoEfectivo = Context.EmptyTipoMedioPagoSet.FirstOrDefault(x => x.tMedioPago == (int)TipoMPago.Efectivo);
 
             // Cash payments always use the configured cash payment type, not the payment's own
             // IDTipoMedioPago. Only these receive the exchange rate (ValorCotizacion).

@@ -87,7 +87,7 @@ namespace MileLio.Common.BL
                         })
                     .ToList();
                 // First throws if no payment type of kind voucher is configured.
-                string tipoMPValeNombre = Context.EmptyTipoMedioPagoSet.Where(x => x.tMedioPago == (int)tMedioPago.Vale).Select(x => x.Nombre).First();
+                string tipoMPValeNombre = Context.EmptyTipoMedioPagoSet.Where(x => x.tMedioPago == (int)TipoMPago.Vale).Select(x => x.Nombre).First();
                 valeTickets.ForEach(x => movimientosCaja.Add(new VW_Movimientos_Caja
                     {
                         Fecha_Hora = x.FechaHora,
@@ -386,7 +386,7 @@ namespace MileLio.Common.BL
                 {
                     mov.ReportGroup = "5 - Diferencias de Caja";
                 }
-                else if (mov.Tipo_Medio_Pago_Medio_Pago == (int)tMedioPago.Vale)
+                else if (mov.Tipo_Medio_Pago_Medio_Pago == (int)TipoMPago.Vale)
                 {
                     mov.ReportGroup = "2.1 - Vales Recibidos";
                 }

@@ -168,10 +168,10 @@ public class FacturacionCommonMgr : BLManager
 					case TipoMPago.Cheque:
 						Context.LoadPropertiesIfNull(mp, x => x.ChequeBanco);
 						break;
-					case TipoMPago.Crédito:
+					case TipoMPago.TarjetaCredito:
 						Context.LoadPropertiesIfNull(mp, x => x.TarjetaCreditoBanco, x => x.TarjetaCreditoPlanPagos, x => x.TarjetaCreditoPromocionFinanciera);
 						break;
-					case TipoMPago.Fidelización:
+					case TipoMPago.TarjetaFidelizacion:
 						Context.LoadPropertiesIfNull(mp, x => x.TarjetaFidFidelizacionCliente);
 						break;
 					case TipoMPago.Vale:

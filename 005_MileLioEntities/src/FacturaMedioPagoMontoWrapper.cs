@@ -38,7 +38,7 @@ namespace MileLio.Entities
         {
             // Points show no currency symbol and drop trailing zero decimals. Currency amounts
             // always show two decimals after the symbol.
-            if (FMP.TipoMPago != TipoMPago.MedioPagoPuntos)
+            if (FMP.TipoMPago != TipoMPago.Puntos)
                 return string.Format(this.Moneda.Simbolo + " {0:0,0.00}", Monto);
             else
                 return string.Format("{0:0,#.##} ptos.", Monto);

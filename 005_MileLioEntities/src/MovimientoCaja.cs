@@ -1434,7 +1434,7 @@ namespace MileLio.Entities
             // Credit-card movements need a card plan, given either as the PlanPagos object or as a
             // non-zero IDPlanPagos. This is only checked when TipoMedioPago is loaded, because
             // TipoMPago is read from that object.
-            if (TipoMedioPago != null && TipoMedioPago.TipoMPago == TipoMPago.TarjetaDeCredito && this.PlanPagos == null && IDsHelper.CeroIfNull(IDPlanPagos) == 0)
+            if (TipoMedioPago != null && TipoMedioPago.TipoMPago == TipoMPago.TarjetaCredito && this.PlanPagos == null && IDsHelper.CeroIfNull(IDPlanPagos) == 0)
                 throw new ErrorDeProgramacionException("Plan de Pagos en NULL con un movimiento de tipo tarjeta");
 
             // Covers a positive, non-reversed movement tied to a document that is neither Recibo

@@ -49,7 +49,7 @@ namespace MileLio.Entities
             // The currency is not required for loyalty cards. TipoMedioPago is read without a null
             // check, so this depends on the previous check having found a loaded TipoMedioPago; a
             // type given only by its ID reaches this line with TipoMedioPago null.
-            if (IDMoneda == 0 && Moneda == null && this.TipoMedioPago.TipoMPago != TipoMPago.TARJETA_FIDELIZACION)
+            if (IDMoneda == 0 && Moneda == null && this.TipoMedioPago.TipoMPago != TipoMPago.TarjetaFidelizacion)
                 throw new InvalidPropertyValueException(this, "Moneda");
 
             if (TipoMedioPago != null)
@@ -62,8 +62,8 @@ namespace MileLio.Entities
                 switch (TipoMedioPago.TipoMPago)
                 {
                     // Both cheque kinds need a number and a series.
-                    case TipoMPago.CHEQUE_AL_DIA:
-                    case TipoMPago.CHEQUE_DIFERIDO:
+                    case TipoMPago.Cheque:
+                    case TipoMPago.ChequeDiferido:
 
                         if (ChequeNumero.IsNullOrWhiteSpace())
                             throw new InvalidPropertyValueException(this, "ChequeNumero");
@@ -73,7 +73,7 @@ namespace MileLio.Entities
 
                         break;
 
-                    case TipoMPago.TARJETA_CREDITO:
+                    case TipoMPago.TarjetaCredito:
 
                         // The stored card number must not be negative; null passes this check.
                         if (TarjetaCreditoNumero<0)
@@ -84,14 +84,14 @@ namespace MileLio.Entities
 
                         break;
 
-                    case TipoMPago.TARJETA_FIDELIZACION:
+                    case TipoMPago.TarjetaFidelizacion:
 
                         if ((!TarjetaFidIDFidelizacionCliente.HasValue || TarjetaFidIDFidelizacionCliente == 0) && TarjetaFidFidelizacionCliente == null)
                             throw new InvalidPropertyValueException(this, "TarjetaFidFidelizacionCliente");
 
                         break;
 
-                    case TipoMPago.VALE:
+                    case TipoMPago.Vale:
                        
 
                         // A voucher needs either a non-zero document key or a loaded Vale.
@@ -119,11 +119,11 @@ namespace MileLio.Entities
 
         public bool EsTarjetaCredito
         {
-            get { return TipoMPago == TipoMPago.TARJETA_CREDITO; }
+            get { return TipoMPago == TipoMPago.TarjetaCredito; }
         }
         public bool EsTarjetaFidelizacion
         {
-            get { return TipoMPago == TipoMPago.TARJETA_FIDELIZACION; }
+            get { return TipoMPago == TipoMPago.TarjetaFidelizacion; }
         }
 
         /// <summary>
@@ -132,12 +132,12 @@ namespace MileLio.Entities
         /// </summary>
         public string MonedaCodigo
         {
-            get { return TipoMPago == TipoMPago.TARJETA_FIDELIZACION ? "" : Moneda.Codigo; }
+            get { return TipoMPago == TipoMPago.TarjetaFidelizacion ? "" : Moneda.Codigo; }
         }
 
         public string MonedaSimbolo
         {
-            get { return TipoMPago == TipoMPago.TARJETA_FIDELIZACION ? "" : Moneda == null? "" : Moneda.Simbolo; }
+            get { return TipoMPago == TipoMPago.TarjetaFidelizacion ? "" : Moneda == null? "" : Moneda.Simbolo; }
         }
 
         public string NroTarjetaCredito
@@ -146,7 +146,7 @@ namespace MileLio.Entities
             {
                 // Card-only accessors return null for every other payment type. A card with no
                 // number gives an empty string, since Nullable.ToString returns "" for null.
-                if (TipoMPago == TipoMPago.TARJETA_CREDITO)
+                if (TipoMPago == TipoMPago.TarjetaCredito)
                     return TarjetaCreditoNumero.ToString() ?? "";
                 return null;
             }
@@ -159,7 +159,7 @@ namespace MileLio.Entities
                 // Builds a masked number of 16 characters: 6 BIN digits padded left with zeros, 6
                 // X characters, then the stored number padded to 4. For example, BIN "4509" and
                 // number 123 give "004509XXXXXX0123".
-                if (TipoMPago == TipoMPago.TARJETA_CREDITO)
+                if (TipoMPago == TipoMPago.TarjetaCredito)
                     return (TarjetaCreditoBIN ?? "").PadLeft(6, '0') + "X".PadLeft(6, 'X') + (TarjetaCreditoNumero.ToString() ?? "").PadLeft(4, '0');
                 return null;
             }
@@ -169,7 +169,7 @@ namespace MileLio.Entities
         {
             get
             {
-                if (TipoMPago == TipoMPago.TARJETA_CREDITO)
+                if (TipoMPago == TipoMPago.TarjetaCredito)
                     return TarjetaCreditoAutorizacion;
                 return null;
             }
@@ -177,7 +177,7 @@ namespace MileLio.Entities
             // silently.
             set
             {
-                if (TipoMPago == TipoMPago.TARJETA_CREDITO)
+                if (TipoMPago == TipoMPago.TarjetaCredito)
                     TarjetaCreditoAutorizacion = value;
             }
         }
@@ -186,7 +186,7 @@ namespace MileLio.Entities
         {
             get 
             {
-                if (TipoMPago == TipoMPago.TARJETA_CREDITO)
+                if (TipoMPago == TipoMPago.TarjetaCredito)
                     return TarjetaCreditoLote.ToString() ?? "";
                 return null;
             }
@@ -196,7 +196,7 @@ namespace MileLio.Entities
         {
             get
             {
-                if (TipoMPago == TipoMPago.TARJETA_CREDITO)
+                if (TipoMPago == TipoMPago.TarjetaCredito)
                     return TarjetaCreditoDocIdentidad;
                 return null;
             }
@@ -206,7 +206,7 @@ namespace MileLio.Entities
         {
             get
             {
-                if (TipoMPago == TipoMPago.TARJETA_CREDITO)
+                if (TipoMPago == TipoMPago.TarjetaCredito)
                     return TarjetaCreditoTitular;
                 return null;
             }
@@ -216,7 +216,7 @@ namespace MileLio.Entities
         {
             get
             {
-                if (TipoMPago == TipoMPago.TARJETA_CREDITO)
+                if (TipoMPago == TipoMPago.TarjetaCredito)
                     return TarjetaCreditoNroTicket;
                 return null;
             }
@@ -421,7 +421,7 @@ namespace MileLio.Entities
             // copyNavigations is true.
             mp.TipoMedioPago = x.TipoMedioPago;
             
-            if (x.TipoMPago == TipoMPago.VALE)
+            if (x.TipoMPago == TipoMPago.Vale)
             {
                 // A voucher not saved yet is cloned and attached as a new entity, so the receipt
                 // line saves its own copy. A saved voucher is linked by its ID.

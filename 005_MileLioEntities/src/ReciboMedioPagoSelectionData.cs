@@ -41,7 +41,7 @@ namespace MileLio.Entities {
             get { return TipoMedioPago == TipoMPago.TarjetaCredito; }
         }
         public bool EsTarjetaFidelizacion {
-            get { return TipoMedioPago == TipoMPago.Fidelizacion; }
+            get { return TipoMedioPago == TipoMPago.TarjetaFidelizacion; }
         }
 
         public decimal ValorCotizacion { get; set; }

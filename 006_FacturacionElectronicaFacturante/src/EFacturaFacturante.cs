@@ -682,7 +682,7 @@ namespace FacturacionElectronica_Facturante
                 res.TipoCFE = tipoDocCFE;
                 // Documents signed only by contingency stay Pendiente until the queue sends them.
                 // Online results are mapped from the service's state id.
-                res.Estado = responseFacturaFirmada.pendienteEnvio != null ? EstadoCFE.Pendiente : ConvertToMileLioEstado(responseFacturaFirmada.documents.First().state.id);
+                res.Estado = responseFacturaFirmada.pendienteEnvio != null ? EstadoCFE.PENDIENTE_FIRMA : ConvertToMileLioEstado(responseFacturaFirmada.documents.First().state.id);
 
                 return res;
             }
@@ -1286,7 +1286,7 @@ namespace FacturacionElectronica_Facturante
             List<SellCondition> sellConditionList = new List<SellCondition>();
             foreach (FacturaMedioPagoSelectionData fp in factura.MediosPagoSinVale)
             {
-                if (fp.TipoMedioPago == TipoMPago.TarjetaCred)
+                if (fp.TipoMedioPago == TipoMPago.TarjetaCredito)
                 {
                     observacionesFacturante += string.Format(" *** Pago Tarjeta: ${0} {1} {2} Cuota/s", fp.Monto, fp.TarjetaNombre, fp.TarjetaCreditoCuotas);
                     // Payment details are appended to both the service comments, separated by
@@ -1627,7 +1627,7 @@ namespace FacturacionElectronica_Facturante
                 {
                     cmd.Parameters.AddWithValue("@idDocument", idFactura);
                     cmd.Parameters.AddWithValue("@jsonRequest", Newtonsoft.Json.JsonConvert.SerializeObject(lstReqFirma));
-                    cmd.Parameters.AddWithValue("@estado", EstadoCFE.Pendiente);
+                    cmd.Parameters.AddWithValue("@estado", EstadoCFE.PENDIENTE_FIRMA);
                     cmd.Parameters.AddWithValue("@mensaje", mensajeError);
 
                     conn.Open();
@@ -1689,7 +1689,7 @@ namespace FacturacionElectronica_Facturante
                 }
 
                 command.Parameters.AddWithValue("@ID_SUCURSAL", posiPoint.IDSucursal);
-                command.Parameters.AddWithValue("@Estado", EstadoCFE.Pendiente);
+                command.Parameters.AddWithValue("@Estado", EstadoCFE.PENDIENTE_FIRMA);
 
                 var listado = new List<ENVIO_PENDIENE_FACTURANTE>();
                 using (SqlDataReader reader = command.ExecuteReader())
@@ -2008,7 +2008,7 @@ namespace FacturacionElectronica_Facturante
                 // unconditionally.
                 command.CommandText = "UPDATE  ENVIO_PENDIENE_FACTURANTE SET Estado=@Estado where ID_DOCUMENTO=@ID_DOCUMENTO and Estado<>@Estado";
                 command.Parameters.AddWithValue("@ID_DOCUMENTO", idDocumento);
-                command.Parameters.AddWithValue("@Estado", EstadoCFE.Firmado);
+                command.Parameters.AddWithValue("@Estado", EstadoCFE.ACEPTADO);
                 command.ExecuteNonQuery();
             }
             //Actualizamos CFE_DATA
@@ -2018,7 +2018,7 @@ namespace FacturacionElectronica_Facturante
                 SqlCommand command = conn.CreateCommand();
                 command.CommandText = "UPDATE  CFE_DATA SET Estado=@Estado where ID_DOCUMENTO=@ID_DOCUMENTO";
                 command.Parameters.AddWithValue("@ID_DOCUMENTO", idDocumento);
-                command.Parameters.AddWithValue("@Estado", EstadoCFE.Firmado);
+                command.Parameters.AddWithValue("@Estado", EstadoCFE.ACEPTADO);
                 command.ExecuteNonQuery();
             }
         }
@@ -2090,13 +2090,13 @@ namespace FacturacionElectronica_Facturante
             switch (estadoCFE)
             {
                 case 1: //authorized
-                    return EstadoCFE.Firmado;
+                    return EstadoCFE.ACEPTADO;
                 case 2: //authorized_from_external_emitter
-                    return EstadoCFE.Firmado;
+                    return EstadoCFE.ACEPTADO;
                 case 3: //authorized_previously
-                    return EstadoCFE.Firmado;
+                    return EstadoCFE.ACEPTADO;
                 case 4: //rejected
-                    return EstadoCFE.Rechazado;
+                    return EstadoCFE.RECHAZADO;
                 default:
                     throw new ErrorDeProgramacionException(StringUtils.FormatString("Estado {0} no esperado por lo que no se puede covertir a mileLio", estadoCFE));
             }

@@ -1015,7 +1015,7 @@ namespace ZaltaRio
                         {
                             // The control flag is true, so DeleteFactura first re-reads the row
                             // with its own connection and refuses to delete a row with a security
-                            // code unless its state maps to ACEPTADO_CON_ERROR, which "ER" does.
+                            // code unless its state maps to RECHAZADO, which "ER" does.
                             this.DeleteFactura(idFactura, true);
                             return null;
                         }
@@ -1084,7 +1084,7 @@ namespace ZaltaRio
 
         /// <summary>
         /// Maps database states to EstadoCFE. Null or blank counts as pending. Several codes
-        /// collapse into FIRMADO or ACEPTADO_CON_ERROR, and any unlisted code throws, so a new
+        /// collapse into ESPERANDO_RESULTADO or RECHAZADO, and any unlisted code throws, so a new
         /// state written by the signer fails here until it is added.
         /// </summary>
         private EstadoCFE ConvertToMileLioEstado(string estadoCFE)
@@ -1100,23 +1100,23 @@ namespace ZaltaRio
                 case "PF":
                     return EstadoCFE.PENDIENTE_FIRMA;
                 case "FS":
-                    return EstadoCFE.FIRMADO;
+                    return EstadoCFE.ESPERANDO_RESULTADO;
                 case "PS":
-                    return EstadoCFE.FIRMADO;
+                    return EstadoCFE.ESPERANDO_RESULTADO;
                 case "CT":
-                    return EstadoCFE.FIRMADO;
+                    return EstadoCFE.ESPERANDO_RESULTADO;
                 case "AE":
-                    return EstadoCFE.FIRMADO_APROBADO;
+                    return EstadoCFE.ACEPTADO;
                 case "CE":
-                    return EstadoCFE.CONSULTA_PARA_ENVIO;
+                    return EstadoCFE.ESPERANDO_RESULTADO;
                 case "BE":
-                    return EstadoCFE.ACEPTADO_CON_ERROR;
+                    return EstadoCFE.RECHAZADO;
                 case "BS":
-                    return EstadoCFE.ACEPTADO_CON_ERROR;
+                    return EstadoCFE.RECHAZADO;
                 case "ER":
-                    return EstadoCFE.ACEPTADO_CON_ERROR;
+                    return EstadoCFE.RECHAZADO;
                 case "SL":
-                    return EstadoCFE.ACEPTADO_CON_ERROR;
+                    return EstadoCFE.RECHAZADO;
                 default:
                     throw new ErrorDeProgramacionException(StringUtils.FormatString("Estado {0} no esperado por lo que no se puede covertir a mileLio", estadoCFE));
 
@@ -1485,10 +1485,10 @@ namespace ZaltaRio
                     if (controlarFacturaNoFirmada)
                     {
                         // With control on, a row that has a security code is protected unless its
-                        // state maps to ACEPTADO_CON_ERROR.
+                        // state maps to RECHAZADO.
                         var estado = this.ReadFirmaResult(idFactura, connection, false, false);
                         if (estado != null && !estado.CodSeguridad.IsNullOrWhiteSpace()
-                            && estado.Estado != EstadoCFE.ACEPTADO_CON_ERROR)
+                            && estado.Estado != EstadoCFE.RECHAZADO)
                         {
                             throw new BusinessException(StringUtils.FormatString("La factura REF:{0} ya está firmada con código de seguridad {1} por lo que no puede ser eliminada. Comuníquese con soporte", idFactura, estado.CodSeguridad), ExceptionType.UserInterface);
                         }

@@ -576,7 +576,7 @@ namespace MileLio.Server.BL
             // resolves without a separate query per coupon.
             Context.UsuarioSet.Where(x => idsUsuarios.Contains((long?)x.IDUsuario)).ToList();
 
-            var toMatch = Context.EmptyFacturaMedioPagoSet.Where(x => x.TipoMedioPago.tMedioPago == (int)tMedioPago.tMedioPago_TarjetaCredito
+            var toMatch = Context.EmptyFacturaMedioPagoSet.Where(x => x.TipoMedioPago.tMedioPago == (int)TipoMPago.TarjetaCredito
                         && x.Factura.FechaDocumento >= fechaDesde.Value
                         && x.Factura.FechaDocumento <= fechaHasta.Value
                         && (idMoneda == -1 || (x.IDMoneda == (long)idMoneda))
@@ -599,7 +599,7 @@ namespace MileLio.Server.BL
                             x.Factura.Sucursal.Nombre
                         }).ToList();
 
-            var toMatchRec = Context.EmptyReciboMedioPagoSet.Where(x => x.TipoMedioPago.tMedioPago == (int)tMedioPago.tMedioPago_TarjetaCredito
+            var toMatchRec = Context.EmptyReciboMedioPagoSet.Where(x => x.TipoMedioPago.tMedioPago == (int)TipoMPago.TarjetaCredito
                     && x.Recibo.FechaDocumento >= fechaDesde.Value
                     && x.Recibo.FechaDocumento <= fechaHasta.Value
                     && (idMoneda == -1 || (x.IDMoneda == (long)idMoneda))

@@ -42,7 +42,7 @@ namespace MileLio.Common.BL.ParamObjects
             {
                 // Account payments show the converter's label instead of the stored payment-method
                 // name.
-                if (TipoMedioPagoTipo == TipoMPago.Cuenta)
+                if (TipoMedioPagoTipo == TipoMPago.CuentaCorriente)
                     return (string)TipoMPConverter.Convert(TipoMedioPagoTipo, null, null, null);
                 return TipoMedioPago;
             }

@@ -527,19 +527,19 @@ namespace MileLio.ImpresionFiscal
                             var nombreMP = "";
                             switch (mpago.TipoMPago)
                             {
-                                case MileLio.Commons.Utils.TipoMPago.TARJETA: 
+                                case MileLio.Commons.Utils.TipoMPago.TarjetaCredito: 
                                     nombreMP = mpago.TipoMedioPagoDesc;
                                     break;
-                                case MileLio.Commons.Utils.TipoMPago.CAJA:
+                                case MileLio.Commons.Utils.TipoMPago.OtroMedioPago:
                                     nombreMP = mpago.Descripcion;
                                     break;
-                                case MileLio.Commons.Utils.TipoMPago.CUENTACORRIENTE:
+                                case MileLio.Commons.Utils.TipoMPago.CuentaCorriente:
                                     nombreMP = mpago.TipoMedioPagoDesc + " " + mpago.Descripcion;
                                     break;
-                                case MileLio.Commons.Utils.TipoMPago.MONEDEXT:
+                                case MileLio.Commons.Utils.TipoMPago.EfectivoExt:
                                     nombreMP = mpago.Descripcion;
                                     break;
-                                case MileLio.Commons.Utils.TipoMPago.EFECTIVO:
+                                case MileLio.Commons.Utils.TipoMPago.Efectivo:
                                     nombreMP = mpago.Descripcion;
                                     break;
                                 default:
