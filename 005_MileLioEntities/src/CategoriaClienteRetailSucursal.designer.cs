@@ -1,8 +1,8 @@
 namespace MileLio.Entities
 {
     using System;
-    using System.Data.Objects;
-    using System.Data.Objects.DataClasses;
+    using System.Data.Entity.Core.Objects;
+    using System.Data.Entity.Core.Objects.DataClasses;
     using System.Linq;
     using System.Collections.Generic;
     using System.Runtime.Serialization;

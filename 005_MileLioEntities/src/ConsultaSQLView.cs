@@ -3,9 +3,9 @@ namespace MileLio.Entities
 	using System;
 	using System.Collections.Generic;
 	using System.Data.Common;
-	using System.Data.EntityClient;
-	using System.Data.Objects;
-	using System.Data.Objects.DataClasses;
+	using System.Data.Entity.Core.EntityClient;
+	using System.Data.Entity.Core.Objects;
+	using System.Data.Entity.Core.Objects.DataClasses;
 	using System.Linq;
 	using System.Runtime.Serialization;
 	using System.Xml.Serialization;

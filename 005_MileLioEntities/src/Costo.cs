@@ -1,6 +1,6 @@
 using System;
-using System.Data.Objects.DataClasses;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects.DataClasses;
+using System.Data.Entity.Core.Objects;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.ComponentModel;

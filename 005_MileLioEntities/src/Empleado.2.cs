@@ -4,7 +4,7 @@ using MileLio.Commons;
 using MileLio.Commons.Exceptions.Validation;
 using MileLio.Commons.Utils;
 using System.Linq.Expressions;
-using System.Data.Objects.DataClasses;
+using System.Data.Entity.Core.Objects.DataClasses;
 using MileLio.Commons.Interfaces;
 
 namespace MileLio.Entities

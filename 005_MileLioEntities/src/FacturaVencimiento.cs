@@ -1,7 +1,7 @@
 namespace MileLio.Entities
 {
     using System;
-    using System.Data.Objects.DataClasses;
+    using System.Data.Entity.Core.Objects.DataClasses;
     using System.Collections.Generic;
     using System.Collections.Specialized;
     using System.ComponentModel;

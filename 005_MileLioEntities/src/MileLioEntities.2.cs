@@ -1,9 +1,9 @@
 namespace MileLio.Entities
 {
     using System.Data;
-    using System.Data.Objects;
-    using System.Data.Objects.DataClasses;
-    using System.Data.EntityClient;
+    using System.Data.Entity.Core.Objects;
+    using System.Data.Entity.Core.Objects.DataClasses;
+    using System.Data.Entity.Core.EntityClient;
     
     /// <summary>
     /// No Metadata Documentation available.

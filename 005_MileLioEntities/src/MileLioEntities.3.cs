@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.EntityClient;
+using System.Data.Entity.Core.EntityClient;
 using System.Data.SqlClient;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Utils;

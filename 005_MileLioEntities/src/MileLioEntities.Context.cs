@@ -1,8 +1,8 @@
 namespace MileLio.Entities
 {
     using System.Linq;
-    using System.Data.Objects;
-    using System.Data.EntityClient;
+    using System.Data.Entity.Core.Objects;
+    using System.Data.Entity.Core.EntityClient;
     
     public partial class MileLioEntities : ObjectContext
     {

@@ -6,7 +6,7 @@ namespace MileLio.Entities
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using System.Data.Metadata.Edm;
+    using System.Data.Entity.Core.Metadata.Edm;
     using System.Linq.Expressions;
 
     public partial class Pedido : ISTEntity

@@ -2,8 +2,8 @@ namespace MileLio.Entities
 {
     using System;
     using System.ComponentModel;
-    using System.Data.Objects;
-    using System.Data.Objects.DataClasses;
+    using System.Data.Entity.Core.Objects;
+    using System.Data.Entity.Core.Objects.DataClasses;
     using System.Linq;
     using System.Runtime.Serialization;
     using MileLio.Commons.Exceptions.Validation;

@@ -1,6 +1,6 @@
 namespace MileLio.Entities
 {
-    using System.Data.Objects.DataClasses;
+    using System.Data.Entity.Core.Objects.DataClasses;
     using MileLio.Commons.Utils;
 
 

@@ -3,12 +3,12 @@ namespace MileLio.Entities
     using System;
     using System.ComponentModel;
     using System.Collections.Specialized;
-    using System.Data.Objects.DataClasses;
+    using System.Data.Entity.Core.Objects.DataClasses;
     using System.Runtime.Serialization;
     using System.Collections.Generic;
     using MileLio.Commons.Utils;
     using MileLio.Commons.Interfaces;
-    using System.Data.Objects;
+    using System.Data.Entity.Core.Objects;
     using MileLio.Commons.Exceptions.Validation;
     /// <summary>
     /// IsReference keeps object identity across serialization. A TipoMedioPago refers to another

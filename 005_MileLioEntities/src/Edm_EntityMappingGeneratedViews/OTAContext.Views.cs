@@ -1,6 +1,6 @@
 namespace Edm_EntityMappingGeneratedViews
 {
-    using System.Data.Mapping;
+    using System.Data.Entity.Core.Mapping;
     
     #pragma warning disable 1591
     

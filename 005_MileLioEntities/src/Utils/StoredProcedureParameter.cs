@@ -2,7 +2,7 @@ using MileLio.Commons.Exceptions;
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.EntityClient;
+using System.Data.Entity.Core.EntityClient;
 using System.Data.SqlClient;
 
 namespace MileLio.Entities.Utils
