@@ -356,7 +356,7 @@ namespace MileLio.Branch.BL
 				var rucImportado = Empresa.NroRegImpositivo.TrimStart('0');
 				if (!rucEmpresa.Equals(rucImportado))
 				{
-					throw new BusinessException("El CAE importado no corresponde a la empresa {0} ({1}). Rut Importado: {2}".FormatString(Empresa.Nombre, Empresa.NroRegImpositivo, RucE),ExceptionType.Generic);
+					throw new BusinessException("El CAE importado no corresponde a la empresa {0} ({1}). Rut Importado: {2}".FormatString(Empresa.Nombre, Empresa.NroRegImpositivo, RucE),ExceptionType.ERROR);
 				}
 
 				using (var ctx = CreateNewContext())
@@ -398,7 +398,7 @@ namespace MileLio.Branch.BL
 				// Any other failure goes through the common handler.
 				if(ex.Message.Contains("PRIMARY KEY"))
 				{					
-					throw new BusinessException(ex.Message, ExceptionType.Duplicate);
+					throw new BusinessException(ex.Message, ExceptionType.ERROR);
 				}
 				else
 				{

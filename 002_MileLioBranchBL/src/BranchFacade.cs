@@ -341,9 +341,9 @@ namespace MileLio.Branch.BL
                     // A missing parameter and a blank value are treated the same. Both stop the
                     // build with a configuration error, not a connection failure later.
                     if (userpar == null || userpar.GetString().IsNullOrWhiteSpace())
-                        throw new BusinessException("No se definió el parámetro USUARIO_SINCRONIZACION en mileLio Manager", ExceptionType.Configuration);
+                        throw new BusinessException("No se definió el parámetro USUARIO_SINCRONIZACION en mileLio Manager", ExceptionType.CONFIGURACION);
                     if (passwordpar == null || passwordpar.GetString().IsNullOrWhiteSpace())
-                        throw new BusinessException("No se definió el parámetro PASSWORD_SINCRONIZACION en mileLio Manager", ExceptionType.Configuration);
+                        throw new BusinessException("No se definió el parámetro PASSWORD_SINCRONIZACION en mileLio Manager", ExceptionType.CONFIGURACION);
 
                     string user = userpar.GetString();
                     string password = passwordpar.GetString();
@@ -361,9 +361,9 @@ namespace MileLio.Branch.BL
                     // Both publisher values must be non-blank after the host substitution above,
                     // or no connection string is built.
                     if (publisherDB.IsNullOrWhiteSpace())
-                        throw new BusinessException("Error al obtener el parámetro del Servidor Central: CONFIG_DB_PARAM_PUBLISHER_DB", ExceptionType.Configuration);
+                        throw new BusinessException("Error al obtener el parámetro del Servidor Central: CONFIG_DB_PARAM_PUBLISHER_DB", ExceptionType.CONFIGURACION);
                     if (publisherServer.IsNullOrWhiteSpace())
-                        throw new BusinessException("Error al obtener el parámetro del Servidor Central: CONFIG_DB_PARAM_PUBLISHER_SERVER_NAME", ExceptionType.Configuration);
+                        throw new BusinessException("Error al obtener el parámetro del Servidor Central: CONFIG_DB_PARAM_PUBLISHER_SERVER_NAME", ExceptionType.CONFIGURACION);
 
                     // The result is an Entity Framework connection string that wraps a SQL Server
                     // provider string, so the metadata resource names must match the EFModel

@@ -102,7 +102,7 @@ namespace MileLio.Branch.BL
             // A voucher created from an invoice needs the invoice's customer, since vouchers are
             // searched by customer ID.
             if (factura.Cliente == null)
-                throw new BusinessException(Messages.CreacionVale_ClienteNotSetted, ExceptionType.NoApply);
+                throw new BusinessException(Messages.CreacionVale_ClienteNotSetted, ExceptionType.ERROR);
             return CreateVale(factura.GetReferenceEntityID(x => x.Cliente), idMoneda, monto, CommonFacade.FechaActual(), idTipoDoc, numero);
         }
 
@@ -231,7 +231,7 @@ namespace MileLio.Branch.BL
             ParametroInst parametro = cfgMgr.GetValorParametro(Sucursal, ParametrosCodes.DIAS_ACEPT_VALE_VENC, true);
             // A missing branch parameter is treated as a configuration error rather than a
             // refusal.
-            if (parametro is null) throw new BusinessException(String.Format(ExceptionsMsgs.ParameterNotConfigured, ParametrosCodes.DIAS_ACEPT_VALE_VENC), ExceptionType.Application);
+            if (parametro is null) throw new BusinessException(String.Format(ExceptionsMsgs.ParameterNotConfigured, ParametrosCodes.DIAS_ACEPT_VALE_VENC), ExceptionType.ERROR);
 
             var dias = parametro.GetInt();
 

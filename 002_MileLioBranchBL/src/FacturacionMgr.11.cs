@@ -58,11 +58,11 @@ namespace MileLio.Branch.BL
       // because the new documents are attached to its current opening.
       long? idCajaAcumula = Context.EmptyPOSSet.Where(x => x.IDPOS == Pos.ID).Select(x => x.IDCajaAcumula).FirstOrDefault();
       if (idCajaAcumula == null)
-        throw new BusinessException(ExceptionsMsgs.AnulacionFactura_PosSinCaja, ExceptionType.Warning);
+        throw new BusinessException(ExceptionsMsgs.AnulacionFactura_PosSinCaja, ExceptionType.WARNING);
 
       var infoCaja = new FacturacionCommonMgr(Context, CallerUser, Empresa, Sucursal).GetAperturaCajaActual(Pos);
       if (infoCaja == null)
-        throw new BusinessException(ExceptionsMsgs.AnulacionFactura_CajaCerrada, ExceptionType.Error);
+        throw new BusinessException(ExceptionsMsgs.AnulacionFactura_CajaCerrada, ExceptionType.ERROR);
 
 
 
@@ -87,7 +87,7 @@ namespace MileLio.Branch.BL
       // maximum amount are optional and may be left unset.
       if (tipoDocumentoDevIVAParam == null || medioPagoDevIVAParam == null || codBarrasProdDevIvaParam == null || tipoDocumentoDevIVAParam.GetIDEntidad() == null ||
             medioPagoDevIVAParam.GetIDEntidad() == null || string.IsNullOrWhiteSpace(codBarrasProdDevIvaParam.GetString()))
-        throw new BusinessException(string.Format(ExceptionsMsgs.DevPromoTarjeta_NotConfigured, Sucursal.Nombre), ExceptionType.Warning);
+        throw new BusinessException(string.Format(ExceptionsMsgs.DevPromoTarjeta_NotConfigured, Sucursal.Nombre), ExceptionType.WARNING);
 
       long idTipoContraDoc = tipoDocumentoDevIVAParam.GetIDEntidad().Value;
       TipoDocumento tipoContraDoc = Context.TipoDocumentoSet.Where(x => x.IDTipoDocumento == idTipoContraDoc).First();
@@ -111,7 +111,7 @@ namespace MileLio.Branch.BL
       }
 
       if (sku == null)
-        throw new BusinessException(string.Format(ExceptionsMsgs.SKUNotFound_CodBarras, codBarrasProdDevIvaParam.GetString()), ExceptionType.Warning);
+        throw new BusinessException(string.Format(ExceptionsMsgs.SKUNotFound_CodBarras, codBarrasProdDevIvaParam.GetString()), ExceptionType.WARNING);
 
       // One credit document is created per original invoice. Every payment of that invoice becomes
       // one line of it.
@@ -240,7 +240,7 @@ namespace MileLio.Branch.BL
       fact.Direccion = direccionCliente;
       // Documents of a registered-taxpayer type never carry a tax registration number. Otherwise
       // the linked customer's number wins over the one copied from the original invoice.
-      fact.NumRegImpositivo = tipoContraDoc.CondicionIVA == CondicionIVA.ResponsableInscripto ? null : clienteContraDoc != null ? clienteContraDoc.NumeroRegistroImpositivo : numeroRegistroImpositivoCliente;
+      fact.NumRegImpositivo = tipoContraDoc.CondicionIVA == CondicionIVA.RespInscripto ? null : clienteContraDoc != null ? clienteContraDoc.NumeroRegistroImpositivo : numeroRegistroImpositivoCliente;
       fact.Observaciones = string.Format(Messages.DevTarjetaCreditoPromo_Observaciones, nombreTarjeta);
       fact.Suspendida = false;
       fact.TipoFactura = TipoFactura.Venta;

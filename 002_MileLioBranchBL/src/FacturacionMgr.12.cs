@@ -45,7 +45,7 @@ namespace MileLio.Branch.BL
             // the invoice is tied to that opening.
             if (aperturaCaja == null)
             {
-                throw new BusinessException(ExceptionsMsgs.AnulacionFactura_CajaCerrada, ExceptionType.Warning);
+                throw new BusinessException(ExceptionsMsgs.AnulacionFactura_CajaCerrada, ExceptionType.WARNING);
             }
 
 
@@ -78,7 +78,7 @@ namespace MileLio.Branch.BL
                 // The item used for each interest line is configured by barcode. A missing or
                 // blank parameter stops the process.
                 if (pinst == null || StringUtils.IsNullOrWhiteSpace(pinst.GetString()))
-                    throw new BusinessException("No se definió el parámetro 'ART_FACTURAR_POR_MORA'", ExceptionType.MandatoryProcessFailure);
+                    throw new BusinessException("No se definió el parámetro 'ART_FACTURAR_POR_MORA'", ExceptionType.ERROR);
 
                 var prodMgr = new ProductoCommonMgr(Context, this.CallerUser, Empresa, Sucursal);
                 var skus = prodMgr.GetSKUsEmpresaByCodigoBarras(new List<string>() { pinst.GetString() }, null, null, null, true, false, false);
@@ -86,7 +86,7 @@ namespace MileLio.Branch.BL
 
                 if (null == sku)
                 {
-                    throw new BusinessException("No se encontro el artículo con Código de Barras: " + pinst.GetString(), ExceptionType.MandatoryProcessFailure);
+                    throw new BusinessException("No se encontro el artículo con Código de Barras: " + pinst.GetString(), ExceptionType.ERROR);
                 }
 
                 decimal tasaMoraAnual = 0;
@@ -97,13 +97,13 @@ namespace MileLio.Branch.BL
                 {
                     paramTasaMora = confMgr.GetValorParametro(Sucursal, ParametrosCodes.TASA_MORA_MONEDA_LOCAL, true);
                     if (paramTasaMora == null)
-                        throw new BusinessException("No se definió el parámetro 'TASA_MORA_MONEDA_LOCAL'", ExceptionType.MandatoryProcessFailure);
+                        throw new BusinessException("No se definió el parámetro 'TASA_MORA_MONEDA_LOCAL'", ExceptionType.ERROR);
                 }
                 else
                 {
                     paramTasaMora = confMgr.GetValorParametro(Sucursal, ParametrosCodes.TASA_MORA_MONEDA_EXTRANJERA, true);
                     if (paramTasaMora == null)
-                        throw new BusinessException("No se definió el parámetro 'TASA_MORA_MONEDA_EXTRANJERA'", ExceptionType.MandatoryProcessFailure);
+                        throw new BusinessException("No se definió el parámetro 'TASA_MORA_MONEDA_EXTRANJERA'", ExceptionType.ERROR);
                 }
 
                 tasaMoraAnual = paramTasaMora.GetDecimal();
@@ -189,14 +189,14 @@ namespace MileLio.Branch.BL
             var aperturaCaja = GetAperturaCajaActual();
 
             if (aperturaCaja == null)
-                throw new BusinessException(Messages.MovimientoCaja_CajaCerrada, ExceptionType.Warning);
+                throw new BusinessException(Messages.MovimientoCaja_CajaCerrada, ExceptionType.WARNING);
 
             FacturacionCommonMgr facCommonMgr = new FacturacionCommonMgr(Context, this.CallerUser, Empresa, Sucursal);
             var factura = facCommonMgr.GetFactura(facturaID);
             if (factura.Suspendida)
-                throw new BusinessException(Messages.Impresion_TicketCambio_FacturaSuspendida, ExceptionType.Validation);
+                throw new BusinessException(Messages.Impresion_TicketCambio_FacturaSuspendida, ExceptionType.VALIDATION);
             if (!factura.FechaImpresion.HasValue)
-                throw new BusinessException(Messages.Impresion_TicketCambio_FacturaTemporal, ExceptionType.Validation);
+                throw new BusinessException(Messages.Impresion_TicketCambio_FacturaTemporal, ExceptionType.VALIDATION);
 
             var confMgr = new ConfiguracionCommonMgr(Context, this.CallerUser, Empresa, Sucursal);
 
@@ -220,9 +220,9 @@ namespace MileLio.Branch.BL
                                                                     true);
 
                 if (paramHeader == null)
-                    throw new BusinessException(Messages.Impresion_TicketCambio_ParamHEADER_NoDefinido, ExceptionType.Validation);
+                    throw new BusinessException(Messages.Impresion_TicketCambio_ParamHEADER_NoDefinido, ExceptionType.VALIDATION);
                 if (paramFooter == null)
-                    throw new BusinessException(Messages.Impresion_TicketCambio_ParamFOOTER_NoDefinido, ExceptionType.Validation);
+                    throw new BusinessException(Messages.Impresion_TicketCambio_ParamFOOTER_NoDefinido, ExceptionType.VALIDATION);
 
                 Imprimible imprimible = null;
                 DevExpress.XtraReports.UI.XtraReport printer = null;
@@ -394,7 +394,7 @@ namespace MileLio.Branch.BL
                     throw new BusinessException("Error al cargar la impresión customizada: " +
                                                 mapeoImpresoras.ImplImprimible.Value +
                                                 ". Actualice las extensiones y reinicie la aplicación.\nSi el error persiste comuníquese con soporte",
-                                                ExceptionType.MandatoryProcessFailure);
+                                                ExceptionType.ERROR);
                 }
 
                 imprimible.PrintVoucherTC(factura, medioPagoTC, mapeoImpresoras.GetParamsImpresora());
@@ -440,7 +440,7 @@ namespace MileLio.Branch.BL
                 imprimible.PrintTest(mapeo.NombreImpresoraSistema);
             }
             else
-                throw new BusinessException("No hay una impresora de Ticket de Cambio configurada para realizar la prueba de Impresión", ExceptionType.Warning);
+                throw new BusinessException("No hay una impresora de Ticket de Cambio configurada para realizar la prueba de Impresión", ExceptionType.WARNING);
 
         }
 

@@ -123,7 +123,7 @@ namespace MileLio.Branch.BL
 
             if (tipoMov == null)
             {
-                throw new BusinessException(StringUtils.FormatString(ExceptionsMsgs.TipoMovimientoCaja_NotFound, "REMESA"), ExceptionType.BusinessException);
+                throw new BusinessException(StringUtils.FormatString(ExceptionsMsgs.TipoMovimientoCaja_NotFound, "REMESA"), ExceptionType.ERROR);
             }
 
             foreach (var valor in valores)
@@ -176,14 +176,14 @@ namespace MileLio.Branch.BL
                     var posDestino = Context.EmptyPOSSet.Where(x => x.IDCajaAcumula == idCajaDestino.Value).FirstOrDefault();
                     if (posDestino == null)
                     {
-                        throw new BusinessException(StringUtils.FormatString("No se encontró un POS asociado a la caja {0}", idCajaDestino.Value), ExceptionType.BusinessException);
+                        throw new BusinessException(StringUtils.FormatString("No se encontró un POS asociado a la caja {0}", idCajaDestino.Value), ExceptionType.ERROR);
                     }
                     var arqueoActual = new Common.BL.FacturacionCommonMgr(this.Context, this.CallerUser, this.Empresa, this.Sucursal).GetAperturaCajaActual(posDestino);
 
 
                     if (arqueoActual == null)
                     {
-                        throw new BusinessException(StringUtils.FormatString("La caja {0} no está abierta", idCajaDestino.Value), ExceptionType.BusinessCriticalException);
+                        throw new BusinessException(StringUtils.FormatString("La caja {0} no está abierta", idCajaDestino.Value), ExceptionType.ERROR);
                     }
 
                     var descManualMov = valor.Nombre.TrimOrEmpty() + " | " + descripcion.TrimOrEmpty() + StringUtils.FormatString(" Desde Caja {0}", valor.ArqueoCaja.Caja.NombreCaja);
@@ -228,7 +228,7 @@ namespace MileLio.Branch.BL
             // rejects the split.
             if (montoFormados != monto)
             {
-                throw new BusinessException(Messages.CompensacionMedioPago_MontoNoCoincide, ExceptionType.BusinessCriticalException);
+                throw new BusinessException(Messages.CompensacionMedioPago_MontoNoCoincide, ExceptionType.ERROR);
             }
 
             var tipoMov = Context.EmptyTipoMovimientoCajaSet.Where(x => x.InternoSistema && x.Codigo == "COMP_MEDIO_PAGO").First();

@@ -66,7 +66,7 @@ namespace MileLio.Branch.BL
                                 .Facturacion_Manual_Existe_NumeroPosteriorYFechaAnterior,
                             registroPosterior.SerieInterna,
                             registroPosterior.NumeroInterno,
-                            registroPosterior.FechaDocumento), ExceptionType.Warning);
+                            registroPosterior.FechaDocumento), ExceptionType.WARNING);
                     }
                 }
                 else
@@ -75,7 +75,7 @@ namespace MileLio.Branch.BL
                             .Facturacion_Manual_Existe_NumeroAnteriorYFechaPosterior,
                         registroAnterior.SerieInterna,
                         registroAnterior.NumeroInterno,
-                        registroAnterior.FechaDocumento), ExceptionType.Warning);
+                        registroAnterior.FechaDocumento), ExceptionType.WARNING);
                 }
             }
         }

@@ -46,20 +46,20 @@ namespace MileLio.Branch.BL
                 depositoFacturacion = Context.EmptyDepositoSet.Where(x => x.IDDeposito == idDepositoFacturacion.ID).First();
 
                 if (depositoFacturacion.IDUbicacionDefault == null)
-                    throw new BusinessException(StringUtils.FormatString(ExceptionsMsgs.Facturacion_DepositoVentasSucursal_MalConfigurado, Sucursal.Nombre), ExceptionType.Internal);
+                    throw new BusinessException(StringUtils.FormatString(ExceptionsMsgs.Facturacion_DepositoVentasSucursal_MalConfigurado, Sucursal.Nombre), ExceptionType.ERROR);
 
             }
             else
             {
                 if (Sucursal.DepositoVentas == null || Sucursal.DepositoVentas.IDUbicacionDefault == null)
-                    throw new BusinessException(StringUtils.FormatString(ExceptionsMsgs.Facturacion_DepositoVentasSucursal_MalConfigurado, Sucursal.Nombre), ExceptionType.Internal);
+                    throw new BusinessException(StringUtils.FormatString(ExceptionsMsgs.Facturacion_DepositoVentasSucursal_MalConfigurado, Sucursal.Nombre), ExceptionType.ERROR);
 
                 depositoFacturacion = Sucursal.DepositoVentas;
                 idDepositoFacturacion = depositoFacturacion.GetEntityID();
             }
 
             if (depositoFacturacion == null)
-                throw new BusinessException(Messages.Facturacion_DepositoVentasNoConfigurado, ExceptionType.Validation);
+                throw new BusinessException(Messages.Facturacion_DepositoVentasNoConfigurado, ExceptionType.VALIDATION);
 
             #endregion
 
@@ -69,7 +69,7 @@ namespace MileLio.Branch.BL
 
             // Credit documents require a customer.
             if (tipoDocumento.EsCredito && factura.Cliente == null && factura.IDCliente == null)
-                throw new BusinessException(ExceptionsMsgs.Facturacion_SelectClienteFacturaCredito, ExceptionType.Internal);
+                throw new BusinessException(ExceptionsMsgs.Facturacion_SelectClienteFacturaCredito, ExceptionType.ERROR);
 
             // Manual documents keep the date they were given and are rejected when their series
             // and number already exist. Other documents are always dated now.
@@ -84,7 +84,7 @@ namespace MileLio.Branch.BL
                 if (idDocMan != null)
                 {
                     string nombreDocumento = factura.TipoDocumento != null ? factura.TipoDocumento.Nombre : Context.EmptyTipoDocumentoSet.Where(x => x.IDTipoDocumento == factura.IDTipoDocumento).Select(x => x.Nombre).First();
-                    throw new BusinessException(StringUtils.FormatString(Messages.DocumentoManual_ExisteSerieNumero, nombreDocumento, factura.SerieInterna, factura.NumeroInterno, idDocMan.ToString()), ExceptionType.Internal);
+                    throw new BusinessException(StringUtils.FormatString(Messages.DocumentoManual_ExisteSerieNumero, nombreDocumento, factura.SerieInterna, factura.NumeroInterno, idDocMan.ToString()), ExceptionType.ERROR);
                 }
                 this.CheckFacturaManualSerieNumeroFecha(factura);
                 #endregion
@@ -96,7 +96,7 @@ namespace MileLio.Branch.BL
             // A form line count of 0 means there is no line limit.
             if (tipoDocumento.CantLineasFormulario != 0 && factura.CantLineas > tipoDocumento.CantLineasFormulario)
             {
-                throw new BusinessException(string.Format(Messages.Facturacion_LimiteLineas, tipoDocumento.Nombre, tipoDocumento.CantLineasFormulario), ExceptionType.Validation);
+                throw new BusinessException(string.Format(Messages.Facturacion_LimiteLineas, tipoDocumento.Nombre, tipoDocumento.CantLineasFormulario), ExceptionType.VALIDATION);
             }
 
             if (tipoDocumento.Modo == ModoTipoDocumento.Fiscal)
@@ -106,7 +106,7 @@ namespace MileLio.Branch.BL
                 {
                     NumRegImpositivoResult res = NumRegImpositivoUtils.ValidarCUIT(factura.NumRegImpositivo);
                     if (!res.IsValid)
-                        throw new BusinessException(res.Message, ExceptionType.Validation);
+                        throw new BusinessException(res.Message, ExceptionType.VALIDATION);
                 }
             }
 
@@ -163,7 +163,7 @@ namespace MileLio.Branch.BL
 
             if (totalPagos < factura.TotalFinalIVAIncl)
             {
-                throw new BusinessException(Messages.Facturacion_TotalNoPago, ExceptionType.Validation);
+                throw new BusinessException(Messages.Facturacion_TotalNoPago, ExceptionType.VALIDATION);
             }
 
 
@@ -195,20 +195,20 @@ namespace MileLio.Branch.BL
                 // returns. The units limit is checked for every non-annulment.
                 if (emp.MontoRestanteMes < new ProductoCommonMgr(Context, base.CallerUser, this.Empresa, this.Sucursal).ConvertPrecio(factura.TotalFinalIVAIncl, factura.GetReferenceEntityID(x => x.Moneda), Empresa.Moneda.GetEntityID(), false) && !tipoDocumento.EsDevolucion)
                 {
-                    throw new BusinessException(Messages.Facturacion_LimiteEmpleadoMes_MonedaLocal, ExceptionType.Validation);
+                    throw new BusinessException(Messages.Facturacion_LimiteEmpleadoMes_MonedaLocal, ExceptionType.VALIDATION);
                 }
                 if (emp.UnidadesRestantesMes < factura.TotalArticulos)
                 {
-                    throw new BusinessException(Messages.Facturacion_LimiteEmpleadoMes_Unidades, ExceptionType.Validation);
+                    throw new BusinessException(Messages.Facturacion_LimiteEmpleadoMes_Unidades, ExceptionType.VALIDATION);
                 }
                 #endregion
             }
             // VAT-registered documents require a tax number, a company name and an address.
-            if (tipoDocumento.CondicionIVA == CondicionIVA.InscriptoIVA)
+            if (tipoDocumento.CondicionIVA == CondicionIVA.RespInscripto)
             {
                 if (StringUtils.IsNullOrWhiteSpace(factura.NumRegImpositivo) || StringUtils.IsNullOrWhiteSpace(factura.EmpresaCliente) || StringUtils.IsNullOrWhiteSpace(factura.Direccion))
                 {
-                    throw new BusinessException(Messages.Facturacion_ConvicionIVA_Inscriptio_RUT_Empresa_Direccion_Empty, ExceptionType.Validation);
+                    throw new BusinessException(Messages.Facturacion_ConvicionIVA_Inscriptio_RUT_Empresa_Direccion_Empty, ExceptionType.VALIDATION);
                 }
             }
 
@@ -258,7 +258,7 @@ namespace MileLio.Branch.BL
                         if (mpVale.UsoValeVencidoAutorizadoPor == null)
                         {
                             if (!new DocumentoMgr(Context, CallerUser, Sucursal, Pos).CanUseValeVencidoAutomaticamente(mpVale))
-                                throw new BusinessException(StringUtils.FormatString(Messages.Facturacion_ValeVencidoNoAutorizado, mpVale.ToString()), ExceptionType.Validation);
+                                throw new BusinessException(StringUtils.FormatString(Messages.Facturacion_ValeVencidoNoAutorizado, mpVale.ToString()), ExceptionType.VALIDATION);
                         }
                     }
 
@@ -318,7 +318,7 @@ namespace MileLio.Branch.BL
                 // A sold vale cannot have a zero amount.
                 if (factura.ValeVendido.MontoIVAInc == 0)
                 {
-                    throw new BusinessException(Messages.Facturacion_ValeVendidoMontoCero, ExceptionType.Internal);
+                    throw new BusinessException(Messages.Facturacion_ValeVendidoMontoCero, ExceptionType.ERROR);
                 }
 
                 if (factura.IDCliente != null)
@@ -371,11 +371,11 @@ namespace MileLio.Branch.BL
             if (ret.VueltoValeEnMonedaFactura > 0)
             {
                 if (factura.IDCliente == null)
-                    throw new BusinessException(Messages.CreacionVale_ClienteNotSetted, ExceptionType.Validation);
+                    throw new BusinessException(Messages.CreacionVale_ClienteNotSetted, ExceptionType.VALIDATION);
 
                 TipoDocumento tipoDocVale = GetTipoDocumentoValeAutoGenerado(tipoDocumento);
                 if (tipoDocVale == null)
-                    throw new BusinessException(Messages.CreacionVale_TipoDocVale_NoDefinido, ExceptionType.Validation);
+                    throw new BusinessException(Messages.CreacionVale_TipoDocVale_NoDefinido, ExceptionType.VALIDATION);
 
                 Vale valeGenerado = null;
                 if (valeManual != null)
@@ -433,7 +433,7 @@ namespace MileLio.Branch.BL
             Tuple<EntityID<ArqueoCaja>, DateTime> apertura = new FacturacionMgr(Context, base.CallerUser, base.Sucursal, base.Pos).GetAperturaCajaActual();
             if (apertura == null)
             {
-                throw new BusinessException(ExceptionsMsgs.Caja_Cerrada, ExceptionType.Validation);
+                throw new BusinessException(ExceptionsMsgs.Caja_Cerrada, ExceptionType.VALIDATION);
             }
 
             factura.IDArqueoApertura = apertura.Item1.ID;
@@ -799,14 +799,14 @@ namespace MileLio.Branch.BL
 
                     if (factura.TipoDocumento.IDTipoDocContraDoc == null)
                     {
-                        throw new BusinessException(StringUtils.FormatString("No se configuró el Contradocumento de {0} para poder hacer la N/C sobre los items negativos y vales cobrados", factura.TipoDocumento),ExceptionType.Validation);
+                        throw new BusinessException(StringUtils.FormatString("No se configuró el Contradocumento de {0} para poder hacer la N/C sobre los items negativos y vales cobrados", factura.TipoDocumento),ExceptionType.VALIDATION);
                     }
 
                     facturaAjuste.TipoDocumento = Context.EmptyTipoDocumentoSet.Single(x => x.IDTipoDocumento == factura.TipoDocumento.IDTipoDocContraDoc.Value);
                     //Valido el tipo de Documento para que no sea por ejemplo CONTADO, e-TICKET NOTA CREDITO
                     if (factura.TipoDocumento.EsContado != facturaAjuste.TipoDocumento.EsContado)
                     {
-                        throw new BusinessException(StringUtils.FormatString("Para poder generar una N/C automática, el tipo de pago (CONTADO / CREDITO) debe ser igual en {0}  y en {1} ", factura.TipoDocumento, facturaAjuste.TipoDocumento), ExceptionType.Validation);
+                        throw new BusinessException(StringUtils.FormatString("Para poder generar una N/C automática, el tipo de pago (CONTADO / CREDITO) debe ser igual en {0}  y en {1} ", factura.TipoDocumento, facturaAjuste.TipoDocumento), ExceptionType.VALIDATION);
                     }
 
                     // When vales are involved and there is a user or promotion discount, the
@@ -858,7 +858,7 @@ namespace MileLio.Branch.BL
                     // been entered as a credit note.
                     if (factura.LineasReales.Count == 0)
                     {
-                        throw new BusinessException("No hay ítems para generar la Factura. Debe generar una Nota de Crédito; no una Factura. Cancele este documento.", ExceptionType.Validation);
+                        throw new BusinessException("No hay ítems para generar la Factura. Debe generar una Nota de Crédito; no una Factura. Cancele este documento.", ExceptionType.VALIDATION);
                     }
 
                     // For cash documents, the same adjustment amount is added as a payment to both
@@ -943,7 +943,7 @@ namespace MileLio.Branch.BL
             // only the VAT that remains on the invoice counts.
             if (tipoDocumento.Modo == ModoTipoDocumento.Fiscal && HayIvaNegativo(factura))
             {
-                throw new BusinessException(ExceptionsMsgs.Facturacion_Fiscal_IVA_Negativo, ExceptionType.Validation);
+                throw new BusinessException(ExceptionsMsgs.Facturacion_Fiscal_IVA_Negativo, ExceptionType.VALIDATION);
             }
 
 

@@ -106,7 +106,7 @@ namespace MileLio.Branch.BL
             if (returnStruct != null && (mediosDePagoPuntos.Any() || (factura.DescuentoTotalPuntosIVAInc ?? 0) > 0))
             {
                 if (tarjetaFidelizacion == null)
-                    throw new BusinessException("Error interno al obtener la tarjeta de Fidelización. Por favor, vuelva a setear el cliente en la factura.", ExceptionType.Error);
+                    throw new BusinessException("Error interno al obtener la tarjeta de Fidelización. Por favor, vuelva a setear el cliente en la factura.", ExceptionType.ERROR);
 
                 returnStruct.TarjetaFidelizacion = tarjetaFidelizacion.Nombre;
 
@@ -190,7 +190,7 @@ namespace MileLio.Branch.BL
         internal void SuspenderFactura(Factura factura, TipoDocumento tipoDoc)
         {
             if (tipoDoc.Manual)
-                throw new BusinessException(MileLio.Commons.Properties.Messages.Facturacion_SupenderManual, ExceptionType.Informative);
+                throw new BusinessException(MileLio.Commons.Properties.Messages.Facturacion_SupenderManual, ExceptionType.INFORMATION);
 
             factura.IngresoManual = tipoDoc.Manual;
             factura.FechaDocumento = CommonFacade.FechaActual();
@@ -209,7 +209,7 @@ namespace MileLio.Branch.BL
 
             var tupleArqueoCaja = new FacturacionMgr(Context, CallerUser, Sucursal, Pos).GetAperturaCajaActual();
             if (tupleArqueoCaja == null)
-                throw new BusinessException(MileLio.Commons.Properties.ExceptionsMsgs.Caja_Cerrada, ExceptionType.Warning);
+                throw new BusinessException(MileLio.Commons.Properties.ExceptionsMsgs.Caja_Cerrada, ExceptionType.WARNING);
 
             factura.IDArqueoApertura = tupleArqueoCaja.Item1.ID;
 

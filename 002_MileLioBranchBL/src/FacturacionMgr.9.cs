@@ -38,14 +38,14 @@ namespace MileLio.Branch.BL
             //Una factura solo se puede extornar si la caja del pos esta abierta.
 
             if (!IsCajaDelPOSAbierta())
-                throw new BusinessException(ExceptionsMsgs.AnulacionFactura_CajaCerrada, ExceptionType.Technical);
+                throw new BusinessException(ExceptionsMsgs.AnulacionFactura_CajaCerrada, ExceptionType.ERROR_TECNICO);
 
             // The POS must belong to a cumulative cash box. FirstOrDefault gives null when the POS
             // has no row, and that is rejected below.
             var idCA = Context.EmptyPOSSet.Where(x => x.IDPOS == Pos.ID).Select(x => x.IDCajaAcumula).FirstOrDefault();
 
             if (!idCA.HasValue)
-                throw new BusinessException(ExceptionsMsgs.AnulacionFactura_PosSinCaja, ExceptionType.Technical);
+                throw new BusinessException(ExceptionsMsgs.AnulacionFactura_PosSinCaja, ExceptionType.ERROR_TECNICO);
 
 
             // The current till opening is looked up through a new manager for the same context,
@@ -55,7 +55,7 @@ namespace MileLio.Branch.BL
             // A missing opening means the till was closed after the earlier check, so it is
             // rejected in the same way.
             if (apCajaActual == null)
-                throw new BusinessException(ExceptionsMsgs.AnulacionFactura_CajaCerrada, ExceptionType.Functional);
+                throw new BusinessException(ExceptionsMsgs.AnulacionFactura_CajaCerrada, ExceptionType.ERROR);
 
             // Single throws if the invoice does not exist. The included navigations are needed by
             // the checks and copies below.
@@ -65,19 +65,19 @@ namespace MileLio.Branch.BL
 
             //Validamos que la factura no esté ya cancelada.
             if (factura.Extornada)
-                throw new BusinessException(StringUtils.FormatString(ExceptionsMsgs.AnulacionFactura_FacturaYaAnulada, facturaID.ID), ExceptionType.Technical);
+                throw new BusinessException(StringUtils.FormatString(ExceptionsMsgs.AnulacionFactura_FacturaYaAnulada, facturaID.ID), ExceptionType.ERROR_TECNICO);
 
             // The document type decides whether an invoice may be cancelled at all.
             if (!factura.TipoDocumento.AdmiteCancelacion)
-                throw new BusinessException(StringUtils.FormatString(ExceptionsMsgs.AnulacionFactura_TipoDocNoAdmiteCancelacion, factura.TipoDocumento.Nombre), ExceptionType.Technical);
+                throw new BusinessException(StringUtils.FormatString(ExceptionsMsgs.AnulacionFactura_TipoDocNoAdmiteCancelacion, factura.TipoDocumento.Nombre), ExceptionType.ERROR_TECNICO);
 
             // Suspended invoices cannot be cancelled.
             if (factura.Suspendida)
-                throw new BusinessException(Messages.FacturaSelecion_TipoContrDoc_TIpoFacturaSuspendida, ExceptionType.Functional);
+                throw new BusinessException(Messages.FacturaSelecion_TipoContrDoc_TIpoFacturaSuspendida, ExceptionType.ERROR);
 
             // An invoice with no print date is still temporary and cannot be cancelled.
             if (factura.FechaImpresion == null)
-                throw new BusinessException(Messages.FacturaSelecion_TipoContrDoc_TipoFacturaTemporal, ExceptionType.Functional);
+                throw new BusinessException(Messages.FacturaSelecion_TipoContrDoc_TipoFacturaTemporal, ExceptionType.ERROR);
 
 
 
@@ -88,14 +88,14 @@ namespace MileLio.Branch.BL
                 // The error message shows the date the voucher was used. If it was never used, it
                 // shows the date it was cancelled instead.
                 if (factura.ValeAutoGenerado.Utilizado || factura.ValeAutoGenerado.Cancelado)
-                    throw new BusinessException(StringUtils.FormatString(Messages.AnularFactura_TieneValeAutogeneradoYaUsado, factura.ID, factura.ValeAutoGenerado.FechaUso ?? factura.ValeAutoGenerado.FechaCancelacion.Value), ExceptionType.Functional);
+                    throw new BusinessException(StringUtils.FormatString(Messages.AnularFactura_TieneValeAutogeneradoYaUsado, factura.ID, factura.ValeAutoGenerado.FechaUso ?? factura.ValeAutoGenerado.FechaCancelacion.Value), ExceptionType.ERROR);
             }
             if (factura.ValeVendido != null)
             {
                 // A sold voucher follows the same rule as a generated one: it must be neither used
                 // nor cancelled.
                 if (factura.ValeVendido.Utilizado || factura.ValeVendido.Cancelado)
-                    throw new BusinessException(StringUtils.FormatString(Messages.AnularFactura_TieneValeVendidoYaUsado, factura.ID, factura.ValeVendido.FechaUso ?? factura.ValeVendido.FechaCancelacion.Value), ExceptionType.Functional);
+                    throw new BusinessException(StringUtils.FormatString(Messages.AnularFactura_TieneValeVendidoYaUsado, factura.ID, factura.ValeVendido.FechaUso ?? factura.ValeVendido.FechaCancelacion.Value), ExceptionType.ERROR);
             }
 
             //Actualizo la factura a anulada.
@@ -191,7 +191,7 @@ namespace MileLio.Branch.BL
             if (factura.ValeVendido != null)
             {
                 if (factura.ValeVendido.FechaUso != null)
-                    throw new BusinessException(StringUtils.FormatString(ExceptionsMsgs.AnulacionFactura_FacturaValeUsado, factura.ValeVendido.FechaUso), ExceptionType.Technical);
+                    throw new BusinessException(StringUtils.FormatString(ExceptionsMsgs.AnulacionFactura_FacturaValeUsado, factura.ValeVendido.FechaUso), ExceptionType.ERROR_TECNICO);
                 // Navigation properties are loaded before tracking so that applying changes keeps
                 // their links.
                 Context.LoadPropertiesIfNull(factura.ValeVendido, new System.Linq.Expressions.Expression<Func<Vale, object>>[] { x => x.TipoDocumento, x => x.ImpuestoIVA, x => x.Cliente, x => x.Moneda });
@@ -206,7 +206,7 @@ namespace MileLio.Branch.BL
             if (factura.ValeAutoGenerado != null)
             {
                 if (factura.ValeAutoGenerado.FechaUso != null)
-                    throw new BusinessException(StringUtils.FormatString(ExceptionsMsgs.AnulacionFactura_FacturaValeUsado, factura.ValeAutoGenerado.FechaUso), ExceptionType.Technical);
+                    throw new BusinessException(StringUtils.FormatString(ExceptionsMsgs.AnulacionFactura_FacturaValeUsado, factura.ValeAutoGenerado.FechaUso), ExceptionType.ERROR_TECNICO);
                 Context.LoadPropertiesIfNull(factura.ValeAutoGenerado, new System.Linq.Expressions.Expression<Func<Vale, object>>[] { x => x.TipoDocumento, x => x.ImpuestoIVA, x => x.Cliente, x => x.Moneda });
 
                 factura.ValeAutoGenerado.StartTracking();

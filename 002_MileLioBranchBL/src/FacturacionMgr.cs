@@ -63,7 +63,7 @@ namespace MileLio.Branch.BL
             if (monedaID == null) throw new ArgumentNullException("monedaID");
 
             if (Pos.IDCajaAcumula == null)
-                throw new BusinessException(ExceptionsMsgs.CreateMovimientoCaja_CajaPOSNull, ExceptionType.Critical);
+                throw new BusinessException(ExceptionsMsgs.CreateMovimientoCaja_CajaPOSNull, ExceptionType.ERROR);
 
             var ChequesRecibidos = new TrackableCollection<ChequeRecibido>();
             // A null list attaches no cheques. Ids that do not match any cheque are ignored
@@ -272,12 +272,12 @@ namespace MileLio.Branch.BL
             //Obtengo el POS al que está asociada la caja, para luego obtener la apertura de caja actual
             POS pos = Context.EmptyPOSSet.Where(x => x.IDCajaAcumula == cajaDestino.ID).FirstOrDefault();
             if (pos == null)
-                throw new BusinessException(StringUtils.FormatString("No se encontró un POS asociado a la caja {0}", cajaDestino), ExceptionType.Alert);
+                throw new BusinessException(StringUtils.FormatString("No se encontró un POS asociado a la caja {0}", cajaDestino), ExceptionType.WARNING);
             
             var apertura = new FacturacionCommonMgr(Context, CallerUser, base.Empresa, Sucursal).GetAperturaCajaActual(pos);
 
             if (apertura == null)
-                throw new BusinessException(StringUtils.FormatString("La caja {0} no está abierta", cajaDestino), ExceptionType.Critical);
+                throw new BusinessException(StringUtils.FormatString("La caja {0} no está abierta", cajaDestino), ExceptionType.ERROR);
             
             //La caja destino debe estar abierta - Debido a que sino da error porque no puede instanciar el movimiento
             mc2.IDArqueoApertura = apertura.Item1.ID;

@@ -58,7 +58,7 @@ namespace MileLio.Common.BL
             // KeyNotFoundException halfway through.
             var idsSinDocumento = idsDocumentos.Except(documentos.Keys.ToList());
             if (idsSinDocumento.Any()) {
-                throw new BusinessException(StringUtils.FormatString("Los siguientes ID_Documento en movimientos de caja no se encontraron en la tabla DOCUMENTO.\r\n{0}", idsSinDocumento.Flatten(",")), ExceptionType.SQL);
+                throw new BusinessException(StringUtils.FormatString("Los siguientes ID_Documento en movimientos de caja no se encontraron en la tabla DOCUMENTO.\r\n{0}", idsSinDocumento.Flatten(",")), ExceptionType.ERROR_TECNICO);
             }
 
             foreach (MovimientoCaja mov in allMovimientosCaja) {
@@ -88,7 +88,7 @@ namespace MileLio.Common.BL
                         TipoMovimientoCajaEmpresa confCont = confContMovCaja.Where(x => x.IDTipoMovimientoCaja == mov.IDTipoMovimientoCaja && x.IDMoneda == mov.IDMoneda).FirstOrDefault();
 
                         if (confCont == null || confCont.CuentaContable == null) {
-                            throw new BusinessException("No se encontró la cuenta contable para el Tipo de Movimiento de Caja " + mov.TipoMovimientoCaja + " en Moneda " + mov.Moneda, ExceptionType.Model);
+                            throw new BusinessException("No se encontró la cuenta contable para el Tipo de Movimiento de Caja " + mov.TipoMovimientoCaja + " en Moneda " + mov.Moneda, ExceptionType.ERROR);
                         }
 
                         SetCuentaToAsientoLinea(line, cierreCaja.Caja.Sucursal, confCont.CuentaContable, confContEmpresa.NombreAuxiliarSucursales);
@@ -206,13 +206,13 @@ namespace MileLio.Common.BL
                                 // Card payments need a payment plan, both to find the card account
                                 // and for the comment text.
                                 if (mov.PlanPagos == null) {
-                                    throw new BusinessException(StringUtils.FormatString("El movimiento [{0}] no tiene IDPlanPagos", mov.ID), ExceptionType.Model);
+                                    throw new BusinessException(StringUtils.FormatString("El movimiento [{0}] no tiene IDPlanPagos", mov.ID), ExceptionType.ERROR);
                                 }
 
                                 ConfiguracionContableTarjetaCredito confContTarjeta = confContTC.Where(x => x.IDTarjetaCredito == mov.PlanPagos.IDTarjetaCredito && x.IDMoneda == mov.IDMoneda).FirstOrDefault();
 
                                 if (confContTarjeta == null || confContTarjeta.CuentaContable == null) {
-                                    throw new BusinessException(StringUtils.FormatString("No se definió la cuenta contable para la Tarjeta de Crédito {0} en Moneda {1}", mov.PlanPagos.TarjetaCredito.Nombre, mov.Moneda), ExceptionType.Model);
+                                    throw new BusinessException(StringUtils.FormatString("No se definió la cuenta contable para la Tarjeta de Crédito {0} en Moneda {1}", mov.PlanPagos.TarjetaCredito.Nombre, mov.Moneda), ExceptionType.ERROR);
                                 }
 
                                 mainLine.Comentarios += mov.PlanPagos.Nombre;
@@ -226,7 +226,7 @@ namespace MileLio.Common.BL
                                 ConfiguracionContableVale confContTipoVale = confContVale.Where(x => x.IDTipoDocumento == mov.IDTipoDocVale && x.IDMoneda == mov.IDMoneda).FirstOrDefault();
 
                                 if (confContTipoVale == null || confContTipoVale.CuentaCobro == null) {
-                                    throw new BusinessException(StringUtils.FormatString("No se definió  la cuenta contable de cobro para el Tipo de Documento {0} en Moneda {1}", mov.TipoMedioPago, mov.Moneda), ExceptionType.Model);
+                                    throw new BusinessException(StringUtils.FormatString("No se definió  la cuenta contable de cobro para el Tipo de Documento {0} en Moneda {1}", mov.TipoMedioPago, mov.Moneda), ExceptionType.ERROR);
                                 }
 
                                 mainLine.Comentarios += "PAGO VALE";
@@ -260,7 +260,7 @@ namespace MileLio.Common.BL
                                 lineIVAVale.ImporteML = (mainLine.ImporteML * (decimal)ImpuestoIvaLocal.Tasa / 100);
 
                                 if (impuestoConf == null) {
-                                    throw new BusinessException(StringUtils.FormatString("No se definió la cuenta contable para el impuesto {0} y la moneda {1}", ImpuestoIvaLocal.Nombre, mov.Moneda.Nombre), ExceptionType.Model);
+                                    throw new BusinessException(StringUtils.FormatString("No se definió la cuenta contable para el impuesto {0} y la moneda {1}", ImpuestoIvaLocal.Nombre, mov.Moneda.Nombre), ExceptionType.ERROR);
                                 }
 
                                 // The VAT account replaces the collection account for the
@@ -275,7 +275,7 @@ namespace MileLio.Common.BL
                                 TipoMedioPagoEmpresa confContMedioPago = confContTipoMedioPago.Where(x => x.IDTipoMedioPago == mov.IDTipoMedioPago && x.IDMoneda == mov.IDMoneda).FirstOrDefault();
 
                                 if (confContMedioPago == null || confContMedioPago.CuentaContable == null) {
-                                    throw new BusinessException(StringUtils.FormatString("No se definió  la cuenta contable para el Medio de Pago {0} en Moneda {1}", mov.TipoMedioPago, mov.Moneda), ExceptionType.Model);
+                                    throw new BusinessException(StringUtils.FormatString("No se definió  la cuenta contable para el Medio de Pago {0} en Moneda {1}", mov.TipoMedioPago, mov.Moneda), ExceptionType.ERROR);
                                 }
 
                                 cuentaParaAsignarOV = confContMedioPago.CuentaContable;

@@ -90,7 +90,7 @@ namespace MileLio.Common.BL
                         // without a plan cannot be resolved.
                         if (valorArqueo.PlanPagos == null)
                         {
-                            throw new BusinessException(StringUtils.FormatString("El valor arqueo [{0}] no tiene IDPlanPagos", valorArqueo.ID), ExceptionType.NoData);
+                            throw new BusinessException(StringUtils.FormatString("El valor arqueo [{0}] no tiene IDPlanPagos", valorArqueo.ID), ExceptionType.ERROR);
                         }
 
                         ConfiguracionContableTarjetaCredito confContTarjeta =
@@ -99,7 +99,7 @@ namespace MileLio.Common.BL
                         if (confContTarjeta == null || confContTarjeta.CuentaContable == null)
                         {
                             throw new BusinessException(StringUtils.FormatString("No se definió la cuenta contable para la Tarjeta de Crédito {0} en Moneda {1}",
-                                valorArqueo.PlanPagos.TarjetaCredito.Nombre, valorArqueo.Moneda), ExceptionType.NoData);
+                                valorArqueo.PlanPagos.TarjetaCredito.Nombre, valorArqueo.Moneda), ExceptionType.ERROR);
                         }
 
                         SetCuentaToAsientoLinea(lineaValor, cierreCaja.Caja.Sucursal, confContTarjeta.CuentaContable, confContEmpresa.NombreAuxiliarSucursales);
@@ -112,7 +112,7 @@ namespace MileLio.Common.BL
                         if (confContVale == null || confContVale.CuentaCobro == null)
                         {
                             throw new BusinessException(StringUtils.FormatString("No se definió  la cuenta contable de cobro para el Tipo de Documento {0} en Moneda {1}",
-                                valorArqueo.TipoMedioPago, valorArqueo.Moneda), ExceptionType.NoData);
+                                valorArqueo.TipoMedioPago, valorArqueo.Moneda), ExceptionType.ERROR);
                         }
 
                         SetCuentaToAsientoLinea(lineaValor, cierreCaja.Caja.Sucursal, confContVale.CuentaCobro, confContEmpresa.NombreAuxiliarSucursales);
@@ -142,7 +142,7 @@ namespace MileLio.Common.BL
                         if (confContaImp == null)
                         {
                             throw new BusinessException(StringUtils.FormatString("No se definió la cuenta contable para el impuesto {0} y la moneda {1}",
-                                "IVA URUGUAY", valorArqueo.Moneda.Nombre), ExceptionType.NoData);
+                                "IVA URUGUAY", valorArqueo.Moneda.Nombre), ExceptionType.ERROR);
                         }
 
                         SetCuentaToAsientoLinea(asientoLnIVA_CUE, cierreCaja.Caja.Sucursal, confContaImp.CuentaContable, confContEmpresa.NombreAuxiliarSucursales);
@@ -155,7 +155,7 @@ namespace MileLio.Common.BL
 
                         if (confTC == null || confTC.CuentaContable == null)
                             throw new BusinessException(StringUtils.FormatString("No se definió  la cuenta contable para el Medio de Pago {0} en Moneda {1}", valorArqueo.TipoMedioPago, valorArqueo.Moneda),
-                                ExceptionType.NoData);
+                                ExceptionType.ERROR);
 
                         SetCuentaToAsientoLinea(lineaValor, cierreCaja.Caja.Sucursal, confTC.CuentaContable, confContEmpresa.NombreAuxiliarSucursales);
                     }
@@ -170,10 +170,10 @@ namespace MileLio.Common.BL
                     if (valorArqueo.TipoMovCajaManual == null)
                     {
                         throw new BusinessException("Error en los datos: El valor arqueo ID [" + valorArqueo.ID + "] " + valorArqueo.Nombre + " no tiene seteado el tipo de movimiento de caja",
-                            ExceptionType.NoData);
+                            ExceptionType.ERROR);
                     }
                     if (confTMC == null || confTMC.CuentaContable == null)
-                        throw new BusinessException("No se encontró la cuenta contable para el Tipo de Movimiento de Caja " + valorArqueo.TipoMovCajaManual, ExceptionType.NoData);
+                        throw new BusinessException("No se encontró la cuenta contable para el Tipo de Movimiento de Caja " + valorArqueo.TipoMovCajaManual, ExceptionType.ERROR);
 
                     SetCuentaToAsientoLinea(lineaValor, cierreCaja.Caja.Sucursal, confTMC.CuentaContable, confContEmpresa.NombreAuxiliarSucursales);
                 }

@@ -121,7 +121,7 @@ namespace MileLio.Common.BL
             // any closing is marked as passed.
             if (!Directory.Exists(outputDir))
             {
-                throw new BusinessException("No se encontró el directorio: " + outputDir, ExceptionType.Warning);
+                throw new BusinessException("No se encontró el directorio: " + outputDir, ExceptionType.WARNING);
             }
 
             //Cargamos en memoria las monedas, sucursales, tiposmediopago y tipomovimientoscaja

@@ -393,27 +393,27 @@ namespace MileLio.Common.BL
             }
             if (Context.EmptyFacturaSet.Where((Factura x) => x.IDCliente == entityID.ID).Any<Factura>())
             {
-                throw new BusinessException(ExceptionsMsgs.ClienteCommonMgr_DeleteCliente_Facturas, ExceptionType.None);
+                throw new BusinessException(ExceptionsMsgs.ClienteCommonMgr_DeleteCliente_Facturas, ExceptionType.ERROR);
             }
             if (Context.EmptyRemitoSet.Where((Remito x) => x.IDCliente == entityID.ID).Any<Remito>())
             {
-                throw new BusinessException(ExceptionsMsgs.ClienteCommonMgr_DeleteCliente_Remitos, ExceptionType.None);
+                throw new BusinessException(ExceptionsMsgs.ClienteCommonMgr_DeleteCliente_Remitos, ExceptionType.ERROR);
             }
             if (Context.EmptyPedidoSet.Where((Pedido x) => x.IDCliente == entityID.ID).Any<Pedido>())
             {
-                throw new BusinessException(ExceptionsMsgs.ClienteCommonMgr_DeleteCliente_Pedidos, ExceptionType.None);
+                throw new BusinessException(ExceptionsMsgs.ClienteCommonMgr_DeleteCliente_Pedidos, ExceptionType.ERROR);
             }
             if (Context.EmptyPrestamoMercaderiaSet.Where((PrestamoMercaderia x) => x.IDCliente == entityID.ID).Any<PrestamoMercaderia>())
             {
-                throw new BusinessException(ExceptionsMsgs.ClienteCommonMgr_DeleteCliente_PrestamosMercaderia, ExceptionType.None);
+                throw new BusinessException(ExceptionsMsgs.ClienteCommonMgr_DeleteCliente_PrestamosMercaderia, ExceptionType.ERROR);
             }
             if (Context.EmptyReservaMercaderiaSet.Where((ReservaMercaderia x) => x.IDCliente == entityID.ID).Any<ReservaMercaderia>())
             {
-                throw new BusinessException(ExceptionsMsgs.ClienteCommonMgr_DeleteCliente_ReservasMercaderia, ExceptionType.None);
+                throw new BusinessException(ExceptionsMsgs.ClienteCommonMgr_DeleteCliente_ReservasMercaderia, ExceptionType.ERROR);
             }
             if (Context.EmptyValeSet.Where((Vale x) => x.IDCliente == entityID.ID).Any<Vale>())
             {
-                throw new BusinessException(ExceptionsMsgs.ClienteCommonMgr_DeleteCliente_Vales, ExceptionType.None);
+                throw new BusinessException(ExceptionsMsgs.ClienteCommonMgr_DeleteCliente_Vales, ExceptionType.ERROR);
             }
             // The delete is only marked in the context; it is persisted when the caller saves
             // changes.
@@ -445,27 +445,27 @@ namespace MileLio.Common.BL
             }
             if (Context.EmptyFacturaSet.Where((Factura x) => x.IDCliente == entityID.ID).Any<Factura>())
             {
-                throw new BusinessException(ExceptionsMsgs.ClienteCommonMgr_DeleteCliente_Facturas, ExceptionType.None);
+                throw new BusinessException(ExceptionsMsgs.ClienteCommonMgr_DeleteCliente_Facturas, ExceptionType.ERROR);
             }
             if (Context.EmptyRemitoSet.Where((Remito x) => x.IDCliente == entityID.ID).Any<Remito>())
             {
-                throw new BusinessException(ExceptionsMsgs.ClienteCommonMgr_DeleteCliente_Remitos, ExceptionType.None);
+                throw new BusinessException(ExceptionsMsgs.ClienteCommonMgr_DeleteCliente_Remitos, ExceptionType.ERROR);
             }
             if (Context.EmptyPedidoSet.Where((Pedido x) => x.IDCliente == entityID.ID).Any<Pedido>())
             {
-                throw new BusinessException(ExceptionsMsgs.ClienteCommonMgr_DeleteCliente_Pedidos, ExceptionType.None);
+                throw new BusinessException(ExceptionsMsgs.ClienteCommonMgr_DeleteCliente_Pedidos, ExceptionType.ERROR);
             }
             if (Context.EmptyPrestamoMercaderiaSet.Where((PrestamoMercaderia x) => x.IDCliente == entityID.ID).Any<PrestamoMercaderia>())
             {
-                throw new BusinessException(ExceptionsMsgs.ClienteCommonMgr_DeleteCliente_PrestamosMercaderia, ExceptionType.None);
+                throw new BusinessException(ExceptionsMsgs.ClienteCommonMgr_DeleteCliente_PrestamosMercaderia, ExceptionType.ERROR);
             }
             if (Context.EmptyReservaMercaderiaSet.Where((ReservaMercaderia x) => x.IDCliente == entityID.ID).Any<ReservaMercaderia>())
             {
-                throw new BusinessException(ExceptionsMsgs.ClienteCommonMgr_DeleteCliente_ReservasMercaderia, ExceptionType.None);
+                throw new BusinessException(ExceptionsMsgs.ClienteCommonMgr_DeleteCliente_ReservasMercaderia, ExceptionType.ERROR);
             }
             if (Context.EmptyValeSet.Where((Vale x) => x.IDCliente == entityID.ID).Any<Vale>())
             {
-                throw new BusinessException(ExceptionsMsgs.ClienteCommonMgr_DeleteCliente_Vales, ExceptionType.None);
+                throw new BusinessException(ExceptionsMsgs.ClienteCommonMgr_DeleteCliente_Vales, ExceptionType.ERROR);
             }
             Context.DeleteObject(entity);
         }
@@ -488,27 +488,27 @@ namespace MileLio.Common.BL
             }
             if (Context.EmptyFacturaSet.Where((Factura x) => x.IDCliente == entityID.ID).Any<Factura>())
             {
-                throw new BusinessException(ExceptionsMsgs.ClienteCommonMgr_DeleteCliente_Facturas, ExceptionType.None);
+                throw new BusinessException(ExceptionsMsgs.ClienteCommonMgr_DeleteCliente_Facturas, ExceptionType.ERROR);
             }
             if (Context.EmptyRemitoSet.Where((Remito x) => x.IDCliente == entityID.ID).Any<Remito>())
             {
-                throw new BusinessException(ExceptionsMsgs.ClienteCommonMgr_DeleteCliente_Remitos, ExceptionType.None);
+                throw new BusinessException(ExceptionsMsgs.ClienteCommonMgr_DeleteCliente_Remitos, ExceptionType.ERROR);
             }
             if (Context.EmptyPedidoSet.Where((Pedido x) => x.IDCliente == entityID.ID).Any<Pedido>())
             {
-                throw new BusinessException(ExceptionsMsgs.ClienteCommonMgr_DeleteCliente_Pedidos, ExceptionType.None);
+                throw new BusinessException(ExceptionsMsgs.ClienteCommonMgr_DeleteCliente_Pedidos, ExceptionType.ERROR);
             }
             if (Context.EmptyPrestamoMercaderiaSet.Where((PrestamoMercaderia x) => x.IDCliente == entityID.ID).Any<PrestamoMercaderia>())
             {
-                throw new BusinessException(ExceptionsMsgs.ClienteCommonMgr_DeleteCliente_PrestamosMercaderia, ExceptionType.None);
+                throw new BusinessException(ExceptionsMsgs.ClienteCommonMgr_DeleteCliente_PrestamosMercaderia, ExceptionType.ERROR);
             }
             if (Context.EmptyReservaMercaderiaSet.Where((ReservaMercaderia x) => x.IDCliente == entityID.ID).Any<ReservaMercaderia>())
             {
-                throw new BusinessException(ExceptionsMsgs.ClienteCommonMgr_DeleteCliente_ReservasMercaderia, ExceptionType.None);
+                throw new BusinessException(ExceptionsMsgs.ClienteCommonMgr_DeleteCliente_ReservasMercaderia, ExceptionType.ERROR);
             }
             if (Context.EmptyValeSet.Where((Vale x) => x.IDCliente == entityID.ID).Any<Vale>())
             {
-                throw new BusinessException(ExceptionsMsgs.ClienteCommonMgr_DeleteCliente_Vales, ExceptionType.None);
+                throw new BusinessException(ExceptionsMsgs.ClienteCommonMgr_DeleteCliente_Vales, ExceptionType.ERROR);
             }
             // The employee's user is deleted along with the employee.
             Context.DeleteObject(entity.User);
@@ -638,7 +638,7 @@ namespace MileLio.Common.BL
             TipoAsuntoCliente tipo = this.Context.EmptyTipoAsuntoClienteSet.Where((TipoAsuntoCliente x) => x.Nombre == "Llamado Recurrente").FirstOrDefault<TipoAsuntoCliente>();
             if (tipo == null)
             {
-                throw new BusinessException("No se encontró el Tipo de Asunto \"Llamado Recurrente\". Debe dar de alta el tipo de asunto. Comuníquese con soporte", ExceptionType.Fatal);
+                throw new BusinessException("No se encontró el Tipo de Asunto \"Llamado Recurrente\". Debe dar de alta el tipo de asunto. Comuníquese con soporte", ExceptionType.ERROR);
             }
             AsuntoCliente asuntoCliente = new AsuntoCliente();
             asuntoCliente.IDTipoAsuntoCliente = tipo.ID;
@@ -660,7 +660,7 @@ namespace MileLio.Common.BL
             if (tipoAsunto == null) { tipoAsunto = Context.EmptyTipoAsuntoClienteSet.FirstOrDefault<TipoAsuntoCliente>(); }
             if (tipoAsunto == null)
             {
-                throw new BusinessException("No se encontró el Tipo de Asunto \"Llamar\". Debe dar de alta el tipo de asunto. Comuníquese con soporte", ExceptionType.Fatal);
+                throw new BusinessException("No se encontró el Tipo de Asunto \"Llamar\". Debe dar de alta el tipo de asunto. Comuníquese con soporte", ExceptionType.ERROR);
             }
             AsuntoCliente a = new AsuntoCliente()
             {

@@ -171,7 +171,7 @@ namespace MileLio.Common.BL
                 // A POS with no accumulating cash register cannot have a last closing. This fails
                 // with a business error before any query runs.
                 if (Pos.CajaAcumula == null)
-                    throw new BusinessException(ExceptionsMsgs.PosWithoutCaja, ExceptionType.Error);
+                    throw new BusinessException(ExceptionsMsgs.PosWithoutCaja, ExceptionType.ERROR);
 
                 FacturacionCommonMgr mgr = new FacturacionCommonMgr(ctx, CallerUser, Empresa, Sucursal);
                 // DateTime.Now uses the server clock, so the result is the last closing before

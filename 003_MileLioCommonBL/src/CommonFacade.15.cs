@@ -64,7 +64,7 @@ namespace MileLio.Common.BL
                 {
                     // The server failure is tagged ErrorConexionServidor so callers can tell it
                     // apart from local errors. Only the message of the inner exception is kept.
-                    throw new BusinessException("Error al obtener las Facturas del Servidor Central" + Environment.NewLine + StringUtils.FormatString("{0}", ex.Message), ExceptionType.ErrorConexionServidor);
+                    throw new BusinessException("Error al obtener las Facturas del Servidor Central" + Environment.NewLine + StringUtils.FormatString("{0}", ex.Message), ExceptionType.SERVIDOR_COMUNICACION);
                 }
                 //Control de Saldos
                 if (TraerSaldosServidor)
@@ -85,7 +85,7 @@ namespace MileLio.Common.BL
                             // because merging would show a balance that disagrees with one of the
                             // two databases. Local invoices missing on the server are not checked.
                             if (fact.ImportePendiente != fact2.ImportePendiente)
-                                throw new BusinessException(StringUtils.FormatString("El importe Pendiente de la factura ID: {0} en la base local es {1} y en el servidor {2}\r\n Sincronice y vuelva a comenzar el proceso.", fact.ID, fact.ImportePendiente.GetValueOrDefault(), fact2.ImportePendiente.GetValueOrDefault()), ExceptionType.NoUsuarioDisponible);
+                                throw new BusinessException(StringUtils.FormatString("El importe Pendiente de la factura ID: {0} en la base local es {1} y en el servidor {2}\r\n Sincronice y vuelva a comenzar el proceso.", fact.ID, fact.ImportePendiente.GetValueOrDefault(), fact2.ImportePendiente.GetValueOrDefault()), ExceptionType.ERROR);
                         }
                     }
                 }

@@ -48,8 +48,8 @@ namespace MileLio.Common.BL
 				throw new BusinessException(
 					"No se pudieron cargar los vencimiento desde el Servidor." + exc.Message,
 					esSucursalDB
-						? ExceptionType.ErrorAlHacerUnaOperacionEnSucursalOnlineTools
-						: ExceptionType.InternalException);
+						? ExceptionType.ERROR
+						: ExceptionType.ERROR);
 			}
 			if (esSucursalDB)
 			{
@@ -82,7 +82,7 @@ namespace MileLio.Common.BL
 				if (diferentesImportes.Any())
 				{
 					throw new BusinessException(
-						$"Las siguientes facturas fueron pagas en otra sucursal o hay diferencias en los saldos: {diferentesImportes.Flatten(";")}{"\r\n"}. Se debe sincronizar para mostrar los saldos correctamente.".LimitMaxLength(500), ExceptionType.InvalidOperationException);
+						$"Las siguientes facturas fueron pagas en otra sucursal o hay diferencias en los saldos: {diferentesImportes.Flatten(";")}{"\r\n"}. Se debe sincronizar para mostrar los saldos correctamente.".LimitMaxLength(500), ExceptionType.ERROR);
 				}
 				var minutosATomarComoFaltaDeSincro = 25;
 
@@ -97,7 +97,7 @@ namespace MileLio.Common.BL
 					else
 					{
 						throw new BusinessException(
-							$"Las siguiente factura fué paga en otra sucursal {faltNota}{"\r\n"}. Se debe sincronizar para mostrar los saldos correctamente.".LimitMaxLength(500), ExceptionType.InvalidOperationException);
+							$"Las siguiente factura fué paga en otra sucursal {faltNota}{"\r\n"}. Se debe sincronizar para mostrar los saldos correctamente.".LimitMaxLength(500), ExceptionType.ERROR);
 					}
 				}
 
@@ -121,7 +121,7 @@ namespace MileLio.Common.BL
 				{
 					throw new BusinessException(
 						$"El recibo {aComparar2.First().fLocal.Data.SerieYNroInterno} tiene diferentes importes A CUENTA en la base Local {aComparar2.First().fLocal.Data.ImportePendiente} y el Servidor {aComparar2.First().fServer.Data.ImportePendiente}."
-						+ "\r\n. Se debe sincronizar para mostrar los saldos correctamente.", ExceptionType.InvalidOperationException);
+						+ "\r\n. Se debe sincronizar para mostrar los saldos correctamente.", ExceptionType.ERROR);
 				}
 
 				//agregamos los recidos a cuenta

@@ -107,7 +107,7 @@ namespace MileLio.Common.BL
             // A fiscal document can be printed only once. A non-fiscal one can be reprinted.
             if (factura.FechaImpresion != null && tipoDocumento.Fiscal)
             {
-                throw new BusinessException(MileLio.Commons.Properties.Messages.ImpresionDocumento_DocumentoYaImpreso, MileLio.Commons.Exceptions.ExceptionType.Data);
+                throw new BusinessException(MileLio.Commons.Properties.Messages.ImpresionDocumento_DocumentoYaImpreso, MileLio.Commons.Exceptions.ExceptionType.ERROR);
             }            
 
             // Every path needs a printer mapping for this document type and POS, including
@@ -142,7 +142,7 @@ namespace MileLio.Common.BL
                     // before the call if it is missing.
                     if (!pos.NumeroFiscal.HasValue)
                     {
-                        throw new BusinessException(MileLio.Commons.Properties.ExceptionsMsgs.ImpresionFiscal_NumeroFiscalPosNull, MileLio.Commons.Exceptions.ExceptionType.Data);
+                        throw new BusinessException(MileLio.Commons.Properties.ExceptionsMsgs.ImpresionFiscal_NumeroFiscalPosNull, MileLio.Commons.Exceptions.ExceptionType.ERROR);
                     }
                     MileLio.Commons.Utils.LogHelper.LogFacturacionMessage("Inicio: imprimible.PrintFactura");
                     retornoImprimir = imprimible.PrintFactura(factura, 0, "", lineasFactura, pos.NumeroFiscal.Value, mapeoSel.GetParamsImpresora());
@@ -233,7 +233,7 @@ namespace MileLio.Common.BL
                 // For electronic invoices, print errors are wrapped as internal business errors
                 // after signing. Other errors are rethrown with their original stack.
                 if (tipoDocumento.EsCFE)
-                    throw new BusinessException(imprimirEx.Message, imprimirEx, ExceptionType.Internal);
+                    throw new BusinessException(imprimirEx.Message, imprimirEx, ExceptionType.ERROR);
                 throw;
             }
 
@@ -256,7 +256,7 @@ namespace MileLio.Common.BL
             RetornoFirmaFactura retFirma = new RetornoFirmaFactura();
 
             if (firmador == null) {
-                throw new BusinessException("Firmador no configurado. Revise los parámetros", ExceptionType.Data);
+                throw new BusinessException("Firmador no configurado. Revise los parámetros", ExceptionType.ERROR);
             }
 
 

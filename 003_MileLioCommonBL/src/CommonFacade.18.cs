@@ -55,7 +55,7 @@ namespace MileLio.Common.BL
             {
               throw new BusinessException(
                 string.Format(MileLio.Commons.Properties.Messages.ConfiguracionImpresoras_TipoDocNotConfiguredForPrinting, doc.Nombre),
-                ExceptionType.User
+                ExceptionType.ERROR
               );
             }
 
@@ -174,7 +174,7 @@ namespace MileLio.Common.BL
       {
         throw new BusinessException(
           string.Format(MileLio.Commons.Properties.Messages.ConfiguracionImpresoras_TipoDocNotConfiguredForPrinting, tipoDocumento.Nombre),
-          ExceptionType.User
+          ExceptionType.ERROR
         );
       }
 
@@ -186,7 +186,7 @@ namespace MileLio.Common.BL
       {
         throw new BusinessException(
           string.Format(MileLio.Commons.Properties.Messages.BadPrinterConfiguration_MapeoNotFound, tipoDocumento.Nombre),
-          ExceptionType.Owner
+          ExceptionType.ERROR
         );
       }
 
@@ -357,7 +357,7 @@ namespace MileLio.Common.BL
             {
               throw new BusinessException(
                 string.Format(MileLio.Commons.Properties.Messages.ConfiguracionImpresoras_TipoDocNotConfiguredForPrinting, doc.Nombre),
-                ExceptionType.User
+                ExceptionType.ERROR
               );
             }
 
@@ -435,7 +435,7 @@ namespace MileLio.Common.BL
       // touching the database.
       if (reciboSel.TipoDocumentoModo != ModoTipoDocumento.CFE)
       {
-        throw new BusinessException("El tipo de documento debe ser CFE para ser firmado", ExceptionType.User);
+        throw new BusinessException("El tipo de documento debe ser CFE para ser firmado", ExceptionType.ERROR);
       }
       using (var ctx = CreateNewContext())
       {

@@ -80,7 +80,7 @@ namespace MileLio.Common.BL
                             // Otherwise the mapping configured for this document type and POS is
                             // used, and a missing mapping is a business error.
                             if (mapeoImpresora == null) mapeoImpresora = (new ConfiguracionCommonMgr(context, CallerUser, Empresa, Sucursal)).FindMapeoImpresoraLocal(doc.TipoDocumento.CreateEntityID(), idPos.CreateEntityID<POS>());
-                            if (mapeoImpresora == null) throw new BusinessException(StringUtils.FormatString(Messages.BadPrinterConfiguration_MapeoNotFound, doc.TipoDocumento.Nombre), ExceptionType.BusinessRulesException);
+                            if (mapeoImpresora == null) throw new BusinessException(StringUtils.FormatString(Messages.BadPrinterConfiguration_MapeoNotFound, doc.TipoDocumento.Nombre), ExceptionType.ERROR);
                             result = (new FacturacionCommonMgr(context, CallerUser, Empresa, Sucursal)).GetFactura(doc.ID.CreateEntityID<Factura>());
                             if (IncluirVencimientosPendientes) // si nos pidieron los detallxes de vencimiento pero lo intentamos y fallo no es critico entonces reimprimimos igual sin los dtellaxes de vencimientos.
                             {
@@ -137,7 +137,7 @@ namespace MileLio.Common.BL
                                 // mapping. If it cannot be found, nothing is printed and the call
                                 // fails.
                                 Imprimible impExt = GetImprimible(mapeoImpresora.ImplImprimible.Value);
-                                if (impExt == null) throw new BusinessException(StringUtils.FormatString(MileLio.Commons.Properties.Messages.ImpresionDocumento_Customizada_DLLImplNotFound, mapeoImpresora.ImplImprimible.Value), ExceptionType.BusinessRulesException);
+                                if (impExt == null) throw new BusinessException(StringUtils.FormatString(MileLio.Commons.Properties.Messages.ImpresionDocumento_Customizada_DLLImplNotFound, mapeoImpresora.ImplImprimible.Value), ExceptionType.ERROR);
                                 // This path applies only to implementations whose PrintFactura
                                 // returns the fiscal number. The printer's own counter then
                                 // decides which number the document gets.
@@ -151,7 +151,7 @@ namespace MileLio.Common.BL
                                     if (impExt.GetStatus(mapeoImpresora.GetParamsImpresora()))
                                     {
                                         bool ultDocImpreso = impExt.LastDocumentPrintedOK(mapeoImpresora.GetParamsImpresora());
-                                        if (!posObj.NumeroFiscal.HasValue) throw new BusinessException(ExceptionsMsgs.ImpresionFiscal_NumeroFiscalPosNull, ExceptionType.BadConfiguration);
+                                        if (!posObj.NumeroFiscal.HasValue) throw new BusinessException(ExceptionsMsgs.ImpresionFiscal_NumeroFiscalPosNull, ExceptionType.CONFIGURACION);
                                         RetornoPrintFactura rp = impExt.GetLastPrintedDocument(doc.TipoDocumento.CondicionIVA, doc.TipoDocumento.EsDevolucion, posObj.NumeroFiscal.Value, mapeoImpresora.GetParamsImpresora());
                                         // Last number the database has recorded for this virtual
                                         // printer. It throws if no numerator row exists or its
@@ -197,7 +197,7 @@ namespace MileLio.Common.BL
                                             // The POS must have a fiscal number before the printer
                                             // is asked to print. A missing one is reported as bad
                                             // configuration.
-                                            if (!posObj.NumeroFiscal.HasValue) throw new BusinessException(ExceptionsMsgs.ImpresionFiscal_NumeroFiscalPosNull, ExceptionType.BadConfiguration);
+                                            if (!posObj.NumeroFiscal.HasValue) throw new BusinessException(ExceptionsMsgs.ImpresionFiscal_NumeroFiscalPosNull, ExceptionType.CONFIGURACION);
                                             retPrint = impExt.PrintFactura(result as IFactura, 0, "", footer, posObj.NumeroFiscal.Value, mapeoImpresora.GetParamsImpresora());
                                         }
                                         //ATENCION: Hay una simplificación aca:
@@ -225,7 +225,7 @@ namespace MileLio.Common.BL
                         else if (doc.TipoDocumento.Tipo == TipoDoc.NotaDePedido)
                         {
                             if (mapeoImpresora == null) mapeoImpresora = (new ConfiguracionCommonMgr(context, CallerUser, Empresa, Sucursal)).FindMapeoImpresoraLocal(doc.TipoDocumento.CreateEntityID(), idPos.CreateEntityID<POS>());
-                            if (mapeoImpresora == null) throw new BusinessException(StringUtils.FormatString(Messages.BadPrinterConfiguration_MapeoNotFound, doc.TipoDocumento.Nombre), ExceptionType.BusinessRulesException);
+                            if (mapeoImpresora == null) throw new BusinessException(StringUtils.FormatString(Messages.BadPrinterConfiguration_MapeoNotFound, doc.TipoDocumento.Nombre), ExceptionType.ERROR);
                             // Reloads the order from the store, with the changes saved above,
                             // before the properties needed for printing are loaded.
                             context.Refresh(RefreshMode.StoreWins, doc);
@@ -246,7 +246,7 @@ namespace MileLio.Common.BL
                             // delivery notes. It overrides the one returned by the manager.
                             if (mapeoImp != null) mapeoImpresora = mapeoImp;
                             if (mapeoImpresora == null) mapeoImpresora = (new ConfiguracionCommonMgr(context, CallerUser, Empresa, Sucursal)).FindMapeoImpresoraLocal(doc.TipoDocumento.CreateEntityID(), idPos.CreateEntityID<POS>());
-                            if (mapeoImpresora == null) throw new BusinessException(StringUtils.FormatString(Messages.BadPrinterConfiguration_MapeoNotFound, doc.TipoDocumento.Nombre), ExceptionType.BusinessRulesException);
+                            if (mapeoImpresora == null) throw new BusinessException(StringUtils.FormatString(Messages.BadPrinterConfiguration_MapeoNotFound, doc.TipoDocumento.Nombre), ExceptionType.ERROR);
                             RemitoSelectionData remito = new DocumentoCommonMgr(context, CallerUser, Empresa, Sucursal).GetRemitoByID(doc.ID.CreateEntityID<Remito>()).FirstOrDefault();
                             // A null or zero-length logo is replaced with the report image of the
                             // delivery note's origin branch.
@@ -260,7 +260,7 @@ namespace MileLio.Common.BL
                         else if (doc.TipoDocumento.Tipo == TipoDoc.Vale)
                         {
                             if (mapeoImpresora == null) mapeoImpresora = (new ConfiguracionCommonMgr(context, CallerUser, Empresa, Sucursal)).FindMapeoImpresoraLocal(doc.TipoDocumento.CreateEntityID(), idPos.CreateEntityID<POS>());
-                            if (mapeoImpresora == null) throw new BusinessException(StringUtils.FormatString(Messages.BadPrinterConfiguration_MapeoNotFound, doc.TipoDocumento.Nombre), ExceptionType.BusinessRulesException);
+                            if (mapeoImpresora == null) throw new BusinessException(StringUtils.FormatString(Messages.BadPrinterConfiguration_MapeoNotFound, doc.TipoDocumento.Nombre), ExceptionType.ERROR);
                             context.Refresh(RefreshMode.StoreWins, doc);
                             LoadDocumentoPropertiesForImpresion<Vale>(context, doc);
                             documentoCommonMgr.RealPrintDocument(doc, mapeoImpresora);
@@ -268,7 +268,7 @@ namespace MileLio.Common.BL
                         else if (doc.TipoDocumento.Tipo == TipoDoc.Recibo)
                         {
                             if (mapeoImpresora == null) mapeoImpresora = (new ConfiguracionCommonMgr(context, CallerUser, Empresa, Sucursal)).FindMapeoImpresoraLocal(doc.TipoDocumento.CreateEntityID(), idPos.CreateEntityID<POS>());
-                            if (mapeoImpresora == null) throw new BusinessException(StringUtils.FormatString(Messages.BadPrinterConfiguration_MapeoNotFound, doc.TipoDocumento.Nombre), ExceptionType.BusinessRulesException);
+                            if (mapeoImpresora == null) throw new BusinessException(StringUtils.FormatString(Messages.BadPrinterConfiguration_MapeoNotFound, doc.TipoDocumento.Nombre), ExceptionType.ERROR);
                             List<PagoFacturaSelectionData> historico = null;
                             result = new FacturacionCommonMgr(context, this.CallerUser, Empresa, Sucursal)
                                 .GetRecibosByFilter(new List<long>() { doc.ID }, EsMultiEmpresa, null, default(DateTime?), default(DateTime?), default(DateTime?), default(DateTime?), null, false, null, null, null, false, null).First();
@@ -312,7 +312,7 @@ namespace MileLio.Common.BL
                         .GetFactura(doc.ID.CreateEntityID<Factura>());
 
                     if (mapeoImpresora == null) mapeoImpresora = (new ConfiguracionCommonMgr(context, CallerUser, Empresa, Sucursal)).FindMapeoImpresoraLocal(doc.TipoDocumento.CreateEntityID(), idPos.CreateEntityID<POS>());
-                    if (mapeoImpresora == null) throw new BusinessException(StringUtils.FormatString(Messages.BadPrinterConfiguration_MapeoNotFound, doc.TipoDocumento.Nombre), ExceptionType.BusinessRulesException);
+                    if (mapeoImpresora == null) throw new BusinessException(StringUtils.FormatString(Messages.BadPrinterConfiguration_MapeoNotFound, doc.TipoDocumento.Nombre), ExceptionType.ERROR);
                     documentoCommonMgr.RealPrintDocument(result, doc.TipoDocumento, mapeoImpresora);
 
                     return result;

@@ -370,13 +370,13 @@ namespace MileLio.Common.BL
                 if (format == null)
                 {
                     // The parameter exists but names a format that is not stored.
-                    throw new BusinessException(string.Format(ExceptionsMsgs.InvetarioDataImport_CodeNotFound, formatName, codParam), ExceptionType.Warning);
+                    throw new BusinessException(string.Format(ExceptionsMsgs.InvetarioDataImport_CodeNotFound, formatName, codParam), ExceptionType.WARNING);
                 }
                 return format;
             }
             else
             {
-                throw new BusinessException(string.Format(ExceptionsMsgs.ParameterNotConfigured, codParam), ExceptionType.Warning);
+                throw new BusinessException(string.Format(ExceptionsMsgs.ParameterNotConfigured, codParam), ExceptionType.WARNING);
             }
         }
 
@@ -458,7 +458,7 @@ namespace MileLio.Common.BL
             {
                 // Any failure, including the argument checks above, reaches the caller as an Error
                 // BusinessException that carries the original message.
-                throw BLExceptionHandler.HandleException(new BusinessException(ex.Message, ex, ExceptionType.Error));
+                throw BLExceptionHandler.HandleException(new BusinessException(ex.Message, ex, ExceptionType.ERROR));
             }
             finally
             {

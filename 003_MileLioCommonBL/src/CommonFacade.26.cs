@@ -129,7 +129,7 @@ namespace MileLio.Common.BL
                         // The parser error becomes a validation BusinessException that keeps the
                         // parser's message and the original exception as inner. The outer catch
                         // then passes it through BLExceptionHandler together with the entity.
-                        throw new BusinessException(ex.Message, ex, Commons.Exceptions.ExceptionType.ValidationException);
+                        throw new BusinessException(ex.Message, ex, Commons.Exceptions.ExceptionType.VALIDATION);
                     }
                     
                     // This must run before Empresa is cleared below. If only the navigation was
@@ -180,7 +180,7 @@ namespace MileLio.Common.BL
                     }
                     catch (RulesParserMainException ex)
                     {
-                        throw new BusinessException(ex.Message, ex, Commons.Exceptions.ExceptionType.ValidationException);
+                        throw new BusinessException(ex.Message, ex, Commons.Exceptions.ExceptionType.VALIDATION);
                     }
                 }
             }

@@ -66,16 +66,16 @@ namespace MileLio.Common.BL
                         // database to compare case-insensitively.
                         SistemaExterno se = ent.SistemaExternoSet.Where(x => x.Implementacion.ToUpper().StartsWith("facebook")).FirstOrDefault();
                         if (se == null)
-                            throw new BusinessException("No está configurado el acceso a Facebook", ExceptionType.Error);
+                            throw new BusinessException("No está configurado el acceso a Facebook", ExceptionType.ERROR);
 
                         // ConexionDatos is a comma-separated list of KEY=value pairs, e.g.
                         // "USR_TK=abc,PAGE_ID=123"; a missing key leaves null and throws below.
                         string userToken = se.ConexionDatos.Split(',').Where(x => x.ToUpper().StartsWith("USR_TK")).FirstOrDefault();
                         string pagina = se.ConexionDatos.Split(',').Where(x => x.ToUpper().StartsWith("PAGE_ID")).FirstOrDefault();
                         if (userToken == null)
-                            throw new BusinessException("Conexión a facebook mal configurada. Falta el Token", ExceptionType.Information);
+                            throw new BusinessException("Conexión a facebook mal configurada. Falta el Token", ExceptionType.INFORMATION);
                         if (pagina == null)
-                            throw new BusinessException("Conexión a facebook mal configurada. Falta el PAGE_ID", ExceptionType.Information);
+                            throw new BusinessException("Conexión a facebook mal configurada. Falta el PAGE_ID", ExceptionType.INFORMATION);
 
                         // Only the text between the first and second '=' is kept, and an entry
                         // with no '=' throws IndexOutOfRange.
@@ -98,7 +98,7 @@ namespace MileLio.Common.BL
                 facebookClientInstance = null;
                 // Error code 803 is reported to the user as "user not found in Facebook".
                 if ((fe).ErrorCode == 803)
-                    throw new BusinessException("Usuario no encontrado en Facebook", ExceptionType.Information); 
+                    throw new BusinessException("Usuario no encontrado en Facebook", ExceptionType.INFORMATION); 
                 
                 throw BLExceptionHandler.HandleException(fe);
             }

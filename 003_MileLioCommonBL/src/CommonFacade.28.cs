@@ -115,7 +115,7 @@ namespace MileLio.Common.BL
             catch (Exception e) {
                 // Any failure, including one already wrapped by GetFacebookUser, reaches the
                 // caller as a commercial BusinessException with the message prefixed.
-                throw new BusinessException("Error de conección con Facebook: " + e.Message, ExceptionType.Comercial);
+                throw new BusinessException("Error de conección con Facebook: " + e.Message, ExceptionType.ERROR);
             }
         }
 
@@ -246,7 +246,7 @@ namespace MileLio.Common.BL
                     if (ctx.TipoEmpleadoSet.Where(x => x.IDTipoEmpleado == e.ID).Select(x => x.Empleados.Any()).FirstOrDefault()) {
                         // This is thrown inside the try, so it also passes through
                         // BLExceptionHandler before reaching the caller.
-                        throw new BusinessException(String.Format(ExceptionsMsgs.ExistsEmpleadosClasificados, e.Nombre), ExceptionType.DeleteInUse);
+                        throw new BusinessException(String.Format(ExceptionsMsgs.ExistsEmpleadosClasificados, e.Nombre), ExceptionType.ERROR);
                     }
                     // The row is physically removed rather than flagged, which is why types still
                     // assigned to employees are rejected first.

@@ -333,7 +333,7 @@ namespace MileLio.Common.BL
                     }
                     catch (RulesParserMainException pe)
                     {
-                        throw new BusinessException(pe.Message, pe, ExceptionType.Error);
+                        throw new BusinessException(pe.Message, pe, ExceptionType.ERROR);
                     }
 
                     // The ID is copied before the navigation is nulled, so the foreign key
@@ -372,7 +372,7 @@ namespace MileLio.Common.BL
                     }
                     catch (RulesParserMainException pe)
                     {
-                        throw new BusinessException(pe.Message, pe, ExceptionType.Error);
+                        throw new BusinessException(pe.Message, pe, ExceptionType.ERROR);
                     }
                 }
             }

@@ -362,7 +362,7 @@ namespace MileLio.Common.BL
                     // against the database.
                     if (parametroQueryString == null || StringUtils.IsNullOrWhiteSpace(parametroQueryString.GetString()))
                     {
-                        throw new BusinessException(string.Format(ExceptionsMsgs.ParameterNotConfigured, MileLio.Commons.Properties.ParametrosCodes.PRODUCT_DATA_EXPORT_SQL_QUERY), ExceptionType.ConfigurationError);
+                        throw new BusinessException(string.Format(ExceptionsMsgs.ParameterNotConfigured, MileLio.Commons.Properties.ParametrosCodes.PRODUCT_DATA_EXPORT_SQL_QUERY), ExceptionType.CONFIGURACION);
                     }
                     string query = parametroQueryString.GetString();
                     // The stored query must use the names idRemito and idEmpresa; both are passed
@@ -477,7 +477,7 @@ namespace MileLio.Common.BL
                 // map by hand.
                 if (resp["status"].Equals("ZERO_RESULTS"))
                 {
-                    throw new BusinessException("!!! No se han encontrado resultados para la busqueda. Por favor indique manualmente la posicion en el mapa con doble clic.", ExceptionType.WarningMessage);
+                    throw new BusinessException("!!! No se han encontrado resultados para la busqueda. Por favor indique manualmente la posicion en el mapa con doble clic.", ExceptionType.WARNING);
                 }
 
                 // Only the first result is used; an empty result list for any status other than

@@ -85,7 +85,7 @@ namespace MileLio.Common.BL
 
 					// A null state from the signer means the document has no signature, so there
 					// is nothing to remove.
-					if (estadoCFE == null) throw new BusinessException(StringUtils.FormatString("El documento {0} no está firmado", idDocumento.ID), ExceptionType.User);
+					if (estadoCFE == null) throw new BusinessException(StringUtils.FormatString("El documento {0} no está firmado", idDocumento.ID), ExceptionType.ERROR);
 
 					// A Rechazado state from the signer skips the CFE_DATA checks and goes
 					// straight to removal.
@@ -98,13 +98,13 @@ namespace MileLio.Common.BL
 						if (estadoCFE == EstadoCFE.Procesado || estadoCFE == EstadoCFE.NoProcesado)
 						{
 							if (cae == null)
-								throw new BusinessException("El comporbante está aceptado, debe levantar la firma", ExceptionType.User);
+								throw new BusinessException("El comporbante está aceptado, debe levantar la firma", ExceptionType.ERROR);
 						}
 
 						if (estadoCFE == EstadoCFE.Procesado || estadoCFE == EstadoCFE.NoProcesado)
 						{
 							if (cae.Estado != EstadoCFE.Rechazado)
-								throw new BusinessException("Solo puede eliminar CFE Rechazados", ExceptionType.User);
+								throw new BusinessException("Solo puede eliminar CFE Rechazados", ExceptionType.ERROR);
 						}
 
 					}

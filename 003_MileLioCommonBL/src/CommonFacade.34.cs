@@ -214,7 +214,7 @@ namespace MileLio.Common.BL
 
                     // One invoice can feed at most one web order; a second link is refused before
                     // the invoice is modified.
-                    if (ctx.EmptyOrdenWebSet.Where(x => x.IDFactura == idfactura.ID).Count() > 0) throw new BusinessException("Ya existe una orden web asociada a esta factura", ExceptionType.BusinessLogic);
+                    if (ctx.EmptyOrdenWebSet.Where(x => x.IDFactura == idfactura.ID).Count() > 0) throw new BusinessException("Ya existe una orden web asociada a esta factura", ExceptionType.ERROR);
 
                     // The invoice is marked and stamped with the order number and saved first; the
                     // stored procedure then reads the saved invoice by its id.
@@ -358,7 +358,7 @@ namespace MileLio.Common.BL
                     // FirstOrDefault yields null for an unknown id, so the state check below
                     // throws instead of a business error; the order must exist.
                     var orden = ctx.GetEmptyOrdenWebSet().Where(x => x.IDOrdenWeb == idorden.ID).FirstOrDefault();
-                    if (orden.Estado == (int)OrdenWebEstado.Completado) throw new BusinessException("No se puede cancelar una orden web finalizada", ExceptionType.BusinessLogic);
+                    if (orden.Estado == (int)OrdenWebEstado.Completado) throw new BusinessException("No se puede cancelar una orden web finalizada", ExceptionType.ERROR);
                     // Only delivery notes with tEstado 0 are detached and deleted later; notes in
                     // any other state keep their link to the cancelled order.
                     var remitos = ctx.GetEmptyRemitoSet().Where(x => x.IDOrdenWeb == idorden.ID && x.tEstado == 0).ToList();

@@ -178,7 +178,7 @@ namespace MileLio.Common.BL
                                 // committed.
                                 if (aperturaActual == null)
                                 {
-                                    throw new BusinessException(ExceptionsMsgs.Caja_Cerrada, ExceptionType.Default);
+                                    throw new BusinessException(ExceptionsMsgs.Caja_Cerrada, ExceptionType.ERROR);
                                 }
                                 // StartTracking makes the context record the session ID change, so
                                 // the second SaveChanges writes it inside the same transaction.

@@ -58,7 +58,7 @@ namespace MileLio.Common.BL
                         var depositoOrigen = pedidoToDespachar.DepositoOrigen 
                             ?? pedidoToDespachar.SucursalOrigen.Depositos.Where(x => !x.Borrado).FirstOrDefault();
                         if (depositoOrigen == null)
-                            throw new BusinessException(string.Format(ExceptionsMsgs.SucursalSinDepositos, pedidoToDespachar.SucursalOrigen.Nombre), ExceptionType.Negocio);
+                            throw new BusinessException(string.Format(ExceptionsMsgs.SucursalSinDepositos, pedidoToDespachar.SucursalOrigen.Nombre), ExceptionType.ERROR);
 
                         var stockMgr = new StockCommonMgr(ctx, CallerUser, Empresa, Sucursal);
 
@@ -287,7 +287,7 @@ namespace MileLio.Common.BL
                 // Lines with zero difference need no action. Any line with a nonzero difference
                 // and no chosen action rejects the whole request before the database is touched.
                 if (acciones.Where(x => !x.AccionDiferencia.HasValue && x.Linea.Diferencia != 0).Any())
-                    throw new BusinessException(ExceptionsMsgs.ResolverDiferenciaRemito_DiferenciaSinResolver, ExceptionType.Negocio);
+                    throw new BusinessException(ExceptionsMsgs.ResolverDiferenciaRemito_DiferenciaSinResolver, ExceptionType.ERROR);
 
                 using (MileLioEntities ctx = CreateNewContext())
                 {

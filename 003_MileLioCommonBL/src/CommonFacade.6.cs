@@ -161,7 +161,7 @@ namespace MileLio.Common.BL
                     var strRemitosNoImpreso = lstRemitos.Where(x => !x.FechaImpresion.HasValue).Take(10).Select(x => x.SerieYNroInterno);
                     if (strRemitosNoImpreso.Any() && !paraOMS)
                     {
-                        throw new BusinessException(StringUtils.FormatString("Existen Remitos No Impresos, debe imprimir estos remitos para poder realizar el Envío {0}.", strRemitosNoImpreso.Flatten(",")), ExceptionType.WarningMsg);
+                        throw new BusinessException(StringUtils.FormatString("Existen Remitos No Impresos, debe imprimir estos remitos para poder realizar el Envío {0}.", strRemitosNoImpreso.Flatten(",")), ExceptionType.WARNING);
                     }
 
                     // Runs only after the count check and the print check, so a missing or

@@ -137,11 +137,11 @@ namespace MileLio.Common.BL
             // A missing or non-numeric FE_ID_EMPRESA leaves the id at 0, which is rejected below.
             int.TryParse(idEmpresaStr, out _idEmpresa);
             if (_idEmpresa == 0)
-                throw new BusinessException("No se pudo obtener el parámetro IDImpresaFE", ExceptionType.Configuracion);
+                throw new BusinessException("No se pudo obtener el parámetro IDImpresaFE", ExceptionType.CONFIGURACION);
 
             string connectionString = (string)fePrms[ParametrosCodes.FE_CONNECTION_STRING];
             if (connectionString.IsNullOrWhiteSpace())
-                throw new BusinessException("No se pudo obtener el parámetro ConnectionString", ExceptionType.Configuracion);
+                throw new BusinessException("No se pudo obtener el parámetro ConnectionString", ExceptionType.CONFIGURACION);
 
             // A 4-second timeout is added only when the stored string does not set one, so a
             // configured value is kept.
@@ -266,7 +266,7 @@ namespace MileLio.Common.BL
             // A POS with no mapping is a configuration error here, while a mapping without this
             // form just means no roll printing.
             if (mapeos == null || mapeos.IsEmpty())
-                throw new BusinessException("Mapeo no definido", ExceptionType.MapeoImpresoraNoDefinido);
+                throw new BusinessException("Mapeo no definido", ExceptionType.ERROR);
 
             var mapeoForm = mapeos.Where(x => x.IDImpresoraVirtual == idFormulario.ID).FirstOrDefault();
             if (mapeoForm == null)
@@ -335,20 +335,20 @@ namespace MileLio.Common.BL
             {
                 //Chequeo que estén asignados los Formularios
                 if((m.IDImpresoraVirtual != null) && !Context.EmptyFormularioNumeradorSet.Any(x => x.IDImpresora == m.IDImpresoraVirtual))
-                    throw new BusinessException(string.Format(Messages.ConfiguracionImpresoras_IDImpresoraNotFound, m.IDImpresoraVirtual), ExceptionType.Configuracion);
+                    throw new BusinessException(string.Format(Messages.ConfiguracionImpresoras_IDImpresoraNotFound, m.IDImpresoraVirtual), ExceptionType.CONFIGURACION);
 
                 //Chequeo que estén asignados los Tipo de Doc Generales del Sistema
                 if (!m.IsImpresoraEspecial)
                 {
                     if (!Context.EmptyTipoDocumentoSet.Any(x => x.IDTipoDocumento == m.IDTipoDocumento))
-                        throw new BusinessException(string.Format(Messages.ConfiguracionImpresoras_IDTipoDocNotFound, m.IDTipoDocumento), ExceptionType.Configuracion);
+                        throw new BusinessException(string.Format(Messages.ConfiguracionImpresoras_IDTipoDocNotFound, m.IDTipoDocumento), ExceptionType.CONFIGURACION);
                 }
 
                 //Chequeo que estén asignados si impresoras especiales, estén configuradas
                 if (m.IsImpresoraEspecial)
                 {
                     if(!m.IsImpresionCustomizada && !m.IsImpresionReporte)
-                        throw new BusinessException(Messages.ConfiguracionImpresoras_Impresion + "Impresora Especial: " + MapeoImpresoraLocal.GetImpresoraEspecialDescripcion(m.IDTipoDocumento), ExceptionType.Configuracion);
+                        throw new BusinessException(Messages.ConfiguracionImpresoras_Impresion + "Impresora Especial: " + MapeoImpresoraLocal.GetImpresoraEspecialDescripcion(m.IDTipoDocumento), ExceptionType.CONFIGURACION);
                 }
 
                 // Special printers use ids of zero or below (for example -1000 for change
@@ -358,7 +358,7 @@ namespace MileLio.Common.BL
                     //Chequeo que estén asignados todos los Formularios
                     var tipoDoc = tipoDocs.Where(x => x.ID == m.IDTipoDocumento).FirstOrDefault();
                     if (!tipoDoc.Manual && !m.IsImpresoraEspecial && !m.IsImpresionCustomizada && !m.IsImpresionReporte)
-                        throw new BusinessException(Messages.ConfiguracionImpresoras_Impresion + "  " + tipoDoc.Nombre, ExceptionType.Configuracion);
+                        throw new BusinessException(Messages.ConfiguracionImpresoras_Impresion + "  " + tipoDoc.Nombre, ExceptionType.CONFIGURACION);
                 }
 
                 //Chequeo que las impresoras del sistema no hayan sido borrados
@@ -374,7 +374,7 @@ namespace MileLio.Common.BL
                 // "Impresora Fiscal" is accepted even though it is not an installed Windows
                 // printer.
                 if ((!printerExists) && (m.NombreImpresoraSistema != "Impresora Fiscal"))
-                    throw new BusinessException(string.Format(Messages.ConfiguracionImpresoras_SystemImpresoraNotFound, m.NombreImpresoraSistema), ExceptionType.Configuracion);
+                    throw new BusinessException(string.Format(Messages.ConfiguracionImpresoras_SystemImpresoraNotFound, m.NombreImpresoraSistema), ExceptionType.CONFIGURACION);
             }
 
             //Chequeo que no haya mas de 1 tipodoc con Modo Rollo por Formulario
@@ -390,15 +390,15 @@ namespace MileLio.Common.BL
             foreach (var f in formWithDif.Where(x => x.ImpresoraVirtual != null).ToList())
             {
                 if (f.TiposDocumentos.Select(x => x.ImpresionEnRollo).Distinct().Count() > 1)
-                    throw new BusinessException(Messages.ConfiguracionImpresoras_Formulario_ConYSinImpRollo, ExceptionType.Configuracion);
+                    throw new BusinessException(Messages.ConfiguracionImpresoras_Formulario_ConYSinImpRollo, ExceptionType.CONFIGURACION);
                 if (f.ImpresorasSistema.Count() > 1)
-                    throw new BusinessException(Messages.ConfiguracionImpresoras_Formulario_ImpresoraAsignadaMasUnFormulario, ExceptionType.Configuracion);
+                    throw new BusinessException(Messages.ConfiguracionImpresoras_Formulario_ImpresoraAsignadaMasUnFormulario, ExceptionType.CONFIGURACION);
             }
             // A form carrying a fiscal document type may carry no other document type.
             foreach (var f in formWithDif.Where(x => x.TiposDocumentos.Any(y => y.Fiscal)))
             {
                 if (f.TiposDocumentos.Count() > 1)
-                    throw new BusinessException(Messages.ConfiguracionImpresoras_Formulario_FiscalRepetido, ExceptionType.Configuracion);
+                    throw new BusinessException(Messages.ConfiguracionImpresoras_Formulario_FiscalRepetido, ExceptionType.CONFIGURACION);
             }
 
             //Chequeo que no haya mas de 1 tipodoc con Modo Rollo por Impresora de Sistema
@@ -413,12 +413,12 @@ namespace MileLio.Common.BL
             foreach (var i in imprWithDif)
             {
                 if (i.TiposDocumentos.Select(x => x.ImpresionEnRollo).Distinct().Count() > 1)
-                    throw new BusinessException(Messages.ConfiguracionImpresoras_Imresora_ConYSinImpRollo, ExceptionType.Configuracion);
+                    throw new BusinessException(Messages.ConfiguracionImpresoras_Imresora_ConYSinImpRollo, ExceptionType.CONFIGURACION);
             }
             foreach (var i in imprWithDif)
             {
                 if (i.TiposDocumentos.Select(x => x.PreImpresoCorrelativo).Distinct().Count() > 1)
-                    throw new BusinessException(Messages.ConfiguracionImpresoras_Imresora_CorrelativoYNoCorrelativo, ExceptionType.Configuracion);
+                    throw new BusinessException(Messages.ConfiguracionImpresoras_Imresora_CorrelativoYNoCorrelativo, ExceptionType.CONFIGURACION);
             }
 
             return mapa;
@@ -785,11 +785,11 @@ namespace MileLio.Common.BL
 
             if (Context.EmptyOrdenSet.Where(x => x.IDProveedor == IDProveedor.ID).Any())
             {
-                throw new BusinessException(ExceptionsMsgs.ConfiguracionCommonMgr_DeleteProveedor_Ordenes, ExceptionType.Configuracion);
+                throw new BusinessException(ExceptionsMsgs.ConfiguracionCommonMgr_DeleteProveedor_Ordenes, ExceptionType.CONFIGURACION);
             }
             if (Context.EmptyPedidoSet.Where(x => x.IDProveedor == IDProveedor.ID).Any())
             {
-                throw new BusinessException(ExceptionsMsgs.ConfiguracionCommonMgr_DeleteProveedor_Pedidos, ExceptionType.Configuracion);
+                throw new BusinessException(ExceptionsMsgs.ConfiguracionCommonMgr_DeleteProveedor_Pedidos, ExceptionType.CONFIGURACION);
             }
          
             Context.DeleteObject(dbEntity);
@@ -1062,7 +1062,7 @@ namespace MileLio.Common.BL
                 // A mapped form missing here means the mapping belongs to a different Sucursal's
                 // forms.
                 if (fn == null)
-                    throw new BusinessException("Los formularios configurados no corresponden con la Sucursal Actual. Verifique la configuración de impresoras.", ExceptionType.Configuracion);
+                    throw new BusinessException("Los formularios configurados no corresponden con la Sucursal Actual. Verifique la configuración de impresoras.", ExceptionType.CONFIGURACION);
 
                 if (!ret.Contains(fn))
                     ret.Add(fn);
@@ -1221,7 +1221,7 @@ namespace MileLio.Common.BL
             }
             else
             {
-                throw new BusinessException("No se ha configurado el parametro Firmador CFE en el sistema", ExceptionType.Configuracion);
+                throw new BusinessException("No se ha configurado el parametro Firmador CFE en el sistema", ExceptionType.CONFIGURACION);
             }
         }
         #endregion

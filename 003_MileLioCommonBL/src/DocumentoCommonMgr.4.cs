@@ -117,7 +117,7 @@ namespace MileLio.Common.BL
             IImpuesto calculadora = GetImpuestoInterface(linea.SKUEmpresa.ProductoEmpresa.Impuesto);
             if (calculadora == null)
             {
-                throw new BusinessException(String.Format(MileLio.Commons.Properties.Messages.Impuestos_ImplementacionNotFound, linea.SKUEmpresa.ProductoEmpresa.Impuesto.IDImpuestoImplementacion), ExceptionType.Validation);
+                throw new BusinessException(String.Format(MileLio.Commons.Properties.Messages.Impuestos_ImplementacionNotFound, linea.SKUEmpresa.ProductoEmpresa.Impuesto.IDImpuestoImplementacion), ExceptionType.VALIDATION);
             }
             // The line's stored tax value is passed as a double, while the price stays decimal.
             return calculadora.CalcluarImpuesto(factura, linea, Convert.ToDouble(linea.Impuesto), precio);
@@ -146,7 +146,7 @@ namespace MileLio.Common.BL
             }
             catch (Exception e)
             {
-                throw new BusinessException(ResourceHelper.GetExceptionMsg("GetImpuestoException"), e, ExceptionType.Validation);
+                throw new BusinessException(ResourceHelper.GetExceptionMsg("GetImpuestoException"), e, ExceptionType.VALIDATION);
             }
             return null;
         }
@@ -186,7 +186,7 @@ namespace MileLio.Common.BL
                                                                       .Select(x => x.Nombre)
                                                                       .FirstOrDefault();
                     throw new BusinessException(string.Format(MileLio.Commons.Properties.Messages.ConfiguracionImpresoras_MapeoImpresoraNotFound, tipoDocName),
-                        ExceptionType.Configuration);
+                        ExceptionType.CONFIGURACION);
                 }
                 else
                 {
@@ -199,7 +199,7 @@ namespace MileLio.Common.BL
                     if (!virtualImpresora)
                     {
                         throw new BusinessException(MileLio.Commons.Properties.Messages.ConfiguracionImpresoras_Error,
-                            ExceptionType.Configuration);
+                            ExceptionType.CONFIGURACION);
                     }
                 }
             }
@@ -227,7 +227,7 @@ namespace MileLio.Common.BL
                                                                       .Select(x => x.Nombre)
                                                                       .FirstOrDefault();
                 throw new BusinessException(string.Format(MileLio.Commons.Properties.Messages.ConfiguracionImpresoras_MapeoImpresoraNotFound, tipoDocName),
-                    ExceptionType.Configuration);
+                    ExceptionType.CONFIGURACION);
             }
 
             if (modificarSerieNumeroInterno)
@@ -290,7 +290,7 @@ namespace MileLio.Common.BL
             if (tipoDoc.ModoImpresion != ModoImpresion.Print)
             {
                 throw new BusinessException(String.Format(MileLio.Commons.Properties.Messages.ConfiguracionImpresoras_TipoDocNotConfiguredForPrinting, tipoDoc.Nombre),
-                                            ExceptionType.Validation);
+                                            ExceptionType.VALIDATION);
             }
             if (tipoDoc.Modo != ModoTipoDocumento.Manual)
             {
@@ -308,7 +308,7 @@ namespace MileLio.Common.BL
                     {
                         throw new BusinessException(String.Format("!!! Error al Imprimir el Documento. No se encontró el Reporte {0}. " +
                         "Vaya a la configuración de Impresoras y configure el reporte de impresión correspondiente.", mapeoImpresora.IDReporteLayout),
-                            ExceptionType.Validation);
+                            ExceptionType.VALIDATION);
                     }
                     PrintDocumentWithReporteLayout(reporte, documento, tipoDoc, mapeoImpresora);
                 }
@@ -320,7 +320,7 @@ namespace MileLio.Common.BL
                 {
                     // Reached when the mapping has neither report nor custom printing set.
                     throw new BusinessException(String.Format(MileLio.Commons.Properties.Messages.ConfiguracionImpresoras_TipoDocNotConfiguredForPrinting, tipoDoc.Nombre),
-                                                ExceptionType.Validation);
+                                                ExceptionType.VALIDATION);
                 }
             }
         }

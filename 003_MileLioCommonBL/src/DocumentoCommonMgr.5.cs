@@ -127,7 +127,7 @@ namespace MileLio.Common.BL
             Imprimible impresor = GetImprimible(mapeoImpresora.ImplImprimible.Value);
             if (impresor == null)
             {
-                throw new BusinessException(String.Format(Messages.ImpresionDocs_DLLNotFound, tipoDoc.Nombre, mapeoImpresora.ImplImprimible.Value), ExceptionType.Business);
+                throw new BusinessException(String.Format(Messages.ImpresionDocs_DLLNotFound, tipoDoc.Nombre, mapeoImpresora.ImplImprimible.Value), ExceptionType.ERROR);
             }
             List<Tuple<string, string>> opciones = new List<Tuple<string, string>>();
             if (!StringUtils.IsNullOrWhiteSpace(mapeoImpresora.ImprimibleOpciones))
@@ -183,7 +183,7 @@ namespace MileLio.Common.BL
             }
             else
             {
-                throw new BusinessException(string.Format(Messages.ConfiguracionImpresoras_TipoDocNotConfiguredForPrinting, documento.TipoDocumento.Nombre), ExceptionType.Business);
+                throw new BusinessException(string.Format(Messages.ConfiguracionImpresoras_TipoDocNotConfiguredForPrinting, documento.TipoDocumento.Nombre), ExceptionType.ERROR);
             }
         }
 
@@ -255,7 +255,7 @@ namespace MileLio.Common.BL
             Imprimible impresor = GetImprimible(mapeoImpresora.ImplImprimible.Value);
             if (impresor == null)
             {
-                throw new BusinessException(String.Format(Messages.ImpresionDocs_DLLNotFound, documento.TipoDocumento.Nombre, mapeoImpresora.ImplImprimible.Value), ExceptionType.Business);
+                throw new BusinessException(String.Format(Messages.ImpresionDocs_DLLNotFound, documento.TipoDocumento.Nombre, mapeoImpresora.ImplImprimible.Value), ExceptionType.ERROR);
             }
             //Opciones de la implementacion de imprimible
             if (!StringUtils.IsNullOrWhiteSpace(mapeoImpresora.ImprimibleOpciones))

@@ -73,12 +73,12 @@ namespace MileLio.Common.BL
                 {
                     if (arqueo.TipoArqueo == TipoArqueo.Cierre)
                     {
-                        throw new BusinessException(Messages.ReimprecionDocumento_CajaCerrada, ExceptionType.Warning);
+                        throw new BusinessException(Messages.ReimprecionDocumento_CajaCerrada, ExceptionType.WARNING);
                     }
 
                     if ((doc as Factura).IDArqueoApertura != arqueo.ID)
                     {
-                        throw new BusinessException(StringUtils.FormatString(Messages.ReimprecionDocumento_FacturaDeOtraApertura, doc.ID), ExceptionType.Warning);
+                        throw new BusinessException(StringUtils.FormatString(Messages.ReimprecionDocumento_FacturaDeOtraApertura, doc.ID), ExceptionType.WARNING);
                     }
                 }
             }
@@ -389,7 +389,7 @@ namespace MileLio.Common.BL
             }
             catch (Exception ex)
             {
-                throw new BusinessException(ResourceHelper.GetExceptionMsg("GetImprimibleInterfacesException"), ex, ExceptionType.Warning);
+                throw new BusinessException(ResourceHelper.GetExceptionMsg("GetImprimibleInterfacesException"), ex, ExceptionType.WARNING);
             }
         }
 

@@ -47,7 +47,7 @@ namespace MileLio.Common.BL
                 if (remito.EstadoRemito == EstadoRemito.ENTREGADA || remito.EstadoRemito == EstadoRemito.PENDIENTE || remito.EstadoRemito == EstadoRemito.PENDIENTEDEBITO)
                 {
                     object estado = new EstadoRemitoLabelConverter().Convert(remito.EstadoRemito, null, null, null);
-                    throw new BusinessException(StringUtils.FormatString(ExceptionsMsgs.AnularDocumento_EstadoInvalido, estado), ExceptionType.Information);
+                    throw new BusinessException(StringUtils.FormatString(ExceptionsMsgs.AnularDocumento_EstadoInvalido, estado), ExceptionType.INFORMATION);
                 }
             }
         }
@@ -87,7 +87,7 @@ namespace MileLio.Common.BL
                 .GetAperturaCajaActual(pos);
                 if (retAux == null)
                 {
-                    throw new BusinessException(ExceptionsMsgs.Caja_Cerrada, ExceptionType.Information);
+                    throw new BusinessException(ExceptionsMsgs.Caja_Cerrada, ExceptionType.INFORMATION);
                 }
                 // Only the ID of the current opening is kept; it is taken from Item1 of the
                 // returned tuple.
@@ -111,7 +111,7 @@ namespace MileLio.Common.BL
 
             if (existeEnFormularios.HasValue)
             {
-                throw new BusinessException(StringUtils.FormatString(Messages.AnularFormulario_DocumentoImpreso, existeEnFormularios), ExceptionType.Warning);
+                throw new BusinessException(StringUtils.FormatString(Messages.AnularFormulario_DocumentoImpreso, existeEnFormularios), ExceptionType.WARNING);
             }
 
             // Reprints are matched by series and number only, with no form filter, so a reprint on
@@ -122,7 +122,7 @@ namespace MileLio.Common.BL
 
             if (existeEnReimpresiones.HasValue)
             {
-                throw new BusinessException(StringUtils.FormatString(Messages.AnularFormulario_DocumentoReimpreso, existeEnReimpresiones), ExceptionType.Warning);
+                throw new BusinessException(StringUtils.FormatString(Messages.AnularFormulario_DocumentoReimpreso, existeEnReimpresiones), ExceptionType.WARNING);
             }
 
             var anuladosParaInterfazShopping = new List<AnulacionFormularioSelectionData>();
@@ -186,7 +186,7 @@ namespace MileLio.Common.BL
                     var mapeoImpresora = confMgr.FindMapeoImpresoraLocal(new EntityID<FormularioNumerador>(anulacion.IDFormulario.Value), new EntityID<POS>(anulacion.IDPos));
                     if (mapeoImpresora == null)
                     {
-                        throw new BusinessException(String.Format(Messages.ConfiguracionImpresoras_MapeoImpresoraNotFound, "Formulario: (" + anulacion.ID.ToString() + ")"), ExceptionType.Error);
+                        throw new BusinessException(String.Format(Messages.ConfiguracionImpresoras_MapeoImpresoraNotFound, "Formulario: (" + anulacion.ID.ToString() + ")"), ExceptionType.ERROR);
                     }
                     var tipoDoc = Context.EmptyTipoDocumentoSet.Where(x => x.IDTipoDocumento == mapeoImpresora.IDTipoDocumento).FirstOrDefault();
                     if (tipoDoc == null)
@@ -335,7 +335,7 @@ namespace MileLio.Common.BL
             if (parametroDiasFacturasVencidas == null)
             {
                 throw new BusinessException(String.Format(ExceptionsMsgs.ParameterNotConfigured, ParametrosCodes.DIAS_ACEPT_VALE_VENC),
-                    ExceptionType.Warning);
+                    ExceptionType.WARNING);
             }
 
             int diasMaxVencidos = parametroDiasFacturasVencidas.GetInt();
@@ -422,7 +422,7 @@ namespace MileLio.Common.BL
                 // pre-printed number has already been assigned.
                 if (fact.NumeroPreImpresoFormVia1 > 0)
                 {
-                    throw new BusinessException(StringUtils.FormatString("La factura {0} ya está firmada, no es posible eliminarla. Si fue rechazada modifique el Estado de CFE", factura.ID), ExceptionType.Information);
+                    throw new BusinessException(StringUtils.FormatString("La factura {0} ya está firmada, no es posible eliminarla. Si fue rechazada modifique el Estado de CFE", factura.ID), ExceptionType.INFORMATION);
                 }
             }
 
@@ -442,7 +442,7 @@ namespace MileLio.Common.BL
                 case EstadoCFE.CONRESULTADO:
                 case EstadoCFE.ENCOLA:
                 case EstadoCFE.ERROR:
-                    throw new BusinessException(StringUtils.FormatString("La factura {0} ya está firmada, no es posible eliminarla", factura.ID), ExceptionType.Information);
+                    throw new BusinessException(StringUtils.FormatString("La factura {0} ya está firmada, no es posible eliminarla", factura.ID), ExceptionType.INFORMATION);
                 // Only NOFISCAL reaches the marking step below; every other state either throws or
                 // returns.
                 case EstadoCFE.NOFISCAL:
@@ -473,7 +473,7 @@ namespace MileLio.Common.BL
             {
                 if (fActura == null || !fActura.Any())
                 {
-                    throw new BusinessException(ExceptionsMsgs.EliminarFormularios_FacturaNotPrinted, ExceptionType.Information);
+                    throw new BusinessException(ExceptionsMsgs.EliminarFormularios_FacturaNotPrinted, ExceptionType.INFORMATION);
                 }
             }
 

@@ -37,7 +37,7 @@ namespace MileLio.Common.BL
             if (data != null)
                 Context.DeleteObject(data);
             else if (throwExceptions)
-                throw new BusinessException("No se encontró Firma a Eliminar", ExceptionType.Warning);
+                throw new BusinessException("No se encontró Firma a Eliminar", ExceptionType.WARNING);
         }
 
         #endregion Private Methods

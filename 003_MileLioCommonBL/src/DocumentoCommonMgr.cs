@@ -80,7 +80,7 @@ namespace MileLio.Common.BL
 	                    .Select(x => x.Nombre)
 	                    .First();
 	                    
-	            throw new BusinessException(StringUtils.FormatString(Messages.DocumentoManual_ExisteSerieNumero, tdName, remito.SerieInterna, remito.NumeroInterno, (long)docExiste), ExceptionType.BusinessError);
+	            throw new BusinessException(StringUtils.FormatString(Messages.DocumentoManual_ExisteSerieNumero, tdName, remito.SerieInterna, remito.NumeroInterno, (long)docExiste), ExceptionType.ERROR);
 	        }
 
             Context.ApplyChanges(remito);

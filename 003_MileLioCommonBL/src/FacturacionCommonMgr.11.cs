@@ -26,7 +26,7 @@ namespace MileLio.Common.BL
         {
             // An open range is allowed: the check applies only when both dates are given.
             if (fechaHasta != null && fechaDesde != null && fechaHasta < fechaDesde)
-                throw new BusinessException(MileLio.Commons.Properties.ExceptionsMsgs.RangoFechas_Invalido, ExceptionType.Validation);
+                throw new BusinessException(MileLio.Commons.Properties.ExceptionsMsgs.RangoFechas_Invalido, ExceptionType.VALIDATION);
 
             // With no branches there is nothing to filter by, so an empty list is returned without
             // querying.
@@ -94,7 +94,7 @@ namespace MileLio.Common.BL
             DateTime? fechaHasta)
         {
             if (fechaHasta != null && fechaDesde != null && fechaHasta < fechaDesde)
-                throw new BusinessException(MileLio.Commons.Properties.ExceptionsMsgs.RangoFechas_Invalido, ExceptionType.Validation);
+                throw new BusinessException(MileLio.Commons.Properties.ExceptionsMsgs.RangoFechas_Invalido, ExceptionType.VALIDATION);
 
             if (idsSucursales == null || !idsSucursales.Any())
                 return new List<RptVentasPorArticulo>();

@@ -227,7 +227,7 @@ namespace MileLio.Common.BL
                 throw new BusinessException(
                     StringUtils.FormatString(Messages.DocumentoManual_ExisteSerieNumero,
                     tipoDoc.Nombre, recibo.SerieInterna, recibo.NumeroInterno, duplicated),
-                    ExceptionType.Alert);
+                    ExceptionType.WARNING);
             }
 
             // Each reference ID is read before the navigation property is cleared. Clearing the
@@ -253,7 +253,7 @@ namespace MileLio.Common.BL
             var arqueoActual = GetAperturaCajaActual(pos);
             if (arqueoActual == null)
             {
-                throw new BusinessException(ExceptionsMsgs.Caja_Cerrada, ExceptionType.Easy);
+                throw new BusinessException(ExceptionsMsgs.Caja_Cerrada, ExceptionType.ERROR);
             }
             recibo.IDArqueoApertura = arqueoActual.Item1.ID;
 
@@ -348,7 +348,7 @@ namespace MileLio.Common.BL
             // other than zero.
             if (!documentosCargadosID.Any() && recibo.MontoPendienteAsignar == 0)
             {
-                throw new BusinessException(Messages.Recibos_NoDocumentSelected, ExceptionType.Easy);
+                throw new BusinessException(Messages.Recibos_NoDocumentSelected, ExceptionType.ERROR);
             }
 
             SaveReciboUpdateStrategy strategy;

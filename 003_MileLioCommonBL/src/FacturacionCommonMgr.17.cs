@@ -19,7 +19,7 @@ namespace MileLio.Common.BL
       // type fails without creating anything.
       if (!tipoDoc.IDTipoMovimientoCaja.HasValue)
       {
-        throw new BusinessException(StringUtils.FormatString("El tipo de documento {0} no está configurado con MUEVE CAJA = SI. Realice la configuracion desde mileLio Manager", (object) tipoDoc.Nombre), ExceptionType.Business);
+        throw new BusinessException(StringUtils.FormatString("El tipo de documento {0} no está configurado con MUEVE CAJA = SI. Realice la configuracion desde mileLio Manager", (object) tipoDoc.Nombre), ExceptionType.ERROR);
       }
       // Each payment method must have a type ID present in the dictionary; a null ID or an unknown
       // key throws before any movement is built.
@@ -33,7 +33,7 @@ namespace MileLio.Common.BL
           TipoMovimientoCaja movimientoCaja = Queryable.FirstOrDefault<TipoMovimientoCaja>(Queryable.Where<TipoMovimientoCaja>(Context.EmptyTipoMovimientoCajaSet, (Expression<Func<TipoMovimientoCaja, bool>>) (x => (long?) x.IDTipoMovimientoCaja == tipoDoc.IDTipoMovimientoCaja)));
           if (movimientoCaja != null && movimientoCaja.Signo == Signo.Positivo)
           {
-            throw new BusinessException(StringUtils.FormatString("El Tipo de Documento {0} está mal configurado. Por favor vuelva a configurarlo ingresarndo un Tipo de Movimiento de caja NEGATIVO", (object) tipoDoc.Nombre), ExceptionType.Business);
+            throw new BusinessException(StringUtils.FormatString("El Tipo de Documento {0} está mal configurado. Por favor vuelva a configurarlo ingresarndo un Tipo de Movimiento de caja NEGATIVO", (object) tipoDoc.Nombre), ExceptionType.ERROR);
           }
         }
       }
@@ -74,9 +74,9 @@ namespace MileLio.Common.BL
         // A null result means no session is open, so no movement may be recorded.
         Tuple<EntityID<ArqueoCaja>, DateTime> aperturaCajaActual = this.GetAperturaCajaActual(pos);
         if (aperturaCajaActual == null)
-          throw new BusinessException(Messages.MovimientoCaja_CajaCerrada, ExceptionType.Business);
+          throw new BusinessException(Messages.MovimientoCaja_CajaCerrada, ExceptionType.ERROR);
         if (ChequearCajaAbieraSeaDeEsteMes && aperturaCajaActual.Item2.Month != DateTime.Today.Month)
-          throw new BusinessException(Messages.MovimientoCaja_CajaAbiertaMasUnMes, ExceptionType.Business);
+          throw new BusinessException(Messages.MovimientoCaja_CajaAbiertaMasUnMes, ExceptionType.ERROR);
         e.IDArqueoApertura = new long?(aperturaCajaActual.Item1.ID);
       }
       else if (e.ArqueoApertura != null && e.ArqueoApertura.TipoArqueo != TipoArqueo.Apertura)

@@ -264,7 +264,7 @@ namespace MileLio.Common.BL
             // below.
             if (Empresa == null)
             {
-                throw new BusinessException("No se ha implementado la búsqueda de facturas como grupo comercial", ExceptionType.GeneralException);
+                throw new BusinessException("No se ha implementado la búsqueda de facturas como grupo comercial", ExceptionType.ERROR);
             }
 
             // First throws InvalidOperationException when the company has no tax set and the

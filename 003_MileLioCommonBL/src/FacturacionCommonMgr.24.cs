@@ -32,7 +32,7 @@ namespace MileLio.Common.BL
                 facturaRemove.Vencimientos.LoadCollectionPropertiesIfNull(Context, x => x.RECIBO_VENCIMIENTO_PAGO);
                 long idPrimerReciboAsociado = facturaRemove.Vencimientos.Where(x => x.RECIBO_VENCIMIENTO_PAGO.Any()).Select(x => x.RECIBO_VENCIMIENTO_PAGO.First().IDRecibo).FirstOrDefault();
                 Recibo recibo = Context.EmptyReciboSet.Where(x => x.IDDocumento == idPrimerReciboAsociado).FirstOrDefault();
-                throw new BusinessException(StringUtils.FormatString(Commons.Properties.Messages.RollbackFactura_BorrarFacturaPaga, recibo == null ? "**" : recibo.SerieYNroInterno), ExceptionType.Warning);
+                throw new BusinessException(StringUtils.FormatString(Commons.Properties.Messages.RollbackFactura_BorrarFacturaPaga, recibo == null ? "**" : recibo.SerieYNroInterno), ExceptionType.WARNING);
             }
 
             POS POSFactura = facturaRemove.POS;
@@ -44,7 +44,7 @@ namespace MileLio.Common.BL
                 // is the default.
                 if (aperturaCajaActual == null || (aperturaCajaActual.Item1.ID != facturaRemove.IDArqueoApertura && !borrarFacturaOtraCaja))
                 {
-                    throw new BusinessException(Commons.Properties.Messages.RollbackFactura_BorrarFacturaDeOtraCaja, ExceptionType.Warning);
+                    throw new BusinessException(Commons.Properties.Messages.RollbackFactura_BorrarFacturaDeOtraCaja, ExceptionType.WARNING);
                 }
             }
 

@@ -69,7 +69,7 @@ namespace MileLio.Common.BL
                 }
                 else
                 {
-                    throw new BusinessException(StringUtils.FormatString("Se encontrarón {0} VALES con Código {1}", valesFiltered.Count, IDValeORCodigoGift), ExceptionType.Interface);
+                    throw new BusinessException(StringUtils.FormatString("Se encontrarón {0} VALES con Código {1}", valesFiltered.Count, IDValeORCodigoGift), ExceptionType.ERROR);
                 }
             }
 

@@ -49,7 +49,7 @@ namespace MileLio.Common.BL
                         if (Math.Abs(ImportePagoMasDescuento) > Math.Abs(documento.ImportePendiente.Value))
                         {
                             throw new BusinessException(StringUtils.FormatString(MileLio.Commons.Properties.Messages.Recibos_ImporteMayorAlPendiente, documento.SerieYNroInterno,
-                                ImportePagoMasDescuento, documento.ImportePendiente), ExceptionType.Error);
+                                ImportePagoMasDescuento, documento.ImportePendiente), ExceptionType.ERROR);
                         }
 
                         // The absolute value is always subtracted, so a negative balance moves
@@ -76,7 +76,7 @@ namespace MileLio.Common.BL
                         if (Math.Abs(ImportePagoMasDescuento) > Math.Abs(reciboCancelado.MontoPendienteAsignar))
                         {
                             throw new BusinessException(StringUtils.FormatString(MileLio.Commons.Properties.Messages.Recibos_ImporteMayorAlPendiente, reciboCancelado.SerieYNroInterno,
-                                ImportePagoMasDescuento, reciboCancelado.MontoPendienteAsignar), ExceptionType.Error);
+                                ImportePagoMasDescuento, reciboCancelado.MontoPendienteAsignar), ExceptionType.ERROR);
                         }
 
                         reciboCancelado.MontoPendienteAsignar -= Math.Abs(ImportePagoMasDescuento);
@@ -101,7 +101,7 @@ namespace MileLio.Common.BL
                     if (Math.Abs(ImportePagoMasDescuento) > Math.Abs(documento.ImportePendiente.Value))
                     {
                         throw new BusinessException(StringUtils.FormatString(MileLio.Commons.Properties.Messages.Recibos_ImporteMayorAlPendiente, documento.SerieYNroInterno,
-                            ImportePagoMasDescuento, documento.ImportePendiente), ExceptionType.Error);
+                            ImportePagoMasDescuento, documento.ImportePendiente), ExceptionType.ERROR);
                     }
 
 
@@ -118,7 +118,7 @@ namespace MileLio.Common.BL
                     if (Math.Abs(ImportePagoMasDescuento) > Math.Abs(vencimiento.ImportePendiente))
                     {
                         throw new BusinessException(StringUtils.FormatString(MileLio.Commons.Properties.Messages.Recibos_ImporteMayorAlPendiente, documento.SerieYNroInterno + " " + vencimiento,
-                            ImportePagoMasDescuento, vencimiento.ImportePendiente), ExceptionType.Error);
+                            ImportePagoMasDescuento, vencimiento.ImportePendiente), ExceptionType.ERROR);
                     }
 
                     // Worked example: instalment pending 100, payment 70 plus discount 30 adds 100
@@ -162,7 +162,7 @@ namespace MileLio.Common.BL
                         if (Math.Abs(ImportePagoMasDescuento) > Math.Abs(documento.ImportePendiente.Value))
                         {
                             throw new BusinessException(StringUtils.FormatString(MileLio.Commons.Properties.Messages.Recibos_ImporteMayorAlPendiente, documento.SerieYNroInterno,
-                                ImportePagoMasDescuento, documento.ImportePendiente), ExceptionType.Error);
+                                ImportePagoMasDescuento, documento.ImportePendiente), ExceptionType.ERROR);
                         }
 
                         documento.ImportePendiente -= Math.Abs(ImportePagoMasDescuento);
@@ -182,7 +182,7 @@ namespace MileLio.Common.BL
                         if (Math.Abs(ImportePagoMasDescuento) > Math.Abs(reciboCancelado.MontoPendienteAsignar))
                         {
                             throw new BusinessException(StringUtils.FormatString(MileLio.Commons.Properties.Messages.Recibos_ImporteMayorAlPendiente, reciboCancelado.SerieYNroInterno,
-                                ImportePagoMasDescuento, reciboCancelado.MontoPendienteAsignar), ExceptionType.Error);
+                                ImportePagoMasDescuento, reciboCancelado.MontoPendienteAsignar), ExceptionType.ERROR);
                         }
 
                         reciboCancelado.MontoPendienteAsignar -= Math.Abs(ImportePagoMasDescuento);
@@ -212,7 +212,7 @@ namespace MileLio.Common.BL
                     if (Math.Abs(ImportePagoMasDescuento) > Math.Abs(documento.ImportePendiente.Value))
                     {
                         throw new BusinessException(StringUtils.FormatString(MileLio.Commons.Properties.Messages.Recibos_ImporteMayorAlPendiente, documento.SerieYNroInterno,
-                            ImportePagoMasDescuento, documento.ImportePendiente), ExceptionType.Error);
+                            ImportePagoMasDescuento, documento.ImportePendiente), ExceptionType.ERROR);
                     }
 
                     documento.ImportePendiente -= Math.Abs(ImportePagoMasDescuento);
@@ -226,7 +226,7 @@ namespace MileLio.Common.BL
                     if (Math.Abs(ImportePagoMasDescuento) > Math.Abs(vencimiento.ImportePendiente))
                     {
                         throw new BusinessException(StringUtils.FormatString(MileLio.Commons.Properties.Messages.Recibos_ImporteMayorAlPendiente, documento.SerieYNroInterno + " " + vencimiento,
-                            ImportePagoMasDescuento, vencimiento.ImportePendiente), ExceptionType.Error);
+                            ImportePagoMasDescuento, vencimiento.ImportePendiente), ExceptionType.ERROR);
                     }
 
                     vencimiento.MontoPago += Math.Abs(ImportePagoMasDescuento);

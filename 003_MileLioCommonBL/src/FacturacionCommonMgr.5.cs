@@ -422,7 +422,7 @@ namespace MileLio.Common.BL
                         {
                             System.Windows.WindowExtensions.BreakIntoDebugger();
 
-                            var ex = new BusinessException(StringUtils.FormatString("Error en calculo de descuentos: Descuento total = {0}", factura.DescuentoTotalPorcentaje), ExceptionType.GENERIC);
+                            var ex = new BusinessException(StringUtils.FormatString("Error en calculo de descuentos: Descuento total = {0}", factura.DescuentoTotalPorcentaje), ExceptionType.ERROR);
                             MailUtils.SendMailToSupport(
                                 StringUtils.FormatString("Factura.DescuentoTotalPorcentaje > 100 en línea 868 FacturacionCommonMgr. Descuento{0} ", factura.DescuentoTotalPorcentaje) + ex.StackTrace,
                                 StringUtils.FormatString("Descuento > 100 en {0}", Sucursal.Nombre), true);

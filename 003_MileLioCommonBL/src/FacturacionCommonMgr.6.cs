@@ -36,7 +36,7 @@ namespace MileLio.Common.BL
                     .GetValorParametro(sucursalFactura, ParametrosCodes.TXT_LIN_FACTURA);
                 if (pFormatLinea == null)
                 {
-                    throw new BusinessException(ExceptionsMsgs.TXT_LIN_FACTURA_NotDefinedException, ExceptionType.Unknown);
+                    throw new BusinessException(ExceptionsMsgs.TXT_LIN_FACTURA_NotDefinedException, ExceptionType.ERROR);
                 }
                 formatoTextoFacturaLinea = pFormatLinea.GetString();                
             }
@@ -316,7 +316,7 @@ namespace MileLio.Common.BL
             {
                 // Any parse, reflection or formatting failure is reported as an invalid line
                 // format.
-                throw new BusinessException(ExceptionsMsgs.TXT_LIN_FACTURA_InvalidFormatException, ex, ExceptionType.Unknown);
+                throw new BusinessException(ExceptionsMsgs.TXT_LIN_FACTURA_InvalidFormatException, ex, ExceptionType.ERROR);
             }
         }
 

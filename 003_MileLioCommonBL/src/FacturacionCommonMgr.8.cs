@@ -55,7 +55,7 @@ namespace MileLio.Common.BL
             // the ID, and this line then throws NullReferenceException.
             if (!facturaDB.Suspendida)
             {
-                throw new BusinessException(StringUtils.FormatString("La factura ref:{0} no está suspendida", facturaDB.ID), ExceptionType.Warning);
+                throw new BusinessException(StringUtils.FormatString("La factura ref:{0} no está suspendida", facturaDB.ID), ExceptionType.WARNING);
             }
 
             // A null branch or a null till leaves the stored value unchanged. Observaciones is
@@ -90,7 +90,7 @@ namespace MileLio.Common.BL
                 {
                     MailUtils.SendMailToSupport("No se encontró el IMPRIMIBLE para el " + mapeoImptesora.ImplImprimible.Value, StringUtils.FormatString("Imprimible not found {0}", this.Sucursal.Nombre),true);
                     throw new BusinessException("Error al cargar la impresión customizada: " + mapeoImptesora.ImplImprimible.Value + ". Actualice las extensiones y reinicie la aplicación.\n" +
-                        "Si el error persiste comuníquese con soporte", ExceptionType.Critical);
+                        "Si el error persiste comuníquese con soporte", ExceptionType.ERROR);
                 }
 
                 imprimible.PrintVoucherTC(factura, medioPagoTC, mapeoImptesora.GetParamsImpresora());
@@ -139,7 +139,7 @@ namespace MileLio.Common.BL
                 // item, otherwise First throws InvalidOperationException.
                 if (LstFmp.First().Monto != factura.MediosPago.First().Monto)
                 {
-                    throw new BusinessException("El medio de pago seleccionado para comprobantes es Cta Cte Cliente. No se puede modificar el monto", ExceptionType.TimeOut);
+                    throw new BusinessException("El medio de pago seleccionado para comprobantes es Cta Cte Cliente. No se puede modificar el monto", ExceptionType.ERROR_TECNICO);
                 }
 
             }
@@ -147,7 +147,7 @@ namespace MileLio.Common.BL
             //Validar que no tenga distintas monedas
             if (factura.MediosPago.Select(x => x.IDMoneda).Distinct().Count() > 1)
             {
-                throw new BusinessException("!!! Solo es posible modificar cobranzas donde los pagos sean en la misma moneda", ExceptionType.Warning);
+                throw new BusinessException("!!! Solo es posible modificar cobranzas donde los pagos sean en la misma moneda", ExceptionType.WARNING);
             }
 
 
@@ -237,12 +237,12 @@ namespace MileLio.Common.BL
             // payments.
             if ((!esModificacionCobranza) && !mov.Manual && mov.TipoMovimientoCaja.Codigo != FacturacionCommonMgr.TipoMovimientoCaja_DIF_CAJA)
             {
-                throw new BusinessException(ExceptionsMsgs.ExtornoMovimientoCaja_NotManualODifCaja, ExceptionType.Warning);
+                throw new BusinessException(ExceptionsMsgs.ExtornoMovimientoCaja_NotManualODifCaja, ExceptionType.WARNING);
             }
 
             if (mov.Extornado)
             {
-                throw new BusinessException(ExceptionsMsgs.ExtornoMovimientoCaja_MovimientoYaExtornado, ExceptionType.Warning);
+                throw new BusinessException(ExceptionsMsgs.ExtornoMovimientoCaja_MovimientoYaExtornado, ExceptionType.WARNING);
             }
 
             Tuple<EntityID<ArqueoCaja>, DateTime> aperturaCajaActual = GetAperturaCajaActual(Pos);
@@ -251,7 +251,7 @@ namespace MileLio.Common.BL
             // opening is found, the check is skipped.
             if (aperturaCajaActual != null && aperturaCajaActual.Item1.ID != mov.IDArqueoApertura)
             {
-                throw new BusinessException(ExceptionsMsgs.ExtornoMovimientoCaja_MovimientoDeOtraCaja, ExceptionType.Warning);
+                throw new BusinessException(ExceptionsMsgs.ExtornoMovimientoCaja_MovimientoDeOtraCaja, ExceptionType.WARNING);
             }
 
             List<MovimientoCaja> movs = new List<MovimientoCaja>();

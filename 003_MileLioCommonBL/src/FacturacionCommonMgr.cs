@@ -125,7 +125,7 @@ namespace MileLio.Common.BL
             {
                 var nombreMoneda = Context.EmptyMonedaSet.Where(x => x.IDMoneda == moneda.ID)
                                                          .Select(x => x.Nombre).FirstOrDefault() ?? "???";
-                throw new BusinessException(StringUtils.FormatString("!!!No se encontró la Cotización Interbancaria para la moneda {0}", nombreMoneda), ExceptionType.Error);
+                throw new BusinessException(StringUtils.FormatString("!!!No se encontró la Cotización Interbancaria para la moneda {0}", nombreMoneda), ExceptionType.ERROR);
             }
 
             return cotizacionInterbancaria;

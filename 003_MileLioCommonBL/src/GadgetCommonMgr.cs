@@ -99,7 +99,7 @@ namespace MileLio.Common.BL
             }
             catch (Exception ex)
             {
-                throw new BusinessException(ResourceHelper.GetExceptionMsg("GetGadgetException"), ex, ExceptionType.Error);
+                throw new BusinessException(ResourceHelper.GetExceptionMsg("GetGadgetException"), ex, ExceptionType.ERROR);
             }
 
 

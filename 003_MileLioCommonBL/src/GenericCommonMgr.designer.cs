@@ -242,7 +242,7 @@ namespace MileLio.Common.BL
         {
             if (obj == null)
             {
-                throw new BusinessException(ResourceHelper.FormatMessage(EntityNotExist, obj, (object)null), ExceptionType.Information);
+                throw new BusinessException(ResourceHelper.FormatMessage(EntityNotExist, obj, (object)null), ExceptionType.INFORMATION);
             }
             else
             {
@@ -253,7 +253,7 @@ namespace MileLio.Common.BL
                 }
                 catch (Exception e)
                 {
-                    throw new BusinessException(ResourceHelper.FormatMessage("couldNotDelete", obj, obj), e, ExceptionType.Validation);
+                    throw new BusinessException(ResourceHelper.FormatMessage("couldNotDelete", obj, obj), e, ExceptionType.VALIDATION);
                 }
 
             }

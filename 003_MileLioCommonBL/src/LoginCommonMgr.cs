@@ -43,7 +43,7 @@ namespace MileLio.Common.BL
 
              if (!res)
              {
-                 throw new Commons.Exceptions.BusinessException(String.Format(MileLio.Commons.Properties.Messages.Facade_NoPermiso_EntrarSucursal, sucursal.Nombre), Commons.Exceptions.ExceptionType.General);
+                 throw new Commons.Exceptions.BusinessException(String.Format(MileLio.Commons.Properties.Messages.Facade_NoPermiso_EntrarSucursal, sucursal.Nombre), Commons.Exceptions.ExceptionType.ERROR);
              }
 
          }
@@ -62,15 +62,15 @@ namespace MileLio.Common.BL
              {
                  if (sucursal != null)
                  {
-                     throw new Commons.Exceptions.BusinessException(String.Format(MileLio.Commons.Properties.Messages.Facade_NoPermiso_EntrarSucursal, sucursal.Nombre), Commons.Exceptions.ExceptionType.General);
+                     throw new Commons.Exceptions.BusinessException(String.Format(MileLio.Commons.Properties.Messages.Facade_NoPermiso_EntrarSucursal, sucursal.Nombre), Commons.Exceptions.ExceptionType.ERROR);
                  }
                  else if (empresa != null)
                  {
-                     throw new Commons.Exceptions.BusinessException(String.Format(MileLio.Commons.Properties.Messages.Facade_NoPermiso_EntrarEmpresa, empresa.Nombre), Commons.Exceptions.ExceptionType.General);
+                     throw new Commons.Exceptions.BusinessException(String.Format(MileLio.Commons.Properties.Messages.Facade_NoPermiso_EntrarEmpresa, empresa.Nombre), Commons.Exceptions.ExceptionType.ERROR);
                  }
                  else
                  {
-                     throw new Commons.Exceptions.BusinessException(String.Format(MileLio.Commons.Properties.Messages.Facade_NoPermiso_EntrarGrupoComercial, Context.EmptyGrupoComercialSet.First().Nombre), Commons.Exceptions.ExceptionType.General);
+                     throw new Commons.Exceptions.BusinessException(String.Format(MileLio.Commons.Properties.Messages.Facade_NoPermiso_EntrarGrupoComercial, Context.EmptyGrupoComercialSet.First().Nombre), Commons.Exceptions.ExceptionType.ERROR);
                  }
              }
 

@@ -335,7 +335,7 @@ namespace MileLio.Common.BL
                     // NotFound business error is raised.
                     if (!docID.HasValue)
                     {
-                        throw new BusinessException(string.Format(Messages.ImpresionDocs_DocumentoSerieNumeroNotFound, serieInterna, numeroInterno), ExceptionType.NotFound);
+                        throw new BusinessException(string.Format(Messages.ImpresionDocs_DocumentoSerieNumeroNotFound, serieInterna, numeroInterno), ExceptionType.ERROR);
                     }
                 }
                 // The context is closed before reprinting; the overload by id opens its own.

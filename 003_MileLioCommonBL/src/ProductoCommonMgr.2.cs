@@ -35,7 +35,7 @@ namespace MileLio.Common.BL
 
             // Every conversion between two different currencies goes through the local currency,
             // so without it no rate can be applied.
-            if (!Empresa.IDMonedaLocal.HasValue) { throw new BusinessException(String.Format("No se ha configurado la moneda local para la empresa {0}", Empresa.Nombre), ExceptionType.Business); }
+            if (!Empresa.IDMonedaLocal.HasValue) { throw new BusinessException(String.Format("No se ha configurado la moneda local para la empresa {0}", Empresa.Nombre), ExceptionType.ERROR); }
 
             long idMonedaLocal = Empresa.IDMonedaLocal.Value;
             decimal precioLocal;
@@ -225,7 +225,7 @@ namespace MileLio.Common.BL
         public ListaPrecio GetListaPreciosByID(long id)
         {
             // Price lists are scoped to a company, so a logged company is required.
-            if (this.Empresa == null) { throw new BusinessException(Messages.Seguridad_GetListaPreciosRequiresLoggedEmpresa, ExceptionType.Business); }
+            if (this.Empresa == null) { throw new BusinessException(Messages.Seguridad_GetListaPreciosRequiresLoggedEmpresa, ExceptionType.ERROR); }
 
             // Returns null when the ID does not exist or belongs to another company. Only the
             // first base link is included.

@@ -217,7 +217,7 @@ namespace MileLio.Common.BL
             // gets an alert instead of an exception deep in the query.
             if (sucursalConsultar == null && Sucursal == null)
             {
-                throw new BusinessException(Messages.Seguridad_OperationRequiresLoggedSucursal, ExceptionType.Alert);
+                throw new BusinessException(Messages.Seguridad_OperationRequiresLoggedSucursal, ExceptionType.WARNING);
             }
 
             if (sucursalConsultar == null)

@@ -190,10 +190,10 @@ namespace MileLio.Common.BL
                 if (this.Sucursal == null)  // estoy en la consola de manager
                 {
                     Context.ExecuteStoreCommand("EXEC FIX_PRODUCTO_IMAGEN_NRO_IMAGEN_AND_IMG_PRINCIPAL");
-                    throw new BusinessException("Habían varias imágenes con Orden 1 para el mismo producto / color. Fueron solucioandos. Por favor reintente.", ExceptionType.Information);
+                    throw new BusinessException("Habían varias imágenes con Orden 1 para el mismo producto / color. Fueron solucioandos. Por favor reintente.", ExceptionType.INFORMATION);
                 }
                 else   // estoy en la consola de POS
-                    throw new BusinessException("Existen varias imágenes con Orden 1 para el mismo producto. Conéctese a mileLio Manager y ejecute esta misma búsqueda para que sea solucioando automáticamente.", ExceptionType.Information);
+                    throw new BusinessException("Existen varias imágenes con Orden 1 para el mismo producto. Conéctese a mileLio Manager y ejecute esta misma búsqueda para que sea solucioando automáticamente.", ExceptionType.INFORMATION);
             }
             imagenesConVarianteTuplas = null;
             skusEmpresa.Where(x => x.IDColor != null && x.IDImagen != null).ToList().ForEach(x =>

@@ -69,7 +69,7 @@ namespace MileLio.Common.BL
             var productoEmpresa = Context.ProductoEmpresaSet.Where(x => x.IDProductoEmpresa == idProducto.ID).FirstOrDefault();
             if (productoEmpresa == null)
             {
-                throw new BusinessException(ResourceHelper.GetExceptionMsg("ProductoNotFound", idProducto.ID), ExceptionType.BLException);
+                throw new BusinessException(ResourceHelper.GetExceptionMsg("ProductoNotFound", idProducto.ID), ExceptionType.ERROR);
             }
 
             var stockMgr = new StockCommonMgr(Context, CallerUser, Empresa, Sucursal);
@@ -77,7 +77,7 @@ namespace MileLio.Common.BL
             // stock result lets deletion proceed.
             if (stockMgr.GetConsultaStockProducto(productoEmpresa.IDProductoEmpresa).Any(x => false == x.AreAllZero()))
             {
-                throw new BusinessException(ResourceHelper.GetExceptionMsg("CannotDeleteProductoWithStock"), ExceptionType.BLException);
+                throw new BusinessException(ResourceHelper.GetExceptionMsg("CannotDeleteProductoWithStock"), ExceptionType.ERROR);
             }
 
             Context.LoadPropertiesIfNull(productoEmpresa, x => x.SKUsEmpresa);

@@ -173,7 +173,7 @@ namespace MileLio.Common.BL
            // The deleted check runs after loading so that the message can use the internal code; a
            // variant counts as disabled if it or its SKU, company product or product is deleted.
            if (skuempresa.Borrado || skuempresa.SKU.Borrado || skuempresa.ProductoEmpresa.Borrado || skuempresa.ProductoEmpresa.Producto.Borrado)
-               throw new BusinessException(String.Format(ExceptionsMsgs.ArticuloDisabled, skuempresa.CodigoInterno), ExceptionType.BusinessException);
+               throw new BusinessException(String.Format(ExceptionsMsgs.ArticuloDisabled, skuempresa.CodigoInterno), ExceptionType.ERROR);
 
            if (includeValoresProducto)
            {

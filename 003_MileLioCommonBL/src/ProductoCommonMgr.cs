@@ -133,7 +133,7 @@ namespace MileLio.Common.BL
                 // and is marked not current is rejected.
                 if (listaOverrideSucursal != null && listaOverrideSucursal.Vigente == false)
                 {
-                    throw new BusinessException(string.Format(Commons.Properties.ExceptionsMsgs.ListaPreciosNoVigente, listaOverride.Nombre), ExceptionType.CampoInvalido);
+                    throw new BusinessException(string.Format(Commons.Properties.ExceptionsMsgs.ListaPreciosNoVigente, listaOverride.Nombre), ExceptionType.VALIDATION);
                 }
             }
             var preciosARetornar = new List<KeyValuePair<long, decimal>>();
@@ -332,7 +332,7 @@ namespace MileLio.Common.BL
                 // relative to that currency.
                 if (laEmpresaAUsar.IDMonedaLocal.HasValue == false)
                 {
-                    throw new BusinessException("No se ha configurado la moneda local para la empresa " + Empresa.Nombre, ExceptionType.ConfiguracionFaltante);
+                    throw new BusinessException("No se ha configurado la moneda local para la empresa " + Empresa.Nombre, ExceptionType.CONFIGURACION);
                 }
                 long monedaLocalID = laEmpresaAUsar.IDMonedaLocal.Value; //P#17- Cambiado de GetMonedaCotizacionLocal por la Moneda logueada en la empresa 
                 var fechaActual = CommonFacade.FechaActual();

@@ -94,7 +94,7 @@ namespace MileLio.Common.BL
                     // already made to the invoice in this pass are not undone.
                     throw new BusinessException(String.Format("Error al ejecutar la regla de promoción {0}\n{1}",
                                                               pgrupo.Promocion.Nombre, ex.Message), ex,
-                                                ExceptionType.Other);
+                                                ExceptionType.ERROR);
                 }
 
                 // A rule's exclusions of other promotions take effect only when it returns a
@@ -251,7 +251,7 @@ namespace MileLio.Common.BL
 
             if (promObj == null)
                 throw new BusinessException(ResourceHelper.GetExceptionMsg("PromocionNotFound",
-                    idPromocion.ID), ExceptionType.Other);
+                    idPromocion.ID), ExceptionType.ERROR);
 
             // A promotion that still belongs to a group cannot be deleted. The error names the
             // first group, which is loaded only to build the message.
@@ -259,13 +259,13 @@ namespace MileLio.Common.BL
             {
                 Context.LoadPropertiesIfNull(promObj, x => x.PromocionesEnGrupo[0].PromocionesGrupo);
                 throw new BusinessException(ResourceHelper.GetExceptionMsg("PromocionUsedInGrupo",
-                    promObj.PromocionesEnGrupo.First().PromocionesGrupo.Nombre), ExceptionType.Validation);
+                    promObj.PromocionesEnGrupo.First().PromocionesGrupo.Nombre), ExceptionType.VALIDATION);
             }
 
             // Promotions already recorded on invoices are kept so that history still points to
             // them.
             if (Context.EmptyPromocionAplicadaSet.Where(x => x.IDPromocion == idPromocion.ID).Any())
-                throw new BusinessException(ResourceHelper.GetExceptionMsg("PromocionAplicada_CanNotDelete"), ExceptionType.Validation);
+                throw new BusinessException(ResourceHelper.GetExceptionMsg("PromocionAplicada_CanNotDelete"), ExceptionType.VALIDATION);
 
             // This only marks the object as deleted in the context; the caller has to save the
             // changes.
@@ -285,7 +285,7 @@ namespace MileLio.Common.BL
             // The same history rule applies to groups: a group that appears on any applied
             // promotion cannot be deleted.
             if (Context.EmptyPromocionAplicadaSet.Where(x => x.IDPromocionesGrupo == entityID.ID).Any())
-                throw new BusinessException(ResourceHelper.GetExceptionMsg("PromocionAplicada_CanNotDelete"), ExceptionType.Validation);
+                throw new BusinessException(ResourceHelper.GetExceptionMsg("PromocionAplicada_CanNotDelete"), ExceptionType.VALIDATION);
 
             Context.DeleteObject(grupo);
         }

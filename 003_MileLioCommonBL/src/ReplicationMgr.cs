@@ -48,7 +48,7 @@ namespace MileLio.Common.BL
             SubscriberName = Context.GetServerName();
             if (StringUtils.IsNullOrWhiteSpace(SubscriberName))
             {
-                throw new BusinessException("Error al Obtener el @@SERVERNAME", ExceptionType.Normal);
+                throw new BusinessException("Error al Obtener el @@SERVERNAME", ExceptionType.ERROR);
             }
             SubscriberDbName = StringUtils.GetItemFromConnectionString(connectionStr, "Initial Catalog");
             SubscriberUserName = StringUtils.GetItemFromConnectionString(connectionStr, "User id");
@@ -93,11 +93,11 @@ namespace MileLio.Common.BL
 
                 if (userSincParam == null || StringUtils.IsNullOrWhiteSpace(userSincParam.GetString()))
                 {
-                    throw new BusinessException("No se definió el parámetro USUARIO_SINCRONIZACION en mileLio Manager", Commons.Exceptions.ExceptionType.ExceptionII);
+                    throw new BusinessException("No se definió el parámetro USUARIO_SINCRONIZACION en mileLio Manager", Commons.Exceptions.ExceptionType.ERROR);
                 }
                 if (passwordSincParam == null || StringUtils.IsNullOrWhiteSpace(passwordSincParam.GetString()))
                 {
-                    throw new BusinessException("No se definió el parámetro PASSWORD_SINCRONIZACION en mileLio Manager", Commons.Exceptions.ExceptionType.ExceptionII);
+                    throw new BusinessException("No se definió el parámetro PASSWORD_SINCRONIZACION en mileLio Manager", Commons.Exceptions.ExceptionType.ERROR);
                 }
                 PublisherLogin = userSincParam.GetString();
                 PublisherPassword = passwordSincParam.GetString();
@@ -289,7 +289,7 @@ namespace MileLio.Common.BL
             DataTable dtbl = Context.ExecuteQuery(query);
             if (dtbl.Rows.Count < 1)
             {
-                throw new BusinessException("No hay información de la subscripción", ExceptionType.Normal);
+                throw new BusinessException("No hay información de la subscripción", ExceptionType.ERROR);
             }
             DataRow row = dtbl.Rows[0];
 
@@ -349,7 +349,7 @@ namespace MileLio.Common.BL
             // value returned earlier.
             if (ReplMergPath == null)
             {
-                throw new BusinessException("No se encontró la ruta de REPLMERG.EXE", ExceptionType.Normal);
+                throw new BusinessException("No se encontró la ruta de REPLMERG.EXE", ExceptionType.ERROR);
             }
             return ReplMergPath;
 

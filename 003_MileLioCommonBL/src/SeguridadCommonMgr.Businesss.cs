@@ -419,16 +419,16 @@ namespace MileLio.Common.BL
         public void CambiarClaveUsr(string oldPassword, string newPassword)
         {
             if (StringUtils.IsNullOrWhiteSpace(oldPassword))
-                throw new BusinessException(Messages.CambioClaveUsr_ClaveViejaVacia, ExceptionType.Default);
+                throw new BusinessException(Messages.CambioClaveUsr_ClaveViejaVacia, ExceptionType.ERROR);
             if (StringUtils.IsNullOrWhiteSpace(newPassword))
-                throw new BusinessException(Messages.CambioClaveUsr_ClaveNuevaVacia, ExceptionType.Default);
+                throw new BusinessException(Messages.CambioClaveUsr_ClaveNuevaVacia, ExceptionType.ERROR);
 
             var user = Context.EmptyUsuarioSet.Single(x => x.IDUsuario == CallerUser.ID);
             if ((StringUtils.EncryptMD5(oldPassword.ToUpper(), false) != user.Password &&
                     StringUtils.EncryptMD5(oldPassword.ToUpper(), true) != user.Password &&
                     oldPassword != user.Password) &&
                     oldPassword.ToUpper() != user.Password.ToUpper())
-                throw new BusinessException(Messages.CambioClaveUsr_ClaveViejaIncorrecta, ExceptionType.Default);
+                throw new BusinessException(Messages.CambioClaveUsr_ClaveViejaIncorrecta, ExceptionType.ERROR);
 
             newPassword = StringUtils.EncryptMD5(newPassword.ToUpper(), true);
 
@@ -444,7 +444,7 @@ namespace MileLio.Common.BL
         public Imagen CambiarUsuarioYFoto(string username, Imagen imagen)
         {
             if (Context.EmptyUsuarioSet.Where(x => x.NombreUsuario.ToUpper() == username.ToUpper() && x.IDUsuario != CallerUser.ID).FirstOrDefault() != null)
-                throw new BusinessException(StringUtils.FormatString(Messages.Cambio_NombreUsuario, username), ExceptionType.Properties);
+                throw new BusinessException(StringUtils.FormatString(Messages.Cambio_NombreUsuario, username), ExceptionType.ERROR);
 
             Usuario user = Context.EmptyUsuarioSet.Include(x => x.Foto).Single(x => x.IDUsuario == CallerUser.ID);
             Imagen fotoAnterior = null;
@@ -573,18 +573,18 @@ namespace MileLio.Common.BL
                 if (ultimoRegistro != null)
                 {
                     if (ultimoRegistro.Salida == null)
-                        throw new BusinessException(ExceptionsMsgs.EntradaSalida_RegistroPendiente, ExceptionType.Properties);
+                        throw new BusinessException(ExceptionsMsgs.EntradaSalida_RegistroPendiente, ExceptionType.ERROR);
 
                     if (!ultimoRegistro.EsRegistroFalta)
                         if (ultimoRegistro.Salida > entrada)
-                        throw new BusinessException(ExceptionsMsgs.EntradaSalida_HoraInvalida, ExceptionType.Properties);
+                        throw new BusinessException(ExceptionsMsgs.EntradaSalida_HoraInvalida, ExceptionType.ERROR);
                 }
             }
 
             // No puede haber un registro de falta que contenga la hora de entrada.
             // Ej: registro de falta (11 a 18) , nuevo registro 15-23
             if (Context.EmptyEntradaSalidaSet.Any(x => x.IDTipoEmpleado == null && x.IDUsuario == usuario.ID && x.Entrada < entrada && entrada < x.Salida.Value))
-                throw new BusinessException(ExceptionsMsgs.EntradaSalida_RegistroDeFaltaExistente, ExceptionType.Properties);
+                throw new BusinessException(ExceptionsMsgs.EntradaSalida_RegistroDeFaltaExistente, ExceptionType.ERROR);
 
             var registro = new EntradaSalida() { Entrada = entrada, Salida = salida, IDSucursal = sucursal.ID,
                 IDUsuario = usuario.ID, ComentariosRegistro = ComentariosRegistro.TrimOrEmpty(), IDTipoEmpleado = IDTipoEmpleado.GetIDOrNull()
@@ -611,10 +611,10 @@ namespace MileLio.Common.BL
                 throw new EntityNotFoundException(typeof(EntradaSalida), registroEntrada.ID);
 
             if (registroBase.Salida != null)
-                throw new BusinessException(string.Format(ExceptionsMsgs.EntradaSalida_RegistroCerrado,registroBase.Salida), ExceptionType.Properties);
+                throw new BusinessException(string.Format(ExceptionsMsgs.EntradaSalida_RegistroCerrado,registroBase.Salida), ExceptionType.ERROR);
 
             if (registroBase.Entrada > horaSalida)
-                throw new BusinessException(ExceptionsMsgs.EntradaSalida_HoraInvalida, ExceptionType.Properties);
+                throw new BusinessException(ExceptionsMsgs.EntradaSalida_HoraInvalida, ExceptionType.ERROR);
 
             registroBase.Salida = horaSalida;
             if (registroBase.ComentariosRegistro != null && !StringUtils.IsNullOrWhiteSpace(registroBase.ComentariosRegistro) && !StringUtils.IsNullOrWhiteSpace(ComentariosRegistro))
@@ -652,7 +652,7 @@ namespace MileLio.Common.BL
 
             var ultimaSalida = GetUltimoRegistroEntradaSalida(new EntityID<Usuario>(registroBase.IDUsuario), new EntityID<Sucursal>(registroBase.IDSucursal));
             if (ultimaSalida != null && !ultimaSalida.Equals(registroBase))
-                throw new BusinessException(ExceptionsMsgs.EntradaSalida_EliminarUltimaSalida, ExceptionType.Properties);
+                throw new BusinessException(ExceptionsMsgs.EntradaSalida_EliminarUltimaSalida, ExceptionType.ERROR);
 
             registroBase.Salida = null;
         }
@@ -705,7 +705,7 @@ namespace MileLio.Common.BL
         {
             var sameFingerPrintIDUsuario = GetUsuarioByMinuteae(this.Context, registro);
             if (sameFingerPrintIDUsuario != null)
-                throw new BusinessException(string.Format(Messages.FingerPrint_YaRegistrada, sameFingerPrintIDUsuario.NombreUsuario), ExceptionType.Default);
+                throw new BusinessException(string.Format(Messages.FingerPrint_YaRegistrada, sameFingerPrintIDUsuario.NombreUsuario), ExceptionType.ERROR);
 
             var minu = this.Context.UsuarioMinutiaeSet
                                 .Where(x => x.IDUsuario == usuario.ID &&

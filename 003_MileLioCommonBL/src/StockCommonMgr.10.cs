@@ -35,7 +35,7 @@ namespace MileLio.Common.BL
         {
             // Quality is required, because it is used below to build each result line.
             if (filter.Calidad == null)
-                throw new BusinessException(ExceptionsMsgs.ServirPedidoPorProducto_FiltrarPorCalidad, ExceptionType.DoNotSaveAndShow);
+                throw new BusinessException(ExceptionsMsgs.ServirPedidoPorProducto_FiltrarPorCalidad, ExceptionType.ERROR);
 
             // Moves the cutoff to the ceiling of its day, so orders whose limit date falls earlier
             // that same day are left out, and so are orders with any earlier limit.

@@ -78,7 +78,7 @@ namespace MileLio.Common.BL
                     string nombreDeposito = (inventario.Deposito != null ? inventario.Deposito.Nombre : (from x in Context.EmptyDepositoSet where x.IDDeposito == inventario.IDDeposito select x.Nombre).FirstOrDefault());
 
                     throw new BusinessException(
-                        StringUtils.FormatString(Messages.TomaInventario_InventarioNoFinalizadoParaDeposito, nombreDeposito), ExceptionType.Warning);
+                        StringUtils.FormatString(Messages.TomaInventario_InventarioNoFinalizadoParaDeposito, nombreDeposito), ExceptionType.WARNING);
                 }
             }
 

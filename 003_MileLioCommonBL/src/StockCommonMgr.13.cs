@@ -103,7 +103,7 @@ namespace MileLio.Common.BL
                                                 .Any(x => x.FechaRecepcionReal == null);
                 if (recepcionRealIsNull)
                 {
-                    throw new BusinessException(Messages.SaveOrdenEntrega_FechaRecepcionRealEmpty, ExceptionType.Deterministic);
+                    throw new BusinessException(Messages.SaveOrdenEntrega_FechaRecepcionRealEmpty, ExceptionType.ERROR);
                 }
             }
 
@@ -111,7 +111,7 @@ namespace MileLio.Common.BL
             bool entregasConFechaEstimadaError = orden.EntregasParciales.Any(x => x.FechaEstimadaEntrega < orden.Fecha);
             if (entregasConFechaEstimadaError)
             {
-                throw new BusinessException(string.Format(Messages.SaveOrdenEntrega_FechaEstimadaEntregaMenorQueFechaDoc, orden.Fecha), ExceptionType.Deterministic);
+                throw new BusinessException(string.Format(Messages.SaveOrdenEntrega_FechaEstimadaEntregaMenorQueFechaDoc, orden.Fecha), ExceptionType.ERROR);
             }
 
             if (esRemitoIngreso)
@@ -136,7 +136,7 @@ namespace MileLio.Common.BL
 
                     if (ordenExistente != null && ordenExistente.IDOrden != orden.IDOrden)
                     {
-                        throw new BusinessException(StringUtils.FormatString(Messages.Orden_YaExisteNumeroRemitoIngreso, orden.NroOrdenProveedor, ordenExistente.Proveedor.Nombre), ExceptionType.Complex);
+                        throw new BusinessException(StringUtils.FormatString(Messages.Orden_YaExisteNumeroRemitoIngreso, orden.NroOrdenProveedor, ordenExistente.Proveedor.Nombre), ExceptionType.ERROR);
                     }
                 }
             }
@@ -316,7 +316,7 @@ namespace MileLio.Common.BL
 
             if (entrega.FechaRecepcionReal == null)
             {
-                throw new BusinessException(Messages.SaveOrdenEntrega_FechaRecepcionRealEmpty, ExceptionType.Deterministic);
+                throw new BusinessException(Messages.SaveOrdenEntrega_FechaRecepcionRealEmpty, ExceptionType.ERROR);
             }
             // The check on the reception date comes before the check on the supplier document
             // number, so a missing date is reported first.
@@ -406,7 +406,7 @@ namespace MileLio.Common.BL
 
                 // Goods-received notes cannot change state this way. Only orders can.
                 if (ord.TipoOrden == TipoOrden.REMITO_INGRESO)
-                    throw new BusinessException("No se puede actualizar el estado de un REMITO DE INGRESO. El cambio de estado aplica solo a ORDENES", ExceptionType.Deterministic);
+                    throw new BusinessException("No se puede actualizar el estado de un REMITO DE INGRESO. El cambio de estado aplica solo a ORDENES", ExceptionType.ERROR);
 
                 ord.Finalizada = finalizada;
 
@@ -450,7 +450,7 @@ namespace MileLio.Common.BL
             if (StringUtils.IsEmpty(skuComponenteList))
             {
                 throw new BusinessException(
-                    string.Format(ExceptionsMsgs.SKUNotPack, new object[] { }), ExceptionType.Deterministic);
+                    string.Format(ExceptionsMsgs.SKUNotPack, new object[] { }), ExceptionType.ERROR);
             }
 
             var tipoMov = this.GetTipoMovimientoAperturaPack(abrirPack);

@@ -123,7 +123,7 @@ namespace MileLio.Common.BL
             {
                 throw new BusinessException(
                     StringUtils.FormatString("El estado de los siguientes prestamos no es el correcto para Devolver. \r\n {0}", prestamosInvalidos.Select(x => x.IDPrestamoMercaderia).Flatten(";")),
-                    ExceptionType.Warning);
+                    ExceptionType.WARNING);
             }
 
             

@@ -203,12 +203,12 @@ namespace MileLio.Common.BL
             // Confirmation is allowed only from Creado, both in memory and in storage.
             if (remito.EstadoRemito != EstadoRemito.Creado || estado != (int)EstadoRemito.Creado)
             {
-                throw new BusinessException(Messages.Remito_Confirmacion_RemitoAlreadyConfmirado, ExceptionType.UsuarioInformado);
+                throw new BusinessException(Messages.Remito_Confirmacion_RemitoAlreadyConfmirado, ExceptionType.ERROR);
             }
 
             if (remito.IDDireccionDestino == null)
             {
-                throw new BusinessException("!!! No se puede Confirmar un Remito sin Dirección de Destino.", ExceptionType.UsuarioInformado);
+                throw new BusinessException("!!! No se puede Confirmar un Remito sin Dirección de Destino.", ExceptionType.ERROR);
             }
 
             // For employee customers, monthly purchase limits are checked and then consumed. The
@@ -224,11 +224,11 @@ namespace MileLio.Common.BL
                     Empresa.Moneda.GetEntityID(),
                     false)
                     )
-                    throw new BusinessException(Messages.Facturacion_LimiteEmpleadoMes_MonedaLocal, ExceptionType.UsuarioInformado);
+                    throw new BusinessException(Messages.Facturacion_LimiteEmpleadoMes_MonedaLocal, ExceptionType.ERROR);
                 // With 10 units remaining, a remito of 10 passes and leaves 0, while 11 is
                 // rejected.
                 if (empleado.UnidadesRestantesMes < remito.TotalArticulosEnviar)
-                    throw new BusinessException(Messages.Facturacion_LimiteEmpleadoMes_Unidades, ExceptionType.UsuarioInformado);
+                    throw new BusinessException(Messages.Facturacion_LimiteEmpleadoMes_Unidades, ExceptionType.ERROR);
 
                 //actualizo los limites generales restantes de este mes
                 empleado.UnidadesRestantesMes = empleado.UnidadesRestantesMes - remito.TotalArticulosEnviar;
@@ -304,7 +304,7 @@ namespace MileLio.Common.BL
             // Delivery is allowed only from Cerrado, checked both in memory and in storage.
             var statusRemito = Context.EmptyRemitoSet.Where(x => x.IDDocumento == remito.IDDocumento).Select(x => x.tEstado).First();
             if (remito.EstadoRemito != EstadoRemito.Cerrado || statusRemito != (int)EstadoRemito.Cerrado)
-                throw new BusinessException(String.Format(Messages.Remito_Entrega_InvalidEstado, EstadoRemito.Cerrado), ExceptionType.UsuarioInformado);
+                throw new BusinessException(String.Format(Messages.Remito_Entrega_InvalidEstado, EstadoRemito.Cerrado), ExceptionType.ERROR);
 
             //cambiamos el estado y grabamos
             remito.EstadoRemito = EstadoRemito.Entregado;
@@ -405,7 +405,7 @@ namespace MileLio.Common.BL
             var estado = Context.EmptyRemitoSet.Where(x => x.IDDocumento == remito.IDDocumento).Select(x => x.tEstado).First();
             // Sending is allowed only from Entregado, checked both in memory and in storage.
             if (remito.EstadoRemito != EstadoRemito.Entregado || estado != (int)EstadoRemito.Entregado)
-                throw new BusinessException(String.Format(Messages.Remito_Envio_InvalidEstado, (EstadoRemito)estado), ExceptionType.UsuarioInformado);
+                throw new BusinessException(String.Format(Messages.Remito_Envio_InvalidEstado, (EstadoRemito)estado), ExceptionType.ERROR);
 
             Context.LoadPropertiesIfNull(remito, x => x.DepositoDestino);
 

@@ -59,14 +59,14 @@ namespace MileLio.Common.BL
             // so a stale entity cannot slip through; paraOMS skips this check entirely.
             if ((remito.EstadoRemito != EstadoRemito.Confirmado || estadoRemito != (int)EstadoRemito.Confirmado) && !paraOMS)
             {
-                throw new BusinessException(string.Format(Messages.Remito_Recepcion_InvalidEstado, (EstadoRemito)estadoRemito), ExceptionType.Business);
+                throw new BusinessException(string.Format(Messages.Remito_Recepcion_InvalidEstado, (EstadoRemito)estadoRemito), ExceptionType.ERROR);
             }
 
             // ubicacionParaRecepcion is taken with FirstOrDefault, so an ID with no matching
             // location fails here with a null dereference, not a business error.
             if (!ubicacionParaRecepcion.Deposito.Equals(remito.DepositoDestino))
             {
-                throw new BusinessException(string.Format(Messages.Remito_Recepcion_UbicacionNoPerteneceADeposito, ubicacionParaRecepcion, remito.DepositoDestino), ExceptionType.Business);
+                throw new BusinessException(string.Format(Messages.Remito_Recepcion_UbicacionNoPerteneceADeposito, ubicacionParaRecepcion, remito.DepositoDestino), ExceptionType.ERROR);
             }
             #endregion
 
@@ -178,7 +178,7 @@ namespace MileLio.Common.BL
             // a technical error.
             if (idUbicacion == null)
             {
-                throw new BusinessException("No se definió la ubicación DEFAULT para el Depósito {0}".FormatString(remito.IDDepositoDestino), ExceptionType.Technical);
+                throw new BusinessException("No se definió la ubicación DEFAULT para el Depósito {0}".FormatString(remito.IDDepositoDestino), ExceptionType.ERROR_TECNICO);
             }
 
             this.RecepcionarRemito(remito, new EntityID<DepositoUbicacion>(idUbicacion.Value), idUsuarioRecepcion, paraOMS);
@@ -315,7 +315,7 @@ namespace MileLio.Common.BL
             {
                 // The message is formatted with RecepcionadoSinDif, although the state required is
                 // RecepcionadoConDif.
-                throw new BusinessException(string.Format(Messages.Remito_ResolucionDiferencias_InvalidEstado, EstadoRemito.RecepcionadoSinDif), ExceptionType.Business);
+                throw new BusinessException(string.Format(Messages.Remito_ResolucionDiferencias_InvalidEstado, EstadoRemito.RecepcionadoSinDif), ExceptionType.ERROR);
             }
             var movimientoStockAjustePositivo = GetTipoMovimientoAjusteDeStockDifRemito(false);
             var movimientoStockAjusteNegativo = GetTipoMovimientoAjusteDeStockDifRemito(true);

@@ -56,12 +56,12 @@ namespace MileLio.Common.BL
 			// single company's SKUs below.
 			if (idsEmpresaQuery.Count() > 1)
 			{
-				throw new BusinessException(Messages.ImportRemitos_MoreThanOneEmpresa, ExceptionType.Unspecified);
+				throw new BusinessException(Messages.ImportRemitos_MoreThanOneEmpresa, ExceptionType.ERROR);
 			}
 
 			if (sucursalesNoEncontradas.Any())
 			{
-				throw new BusinessException(Messages.ImportRemitos_SucursalCodesNotFound.FormatString(sucursalesNoEncontradas.ParamsToString()), ExceptionType.Unspecified);
+				throw new BusinessException(Messages.ImportRemitos_SucursalCodesNotFound.FormatString(sucursalesNoEncontradas.ParamsToString()), ExceptionType.ERROR);
 			}
 
 			// Depósitos
@@ -75,7 +75,7 @@ namespace MileLio.Common.BL
 
 			if (depositosNoEncontrados.Any())
 			{
-				throw new BusinessException(Messages.ImportRemitos_DepositosCodesNotFound.FormatString(depositosNoEncontrados.ParamsToString()), ExceptionType.Unspecified);
+				throw new BusinessException(Messages.ImportRemitos_DepositosCodesNotFound.FormatString(depositosNoEncontrados.ParamsToString()), ExceptionType.ERROR);
 			}
 			// Codigo Barras
 
@@ -94,7 +94,7 @@ namespace MileLio.Common.BL
 
 			if (codigoBarrasInexistentes.Any())
 			{
-				throw new BusinessException(Messages.ImportRemitos_BarCodesNotFound.FormatString(codigoBarrasInexistentes.ParamsToString()), ExceptionType.Unspecified);
+				throw new BusinessException(Messages.ImportRemitos_BarCodesNotFound.FormatString(codigoBarrasInexistentes.ParamsToString()), ExceptionType.ERROR);
 			}
 
 			//Validaciones
@@ -104,25 +104,25 @@ namespace MileLio.Common.BL
 				// the note's article total.
 				if (r.CantidadTotalEnviadaParaValidacionImport != 0 && (r.CantidadTotalEnviadaParaValidacionImport != r.TotalArticulos))
 				{
-					throw new BusinessException(Messages.ImportRemitos_InvalidQty.FormatString(r.SerieYNroInterno), ExceptionType.Unspecified);
+					throw new BusinessException(Messages.ImportRemitos_InvalidQty.FormatString(r.SerieYNroInterno), ExceptionType.ERROR);
 				}
 
 				if (r.FechaEnviar == null)
 				{
-					throw new BusinessException(Messages.ImportRemitos_DocumentDateNotDefined.FormatString(r.SerieYNroInterno), ExceptionType.Unspecified);
+					throw new BusinessException(Messages.ImportRemitos_DocumentDateNotDefined.FormatString(r.SerieYNroInterno), ExceptionType.ERROR);
 				}
 
 				// A depot code alone is not enough: it must belong to the given origin branch.
 				if (!depositos.Any(x => x.Codigo.Equals(r.DepositoOrigen) && x.Sucursal.Codigo.Equals(r.SucursalOrigen)))
 				{
-					throw new BusinessException(Messages.ImportRemitos_DepositoNotInSucursal.FormatString(r.DepositoOrigen, r.SucursalOrigen), ExceptionType.Unspecified);
+					throw new BusinessException(Messages.ImportRemitos_DepositoNotInSucursal.FormatString(r.DepositoOrigen, r.SucursalOrigen), ExceptionType.ERROR);
 				}
 
 				// The destination pair is checked only when both branch and depot codes are given;
 				// a blank depot falls back to a default depot later.
 				if (!r.SucursalDestino.IsNullOrWhiteSpace() && !r.DepositoDestino.IsNullOrWhiteSpace() && !depositos.Any(x => x.Codigo.Equals(r.DepositoDestino) && x.Sucursal.Codigo.Equals(r.SucursalDestino)))
 				{
-					throw new BusinessException(Messages.ImportRemitos_DepositoNotInSucursal.FormatString(r.DepositoDestino, r.SucursalDestino), ExceptionType.Unspecified);
+					throw new BusinessException(Messages.ImportRemitos_DepositoNotInSucursal.FormatString(r.DepositoDestino, r.SucursalDestino), ExceptionType.ERROR);
 				}
 			}
 
@@ -252,7 +252,7 @@ namespace MileLio.Common.BL
 						: Context.EmptyTipoDocumentoSet.Where(x => x.IDTipoDocumento == pedido.IDTipoDocumento).Select(x => x.Nombre).First();
 				throw new BusinessException(
 					Messages.DocumentoManual_ExisteSerieNumero.FormatString(tipoDocumento, pedido.SerieInterna, pedido.NumeroInterno, idDocumentoRepetido),
-					ExceptionType.Model);
+					ExceptionType.ERROR);
 			}
 
 			Context.ApplyChanges(pedido);

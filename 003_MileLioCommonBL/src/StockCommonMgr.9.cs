@@ -168,7 +168,7 @@ namespace MileLio.Common.BL
             // Only Pendiente and Confirmado orders can be accepted.
             if (ePedido.EstadoPedido != EstadoPedido.Pendiente && ePedido.EstadoPedido != EstadoPedido.Confirmado) {
                 throw new BusinessException(string.Format(Messages.Pedido_AceptarPedido_InvalidEstado, ePedido.EstadoPedido), 
-                                            ExceptionType.MODEL_Validation);
+                                            ExceptionType.VALIDATION);
             }
             ePedido.EstadoPedido = EstadoPedido.Aceptado;
             Context.ApplyChanges(ePedido);
@@ -204,13 +204,13 @@ namespace MileLio.Common.BL
             // reverted.
             if (eRemito.EstadoRemito > EstadoRemito.Entregado) {
                 throw new BusinessException(string.Format(Messages.Remito_DesconfirmarRemito_InvalidEstado, eRemito.EstadoRemito),
-                                            ExceptionType.MODEL_Validation);
+                                            ExceptionType.VALIDATION);
             }
 
             // A printed delivery note keeps its state whatever its EstadoRemito is.
             if(eRemito.FechaImpresion != null)
                     throw new BusinessException( StringUtils.FormatString("No es posible modificar el estado de un Remito Impreso. Fecha Impresión {0}", eRemito.FechaImpresion),
-                                            ExceptionType.MODEL_Validation);
+                                            ExceptionType.VALIDATION);
 
             eRemito.EstadoRemito = EstadoRemito.PreRemito;
             Context.ApplyChanges(eRemito);
@@ -241,7 +241,7 @@ namespace MileLio.Common.BL
             // An order already in A_Remitir cannot step back.
             if (ePedido.EstadoPedido == EstadoPedido.A_Remitir) {
                 throw new BusinessException(string.Format(Messages.Pedido_DesconfirmarPedido_InvalidEstado, ePedido.EstadoPedido),
-                                            ExceptionType.MODEL_Validation);
+                                            ExceptionType.VALIDATION);
             }
 
 
@@ -269,7 +269,7 @@ namespace MileLio.Common.BL
             // Only a Pendiente order can be confirmed by the requester.
             if (ePedido.EstadoPedido != EstadoPedido.Pendiente) {
                 throw new BusinessException(string.Format(Messages.Pedido_Confirmacion_InvalidEstado, ePedido.EstadoPedido),
-                                            ExceptionType.MODEL_Validation);
+                                            ExceptionType.VALIDATION);
             }
 
             //Primero: Cambio el estado
@@ -381,7 +381,7 @@ namespace MileLio.Common.BL
             {
                 throw new BusinessException(string.Format(Messages.Pedido_AbrirPedido_InvalidEstado,
                     ePedido.EstadoPedido),
-                                            ExceptionType.MODEL_Validation);
+                                            ExceptionType.VALIDATION);
             }
             ePedido.EstadoPedido = EstadoPedido.Aceptado;
             Context.ApplyChanges(ePedido);
@@ -411,7 +411,7 @@ namespace MileLio.Common.BL
             {
                 throw new BusinessException(string.Format(Messages.Pedido_CerrarPedido_InvalidEstado, 
                     ePedido.EstadoPedido),
-                                            ExceptionType.MODEL_Validation);
+                                            ExceptionType.VALIDATION);
             }
             ePedido.EstadoPedido = EstadoPedido.Entregado;
             Context.ApplyChanges(ePedido);
@@ -428,7 +428,7 @@ namespace MileLio.Common.BL
             {
                 throw new BusinessException(string.Format(Messages.Pedido_Reactivacion_InvalidEstado,
                     pedido.EstadoPedido),
-                                            ExceptionType.MODEL_Validation);
+                                            ExceptionType.VALIDATION);
             }
 
             pedido.EstadoPedido = EstadoPedido.Aceptado;
@@ -454,7 +454,7 @@ namespace MileLio.Common.BL
             // state change.
             if (ePedido.EstadoPedido != EstadoPedido.A_Remitir) {
                 throw new BusinessException($"No es posible CANCELAR un pedido con estado {ePedido.EstadoPedido}",
-                                            ExceptionType.MODEL_Validation);
+                                            ExceptionType.VALIDATION);
             }
             ePedido.EstadoPedido = EstadoPedido.Cancelado;
             Context.ApplyChanges(ePedido);

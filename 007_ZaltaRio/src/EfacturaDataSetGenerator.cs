@@ -135,7 +135,7 @@ namespace ZaltaRio
                     StringUtils.FormatString("No es posible convertir el RUT {0} a Número. Verifique que no tenga espacios. Configuración en: mileLioManager --> Empresas\n{1}",
                     documento.NroRegImpositivoSucursal,
                     ex.Message),
-                    ExceptionType.Warning);
+                    ExceptionType.WARNING);
             }
 
             dr.FEIDDocFchEmis = DateTimeUtil.GetDateFloor(documento.FechaDocumento);

@@ -33,18 +33,18 @@ namespace ZaltaRio
             {
                 if (factura.ExpoClausulaVenta.IsNullOrWhiteSpace())
                 {
-                    throw new BusinessException(StringUtils.FormatString("Debe indicar {0} para Facturas de Exportación", EntitiesFields.Factura_ExpoClausulaVenta), ExceptionType.BusinessException);
+                    throw new BusinessException(StringUtils.FormatString("Debe indicar {0} para Facturas de Exportación", EntitiesFields.Factura_ExpoClausulaVenta), ExceptionType.ERROR);
 
                 }
                 FEcabezal.FEIDDocClauVenta = factura.ExpoClausulaVenta.ToUpper();
                 if (!factura.ExpoViaTransporte.HasValue)
                 {
-                    throw new BusinessException(StringUtils.FormatString("Debe indicar {0} para Facturas de Exportación", EntitiesFields.Factura_ExpoViaTransporte), ExceptionType.BusinessException);
+                    throw new BusinessException(StringUtils.FormatString("Debe indicar {0} para Facturas de Exportación", EntitiesFields.Factura_ExpoViaTransporte), ExceptionType.ERROR);
                 }
                 FEcabezal.FEIDDocViaTransp = factura.ExpoViaTransporte.Value;
                 if (!factura.ExpoModoVenta.HasValue)
                 {
-                    throw new BusinessException(StringUtils.FormatString("Debe indicar {0} para Facturas de Exportación", EntitiesFields.Factura_ExpoModoVenta), ExceptionType.BusinessException);
+                    throw new BusinessException(StringUtils.FormatString("Debe indicar {0} para Facturas de Exportación", EntitiesFields.Factura_ExpoModoVenta), ExceptionType.ERROR);
                 }
 
                 FEcabezal.FEIDDocModVenta = factura.ExpoModoVenta.Value;
@@ -129,7 +129,7 @@ namespace ZaltaRio
                     var resultCI = NumRegImpositivoUtils.ValidarCI(factura.ClienteNroDocumento);
                     if (!resultCI.IsValid)
                     {
-                        throw new BusinessException(resultCI.Message, ExceptionType.BusinessException);
+                        throw new BusinessException(resultCI.Message, ExceptionType.ERROR);
                     }
                 }
 
@@ -138,7 +138,7 @@ namespace ZaltaRio
                     var resultRUT = NumRegImpositivoUtils.ValidarRUT(factura.ClienteRUT);
                     if (!resultRUT.IsValid)
                     {
-                        throw new BusinessException(resultRUT.Message, ExceptionType.BusinessException);
+                        throw new BusinessException(resultRUT.Message, ExceptionType.ERROR);
                     }
                 }
             }
@@ -165,7 +165,7 @@ namespace ZaltaRio
             FEcabezal.FERECDirRecep = factura.ClienteDireccion.LimitMaxLength(70, true);
             if (isExportacion && factura.ClienteDireccion.IsNullOrWhiteSpace())
             {
-                throw new BusinessException("Debe indicar la dirección del Cliente para las facturas de Exportación. Modifique la ficha del cliente", ExceptionType.BusinessException);
+                throw new BusinessException("Debe indicar la dirección del Cliente para las facturas de Exportación. Modifique la ficha del cliente", ExceptionType.ERROR);
             }
             // Untaxed invoices to customers with only a customer code and no tax number or
             // identity type are sent as type 4 using that code, so the receiver is still
@@ -238,11 +238,11 @@ namespace ZaltaRio
             // only be filled from the structured address.
             if (FEcabezal.IsFERECCodPaisRecepNull() & isExportacion)
             {
-                throw new BusinessException("Debe indicar el País en la dirección del Cliente para las facturas de Exportación. Modifique la ficha del cliente", ExceptionType.BusinessException);
+                throw new BusinessException("Debe indicar el País en la dirección del Cliente para las facturas de Exportación. Modifique la ficha del cliente", ExceptionType.ERROR);
             }
             if (FEcabezal.IsFERECPaisRecepNull() & isExportacion)
             {
-                throw new BusinessException("Debe indicar el País en la dirección del Cliente para las facturas de Exportación. Modifique la ficha del cliente", ExceptionType.BusinessException);
+                throw new BusinessException("Debe indicar el País en la dirección del Cliente para las facturas de Exportación. Modifique la ficha del cliente", ExceptionType.ERROR);
             }
             if (factura.DatosSecundarios != null && !factura.DatosSecundarios.LugarEntrega.IsNullOrWhiteSpace())
             {
@@ -303,7 +303,7 @@ namespace ZaltaRio
 
                 if (DETIndFact == 0)
                 {
-                    throw new BusinessException(StringUtils.FormatString("No se encontró el Mapeo de Tasa para la Tasa {0}", lineaFac.Impuesto), ExceptionType.BusinessException);
+                    throw new BusinessException(StringUtils.FormatString("No se encontró el Mapeo de Tasa para la Tasa {0}", lineaFac.Impuesto), ExceptionType.ERROR);
                 }
 
                 lineaDs.DETIndFact = DETIndFact;

@@ -72,21 +72,21 @@ namespace ZaltaRio
                 int.TryParse(parametros[ParametrosCodes.FE_ID_EMPRESA]?.ToString() ?? "", out idEmpresaFE);
                 if (idEmpresaFE == 0)
                 {
-                    throw new BusinessException("No se pudo obtener el parámetro IDImpresaFE", ExceptionType.DisplayFriendly);
+                    throw new BusinessException("No se pudo obtener el parámetro IDImpresaFE", ExceptionType.ERROR);
                 }
                 this.IDEmpresaFE = idEmpresaFE;
 
                 MailEmisor = (string)parametros[ParametrosCodes.FE_MAIL_EMISOR];
                 if (StringUtils.IsNullOrWhiteSpace(MailEmisor))
                 {
-                    throw new BusinessException("No se pudo obtener el parámetro MailEmisor", ExceptionType.DisplayFriendly);
+                    throw new BusinessException("No se pudo obtener el parámetro MailEmisor", ExceptionType.ERROR);
                 }
 
                 short codSucursalDGI = 0;
                 short.TryParse(parametros[ParametrosCodes.FE_COD_SUCURSAL_DGI]?.ToString() ?? "", out codSucursalDGI);
                 if (codSucursalDGI == 0)
                 {
-                    throw new BusinessException("No se pudo obtener el parámetro CodSucursalDGI", ExceptionType.DisplayFriendly);
+                    throw new BusinessException("No se pudo obtener el parámetro CodSucursalDGI", ExceptionType.ERROR);
                 }
                 this.CodSucursalDGI = codSucursalDGI;
 
@@ -98,7 +98,7 @@ namespace ZaltaRio
                 if (!ConnectionString.EndsWith(";")) { ConnectionString += ";"; }
                 if (StringUtils.IsNullOrWhiteSpace(ConnectionString))
                 {
-                    throw new BusinessException("No se pudo obtener el parámetro ConnectionString", ExceptionType.DisplayFriendly);
+                    throw new BusinessException("No se pudo obtener el parámetro ConnectionString", ExceptionType.ERROR);
                 }
                 // A five-second connect timeout is added only when no "Timeout" key is present,
                 // keeping signing calls from hanging on an unreachable server.
@@ -119,35 +119,35 @@ namespace ZaltaRio
                 int t = 0;
                 if (!int.TryParse(parametros[ParametrosCodes.FE_CAES_A_PEDIR_eTicket]?.ToString() ?? "", out t))
                 {
-                    throw new BusinessException("No se pudo obtener el parámetro CantidadETicket a solicitar en eFactura", ExceptionType.DisplayFriendly);
+                    throw new BusinessException("No se pudo obtener el parámetro CantidadETicket a solicitar en eFactura", ExceptionType.ERROR);
                 }
                 CantidadETicket = t;
 
                 int f = 0;
                 if (!int.TryParse(parametros[ParametrosCodes.FE_CAES_A_PEDIR_eFActura]?.ToString() ?? "", out f))
                 {
-                    throw new BusinessException("No se pudo obtener el parámetro CantidadEFactura a solicitar en eFactura", ExceptionType.DisplayFriendly);
+                    throw new BusinessException("No se pudo obtener el parámetro CantidadEFactura a solicitar en eFactura", ExceptionType.ERROR);
                 }
                 CantidadEFactura = f;
 
                 int ntf = 0;
                 if (!int.TryParse(parametros[ParametrosCodes.FE_CAES_A_PEDIR_NCeTicket]?.ToString() ?? "", out ntf))
                 {
-                    throw new BusinessException("No se pudo obtener el parámetro CantidadNCeTicket a solicitar en eFactura", ExceptionType.DisplayFriendly);
+                    throw new BusinessException("No se pudo obtener el parámetro CantidadNCeTicket a solicitar en eFactura", ExceptionType.ERROR);
                 }
                 CantidadNCeTicket = ntf;
 
                 int n = 0;
                 if (!int.TryParse(parametros[ParametrosCodes.FE_CAES_A_PEDIR_NCEfactura]?.ToString() ?? "", out n))
                 {
-                    throw new BusinessException("No se pudo obtener el parámetro CantidadNCEfactura a solicitar en eFactura", ExceptionType.DisplayFriendly);
+                    throw new BusinessException("No se pudo obtener el parámetro CantidadNCEfactura a solicitar en eFactura", ExceptionType.ERROR);
                 }
                 CantidadNCEfactura = n;
 
                 int r = 0;
                 if (!int.TryParse(parametros[ParametrosCodes.FE_CAES_A_PEDIR_ERemito]?.ToString() ?? "", out r))
                 {
-                    throw new BusinessException("No se pudo obtener el parámetro CantidadERemito", ExceptionType.DisplayFriendly);
+                    throw new BusinessException("No se pudo obtener el parámetro CantidadERemito", ExceptionType.ERROR);
                 }
                 CantidadERemito = r;
 
@@ -181,7 +181,7 @@ namespace ZaltaRio
         {
             if (StringUtils.IsNullOrWhiteSpace(PathInstalador))
             {
-                throw new BusinessException("** Sucursal no configurada para Sincronizar Factura **", ExceptionType.DisplayFriendly);
+                throw new BusinessException("** Sucursal no configurada para Sincronizar Factura **", ExceptionType.ERROR);
             }
 
             var aFilePath = "asincronizarcomprobantes.exe";
@@ -190,7 +190,7 @@ namespace ZaltaRio
             // elsewhere blocks this one too.
             if (Process.GetProcessesByName("asincronizarcomprobantes").Length != 0)
             {
-                throw new BusinessException("** El proceso de sincronización de comprobantes ya está corriendo. Se ignora la ejecución.**", ExceptionType.DisplayFriendly);
+                throw new BusinessException("** El proceso de sincronización de comprobantes ya está corriendo. Se ignora la ejecución.**", ExceptionType.ERROR);
             }
 
             var startInfo = new ProcessStartInfo
@@ -227,7 +227,7 @@ namespace ZaltaRio
         {
             if (StringUtils.IsNullOrWhiteSpace(ConnectionString))
             {
-                throw new BusinessException("No se pudo obtener el parámetro ConnectionString", ExceptionType.DisplayFriendly);
+                throw new BusinessException("No se pudo obtener el parámetro ConnectionString", ExceptionType.ERROR);
             }
 
 
@@ -388,7 +388,7 @@ namespace ZaltaRio
                     if (retorno == null)
                     {
                         throw new BusinessException("Ocurrió un error al invocar el firmador, el comprobante no ha sido firmado [INSERT]. Reintente."
-                                                + Environment.NewLine + output, ExceptionType.UserInterface);
+                                                + Environment.NewLine + output, ExceptionType.ERROR);
                     }
 
                     if (!retorno.CodSeguridad.IsNullOrWhiteSpace() && retorno.Estado != EstadoCFE.PENDIENTE_FIRMA)
@@ -407,7 +407,7 @@ namespace ZaltaRio
                         throw new BusinessException("Ocurrió un error al invocar el firmador, el comprobante no ha sido firmado. Reintente."
                             + Environment.NewLine + output + Environment.NewLine +
                             (this.UsarDemonioFirmador ? StringUtils.FormatString("Verifique que el Proceso demonio firmador esté ejecutándose en la computadora {0}", dataSource) : "El Web Service de Firma no actualizó el documento"),
-                           ExceptionType.UserInterface);
+                           ExceptionType.ERROR);
 
                     }
                 }
@@ -436,7 +436,7 @@ namespace ZaltaRio
 
             if (StringUtils.IsNullOrWhiteSpace(ConnectionString))
             {
-                throw new BusinessException("No se pudo obtener el parámetro ConnectionString", ExceptionType.DisplayFriendly);
+                throw new BusinessException("No se pudo obtener el parámetro ConnectionString", ExceptionType.ERROR);
             }
 
             using (SqlConnection con = new SqlConnection(ConnectionString))
@@ -522,7 +522,7 @@ namespace ZaltaRio
 
             if (StringUtils.IsNullOrWhiteSpace(ConnectionString))
             {
-                throw new BusinessException("No se pudo obtener el parámetro ConnectionString", ExceptionType.DisplayFriendly);
+                throw new BusinessException("No se pudo obtener el parámetro ConnectionString", ExceptionType.ERROR);
             }
 
             using (SqlConnection con = new SqlConnection(ConnectionString))
@@ -633,7 +633,7 @@ namespace ZaltaRio
 
             if (StringUtils.IsNullOrWhiteSpace(ConnectionString))
             {
-                throw new BusinessException("No se pudo obtener el parámetro ConnectionString", ExceptionType.DisplayFriendly);
+                throw new BusinessException("No se pudo obtener el parámetro ConnectionString", ExceptionType.ERROR);
             }
 
             using (SqlConnection con = new SqlConnection(ConnectionString))
@@ -668,7 +668,7 @@ namespace ZaltaRio
 
             if (StringUtils.IsNullOrWhiteSpace(ConnectionString))
             {
-                throw new BusinessException("No se pudo obtener el parámetro ConnectionString", ExceptionType.DisplayFriendly);
+                throw new BusinessException("No se pudo obtener el parámetro ConnectionString", ExceptionType.ERROR);
             }
 
             using (SqlConnection con = new SqlConnection(ConnectionString))
@@ -744,12 +744,12 @@ namespace ZaltaRio
             {
                 if (string.IsNullOrWhiteSpace(PathInstalador))
                 {
-                    throw new BusinessException("** Sucursal no configurada para Sincronizar Factura **", ExceptionType.DisplayFriendly);
+                    throw new BusinessException("** Sucursal no configurada para Sincronizar Factura **", ExceptionType.ERROR);
                 }
 
                 if (!FirmadorRangoCAEsPorInstalacion())
                 {
-                    throw new BusinessException("** No se solicitarán CAES. Esta instalación no utiliza Rangos de CAEs por Instalación **", ExceptionType.DisplayFriendly);
+                    throw new BusinessException("** No se solicitarán CAES. Esta instalación no utiliza Rangos de CAEs por Instalación **", ExceptionType.ERROR);
                 }
 
                 //Configuración sucursal
@@ -773,7 +773,7 @@ namespace ZaltaRio
 
                 if (idInstalacion.IsNullOrWhiteSpace())
                 {
-                    throw new BusinessException("** Sistema conectado directo al servidor de facturación Electrónica o Falta la configuación de EmpresaInstalacionID en la Tabla EFactura.Empresa.\r\n Si es el servidor, solicite los CAEs directo en la WEB de eFactura **", ExceptionType.DisplayFriendly);
+                    throw new BusinessException("** Sistema conectado directo al servidor de facturación Electrónica o Falta la configuación de EmpresaInstalacionID en la Tabla EFactura.Empresa.\r\n Si es el servidor, solicite los CAEs directo en la WEB de eFactura **", ExceptionType.ERROR);
                 }
 
                 var aFilePath = "aprcsolicitarcaeinstalacion.exe";
@@ -802,7 +802,7 @@ namespace ZaltaRio
                         // concurrent run aborts the remaining types through the catch below.
                         if (Process.GetProcessesByName("aprcsolicitarcaeinstalacion").Length != 0)
                         {
-                            throw new BusinessException("** El proceso de  solicitud de CEAS ya está corriendo. Se ignora la ejecución.**", ExceptionType.DisplayFriendly);
+                            throw new BusinessException("** El proceso de  solicitud de CEAS ya está corriendo. Se ignora la ejecución.**", ExceptionType.ERROR);
                         }
 
                         ProcessStartInfo startInfo = new ProcessStartInfo
@@ -1050,7 +1050,7 @@ namespace ZaltaRio
                         {
 
                             throw new BusinessException("Error al Firmar el comprobante. "
-                            + error + ". Comuníquese con soporte.", ExceptionType.Firmador);
+                            + error + ". Comuníquese con soporte.", ExceptionType.ERROR);
                         }
                         else
                         {
@@ -1209,7 +1209,7 @@ namespace ZaltaRio
             }
             catch (Exception ex)
             {
-                throw new BusinessException(string.Format("Error al Firmar el documento ID:{0}. {1} ", idFactura, ex.Message + Environment.NewLine + output), ExceptionType.UserInterface);
+                throw new BusinessException(string.Format("Error al Firmar el documento ID:{0}. {1} ", idFactura, ex.Message + Environment.NewLine + output), ExceptionType.ERROR);
             }
             finally
             {
@@ -1243,7 +1243,7 @@ namespace ZaltaRio
                     msg += "\n Verifique que el ISS y la App estén corriendo y vuelva a intentar.";
                 }
 
-                throw new BusinessException(msg, ExceptionType.UserInterface);
+                throw new BusinessException(msg, ExceptionType.ERROR);
             }
         }
 
@@ -1490,7 +1490,7 @@ namespace ZaltaRio
                         if (estado != null && !estado.CodSeguridad.IsNullOrWhiteSpace()
                             && estado.Estado != EstadoCFE.ACEPTADO_CON_ERROR)
                         {
-                            throw new BusinessException(StringUtils.FormatString("La factura REF:{0} ya está firmada con código de seguridad {1} por lo que no puede ser eliminada. Comuníquese con soporte", idFactura, estado.CodSeguridad), ExceptionType.UserInterface);
+                            throw new BusinessException(StringUtils.FormatString("La factura REF:{0} ya está firmada con código de seguridad {1} por lo que no puede ser eliminada. Comuníquese con soporte", idFactura, estado.CodSeguridad), ExceptionType.ERROR);
                         }
                     }
 
@@ -1570,13 +1570,13 @@ namespace ZaltaRio
                         }
                         else
                         {
-                            throw new BusinessException(StringUtils.FormatString("Error al marcar la Factura ID: {0} en eFactura para no Firmar", idFactura), ExceptionType.UserInterface);
+                            throw new BusinessException(StringUtils.FormatString("Error al marcar la Factura ID: {0} en eFactura para no Firmar", idFactura), ExceptionType.ERROR);
 
                         }
                     }
                     else
                     {
-                        throw new BusinessException(StringUtils.FormatString("La factura no está pendiente de firma para Marcar para NO FIRMAR. El estado actual es: {0}", estado != null ? estado.Estado.ToString() : "-NO EXISTE CFE-"), ExceptionType.DisplayFriendly);
+                        throw new BusinessException(StringUtils.FormatString("La factura no está pendiente de firma para Marcar para NO FIRMAR. El estado actual es: {0}", estado != null ? estado.Estado.ToString() : "-NO EXISTE CFE-"), ExceptionType.ERROR);
                     }
                 }
             }

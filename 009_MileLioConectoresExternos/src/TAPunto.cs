@@ -54,7 +54,7 @@ namespace MileLio.ConectoresExternos
                 this.configuracion = this.LeerArchivoConfiguracion(rutaArchivoConfiguracion);
 
                 if (this.configuracion == null)
-                    throw new BusinessException("Ocurrió un error al leer el archivo de configuración.", ExceptionType.Connector);
+                    throw new BusinessException("Ocurrió un error al leer el archivo de configuración.", ExceptionType.ERROR);
 
                 this.ComponenteTA.Empresa = this.configuracion.Empresa;
                 this.ComponenteTA.Caja = this.configuracion.Caja;
@@ -65,7 +65,7 @@ namespace MileLio.ConectoresExternos
             }
             catch (Exception ex)
             {
-                throw new BusinessException("Ocurrió un error al tratar de inicializar el componente TALink.\n" + ex.Message, ExceptionType.Connector);
+                throw new BusinessException("Ocurrió un error al tratar de inicializar el componente TALink.\n" + ex.Message, ExceptionType.ERROR);
             }
         }
 
@@ -73,7 +73,7 @@ namespace MileLio.ConectoresExternos
         {
             if (!System.IO.File.Exists(filename))
             {
-                throw new BusinessException(StringUtils.FormatString("No existe el archivo de configuración '{0}'.", filename), ExceptionType.Connector);
+                throw new BusinessException(StringUtils.FormatString("No existe el archivo de configuración '{0}'.", filename), ExceptionType.ERROR);
             }
 
             Config configuracion = null;
@@ -128,18 +128,18 @@ namespace MileLio.ConectoresExternos
                 }
 
                 if (StringUtils.IsNullOrWhiteSpace(configuracion.Empresa))
-                    throw new BusinessException("No se configuró el parámetro 'EMPRESA' en el archivo de configuración de TALink.", ExceptionType.Connector);
+                    throw new BusinessException("No se configuró el parámetro 'EMPRESA' en el archivo de configuración de TALink.", ExceptionType.ERROR);
 
                 if (StringUtils.IsNullOrWhiteSpace(configuracion.Caja))
-                    throw new BusinessException("No se configuró el parámetro 'CAJA' en el archivo de configuración de TALink.", ExceptionType.Connector);
+                    throw new BusinessException("No se configuró el parámetro 'CAJA' en el archivo de configuración de TALink.", ExceptionType.ERROR);
                 if (StringUtils.IsNullOrWhiteSpace(configuracion.Deposito))
-                    throw new BusinessException("No se configuró el parámetro 'DEPOSITO' en el archivo de configuración de TALink.", ExceptionType.Connector);
+                    throw new BusinessException("No se configuró el parámetro 'DEPOSITO' en el archivo de configuración de TALink.", ExceptionType.ERROR);
                 if (StringUtils.IsNullOrWhiteSpace(configuracion.DireccionIP))
-                    throw new BusinessException("No se configuró el parámetro 'DIRECCION_IP' en el archivo de configuración de TALink.", ExceptionType.Connector);
+                    throw new BusinessException("No se configuró el parámetro 'DIRECCION_IP' en el archivo de configuración de TALink.", ExceptionType.ERROR);
             }
             catch (Exception ex)
             {
-                throw new BusinessException(StringUtils.FormatString("Ocurrió un error al leer el archivo de configuración '{0}'.", filename) + "\n" + ex.Message, ExceptionType.Connector);
+                throw new BusinessException(StringUtils.FormatString("Ocurrió un error al leer el archivo de configuración '{0}'.", filename) + "\n" + ex.Message, ExceptionType.ERROR);
             }
 
             return configuracion;
@@ -156,7 +156,7 @@ namespace MileLio.ConectoresExternos
                 if (StringUtils.IsNullOrWhiteSpace(aux) || list.Length != 1)
                 {
                     throw new BusinessException("No se definieró el parámetro Directorio requerido por la interfaz TALINK.\n" +
-                        "    Parámetro Directorio = ruta del directorio de trabajo (formato C:\\xxx\\).", ExceptionType.Connector);
+                        "    Parámetro Directorio = ruta del directorio de trabajo (formato C:\\xxx\\).", ExceptionType.ERROR);
                 }
 
                 string directorioPath = "";
@@ -200,7 +200,7 @@ namespace MileLio.ConectoresExternos
                 }
                 catch(Exception)
                 {
-                    throw new BusinessException("Ocurrió un error al liberar el componente TALink.", ExceptionType.Connector);
+                    throw new BusinessException("Ocurrió un error al liberar el componente TALink.", ExceptionType.ERROR);
                 }
             }
         }

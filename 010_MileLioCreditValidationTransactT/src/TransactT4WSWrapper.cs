@@ -45,11 +45,11 @@ namespace MileLio.CreditValidation.TransactT4WS
         {
             if (config.Empresa.IsNullOrWhiteSpace())
             {
-                throw new BusinessException("No está configurado el código de validación T.C. para la Empresa. Comuníquese con el administrador del sistema", ExceptionType.Warning);
+                throw new BusinessException("No está configurado el código de validación T.C. para la Empresa. Comuníquese con el administrador del sistema", ExceptionType.WARNING);
             }
             if (config.Caja.IsNullOrWhiteSpace())
             {
-                throw new BusinessException("No está configurado el código de validación T.C. para la Caja (Código de Terminal). Comuníquese con el administrador del sistema",ExceptionType.Warning);
+                throw new BusinessException("No está configurado el código de validación T.C. para la Caja (Código de Terminal). Comuníquese con el administrador del sistema",ExceptionType.WARNING);
             }
             creditConfig = config;
             GenerateMapping();
@@ -76,7 +76,7 @@ namespace MileLio.CreditValidation.TransactT4WS
                 // rejected.
                 if (parametrosTerminar.Length == 0 || parametrosTerminar.Length != 2)
                 {
-                    throw new BusinessException("Error de configuración de CAJA. Ingrese TERM_COD | HASH en el código de validación de TC en Mto sucursales: POS.", ExceptionType.Warning);
+                    throw new BusinessException("Error de configuración de CAJA. Ingrese TERM_COD | HASH en el código de validación de TC en Mto sucursales: POS.", ExceptionType.WARNING);
                 }
                 var terminalCode = parametrosTerminar[0].Trim();
                 var hash = parametrosTerminar[1].Trim();
@@ -484,7 +484,7 @@ namespace MileLio.CreditValidation.TransactT4WS
                         // there first with the dictionary's own exception.
                         if (MapeoTarjetasCreditoValue.ContainsKey(codExterno))
                         {
-                            throw new BusinessException(StringUtils.FormatString("El código {0} de la tarjeta {1} se encuentra repetido con el de {2}.", codExterno, codMileLio, MapeoTarjetasCreditoValue[codExterno]), ExceptionType.Error);
+                            throw new BusinessException(StringUtils.FormatString("El código {0} de la tarjeta {1} se encuentra repetido con el de {2}.", codExterno, codMileLio, MapeoTarjetasCreditoValue[codExterno]), ExceptionType.ERROR);
                         }
                         else
                         {
@@ -497,7 +497,7 @@ namespace MileLio.CreditValidation.TransactT4WS
                         MapeoMonedasKey.Add(codMileLio.ToUpper(), codExterno);
                         if (MapeoMonedasValue.ContainsKey(codExterno))
                         {
-                            throw new BusinessException(StringUtils.FormatString("El codigo {0} de la moneda {1} ya es utilizado para la moneda {2}", codExterno, codMileLio, MapeoMonedasValue[codExterno]), ExceptionType.Error);
+                            throw new BusinessException(StringUtils.FormatString("El codigo {0} de la moneda {1} ya es utilizado para la moneda {2}", codExterno, codMileLio, MapeoMonedasValue[codExterno]), ExceptionType.ERROR);
                         }
                         else
                         {
@@ -508,7 +508,7 @@ namespace MileLio.CreditValidation.TransactT4WS
                     {
                         if (MapeoBancosValue.ContainsKey(codExterno))
                         {
-                            throw new BusinessException(StringUtils.FormatString("El codigo {0} del banco {1} ya es utilizado para el banco {2}", codExterno, codMileLio, MapeoBancosValue[codExterno]), ExceptionType.Error);
+                            throw new BusinessException(StringUtils.FormatString("El codigo {0} del banco {1} ya es utilizado para el banco {2}", codExterno, codMileLio, MapeoBancosValue[codExterno]), ExceptionType.ERROR);
                         }
                         else
                         {

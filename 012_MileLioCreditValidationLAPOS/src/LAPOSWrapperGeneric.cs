@@ -89,7 +89,7 @@ namespace MileLio.CreditValidation.LAPOS
         {
             if (StringUtils.IsNullOrWhiteSpace(config.Sucursal))
             {
-                throw new BusinessException("No está configurado el código de validación T.C. para la Sucursal (Código de Comercio). Comuníquese con el administrador del sistema", ExceptionType.Error);
+                throw new BusinessException("No está configurado el código de validación T.C. para la Sucursal (Código de Comercio). Comuníquese con el administrador del sistema", ExceptionType.ERROR);
             }
 
             this.configData = config;
@@ -123,12 +123,12 @@ namespace MileLio.CreditValidation.LAPOS
                         {
                             if (!int.TryParse(valor.Replace("COM", ""), out this.comPort))
                             {
-                                throw new BusinessException(String.Format("Error en archivo de configuración {0}. Formato de Número de puerto inválido ({1})", configData.ParametrosWrapper, valor), ExceptionType.Error);
+                                throw new BusinessException(String.Format("Error en archivo de configuración {0}. Formato de Número de puerto inválido ({1})", configData.ParametrosWrapper, valor), ExceptionType.ERROR);
                             }
                         }
                         else
                         {
-                            throw new BusinessException(String.Format("Error en archivo de configuración {0}. No se reconoce la configuración \"{1}\"", configData.ParametrosWrapper, param), ExceptionType.Error);
+                            throw new BusinessException(String.Format("Error en archivo de configuración {0}. No se reconoce la configuración \"{1}\"", configData.ParametrosWrapper, param), ExceptionType.ERROR);
                         }
                     }
                 }
@@ -165,7 +165,7 @@ namespace MileLio.CreditValidation.LAPOS
                         // would be ambiguous.
                         if (mapeoTarjetasCreditoValue.ContainsKey(key))
                         {
-                            throw new BusinessException(StringUtils.FormatString("El código {0} de la tarjeta {1} se encuentra repetido con el de {2}.", key, value, mapeoTarjetasCreditoValue[key]), ExceptionType.Validacion);
+                            throw new BusinessException(StringUtils.FormatString("El código {0} de la tarjeta {1} se encuentra repetido con el de {2}.", key, value, mapeoTarjetasCreditoValue[key]), ExceptionType.VALIDATION);
                         }
                         else
                         {
@@ -180,7 +180,7 @@ namespace MileLio.CreditValidation.LAPOS
                         // only one MileLio currency.
                         if (mapeoMonedasValue.ContainsKey(key))
                         {
-                            throw new BusinessException(StringUtils.FormatString("El codigo {0} de la moneda {1} ya es utilizado para la moneda {2}", key, value, mapeoMonedasValue[key]), ExceptionType.Validacion);
+                            throw new BusinessException(StringUtils.FormatString("El codigo {0} de la moneda {1} ya es utilizado para la moneda {2}", key, value, mapeoMonedasValue[key]), ExceptionType.VALIDATION);
                         }
                         else
                         {

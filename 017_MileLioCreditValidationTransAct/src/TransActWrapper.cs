@@ -34,15 +34,15 @@ namespace MileLio.CreditValidation.TransAct
             // the terminal. They are checked before the mappings are built.
             if (StringUtils.IsNullOrWhiteSpace(config.Empresa))
             {
-                throw new BusinessException("No está configurado el código de validación T.C. para la Empresa. Comuníquese con el administrador del sistema", ExceptionType.Warning);
+                throw new BusinessException("No está configurado el código de validación T.C. para la Empresa. Comuníquese con el administrador del sistema", ExceptionType.WARNING);
             }
             if (StringUtils.IsNullOrWhiteSpace(config.Sucursal))
             {
-                throw new BusinessException("No está configurado el código de validación T.C. para la Sucursal. Comuníquese con el administrador del sistema", ExceptionType.Warning);
+                throw new BusinessException("No está configurado el código de validación T.C. para la Sucursal. Comuníquese con el administrador del sistema", ExceptionType.WARNING);
             }
             if (StringUtils.IsNullOrWhiteSpace(config.Caja))
             {
-                throw new BusinessException("No está configurado el código de validación T.C. para la Caja. Comuníquese con el administrador del sistema", ExceptionType.Warning);
+                throw new BusinessException("No está configurado el código de validación T.C. para la Caja. Comuníquese con el administrador del sistema", ExceptionType.WARNING);
             }
             creditConfig = config;
 
@@ -80,7 +80,7 @@ namespace MileLio.CreditValidation.TransAct
                         if (MapeoTarjetasCreditoValue.ContainsKey(external))
                         {
                             throw new BusinessException(StringUtils.FormatString("El código {0} de la tarjeta {1} se encuentra repetido con el de {2}.",
-                                                            external, milelio, MapeoTarjetasCreditoValue[external]), ExceptionType.Error);
+                                                            external, milelio, MapeoTarjetasCreditoValue[external]), ExceptionType.ERROR);
                         }
                         MapeoTarjetasCreditoValue.Add(external, milelio.ToUpper());
                     }
@@ -94,7 +94,7 @@ namespace MileLio.CreditValidation.TransAct
                         if (MapeoMonedasValue.ContainsKey(external))
                         {
                             throw new BusinessException(StringUtils.FormatString("El codigo {0} de la moneda {1} ya es utilizado para la moneda {2}",
-                                                            external, milelio, MapeoMonedasValue[external]), ExceptionType.Error);
+                                                            external, milelio, MapeoMonedasValue[external]), ExceptionType.ERROR);
                         }
                         MapeoMonedasValue.Add(external, milelio.ToUpper());
                     }

@@ -50,7 +50,7 @@ namespace MileLio.Server.BL
 				// Origin and destination are compared by Codigo. The reverse-pair check below
 				// compares by IDUnidad.
 				if (e.UnidadOrigen.Codigo == e.UnidadDestino.Codigo)
-					throw new BusinessException(ResourceHelper.GetExceptionMsg("conversionUnidadOrigenIgualDestino", new object[] { e.UnidadOrigen.Nombre }), ExceptionType.Info);
+					throw new BusinessException(ResourceHelper.GetExceptionMsg("conversionUnidadOrigenIgualDestino", new object[] { e.UnidadOrigen.Nombre }), ExceptionType.INFORMATION);
 
 				// Rejects a conversion whose reverse pair is already stored. Entries earlier in
 				// the same list that are not yet saved are not seen by this query.
@@ -59,7 +59,7 @@ namespace MileLio.Server.BL
 
 				if (objs.Any())
 					throw new BusinessException(ResourceHelper.GetExceptionMsg("conversionUnidadDuplicada",
-													new object[] { objs.First().UnidadOrigen.Nombre, objs.First().UnidadDestino.Nombre }), ExceptionType.Info);
+													new object[] { objs.First().UnidadOrigen.Nombre, objs.First().UnidadDestino.Nombre }), ExceptionType.INFORMATION);
 
 				// Unchanged entries are skipped so they are not attached again. The same applies
 				// to the mapping list below.
@@ -141,7 +141,7 @@ namespace MileLio.Server.BL
 				// in the context.
 				monedas.TryGetValue((i.MonedaCodigo ?? "").ToUpper(), out m);
 				if (m == null)
-					throw new BusinessException(StringUtils.FormatString(Messages.MonedaCodeNotFound, i.MonedaCodigo), Commons.Exceptions.ExceptionType.Info);
+					throw new BusinessException(StringUtils.FormatString(Messages.MonedaCodeNotFound, i.MonedaCodigo), Commons.Exceptions.ExceptionType.INFORMATION);
 
 				// Comprobar ID tipo TC
 				if (codAuto.HasValue && !codAuto.Value)
@@ -152,7 +152,7 @@ namespace MileLio.Server.BL
 				{
 					i.IDTarjetaCredito = tarjetas.GetValue(i.TarjetaCodigo);
 					if (i.IDTarjetaCredito == null)
-						throw new BusinessException("No se encontró el código '" + i.TarjetaCodigo + "' en mileLio", Commons.Exceptions.ExceptionType.Info);
+						throw new BusinessException("No se encontró el código '" + i.TarjetaCodigo + "' en mileLio", Commons.Exceptions.ExceptionType.INFORMATION);
 				}
 
 				i.IDMoneda = m.ID;

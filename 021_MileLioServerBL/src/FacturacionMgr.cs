@@ -76,7 +76,7 @@ namespace MileLio.Server.BL
             decimal venta, EntityID<Sucursal> idSucursal, EntityID<GrupoSucursales> idGrupoSucursales)
         {
             if (idMoneda == null)
-                throw new BusinessException(ExceptionsMsgs.Cotizaciones_EmptyMoneda, ExceptionType.ValidationException);
+                throw new BusinessException(ExceptionsMsgs.Cotizaciones_EmptyMoneda, ExceptionType.VALIDATION);
 
             venta = compra;
 
@@ -87,7 +87,7 @@ namespace MileLio.Server.BL
             if (idGrupoSucursales == null)
             {
                 if (idSucursal == null)
-                    throw new BusinessException(ExceptionsMsgs.Cotizaciones_EmptySucursal, ExceptionType.ValidationException);
+                    throw new BusinessException(ExceptionsMsgs.Cotizaciones_EmptySucursal, ExceptionType.VALIDATION);
 
                 monedasCotizacion.Add(new MonedaCotizacion
                     {
@@ -125,7 +125,7 @@ namespace MileLio.Server.BL
             // A quote already used by invoice payments cannot be deleted. This reads the
             // FacturasMediosPago navigation, so it must be loaded or loadable on e.
             if (e.FacturasMediosPago.Count > 0)
-                throw new BusinessException(ResourceHelper.GetExceptionMsg("CannotDeleteMonedaCotizacionWithMediosPago"), ExceptionType.ValidationException);
+                throw new BusinessException(ResourceHelper.GetExceptionMsg("CannotDeleteMonedaCotizacionWithMediosPago"), ExceptionType.VALIDATION);
 
             var commonMgr = new GenericCommonMgr(this.Context, this.CallerUser, this.Empresa, this.Sucursal);
             commonMgr.DeleteObject(e);
@@ -134,7 +134,7 @@ namespace MileLio.Server.BL
         internal ListaPrecio GetListaPrecioByNombre(string nombre)
         {
             if (this.Empresa == null)
-                throw new BusinessException(Messages.Seguridad_GetListaPreciosRequiresLoggedEmpresa, ExceptionType.SystemException);
+                throw new BusinessException(Messages.Seguridad_GetListaPreciosRequiresLoggedEmpresa, ExceptionType.ERROR);
 
             // The name match ignores case and is scoped to the logged Empresa. If names repeat,
             // the first row wins, and null is returned when none matches.
@@ -149,12 +149,12 @@ namespace MileLio.Server.BL
         internal void SaveListaPrecios(ListaPrecio e, List<PrecioSKUObject> precios, List<long> preciosDeleted)
         {
             long? idEmpresa = e.ReferenceNulleableID<ListaPrecio, Empresa>(x => x.Empresa);
-            if (!idEmpresa.HasValue) throw new BusinessException(ResourceHelper.GetExceptionMsg("ListaPrecios_EmptyEmpresa"), ExceptionType.ValidationException);
+            if (!idEmpresa.HasValue) throw new BusinessException(ResourceHelper.GetExceptionMsg("ListaPrecios_EmptyEmpresa"), ExceptionType.VALIDATION);
 
             // Percentage lists derive from a base list, so a first-level list must use absolute
             // prices.
             if (e.ListaBase == null && e.TipoPreciosLista == TipoPreciosLista.Porcentaje)
-                throw new BusinessException(ResourceHelper.GetExceptionMsg("ListaPrecios_FirstLevel_TipoPorcentaje"), ExceptionType.ValidationException);
+                throw new BusinessException(ResourceHelper.GetExceptionMsg("ListaPrecios_FirstLevel_TipoPorcentaje"), ExceptionType.VALIDATION);
 
             foreach (var p in precios)
             {
@@ -164,7 +164,7 @@ namespace MileLio.Server.BL
                     p.Precio.Precio = 0;
 
                 if (e.TipoPreciosLista == TipoPreciosLista.AbsolutosYEditables && p.Precio.Precio < 0)
-                    throw new BusinessException(ResourceHelper.GetExceptionMsg("ListaPrecios_PrecioNegativo"), ExceptionType.ValidationException);
+                    throw new BusinessException(ResourceHelper.GetExceptionMsg("ListaPrecios_PrecioNegativo"), ExceptionType.VALIDATION);
             }
 
             List<PrecioSKUObject> modifiedPrecios = precios.Where(x => x.IsModified).ToList();
@@ -357,7 +357,7 @@ namespace MileLio.Server.BL
             var confParam = confMgr.GetValorParametro(this.Sucursal, ParametrosCodes.TXT_LIN_FACTURA, true);
 
             if (confParam == null)
-                throw new BusinessException(ExceptionsMsgs.TXT_LIN_FACTURA_NotDefinedException, ExceptionType.SystemException);
+                throw new BusinessException(ExceptionsMsgs.TXT_LIN_FACTURA_NotDefinedException, ExceptionType.ERROR);
 
             var txtLinFactura = confParam.GetString();
 

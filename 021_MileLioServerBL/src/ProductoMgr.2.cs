@@ -184,7 +184,7 @@ namespace MileLio.Server.BL
 			if (e.RequiereTalle)
 			{
 				if (e.SKUs.Any(x => x.Talle == null && !x.IDTalle.HasValue))
-					throw new BusinessException(ResourceHelper.GetExceptionMsg("Producto_SKUSinTalle", e.CodigoInterno), ExceptionType.Stop);
+					throw new BusinessException(ResourceHelper.GetExceptionMsg("Producto_SKUSinTalle", e.CodigoInterno), ExceptionType.ERROR);
 			}
 			else //sin talle
 			{
@@ -203,7 +203,7 @@ namespace MileLio.Server.BL
 			// Throws if CodigoInterno is null; the limit comes from the management unit, which
 			// must be loaded.
 			if (e.CodigoInterno.Length > e.UnidadGestion.LargoMaxCodProd)
-				throw new BusinessException(ResourceHelper.GetExceptionMsg("productoEmpresa_CodigoTooLong", e.UnidadGestion.LargoMaxCodProd), ExceptionType.Stop);
+				throw new BusinessException(ResourceHelper.GetExceptionMsg("productoEmpresa_CodigoTooLong", e.UnidadGestion.LargoMaxCodProd), ExceptionType.ERROR);
 
 
 

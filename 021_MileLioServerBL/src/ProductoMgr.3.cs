@@ -23,9 +23,9 @@ namespace MileLio.Server.BL
         internal Tuple<int, int> AsignarProductosAEmpresa(List<ProductoSelectionData> productosAsignados, List<ProductoSelectionData> productosDesAsignados,
             EntityID<Empresa> emp, EntityID<Impuesto> imp, bool agregarCodigosEmpresas) {
             if (emp == null)
-                throw new BusinessException(Messages.AsignarProductosAEmpresa_EmptyEmpresa, ExceptionType.Technical);
+                throw new BusinessException(Messages.AsignarProductosAEmpresa_EmptyEmpresa, ExceptionType.ERROR_TECNICO);
             if (imp == null)
-                throw new BusinessException(Messages.AsignarProductosAEmpresa_EmptyImpuesto, ExceptionType.Technical);
+                throw new BusinessException(Messages.AsignarProductosAEmpresa_EmptyImpuesto, ExceptionType.ERROR_TECNICO);
 
             int countPrAs = 0;
             int countPrDesAs = 0;
@@ -57,28 +57,28 @@ namespace MileLio.Server.BL
                         throw new BusinessException(
                             StringUtils.FormatString(ExceptionsMsgs.DesasignarProductoEmpresa_WithPrecios, prod.CodigoInterno,
                                 nombEmp),
-                            ExceptionType.Functional);
+                            ExceptionType.ERROR);
 
                     if (Context.EmptyFacturaLineaSet.Join(skusProdEmpresa, linea => linea.IDSKUEmpresa, s => s, (linea, s) => linea).FirstOrDefault() !=
                         null)
                         throw new BusinessException(
                             StringUtils.FormatString(ExceptionsMsgs.DesasignarProductoEmpresa_UsadoEnFacturas, prod.CodigoInterno,
                                 nombEmp),
-                            ExceptionType.Functional);
+                            ExceptionType.ERROR);
 
                     if (Context.EmptyRemitoLineaSet.Join(skusProdEmpresa, linea => linea.IDSKUEmpresa, s => s, (linea, s) => linea).FirstOrDefault() !=
                         null)
                         throw new BusinessException(
                             StringUtils.FormatString(ExceptionsMsgs.DesasignarProductoEmpresa_UsadoEnRemitos, prod.CodigoInterno,
                                 nombEmp),
-                            ExceptionType.Functional);
+                            ExceptionType.ERROR);
 
                     if (Context.EmptyPedidoSKUSet.Join(skusProdEmpresa, linea => linea.IDSKUEmpresa, s => s, (linea, s) => linea).FirstOrDefault() !=
                         null)
                         throw new BusinessException(
                             StringUtils.FormatString(ExceptionsMsgs.DesasignarProductoEmpresa_UsadoEnPedidos, prod.CodigoInterno,
                                 nombEmp),
-                            ExceptionType.Functional);
+                            ExceptionType.ERROR);
 
                     // Company SKUs are deleted before the product-company row they belong to, so
                     // no SKU is left pointing at a removed parent.

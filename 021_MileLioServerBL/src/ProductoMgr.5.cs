@@ -102,7 +102,7 @@ namespace MileLio.Server.BL
                 UnidadGestion ugDestino = Context.EmptyUnidadGestionSet.Where(x => x.IDUnidadGestion == unidadGestionID.ID).FirstOrDefault();
 
                 throw new BusinessException(ResourceHelper.GetExceptionMsg("NotCompatibleUnidadesGestion", ugOrigen, ugDestino),
-                                            ExceptionType.Critical);
+                                            ExceptionType.ERROR);
             }
 
             List <long> idsCategoriaProducto = Context.EmptyEstructuraUnidadGestionSet.Where(x => x.IDUnidadGestion == prod.IDUnidadGestion).Select(x => x.IDCategoria).ToList();

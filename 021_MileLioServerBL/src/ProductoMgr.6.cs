@@ -84,16 +84,16 @@ namespace MileLio.Server.BL
             // Deletion is refused while inventories, security permissions, products or child units
             // still reference this unit, each with its own message.
             if (Context.InventarioSet.Where(x => x.UnidadGestion.IDUnidadGestion == e.ID).Any())
-                throw new BusinessException(ResourceHelper.GetExceptionMsg("unidadGestionWithInventarios"), ExceptionType.BusinessException);
+                throw new BusinessException(ResourceHelper.GetExceptionMsg("unidadGestionWithInventarios"), ExceptionType.ERROR);
 
             if (Context.PermisoSeguridadSet.Where(x => x.UnidadGestion.IDUnidadGestion == e.ID).Any())
-                throw new BusinessException(ResourceHelper.GetExceptionMsg("unidadGestionWithPermisosSeguridad"), ExceptionType.BusinessException);
+                throw new BusinessException(ResourceHelper.GetExceptionMsg("unidadGestionWithPermisosSeguridad"), ExceptionType.ERROR);
 
             if (Context.ProductoSet.Where(x => x.UnidadGestion.IDUnidadGestion == e.ID).Any())
-                throw new BusinessException(ResourceHelper.GetExceptionMsg("unidadGestionWithProducto"), ExceptionType.BusinessException);
+                throw new BusinessException(ResourceHelper.GetExceptionMsg("unidadGestionWithProducto"), ExceptionType.ERROR);
 
             if (Context.UnidadGestionSet.Where(x => x.UnidadGestionPadre.IDUnidadGestion == e.ID).Any())
-                throw new BusinessException(ResourceHelper.GetExceptionMsg("unidadGestionWithChildren"), ExceptionType.BusinessException);
+                throw new BusinessException(ResourceHelper.GetExceptionMsg("unidadGestionWithChildren"), ExceptionType.ERROR);
 
             ((IObjectWithChangeTracker)e).MarkAsDeleted();
             Context.ApplyChanges(e);
@@ -223,7 +223,7 @@ namespace MileLio.Server.BL
             // A SKU must keep at least one barcode, so an empty collection is rejected before
             // anything is applied.
             if (!skuEmp.CodigosBarras.Any())
-                throw new BusinessException(ExceptionsMsgs.SaveSKU_CodigosBarraEmpty, ExceptionType.BusinessException);
+                throw new BusinessException(ExceptionsMsgs.SaveSKU_CodigosBarraEmpty, ExceptionType.ERROR);
 
             //si es null y hay almenos uno hay que ponerle interno al primero
             if (skuEmp.CodigoInterno == null && skuEmp.CodigosBarras.Any())

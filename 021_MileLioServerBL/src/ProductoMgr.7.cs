@@ -38,88 +38,88 @@ namespace MileLio.Server.BL
             Context.LoadPropertiesIfNull(sku,
                 (x) => x.MovimientosStock);
             if (sku.MovimientosStock.Any())
-                throw new BusinessException(ExceptionsMsgs.DeleteSKU_SKUUsado, ExceptionType.BLUsername);            
+                throw new BusinessException(ExceptionsMsgs.DeleteSKU_SKUUsado, ExceptionType.ERROR);            
             
             Context.LoadPropertiesIfNull(sku,
                 (x) => x.SurtidosLineas);
             if (sku.SurtidosLineas.Any())
-                throw new BusinessException(ExceptionsMsgs.DeleteSKU_SKUUsado, ExceptionType.BLUsername);
+                throw new BusinessException(ExceptionsMsgs.DeleteSKU_SKUUsado, ExceptionType.ERROR);
 
             Context.LoadPropertiesIfNull(sku,
                 (x) => x.Sucursales);
             if (sku.Sucursales.Any())
-                throw new BusinessException(ExceptionsMsgs.DeleteSKU_SKUUsado, ExceptionType.BLUsername);
+                throw new BusinessException(ExceptionsMsgs.DeleteSKU_SKUUsado, ExceptionType.ERROR);
 
             Context.LoadPropertiesIfNull(sku,
                 (x) => x.StockCierres);
             if (sku.StockCierres.Any())
-                throw new BusinessException(ExceptionsMsgs.DeleteSKU_SKUUsado, ExceptionType.BLUsername);
+                throw new BusinessException(ExceptionsMsgs.DeleteSKU_SKUUsado, ExceptionType.ERROR);
 
             Context.LoadPropertiesIfNull(sku,
                 (x) => x.SKUsOrden);
             if (sku.SKUsOrden.Any())
-                throw new BusinessException(ExceptionsMsgs.DeleteSKU_SKUUsado, ExceptionType.BLUsername);
+                throw new BusinessException(ExceptionsMsgs.DeleteSKU_SKUUsado, ExceptionType.ERROR);
 
             Context.LoadPropertiesIfNull(sku,
                 (x) => x.ResumenesStockActual);
             if (sku.ResumenesStockActual.Any())
-                throw new BusinessException(ExceptionsMsgs.DeleteSKU_SKUUsado, ExceptionType.BLUsername);
+                throw new BusinessException(ExceptionsMsgs.DeleteSKU_SKUUsado, ExceptionType.ERROR);
 
             Context.LoadPropertiesIfNull(sku,
                 (x) => x.ReservasMercaderia);
             if (sku.ReservasMercaderia.Any())
-                throw new BusinessException(ExceptionsMsgs.DeleteSKU_SKUUsado, ExceptionType.BLUsername);
+                throw new BusinessException(ExceptionsMsgs.DeleteSKU_SKUUsado, ExceptionType.ERROR);
 
             Context.LoadPropertiesIfNull(sku,
                 (x) => x.RemitosLineas);
             if (sku.RemitosLineas.Any())
-                throw new BusinessException(ExceptionsMsgs.DeleteSKU_SKUUsado, ExceptionType.BLUsername);
+                throw new BusinessException(ExceptionsMsgs.DeleteSKU_SKUUsado, ExceptionType.ERROR);
 
             Context.LoadPropertiesIfNull(sku,
                 (x) => x.PrestamosMercaderia);
             if (sku.PrestamosMercaderia.Any())
-                throw new BusinessException(ExceptionsMsgs.DeleteSKU_SKUUsado, ExceptionType.BLUsername);
+                throw new BusinessException(ExceptionsMsgs.DeleteSKU_SKUUsado, ExceptionType.ERROR);
 
             Context.LoadPropertiesIfNull(sku,
                 (x) => x.Liquidaciones);
             if (sku.Liquidaciones.Any())
-                throw new BusinessException(ExceptionsMsgs.DeleteSKU_SKUUsado, ExceptionType.BLUsername);
+                throw new BusinessException(ExceptionsMsgs.DeleteSKU_SKUUsado, ExceptionType.ERROR);
 
             Context.LoadPropertiesIfNull(sku,
                 (x) => x.Inventarios);
             if (sku.Inventarios.Any())
-                throw new BusinessException(ExceptionsMsgs.DeleteSKU_SKUUsado, ExceptionType.BLUsername);
+                throw new BusinessException(ExceptionsMsgs.DeleteSKU_SKUUsado, ExceptionType.ERROR);
 
             Context.LoadPropertiesIfNull(sku,
                 (x) => x.InsumosOrden);
             if (sku.InsumosOrden.Any())
-                throw new BusinessException(ExceptionsMsgs.DeleteSKU_SKUUsado, ExceptionType.BLUsername);
+                throw new BusinessException(ExceptionsMsgs.DeleteSKU_SKUUsado, ExceptionType.ERROR);
 
             Context.LoadPropertiesIfNull(sku,
                 (x) => x.Fallas);
             if (sku.Fallas.Any())
-                throw new BusinessException(ExceptionsMsgs.DeleteSKU_SKUUsado, ExceptionType.BLUsername);
+                throw new BusinessException(ExceptionsMsgs.DeleteSKU_SKUUsado, ExceptionType.ERROR);
             
             Context.LoadPropertiesIfNull(sku,
                 (x) => x.FacturasLineas);
             if (sku.FacturasLineas.Any())
-                throw new BusinessException(ExceptionsMsgs.DeleteSKU_SKUUsado, ExceptionType.BLUsername);
+                throw new BusinessException(ExceptionsMsgs.DeleteSKU_SKUUsado, ExceptionType.ERROR);
                        
             Context.LoadPropertiesIfNull(sku,
                 (x) => x.EntregasParciales);
 
             if (sku.EntregasParciales.Any())
-                throw new BusinessException(ExceptionsMsgs.DeleteSKU_SKUUsado, ExceptionType.BLUsername);
+                throw new BusinessException(ExceptionsMsgs.DeleteSKU_SKUUsado, ExceptionType.ERROR);
 
             Context.LoadPropertiesIfNull(sku,
                 (x) => x.CartonsSKUs);
             if (sku.CartonsSKUs.Any())
-                throw new BusinessException(ExceptionsMsgs.DeleteSKU_SKUUsado, ExceptionType.BLUsername);
+                throw new BusinessException(ExceptionsMsgs.DeleteSKU_SKUUsado, ExceptionType.ERROR);
             
             Context.LoadPropertiesIfNull(sku,
                 (x) => x.AsuntosCliente);
             if (sku.AsuntosCliente.Any())
-                throw new BusinessException(ExceptionsMsgs.DeleteSKU_SKUUsado, ExceptionType.BLUsername);
+                throw new BusinessException(ExceptionsMsgs.DeleteSKU_SKUUsado, ExceptionType.ERROR);
 
             // Runs only after every reference check has passed.
             Context.DeleteObject(sku);
@@ -193,7 +193,7 @@ namespace MileLio.Server.BL
             // A size still used by any variant cannot be deleted.
             if (Context.EmptySKUSet.Where(x => x.IDTalle == e.ID).Any())
             {
-                throw new BusinessException(ResourceHelper.GetExceptionMsg("CannotDeleteTalleWithSKUs"), ExceptionType.BLUsername);
+                throw new BusinessException(ResourceHelper.GetExceptionMsg("CannotDeleteTalleWithSKUs"), ExceptionType.ERROR);
             }
             e.MarkAsDeleted();
             Context.ApplyChanges(e);
@@ -208,7 +208,7 @@ namespace MileLio.Server.BL
             // A size set still assigned to any product cannot be deleted.
             if (Context.EmptyProductoSet.Where(x => x.IDTalleria == e.ID).Any())
             {
-                throw new BusinessException(ResourceHelper.GetExceptionMsg("CannotDeleteTalleriaWithProducto"), ExceptionType.BLUsername);
+                throw new BusinessException(ResourceHelper.GetExceptionMsg("CannotDeleteTalleriaWithProducto"), ExceptionType.ERROR);
             }
             e.MarkAsDeleted();
             Context.ApplyChanges(e);

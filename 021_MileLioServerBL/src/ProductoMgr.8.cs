@@ -78,7 +78,7 @@ namespace MileLio.Server.BL
                         PlanVentaDiariaConfig prodCatCfig = null;
                         if (!dictCategoriasConfig.TryGetValue(i, out prodCatCfig))
                         {
-                            throw new BusinessException($"No se encontró la Configuración del Plan Diario para el orden {i}", ExceptionType.MileLioRuleException);
+                            throw new BusinessException($"No se encontró la Configuración del Plan Diario para el orden {i}", ExceptionType.ERROR);
                         }
 
                         // This indexer throws KeyNotFoundException if the configured category has
@@ -89,7 +89,7 @@ namespace MileLio.Server.BL
 
                         if (valorCateg == null)
                         {
-                            throw new BusinessException($"No se encontró el IDValorCategoria {idValCategoria} en la categoría {dictValoresCategoriasProdByIDCategoria[prodCatCfig.IDCategoriaProducto].First().Categoria}", ExceptionType.MileLioRuleException);
+                            throw new BusinessException($"No se encontró el IDValorCategoria {idValCategoria} en la categoría {dictValoresCategoriasProdByIDCategoria[prodCatCfig.IDCategoriaProducto].First().Categoria}", ExceptionType.ERROR);
                         }
 
                         impData.SetCodCategoriaPorOrden(i, valorCateg.Codigo);
@@ -125,7 +125,7 @@ namespace MileLio.Server.BL
                 // BusinessException below.
                 if (!dictSucursales.TryGetValue(impData.CodigoSucursal, out sucSeleccionada))
                 {
-                    throw new BusinessException($"No se encontró la Sucursal con código {impData.CodigoSucursal}", ExceptionType.MileLioRuleException);
+                    throw new BusinessException($"No se encontró la Sucursal con código {impData.CodigoSucursal}", ExceptionType.ERROR);
                 }
                 planVentaDiaria.IDSucursal = sucSeleccionada.ID;
 
@@ -138,7 +138,7 @@ namespace MileLio.Server.BL
                             PlanVentaDiariaConfig prodCatCfig = null;
                             if (!dictCategoriasConfig.TryGetValue(i, out prodCatCfig))
                             {
-                                throw new BusinessException($"No se encontró la Configuración del Plan Diario para el orden {i}", ExceptionType.MileLioRuleException);
+                                throw new BusinessException($"No se encontró la Configuración del Plan Diario para el orden {i}", ExceptionType.ERROR);
                             }
 
                             // Codes match ignoring case and surrounding spaces, so " ab" and "AB"
@@ -146,7 +146,7 @@ namespace MileLio.Server.BL
                             var valorCateg = dictValoresCategoriasProdByIDCategoria[prodCatCfig.IDCategoriaProducto].FirstOrDefault(x => x.Codigo.EqualsIgnoreCaseTrimmed(codCat));
                             if (valorCateg == null)
                             {
-                                throw new BusinessException($"No se encontró el código {codCat} en la categoría {dictValoresCategoriasProdByIDCategoria[prodCatCfig.IDCategoriaProducto].First().Categoria}", ExceptionType.MileLioRuleException);
+                                throw new BusinessException($"No se encontró el código {codCat} en la categoría {dictValoresCategoriasProdByIDCategoria[prodCatCfig.IDCategoriaProducto].First().Categoria}", ExceptionType.ERROR);
                             }
 
                             planVentaDiaria.SetIDValorCategoriaPorOrden(i, valorCateg.IDValorCategoria);

@@ -80,7 +80,7 @@ namespace MileLio.Server.BL
                     // stops the whole save before padding or the duplicate check runs.
                     if (!long.TryParse(val.Valor, out tmp))
                     {
-                        throw new BusinessException(ResourceHelper.GetExceptionMsg("invalidaConvertionTipoCategoria"), ExceptionType.Error);
+                        throw new BusinessException(ResourceHelper.GetExceptionMsg("invalidaConvertionTipoCategoria"), ExceptionType.ERROR);
                     }
                 }
             }
@@ -148,7 +148,7 @@ namespace MileLio.Server.BL
 
                 if (repeatedCode != null)
                 {
-                    throw new BusinessException(ResourceHelper.GetExceptionMsg("codigoCategoriaRepetido", repeatedCode), ExceptionType.Error);
+                    throw new BusinessException(ResourceHelper.GetExceptionMsg("codigoCategoriaRepetido", repeatedCode), ExceptionType.ERROR);
                 }
             }
 
@@ -204,14 +204,14 @@ namespace MileLio.Server.BL
             {
                 if (cat.TieneHijasActivas)
                 {
-                    throw new BusinessException(ResourceHelper.GetExceptionMsg("categoriaWithChildren"), ExceptionType.Warning);
+                    throw new BusinessException(ResourceHelper.GetExceptionMsg("categoriaWithChildren"), ExceptionType.WARNING);
                 }
 
                 // A category still used by any EstructuraUnidadGestion cannot be deleted, which
                 // stops unit structures from pointing at a missing category.
                 if (Context.EstructuraUnidadGestionSet.Where(e => e.Categoria.IDCategoriaProducto == categoriaID.ID).Count() > 0)
                 {
-                    throw new BusinessException(string.Format(ResourceHelper.GetExceptionMsg("couldNotDelete"), ResourceHelper.GetEntytyDisplayName(typeof(CategoriaProducto).Name), cat), ExceptionType.Warning);
+                    throw new BusinessException(string.Format(ResourceHelper.GetExceptionMsg("couldNotDelete"), ResourceHelper.GetEntytyDisplayName(typeof(CategoriaProducto).Name), cat), ExceptionType.WARNING);
                 }
 
                 try
@@ -222,7 +222,7 @@ namespace MileLio.Server.BL
                 }
                 catch(Exception ex)
                 {
-                    throw new BusinessException(string.Format(ResourceHelper.GetExceptionMsg("couldNotDelete"), ResourceHelper.GetEntytyDisplayName(typeof(CategoriaProducto).Name), cat), ex, ExceptionType.Warning);
+                    throw new BusinessException(string.Format(ResourceHelper.GetExceptionMsg("couldNotDelete"), ResourceHelper.GetEntytyDisplayName(typeof(CategoriaProducto).Name), cat), ex, ExceptionType.WARNING);
                 }
             }
             else
@@ -252,12 +252,12 @@ namespace MileLio.Server.BL
             // does not need another query.
             if (val.ValoresHijos.Count() > 0)
             {
-                throw new BusinessException(ResourceHelper.GetExceptionMsg("valorWithChildren"), ExceptionType.Warning);
+                throw new BusinessException(ResourceHelper.GetExceptionMsg("valorWithChildren"), ExceptionType.WARNING);
             }
 
             if (Context.EstructuraUnidadGestionSet.Where(e => e.ValorDefecto.IDValorCategoria == valorID.ID).Count() > 0)
             {
-                throw new BusinessException(string.Format(ResourceHelper.GetExceptionMsg("couldNotDelete"), ResourceHelper.GetEntytyDisplayName(typeof(CategoriaProducto).Name), val), ExceptionType.Warning);
+                throw new BusinessException(string.Format(ResourceHelper.GetExceptionMsg("couldNotDelete"), ResourceHelper.GetEntytyDisplayName(typeof(CategoriaProducto).Name), val), ExceptionType.WARNING);
             }
 
             // At most ten product codes are fetched, just enough for the error message. The outer
@@ -272,7 +272,7 @@ namespace MileLio.Server.BL
 
             if (tmp.Any() && tmp[0].Any())
             {
-                throw new BusinessException(String.Format(ExceptionsMsgs.couldNotDelete_UsedBy, ResourceHelper.GetEntytyDisplayName(typeof(CategoriaProducto).Name), val, ResourceHelper.GetEntytyDisplayName(typeof(Producto).Name), tmp[0].Flatten(",")), ExceptionType.Warning);
+                throw new BusinessException(String.Format(ExceptionsMsgs.couldNotDelete_UsedBy, ResourceHelper.GetEntytyDisplayName(typeof(CategoriaProducto).Name), val, ResourceHelper.GetEntytyDisplayName(typeof(Producto).Name), tmp[0].Flatten(",")), ExceptionType.WARNING);
             }
 
             var skus = Context._EmptyValorCategoriaSet
@@ -292,7 +292,7 @@ namespace MileLio.Server.BL
                     .Distinct();
                 var usedIn = usedInSet.ToList();
 
-                throw new BusinessException(String.Format(ExceptionsMsgs.couldNotDelete_UsedBy, ResourceHelper.GetEntytyDisplayName(typeof(CategoriaProducto).Name), val, ResourceHelper.GetEntytyDisplayName(typeof(Producto).Name), usedIn.Flatten(",")), ExceptionType.Warning);
+                throw new BusinessException(String.Format(ExceptionsMsgs.couldNotDelete_UsedBy, ResourceHelper.GetEntytyDisplayName(typeof(CategoriaProducto).Name), val, ResourceHelper.GetEntytyDisplayName(typeof(Producto).Name), usedIn.Flatten(",")), ExceptionType.WARNING);
             }
 
             try
@@ -301,7 +301,7 @@ namespace MileLio.Server.BL
             }
             catch (Exception ex)
             {
-                throw new BusinessException(string.Format(ResourceHelper.GetExceptionMsg("couldNotDelete"), ResourceHelper.GetEntytyDisplayName(typeof(CategoriaProducto).Name), val), ex, ExceptionType.Warning);
+                throw new BusinessException(string.Format(ResourceHelper.GetExceptionMsg("couldNotDelete"), ResourceHelper.GetEntytyDisplayName(typeof(CategoriaProducto).Name), val), ex, ExceptionType.WARNING);
             }
         }
 

@@ -23,7 +23,7 @@ namespace MileLio.Server.BL
             int[] documentosFieldLength = new int[] { 8, 3, 5, 20, 20, 2, 20, 30, 15, 15, 15, 15, 15, 15, 15, 15, 3, 10, 1, 1, 15, 8 };
             int[] alicuotasFieldLength = new int[] { 3, 5, 20, 15, 4, 15 };
 
-            if (this.Empresa == null) { throw new Commons.Exceptions.BusinessException("Debe estar logueado a una Empresa para poder realizar esta operación", Commons.Exceptions.ExceptionType.LogicException); }
+            if (this.Empresa == null) { throw new Commons.Exceptions.BusinessException("Debe estar logueado a una Empresa para poder realizar esta operación", Commons.Exceptions.ExceptionType.ERROR); }
             try
             {
                 string documentosOutputFileName = "REGINFO_CV_VENTAS_CBTE";

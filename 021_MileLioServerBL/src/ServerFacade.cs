@@ -301,7 +301,7 @@ namespace MileLio.Server.BL
                     {
                         // A missing commercial group is treated as a setup error of the
                         // installation, not a user error.
-                        throw new BusinessException("Error de Implementación: Se debe definir el Grupo Comercial", ExceptionType.APPLICATION_EXCEPTION);
+                        throw new BusinessException("Error de Implementación: Se debe definir el Grupo Comercial", ExceptionType.ERROR);
                     }
                     return grupoComercial.First();
                 }
@@ -328,7 +328,7 @@ namespace MileLio.Server.BL
                     var grupoComercial = ctx.GrupoComercialSet.Include(x => x.Empresas[0].Sucursales[0].POSs).Select(e => e);
                     if (grupoComercial.Count() == 0)
                     {
-                        throw new BusinessException("Error de Implementación: Se debe definir el Grupo Comercial", ExceptionType.APPLICATION_EXCEPTION);
+                        throw new BusinessException("Error de Implementación: Se debe definir el Grupo Comercial", ExceptionType.ERROR);
                     }
                     return grupoComercial.First();
                 }
@@ -337,7 +337,7 @@ namespace MileLio.Server.BL
                     var grupoComercial = ctx.GrupoComercialSet.Include(x => x.Empresas[0].Sucursales[0]).Select(e => e);
                     if (grupoComercial.Count() == 0)
                     {
-                        throw new BusinessException("Error de Implementación: Se debe definir el Grupo Comercial", ExceptionType.APPLICATION_EXCEPTION);
+                        throw new BusinessException("Error de Implementación: Se debe definir el Grupo Comercial", ExceptionType.ERROR);
                     }
                     return grupoComercial.First();
                 }

@@ -46,7 +46,7 @@ namespace MileLio.Server.BL
                 if (!data.CompareTwoEntitiesByGivenEditablePrimitiveFields(e, propsAChequear))
                 {
                     throw new BusinessException(ExceptionsMsgs.tipoMovimientoStockUpdateFail,
-                                                ExceptionType.AppDataRulesException);
+                                                ExceptionType.ERROR);
                 }
             }
 
@@ -61,7 +61,7 @@ namespace MileLio.Server.BL
                 if (hayMovs)
                 {
                     throw new BusinessException(ExceptionsMsgs.MovimientoStock_UpdateSignoHavingMovimientos,
-                                                ExceptionType.AppDataRulesException);
+                                                ExceptionType.ERROR);
                 }
             }
 
@@ -73,7 +73,7 @@ namespace MileLio.Server.BL
             if (tipo.InternoSistema)
             {
                 throw new BusinessException(ResourceHelper.GetExceptionMsg("tipoMovimientoStockDeleteFail"),
-                                            ExceptionType.AppDataRulesException);
+                                            ExceptionType.ERROR);
             }
 
             new GenericCommonMgr(Context, CallerUser, Empresa, Sucursal).DeleteObject(tipo);

@@ -33,12 +33,12 @@ namespace MileLio.Server.BL
                 // 3, and the duplicate check below then rules out sets like 1, 3, 3.
                 if (e.ListasPrecios.Count != e.ListasPrecios.Max(x => x.Ordenbusqueda))
                 {
-                    throw new BusinessException(ExceptionsMsgs.SaveSucursal_ErrorOrdenListasPrecios, ExceptionType.Local);
+                    throw new BusinessException(ExceptionsMsgs.SaveSucursal_ErrorOrdenListasPrecios, ExceptionType.ERROR);
                 }
 
                 if (e.ListasPrecios.GroupBy(x => x.Ordenbusqueda).Any(x => x.Count() > 1))
                 {
-                    throw new BusinessException(ExceptionsMsgs.SaveSucursal_ErrorOrdenListasPrecios, ExceptionType.Local);
+                    throw new BusinessException(ExceptionsMsgs.SaveSucursal_ErrorOrdenListasPrecios, ExceptionType.ERROR);
                 }
             }
 
@@ -47,7 +47,7 @@ namespace MileLio.Server.BL
             {
                 // A POS's accumulating cash box may not remit to itself; only checked when that
                 // box has a remittance target.
-                throw new BusinessException(ExceptionsMsgs.SaveSucursal_ErrorCajaAcumulaIgualCajaRemesa, ExceptionType.Local);
+                throw new BusinessException(ExceptionsMsgs.SaveSucursal_ErrorCajaAcumulaIgualCajaRemesa, ExceptionType.ERROR);
             }
 
             if (!Context.IsTransactionStarted())
@@ -154,15 +154,15 @@ namespace MileLio.Server.BL
             // method then.
             if (Context.EmptyDocumentoSet.Any(x => x.IDSucursal == sucursalEntityID.ID))
             {
-                throw new BusinessException(ResourceHelper.GetExceptionMsg("CannotDeleteSucursalWithDocumentos"), ExceptionType.Local);
+                throw new BusinessException(ResourceHelper.GetExceptionMsg("CannotDeleteSucursalWithDocumentos"), ExceptionType.ERROR);
             }
             if (Context.EmptyPedidoSet.Any(x => x.IDSucursalDestino == sucursalEntityID.ID))
             {
-                throw new BusinessException(ResourceHelper.GetExceptionMsg("CannotDeleteSucursalWithPedidoRemito"), ExceptionType.Local);
+                throw new BusinessException(ResourceHelper.GetExceptionMsg("CannotDeleteSucursalWithPedidoRemito"), ExceptionType.ERROR);
             }
             if (Context.EmptyRemitoSet.Any(x => x.DepositoDestino.IDSucursal == sucursalEntityID.ID))
             {
-                throw new BusinessException(ResourceHelper.GetExceptionMsg("CannotDeleteSucursalWithPedidoRemito"), ExceptionType.Local);
+                throw new BusinessException(ResourceHelper.GetExceptionMsg("CannotDeleteSucursalWithPedidoRemito"), ExceptionType.ERROR);
             }
             Context.DeleteObject(sucursal);
             Context.SaveChanges();

@@ -32,12 +32,12 @@ namespace MileLio.CreditValidation.TransactT4Api
             if (config.Empresa.IsNullOrWhiteSpace())
             {
                 throw new BusinessException("No está configurado el código de validación T.C. para la Empresa. Comuníquese con el administrador del sistema",
-                                            ExceptionType.ConfigurationException);
+                                            ExceptionType.CONFIGURACION);
             }
             if (config.Caja.IsNullOrWhiteSpace())
             {
                 throw new BusinessException("No está configurado el código de validación T.C. para la Caja (Código de Terminal). Comuníquese con el administrador del sistema",
-                                            ExceptionType.ConfigurationException);
+                                            ExceptionType.CONFIGURACION);
             }
             this.creditConfig = config;
             GenerateMapping();
@@ -71,7 +71,7 @@ namespace MileLio.CreditValidation.TransactT4Api
                 if (datosConexion.Length == 0 || datosConexion.Length > 2) throw new BusinessException("Error de configuración de CAJA. Ingrese TERM_COD | IP en"
                                                         + " el código de validación de TC en Mto sucursales: POS. "
                                                         + " Si esta configurado como BRIDGE (conexión USB) solo ingrese TERM_COD",
-                                                        ExceptionType.ConfigurationException);
+                                                        ExceptionType.CONFIGURACION);
                 string cajaCod = datosConexion[0];
                 
                 if (datosConexion.Length == 2)
@@ -518,7 +518,7 @@ namespace MileLio.CreditValidation.TransactT4Api
                         MapeoTarjetasCreditoKey.Add(codigoMileLioEnMayuscula, codTransact); //Busquedas POR ESTE
                         if (MapeoTarjetasCreditoValue.ContainsKey(codTransact))
                         {
-                            throw new BusinessException(StringUtils.FormatString("El código {0} de la tarjeta {1} se encuentra repetido con el de {2}.", codTransact, codigoMileLioEnMayuscula, MapeoTarjetasCreditoValue[codTransact]), ExceptionType.ErrorConCodigoSistema);
+                            throw new BusinessException(StringUtils.FormatString("El código {0} de la tarjeta {1} se encuentra repetido con el de {2}.", codTransact, codigoMileLioEnMayuscula, MapeoTarjetasCreditoValue[codTransact]), ExceptionType.ERROR_TECNICO);
                         }
                         MapeoTarjetasCreditoValue.Add(codTransact, codigoMileLioEnMayuscula);        //Busquedas Inversas 
                     }
@@ -528,7 +528,7 @@ namespace MileLio.CreditValidation.TransactT4Api
                         MapeoMonedasKey.Add(codigoMileLioEnMayuscula, codTransact);              //Busquedas por este
                         if (MapeoMonedasValue.ContainsKey(codTransact))
                         {
-                            throw new BusinessException(StringUtils.FormatString("El codigo {0} de la moneda {1} ya es utilizado para la moneda {2}", codTransact, codigoMileLioEnMayuscula, MapeoMonedasValue[codTransact]), ExceptionType.ErrorConCodigoSistema);
+                            throw new BusinessException(StringUtils.FormatString("El codigo {0} de la moneda {1} ya es utilizado para la moneda {2}", codTransact, codigoMileLioEnMayuscula, MapeoMonedasValue[codTransact]), ExceptionType.ERROR_TECNICO);
                         }
                         MapeoMonedasValue.Add(codTransact, codigoMileLioEnMayuscula);            //Busqueda por Moneda ISO del Result (Ej USD)
                     }
@@ -539,7 +539,7 @@ namespace MileLio.CreditValidation.TransactT4Api
                     {
                         if (MapeoBancosValue.ContainsKey(codTransact))
                         {
-                            throw new BusinessException(StringUtils.FormatString("El codigo {0} del banco {1} ya es utilizado para el banco {2}", codTransact, codigoMileLioEnMayuscula, MapeoBancosValue[codTransact]), ExceptionType.ErrorConCodigoSistema);
+                            throw new BusinessException(StringUtils.FormatString("El codigo {0} del banco {1} ya es utilizado para el banco {2}", codTransact, codigoMileLioEnMayuscula, MapeoBancosValue[codTransact]), ExceptionType.ERROR_TECNICO);
                         }
                         MapeoBancosValue.Add(codTransact, codigoMileLioEnMayuscula);
                     }

@@ -139,7 +139,7 @@ namespace MileLio.CreditValidation.MOC
                         if (MapeoTarjetasCreditoValue.ContainsKey(parMapeo.CodigoExterno))
                         {
                             throw new BusinessException($"El código {parMapeo.CodigoExterno} de la tarjeta {parMapeo.CodigoMileLio} se encuentra " +
-                                                        $"repetido con el de {MapeoTarjetasCreditoValue[parMapeo.CodigoExterno]}.", ExceptionType.UiMessage);
+                                                        $"repetido con el de {MapeoTarjetasCreditoValue[parMapeo.CodigoExterno]}.", ExceptionType.ERROR);
                         }
                         MapeoTarjetasCreditoValue.Add(parMapeo.CodigoExterno, parMapeo.CodigoMileLio.ToUpper());
                     }
@@ -151,7 +151,7 @@ namespace MileLio.CreditValidation.MOC
                         if (MapeoMonedasValue.ContainsKey(parMapeo.CodigoExterno))
                         {
                             throw new BusinessException($"El codigo {parMapeo.CodigoExterno} de la moneda {parMapeo.CodigoMileLio} ya es utilizado " +
-                                                        $"para la moneda {MapeoMonedasValue[parMapeo.CodigoExterno]}", ExceptionType.UiMessage);
+                                                        $"para la moneda {MapeoMonedasValue[parMapeo.CodigoExterno]}", ExceptionType.ERROR);
                         }
                         MapeoMonedasValue.Add(parMapeo.CodigoExterno, parMapeo.CodigoMileLio.ToUpper());
                     }

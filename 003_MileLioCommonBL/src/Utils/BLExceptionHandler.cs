@@ -52,7 +52,7 @@ namespace MileLio.Common.BL.Utils
                 ex.Message.Contains("The results, if any, should be discarded") ||
                 ex.Message.Contains("ExecuteReader requires an open and available Connection")))
             {
-                return new BusinessException(ExceptionsMsgs.DataBase_Error + infoAdicional, ex, ExceptionType.DatabaseStateError);
+                return new BusinessException(ExceptionsMsgs.DataBase_Error + infoAdicional, ex, ExceptionType.ERROR_TECNICO);
             }
             // The same connection-state messages are also matched one level down, because Entity
             // Framework wraps the provider error in an outer exception.
@@ -64,7 +64,7 @@ namespace MileLio.Common.BL.Utils
                 ex.InnerException.Message.Contains("The results, if any, should be discarded") ||
                 ex.InnerException.Message.Contains("ExecuteReader requires an open and available Connection")))
             {
-                return new BusinessException(ExceptionsMsgs.DataBase_Error + infoAdicional, ex, ExceptionType.DatabaseStateError);
+                return new BusinessException(ExceptionsMsgs.DataBase_Error + infoAdicional, ex, ExceptionType.ERROR_TECNICO);
             }
 
             // The concurrency exception is built before the BusinessException check so that the
@@ -99,15 +99,15 @@ namespace MileLio.Common.BL.Utils
                 sqlEx = ex.InnerException as SqlException;
 
                 if (sqlEx.Number == 8152) //Error de rango, de una columna o número sobrepasado
-                    return new BusinessException(ExceptionsMsgs.SQLException_ValueTooLong + infoAdicional, sqlEx, ExceptionType.DatabaseConstraintViolation);
+                    return new BusinessException(ExceptionsMsgs.SQLException_ValueTooLong + infoAdicional, sqlEx, ExceptionType.ERROR_TECNICO);
 
                 if (sqlEx.Number == 2627) //Error de RestricciónUnicaException
-                    return new BusinessException(string.Format(ExceptionsMsgs.SQLException_UniqueKeyDuplicated, sqlEx.Message) + infoAdicional, sqlEx, ExceptionType.DatabaseConstraintViolation);
+                    return new BusinessException(string.Format(ExceptionsMsgs.SQLException_UniqueKeyDuplicated, sqlEx.Message) + infoAdicional, sqlEx, ExceptionType.ERROR_TECNICO);
 
                 // Severity 16 or a number between 60000 and 61000 is treated as a user-facing
                 // database error, so its message is shown with the trigger-abort sentence removed.
                 if (sqlEx.Class == 16 || (sqlEx.Number > 60000 && sqlEx.Number < 61000)) //esto es un error del tipo RAISEERROR o un THROW de MSSQL    
-                    return new BusinessException(sqlEx.Message.Replace("The transaction ended in the trigger. The batch has been aborted.", "") + infoAdicional, sqlEx, ExceptionType.DatabaseConstraintViolation);
+                    return new BusinessException(sqlEx.Message.Replace("The transaction ended in the trigger. The batch has been aborted.", "") + infoAdicional, sqlEx, ExceptionType.ERROR_TECNICO);
 
                 //The DELETE statement conflicted with the REFERENCE constraint "FK_DatoExtra_TipoEntidad".
                 if (sqlEx.Number == 547 && sqlEx.Message.Contains("DELETE"))
@@ -117,7 +117,7 @@ namespace MileLio.Common.BL.Utils
                     {
                         Common.Utils.MailUtils.SendMailToSupport(logInfo.Item1, logInfo.Item2 + " INFO MAIL", true);
                     }
-                    return new BusinessException("Error al intentar eliminar la entidad " + infoAdicional, sqlEx, ExceptionType.DatabaseConstraintViolation);
+                    return new BusinessException("Error al intentar eliminar la entidad " + infoAdicional, sqlEx, ExceptionType.ERROR_TECNICO);
                 }
 
                 // Only the Timeout check is made against the message text. Any other SqlException

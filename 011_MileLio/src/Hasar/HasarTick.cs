@@ -70,7 +70,7 @@ namespace Hasar
                     throw new BusinessException("Error en la comunicación con la impresora Fiscal (puerto " + printerPuerto + "). "
                         + "Compruebe que esté encendida y conectada correctamente.\n"
                         + "Si el error persiste, cierre y vuelva a abrir la aplicación. Error: " + ret.ToString(),
-                        ExceptionType.Error);
+                        ExceptionType.ERROR);
                 }
             }
 

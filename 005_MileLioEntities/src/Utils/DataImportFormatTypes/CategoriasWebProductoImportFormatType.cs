@@ -87,7 +87,7 @@ namespace MileLio.Entities.Utils.DataImportFormatTypes
                 // Any exception, including a failed conversion or a missing required value, is
                 // rethrown as a ParseError. The message gives the row number and keeps the
                 // original message.
-                throw new BusinessException("Error en línea " + i + "\n" + e.Message, ExceptionType.ParseError);
+                throw new BusinessException("Error en línea " + i + "\n" + e.Message, ExceptionType.ARGUMENTS_ERROR);
             }
         }
 

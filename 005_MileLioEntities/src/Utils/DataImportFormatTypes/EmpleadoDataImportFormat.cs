@@ -80,7 +80,7 @@ namespace MileLio.Entities.Utils.DataImportFormatTypes
             {
                 // Rethrows as a ParseError with the row number.
                 throw new BusinessException("Error en línea " + i + "\n" + e.Message,
-                    ExceptionType.ParseError);
+                    ExceptionType.ARGUMENTS_ERROR);
             }
         }
     }

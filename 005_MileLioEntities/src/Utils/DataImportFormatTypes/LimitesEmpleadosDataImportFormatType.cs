@@ -51,7 +51,7 @@ namespace MileLio.Entities.Utils.DataImportFormatTypes
             catch (Exception e)
             {
                 // Wraps every failure as a ParseError that carries the failing row number.
-                throw new BusinessException("Error en línea " + i + "\n" + e.Message, ExceptionType.ParseError);
+                throw new BusinessException("Error en línea " + i + "\n" + e.Message, ExceptionType.ARGUMENTS_ERROR);
             }
         }
 

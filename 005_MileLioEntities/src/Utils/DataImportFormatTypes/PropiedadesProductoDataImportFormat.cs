@@ -58,7 +58,7 @@ namespace MileLio.Entities.Utils.DataImportFormatTypes
             catch (Exception e)
             {
                 // Rethrows as a ParseError with the row number.
-                throw new BusinessException("Error en línea " + i + "\n" + e.Message, ExceptionType.ParseError);
+                throw new BusinessException("Error en línea " + i + "\n" + e.Message, ExceptionType.ARGUMENTS_ERROR);
             }
 
 

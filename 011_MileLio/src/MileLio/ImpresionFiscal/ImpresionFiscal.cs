@@ -150,7 +150,7 @@ namespace MileLio.ImpresionFiscal
                                 + "No puede realizar devoluciones con valores de IVA los cuales resulten negativos.\n"
                                 + "Elimine esta factura, luego realice una Nota de Crédito por las devoluciones "
                                 + "y una Factura por la Venta.",
-                                ExceptionType.Error);
+                                ExceptionType.ERROR);
             }
             #endregion
 
@@ -223,7 +223,7 @@ namespace MileLio.ImpresionFiscal
                             // print before the document is opened.
                             var result = NumRegImpositivoUtils.ValidarCUIT(numeroID);
                             if (!result.IsValid)
-                                throw new BusinessException(result.Message, ExceptionType.Error);
+                                throw new BusinessException(result.Message, ExceptionType.ERROR);
                         }
 
                         // A named customer with no document number is sent as passport "1" so the
@@ -563,7 +563,7 @@ namespace MileLio.ImpresionFiscal
                     // An error flag after the close fails the operation even though the document
                     // may already be printed.
                     if (response.Item1)
-                        throw new BusinessException("Error en la Impresora Fiscal: " + response.Item2.ErrorImpresora.ToString(), ExceptionType.FiscalError);
+                        throw new BusinessException("Error en la Impresora Fiscal: " + response.Item2.ErrorImpresora.ToString(), ExceptionType.ERROR);
 
                     if (!factura.TipoDocumentoEsDevolucion)
                     {
@@ -598,10 +598,10 @@ namespace MileLio.ImpresionFiscal
                 {
                     throw new BusinessException(
                             "Error en la comunicación con la impresora Fiscal.\nCompruebe que está encendida, con papel y conectada al PC",
-                            MileLio.Commons.Exceptions.ExceptionType.FiscalError);
+                            MileLio.Commons.Exceptions.ExceptionType.ERROR);
                 }
                 else
-                    throw new BusinessException("Error en la Impresora Fiscal" + Environment.NewLine + ex.Message, ex, MileLio.Commons.Exceptions.ExceptionType.FiscalError);
+                    throw new BusinessException("Error en la Impresora Fiscal" + Environment.NewLine + ex.Message, ex, MileLio.Commons.Exceptions.ExceptionType.ERROR);
 
             }
         }
@@ -662,7 +662,7 @@ namespace MileLio.ImpresionFiscal
                         // A printer error is raised only when both the error flag is set and the
                         // code is non-zero.
                         if (response.Item1 && status.ErrorImpresora != 0)
-                            throw new BusinessException(StringUtils.FormatString("Error en impresora Fiscal: {0}", status.ErrorImpresora), ExceptionType.FiscalError);
+                            throw new BusinessException(StringUtils.FormatString("Error en impresora Fiscal: {0}", status.ErrorImpresora), ExceptionType.ERROR);
 
                         return status;
                     }
@@ -708,14 +708,14 @@ namespace MileLio.ImpresionFiscal
                     {
                         // When init data cannot be read, the error code from the status is
                         // reported instead.
-                        throw new BusinessException(String.Format("Error en la impresora Fiscal: {0}", tupleStatusIsError.Item2.ErrorImpresora), ExceptionType.Error);
+                        throw new BusinessException(String.Format("Error en la impresora Fiscal: {0}", tupleStatusIsError.Item2.ErrorImpresora), ExceptionType.ERROR);
                     }
 
                     if (!initData.NumeroSerie.ToUpper().Equals(impFiscal.PrinterNroSerie.ToUpper()))
                     {
                         throw new BusinessException(
                             StringUtils.FormatString("El número de serie de la impresora ({0}) no concuerda con el configurado ({1})", initData.NumeroSerie, impFiscal.PrinterNroSerie),
-                            ExceptionType.Error);
+                            ExceptionType.ERROR);
 
                     }
 
@@ -723,7 +723,7 @@ namespace MileLio.ImpresionFiscal
                     {
                         throw new BusinessException(
                             StringUtils.FormatString("El número de Punto de Venta de la impresora ({0}) no concuerda con el número de POS ({1})", initData.PuntoVenta, nroPos),
-                            ExceptionType.Error);
+                            ExceptionType.ERROR);
 
                     }
 
@@ -732,7 +732,7 @@ namespace MileLio.ImpresionFiscal
                     {
                         printerVersion = impr.GetPrinterVersion();
                         if(StringUtils.IsNullOrEmpty(  printerVersion))
-                            throw new BusinessException("Error al obtener la versión de la impresora fiscal.", ExceptionType.FiscalError);
+                            throw new BusinessException("Error al obtener la versión de la impresora fiscal.", ExceptionType.ERROR);
                         // The last five characters of the version string, with a comma changed to
                         // a dot, are treated as the numeric version. Any failure here is swallowed
                         // and leaves the version empty, so the minimum-version check is skipped.
@@ -750,7 +750,7 @@ namespace MileLio.ImpresionFiscal
                     // rejected.
                     if (!StringUtils.IsNullOrEmpty(ultDigitosVersion) && Double.TryParse(ultDigitosVersion, estiloNumero, CultureInfo.GetCultureInfo("en-US"), out printerVersionNum))
                         if (printerVersionNum < 3.02)
-                            throw new BusinessException(StringUtils.FormatString("La version de la impresora debe ser mayor a 3.02. Actual {0}", printerVersion), ExceptionType.Error);
+                            throw new BusinessException(StringUtils.FormatString("La version de la impresora debe ser mayor a 3.02. Actual {0}", printerVersion), ExceptionType.ERROR);
 
                     return new Tuple<StatusResponse, InitDataResponse>(tupleStatusIsError.Item2, initData);
                 }
@@ -862,7 +862,7 @@ namespace MileLio.ImpresionFiscal
                     var response = impr.StatusRequest();
                     var status = response.Item2;
                     if (response.Item1 && status.ErrorImpresora != 0)
-                        throw new BusinessException(StringUtils.FormatString("Error en impresora Fiscal: {0}", status.ErrorImpresora), ExceptionType.FiscalError);
+                        throw new BusinessException(StringUtils.FormatString("Error en impresora Fiscal: {0}", status.ErrorImpresora), ExceptionType.ERROR);
 
                     // Both a cancelled last document and a document still open count as not OK.
                     return !status.UltimoDocCancelado && !status.DocumentoAbierto;

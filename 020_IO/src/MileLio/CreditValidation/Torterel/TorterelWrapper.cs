@@ -589,7 +589,7 @@ namespace MileLio.CreditValidation.Torterel {
             // information-type exception. Both dialog outcomes take the popup's selection, so
             // closing the window ends up here too.
             if(CardOperationMethod == "EMPTY") { //No se apreto ni tarjeta de co ni de operaciones manuales
-                throw new BusinessException("Se cancelo el pago" , ExceptionType.Information);
+                throw new BusinessException("Se cancelo el pago" , ExceptionType.INFORMATION);
             }
         }
 

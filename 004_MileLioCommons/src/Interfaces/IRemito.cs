@@ -1,0 +1,9 @@
+namespace MileLio.Commons.Interfaces
+{
+    /// <summary>
+    /// Remito que se manda a imprimir.
+    /// </summary>
+    public interface IRemito
+    {
+    }
+}

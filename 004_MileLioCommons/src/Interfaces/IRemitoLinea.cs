@@ -1,0 +1,12 @@
+namespace MileLio.Commons.Interfaces
+{
+    /// <summary>
+    /// Línea de remito.
+    /// </summary>
+    public interface IRemitoLinea
+    {
+        double Cantidad { get; }
+        string CodigoSKU { get; }
+        string CodigoProducto { get; }
+    }
+}
