@@ -1,4 +1,3 @@
-using MileLio.Commons.Enums;
 using MileLio.Commons.Exceptions;
 using MileLio.Entities;
 using MileLio.Entities.CollectedEntities;

@@ -11,7 +11,6 @@ using MileLio.Commons.Utils;
 using MileLio.Common.BL.Exceptions;
 using MileLio.Commons.Properties;
 using System.Data.Objects;
-using MileLio.Commons.Enums;
 using MileLio.Common.BL.ValidacionFinanciera;
 using MileLio.Common.DTO.Mobile;
 using MileLio.Commons.Log;

@@ -1,7 +1,6 @@
 using System.Data;
 using System.Data.Objects;
 using System.Linq.Expressions;
-using MileLio.Commons.Enums;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Excepts;
 using MileLio.Commons.Interfaces;

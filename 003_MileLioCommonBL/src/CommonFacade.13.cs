@@ -4,7 +4,6 @@ using System.Linq;
 using System.Data.Entity;
 using System.Data.SqlClient;
 using MileLio.Entities;
-using MileLio.Commons.Enums;
 using MileLio.Commons.Exceptions;
 using MileLio.Common.BL.ParamObjects;
 using MileLio.Common.Engines;

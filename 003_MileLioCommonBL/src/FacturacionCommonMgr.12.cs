@@ -26,7 +26,6 @@ using MileLio.Server.BL;
 using MileLio.Common.BL.Integracion_Externas;
 using MileLio.Common.BL.Loyalty_Helpers;
 using RapidPOS.Connectors;
-using MileLio.Commons.Enums;
 
 #endregion
 

@@ -4,7 +4,6 @@ using System.Runtime.Serialization;
 
 using System.ComponentModel.DataAnnotations;
 using MileLio.Commons.Interfaces;
-using MileLio.Commons.Enums;
 using MileLio.Commons.Utils;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Exceptions.Validation;

@@ -6,7 +6,6 @@ using System.Runtime.Serialization;
 
 using System.ComponentModel.DataAnnotations;
 using MileLio.Commons.Interfaces;
-using MileLio.Commons.Enums;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Exceptions.Validation;
 using MileLio.Commons.Utils;

@@ -1,4 +1,3 @@
-using MileLio.Commons.Enums;
 using MileLio.Commons.Exceptions.Validation;
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Utils;

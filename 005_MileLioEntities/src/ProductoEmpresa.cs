@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Data;
 using System.Linq;
 using System.Runtime.Serialization;
-using MileLio.Commons.Enums;
 using MileLio.Commons.Utils.DataAccess;
 using MileLio.Commons.Utils.DataAccess.Interfaces;
 using MileLio.Commons.Exceptions.Validation;

@@ -6,7 +6,6 @@ namespace MileLio.Entities
     using System.Runtime.Serialization;
     using System.Linq;
     using System.Linq.Expressions;
-    using MileLio.Commons.Enums;
     using MileLio.Commons.Exceptions;
     using MileLio.Commons.Interfaces;
     using MileLio.Commons.Exceptions.Validation;

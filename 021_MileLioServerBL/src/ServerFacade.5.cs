@@ -32,7 +32,6 @@ using System.Data.SqlTypes;
 using MileLio.Server.BL.Utils;
 using MileLio.Common.BL.Utils.Diagnostico;
 using Velnelia.Comun.ConfiguracionSeguridad.Criptografia.Contratos;
-using MileLio.Commons.Enums;
 using MileLio.Synchronization.CommonFiles;
 using System.Collections;
 using MileLio.Commons.Exceptions;

@@ -6,7 +6,6 @@ using MileLio.Commons.Interfaces;
 using System.Security.Cryptography;
 using System.Globalization;
 using System.Linq.Expressions;
-using MileLio.Commons.Enums;
 using System.Windows;
 using System.Net.Mail;
 
