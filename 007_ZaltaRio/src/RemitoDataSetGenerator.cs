@@ -219,7 +219,7 @@ namespace ZaltaRio
                     dr.DETIndFact = 8;
                 }
                 dr.DETNomItem = StringUtils.LimitMaxLength(item.CodigoProducto.Trim(), (80), true);
-                dr.DETCantidad = item.Cantidad;
+                dr.DETCantidad = (decimal)item.Cantidad;
                 dr.DETUniMed = "EA";
 
                 ds.FEDetalle.AddFEDetalleRow(dr);
