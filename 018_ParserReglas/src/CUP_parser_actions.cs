@@ -741,8 +741,7 @@ public class CUP_parser_actions
 
           case 4: {
               ParsedRule RESULT = null;
-    // Error recovery for the whole rule: the error is reported through Utility.error and the rule
-    // value stays null, so callers may get a null ParsedRule.
+    // Error recovery for the whole rule: Utility.error raises the SyntaxisException.
     Utility.error("Error de sintaxis");
               return new TUVienna.CS_CUP.Runtime.Symbol(1, ((TUVienna.CS_CUP.Runtime.Symbol)st.elementAt(CUP_parser_top)).left, ((TUVienna.CS_CUP.Runtime.Symbol)st.elementAt(CUP_parser_top)).right, RESULT);
           }
