@@ -36,13 +36,13 @@ namespace MileLio.Common.BL
             {
                 // On a branch database the local list is loaded and checked against the server.
                 // Otherwise only the server list is used, and facturas stays empty.
-                bool TraerSaldosServidor = this.EsSucursalDB();
+                bool TraerSaldosServidor = EsSucursalDB();
                 if (TraerSaldosServidor)
                 {
                     try
                     {
                         LogHelper.LogFacturacionMessage("Comienza la carga de los vencimiento de facturas desde Conexión local");
-                        facturas = GetFacturas(tipoFactura: null, null, null, esCotizacion: false, TipoDocumento: null, MonedaSelected: MonedaSelected, FacturaDesde: null, FacturaHasta: null, AlumnoNombre: null, AlumnoDNI: null, Marca: null, null, Cliente, null, null, null, soloPendientes: SoloPendientes, NroFactura: null, NumeroTransaccionPos: null);
+                        facturas = GetFacturas(tipo: null, facturaID: null, aperturaID: null, suspendidas: false, moneda: MonedaSelected, cliente: Cliente, soloPendendientesDePago: SoloPendientes);
                         LogHelper.LogFacturacionMessage("Vencimientos Cargados desde: Conexión local");
                     }
                     catch(Exception ex)
@@ -57,7 +57,7 @@ namespace MileLio.Common.BL
                     LogHelper.LogFacturacionMessage(StringUtils.FormatString("Comienza la carga de los vencimiento de facturas desde el Servidor. Es SucursalDB: {0}", TraerSaldosServidor));
                     // A server query runs on every Servidor request, whether or not this is a
                     // branch database.
-                    facturasFromServer = GetFacturas(tipoFactura: null, null, null, esCotizacion: false, TipoDocumento: null, MonedaSelected: MonedaSelected, FacturaDesde: null, FacturaHasta: null, AlumnoNombre: null, AlumnoDNI: null, Marca: null, null, Cliente, null, null, null, soloPendientes: SoloPendientes, tipoConexion: TipoConexion.Servidor);
+                    facturasFromServer = GetFacturas(tipo: null, facturaID: null, aperturaID: null, suspendidas: false, moneda: MonedaSelected, cliente: Cliente, soloPendendientesDePago: SoloPendientes, tipoConexion: TipoConexion.Servidor);
                     LogHelper.LogFacturacionMessage(StringUtils.FormatString("Vencimientos Cargados desde: Servidor. Es SucursalDB: {0}", TraerSaldosServidor));
                 }
                 catch(Exception ex)
@@ -97,7 +97,7 @@ namespace MileLio.Common.BL
             }
             else if ((tipoConexion == TipoConexion.Local))
             {
-                facturas = GetFacturas(tipoFactura: null, null, null, esCotizacion: false, TipoDocumento: null, MonedaSelected: MonedaSelected, FacturaDesde: null, FacturaHasta: null, AlumnoNombre: null, AlumnoDNI: null, Marca: null, null, Cliente, null, null, null, soloPendientes: SoloPendientes);
+                facturas = GetFacturas(tipo: null, facturaID: null, aperturaID: null, suspendidas: false, moneda: MonedaSelected, cliente: Cliente, soloPendendientesDePago: SoloPendientes);
             }
             else
             {

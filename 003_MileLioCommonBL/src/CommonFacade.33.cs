@@ -180,7 +180,7 @@ namespace MileLio.Common.BL
             {
                 // Uses CreateEmptyContext rather than CreateNewContext. There is no SaveChanges
                 // here, so any persistence is up to the manager.
-                using (var context = this.CreateEmptyContext(null))
+                using (var context = CreateEmptyContext(null))
                 {
                     ConfiguracionCommonMgr mgr = new ConfiguracionCommonMgr(context, CallerUser, Empresa, Sucursal);
                     mgr.RegenerateStock();

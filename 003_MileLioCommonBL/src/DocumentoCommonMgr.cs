@@ -13,7 +13,7 @@ using MileLio.Commons.Properties;
 
 namespace MileLio.Common.BL
 {
-	public class DocumentoCommonMgr : BLManager
+	public partial class DocumentoCommonMgr : BLManager
 	{
         [DebuggerStepThrough]
         public DocumentoCommonMgr(MileLioEntities context, Usuario callerUser, Empresa empresa, Sucursal sucursal) : base(context, callerUser, empresa, sucursal) { }

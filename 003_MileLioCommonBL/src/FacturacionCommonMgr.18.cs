@@ -9,7 +9,7 @@ using System.Linq;
 
 namespace MileLio.Common.BL
 {
-    public class FacturacionCommonMgr: BLManager
+    public partial class FacturacionCommonMgr: BLManager
     {
         public List<ReciboSelectionData> GetRecibosByFilter(List<long> recibosID, bool esInstalacionMultiEmpresa, EntityID<Cliente> idCliente = null, 
             EntityID<Proveedor> idProveedor = null, DateTime? desde = null, DateTime? hasta = null, EntityID<Moneda> idMoneda = null,

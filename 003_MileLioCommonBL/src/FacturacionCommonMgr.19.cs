@@ -9,7 +9,7 @@ using System.Linq;
 
 namespace MileLio.Common.BL
 {
-    public class FacturacionCommonMgr : BLManager
+    public partial class FacturacionCommonMgr : BLManager
     {
 
         internal void GuardarFacturaCompra(FacturaCompra fCompra, TipoDocumento tipoDoc, Sucursal sucursal, POS pPOS)

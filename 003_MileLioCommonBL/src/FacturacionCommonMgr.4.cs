@@ -8,7 +8,7 @@ using MileLio.Commons.Utils;
 using MileLio.Entities;
 namespace MileLio.Common.BL
 {
-    public class FacturacionCommonMgr : BLManager
+    public partial class FacturacionCommonMgr : BLManager
     {
         public void AuditarArqueoCaja(EntityID<ArqueoCaja> arqueoID, EstadoAuditoria nuevoEstado, string comentarios )
         {

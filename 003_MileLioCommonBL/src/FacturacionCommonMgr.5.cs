@@ -12,15 +12,8 @@ using MileLio.Entities;
 
 namespace MileLio.Common.BL
 {
-    public class FacturacionCommonMgr : BLManager
+    public partial class FacturacionCommonMgr : BLManager
     {
-        /// <summary>
-        /// Tipos de TipoMovimientoCaja de sistema
-        /// </summary>
-
-        public const string TipoMovimientoCaja_TRANSFERENCIA_ENTRE_CAJAS = "TRANSFER_CAJA";
-        public const string TipoMovimientoCaja_COMP_MONEDA = "COMP_MONEDA";
-        public const string TipoMovimientoCaja_COMP_MEDIO_PAGO = "COMP_MEDIO_PAGO";
 
 
         public Tuple<decimal, DateTime> GetSaldoInicialCaja(DateTime? fechaDesde, EntityID<TipoMedioPago> tipoMedioPago, EntityID<Moneda> moneda, EntityID<Sucursal> sucursal, Caja caja)

@@ -11,7 +11,7 @@ using MileLio.Commons.Properties;
 
 namespace MileLio.Common.BL
 {
-    public class FacturacionCommonMgr : BLManager
+    public partial class FacturacionCommonMgr : BLManager
     {
         /// <summary>
         /// Builds a retail invoice line from prices already computed without taxes. It fills tax,

@@ -6,7 +6,7 @@ using MileLio.Commons.Utils;
 
 namespace MileLio.Common.BL
 {
-public class FacturacionCommonMgr : BLManager
+public partial class FacturacionCommonMgr : BLManager
 {
 	/// <summary>
 	/// Devuelve una facturas con toda la información cargada.
