@@ -2,10 +2,8 @@ using MileLio.Entities;
 using MileLio.Commons.Utils;
 using MileLio.Commons.Exceptions;
 
-using MileLio.Commons.Configuration;
-using MileLio.Commons.Cache;
 using MileLio.Commons.Interfaces;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 
 
 

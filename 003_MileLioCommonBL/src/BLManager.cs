@@ -5,8 +5,6 @@ using MileLio.Commons.Exceptions;
 using MileLio.Commons.Utils;
 using System.Linq.Expressions;
 using MileLio.Commons.Interfaces;
-using MileLio.Commons.Configuration;
-using MileLio.Commons.Cache;
 using System.Reflection;
 using System.Diagnostics;
 
@@ -51,7 +49,7 @@ namespace MileLio.Common.BL
         {
             if (Context.ObjectStateManager.TryGetObjectStateEntry(entity, out var entry))
             {
-                Context.Refresh(System.Data.Objects.RefreshMode.StoreWins, entity);
+                Context.Refresh(System.Data.Entity.Core.Objects.RefreshMode.StoreWins, entity);
                 entity.AcceptChanges();
             }
 
@@ -78,7 +76,7 @@ namespace MileLio.Common.BL
                         IList prpList = new List<ISTEntity>();
                         foreach (object item in (prpVal as IList))
                             if (Context.ObjectStateManager.TryGetObjectStateEntry(item, out var ose) && ose.EntityKey != null) prpList.Add(item);
-                        Context.Refresh(System.Data.Objects.RefreshMode.StoreWins, prpList);
+                        Context.Refresh(System.Data.Entity.Core.Objects.RefreshMode.StoreWins, prpList);
                         foreach (IObjectWithChangeTracker item in prpList)
                             if (item != null) item.AcceptChanges();
                     }
@@ -88,7 +86,7 @@ namespace MileLio.Common.BL
                         // and is attached with a key.
                         if (prpVal is IObjectWithChangeTracker && Context.ObjectStateManager.TryGetObjectStateEntry(prpVal, out var ose) && ose.EntityKey != null)
                         {
-                            Context.Refresh(System.Data.Objects.RefreshMode.StoreWins, prpVal);
+                            Context.Refresh(System.Data.Entity.Core.Objects.RefreshMode.StoreWins, prpVal);
                             (prpVal as IObjectWithChangeTracker).AcceptChanges();
                         }
                     }

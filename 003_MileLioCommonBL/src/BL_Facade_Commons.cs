@@ -1,11 +1,7 @@
 using MileLio.Entities;
 using System.Transactions;
-using MileLio.Entities.CommonsData;
 using MileLio.Common.BL.Model;
 using System.Data.SqlClient;
-using MileLio.Entities.Juridico;
-using MileLio.Entities.Sinc;
-using CmdProcessor.BL.Azure.Storage;
 
 namespace MileLio.Common.BL
 {

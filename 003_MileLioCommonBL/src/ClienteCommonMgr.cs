@@ -5,7 +5,7 @@ using MileLio.Commons.Utils;
 using MileLio.Entities;
 using System;
 using System.Collections.Generic;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using System.Diagnostics;
 using System.Linq;
 

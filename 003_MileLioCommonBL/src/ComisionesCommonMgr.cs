@@ -5,12 +5,9 @@ using System.Linq.Expressions;
 using Brilania.PromocionesCommons;
 using Brilania.PromocionesCommons.Interfaces;
 using MileLio.Entities;
-using MileLio.Comissions;
 using MileLio.CommisionsEngine;
 using MileLio.Commons.Utils;
-using Brilania.PromocionesCommons.Utils;
 using MileLio.Commons.ClassExplorerUtils;
-using MileLio.Commons.CustomExceptions;
 
 
 

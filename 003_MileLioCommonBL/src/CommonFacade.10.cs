@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 
-using MileLio.Common.BL.Exceptions;
 using MileLio.Common.BL.Utils;
 
 using MileLio.Entities;

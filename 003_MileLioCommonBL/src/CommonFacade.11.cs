@@ -1,9 +1,8 @@
 using System.Data;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using System.Linq.Expressions;
 using MileLio.Commons.Enums;
 using MileLio.Commons.Exceptions;
-using MileLio.Commons.Excepts;
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Properties;
 using MileLio.Commons.Utils;

@@ -3,15 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using MileLio.Entities;
 using MileLio.Commons.Exceptions;
-using MileLio.Entities.DTO.PromocionesEngine;
 using MileLio.Commons.Utils;
-using MileLio.Entities.DTO;
-using MileLio.Reports;
-using MileLio.Entities.DTO.Tickets;
-using MileLio.Entities.DTO.Documentos;
-using MileLio.AsientosCommon.Entities;
-using MileLio.AsientosCommon.Entities.Impositivos;
-using MileLio.AsientosCommon.Entities.SqlDTO;
 using MileLio.Common.BL.Utils;
 using MileLio.Common.BL.ParamObjects;
 

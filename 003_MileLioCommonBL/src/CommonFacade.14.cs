@@ -5,7 +5,6 @@ using MileLio.Commons.Interfaces;
 using MileLio.Commons.Properties;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
-using MileLio.POS.Core.Managers;
 using System;
 using System.Collections.Generic;
 using System.Linq;

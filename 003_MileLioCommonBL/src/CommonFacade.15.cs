@@ -1,22 +1,15 @@
 using MileLio.Commons.Utils;
 using MileLio.Entities;
-using Facturante;
-using Facturante.Mercadotecnia;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http.Headers;
 using System.Security.Principal;
 using MileLio.Commons.Exceptions;
-using MileLio.Common.BL.Vistas;
 using System.Data.Entity.Infrastructure;
 using MileLio.Common.BL.Utils;
-using System.Data.Objects;
-using MileLio.Common.BL.Promociones;
-using MileLio.Common.BL.Asientos;
+using System.Data.Entity.Core.Objects;
 using System.Data.Entity;
-using MileLio.Common.BL.Caja;
-using MileLio.Common.BL.PresupuestoOnline;
 using MileLio.Commons;
 
 namespace MileLio.Common.BL

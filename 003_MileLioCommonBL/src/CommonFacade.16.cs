@@ -1,8 +1,6 @@
-using MileLio.Commons.BL;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
-using MileLio.Entities.CommonMgrs;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data.Common;
-using System.Data.Objects.DataClasses;
+using System.Data.Entity.Core.Objects.DataClasses;
 using System.Windows;
 
 using MileLio.Entities;
@@ -75,7 +75,7 @@ namespace MileLio.Common.BL
             // uses the numbering and dates written by SaveChanges rather than stale in-memory
             // values.
             vale.AcceptChanges();
-            ctx.Refresh(System.Data.Objects.RefreshMode.StoreWins, vale);
+            ctx.Refresh(System.Data.Entity.Core.Objects.RefreshMode.StoreWins, vale);
 
             if (mapeo == null) { throw new ErrorDeProgramacionException("Mapeo de Impresora es NULL"); }
             mgr.RealPrintDocument(vale, mapeo);
@@ -373,7 +373,7 @@ namespace MileLio.Common.BL
             ctx.SaveChanges();
 
             pedido.AcceptChanges();
-            ctx.Refresh(System.Data.Objects.RefreshMode.StoreWins, pedido);
+            ctx.Refresh(System.Data.Entity.Core.Objects.RefreshMode.StoreWins, pedido);
 
             if (mapeo == null) { throw new ErrorDeProgramacionException("Mapeo de Impresora es NULL"); }
             mgr.RealPrintDocument(pedido, mapeo);

@@ -11,29 +11,15 @@ using MileLio.Entities.Utils;
 using MileLio.Common.Utils;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Properties;
-using MileLio.Commons.CWrappers;
-using MileLio.Entities.IncompleteEntities;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using MileLio.Common.BL.ParamObjects;
 using MileLio.Common.BL.Model;
 using MileLio.Commons.Interfaces;
-using MileLio.Commons.CWrappers.Documentos;
-using MileLio.Commons.CWrappers.Stock;
-using MileLio.Common.BL.Utils.Csv;
-using System.Data.Objects.SqlClient;
-using WrapperFiscal;
+using System.Data.Entity.SqlServer;
 using MileLio.Entities.Archivos;
-using EntityFramework.BulkInsert.Extensions;
-using MileLio.Commons.Interfaces.Finciclitas;
-using FiscalWrapper.Commons;
-using MileLio.Entities.Contratos;
-using MileLio.Entities.MinPreciosEntities;
 using System.Xml.Serialization;
-using MileLio.Entities.EntityMap;
-using MileLio.Commons.CWrappers.Layout;
 using MileLio.Commons;
 using System.Linq.Expressions;
-using MileLio.Commons.Coupon;
 
 namespace MileLio.Common.BL
 {

@@ -10,7 +10,6 @@ namespace MileLio.Common.BL
 {   
     using MileLio.Commons;
     using MileLio.Common.BL.Utils;
-    using MileLio.Commons.BLUtils;
     using MileLio.Entities;
     using MileLio.Commons.Interfaces;
     using System.Data.Entity;

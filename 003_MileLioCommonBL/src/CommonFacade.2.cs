@@ -1,13 +1,11 @@
 using System;
 using System.Data;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
 
 using MileLio.Entities;
 
-using MileLio.Common.Exceptions;
-using MileLio.Common.BL.Validators;
 using MileLio.Common.BL.Utils;
 using MileLio.Commons.Utils;
 

@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using MileLio.Entities;
-using MileLio.Commons.Data;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Utils;
-using System.Data.Objects;
-using MileLio.Commons.Enumeradores;
+using System.Data.Entity.Core.Objects;
 using MileLio.Common.BL.Utils;
 
 namespace MileLio.Common.BL

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using MileLio.Commons.Utils;
-using MileLio.Commons.Security;
 using MileLio.Entities;
 using System.Data;
 using System.Data.Common;
@@ -11,7 +10,6 @@ using MileLio.Commons.Exceptions;
 using MileLio.Common.BL.Utils;
 using System.Threading;
 using MileLio.Commons.Interfaces;
-using MileLio.Common.Properties;
 using MileLio.Commons.Properties;
 using System.Globalization;
 using System.IO;
@@ -19,7 +17,7 @@ using System.Text.RegularExpressions;
 using System.Security.Policy;
 using System.Web.Caching;
 using MileLio.Entities.Utils;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 
 namespace MileLio.Common.BL
 {

@@ -6,16 +6,9 @@ using System.Text;
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
-using MileLio.Entities.Model.Common;
 using MileLio.Entities.Utils;
-using MileLio.Common.BL.Procesos.Auditoria;
-using MileLio.Common.BL.Procesos.IntegracionComercial;
 using MileLio.Common.BL.Utils;
-using MileLio.Entities.ConfigOps;
-using MileLio.Entities.ModelView;
-using MileLio.Commons.Logger;
-using System.Data.Objects.DataClasses;
-using MileLio.Entities.Commons;
+using System.Data.Entity.Core.Objects.DataClasses;
 
 namespace MileLio.Common.BL
 {

@@ -6,11 +6,7 @@ using MileLio.Commons.Exceptions;
 using MileLio.Common.BL.Utils;
 using MileLio.Commons.Utils;
 using MileLio.Commons.Interfaces;
-using FingerPrintReader;
-using Brilania.ParserReglas;
-using Brilania.PromocionesCommons.SqlParsing;
 using Brilania.PromocionesCommons.Exceptions;
-using Brilania.PromocionesCommons.SqlParsing.Operaciones;
 using Brilania.PromocionesCommons;
 using MileLio.Common.BL.ParamObjects;
 

@@ -14,11 +14,9 @@ namespace MileLio.Common.BL
     using System.Linq.Expressions;
     using MileLio.Commons.Exceptions;
     using MileLio.Commons;
-    using Brilania.PromocionesCommons.Exceptions.ParserExeptions;
     using Brilania.PromocionesCommons.Exceptions;
     using MileLio.Commons.ClassExplorerUtils;
     using System.ComponentModel.DataAnnotations.Schema; 
-    using Brilania.Common.BL.Interfaces;
     public partial class CommonFacade
     {
         #region Facebook

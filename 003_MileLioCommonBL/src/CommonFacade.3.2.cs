@@ -7,7 +7,6 @@ using MileLio.Entities;
 using MileLio.Common.BL.ParamObjects;
 using MileLio.Commons.Utils;
 using Brilania.PromocionesCommons;
-using static MileLio.Common.BL.PromocionCommonMgr;
 
 namespace MileLio.Common.BL
 {
@@ -15,12 +14,10 @@ namespace MileLio.Common.BL
     using System.Linq.Expressions;
     using MileLio.Commons.Exceptions;
     using MileLio.Commons;
-    using Brilania.PromocionesCommons.Exceptions.ParserExeptions;
     using Brilania.PromocionesCommons.Exceptions;
     using MileLio.Commons.ClassExplorerUtils;
     using System.Data.Entity;
     using System.ComponentModel.DataAnnotations.Schema; 
-    using Brilania.Common.BL.Interfaces;
     public partial class CommonFacade
     {
         #region Promociones/Combos

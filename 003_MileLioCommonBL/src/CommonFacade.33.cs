@@ -1,22 +1,13 @@
 using System;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using System.Linq;
-using System.Linq.Dynamic;
 using System.Collections.Generic;
 using System.Linq.Expressions;
-using MileLio.Common.BL.Managers;
 using MileLio.Common.BL.Utils;
 using MileLio.Entities;
-using MileLio.Entities.Exceptions;
 using System.Data;
 using MileLio.Commons;
 using MileLio.Commons.Utils;
-using MileLio.Common.BL.Rules;
-using MileLio.Entities.Remitos;
-using MileLio.Entities.Movimiento;
-using MileLio.Entities.Utils.NroComprobante;
-using MileLio.Common.BL.DocumentosElectronicos.Facturante;
-using MileLio.Common.BL.DocumentosElectronicos.RedEnvios;
 
 
 namespace MileLio.Common.BL

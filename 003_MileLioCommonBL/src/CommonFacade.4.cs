@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.Objects.SqlClient;
+using System.Data.Entity.SqlServer;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Properties;
@@ -11,9 +11,7 @@ using MileLio.Entities.Utils;
 
 namespace MileLio.Common.BL
 {
-    using Utils;
     using System.Linq;
-    using Model;
 
     public partial class CommonFacade
     {

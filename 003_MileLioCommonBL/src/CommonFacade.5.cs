@@ -7,11 +7,9 @@ using MileLio.Commons.Utils;
 using MileLio.Commons.Interfaces;
 using MileLio.Common.BL.Utils;
 using MileLio.Entities;
-using MileLio.Commons.Security;
 using System.Data;
 using MileLio.Entities.Utils;
 using MileLio.Commons.Properties;
-using MileLio.Commons.SendMail;
 
 namespace MileLio.Common.BL
 {

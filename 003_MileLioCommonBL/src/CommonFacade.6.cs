@@ -1,12 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Data.Common;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using System.Linq;
 using MileLio.Common.BL.Utils;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Utils;
-using MileLio.Commons.Utils.BarCode;
 using MileLio.Entities;
 
 namespace MileLio.Common.BL

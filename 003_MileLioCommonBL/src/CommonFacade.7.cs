@@ -7,14 +7,8 @@ using MileLio.Commons.Utils;
 using MileLio.Entities;
 using System.Linq;
 using System.Data;
-using MileLio.Entities.Transport;
-using MileLio.Commons.FiscalControl;
-using MileLio.Commons.ReportModel;
 using System.ComponentModel.DataAnnotations;
 using MileLio.Commons;
-using MileLio.Commons.ParserUtil;
-using AsientosCommon.Impl;
-using AsientosCommon.Model;
 using MileLio.Entities.Utils;
 
 namespace MileLio.Common.BL

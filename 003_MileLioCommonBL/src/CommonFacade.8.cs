@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Entity;
-using System.Data.Objects;
-using System.Data.Objects.DataClasses;
+using System.Data.Entity.Core.Objects;
+using System.Data.Entity.Core.Objects.DataClasses;
 using System.Linq;
 using System.Web;
 
@@ -15,7 +15,6 @@ using MileLio.Entities;
 using MileLio.Common.BL.Utils;
 using MileLio.Commons.Utils;
 using System.Data.Entity.Infrastructure;
-using MileLio.Commons.BL;
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Exceptions;
 using MileLio.Common.BL;

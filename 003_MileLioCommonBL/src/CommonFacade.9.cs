@@ -7,26 +7,12 @@ using System.Data.Entity;
 using System.Data.SqlClient;
 
 using MileLio.Entities;
-using MileLio.Entities.Entities;
-using MileLio.AsientosBus.BL;
-using MileLio.AsientosBus.Extensions;
-using MileLio.AsientosBus.Commons;
 
-using MileLio.Entities.EntitiesExtensions;
 using MileLio.Common.BL.Utils;
-using AR = MileLio.Entities.AccesoRapido;
 using MileLio.Entities.PresentationModelDefinitions;
 using MileLio.Entities.Utils;
-using MileLio.Entities.Extensions;
 
-using MileLio.CommisionsEngine.Commissions;
-using MileLio.CommisionsEngine.AsientosResultados;
 
-using iFacturador = MileLio.DTEFacturacion.CFEInterface;
-using FRZ = MileLio.FacturacionElectronica.RZ;
-using Facturante = MileLio.FacturacionElectronica.FEFacturante;
-using MileLio.FingerPrintReader.BL;
-using DevExpress.XtraGrid.Editors.Helpers;
 
 
 namespace MileLio.Common.BL {

@@ -4,17 +4,11 @@ using System.Collections.Generic;
 using MileLio.Common.BL.Utils;
 using MileLio.Entities;
 using MileLio.Commons.Interfaces;
-using MileLio.ParserReglas.Atributo;
-using MileLio.Commons.Call;
 using MileLio.Commons.Utils;
-using MileLio.Commons.Interfaces.Email;
 using MileLio.Common.BL.ParamObjects;
 using MileLio.Commons;
 using System.Linq;
-using MileLio.Commons.Utils.AccessControl;
-using System.Data.Objects;
-using MileLio.Common.BL.ParamObjects.ProyeccionVenta;
-using MileLio.Common.BL.Utils.Enums;
+using System.Data.Entity.Core.Objects;
 
 
 

@@ -6,7 +6,6 @@ using MileLio.Commons.Interfaces;
 using MileLio.Commons.Properties;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
-using MileLio.Reports;
 using System;
 using System.Collections.Generic;
 using System.Linq;

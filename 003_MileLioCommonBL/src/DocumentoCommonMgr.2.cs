@@ -1,12 +1,11 @@
 using System;
 using System.Collections.Generic;
-using System.Data.Objects.SqlClient;
+using System.Data.Entity.SqlServer;
 using System.Drawing;
 using System.Linq;
 using System.Linq.Expressions;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Utils;
-using MileLio.Commons.Utils.Logging;
 using MileLio.Entities;
 using MileLio.Common.BL.ParamObjects;
 using MileLio.Commons.Interfaces;

@@ -3,15 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data;
 using MileLio.Commons.Interfaces;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using MileLio.Entities;
 using MileLio.Commons.Utils;
 using MileLio.Common.BL.Model;
 using MileLio.Entities.Utils;
 using MileLio.Commons.Exceptions;
-using MileLio.Common.BL.Reportes;
-using MileLio.Common.Reportes;
-using MileLio.Commons.BL;
 using MileLio.Commons;
 
 namespace MileLio.Common.BL

@@ -8,8 +8,8 @@ using MileLio.Entities;
 using MileLio.Commons.Utils;
 using MileLio.Entities.Utils;
 using System.Data;
-using System.Data.EntityClient;
-using System.Data.Objects;
+using System.Data.Entity.Core.EntityClient;
+using System.Data.Entity.Core.Objects;
 using MileLio.Common.BL.ParamObjects;
 using MileLio.Common.BL.Model;
 

@@ -4,7 +4,7 @@ using MileLio.Entities;
 using MileLio.Entities.Utils;
 using System;
 using System.Data;
-using System.Data.EntityClient;
+using System.Data.Entity.Core.EntityClient;
 using MileLio.Commons.Utils;
 using MileLio.Common.BL.Utils;
 using MileLio.Common.BL.ParamObjects;

@@ -1,15 +1,13 @@
 using System.Linq;
 using System;
 using System.Collections.Generic;
-using Common.BL.ParamObjects;
+using MileLio.Common.BL.ParamObjects;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Properties;
-using MileLio.Commons.Security.ClaimProviders;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
-using MileLio.Entities.Extensions;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using MileLio.Common.BL.Model;
 using System.Data.Entity;
 using System.Linq.Expressions;

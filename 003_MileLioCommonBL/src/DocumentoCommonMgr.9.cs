@@ -4,7 +4,6 @@ using System.Data.Entity;
 using System.Linq;
 using System.Linq.Expressions;
 using MileLio.Commons.Exceptions;
-using MileLio.Commons.Helpers;
 
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Utils;

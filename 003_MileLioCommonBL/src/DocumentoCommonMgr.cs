@@ -3,11 +3,7 @@ using System.Linq;
 using System.Data.Entity;
 using System.Diagnostics;
 using MileLio.Entities;
-using MileLio.Entities.PointOfSale;
-using Commons.Utils;
-using Commons.Exceptions;
 using MileLio.Commons.Utils;
-using Commons.BL;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Properties;
 

@@ -6,26 +6,13 @@ using MileLio.Entities;
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Utils;
 using MileLio.Commons.Exceptions;
-using MileLio.Commons.Filtros;
-using BLManager;
 using System.Data.Entity.SqlServer;
 using MileLio.Commons;
 using MileLio.Commons.Exceptions;
 using System.Security.Cryptography;
-using CommissionsEngineTypesProject;
-using MileLio.Commons.RuleFunctions;
-using MileLio.Commons.FacturacionElectronica;
-using Commissions_DataModel;
-using Commissions_CommissionDataModel;
-using ListPrecioMgr.BL;
 using MileLio.Server.BL.Model;
 using MileLio.Server.BL.Model.ReportsDTO;
-using MileLio.Server.BL.Model.Helpers;
-using MileLio.Server.BL.Access;
 using MileLio.Server.BL;
-using MileLio.Common.BL.Integracion_Externas;
-using MileLio.Common.BL.Loyalty_Helpers;
-using RapidPOS.Connectors;
 using MileLio.Commons.Enums;
 
 #endregion

@@ -1,4 +1,3 @@
-using MileLio.Commons.BL;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Properties;
 using MileLio.Commons.Utils;
@@ -6,7 +5,7 @@ using MileLio.Entities;
 using MileLio.ParserReglas;
 using System;
 using System.Collections.Generic;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using System.Linq;
 
 namespace MileLio.Common.BL

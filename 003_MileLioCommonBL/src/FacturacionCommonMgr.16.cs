@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
-using MileLio.Common.MonedaExtranjera;
 using MileLio.Commons;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Utils;

@@ -4,7 +4,7 @@ using MileLio.Entities;
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.Objects.DataClasses;
+using System.Data.Entity.Core.Objects.DataClasses;
 using System.Linq;
 
 namespace MileLio.Common.BL

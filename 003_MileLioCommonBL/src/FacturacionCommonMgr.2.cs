@@ -1,15 +1,5 @@
-using AsientosAdapters;
-using AsientosCommon;
-using CommisionsEngine.Modelo;
-using CommissionReports;
-using IntegrationCommons;
-using IntegrationsCommons.DTOs.Pedidos;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
-using MileLio.Reports.ListadosOperativos;
-using MileLio.Reports.ListadosOperativos.Adapters;
-using ParserReglas.DataBinding;
-using PromocionesCommons;
 using System;
 using System.Collections.Generic;
 using System.Data;

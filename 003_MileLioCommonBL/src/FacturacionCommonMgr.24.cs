@@ -2,16 +2,12 @@ using System;
 using System.Linq;
 using System.Web;
 using System.Collections.Generic;
-using System.Data.Objects;
-using System.Data.Objects.SqlClient;
+using System.Data.Entity.Core.Objects;
+using System.Data.Entity.SqlServer;
 
-using MileLio.Entities.EntityExtenders;
 using MileLio.Commons.Utils;
-using MileLio.Commons.Logging;
 using MileLio.Commons.Exceptions;
 using MileLio.Entities;
-using MileLio.Entities.Utiles;
-using MileLio.Entities.WCFExtensions;
 
 namespace MileLio.Common.BL
 {

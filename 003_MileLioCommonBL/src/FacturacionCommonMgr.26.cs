@@ -5,7 +5,6 @@ using System;
 
 
 using MileLio.Entities;
-using MileLio.Commons.Types;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Utils;
 

@@ -1,41 +1,15 @@
 using System;
 using System.Linq;
 using System.Data;
-using MileLio.Entities.Commons;
-using MileLio.Commons.Services.EmailServiceHelper;
-using MileLio.Commons.Services.WhatsAppWebHelper;
 
 using MileLio.Entities;
-using MileLio.Facturacion.BL.ColaPeticiones;
-using MileLio.Promociones.Commons;
-using MileLio.Promociones.Entities;
-using MileLio.Entities.Reportes;
 using System.Data.Entity;
 using Microsoft.Extensions.Logging;
 using MileLio.Commons.Utils;
-using MileLio.Entities.Commons.Reportes;
-using MileLio.Entities.Integraciones;
 using System.Web.UI.WebControls;
 
-using MileLio.Commons.DataRequests;
-using MileLio.Commons.Concurrency;
-using MileLio.Entities.Audit;
-using MileLio.Common.BL.Managers;
-using MileLio.Entities.Metabase;
-using MileLio.Entities.Auditoria.DocumentosElectronicos;
-using MileLio.Commons.Config;
-using MileLio.Commons.Cache;
-using MileLio.Entities.Querys;
 using System.Windows.Media.Media3D;
-using static MileLio.Entities.DocumentosElectronicos.RespuestaConsultaDE;
-using MileLio.Entities.Metabase.DataLake;
-using MileLio.AsientosCommon.M;
-using MileLio.Entities.Relatorios;
-using MileLio.Commons.Utils.IntegracionesAPIsPublicas;
-using MileLio.Commons.BL.Commons;
 using Facebook;
-using MileLio.Commons.Utils.LectorHuella;
-using MileLio.Commons.Utils.LectorHuella.Entities;
 
 namespace MileLio.Common.BL
 {

@@ -2,9 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Utils;
-using MileLio.Defaults;
 using MileLio.Entities;
-using MileLio.Reports.ListadosOperativos.Adapters;
 
 namespace MileLio.Common.BL
 {

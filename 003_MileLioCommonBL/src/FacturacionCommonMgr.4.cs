@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using MileLio.Commons.Const;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Utils;
 using MileLio.Entities;

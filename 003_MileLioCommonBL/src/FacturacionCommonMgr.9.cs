@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using MileLio.Common.Data;
 using MileLio.Entities;
 using MileLio.Commons.Utils;
 

@@ -3,8 +3,6 @@
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
-using MileLio.Reports.ListadosOperativos;
-using MileLio.Reports.ListadosOperativos.Adapters;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

@@ -4,7 +4,6 @@ using System.Linq;
 using MileLio.Commons.Utils;
 using MileLio.Commons.Interfaces;
 using MileLio.Entities;
-using MileLio.Commons.Helpers;
 
 namespace MileLio.Common.BL
 {

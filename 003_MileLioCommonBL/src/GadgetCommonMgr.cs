@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using MileLio.Commons.Exceptions;
-using MileLio.Commons.Helpers;
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Utils;
 using MileLio.Entities;

@@ -2,34 +2,26 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using System.Data.Common;
 using MileLio.Entities;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Properties;
 using DevExpress.XtraReports.UI;
-using MileLio.Entities.Reports;
 using System.Data.SqlClient;
 using MileLio.Common.BL.Model;
 using MileLio.Common.BL.Utils;
-using MileLio.AppSettings;
 using MileLio.Commons.Utils;
-using MileLio.AppSettings.Enum;
 using System.Data.Entity;
-using MileLio.Common.Contratos;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Logging.Abstractions;
 using System.Web;
 using Azure.Storage.Blobs.Models;
 using Azure.Storage.Blobs;
 using Azure;
-using MileLio.Entities.Security;
 using MileLio.Entities.Utils;
 using Azure.Storage;
-using static MileLio.Commons.Constants.Constants;
 using Newtonsoft.Json;
-using MileLio.Common.Params;
-using MileLio.Common.Attributes;
 
 namespace MileLio.Common.BL
 {

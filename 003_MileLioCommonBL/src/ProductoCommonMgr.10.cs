@@ -2,19 +2,15 @@ using MileLio.Common;
 using MileLio.Commons;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
-using MileLio.Entities.UnidadMedidaConversion;
 using MileLio.ParserReglas;
-using MileLio.ParserReglas.Entities;
-using ParserReglas;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using System.Linq;
 using System.Web;
 using System.Web.UI.WebControls;
-using static MileLio.Common.TraspasosCommonMgr;
 
 namespace MileLio.Common.BL
 {

@@ -1,14 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Data.Objects;
-using System.Data.Objects.DataClasses;
+using System.Data.Entity.Core.Objects;
+using System.Data.Entity.Core.Objects.DataClasses;
 using System.Transactions;
 
 
 using MileLio.Commons.Interfaces;
 using MileLio.Entities;
-using MileLio.Entities.SecurityEntities.Interfaces;
 using MileLio.Commons.Exceptions;
 using MileLio.Entities.Utils;
 using MileLio.Commons.Utils;

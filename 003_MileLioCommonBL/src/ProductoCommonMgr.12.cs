@@ -1,12 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Data.Entity;
-using System.Data.Objects;
-using System.Data.Objects.DataClasses;
+using System.Data.Entity.Core.Objects;
+using System.Data.Entity.Core.Objects.DataClasses;
 using System.Linq;
 
 using MileLio.Commons.Utils;
-using MileLio.Commons.Extensions;
 using MileLio.Commons.Exceptions;
 
 using MileLio.Entities;
@@ -14,15 +13,8 @@ using MileLio.Common.Utils;
 using MileLio.Common.BL.ParamObjects;
 
 using MileLio.Commons;
-using MileLio.Common.DAO.Factory;
-using MileLio.Common.BL.EntityWrappers;
 using MileLio.Commons.Properties;
 using FacturacionElectronica_Facturante;
-using MileLio.Commons.Configuration.Impl;
-using MileLio.Common.BL.EntityWrappers.Produccion;
-using MileLio.Entities.Extensions;
-using MileLio.Commons.UnitOfWork;
-using MileLio.Commons.Log;
 
 namespace MileLio.Common.BL
 {

@@ -1,18 +1,12 @@
 using MileLio.Commons.Utils;
-using MileLio.Common.BL.Common.BL.ParamObjects;
 using MileLio.Common.BL.Model;
 using MileLio.Entities;
-using MileLio.Facturante;
-using MileLio.Financiacion;
 using System;
 using System.Collections.Generic;
 using System.Data.Entity;
 using System.Linq;
 using MileLio.Common.BL.ParamObjects;
-using MileLio.Entities.Exceptions;
-using MileLio.Singleton.Models.Users;
 using MileLio.Entities.Utils;
-using MileLio.Common.BL.ParamObjects.Filters;
 
 
 namespace MileLio.Common.BL

@@ -9,7 +9,6 @@ using MileLio.Commons.Exceptions;
 using MileLio.Commons.Utils;
 using MileLio.Data.DAL;
 using MileLio.Entities;
-using MileLio.Entities.Enum;
 
 namespace MileLio.Common.BL
 {

@@ -1,34 +1,12 @@
-using CommisionsEngine.Model.Producto;
-using CommisionsEngine.Model.Venta;
 using DevExpress.XtraReports;
 using DevExpress.XtraReports.Parameters;
 using DevExpress.XtraReports.UI;
 using MileLio.Common;
-using MileLio.Common.Helpers;
 using MileLio.Commons;
 using MileLio.Commons.Properties;
 using MileLio.Commons.Utils;
-using MileLio.DataAccessLayer.Interfaces;
 using MileLio.Entities;
-using MileLio.Factories;
-using MileLio.Reports;
-using MileLio.ReportServices.ProductoService;
-using MileLio.ReportsGenerator.ProductoReport;
-using MileLio.Services.Interfaces;
-using MileLio.Services.Interfaces.Wms;
-using MileLio.Services.SKUManagementService;
-using MileLio.Services.SKUService;
-using MileLio.WmsUy.TipoPrint;
 using Newtonsoft.Json;
-using ParserReglas;
-using PromocionesCommons.Properties;
-using PromocionesCommons.Utils;
-using RuleFunctions.Commons;
-using RuleFunctions.Managers;
-using RuleFunctions.Reglas;
-using RuleFunctions.Services;
-using RuleFunctions.Services.Interface;
-using RuleFunctions.Utils;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -39,8 +17,6 @@ using System.Net.Http.Headers;
 using System.Web;
 using System.Windows;
 using System.Xml.Serialization;
-using Entity = MileLio.Entities.Entity;
-using MODEL = MileLio.Entities.MODEL;
 
 namespace MileLio.Common.BL
 {

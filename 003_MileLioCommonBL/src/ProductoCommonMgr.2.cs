@@ -7,15 +7,10 @@ using System.Linq;
 
 using MileLio.Common.BL.ParamObjects;
 using MileLio.Commons.Exceptions;
-using MileLio.Commons.Logging;
-using MileLio.Commons.MessageData;
 using MileLio.Commons.Properties;
 using MileLio.Commons.Utils;
 using MileLio.Common.BL;
-using MileLio.Commons.Utilities;
 using MileLio.Entities;
-using MileLio.Entities.Main;
-using Commons.Utils;
 
 #endregion
 

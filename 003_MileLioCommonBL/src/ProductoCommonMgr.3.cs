@@ -1,15 +1,11 @@
 using MileLio.Commons;
 using MileLio.Commons.Exceptions;
-using MileLio.Common.BL.Interfaces;
 using MileLio.Common.BL.ParamObjects;
-using MileLio.Common.BL.ParamObjects.Promociones;
-using MileLio.Common.BL.Promociones;
-using MileLio.Common.Exceptions;
 using MileLio.Entities;
 using System;
 using System.Collections.Generic;
 using System.Data.Entity;
-using System.Data.Objects.DataClasses;
+using System.Data.Entity.Core.Objects.DataClasses;
 using System.Linq;
 using MileLio.Common;
 using MileLio.Commons.Properties;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using System.Linq.Expressions;
 using System.Runtime.Serialization.Json;
 using MileLio.Commons.Utils;
@@ -10,21 +10,10 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using MileLio.Entities.Utils;
 using MileLio.Commons.Exceptions;
-using MileLio.Entities.Enums;
 using System.Linq;
-using MileLio.Entities.DTOs;
-using MileLio.Commons.DataExtensions;
 using MileLio.Common.BL.Model;
 using MileLio.Common.BL.ParamObjects;
-using MileLio.Commons.FuelPerfomance;
-using MileLio.Common.BL.Model.Templates;
-using MileLio.Entities.Resources;
-using MileLio.Common.UI.DataExtensions;
-using MileLio.Entities.ImportExport;
-using MileLio.Commons.DevExpressExtensions;
 using System.Collections.Concurrent;
-using MileLio.Common.BL.Creators.DocumentoPOS;
-using MileLio.Common.BL.Creators;
 
 namespace MileLio.Common.BL
 {

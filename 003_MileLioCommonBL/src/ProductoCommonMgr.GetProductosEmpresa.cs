@@ -5,11 +5,10 @@ using MileLio.Commons.Utils;
 using MileLio.Commons.Exceptions;
 using System.Data;
 using MileLio.Commons.Properties;
-using MileLio.Commons.BL;
 using MileLio.Entities;
-using System.Data.Objects.DataClasses;
+using System.Data.Entity.Core.Objects.DataClasses;
 using System.Linq.Expressions;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 
 namespace MileLio.Common.BL
 {

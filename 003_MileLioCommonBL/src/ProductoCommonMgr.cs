@@ -4,7 +4,6 @@ using System.Linq;
 using MileLio.Commons.Utils;
 using MileLio.Commons.Exceptions;
 using MileLio.Entities;
-using MileLio.Entities.Helpers;
 using System.Windows;
 
 namespace MileLio.Common.BL

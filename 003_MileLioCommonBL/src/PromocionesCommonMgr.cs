@@ -4,7 +4,7 @@ using System.Diagnostics;
 using System.Linq;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using MileLio.Commons.Exceptions;
 using MileLio.CommisionsEngine;
 using MileLio.ParserReglas;

@@ -1,18 +1,8 @@
-using MileLio.Common.BL.ErrorHandler;
 using MileLio.Common.BL.Model;
 using MileLio.Common.BL.ParamObjects;
 using MileLio.Commons.Exceptions;
-using MileLio.Commons.Logger;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
-using MileLio.Entities.Entidades.EntradasSalidas;
-using MileLio.Entities.Entidades.PlanificacionCarga;
-using MileLio.Entities.Exceptions;
-using MileLio.FacturacionElectronica_Facturante.Integracion.src.main.gen.AFIPFootPrint;
-using MileLio.FinderExpressions;
-using Milelio.ParserReglas;
-using MileLio.Promos.Util;
-using MileLio.RealTimeCommunication.Model;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -21,11 +11,7 @@ using System.Data.Entity.Core.Objects;
 using System.Drawing.Imaging;
 using System.Linq;
 using System.Linq.Expressions;
-using CommonStartup = MileLio.Common.BL.CommonStartupMgr.CommonStartup;
-using Os4.Net.Barcode;
 using MileLio.Commons.Properties;
-using MileLio.Common.BL.Operaciones.Stock.CommonStockCreators;
-using MileLio.Seguridad.BL;
 
 namespace MileLio.Common.BL
 {

@@ -6,8 +6,6 @@ using MileLio.Entities;
 using MileLio.Commons.Utils;
 using System.Linq.Expressions;
 using MileLio.Common.BL.ParamObjects;
-using ParserReglas.Entities;
-using ParserReglas;
 
 #pragma warning disable
 namespace MileLio.Common.BL

@@ -1,10 +1,7 @@
 using MileLio.Commons.Utils;
 using MileLio.Commons.Exceptions;
-using MileLio.DataAccess.Implementation;
-using MileLio.DataAccess.Interfaces;
 using MileLio.Entities;
 using MileLio.Entities.Utils;
-using MileLio.Entities.Utils.Exceptions;
 using System;
 using System.Collections.Generic;
 using System.Linq;

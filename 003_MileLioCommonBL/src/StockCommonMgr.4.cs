@@ -10,7 +10,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using System.Data.Objects.SqlClient;
+using System.Data.Entity.SqlServer;
 
 namespace MileLio.Common.BL
 {

@@ -1,24 +1,18 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
-using System.Data.Objects;
-using System.Data.Objects.SqlClient;
+using System.Data.Entity.Core.Objects;
+using System.Data.Entity.SqlServer;
 using System.Data;
 using System.Linq;
 
 using MileLio.Entities;
-using MileLio.Entities.Querys;
 using MileLio.Commons;
 using MileLio.Commons.Utils;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Properties;
 using MileLio.Commons.Interfaces;
 using MileLio.Common.BL.ParamObjects;
-using MileLio.Common.BL.Results;
-using MileLio.Common.BL.SelectionData;
-using SD = MileLio.Common.BL.SelectionData;
-using MileLio.EntityUtils;
-using ParserReglas;
 
 namespace MileLio.Common.BL
 {

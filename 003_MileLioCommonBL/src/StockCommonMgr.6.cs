@@ -6,18 +6,10 @@ using MileLio.Commons.Utils;
 using MileLio.Entities;
 using MileLio.Commons.Properties;
 using MileLio.Commons.Exceptions;
-using MileLioSecurity;
-using MileLio.Commons.Exceptions.Messages;
 using MileLio.Common.BL.Model;
-using MileLio.Entities.Request;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using MileLio.Commons.Interfaces;
-using AsientosCommon;
-using CommonTypes;
-using System.Data.Objects.SqlClient;
-using Commons.Types.GestionReglas;
-using ParserReglas.Reglas;
-using Commons.Types.Constants;
+using System.Data.Entity.SqlServer;
 
 namespace MileLio.Common.BL
 {

@@ -1,9 +1,6 @@
 using MileLio.Commons;
-using MileLio.Commons.Capex.Servicio.Common;
 using MileLio.Commons.Exceptions;
-using MileLio.Commons.Helpers;
 using MileLio.Commons.Interfaces;
-using MileLio.Commons.Parsing;
 using MileLio.Commons.Properties;
 using MileLio.Commons.Utils;
 using MileLio.Entities;

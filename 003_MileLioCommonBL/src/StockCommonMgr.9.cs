@@ -5,7 +5,6 @@ using System.Linq;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Properties;
 using MileLio.Commons.Utils;
-using MileLio.Entities.Entities;
 using MileLio.Common.BL.ParamObjects;
 using MileLio.Entities;
 

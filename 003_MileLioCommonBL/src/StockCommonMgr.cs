@@ -6,7 +6,7 @@ using MileLio.Entities;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Properties;
 using MileLio.Commons;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using Microsoft.Extensions.Logging;
 using System.Diagnostics;
 

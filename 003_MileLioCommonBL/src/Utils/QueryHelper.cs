@@ -5,7 +5,7 @@ using MileLio.Commons.Utils;
 using MileLio.Commons;
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Exceptions;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 
 
 

@@ -2,7 +2,6 @@ using Azure;
 using Azure.Storage;
 using Azure.Storage.Blobs;
 using Azure.Storage.Blobs.Models;
-using CmdProcessor.BL.Azure.Storage;
 using MileLio.Common.BL;
 using System;
 using System.IO;
