@@ -330,7 +330,7 @@ namespace MileLio.Common.BL
                     }
                     catch (RulesParserMainException pe)
                     {
-                        throw new BusinessException(pe.Message, pe, ExceptionType.Error);
+                        throw new BusinessException(pe.Message, pe, ExceptionType.ERROR);
                     }
 
                     // The ID is copied before the navigation is nulled, so the foreign key
@@ -369,7 +369,7 @@ namespace MileLio.Common.BL
                     }
                     catch (RulesParserMainException pe)
                     {
-                        throw new BusinessException(pe.Message, pe, ExceptionType.Error);
+                        throw new BusinessException(pe.Message, pe, ExceptionType.ERROR);
                     }
                 }
             }

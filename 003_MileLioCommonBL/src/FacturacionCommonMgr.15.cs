@@ -226,7 +226,7 @@ namespace MileLio.Common.BL
                 throw new BusinessException(
                     StringUtils.FormatString(Messages.DocumentoManual_ExisteSerieNumero,
                     tipoDoc.Nombre, recibo.SerieInterna, recibo.NumeroInterno, duplicated),
-                    ExceptionType.Alert);
+                    ExceptionType.WARNING);
             }
 
             // Each reference ID is read before the navigation property is cleared. Clearing the
@@ -252,7 +252,7 @@ namespace MileLio.Common.BL
             var arqueoActual = GetAperturaCajaActual(pos);
             if (arqueoActual == null)
             {
-                throw new BusinessException(ExceptionsMsgs.Caja_Cerrada, ExceptionType.Easy);
+                throw new BusinessException(ExceptionsMsgs.Caja_Cerrada, ExceptionType.ERROR);
             }
             recibo.IDArqueoApertura = arqueoActual.Item1.ID;
 
@@ -347,7 +347,7 @@ namespace MileLio.Common.BL
             // other than zero.
             if (!documentosCargadosID.Any() && recibo.MontoPendienteAsignar == 0)
             {
-                throw new BusinessException(Messages.Recibos_NoDocumentSelected, ExceptionType.Easy);
+                throw new BusinessException(Messages.Recibos_NoDocumentSelected, ExceptionType.ERROR);
             }
 
             SaveReciboUpdateStrategy strategy;
