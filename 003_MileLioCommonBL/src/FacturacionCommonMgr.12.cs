@@ -13,7 +13,6 @@ using System.Security.Cryptography;
 using MileLio.Server.BL.Model;
 using MileLio.Server.BL.Model.ReportsDTO;
 using MileLio.Server.BL;
-using MileLio.Commons.Enums;
 
 #endregion
 
