@@ -5,7 +5,6 @@ using MileLio.Commons.Interfaces;
 using MileLio.Commons.Properties;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
-using MileLio.POS.Core.Managers;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -171,7 +170,7 @@ namespace MileLio.Common.BL
                 // A POS with no accumulating cash register cannot have a last closing. This fails
                 // with a business error before any query runs.
                 if (Pos.CajaAcumula == null)
-                    throw new BusinessException(ExceptionsMsgs.PosWithoutCaja, ExceptionType.Error);
+                    throw new BusinessException(ExceptionsMsgs.PosWithoutCaja, ExceptionType.ERROR);
 
                 FacturacionCommonMgr mgr = new FacturacionCommonMgr(ctx, CallerUser, Empresa, Sucursal);
                 // DateTime.Now uses the server clock, so the result is the last closing before

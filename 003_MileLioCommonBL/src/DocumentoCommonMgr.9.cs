@@ -4,7 +4,6 @@ using System.Data.Entity;
 using System.Linq;
 using System.Linq.Expressions;
 using MileLio.Commons.Exceptions;
-using MileLio.Commons.Helpers;
 
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Utils;
@@ -37,7 +36,7 @@ namespace MileLio.Common.BL
             if (data != null)
                 Context.DeleteObject(data);
             else if (throwExceptions)
-                throw new BusinessException("No se encontró Firma a Eliminar", ExceptionType.Warning);
+                throw new BusinessException("No se encontró Firma a Eliminar", ExceptionType.WARNING);
         }
 
         #endregion Private Methods

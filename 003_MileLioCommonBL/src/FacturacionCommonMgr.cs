@@ -3,8 +3,6 @@
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
-using MileLio.Reports.ListadosOperativos;
-using MileLio.Reports.ListadosOperativos.Adapters;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -125,7 +123,7 @@ namespace MileLio.Common.BL
             {
                 var nombreMoneda = Context.EmptyMonedaSet.Where(x => x.IDMoneda == moneda.ID)
                                                          .Select(x => x.Nombre).FirstOrDefault() ?? "???";
-                throw new BusinessException(StringUtils.FormatString("!!!No se encontró la Cotización Interbancaria para la moneda {0}", nombreMoneda), ExceptionType.Error);
+                throw new BusinessException(StringUtils.FormatString("!!!No se encontró la Cotización Interbancaria para la moneda {0}", nombreMoneda), ExceptionType.ERROR);
             }
 
             return cotizacionInterbancaria;

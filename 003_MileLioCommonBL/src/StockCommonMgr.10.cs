@@ -1,18 +1,8 @@
-using MileLio.Common.BL.ErrorHandler;
 using MileLio.Common.BL.Model;
 using MileLio.Common.BL.ParamObjects;
 using MileLio.Commons.Exceptions;
-using MileLio.Commons.Logger;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
-using MileLio.Entities.Entidades.EntradasSalidas;
-using MileLio.Entities.Entidades.PlanificacionCarga;
-using MileLio.Entities.Exceptions;
-using MileLio.FacturacionElectronica_Facturante.Integracion.src.main.gen.AFIPFootPrint;
-using MileLio.FinderExpressions;
-using Milelio.ParserReglas;
-using MileLio.Promos.Util;
-using MileLio.RealTimeCommunication.Model;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -21,11 +11,7 @@ using System.Data.Entity.Core.Objects;
 using System.Drawing.Imaging;
 using System.Linq;
 using System.Linq.Expressions;
-using CommonStartup = MileLio.Common.BL.CommonStartupMgr.CommonStartup;
-using Os4.Net.Barcode;
 using MileLio.Commons.Properties;
-using MileLio.Common.BL.Operaciones.Stock.CommonStockCreators;
-using MileLio.Seguridad.BL;
 
 namespace MileLio.Common.BL
 {
@@ -35,7 +21,7 @@ namespace MileLio.Common.BL
         {
             // Quality is required, because it is used below to build each result line.
             if (filter.Calidad == null)
-                throw new BusinessException(ExceptionsMsgs.ServirPedidoPorProducto_FiltrarPorCalidad, ExceptionType.DoNotSaveAndShow);
+                throw new BusinessException(ExceptionsMsgs.ServirPedidoPorProducto_FiltrarPorCalidad, ExceptionType.ERROR);
 
             // Moves the cutoff to the ceiling of its day, so orders whose limit date falls earlier
             // that same day are left out, and so are orders with any earlier limit.

@@ -5,7 +5,6 @@ using System.Linq;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Properties;
 using MileLio.Commons.Utils;
-using MileLio.Entities.Entities;
 using MileLio.Common.BL.ParamObjects;
 using MileLio.Entities;
 
@@ -168,7 +167,7 @@ namespace MileLio.Common.BL
             // Only Pendiente and Confirmado orders can be accepted.
             if (ePedido.EstadoPedido != EstadoPedido.Pendiente && ePedido.EstadoPedido != EstadoPedido.Confirmado) {
                 throw new BusinessException(string.Format(Messages.Pedido_AceptarPedido_InvalidEstado, ePedido.EstadoPedido), 
-                                            ExceptionType.MODEL_Validation);
+                                            ExceptionType.VALIDATION);
             }
             ePedido.EstadoPedido = EstadoPedido.Aceptado;
             Context.ApplyChanges(ePedido);
@@ -204,13 +203,13 @@ namespace MileLio.Common.BL
             // reverted.
             if (eRemito.EstadoRemito > EstadoRemito.Entregado) {
                 throw new BusinessException(string.Format(Messages.Remito_DesconfirmarRemito_InvalidEstado, eRemito.EstadoRemito),
-                                            ExceptionType.MODEL_Validation);
+                                            ExceptionType.VALIDATION);
             }
 
             // A printed delivery note keeps its state whatever its EstadoRemito is.
             if(eRemito.FechaImpresion != null)
                     throw new BusinessException( StringUtils.FormatString("No es posible modificar el estado de un Remito Impreso. Fecha Impresión {0}", eRemito.FechaImpresion),
-                                            ExceptionType.MODEL_Validation);
+                                            ExceptionType.VALIDATION);
 
             eRemito.EstadoRemito = EstadoRemito.PreRemito;
             Context.ApplyChanges(eRemito);
@@ -241,7 +240,7 @@ namespace MileLio.Common.BL
             // An order already in A_Remitir cannot step back.
             if (ePedido.EstadoPedido == EstadoPedido.A_Remitir) {
                 throw new BusinessException(string.Format(Messages.Pedido_DesconfirmarPedido_InvalidEstado, ePedido.EstadoPedido),
-                                            ExceptionType.MODEL_Validation);
+                                            ExceptionType.VALIDATION);
             }
 
 
@@ -269,7 +268,7 @@ namespace MileLio.Common.BL
             // Only a Pendiente order can be confirmed by the requester.
             if (ePedido.EstadoPedido != EstadoPedido.Pendiente) {
                 throw new BusinessException(string.Format(Messages.Pedido_Confirmacion_InvalidEstado, ePedido.EstadoPedido),
-                                            ExceptionType.MODEL_Validation);
+                                            ExceptionType.VALIDATION);
             }
 
             //Primero: Cambio el estado
@@ -381,7 +380,7 @@ namespace MileLio.Common.BL
             {
                 throw new BusinessException(string.Format(Messages.Pedido_AbrirPedido_InvalidEstado,
                     ePedido.EstadoPedido),
-                                            ExceptionType.MODEL_Validation);
+                                            ExceptionType.VALIDATION);
             }
             ePedido.EstadoPedido = EstadoPedido.Aceptado;
             Context.ApplyChanges(ePedido);
@@ -411,7 +410,7 @@ namespace MileLio.Common.BL
             {
                 throw new BusinessException(string.Format(Messages.Pedido_CerrarPedido_InvalidEstado, 
                     ePedido.EstadoPedido),
-                                            ExceptionType.MODEL_Validation);
+                                            ExceptionType.VALIDATION);
             }
             ePedido.EstadoPedido = EstadoPedido.Entregado;
             Context.ApplyChanges(ePedido);
@@ -428,7 +427,7 @@ namespace MileLio.Common.BL
             {
                 throw new BusinessException(string.Format(Messages.Pedido_Reactivacion_InvalidEstado,
                     pedido.EstadoPedido),
-                                            ExceptionType.MODEL_Validation);
+                                            ExceptionType.VALIDATION);
             }
 
             pedido.EstadoPedido = EstadoPedido.Aceptado;
@@ -454,7 +453,7 @@ namespace MileLio.Common.BL
             // state change.
             if (ePedido.EstadoPedido != EstadoPedido.A_Remitir) {
                 throw new BusinessException($"No es posible CANCELAR un pedido con estado {ePedido.EstadoPedido}",
-                                            ExceptionType.MODEL_Validation);
+                                            ExceptionType.VALIDATION);
             }
             ePedido.EstadoPedido = EstadoPedido.Cancelado;
             Context.ApplyChanges(ePedido);
