@@ -1,22 +1,13 @@
 using System;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using System.Linq;
-using System.Linq.Dynamic;
 using System.Collections.Generic;
 using System.Linq.Expressions;
-using MileLio.Common.BL.Managers;
 using MileLio.Common.BL.Utils;
 using MileLio.Entities;
-using MileLio.Entities.Exceptions;
 using System.Data;
 using MileLio.Commons;
 using MileLio.Commons.Utils;
-using MileLio.Common.BL.Rules;
-using MileLio.Entities.Remitos;
-using MileLio.Entities.Movimiento;
-using MileLio.Entities.Utils.NroComprobante;
-using MileLio.Common.BL.DocumentosElectronicos.Facturante;
-using MileLio.Common.BL.DocumentosElectronicos.RedEnvios;
 
 
 namespace MileLio.Common.BL
@@ -180,7 +171,7 @@ namespace MileLio.Common.BL
             {
                 // Uses CreateEmptyContext rather than CreateNewContext. There is no SaveChanges
                 // here, so any persistence is up to the manager.
-                using (var context = this.CreateEmptyContext(null))
+                using (var context = CreateEmptyContext(null))
                 {
                     ConfiguracionCommonMgr mgr = new ConfiguracionCommonMgr(context, CallerUser, Empresa, Sucursal);
                     mgr.RegenerateStock();
