@@ -7,6 +7,7 @@ using MileLio.Commons.Interfaces;
 using MileLio.Commons.Utils;
 using Hasar;
 using hfl.argentina;
+using Hasar_Funcs = hfl.argentina.Hasar_Funcs;
 
 namespace MileLio.ImpresionFiscal
 {
