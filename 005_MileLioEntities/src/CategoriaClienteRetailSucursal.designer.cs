@@ -6,7 +6,6 @@ namespace MileLio.Entities
     using System.Linq;
     using System.Collections.Generic;
     using System.Runtime.Serialization;
-    using MileLio.Entities.Objects;
     using MileLio.Commons;
     using MileLio.Commons.Exceptions;
     using MileLio.Commons.Exceptions.Validation;

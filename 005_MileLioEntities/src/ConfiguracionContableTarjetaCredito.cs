@@ -11,7 +11,6 @@ namespace MileLio.Entities
     using MileLio.Commons.Exceptions.Validation.ErrorResources;
     using MileLio.Commons.Infrastructure.Resources;
     using MileLio.Commons.Utils;
-    using DataTransferObjects = MileLio.Entities.DTO;
 
     [DataContract(IsReference=true)]
     [KnownType(typeof(CuentaContable))]

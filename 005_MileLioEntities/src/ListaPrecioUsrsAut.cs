@@ -12,7 +12,7 @@ namespace MileLio.Entities
 	[DataContract(IsReference=true)]
 	[KnownType(typeof(ListaPrecio))]
 	[KnownType(typeof(Usuario))]
-	public class ListaPrecioUsrsAut : IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity, ISTEntity
+	public partial class ListaPrecioUsrsAut : IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity, ISTEntity
 	{
         [DataMember]
         public long ID

@@ -1,5 +1,3 @@
-using MileLio.Entities.MultiEmpresa;
-using MileLio.Entities.MultiSucursal;
 using System.Collections.Generic;
 using System.Web;
 

@@ -1,6 +1,5 @@
 using MileLio.Commons.Utils;
 using MileLio.Entities.Attributes;
-using MileLio.Entities.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Linq;

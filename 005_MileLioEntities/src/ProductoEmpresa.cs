@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.ComponentModel;
-using System.Data;
+using System.Data.Entity.Core;
 using System.Linq;
 using System.Runtime.Serialization;
 using MileLio.Commons.Utils.DataAccess;

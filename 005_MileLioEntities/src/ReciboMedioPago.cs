@@ -4,7 +4,6 @@ using System.Runtime.Serialization;
 using MileLio.Commons.Utils;
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Exceptions.Validation;
-using MileLio.Entities.Extensions;
 
 namespace MileLio.Entities
 {

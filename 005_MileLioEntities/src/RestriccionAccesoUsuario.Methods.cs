@@ -40,6 +40,15 @@ namespace MileLio.Entities {
         }
 
         /// <summary>
+        /// A restriction belongs to a user, loaded or by key.
+        /// </summary>
+        public void Validate()
+        {
+            if (this.Usuario == null && this.IDUsuario == 0)
+                throw new MileLio.Commons.Exceptions.Validation.InvalidPropertyValueException(this, "Usuario");
+        }
+
+        /// <summary>
         /// Null means no unique constraint is declared apart from the key.
         /// </summary>
         List<UniqueConstraint> ISTEntity.GetUniqueKeyProperties()

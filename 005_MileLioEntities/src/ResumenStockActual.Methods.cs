@@ -7,6 +7,18 @@ namespace MileLio.Entities
     public partial class ResumenStockActual {
 
         /// <summary>
+        /// The summary is computed from stock movements; it has nothing to check.
+        /// </summary>
+        public void Validate()
+        {
+        }
+
+        System.Collections.Generic.List<UniqueConstraint> MileLio.Commons.Interfaces.ISTEntity.GetUniqueKeyProperties()
+        {
+            return null;
+        }
+
+        /// <summary>
         /// Reference hash. Equals compares keys, so two equal instances can give different hashes;
         /// hash-based collections will not treat them as one.
         /// </summary>

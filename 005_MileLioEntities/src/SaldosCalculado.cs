@@ -4,9 +4,6 @@ using System.Linq;
 using System.ComponentModel;
 using System.Runtime.Serialization;
 using MileLio.Commons.Interfaces;
-using MileLio.Lib.EntityFx;
-using MileLio.Entities.Reportes;
-using MileLio.Entities.Resources;
 using MileLio.Entities;
 
 namespace MileLio.Entities

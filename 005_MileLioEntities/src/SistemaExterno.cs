@@ -5,7 +5,7 @@ using System.Collections.Specialized;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
-using System.Data;
+using System.Data.Entity.Core;
 using System.Data.Common;
 using System.Data.Entity;
 using System.Data.Entity.Core.Objects;

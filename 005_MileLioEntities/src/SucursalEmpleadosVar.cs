@@ -9,7 +9,7 @@ using MileLio.Commons.Exceptions.Validation;
 using MileLio.Commons.Utils;
 using MileLio.Commons.Modularity;
 using System.Data.Entity;
-using System.Data;
+using System.Data.Entity.Core;
 namespace MileLio.Entities
 {
     [DataContract(IsReference=true)]

@@ -106,6 +106,11 @@ namespace MileLio.Entities
         public string Dato4 { get; set; }
 
         public string CodigoGiftCard { get; set; }
+
+        public string SerieYNroInterno { get; set; }
+        public DateTime FechaDocumento { get; set; }
+        public string EmpresaNombre { get; set; }
+        public string SucursalNombre { get; set; }
         
         /// <summary>
         /// Used and cancelled are derived from whether their dates are present, not read from
@@ -133,7 +138,11 @@ namespace MileLio.Entities
                 DocEmisionSerie = entity.FacturasVendido.Any()? entity.FacturasVendido.FirstOrDefault().SerieInterna: entity.FacturasAutoGenerado.Any()? entity.FacturasAutoGenerado.FirstOrDefault().SerieInterna : null,
                 DocEmisionNumero = entity.FacturasVendido.Any() ? entity.FacturasVendido.FirstOrDefault().NumeroInterno : entity.FacturasAutoGenerado.Any()? entity.FacturasAutoGenerado.FirstOrDefault().NumeroInterno : 0,
                 IsValeAutoGenerado = entity.FacturasAutoGenerado.Any(),
-                IsValeVendido = entity.FacturasVendido.Any()
+                IsValeVendido = entity.FacturasVendido.Any(),
+                SerieYNroInterno = entity.SerieYNroInterno,
+                FechaDocumento = entity.FechaDocumento,
+                EmpresaNombre = entity.EmpresaNombre,
+                SucursalNombre = entity.SucursalNombre
             };
         }
     }

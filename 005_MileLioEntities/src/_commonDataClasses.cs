@@ -6,11 +6,11 @@ using System.Xml.Serialization;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Properties;
 using MileLio.Commons.Utils;
-using MileLio.Export;
+using MileLio.Entities.Attributes;
 using System.Diagnostics.CodeAnalysis;
 using System.Collections;
 using PromocionesCommons.Utils;
-using MileLio.Entities.DTO;
+using System.ComponentModel;
 
 namespace MileLio.Entities
 {

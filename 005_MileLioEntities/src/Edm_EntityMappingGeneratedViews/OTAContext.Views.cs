@@ -1,10 +1,11 @@
 namespace Edm_EntityMappingGeneratedViews
 {
     using System.Data.Entity.Core.Mapping;
+    using System.Data.Entity.Infrastructure.MappingViews;
     
     #pragma warning disable 1591
     
-    public sealed partial class ViewsForBaseEntitySets4A3222ECBF370D4549A5FADA32A6BC1F56EC345CBE41496306466F668E2AC1C0 : EntityViewContainer
+    public sealed partial class ViewsForBaseEntitySets4A3222ECBF370D4549A5FADA32A6BC1F56EC345CBE41496306466F668E2AC1C0 : DbMappingViewCache
     {
         /// <summary>
         /// Each view is a key/value pair of extent name and Entity SQL; the runtime uses these
