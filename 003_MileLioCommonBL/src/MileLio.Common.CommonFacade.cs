@@ -2,34 +2,26 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using System.Data.Common;
 using MileLio.Entities;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Properties;
 using DevExpress.XtraReports.UI;
-using MileLio.Entities.Reports;
 using System.Data.SqlClient;
 using MileLio.Common.BL.Model;
 using MileLio.Common.BL.Utils;
-using MileLio.AppSettings;
 using MileLio.Commons.Utils;
-using MileLio.AppSettings.Enum;
 using System.Data.Entity;
-using MileLio.Common.Contratos;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Logging.Abstractions;
 using System.Web;
 using Azure.Storage.Blobs.Models;
 using Azure.Storage.Blobs;
 using Azure;
-using MileLio.Entities.Security;
 using MileLio.Entities.Utils;
 using Azure.Storage;
-using static MileLio.Commons.Constants.Constants;
 using Newtonsoft.Json;
-using MileLio.Common.Params;
-using MileLio.Common.Attributes;
 
 namespace MileLio.Common.BL
 {
@@ -101,7 +93,7 @@ namespace MileLio.Common.BL
                 long idRecibo = reciboID.ID;
                 // The main-server connection string is fetched only in TraerYActualizarServer
                 // mode; otherwise null is passed and the local context is used.
-                string mainServerConnStr = tipoConexion == TipoConexion.TraerYActualizarServer ? GetMainServerConnectionString() : null;
+                string mainServerConnStr = tipoConexion == TipoConexion.Servidor ? GetMainServerConnectionString() : null;
                 using (var ctx = CreateNewContext(mainServerConnStr))
                 {
                     if (ctx.Connection.State != System.Data.ConnectionState.Open)
@@ -125,7 +117,7 @@ namespace MileLio.Common.BL
                     //si el tipo de doc tiene gestion de series obtengo el proximo numero disponible antes de impreimir
                     //si no uso el de la base local.
                     SucursalNumeradorDoc numerador = null;
-                    if (tipoConexion == TipoConexion.TraerYActualizarServer && mainServerConnStr != null)
+                    if (tipoConexion == TipoConexion.Servidor && mainServerConnStr != null)
                     {
                         using (var mainCtx = CreateEmptyContext())
                         {
@@ -186,7 +178,7 @@ namespace MileLio.Common.BL
                             // After printing, the serie and number read back from the document are
                             // pushed to the main server in a separate context, so the next number
                             // handed out centrally follows the one used here.
-                            if (tipoConexion == TipoConexion.TraerYActualizarServer && mainServerConnStr != null)
+                            if (tipoConexion == TipoConexion.Servidor && mainServerConnStr != null)
                             {
                                 var numeradorLocal = new DocumentoCommonMgr(ctx, CallerUser, Empresa, Sucursal).GetSucursalNumeradorDocumento(tipoDocumento.GetEntityID());                                
 
