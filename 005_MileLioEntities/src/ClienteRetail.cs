@@ -1,0 +1,90 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.ComponentModel;
+using System.Linq;
+using System.Runtime.Serialization;
+using MileLio.Commons.Interfaces;
+using MileLio.Commons.Utils;
+using MileLio.Commons.Exceptions.Validation;
+
+namespace MileLio.Entities
+{
+    [DataContract(IsReference = true)]
+    [KnownType(typeof(CategoriaClienteRetail))]
+    [KnownType(typeof(Direccion))]
+    [KnownType(typeof(ClienteFinalRetail))]
+    public partial class ClienteRetail : Cliente
+    {
+        private long _iDCategoriaCliente;
+        [DataMember] public long IDCategoriaCliente { get { return _iDCategoriaCliente; } set { if (_iDCategoriaCliente != value) { ChangeTracker.RecordOriginalValue("IDCategoriaCliente", _iDCategoriaCliente); if (!IsDeserializing && CategoriaCliente != null && CategoriaCliente.IDCategoriaClienteRetail != value) CategoriaCliente = null; _iDCategoriaCliente = value; OnPropertyChanged("IDCategoriaCliente"); } } }
+        private string _apellido;
+        [DataMember] public string Apellido { get { return _apellido; } set { if (_apellido != value) { ChangeTracker.RecordOriginalValue("Apellido", _apellido); _apellido = value; OnPropertyChanged("Apellido"); } } }
+        private string _celular;
+        [DataMember] public string Celular { get { return _celular; } set { if (_celular != value) { ChangeTracker.RecordOriginalValue("Celular", _celular); _celular = value; OnPropertyChanged("Celular"); } } }
+        private string _documentoIdentidad;
+        [DataMember] public string DocumentoIdentidad { get { return _documentoIdentidad; } set { if (_documentoIdentidad != value) { ChangeTracker.RecordOriginalValue("DocumentoIdentidad", _documentoIdentidad); _documentoIdentidad = value; OnPropertyChanged("DocumentoIdentidad"); } } }
+        private DateTime? _fechaNacimiento;
+        [DataMember] public DateTime? FechaNacimiento { get { return _fechaNacimiento; } set { if (_fechaNacimiento != value) { ChangeTracker.RecordOriginalValue("FechaNacimiento", _fechaNacimiento); _fechaNacimiento = value; OnPropertyChanged("FechaNacimiento"); } } }
+        private string _fidelizaciones;
+        [DataMember] public string Fidelizaciones { get { return _fidelizaciones; } set { if (_fidelizaciones != value) { ChangeTracker.RecordOriginalValue("Fidelizaciones", _fidelizaciones); _fidelizaciones = value; OnPropertyChanged("Fidelizaciones"); } } }
+        private long _iDTipoDocIdentidad;
+        [DataMember] public long IDTipoDocIdentidad { get { return _iDTipoDocIdentidad; } set { if (_iDTipoDocIdentidad != value) { ChangeTracker.RecordOriginalValue("IDTipoDocIdentidad", _iDTipoDocIdentidad); _iDTipoDocIdentidad = value; OnPropertyChanged("IDTipoDocIdentidad"); } } }
+        private string _tipoDocIdentidad;
+        [DataMember] public string TipoDocIdentidad { get { return _tipoDocIdentidad; } set { if (_tipoDocIdentidad != value) { ChangeTracker.RecordOriginalValue("TipoDocIdentidad", _tipoDocIdentidad); _tipoDocIdentidad = value; OnPropertyChanged("TipoDocIdentidad"); } } }
+        private int _tSexo;
+        [DataMember] public int tSexo { get { return _tSexo; } set { if (_tSexo != value) { ChangeTracker.RecordOriginalValue("tSexo", _tSexo); _tSexo = value; OnPropertyChanged("tSexo"); } } }
+        private string _nombreApellido;
+        [DataMember] public string NombreApellido { get { return _nombreApellido; } set { if (_nombreApellido != value) { ChangeTracker.RecordOriginalValue("NombreApellido", _nombreApellido); _nombreApellido = value; OnPropertyChanged("NombreApellido"); } } }
+        private string _sexo;
+        [DataMember] public string Sexo { get { return _sexo; } set { if (_sexo != value) { ChangeTracker.RecordOriginalValue("Sexo", _sexo); _sexo = value; OnPropertyChanged("Sexo"); } } }
+        private long? _iDDireccion;
+        [DataMember] public long? IDDireccion { get { return _iDDireccion; } set { if (_iDDireccion != value) { ChangeTracker.RecordOriginalValue("IDDireccion", _iDDireccion); if (!IsDeserializing && Direccion != null && Direccion.IDDireccion != value) Direccion = null; _iDDireccion = value; OnPropertyChanged("IDDireccion"); } } }
+        private CategoriaClienteRetail _categoriaCliente;
+        [DataMember] public CategoriaClienteRetail CategoriaCliente { get { return _categoriaCliente; } set { if (!ReferenceEquals(_categoriaCliente, value)) { var previousValue = _categoriaCliente; _categoriaCliente = value; if (!ChangeTracker.ManualPropertySet) { FixupCategoriaCliente(previousValue); OnNavigationPropertyChanged("CategoriaCliente"); } } } }
+        private Direccion _direccion;
+        [DataMember] public Direccion Direccion { get { return _direccion; } set { if (!ReferenceEquals(_direccion, value)) { var previousValue = _direccion; _direccion = value; if (!ChangeTracker.ManualPropertySet) { FixupDireccion(previousValue); OnNavigationPropertyChanged("Direccion"); } } } }
+        private TrackableCollection<Direccion> _direcciones;
+        [DataMember] public TrackableCollection<Direccion> Direcciones
+        {
+            get { if (_direcciones == null) { _direcciones = new TrackableCollection<Direccion>(); _direcciones.CollectionChanged += FixupDirecciones; } return _direcciones; }
+            set { if (!ReferenceEquals(_direcciones, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_direcciones != null) _direcciones.CollectionChanged -= FixupDirecciones; _direcciones = value; if (_direcciones != null) _direcciones.CollectionChanged += FixupDirecciones; OnNavigationPropertyChanged("Direcciones"); } }
+        }
+
+        #region ChangeTracking
+        protected override void ClearNavigationProperties() { base.ClearNavigationProperties(); CategoriaCliente = null; Direccion = null; Direcciones.Clear(); }
+        private void FixupCategoriaCliente(CategoriaClienteRetail previousValue)
+        {
+            if (IsDeserializing) return;
+            if (previousValue != null && previousValue.Clientes.Contains(this)) previousValue.Clientes.Remove(this);
+            if (CategoriaCliente != null) { if (!CategoriaCliente.Clientes.Contains(this)) CategoriaCliente.Clientes.Add(this); IDCategoriaCliente = CategoriaCliente.IDCategoriaClienteRetail; }
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("CategoriaCliente") && ReferenceEquals(ChangeTracker.OriginalValues["CategoriaCliente"], CategoriaCliente)) ChangeTracker.OriginalValues.Remove("CategoriaCliente");
+                else ChangeTracker.RecordOriginalValue("CategoriaCliente", previousValue);
+                if (CategoriaCliente != null && !CategoriaCliente.ChangeTracker.ChangeTrackingEnabled) CategoriaCliente.StartTracking();
+            }
+        }
+        private void FixupDireccion(Direccion previousValue)
+        {
+            if (IsDeserializing) return;
+            if (Direccion != null) { IDDireccion = Direccion.IDDireccion; }
+            else if (!ChangeTracker.ManualPropertySet) IDDireccion = null;
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("Direccion") && ReferenceEquals(ChangeTracker.OriginalValues["Direccion"], Direccion)) ChangeTracker.OriginalValues.Remove("Direccion");
+                else ChangeTracker.RecordOriginalValue("Direccion", previousValue);
+                if (Direccion != null && !Direccion.ChangeTracker.ChangeTrackingEnabled) Direccion.StartTracking();
+            }
+        }
+        private void FixupDirecciones(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (IsDeserializing) return;
+            if (e.NewItems != null) foreach (Direccion item in e.NewItems) { if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("Direcciones", item); } }
+            if (e.OldItems != null) foreach (Direccion item in e.OldItems) { if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("Direcciones", item); }
+        }
+        #endregion
+
+        public override void Validate() { base.Validate(); }
+    }
+}

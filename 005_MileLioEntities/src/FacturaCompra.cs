@@ -1,0 +1,153 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.ComponentModel;
+using System.Linq;
+using System.Runtime.Serialization;
+using MileLio.Commons.Interfaces;
+using MileLio.Commons.Utils;
+using MileLio.Commons.Exceptions.Validation;
+
+namespace MileLio.Entities
+{
+    [DataContract(IsReference = true)]
+    [KnownType(typeof(Costo))]
+    [KnownType(typeof(Documento))]
+    [KnownType(typeof(FacturaCompraLinea))]
+    [KnownType(typeof(Orden))]
+    [KnownType(typeof(Proveedor))]
+    [KnownType(typeof(FacturaCompraVencimiento))]
+    public partial class FacturaCompra : Documento
+    {
+        private TrackableCollection<ChequeRecibido> _cheque_Recibido;
+        [DataMember] public TrackableCollection<ChequeRecibido> Cheque_Recibido { get { return _cheque_Recibido; } set { if (_cheque_Recibido != value) { ChangeTracker.RecordOriginalValue("Cheque_Recibido", _cheque_Recibido); _cheque_Recibido = value; OnPropertyChanged("Cheque_Recibido"); } } }
+        private decimal _descuento1;
+        [DataMember] public decimal Descuento1 { get { return _descuento1; } set { if (_descuento1 != value) { ChangeTracker.RecordOriginalValue("Descuento1", _descuento1); _descuento1 = value; OnPropertyChanged("Descuento1"); } } }
+        private decimal _descuento2;
+        [DataMember] public decimal Descuento2 { get { return _descuento2; } set { if (_descuento2 != value) { ChangeTracker.RecordOriginalValue("Descuento2", _descuento2); _descuento2 = value; OnPropertyChanged("Descuento2"); } } }
+        private string _emisorDireccion;
+        [DataMember] public string EmisorDireccion { get { return _emisorDireccion; } set { if (_emisorDireccion != value) { ChangeTracker.RecordOriginalValue("EmisorDireccion", _emisorDireccion); _emisorDireccion = value; OnPropertyChanged("EmisorDireccion"); } } }
+        private string _emisorEmpresa;
+        [DataMember] public string EmisorEmpresa { get { return _emisorEmpresa; } set { if (_emisorEmpresa != value) { ChangeTracker.RecordOriginalValue("EmisorEmpresa", _emisorEmpresa); _emisorEmpresa = value; OnPropertyChanged("EmisorEmpresa"); } } }
+        private string _emisorNumRegImpositivo;
+        [DataMember] public string EmisorNumRegImpositivo { get { return _emisorNumRegImpositivo; } set { if (_emisorNumRegImpositivo != value) { ChangeTracker.RecordOriginalValue("EmisorNumRegImpositivo", _emisorNumRegImpositivo); _emisorNumRegImpositivo = value; OnPropertyChanged("EmisorNumRegImpositivo"); } } }
+        private DateTime _fechaVencimiento;
+        [DataMember] public DateTime FechaVencimiento { get { return _fechaVencimiento; } set { if (_fechaVencimiento != value) { ChangeTracker.RecordOriginalValue("FechaVencimiento", _fechaVencimiento); _fechaVencimiento = value; OnPropertyChanged("FechaVencimiento"); } } }
+        private long _iDArqueoApertura;
+        [DataMember] public long IDArqueoApertura { get { return _iDArqueoApertura; } set { if (_iDArqueoApertura != value) { ChangeTracker.RecordOriginalValue("IDArqueoApertura", _iDArqueoApertura); _iDArqueoApertura = value; OnPropertyChanged("IDArqueoApertura"); } } }
+        private long _iDProveedor;
+        [DataMember] public long IDProveedor { get { return _iDProveedor; } set { if (_iDProveedor != value) { ChangeTracker.RecordOriginalValue("IDProveedor", _iDProveedor); if (!IsDeserializing && Proveedor != null && Proveedor.IDProveedor != value) Proveedor = null; _iDProveedor = value; OnPropertyChanged("IDProveedor"); } } }
+        private long _iDTerminoPago;
+        [DataMember] public long IDTerminoPago { get { return _iDTerminoPago; } set { if (_iDTerminoPago != value) { ChangeTracker.RecordOriginalValue("IDTerminoPago", _iDTerminoPago); _iDTerminoPago = value; OnPropertyChanged("IDTerminoPago"); } } }
+        private string _iFacturaMediosPagoSinVales;
+        [DataMember] public string IFacturaMediosPagoSinVales { get { return _iFacturaMediosPagoSinVales; } set { if (_iFacturaMediosPagoSinVales != value) { ChangeTracker.RecordOriginalValue("IFacturaMediosPagoSinVales", _iFacturaMediosPagoSinVales); _iFacturaMediosPagoSinVales = value; OnPropertyChanged("IFacturaMediosPagoSinVales"); } } }
+        private decimal _importePendiente;
+        [DataMember] public decimal ImportePendiente { get { return _importePendiente; } set { if (_importePendiente != value) { ChangeTracker.RecordOriginalValue("ImportePendiente", _importePendiente); _importePendiente = value; OnPropertyChanged("ImportePendiente"); } } }
+        private string _lineasReales;
+        [DataMember] public string LineasReales { get { return _lineasReales; } set { if (_lineasReales != value) { ChangeTracker.RecordOriginalValue("LineasReales", _lineasReales); _lineasReales = value; OnPropertyChanged("LineasReales"); } } }
+        private string _mediosPago;
+        [DataMember] public string MediosPago { get { return _mediosPago; } set { if (_mediosPago != value) { ChangeTracker.RecordOriginalValue("MediosPago", _mediosPago); _mediosPago = value; OnPropertyChanged("MediosPago"); } } }
+        private string _monedaSimbolo;
+        [DataMember] public string MonedaSimbolo { get { return _monedaSimbolo; } set { if (_monedaSimbolo != value) { ChangeTracker.RecordOriginalValue("MonedaSimbolo", _monedaSimbolo); _monedaSimbolo = value; OnPropertyChanged("MonedaSimbolo"); } } }
+        private decimal _monto;
+        [DataMember] public decimal Monto { get { return _monto; } set { if (_monto != value) { ChangeTracker.RecordOriginalValue("Monto", _monto); _monto = value; OnPropertyChanged("Monto"); } } }
+        private string _observaciones;
+        [DataMember] public string Observaciones { get { return _observaciones; } set { if (_observaciones != value) { ChangeTracker.RecordOriginalValue("Observaciones", _observaciones); _observaciones = value; OnPropertyChanged("Observaciones"); } } }
+        private string _ratioCostoPlaza;
+        [DataMember] public string RatioCostoPlaza { get { return _ratioCostoPlaza; } set { if (_ratioCostoPlaza != value) { ChangeTracker.RecordOriginalValue("RatioCostoPlaza", _ratioCostoPlaza); _ratioCostoPlaza = value; OnPropertyChanged("RatioCostoPlaza"); } } }
+        private decimal _totalDescuentos;
+        [DataMember] public decimal TotalDescuentos { get { return _totalDescuentos; } set { if (_totalDescuentos != value) { ChangeTracker.RecordOriginalValue("TotalDescuentos", _totalDescuentos); _totalDescuentos = value; OnPropertyChanged("TotalDescuentos"); } } }
+        private decimal _totalFinalIvaIncl;
+        [DataMember] public decimal TotalFinalIvaIncl { get { return _totalFinalIvaIncl; } set { if (_totalFinalIvaIncl != value) { ChangeTracker.RecordOriginalValue("TotalFinalIvaIncl", _totalFinalIvaIncl); _totalFinalIvaIncl = value; OnPropertyChanged("TotalFinalIvaIncl"); } } }
+        private decimal _totalImpuestos;
+        [DataMember] public decimal TotalImpuestos { get { return _totalImpuestos; } set { if (_totalImpuestos != value) { ChangeTracker.RecordOriginalValue("TotalImpuestos", _totalImpuestos); _totalImpuestos = value; OnPropertyChanged("TotalImpuestos"); } } }
+        private decimal _valorCotizacion;
+        [DataMember] public decimal ValorCotizacion { get { return _valorCotizacion; } set { if (_valorCotizacion != value) { ChangeTracker.RecordOriginalValue("ValorCotizacion", _valorCotizacion); _valorCotizacion = value; OnPropertyChanged("ValorCotizacion"); } } }
+        private long _iDOrden;
+        [DataMember] public long IDOrden { get { return _iDOrden; } set { if (_iDOrden != value) { ChangeTracker.RecordOriginalValue("IDOrden", _iDOrden); if (!IsDeserializing && Orden != null && Orden.IDOrden != value) Orden = null; _iDOrden = value; OnPropertyChanged("IDOrden"); } } }
+        private TrackableCollection<Costo> _costosUltimaCompra;
+        [DataMember] public TrackableCollection<Costo> CostosUltimaCompra
+        {
+            get { if (_costosUltimaCompra == null) { _costosUltimaCompra = new TrackableCollection<Costo>(); _costosUltimaCompra.CollectionChanged += FixupCostosUltimaCompra; } return _costosUltimaCompra; }
+            set { if (!ReferenceEquals(_costosUltimaCompra, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_costosUltimaCompra != null) _costosUltimaCompra.CollectionChanged -= FixupCostosUltimaCompra; _costosUltimaCompra = value; if (_costosUltimaCompra != null) _costosUltimaCompra.CollectionChanged += FixupCostosUltimaCompra; OnNavigationPropertyChanged("CostosUltimaCompra"); } }
+        }
+        private Documento _documento;
+        [DataMember] public Documento Documento { get { return _documento; } set { if (!ReferenceEquals(_documento, value)) { var previousValue = _documento; _documento = value; if (!ChangeTracker.ManualPropertySet) { FixupDocumento(previousValue); OnNavigationPropertyChanged("Documento"); } } } }
+        private TrackableCollection<FacturaCompraLinea> _lineas;
+        [DataMember] public TrackableCollection<FacturaCompraLinea> Lineas
+        {
+            get { if (_lineas == null) { _lineas = new TrackableCollection<FacturaCompraLinea>(); _lineas.CollectionChanged += FixupLineas; } return _lineas; }
+            set { if (!ReferenceEquals(_lineas, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_lineas != null) _lineas.CollectionChanged -= FixupLineas; _lineas = value; if (_lineas != null) _lineas.CollectionChanged += FixupLineas; OnNavigationPropertyChanged("Lineas"); } }
+        }
+        private Orden _orden;
+        [DataMember] public Orden Orden { get { return _orden; } set { if (!ReferenceEquals(_orden, value)) { var previousValue = _orden; _orden = value; if (!ChangeTracker.ManualPropertySet) { FixupOrden(previousValue); OnNavigationPropertyChanged("Orden"); } } } }
+        private Proveedor _proveedor;
+        [DataMember] public Proveedor Proveedor { get { return _proveedor; } set { if (!ReferenceEquals(_proveedor, value)) { var previousValue = _proveedor; _proveedor = value; if (!ChangeTracker.ManualPropertySet) { FixupProveedor(previousValue); OnNavigationPropertyChanged("Proveedor"); } } } }
+        private TrackableCollection<FacturaCompraVencimiento> _vencimientos;
+        [DataMember] public TrackableCollection<FacturaCompraVencimiento> Vencimientos
+        {
+            get { if (_vencimientos == null) { _vencimientos = new TrackableCollection<FacturaCompraVencimiento>(); _vencimientos.CollectionChanged += FixupVencimientos; } return _vencimientos; }
+            set { if (!ReferenceEquals(_vencimientos, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_vencimientos != null) _vencimientos.CollectionChanged -= FixupVencimientos; _vencimientos = value; if (_vencimientos != null) _vencimientos.CollectionChanged += FixupVencimientos; OnNavigationPropertyChanged("Vencimientos"); } }
+        }
+
+        #region ChangeTracking
+        protected override void ClearNavigationProperties() { base.ClearNavigationProperties(); CostosUltimaCompra.Clear(); Documento = null; Lineas.Clear(); Orden = null; Proveedor = null; Vencimientos.Clear(); }
+        private void FixupCostosUltimaCompra(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (IsDeserializing) return;
+            if (e.NewItems != null) foreach (Costo item in e.NewItems) { item.UltimaCompraDocumento = this; if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("CostosUltimaCompra", item); } }
+            if (e.OldItems != null) foreach (Costo item in e.OldItems) { if (ReferenceEquals(item.UltimaCompraDocumento, this)) item.UltimaCompraDocumento = null; if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("CostosUltimaCompra", item); }
+        }
+        private void FixupDocumento(Documento previousValue)
+        {
+            if (IsDeserializing) return;
+            if (Documento != null) { IDDocumento = Documento.IDDocumento; }
+            else if (!ChangeTracker.ManualPropertySet) IDDocumento = null;
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("Documento") && ReferenceEquals(ChangeTracker.OriginalValues["Documento"], Documento)) ChangeTracker.OriginalValues.Remove("Documento");
+                else ChangeTracker.RecordOriginalValue("Documento", previousValue);
+                if (Documento != null && !Documento.ChangeTracker.ChangeTrackingEnabled) Documento.StartTracking();
+            }
+        }
+        private void FixupLineas(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (IsDeserializing) return;
+            if (e.NewItems != null) foreach (FacturaCompraLinea item in e.NewItems) { item.FacturaCompra = this; if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("Lineas", item); } }
+            if (e.OldItems != null) foreach (FacturaCompraLinea item in e.OldItems) { if (ReferenceEquals(item.FacturaCompra, this)) item.FacturaCompra = null; if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("Lineas", item); }
+        }
+        private void FixupOrden(Orden previousValue)
+        {
+            if (IsDeserializing) return;
+            if (previousValue != null && previousValue.FacturasCompra.Contains(this)) previousValue.FacturasCompra.Remove(this);
+            if (Orden != null) { if (!Orden.FacturasCompra.Contains(this)) Orden.FacturasCompra.Add(this); IDOrden = Orden.IDOrden; }
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("Orden") && ReferenceEquals(ChangeTracker.OriginalValues["Orden"], Orden)) ChangeTracker.OriginalValues.Remove("Orden");
+                else ChangeTracker.RecordOriginalValue("Orden", previousValue);
+                if (Orden != null && !Orden.ChangeTracker.ChangeTrackingEnabled) Orden.StartTracking();
+            }
+        }
+        private void FixupProveedor(Proveedor previousValue)
+        {
+            if (IsDeserializing) return;
+            if (previousValue != null && previousValue.FacturasCompra.Contains(this)) previousValue.FacturasCompra.Remove(this);
+            if (Proveedor != null) { if (!Proveedor.FacturasCompra.Contains(this)) Proveedor.FacturasCompra.Add(this); IDProveedor = Proveedor.IDProveedor; }
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("Proveedor") && ReferenceEquals(ChangeTracker.OriginalValues["Proveedor"], Proveedor)) ChangeTracker.OriginalValues.Remove("Proveedor");
+                else ChangeTracker.RecordOriginalValue("Proveedor", previousValue);
+                if (Proveedor != null && !Proveedor.ChangeTracker.ChangeTrackingEnabled) Proveedor.StartTracking();
+            }
+        }
+        private void FixupVencimientos(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (IsDeserializing) return;
+            if (e.NewItems != null) foreach (FacturaCompraVencimiento item in e.NewItems) { item.FacturaCompra = this; if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("Vencimientos", item); } }
+            if (e.OldItems != null) foreach (FacturaCompraVencimiento item in e.OldItems) { if (ReferenceEquals(item.FacturaCompra, this)) item.FacturaCompra = null; if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("Vencimientos", item); }
+        }
+        #endregion
+
+        public override void Validate() { base.Validate(); }
+    }
+}

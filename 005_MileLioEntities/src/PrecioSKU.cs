@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.ComponentModel;
+using System.Linq;
+using System.Runtime.Serialization;
+using MileLio.Commons.Interfaces;
+using MileLio.Commons.Utils;
+using MileLio.Commons.Exceptions.Validation;
+
+namespace MileLio.Entities
+{
+    [DataContract(IsReference = true)]
+    [KnownType(typeof(ListaPrecio))]
+    public partial class PrecioSKU : ISTEntity, IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity
+    {
+        // ID is the key read through ISTEntity; the Static* members are read by reflection on the root class.
+        public long ID { get { return _iDPrecioSKU; } }
+        public static string StaticIDPropertyName { get { return "IDPrecioSKU"; } }
+        public string IDPropertyName { get { return "IDPrecioSKU"; } }
+        public static bool StaticHasOnePropertyID { get { return true; } }
+        public bool HasOnePropertyID { get { return true; } }
+
+        private long _iDPrecioSKU;
+        [DataMember] public long IDPrecioSKU { get { return _iDPrecioSKU; } set { if (_iDPrecioSKU != value) { if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added) throw new InvalidOperationException("The property 'IDPrecioSKU' is part of the object's key and cannot be changed. Changes to key properties can only be made when the object is not being tracked or is in the Added state."); _iDPrecioSKU = value; OnPropertyChanged("IDPrecioSKU"); } } }
+        private long _iDListaPrecio;
+        [DataMember] public long IDListaPrecio { get { return _iDListaPrecio; } set { if (_iDListaPrecio != value) { ChangeTracker.RecordOriginalValue("IDListaPrecio", _iDListaPrecio); if (!IsDeserializing && ListaPrecio != null && ListaPrecio.IDListaPrecio != value) ListaPrecio = null; _iDListaPrecio = value; OnPropertyChanged("IDListaPrecio"); } } }
+        private long _iDSKUEmpresa;
+        [DataMember] public long IDSKUEmpresa { get { return _iDSKUEmpresa; } set { if (_iDSKUEmpresa != value) { ChangeTracker.RecordOriginalValue("IDSKUEmpresa", _iDSKUEmpresa); _iDSKUEmpresa = value; OnPropertyChanged("IDSKUEmpresa"); } } }
+        private double _porcentaje;
+        [DataMember] public double Porcentaje { get { return _porcentaje; } set { if (_porcentaje != value) { ChangeTracker.RecordOriginalValue("Porcentaje", _porcentaje); _porcentaje = value; OnPropertyChanged("Porcentaje"); } } }
+        private decimal _precio;
+        [DataMember] public decimal Precio { get { return _precio; } set { if (_precio != value) { ChangeTracker.RecordOriginalValue("Precio", _precio); _precio = value; OnPropertyChanged("Precio"); } } }
+        private long _usrCreacion;
+        [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
+        private DateTime _fechaCreacion;
+        [DataMember] public DateTime FechaCreacion { get { return _fechaCreacion; } set { if (_fechaCreacion != value) { ChangeTracker.RecordOriginalValue("FechaCreacion", _fechaCreacion); _fechaCreacion = value; OnPropertyChanged("FechaCreacion"); } } }
+        private long? _usrModificacion;
+        [DataMember] public long? UsrModificacion { get { return _usrModificacion; } set { if (_usrModificacion != value) { ChangeTracker.RecordOriginalValue("UsrModificacion", _usrModificacion); _usrModificacion = value; OnPropertyChanged("UsrModificacion"); } } }
+        private DateTime? _fechaModificacion;
+        [DataMember] public DateTime? FechaModificacion { get { return _fechaModificacion; } set { if (_fechaModificacion != value) { ChangeTracker.RecordOriginalValue("FechaModificacion", _fechaModificacion); _fechaModificacion = value; OnPropertyChanged("FechaModificacion"); } } }
+        private ListaPrecio _listaPrecio;
+        [DataMember] public ListaPrecio ListaPrecio { get { return _listaPrecio; } set { if (!ReferenceEquals(_listaPrecio, value)) { var previousValue = _listaPrecio; _listaPrecio = value; if (!ChangeTracker.ManualPropertySet) { FixupListaPrecio(previousValue); OnNavigationPropertyChanged("ListaPrecio"); } } } }
+
+        #region ChangeTracking
+        event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
+        private event PropertyChangedEventHandler _propertyChanged;
+        // A scalar change moves an Unchanged entity to Modified; Added and Deleted are kept.
+        protected virtual void OnPropertyChanged(string propertyName)
+        {
+            if (ChangeTracker.State != ObjectState.Added && ChangeTracker.State != ObjectState.Deleted) ChangeTracker.State = ObjectState.Modified;
+            if (_propertyChanged != null) _propertyChanged(this, new PropertyChangedEventArgs(propertyName));
+        }
+        protected virtual void OnNavigationPropertyChanged(string propertyName) { if (_propertyChanged != null) _propertyChanged(this, new PropertyChangedEventArgs(propertyName)); }
+        private ObjectChangeTracker _changeTracker;
+        [DataMember] public ObjectChangeTracker ChangeTracker
+        {
+            get { if (_changeTracker == null) { _changeTracker = new ObjectChangeTracker(); _changeTracker.ObjectStateChanging += HandleObjectStateChanging; } return _changeTracker; }
+            set { if (_changeTracker != null) _changeTracker.ObjectStateChanging -= HandleObjectStateChanging; _changeTracker = value; if (_changeTracker != null) _changeTracker.ObjectStateChanging += HandleObjectStateChanging; }
+        }
+        // A deleted entity lets go of its navigations.
+        private void HandleObjectStateChanging(object sender, ObjectStateChangingEventArgs e) { if (e.NewState == ObjectState.Deleted) ClearNavigationProperties(); }
+        protected bool IsDeserializing { get; private set; }
+        [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
+        [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
+        protected virtual void ClearNavigationProperties() { ListaPrecio = null; }
+        private void FixupListaPrecio(ListaPrecio previousValue)
+        {
+            if (IsDeserializing) return;
+            if (previousValue != null && previousValue.PreciosSKUs.Contains(this)) previousValue.PreciosSKUs.Remove(this);
+            if (ListaPrecio != null) { if (!ListaPrecio.PreciosSKUs.Contains(this)) ListaPrecio.PreciosSKUs.Add(this); IDListaPrecio = ListaPrecio.IDListaPrecio; }
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("ListaPrecio") && ReferenceEquals(ChangeTracker.OriginalValues["ListaPrecio"], ListaPrecio)) ChangeTracker.OriginalValues.Remove("ListaPrecio");
+                else ChangeTracker.RecordOriginalValue("ListaPrecio", previousValue);
+                if (ListaPrecio != null && !ListaPrecio.ChangeTracker.ChangeTrackingEnabled) ListaPrecio.StartTracking();
+            }
+        }
+        #endregion
+
+        public void Validate() { }
+        public List<UniqueConstraint> GetUniqueKeyProperties() { return new List<UniqueConstraint>(); }
+        public override bool Equals(object o) { return this.IsEntityEqual(o); }
+        // A stored entity hashes by its ID, a new one by reference.
+        public override int GetHashCode() { return ID > 0 ? (int)ID : base.GetHashCode(); }
+    }
+}
