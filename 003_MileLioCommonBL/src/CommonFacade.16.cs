@@ -1,8 +1,6 @@
-using MileLio.Commons.BL;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
-using MileLio.Entities.CommonMgrs;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -37,7 +35,7 @@ namespace MileLio.Common.BL
 					{
 						LogHelper.LogFacturacionMessage("Iniciando carga de Vencimientos: Conexión Servidor");
 					}
-					todasSucursales.AddRange(GetVencimientosFromClienteInernal(IDCliente, TipoConexion.Server));
+					todasSucursales.AddRange(GetVencimientosFromClienteInernal(IDCliente, TipoConexion.Servidor));
 					if (esSucursalDB)
 					{
 						LogHelper.LogFacturacionMessage("Vencimientos Cargados: Servidor");
@@ -48,8 +46,8 @@ namespace MileLio.Common.BL
 				throw new BusinessException(
 					"No se pudieron cargar los vencimiento desde el Servidor." + exc.Message,
 					esSucursalDB
-						? ExceptionType.ErrorAlHacerUnaOperacionEnSucursalOnlineTools
-						: ExceptionType.InternalException);
+						? ExceptionType.ERROR
+						: ExceptionType.ERROR);
 			}
 			if (esSucursalDB)
 			{
@@ -82,7 +80,7 @@ namespace MileLio.Common.BL
 				if (diferentesImportes.Any())
 				{
 					throw new BusinessException(
-						$"Las siguientes facturas fueron pagas en otra sucursal o hay diferencias en los saldos: {diferentesImportes.Flatten(";")}{"\r\n"}. Se debe sincronizar para mostrar los saldos correctamente.".LimitMaxLength(500), ExceptionType.InvalidOperationException);
+						$"Las siguientes facturas fueron pagas en otra sucursal o hay diferencias en los saldos: {diferentesImportes.Flatten(";")}{"\r\n"}. Se debe sincronizar para mostrar los saldos correctamente.".LimitMaxLength(500), ExceptionType.ERROR);
 				}
 				var minutosATomarComoFaltaDeSincro = 25;
 
@@ -97,7 +95,7 @@ namespace MileLio.Common.BL
 					else
 					{
 						throw new BusinessException(
-							$"Las siguiente factura fué paga en otra sucursal {faltNota}{"\r\n"}. Se debe sincronizar para mostrar los saldos correctamente.".LimitMaxLength(500), ExceptionType.InvalidOperationException);
+							$"Las siguiente factura fué paga en otra sucursal {faltNota}{"\r\n"}. Se debe sincronizar para mostrar los saldos correctamente.".LimitMaxLength(500), ExceptionType.ERROR);
 					}
 				}
 
@@ -121,7 +119,7 @@ namespace MileLio.Common.BL
 				{
 					throw new BusinessException(
 						$"El recibo {aComparar2.First().fLocal.Data.SerieYNroInterno} tiene diferentes importes A CUENTA en la base Local {aComparar2.First().fLocal.Data.ImportePendiente} y el Servidor {aComparar2.First().fServer.Data.ImportePendiente}."
-						+ "\r\n. Se debe sincronizar para mostrar los saldos correctamente.", ExceptionType.InvalidOperationException);
+						+ "\r\n. Se debe sincronizar para mostrar los saldos correctamente.", ExceptionType.ERROR);
 				}
 
 				//agregamos los recidos a cuenta
@@ -142,7 +140,7 @@ namespace MileLio.Common.BL
 
 		private List<PagoFacturaSelectionData> GetVencimientosFromClienteInernal(long IDCliente, TipoConexion tipoConexion)
 		{
-			var mainServerConnectionString = tipoConexion ==TipoConexion.Server ? GetMainServerConnectionString() : null;
+			var mainServerConnectionString = tipoConexion ==TipoConexion.Servidor ? GetMainServerConnectionString() : null;
 			using (var ctx = CreateNewContext(mainServerConnectionString))
 			{
 				if (ctx.Connection.State != System.Data.ConnectionState.Open)

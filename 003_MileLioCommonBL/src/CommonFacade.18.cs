@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data.Common;
-using System.Data.Objects.DataClasses;
+using System.Data.Entity.Core.Objects.DataClasses;
 using System.Windows;
 
 using MileLio.Entities;
@@ -55,7 +55,7 @@ namespace MileLio.Common.BL
             {
               throw new BusinessException(
                 string.Format(MileLio.Commons.Properties.Messages.ConfiguracionImpresoras_TipoDocNotConfiguredForPrinting, doc.Nombre),
-                ExceptionType.User
+                ExceptionType.ERROR
               );
             }
 
@@ -75,7 +75,7 @@ namespace MileLio.Common.BL
             // uses the numbering and dates written by SaveChanges rather than stale in-memory
             // values.
             vale.AcceptChanges();
-            ctx.Refresh(System.Data.Objects.RefreshMode.StoreWins, vale);
+            ctx.Refresh(System.Data.Entity.Core.Objects.RefreshMode.StoreWins, vale);
 
             if (mapeo == null) { throw new ErrorDeProgramacionException("Mapeo de Impresora es NULL"); }
             mgr.RealPrintDocument(vale, mapeo);
@@ -174,7 +174,7 @@ namespace MileLio.Common.BL
       {
         throw new BusinessException(
           string.Format(MileLio.Commons.Properties.Messages.ConfiguracionImpresoras_TipoDocNotConfiguredForPrinting, tipoDocumento.Nombre),
-          ExceptionType.User
+          ExceptionType.ERROR
         );
       }
 
@@ -186,7 +186,7 @@ namespace MileLio.Common.BL
       {
         throw new BusinessException(
           string.Format(MileLio.Commons.Properties.Messages.BadPrinterConfiguration_MapeoNotFound, tipoDocumento.Nombre),
-          ExceptionType.Owner
+          ExceptionType.ERROR
         );
       }
 
@@ -357,7 +357,7 @@ namespace MileLio.Common.BL
             {
               throw new BusinessException(
                 string.Format(MileLio.Commons.Properties.Messages.ConfiguracionImpresoras_TipoDocNotConfiguredForPrinting, doc.Nombre),
-                ExceptionType.User
+                ExceptionType.ERROR
               );
             }
 
@@ -373,7 +373,7 @@ namespace MileLio.Common.BL
             ctx.SaveChanges();
 
             pedido.AcceptChanges();
-            ctx.Refresh(System.Data.Objects.RefreshMode.StoreWins, pedido);
+            ctx.Refresh(System.Data.Entity.Core.Objects.RefreshMode.StoreWins, pedido);
 
             if (mapeo == null) { throw new ErrorDeProgramacionException("Mapeo de Impresora es NULL"); }
             mgr.RealPrintDocument(pedido, mapeo);
@@ -435,7 +435,7 @@ namespace MileLio.Common.BL
       // touching the database.
       if (reciboSel.TipoDocumentoModo != ModoTipoDocumento.CFE)
       {
-        throw new BusinessException("El tipo de documento debe ser CFE para ser firmado", ExceptionType.User);
+        throw new BusinessException("El tipo de documento debe ser CFE para ser firmado", ExceptionType.ERROR);
       }
       using (var ctx = CreateNewContext())
       {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using MileLio.Commons.Utils;
-using MileLio.Commons.Security;
 using MileLio.Entities;
 using System.Data;
 using System.Data.Common;
@@ -11,7 +10,6 @@ using MileLio.Commons.Exceptions;
 using MileLio.Common.BL.Utils;
 using System.Threading;
 using MileLio.Commons.Interfaces;
-using MileLio.Common.Properties;
 using MileLio.Commons.Properties;
 using System.Globalization;
 using System.IO;
@@ -19,7 +17,7 @@ using System.Text.RegularExpressions;
 using System.Security.Policy;
 using System.Web.Caching;
 using MileLio.Entities.Utils;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 
 namespace MileLio.Common.BL
 {
@@ -370,13 +368,13 @@ namespace MileLio.Common.BL
                 if (format == null)
                 {
                     // The parameter exists but names a format that is not stored.
-                    throw new BusinessException(string.Format(ExceptionsMsgs.InvetarioDataImport_CodeNotFound, formatName, codParam), ExceptionType.Warning);
+                    throw new BusinessException(string.Format(ExceptionsMsgs.InvetarioDataImport_CodeNotFound, formatName, codParam), ExceptionType.WARNING);
                 }
                 return format;
             }
             else
             {
-                throw new BusinessException(string.Format(ExceptionsMsgs.ParameterNotConfigured, codParam), ExceptionType.Warning);
+                throw new BusinessException(string.Format(ExceptionsMsgs.ParameterNotConfigured, codParam), ExceptionType.WARNING);
             }
         }
 
@@ -458,7 +456,7 @@ namespace MileLio.Common.BL
             {
                 // Any failure, including the argument checks above, reaches the caller as an Error
                 // BusinessException that carries the original message.
-                throw BLExceptionHandler.HandleException(new BusinessException(ex.Message, ex, ExceptionType.Error));
+                throw BLExceptionHandler.HandleException(new BusinessException(ex.Message, ex, ExceptionType.ERROR));
             }
             finally
             {

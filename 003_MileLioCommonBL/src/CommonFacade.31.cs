@@ -85,26 +85,26 @@ namespace MileLio.Common.BL
 
 					// A null state from the signer means the document has no signature, so there
 					// is nothing to remove.
-					if (estadoCFE == null) throw new BusinessException(StringUtils.FormatString("El documento {0} no está firmado", idDocumento.ID), ExceptionType.User);
+					if (estadoCFE == null) throw new BusinessException(StringUtils.FormatString("El documento {0} no está firmado", idDocumento.ID), ExceptionType.ERROR);
 
 					// A Rechazado state from the signer skips the CFE_DATA checks and goes
 					// straight to removal.
-					if (estadoCFE != EstadoCFE.Rechazado)
+					if (estadoCFE != EstadoCFE.RECHAZADO)
 					{
 						CFEData cae = context.EmptyCFE_DATA.Where(x => x.IDDocumento == idDocumento.ID).FirstOrDefault();
 
 						// For Procesado or NoProcesado a CFE_DATA row must exist; the next block
 						// reads cae.Estado and relies on this check having thrown when it is null.
-						if (estadoCFE == EstadoCFE.Procesado || estadoCFE == EstadoCFE.NoProcesado)
+						if (estadoCFE == EstadoCFE.ACEPTADO || estadoCFE == EstadoCFE.ESPERANDO_RESULTADO)
 						{
 							if (cae == null)
-								throw new BusinessException("El comporbante está aceptado, debe levantar la firma", ExceptionType.User);
+								throw new BusinessException("El comporbante está aceptado, debe levantar la firma", ExceptionType.ERROR);
 						}
 
-						if (estadoCFE == EstadoCFE.Procesado || estadoCFE == EstadoCFE.NoProcesado)
+						if (estadoCFE == EstadoCFE.ACEPTADO || estadoCFE == EstadoCFE.ESPERANDO_RESULTADO)
 						{
-							if (cae.Estado != EstadoCFE.Rechazado)
-								throw new BusinessException("Solo puede eliminar CFE Rechazados", ExceptionType.User);
+							if (cae.Estado != EstadoCFE.RECHAZADO)
+								throw new BusinessException("Solo puede eliminar CFE Rechazados", ExceptionType.ERROR);
 						}
 
 					}

@@ -1,23 +1,7 @@
-using IniciarSesionServiceReference;
-using MileLio.Commons.AsientoHelper;
-using MileLio.Commons.AsientosCommon.ContextAsientoResolution.BL;
-using MileLio.Commons.AsientosCommon.ContextAsientoResolution.ValueProvider;
-using MileLio.Commons.BL.FacadeObjects;
-using MileLio.Commons.BL.Model.RZCommon;
-using MileLio.Commons.BL.ParamObjects;
 using MileLio.Commons.Exceptions;
-using MileLio.Commons.Managers;
-using MileLio.Commons.Managers.DepositosManagement;
-using MileLio.Commons.Managers.RZCommon;
-using MileLio.Commons.Managers.TransferenciasGuardarTransferencia;
-using MileLio.Commons.Managers.TransferenciasMgr;
-using MileLio.Commons.Managers.TransferenciasMgr.ValidadorViajesTransferencias;
 using MileLio.Commons.Utils;
-using MileLio.Commons.Utils.CommonsUtils.Comparers;
-using MileLio.Commons.Utils.Data;
 using MileLio.Common.BL.Utils;
 using MileLio.Entities;
-using MileLio.Entities.ExceptionsEntities;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -26,64 +10,23 @@ using System.Data.SqlClient;
 using System.Linq;
 using MileLioBL = MileLio.Entities;
 using ErrorDeProgramacionException = MileLio.Commons.Exceptions.ErrorDeProgramacionException;
-using MileLio.Entities.Recetas;
-using MileLio.Entities.Autorizaciones;
-using MileLio.Entities.EntitiesExtensions;
 using System.Net.Http;
 using Newtonsoft.Json;
-using MileLioModels;
-using MileLio.Commons.Managers.InformeCoordenadasGPSManager.Resources.DataContracts;
-using MileLio.Entities.Entity_DTO;
-using MileLio.Commons.Exceptions.OMS;
-using MileLio.Commons.Exceptions.WarehouseManagement;
 using System.Xml.Serialization;
-using MileLio.Entities.Facturacion.Datos_Dgi;
-using MileLio.Commons.Utils.CommonsUtils.TipoDocumentoContainers.ContenedoresReprintVersion2;
-using MileLio.Commons.Utils.CommonsUtils.TipoDocumentoContainers;
-using RZ_Facturante;
-using WSFE_Core;
-using static Facturante_Services.ServicesEntities.WebAPIFacturanteEntity;
-using MileLio.Entities.Exceptions;
-using COW = MileLio.Commons.OfertasWow;
-using System.Web.Http;
 using System.Security.Policy;
-using MileLio.Commons.AsientosCommon.JournalEntries.Model;
 using System.Transactions;
-using MileLio.Commons.Managers.Promociones.Promociones;
 using System.Data.SqlTypes;
-using MileLio.Commons.Managers.Promociones.Utils;
-using MileLio.Commons.Managers.Promociones;
-using MileLio.CommisionsEngine.CommisionsInterface;
 using Microsoft.Extensions.Logging;
-using NLog.Extensions.Logging;
-using MileLio.Commons.BL.ParamObjects.PagosParam;
-using PromocionesProvider;
-using MileLio.Commons.AsientosCommon.JournalEntries;
 using System.Security.Authentication;
-using CommisionsEngine.TypedValues;
-using MileLio.Commons.AsientosCommon.JournalEntries.Model.ModelComparer;
-using MileLio.Commons.Managers.Promociones.Utils.Promociones;
-using MileLio.Commons.DataForManagers;
 using System.Transactions.Configuration;
-using MileLio.Entities.AdditionalSearchParameters.Remitos;
-using Devexpress_Printing;
-using MileLio.Commons.PrintTemplateVariables;
 using DevExpress.XtraReports.UI;
-using DevExpress.Printing.Core;
 using System.Data.Entity.Core.Objects;
-using MileLio.Entities.DatosPromocionesSucursal;
-using MileLio.Commons.Managers.Util.DateTimeOperations;
 using Azure.Storage.Blobs;
 using System.Numerics;
 using Azure.Core;
-using MileLio.Commons.Config;
 using System.Runtime.Remoting.Messaging;
 using System.Reflection.Emit;
-using MileLio.Commons.Managers.BlobStore;
 using MileLio.Common.BL.Model;
-using MileLio.Commons.BL.ParamObjects;
-using MileLio.Entities.EntitiesExtensions;
-using Microsoft.AspNetCore.Mvc;
 
 
 namespace MileLio.Common.BL
@@ -214,7 +157,7 @@ namespace MileLio.Common.BL
 
                     // One invoice can feed at most one web order; a second link is refused before
                     // the invoice is modified.
-                    if (ctx.EmptyOrdenWebSet.Where(x => x.IDFactura == idfactura.ID).Count() > 0) throw new BusinessException("Ya existe una orden web asociada a esta factura", ExceptionType.BusinessLogic);
+                    if (ctx.EmptyOrdenWebSet.Where(x => x.IDFactura == idfactura.ID).Count() > 0) throw new BusinessException("Ya existe una orden web asociada a esta factura", ExceptionType.ERROR);
 
                     // The invoice is marked and stamped with the order number and saved first; the
                     // stored procedure then reads the saved invoice by its id.
@@ -358,7 +301,7 @@ namespace MileLio.Common.BL
                     // FirstOrDefault yields null for an unknown id, so the state check below
                     // throws instead of a business error; the order must exist.
                     var orden = ctx.GetEmptyOrdenWebSet().Where(x => x.IDOrdenWeb == idorden.ID).FirstOrDefault();
-                    if (orden.Estado == (int)OrdenWebEstado.Completado) throw new BusinessException("No se puede cancelar una orden web finalizada", ExceptionType.BusinessLogic);
+                    if (orden.Estado == (int)OrdenWebEstado.Completado) throw new BusinessException("No se puede cancelar una orden web finalizada", ExceptionType.ERROR);
                     // Only delivery notes with tEstado 0 are detached and deleted later; notes in
                     // any other state keep their link to the cancelled order.
                     var remitos = ctx.GetEmptyRemitoSet().Where(x => x.IDOrdenWeb == idorden.ID && x.tEstado == 0).ToList();

@@ -1,12 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Data.Common;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using System.Linq;
 using MileLio.Common.BL.Utils;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Utils;
-using MileLio.Commons.Utils.BarCode;
 using MileLio.Entities;
 
 namespace MileLio.Common.BL
@@ -161,7 +160,7 @@ namespace MileLio.Common.BL
                     var strRemitosNoImpreso = lstRemitos.Where(x => !x.FechaImpresion.HasValue).Take(10).Select(x => x.SerieYNroInterno);
                     if (strRemitosNoImpreso.Any() && !paraOMS)
                     {
-                        throw new BusinessException(StringUtils.FormatString("Existen Remitos No Impresos, debe imprimir estos remitos para poder realizar el Envío {0}.", strRemitosNoImpreso.Flatten(",")), ExceptionType.WarningMsg);
+                        throw new BusinessException(StringUtils.FormatString("Existen Remitos No Impresos, debe imprimir estos remitos para poder realizar el Envío {0}.", strRemitosNoImpreso.Flatten(",")), ExceptionType.WARNING);
                     }
 
                     // Runs only after the count check and the print check, so a missing or

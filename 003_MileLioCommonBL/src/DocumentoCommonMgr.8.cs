@@ -1,15 +1,13 @@
 using System.Linq;
 using System;
 using System.Collections.Generic;
-using Common.BL.ParamObjects;
+using MileLio.Common.BL.ParamObjects;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Properties;
-using MileLio.Commons.Security.ClaimProviders;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
-using MileLio.Entities.Extensions;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using MileLio.Common.BL.Model;
 using System.Data.Entity;
 using System.Linq.Expressions;
@@ -47,7 +45,7 @@ namespace MileLio.Common.BL
                 if (remito.EstadoRemito == EstadoRemito.ENTREGADA || remito.EstadoRemito == EstadoRemito.PENDIENTE || remito.EstadoRemito == EstadoRemito.PENDIENTEDEBITO)
                 {
                     object estado = new EstadoRemitoLabelConverter().Convert(remito.EstadoRemito, null, null, null);
-                    throw new BusinessException(StringUtils.FormatString(ExceptionsMsgs.AnularDocumento_EstadoInvalido, estado), ExceptionType.Information);
+                    throw new BusinessException(StringUtils.FormatString(ExceptionsMsgs.AnularDocumento_EstadoInvalido, estado), ExceptionType.INFORMATION);
                 }
             }
         }
@@ -87,7 +85,7 @@ namespace MileLio.Common.BL
                 .GetAperturaCajaActual(pos);
                 if (retAux == null)
                 {
-                    throw new BusinessException(ExceptionsMsgs.Caja_Cerrada, ExceptionType.Information);
+                    throw new BusinessException(ExceptionsMsgs.Caja_Cerrada, ExceptionType.INFORMATION);
                 }
                 // Only the ID of the current opening is kept; it is taken from Item1 of the
                 // returned tuple.
@@ -111,7 +109,7 @@ namespace MileLio.Common.BL
 
             if (existeEnFormularios.HasValue)
             {
-                throw new BusinessException(StringUtils.FormatString(Messages.AnularFormulario_DocumentoImpreso, existeEnFormularios), ExceptionType.Warning);
+                throw new BusinessException(StringUtils.FormatString(Messages.AnularFormulario_DocumentoImpreso, existeEnFormularios), ExceptionType.WARNING);
             }
 
             // Reprints are matched by series and number only, with no form filter, so a reprint on
@@ -122,7 +120,7 @@ namespace MileLio.Common.BL
 
             if (existeEnReimpresiones.HasValue)
             {
-                throw new BusinessException(StringUtils.FormatString(Messages.AnularFormulario_DocumentoReimpreso, existeEnReimpresiones), ExceptionType.Warning);
+                throw new BusinessException(StringUtils.FormatString(Messages.AnularFormulario_DocumentoReimpreso, existeEnReimpresiones), ExceptionType.WARNING);
             }
 
             var anuladosParaInterfazShopping = new List<AnulacionFormularioSelectionData>();
@@ -186,7 +184,7 @@ namespace MileLio.Common.BL
                     var mapeoImpresora = confMgr.FindMapeoImpresoraLocal(new EntityID<FormularioNumerador>(anulacion.IDFormulario.Value), new EntityID<POS>(anulacion.IDPos));
                     if (mapeoImpresora == null)
                     {
-                        throw new BusinessException(String.Format(Messages.ConfiguracionImpresoras_MapeoImpresoraNotFound, "Formulario: (" + anulacion.ID.ToString() + ")"), ExceptionType.Error);
+                        throw new BusinessException(String.Format(Messages.ConfiguracionImpresoras_MapeoImpresoraNotFound, "Formulario: (" + anulacion.ID.ToString() + ")"), ExceptionType.ERROR);
                     }
                     var tipoDoc = Context.EmptyTipoDocumentoSet.Where(x => x.IDTipoDocumento == mapeoImpresora.IDTipoDocumento).FirstOrDefault();
                     if (tipoDoc == null)
@@ -335,7 +333,7 @@ namespace MileLio.Common.BL
             if (parametroDiasFacturasVencidas == null)
             {
                 throw new BusinessException(String.Format(ExceptionsMsgs.ParameterNotConfigured, ParametrosCodes.DIAS_ACEPT_VALE_VENC),
-                    ExceptionType.Warning);
+                    ExceptionType.WARNING);
             }
 
             int diasMaxVencidos = parametroDiasFacturasVencidas.GetInt();
@@ -416,13 +414,13 @@ namespace MileLio.Common.BL
 
             //Si la factura ya esta firmada no se la puede eliminar
             if (fact.CFEData != null
-                && fact.CFEData.Estado != EstadoCFE.ParaNoFirmar)
+                && fact.CFEData.Estado != EstadoCFE.PARA_NO_FIRMAR)
             {
                 // A CFE with a state other than ParaNoFirmar blocks deletion only when a
                 // pre-printed number has already been assigned.
                 if (fact.NumeroPreImpresoFormVia1 > 0)
                 {
-                    throw new BusinessException(StringUtils.FormatString("La factura {0} ya está firmada, no es posible eliminarla. Si fue rechazada modifique el Estado de CFE", factura.ID), ExceptionType.Information);
+                    throw new BusinessException(StringUtils.FormatString("La factura {0} ya está firmada, no es posible eliminarla. Si fue rechazada modifique el Estado de CFE", factura.ID), ExceptionType.INFORMATION);
                 }
             }
 
@@ -439,15 +437,15 @@ namespace MileLio.Common.BL
 
             switch (estado)
             {
-                case EstadoCFE.CONRESULTADO:
-                case EstadoCFE.ENCOLA:
-                case EstadoCFE.ERROR:
-                    throw new BusinessException(StringUtils.FormatString("La factura {0} ya está firmada, no es posible eliminarla", factura.ID), ExceptionType.Information);
+                case EstadoCFE.ACEPTADO:
+                case EstadoCFE.ESPERANDO_RESULTADO:
+                case EstadoCFE.RECHAZADO:
+                    throw new BusinessException(StringUtils.FormatString("La factura {0} ya está firmada, no es posible eliminarla", factura.ID), ExceptionType.INFORMATION);
                 // Only NOFISCAL reaches the marking step below; every other state either throws or
                 // returns.
-                case EstadoCFE.NOFISCAL:
+                case EstadoCFE.PENDIENTE_FIRMA:
                     break;
-                case EstadoCFE.ParaNoFirmar:
+                case EstadoCFE.PARA_NO_FIRMAR:
                     //Ya esta marcada para no firmar
                     return;
                 default:
@@ -473,7 +471,7 @@ namespace MileLio.Common.BL
             {
                 if (fActura == null || !fActura.Any())
                 {
-                    throw new BusinessException(ExceptionsMsgs.EliminarFormularios_FacturaNotPrinted, ExceptionType.Information);
+                    throw new BusinessException(ExceptionsMsgs.EliminarFormularios_FacturaNotPrinted, ExceptionType.INFORMATION);
                 }
             }
 

@@ -2,16 +2,13 @@ using MileLio;
 using MileLio.Common.BL;
 using MileLio.Commons;
 using MileLio.Commons.Exceptions;
-using MileLio.Commons.Extensions;
 using MileLio.Commons.Properties;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
 using MileLio.Entities.Utils;
 using MileLio.Server.BL;
 using MileLio.Server.BL.Model;
-using MileLio.Server.BL.Model.FilterDTO;
 using MileLio.Server.BL.Model.ReportsDTO;
-using MileLio.Server.BL.Model.Util;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -26,7 +23,7 @@ namespace MileLio.Common.BL
         {
             // An open range is allowed: the check applies only when both dates are given.
             if (fechaHasta != null && fechaDesde != null && fechaHasta < fechaDesde)
-                throw new BusinessException(MileLio.Commons.Properties.ExceptionsMsgs.RangoFechas_Invalido, ExceptionType.Validation);
+                throw new BusinessException(MileLio.Commons.Properties.ExceptionsMsgs.RangoFechas_Invalido, ExceptionType.VALIDATION);
 
             // With no branches there is nothing to filter by, so an empty list is returned without
             // querying.
@@ -94,7 +91,7 @@ namespace MileLio.Common.BL
             DateTime? fechaHasta)
         {
             if (fechaHasta != null && fechaDesde != null && fechaHasta < fechaDesde)
-                throw new BusinessException(MileLio.Commons.Properties.ExceptionsMsgs.RangoFechas_Invalido, ExceptionType.Validation);
+                throw new BusinessException(MileLio.Commons.Properties.ExceptionsMsgs.RangoFechas_Invalido, ExceptionType.VALIDATION);
 
             if (idsSucursales == null || !idsSucursales.Any())
                 return new List<RptVentasPorArticulo>();

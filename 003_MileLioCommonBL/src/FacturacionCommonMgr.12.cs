@@ -6,27 +6,13 @@ using MileLio.Entities;
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Utils;
 using MileLio.Commons.Exceptions;
-using MileLio.Commons.Filtros;
-using BLManager;
 using System.Data.Entity.SqlServer;
 using MileLio.Commons;
 using MileLio.Commons.Exceptions;
 using System.Security.Cryptography;
-using CommissionsEngineTypesProject;
-using MileLio.Commons.RuleFunctions;
-using MileLio.Commons.FacturacionElectronica;
-using Commissions_DataModel;
-using Commissions_CommissionDataModel;
-using ListPrecioMgr.BL;
 using MileLio.Server.BL.Model;
 using MileLio.Server.BL.Model.ReportsDTO;
-using MileLio.Server.BL.Model.Helpers;
-using MileLio.Server.BL.Access;
 using MileLio.Server.BL;
-using MileLio.Common.BL.Integracion_Externas;
-using MileLio.Common.BL.Loyalty_Helpers;
-using RapidPOS.Connectors;
-using MileLio.Commons.Enums;
 
 #endregion
 
@@ -89,7 +75,7 @@ namespace MileLio.Common.BL
         {
             var tipoMedioPago = Context.TipoMedioPagoSet
                                        .Include(x => x.TiposMediosPagoEmpresa)
-                                       .Where(x => x.tMedioPago == (int)eTipoMedioPago.AUTOMATICO).FirstOrDefault();
+                                       .Where(x => x.tMedioPago == (int)TipoMPago.Automatico).FirstOrDefault();
 
             if (tipoMedioPago == null)
             {
@@ -105,7 +91,7 @@ namespace MileLio.Common.BL
 
             var tipoMedioPago = Context.TipoMedioPagoSet
                                        .Include(x => x.TiposMediosPagoEmpresa)
-                                       .Where(x => x.tMedioPago == (int)eTipoMedioPago.EFEC ).FirstOrDefault();
+                                       .Where(x => x.tMedioPago == (int)TipoMPago.Efectivo ).FirstOrDefault();
 
             if(tipoMedioPago == null)
             {
@@ -121,7 +107,7 @@ namespace MileLio.Common.BL
 
             var tipoMedioPago = Context.TipoMedioPagoSet
                                        .Include(x => x.TiposMediosPagoEmpresa)
-                                       .Where(x => x.tMedioPago == (int)eTipoMedioPago.TARJETA ).FirstOrDefault();
+                                       .Where(x => x.tMedioPago == (int)TipoMPago.TarjetaCredito ).FirstOrDefault();
 
             if(tipoMedioPago == null)
             {
@@ -137,7 +123,7 @@ namespace MileLio.Common.BL
 
             var tipoMedioPago = Context.TipoMedioPagoSet
                                        .Include(x => x.TiposMediosPagoEmpresa)
-                                       .Where(x => x.tMedioPago == (int)eTipoMedioPago.CHEQUE ).FirstOrDefault();
+                                       .Where(x => x.tMedioPago == (int)TipoMPago.Cheque ).FirstOrDefault();
 
             if(tipoMedioPago == null)
             {
@@ -153,7 +139,7 @@ namespace MileLio.Common.BL
 
             var tipoMedioPago = Context.TipoMedioPagoSet
                                        .Include(x => x.TiposMediosPagoEmpresa)
-                                       .Where(x => x.tMedioPago == (int)eTipoMedioPago.VALE ).FirstOrDefault();
+                                       .Where(x => x.tMedioPago == (int)TipoMPago.Vale ).FirstOrDefault();
 
             if(tipoMedioPago == null)
             {
@@ -169,7 +155,7 @@ namespace MileLio.Common.BL
 
             var tipoMedioPago = Context.TipoMedioPagoSet
                                        .Include(x => x.TiposMediosPagoEmpresa)
-                                       .Where(x => x.tMedioPago == (int)eTipoMedioPago.TARJETA_FIDELIZACION ).FirstOrDefault();
+                                       .Where(x => x.tMedioPago == (int)TipoMPago.TarjetaFidelizacion ).FirstOrDefault();
 
             if(tipoMedioPago == null)
             {
@@ -186,7 +172,7 @@ namespace MileLio.Common.BL
         public List<TipoMedioPago> GetTiposMediosPagoExternos()
         {
             //Dentro de los medios de pago hay todos los que son externos.
-            return GetAllTiposMedioPago().Where(x => x.tMedioPago == (int)eTipoMedioPago.EXTERNO).ToList();
+            return GetAllTiposMedioPago().Where(x => x.tMedioPago == (int)TipoMPago.Externo).ToList();
         }
 
         public List<TipoMedioPago> GetAllTiposMedioPago()

@@ -6,7 +6,7 @@ using MileLio.Commons.Utils;
 
 namespace MileLio.Common.BL
 {
-public class FacturacionCommonMgr : BLManager
+public partial class FacturacionCommonMgr : BLManager
 {
 	/// <summary>
 	/// Devuelve una facturas con toda la información cargada.
@@ -168,10 +168,10 @@ public class FacturacionCommonMgr : BLManager
 					case TipoMPago.Cheque:
 						Context.LoadPropertiesIfNull(mp, x => x.ChequeBanco);
 						break;
-					case TipoMPago.Crédito:
+					case TipoMPago.TarjetaCredito:
 						Context.LoadPropertiesIfNull(mp, x => x.TarjetaCreditoBanco, x => x.TarjetaCreditoPlanPagos, x => x.TarjetaCreditoPromocionFinanciera);
 						break;
-					case TipoMPago.Fidelización:
+					case TipoMPago.TarjetaFidelizacion:
 						Context.LoadPropertiesIfNull(mp, x => x.TarjetaFidFidelizacionCliente);
 						break;
 					case TipoMPago.Vale:

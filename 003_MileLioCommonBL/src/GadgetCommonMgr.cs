@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using MileLio.Commons.Exceptions;
-using MileLio.Commons.Helpers;
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
@@ -99,7 +98,7 @@ namespace MileLio.Common.BL
             }
             catch (Exception ex)
             {
-                throw new BusinessException(ResourceHelper.GetExceptionMsg("GetGadgetException"), ex, ExceptionType.Error);
+                throw new BusinessException(ResourceHelper.GetExceptionMsg("GetGadgetException"), ex, ExceptionType.ERROR);
             }
 
 

@@ -5,11 +5,10 @@ using MileLio.Commons.Utils;
 using MileLio.Commons.Exceptions;
 using System.Data;
 using MileLio.Commons.Properties;
-using MileLio.Commons.BL;
 using MileLio.Entities;
-using System.Data.Objects.DataClasses;
+using System.Data.Entity.Core.Objects.DataClasses;
 using System.Linq.Expressions;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 
 namespace MileLio.Common.BL
 {
@@ -173,7 +172,7 @@ namespace MileLio.Common.BL
            // The deleted check runs after loading so that the message can use the internal code; a
            // variant counts as disabled if it or its SKU, company product or product is deleted.
            if (skuempresa.Borrado || skuempresa.SKU.Borrado || skuempresa.ProductoEmpresa.Borrado || skuempresa.ProductoEmpresa.Producto.Borrado)
-               throw new BusinessException(String.Format(ExceptionsMsgs.ArticuloDisabled, skuempresa.CodigoInterno), ExceptionType.BusinessException);
+               throw new BusinessException(String.Format(ExceptionsMsgs.ArticuloDisabled, skuempresa.CodigoInterno), ExceptionType.ERROR);
 
            if (includeValoresProducto)
            {
