@@ -463,7 +463,7 @@ namespace MileLio.Branch.BL
             var ctx = GetContext(qHelper);
             try
             {
-                return new FacturacionMgr(ctx, CallerUser, Sucursal, Pos).UpdatePrecioWS(IDProductoEmpresa, IDListaPrecio, IDCalidad, Precio);
+                return new FacturacionMgr(ctx, CallerUser, Sucursal, Pos).UpdatePrecioWS(IDProductoEmpresa, IDCalidad, IDListaPrecio, Precio);
             }
             catch (Exception ex)
             {

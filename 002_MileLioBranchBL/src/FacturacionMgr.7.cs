@@ -293,7 +293,7 @@ namespace MileLio.Branch.BL
         {
             if (idFacturaOrigen == null) throw new ArgumentNullException("idFacturaOrigen");
 
-            MilelioWS.FacturaDTO_V1 factura = null;
+            ENTITIES.DTOs.FacturaDTO_V1 factura = null;
 
             // Any failure of the remote call is logged, mailed to support and then thrown again.
             try

@@ -19,7 +19,7 @@ using System.Transactions;
 
 namespace MileLio.Branch.BL
 {
-    public class FacturacionMgr : BranchBLManager
+    public partial class FacturacionMgr : BranchBLManager
     {
         private const int CIFRAS_REDONDEO = 2;
 

@@ -13,10 +13,10 @@ namespace MileLio.Branch.BL
 
         [DebuggerStepThrough]
         public GadgetBranchFacade(Usuario usuario, Sucursal sucursal, POS pos)
-            : base(usuario, sucursal, sucursal.Empresa, pos: pos)
+            : base(usuario, sucursal, sucursal.Empresa, false, pos: pos)
         {
-            // The ID-only facade runs in desktop mode for this user, branch and POS.
-            base.Facade = new BranchFacade(usuario.GetEntityID(), sucursal.GetEntityID(), pos.GetEntityID(), isDsktMode: true);
+            // The ID-only facade for this user, branch and POS.
+            base.Facade = new BranchFacade(usuario.GetEntityID(), sucursal.GetEntityID(), pos.GetEntityID());
         }
         
         /// <summary>

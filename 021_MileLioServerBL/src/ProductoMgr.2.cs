@@ -11,9 +11,8 @@ using MileLio.Common.BL;
 using MileLio.Common.BL.ParamObjects;
 namespace MileLio.Server.BL
 {
-	internal class ProductoMgr : ServerBLManager
+	internal partial class ProductoMgr : ServerBLManager
 	{
-		private static Lote EmptyLote;
 
 		/// <summary>
 		/// Adicional a los productos existentes en una empresa, crea las calidades de cada SKU que existenen la empresa

@@ -16,7 +16,7 @@ using System.Diagnostics;
 
 namespace MileLio.Server.BL
 {
-    internal class ProductoMgr : ServerBLManager
+    internal partial class ProductoMgr : ServerBLManager
     {
         /// <summary>
         /// Lot used as "no lot". It is recognised by Numero == Int64.MinValue and a 9999-01-01

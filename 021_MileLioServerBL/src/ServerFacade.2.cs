@@ -14,7 +14,7 @@ namespace MileLio.Server.BL
     /// what it returns. All methods except GetAllTipoMovimientoStockParaMovimientoManual open their
     /// own context.
     /// </summary>
-    public class ServerFacade : CommonFacade
+    public partial class ServerFacade : CommonFacade
     {
         public List<TipoMovimientoStock> GetAllTipoMovimientoStockParaAuditoriaHold(bool confirmacionHold)
         {
