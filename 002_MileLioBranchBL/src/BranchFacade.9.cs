@@ -16,11 +16,11 @@ using MileLio.Server.BL.Exceptions;
 using MileLio.Server.BL.Model.ReportsDTO;
 using System.Collections.Generic;
 using System;
-using System.Data.Objects.SqlClient;
+using System.Data.Entity.SqlServer;
 using System.Data.Entity.Validation;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using System.Linq.Expressions;
-using System.Data.Objects.DataClasses;
+using System.Data.Entity.Core.Objects.DataClasses;
 using System.Transactions;
 using System.Linq;
 

@@ -539,8 +539,8 @@ namespace MileLio.Branch.BL
             {
                 using (MileLioEntities context = CreateNewContext())
                 {
-                    ProductoMgr mgr = new ProductoMgr(context, this.CallerUser, this.Sucursal, this.Pos);
-                    return mgr.GetProductoByCode(code);
+                    ProductoCommonMgr mgr = new ProductoCommonMgr(context, this.CallerUser, this.Empresa, this.Sucursal);
+                    return mgr.GetProductoEmpresaByCodigo(code);
                 }
             }
             catch (Exception e)
@@ -559,8 +559,8 @@ namespace MileLio.Branch.BL
             {
                 using (MileLioEntities context = CreateNewContext())
                 {
-                    ProductoMgr mgr = new ProductoMgr(context, this.CallerUser, this.Sucursal, this.Pos);
-                    mgr.GenerarPasajeDeCalidad(idSKUEmpresaOrigen, idCalidadDestino, cantidadAPasar, fallas, idUbicacionMovimiento);
+                    Server.BL.ProductoMgr mgr = new Server.BL.ProductoMgr(context, this.CallerUser, this.Empresa, this.Sucursal);
+                    mgr.GenerarPasajeDeCalidad(idSKUEmpresaOrigen, idCalidadDestino, cantidadAPasar, fallas, idUbicacionMovimiento, null);
                     context.SaveChanges();
                 }
             }

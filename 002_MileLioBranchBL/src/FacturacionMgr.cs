@@ -10,7 +10,7 @@ using MileLio.Commons.Exceptions;
 using MileLio.Commons.Utils;
 using MileLio.Common.BL.Exceptions;
 using MileLio.Commons.Properties;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using MileLio.Commons.Enums;
 using MileLio.Common.BL.ValidacionFinanciera;
 using MileLio.Common.DTO.Mobile;

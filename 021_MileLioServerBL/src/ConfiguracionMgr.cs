@@ -1,7 +1,7 @@
 using MileLio.Entities;
 using System;
 using System.Collections.Generic;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Xml.Serialization;

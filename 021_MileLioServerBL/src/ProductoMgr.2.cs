@@ -4,7 +4,7 @@ using System.Linq;
 using MileLio.Entities;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Utils;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using System.Linq.Expressions;
 using MileLio.Commons;
 using MileLio.Common.BL;

@@ -3,7 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using System.Linq;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Properties;

@@ -12,7 +12,7 @@ using MileLio.Entities;
 using MileLio.Entities.Utils;
 using MileLio.Common.BL;
 using MileLio.Commons;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 
 namespace MileLio.Server.BL
 {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 using System.Data.Entity;
 using System.Data.Entity.SqlServer;
-using System.Data.EntityClient;
+using System.Data.Entity.Core.EntityClient;
 using System.Data;
 
 using Ent = MileLio.Entities;

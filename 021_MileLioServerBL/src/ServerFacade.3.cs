@@ -12,7 +12,7 @@ using System.Xml.Serialization;
 using MileLio.Common.BL.Utils;
 using MileLio.Common.BL.ParamObjects;
 using MileLio.Commons.Interfaces;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using DevExpress.XtraReports.UI;
 
 namespace MileLio.Server.BL

@@ -10,7 +10,7 @@ using MileLio.Commons.Util;
 using System.Data.Entity;
 using MileLio.Server.BL.Model.ReportsDTO;
 using MileLio.Common.BL.ParamObjects;
-using System.Data.Objects.DataClasses;
+using System.Data.Entity.Core.Objects.DataClasses;
 using System.Data;
 using MileLio.Server.BL.ParamObjects;
 using MileLio.Entities.Datos;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Data.EntityClient;
-using System.Data.Objects;
+using System.Data.Entity.Core.EntityClient;
+using System.Data.Entity.Core.Objects;
 using System.Linq;
 using System.Linq.Expressions;
 using MileLio.Common.BL;

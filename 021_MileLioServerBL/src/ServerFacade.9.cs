@@ -9,8 +9,8 @@ using MileLio.Entities.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.Objects;
-using System.Data.Objects.SqlClient;
+using System.Data.Entity.Core.Objects;
+using System.Data.Entity.SqlServer;
 using System.Linq;
 
 namespace MileLio.Server.BL
