@@ -3,15 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using MileLio.Entities;
 using MileLio.Commons.Exceptions;
-using MileLio.Entities.DTO.PromocionesEngine;
 using MileLio.Commons.Utils;
-using MileLio.Entities.DTO;
-using MileLio.Reports;
-using MileLio.Entities.DTO.Tickets;
-using MileLio.Entities.DTO.Documentos;
-using MileLio.AsientosCommon.Entities;
-using MileLio.AsientosCommon.Entities.Impositivos;
-using MileLio.AsientosCommon.Entities.SqlDTO;
 using MileLio.Common.BL.Utils;
 using MileLio.Common.BL.ParamObjects;
 
@@ -199,7 +191,7 @@ namespace MileLio.Common.BL
 
 
         /// <summary>
-        ///  *IMPORTANTE*  Si tipoConexion = TipoConexion.Principal entonces utiliza la cadena de conexion del servidor principal
+        ///  *IMPORTANTE*  Si tipoConexion = TipoConexion.Servidor entonces utiliza la cadena de conexion del servidor principal
         /// </summary>
         /// <param name="tipo"></param>
         /// <param name="aperturaID"></param>
@@ -217,7 +209,7 @@ namespace MileLio.Common.BL
             try
             {
                 //Indica si corresponde cambiar la cadena de conexion de la Fachada a la ubicada en la BD del Servidor Principal o no
-                var connectionStr = tipoConexion == TipoConexion.Principal ? this.GetMainServerConnectionString() : null;
+                var connectionStr = tipoConexion == TipoConexion.Servidor ? this.GetMainServerConnectionString() : null;
 
                 using (var context = CreateNewContext(connectionStr))
                 {
@@ -262,7 +254,7 @@ namespace MileLio.Common.BL
                     return new List<FacturaSelectionData>();
                 }
                 //Indica si corresponde cambiar la cadena de conexion de la Fachada a la ubicada en la BD del Servidor Principal o no
-                string connectionStr = tipoConexion == TipoConexion.Principal ? this.GetMainServerConnectionString() : null;
+                string connectionStr = tipoConexion == TipoConexion.Servidor ? this.GetMainServerConnectionString() : null;
 
                 using (var context = CreateNewContext(connectionStr))
                 {

@@ -1,20 +1,10 @@
-using Commons;
-using DevExpress.Printing;
-using DevExpress.XtraPrintingLinks;
 using DevExpress.XtraReports.UI;
 using MileLio.Common.BL.Model;
-using MileLio.Commons.Attributes;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Properties;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
-using MileLio.Entities.Reportes.Common;
-using MileLio.Reports.Documentos.Base;
-using Model;
-using Model.Entities;
-using Model.Entities.Documentos;
-using Model.Entities.Documentos.CuentaCorriente;
 using Newtonsoft.Json;
 using System;
 using System.Collections;
@@ -127,7 +117,7 @@ namespace MileLio.Common.BL
             Imprimible impresor = GetImprimible(mapeoImpresora.ImplImprimible.Value);
             if (impresor == null)
             {
-                throw new BusinessException(String.Format(Messages.ImpresionDocs_DLLNotFound, tipoDoc.Nombre, mapeoImpresora.ImplImprimible.Value), ExceptionType.Business);
+                throw new BusinessException(String.Format(Messages.ImpresionDocs_DLLNotFound, tipoDoc.Nombre, mapeoImpresora.ImplImprimible.Value), ExceptionType.ERROR);
             }
             List<Tuple<string, string>> opciones = new List<Tuple<string, string>>();
             if (!StringUtils.IsNullOrWhiteSpace(mapeoImpresora.ImprimibleOpciones))
@@ -183,7 +173,7 @@ namespace MileLio.Common.BL
             }
             else
             {
-                throw new BusinessException(string.Format(Messages.ConfiguracionImpresoras_TipoDocNotConfiguredForPrinting, documento.TipoDocumento.Nombre), ExceptionType.Business);
+                throw new BusinessException(string.Format(Messages.ConfiguracionImpresoras_TipoDocNotConfiguredForPrinting, documento.TipoDocumento.Nombre), ExceptionType.ERROR);
             }
         }
 
@@ -255,7 +245,7 @@ namespace MileLio.Common.BL
             Imprimible impresor = GetImprimible(mapeoImpresora.ImplImprimible.Value);
             if (impresor == null)
             {
-                throw new BusinessException(String.Format(Messages.ImpresionDocs_DLLNotFound, documento.TipoDocumento.Nombre, mapeoImpresora.ImplImprimible.Value), ExceptionType.Business);
+                throw new BusinessException(String.Format(Messages.ImpresionDocs_DLLNotFound, documento.TipoDocumento.Nombre, mapeoImpresora.ImplImprimible.Value), ExceptionType.ERROR);
             }
             //Opciones de la implementacion de imprimible
             if (!StringUtils.IsNullOrWhiteSpace(mapeoImpresora.ImprimibleOpciones))

@@ -3,10 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
-using System.Data.Objects;
-using System.Data.Objects.DataClasses;
+using System.Data.Entity.Core.Objects;
+using System.Data.Entity.Core.Objects.DataClasses;
 using MileLio.Entities;
-using MileLio.Entities.Bindables;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Utils;
 using MileLio.Common.BL.ParamObjects;
@@ -69,7 +68,7 @@ namespace MileLio.Common.BL
                 }
                 else
                 {
-                    throw new BusinessException(StringUtils.FormatString("Se encontrarón {0} VALES con Código {1}", valesFiltered.Count, IDValeORCodigoGift), ExceptionType.Interface);
+                    throw new BusinessException(StringUtils.FormatString("Se encontrarón {0} VALES con Código {1}", valesFiltered.Count, IDValeORCodigoGift), ExceptionType.ERROR);
                 }
             }
 

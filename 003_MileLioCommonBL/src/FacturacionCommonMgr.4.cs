@@ -2,13 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using MileLio.Commons.Const;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
 namespace MileLio.Common.BL
 {
-    public class FacturacionCommonMgr : BLManager
+    public partial class FacturacionCommonMgr : BLManager
     {
         public void AuditarArqueoCaja(EntityID<ArqueoCaja> arqueoID, EstadoAuditoria nuevoEstado, string comentarios )
         {

@@ -12,15 +12,8 @@ using MileLio.Entities;
 
 namespace MileLio.Common.BL
 {
-    public class FacturacionCommonMgr : BLManager
+    public partial class FacturacionCommonMgr : BLManager
     {
-        /// <summary>
-        /// Tipos de TipoMovimientoCaja de sistema
-        /// </summary>
-
-        public const string TipoMovimientoCaja_TRANSFERENCIA_ENTRE_CAJAS = "TRANSFER_CAJA";
-        public const string TipoMovimientoCaja_COMP_MONEDA = "COMP_MONEDA";
-        public const string TipoMovimientoCaja_COMP_MEDIO_PAGO = "COMP_MEDIO_PAGO";
 
 
         public Tuple<decimal, DateTime> GetSaldoInicialCaja(DateTime? fechaDesde, EntityID<TipoMedioPago> tipoMedioPago, EntityID<Moneda> moneda, EntityID<Sucursal> sucursal, Caja caja)
@@ -422,7 +415,7 @@ namespace MileLio.Common.BL
                         {
                             System.Windows.WindowExtensions.BreakIntoDebugger();
 
-                            var ex = new BusinessException(StringUtils.FormatString("Error en calculo de descuentos: Descuento total = {0}", factura.DescuentoTotalPorcentaje), ExceptionType.GENERIC);
+                            var ex = new BusinessException(StringUtils.FormatString("Error en calculo de descuentos: Descuento total = {0}", factura.DescuentoTotalPorcentaje), ExceptionType.ERROR);
                             MailUtils.SendMailToSupport(
                                 StringUtils.FormatString("Factura.DescuentoTotalPorcentaje > 100 en línea 868 FacturacionCommonMgr. Descuento{0} ", factura.DescuentoTotalPorcentaje) + ex.StackTrace,
                                 StringUtils.FormatString("Descuento > 100 en {0}", Sucursal.Nombre), true);

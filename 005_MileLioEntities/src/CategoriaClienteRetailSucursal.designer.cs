@@ -1,12 +1,11 @@
 namespace MileLio.Entities
 {
     using System;
-    using System.Data.Objects;
-    using System.Data.Objects.DataClasses;
+    using System.Data.Entity.Core.Objects;
+    using System.Data.Entity.Core.Objects.DataClasses;
     using System.Linq;
     using System.Collections.Generic;
     using System.Runtime.Serialization;
-    using MileLio.Entities.Objects;
     using MileLio.Commons;
     using MileLio.Commons.Exceptions;
     using MileLio.Commons.Exceptions.Validation;

@@ -1,10 +1,22 @@
 namespace MileLio.Entities
 {
-    using System.Data.Objects.DataClasses;
+    using System.Data.Entity.Core.Objects.DataClasses;
     using MileLio.Commons.Utils;
 
 
     public partial class ResumenStockActual {
+
+        /// <summary>
+        /// The summary is computed from stock movements; it has nothing to check.
+        /// </summary>
+        public void Validate()
+        {
+        }
+
+        System.Collections.Generic.List<UniqueConstraint> MileLio.Commons.Interfaces.ISTEntity.GetUniqueKeyProperties()
+        {
+            return null;
+        }
 
         /// <summary>
         /// Reference hash. Equals compares keys, so two equal instances can give different hashes;
