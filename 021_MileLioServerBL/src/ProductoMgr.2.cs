@@ -4,16 +4,15 @@ using System.Linq;
 using MileLio.Entities;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Utils;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using System.Linq.Expressions;
 using MileLio.Commons;
 using MileLio.Common.BL;
 using MileLio.Common.BL.ParamObjects;
 namespace MileLio.Server.BL
 {
-	internal class ProductoMgr : ServerBLManager
+	internal partial class ProductoMgr : ServerBLManager
 	{
-		private static Lote EmptyLote;
 
 		/// <summary>
 		/// Adicional a los productos existentes en una empresa, crea las calidades de cada SKU que existenen la empresa
