@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Runtime.Serialization;
-using PromocionesCommons;
 using MileLio.Commons.Interfaces;
 
 namespace MileLio.Entities{

@@ -12,7 +12,6 @@ using MileLio.Commons;
 using System.Data.Entity.Core.Objects.DataClasses;
 using System.Data.Entity.Core.Objects;
 using MileLio.Commons.Cache;
-using Entities.Cache;
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Validators;
 using MileLio.Commons.Utils;

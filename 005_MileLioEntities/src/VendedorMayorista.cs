@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System;
-using Commons.DAL.EntityFramework;
 using MileLio.Commons.Entities;
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Exceptions.Validation;

@@ -9,7 +9,6 @@ using MileLio.Commons.Utils;
 using MileLio.Entities.Attributes;
 using System.Diagnostics.CodeAnalysis;
 using System.Collections;
-using PromocionesCommons.Utils;
 using System.ComponentModel;
 
 namespace MileLio.Entities
