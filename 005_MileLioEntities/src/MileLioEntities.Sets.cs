@@ -69,7 +69,7 @@ namespace MileLio.Entities
             {
                 if ((_cambioTipoEmpleadoSet == null))
                 {
-                    _cambioTipoEmpleadoSet = CreateObjectSet<CambioTipoEmpleado>("CambioTipoEmpleadoSet").Include("TipoEmpleadoDesde").Include("TipoEmpleadoHasta");
+                    _cambioTipoEmpleadoSet = CreateObjectSet<CambioTipoEmpleado>("CambioTipoEmpleadoSet").Include("TipoEmpleadoDesde").Include("TipoEmpleadoHasta").Include("Sucursal");
                 }
                 return _cambioTipoEmpleadoSet;
             }
@@ -121,7 +121,7 @@ namespace MileLio.Entities
             {
                 if ((_categoriaClienteRetailSucursalSet == null))
                 {
-                    _categoriaClienteRetailSucursalSet = CreateObjectSet<CategoriaClienteRetailSucursal>("CategoriaClienteRetailSucursalSet").Include("CategoriaClienteRetail").Include("ListaPrecio");
+                    _categoriaClienteRetailSucursalSet = CreateObjectSet<CategoriaClienteRetailSucursal>("CategoriaClienteRetailSucursalSet").Include("CategoriaClienteRetail").Include("ListaPrecio").Include("Sucursal");
                     _categoriaClienteRetailSucursalSet = _categoriaClienteRetailSucursalSet.Where("it.Borrado = false");
                 }
                 return _categoriaClienteRetailSucursalSet;
@@ -174,7 +174,7 @@ namespace MileLio.Entities
             {
                 if ((_empty_clienteFinalRetailSet == null))
                 {
-                    _empty_clienteFinalRetailSet = CreateObjectSet<ClienteFinalRetail>("ClienteFinalRetailSet");
+                    _empty_clienteFinalRetailSet = CreateObjectSet<Cliente>("ClienteSet").OfType<ClienteFinalRetail>();
                 }
                 return _empty_clienteFinalRetailSet;
             }
@@ -187,7 +187,7 @@ namespace MileLio.Entities
             {
                 if ((_empty_clienteMayoristaSet == null))
                 {
-                    _empty_clienteMayoristaSet = CreateObjectSet<ClienteMayorista>("ClienteMayoristaSet");
+                    _empty_clienteMayoristaSet = CreateObjectSet<Cliente>("ClienteSet").OfType<ClienteMayorista>();
                 }
                 return _empty_clienteMayoristaSet;
             }
@@ -200,7 +200,7 @@ namespace MileLio.Entities
             {
                 if ((_clienteMayoristaSet == null))
                 {
-                    _clienteMayoristaSet = CreateObjectSet<ClienteMayorista>("ClienteMayoristaSet");
+                    _clienteMayoristaSet = CreateObjectSet<Cliente>("ClienteSet").OfType<ClienteMayorista>();
                 }
                 return _clienteMayoristaSet;
             }
@@ -213,7 +213,7 @@ namespace MileLio.Entities
             {
                 if ((_empty_clienteRetailSet == null))
                 {
-                    _empty_clienteRetailSet = CreateObjectSet<ClienteRetail>("ClienteRetailSet");
+                    _empty_clienteRetailSet = CreateObjectSet<Cliente>("ClienteSet").OfType<ClienteRetail>();
                 }
                 return _empty_clienteRetailSet;
             }
@@ -226,7 +226,7 @@ namespace MileLio.Entities
             {
                 if ((_clienteRetailSet == null))
                 {
-                    _clienteRetailSet = CreateObjectSet<ClienteRetail>("ClienteRetailSet");
+                    _clienteRetailSet = CreateObjectSet<Cliente>("ClienteSet").OfType<ClienteRetail>();
                 }
                 return _clienteRetailSet;
             }
@@ -239,7 +239,7 @@ namespace MileLio.Entities
             {
                 if ((_confContableEmpresaGenSet == null))
                 {
-                    _confContableEmpresaGenSet = CreateObjectSet<ConfContableEmpresaGen>("ConfContableEmpresaGenSet").Include("CuentaContable");
+                    _confContableEmpresaGenSet = CreateObjectSet<ConfContableEmpresaGen>("ConfContableEmpresaGenSet").Include("CuentaContable").Include("Empresa").Include("Moneda");
                 }
                 return _confContableEmpresaGenSet;
             }
@@ -252,7 +252,7 @@ namespace MileLio.Entities
             {
                 if ((_configuracionContableEmpresaSet == null))
                 {
-                    _configuracionContableEmpresaSet = CreateObjectSet<ConfiguracionContableEmpresa>("ConfiguracionContableEmpresaSet");
+                    _configuracionContableEmpresaSet = CreateObjectSet<ConfiguracionContableEmpresa>("ConfiguracionContableEmpresaSet").Include("Empresa");
                 }
                 return _configuracionContableEmpresaSet;
             }
@@ -265,7 +265,7 @@ namespace MileLio.Entities
             {
                 if ((_configuracionContableTarjetaCreditoSet == null))
                 {
-                    _configuracionContableTarjetaCreditoSet = CreateObjectSet<ConfiguracionContableTarjetaCredito>("ConfiguracionContableTarjetaCreditoSet").Include("CuentaContable").Include("TarjetaCredito");
+                    _configuracionContableTarjetaCreditoSet = CreateObjectSet<ConfiguracionContableTarjetaCredito>("ConfiguracionContableTarjetaCreditoSet").Include("CuentaContable").Include("Empresa").Include("Moneda").Include("TarjetaCredito");
                 }
                 return _configuracionContableTarjetaCreditoSet;
             }
@@ -291,7 +291,7 @@ namespace MileLio.Entities
             {
                 if ((_configuracionContableValeSet == null))
                 {
-                    _configuracionContableValeSet = CreateObjectSet<ConfiguracionContableVale>("ConfiguracionContableValeSet").Include("CuentaCobro").Include("CuentaEmision").Include("CuentaDescuentos");
+                    _configuracionContableValeSet = CreateObjectSet<ConfiguracionContableVale>("ConfiguracionContableValeSet").Include("TipoDocumento").Include("CuentaCobro").Include("CuentaEmision").Include("Empresa").Include("Moneda").Include("CuentaDescuentos");
                 }
                 return _configuracionContableValeSet;
             }
@@ -304,7 +304,7 @@ namespace MileLio.Entities
             {
                 if ((_configuracionMenuPOSSet == null))
                 {
-                    _configuracionMenuPOSSet = CreateObjectSet<ConfiguracionMenuPOS>("ConfiguracionMenuPOSSet").Include("POS");
+                    _configuracionMenuPOSSet = CreateObjectSet<ConfiguracionMenuPOS>("ConfiguracionMenuPOSSet").Include("Moneda").Include("POS").Include("TipoDocumento");
                 }
                 return _configuracionMenuPOSSet;
             }
@@ -488,7 +488,7 @@ namespace MileLio.Entities
             {
                 if ((_depositoSet == null))
                 {
-                    _depositoSet = CreateObjectSet<Deposito>("DepositoSet").Include("UbicacionDefault");
+                    _depositoSet = CreateObjectSet<Deposito>("DepositoSet").Include("Direccion").Include("Sucursal").Include("UbicacionDefault");
                     _depositoSet = _depositoSet.Where("it.Borrado = false");
                 }
                 return _depositoSet;
@@ -502,7 +502,7 @@ namespace MileLio.Entities
             {
                 if ((_depositoSet1 == null))
                 {
-                    _depositoSet1 = CreateObjectSet<Deposito>("DepositoSet").Include("UbicacionDefault");
+                    _depositoSet1 = CreateObjectSet<Deposito>("DepositoSet").Include("Direccion").Include("Sucursal").Include("UbicacionDefault");
                 }
                 return _depositoSet1;
             }
@@ -542,7 +542,7 @@ namespace MileLio.Entities
             {
                 if ((_depositoUbicacionSet == null))
                 {
-                    _depositoUbicacionSet = CreateObjectSet<DepositoUbicacion>("DepositoUbicacionSet").Include("Deposito").Include("Pasillo");
+                    _depositoUbicacionSet = CreateObjectSet<DepositoUbicacion>("DepositoUbicacionSet").Include("Deposito").Include("Estante").Include("Estanteria").Include("Pasillo");
                     _depositoUbicacionSet = _depositoUbicacionSet.Where("it.Borrado = false");
                 }
                 return _depositoUbicacionSet;
@@ -622,7 +622,7 @@ namespace MileLio.Entities
             {
                 if ((_empty_empleadoSet == null))
                 {
-                    _empty_empleadoSet = CreateObjectSet<Empleado>("EmpleadoSet");
+                    _empty_empleadoSet = CreateObjectSet<Cliente>("ClienteSet").OfType<Empleado>();
                 }
                 return _empty_empleadoSet;
             }
@@ -635,7 +635,7 @@ namespace MileLio.Entities
             {
                 if ((_empleadoSet == null))
                 {
-                    _empleadoSet = CreateObjectSet<Empleado>("EmpleadoSet").Include("TipoEmpleado").Include("Vendedor");
+                    _empleadoSet = CreateObjectSet<Cliente>("ClienteSet").OfType<Empleado>().Include("TipoEmpleado").Include("User").Include("Vendedor");
                 }
                 return _empleadoSet;
             }
@@ -726,7 +726,7 @@ namespace MileLio.Entities
             {
                 if ((_entradaSalidaSet == null))
                 {
-                    _entradaSalidaSet = CreateObjectSet<EntradaSalida>("EntradaSalidaSet").Include("TipoEmpleado");
+                    _entradaSalidaSet = CreateObjectSet<EntradaSalida>("EntradaSalidaSet").Include("Sucursal").Include("Usuario").Include("TipoEmpleado");
                 }
                 return _entradaSalidaSet;
             }
@@ -739,7 +739,7 @@ namespace MileLio.Entities
             {
                 if ((_envioVentaSet == null))
                 {
-                    _envioVentaSet = CreateObjectSet<EnvioVenta>("EnvioVentaSet");
+                    _envioVentaSet = CreateObjectSet<EnvioVenta>("EnvioVentaSet").Include("DireccionFacturacion").Include("DireccionEnvio");
                 }
                 return _envioVentaSet;
             }
@@ -778,7 +778,8 @@ namespace MileLio.Entities
             {
                 if ((_empty_facturaSet == null))
                 {
-                    _empty_facturaSet = CreateObjectSet<Factura>("FacturaSet");
+                    _empty_facturaSet = CreateObjectSet<Documento>("DocumentoSet").OfType<Factura>();
+                    _empty_facturaSet = _empty_facturaSet.Where("it.Borrado = false");
                 }
                 return _empty_facturaSet;
             }
@@ -791,7 +792,8 @@ namespace MileLio.Entities
             {
                 if ((_facturaSet == null))
                 {
-                    _facturaSet = CreateObjectSet<Factura>("FacturaSet");
+                    _facturaSet = CreateObjectSet<Documento>("DocumentoSet").OfType<Factura>().Include("Empresa").Include("ImpuestoIVA").Include("Moneda").Include("POS").Include("ProximaHoja").Include("Sucursal").Include("TipoDocumento").Include("CFEData").Include("DatosSecundarios");
+                    _facturaSet = _facturaSet.Where("it.Borrado = false");
                 }
                 return _facturaSet;
             }
@@ -804,7 +806,8 @@ namespace MileLio.Entities
             {
                 if ((_empty_facturaCompraSet == null))
                 {
-                    _empty_facturaCompraSet = CreateObjectSet<FacturaCompra>("FacturaCompraSet");
+                    _empty_facturaCompraSet = CreateObjectSet<Documento>("DocumentoSet").OfType<FacturaCompra>();
+                    _empty_facturaCompraSet = _empty_facturaCompraSet.Where("it.Borrado = false");
                 }
                 return _empty_facturaCompraSet;
             }
@@ -817,7 +820,8 @@ namespace MileLio.Entities
             {
                 if ((_facturaCompraSet == null))
                 {
-                    _facturaCompraSet = CreateObjectSet<FacturaCompra>("FacturaCompraSet");
+                    _facturaCompraSet = CreateObjectSet<Documento>("DocumentoSet").OfType<FacturaCompra>().Include("Empresa").Include("ImpuestoIVA").Include("Moneda").Include("POS").Include("ProximaHoja").Include("Sucursal").Include("TipoDocumento").Include("CFEData").Include("DatosSecundarios");
+                    _facturaCompraSet = _facturaCompraSet.Where("it.Borrado = false");
                 }
                 return _facturaCompraSet;
             }
@@ -882,7 +886,7 @@ namespace MileLio.Entities
             {
                 if ((_facturaLineaSet == null))
                 {
-                    _facturaLineaSet = CreateObjectSet<FacturaLinea>("FacturaLineaSet").Include("ImpuestoIVA");
+                    _facturaLineaSet = CreateObjectSet<FacturaLinea>("FacturaLineaSet").Include("Factura").Include("SKUEmpresa").Include("UnidadVenta").Include("ImpuestoIVA");
                 }
                 return _facturaLineaSet;
             }
@@ -974,7 +978,7 @@ namespace MileLio.Entities
             {
                 if ((_fidelizacionClienteSet == null))
                 {
-                    _fidelizacionClienteSet = CreateObjectSet<FidelizacionCliente>("FidelizacionClienteSet").Include("TarjetaFidelizacion");
+                    _fidelizacionClienteSet = CreateObjectSet<FidelizacionCliente>("FidelizacionClienteSet").Include("ClienteRetail").Include("TarjetaFidelizacion");
                     _fidelizacionClienteSet = _fidelizacionClienteSet.Where("it.Borrado = false");
                 }
                 return _fidelizacionClienteSet;
@@ -1001,7 +1005,7 @@ namespace MileLio.Entities
             {
                 if ((_formularioNumeradorSet == null))
                 {
-                    _formularioNumeradorSet = CreateObjectSet<FormularioNumerador>("FormularioNumeradorSet");
+                    _formularioNumeradorSet = CreateObjectSet<FormularioNumerador>("FormularioNumeradorSet").Include("Sucursal");
                 }
                 return _formularioNumeradorSet;
             }
@@ -1053,7 +1057,7 @@ namespace MileLio.Entities
             {
                 if ((_gadgetUsuarioSet == null))
                 {
-                    _gadgetUsuarioSet = CreateObjectSet<GadgetUsuario>("GadgetUsuarioSet").Include("GadgetWindow");
+                    _gadgetUsuarioSet = CreateObjectSet<GadgetUsuario>("GadgetUsuarioSet").Include("GadgetWindow").Include("Usuario");
                 }
                 return _gadgetUsuarioSet;
             }
@@ -1079,7 +1083,7 @@ namespace MileLio.Entities
             {
                 if ((_gadgetWindowUsuarioSet == null))
                 {
-                    _gadgetWindowUsuarioSet = CreateObjectSet<GadgetWindowUsuario>("GadgetWindowUsuarioSet").Include("ImagenMenu");
+                    _gadgetWindowUsuarioSet = CreateObjectSet<GadgetWindowUsuario>("GadgetWindowUsuarioSet").Include("ImagenMenu").Include("Usuario");
                 }
                 return _gadgetWindowUsuarioSet;
             }
@@ -1131,7 +1135,7 @@ namespace MileLio.Entities
             {
                 if ((_identificacionTarjetaBancoSet == null))
                 {
-                    _identificacionTarjetaBancoSet = CreateObjectSet<IdentificacionTarjetaBanco>("IdentificacionTarjetaBancoSet").Include("TarjetaCredito");
+                    _identificacionTarjetaBancoSet = CreateObjectSet<IdentificacionTarjetaBanco>("IdentificacionTarjetaBancoSet").Include("Banco").Include("Pais").Include("TarjetaCredito");
                 }
                 return _identificacionTarjetaBancoSet;
             }
@@ -1198,7 +1202,7 @@ namespace MileLio.Entities
             {
                 if ((_impuestoEmpresaSet == null))
                 {
-                    _impuestoEmpresaSet = CreateObjectSet<ImpuestoEmpresa>("ImpuestoEmpresaSet").Include("CuentaContable").Include("Impuesto").Include("CuentaContableCompras");
+                    _impuestoEmpresaSet = CreateObjectSet<ImpuestoEmpresa>("ImpuestoEmpresaSet").Include("CuentaContable").Include("Empresa").Include("Impuesto").Include("Moneda").Include("CuentaContableCompras");
                 }
                 return _impuestoEmpresaSet;
             }
@@ -1224,7 +1228,7 @@ namespace MileLio.Entities
             {
                 if ((_inventarioSet == null))
                 {
-                    _inventarioSet = CreateObjectSet<Inventario>("InventarioSet").Include("Deposito").Include("DepositoUbicacion").Include("UnidadGestion");
+                    _inventarioSet = CreateObjectSet<Inventario>("InventarioSet").Include("Deposito").Include("DepositoUbicacion").Include("UnidadGestion").Include("UsuarioResponsable");
                 }
                 return _inventarioSet;
             }
@@ -1264,7 +1268,7 @@ namespace MileLio.Entities
             {
                 if ((_listaPrecioSet == null))
                 {
-                    _listaPrecioSet = CreateObjectSet<ListaPrecio>("ListaPrecioSet").Include("ListaBase").Include("Temporada");
+                    _listaPrecioSet = CreateObjectSet<ListaPrecio>("ListaPrecioSet").Include("Empresa").Include("ListaBase").Include("Moneda").Include("Temporada");
                     _listaPrecioSet = _listaPrecioSet.Where("it.Borrado = false");
                 }
                 return _listaPrecioSet;
@@ -1278,7 +1282,7 @@ namespace MileLio.Entities
             {
                 if ((_listaPrecioSet1 == null))
                 {
-                    _listaPrecioSet1 = CreateObjectSet<ListaPrecio>("ListaPrecioSet").Include("ListaBase").Include("Temporada");
+                    _listaPrecioSet1 = CreateObjectSet<ListaPrecio>("ListaPrecioSet").Include("Empresa").Include("ListaBase").Include("Moneda").Include("Temporada");
                 }
                 return _listaPrecioSet1;
             }
@@ -1408,7 +1412,7 @@ namespace MileLio.Entities
             {
                 if ((_monedaCotizacionSet == null))
                 {
-                    _monedaCotizacionSet = CreateObjectSet<MonedaCotizacion>("MonedaCotizacionSet");
+                    _monedaCotizacionSet = CreateObjectSet<MonedaCotizacion>("MonedaCotizacionSet").Include("Moneda").Include("Sucursal");
                 }
                 return _monedaCotizacionSet;
             }
@@ -1460,7 +1464,7 @@ namespace MileLio.Entities
             {
                 if ((_movimientoCajaSet == null))
                 {
-                    _movimientoCajaSet = CreateObjectSet<MovimientoCaja>("MovimientoCajaSet").Include("Caja").Include("Documento").Include("TipoMovimientoCaja").Include("TipoMedioPago").Include("PlanPagos");
+                    _movimientoCajaSet = CreateObjectSet<MovimientoCaja>("MovimientoCajaSet").Include("Caja").Include("Documento").Include("Moneda").Include("TipoMovimientoCaja").Include("TipoMedioPago").Include("ArqueoApertura").Include("PlanPagos").Include("TipoDocVale").Include("FacturaMedioPago");
                 }
                 return _movimientoCajaSet;
             }
@@ -1499,7 +1503,7 @@ namespace MileLio.Entities
             {
                 if ((_movimientoStockSet == null))
                 {
-                    _movimientoStockSet = CreateObjectSet<MovimientoStock>("MovimientoStockSet").Include("Carton").Include("Ubicacion").Include("Documento").Include("TipoMovimiento");
+                    _movimientoStockSet = CreateObjectSet<MovimientoStock>("MovimientoStockSet").Include("Carton").Include("Ubicacion").Include("Documento").Include("RemitoLinea").Include("SKUEmpresa").Include("TipoMovimiento").Include("Usuario").Include("OrdenEntregaParcial");
                 }
                 return _movimientoStockSet;
             }
@@ -1682,7 +1686,7 @@ namespace MileLio.Entities
             {
                 if ((_permisoSeguridadSet == null))
                 {
-                    _permisoSeguridadSet = CreateObjectSet<PermisoSeguridad>("PermisoSeguridadSet").Include("UnidadGestion").Include("Rol");
+                    _permisoSeguridadSet = CreateObjectSet<PermisoSeguridad>("PermisoSeguridadSet").Include("UnidadGestion").Include("Rol").Include("Usuario");
                 }
                 return _permisoSeguridadSet;
             }
@@ -1709,7 +1713,7 @@ namespace MileLio.Entities
             {
                 if ((_planPagosSet == null))
                 {
-                    _planPagosSet = CreateObjectSet<PlanPagos>("PlanPagosSet").Include("ImpuestoIvaInteres").Include("TarjetaCredito");
+                    _planPagosSet = CreateObjectSet<PlanPagos>("PlanPagosSet").Include("Empresa").Include("ImpuestoIvaInteres").Include("TarjetaCredito");
                     _planPagosSet = _planPagosSet.Where("it.Borrado = false");
                 }
                 return _planPagosSet;
@@ -1762,7 +1766,7 @@ namespace MileLio.Entities
             {
                 if ((_pOSSet == null))
                 {
-                    _pOSSet = CreateObjectSet<POS>("POSSet").Include("CajaAcumula").Include("ImpresoraFacturas").Include("ImpresoraRemitos").Include("ImagenFondo");
+                    _pOSSet = CreateObjectSet<POS>("POSSet").Include("CajaAcumula").Include("ImpresoraFacturas").Include("ImpresoraRemitos").Include("MonedaFacturacionDefault").Include("Sucursal").Include("TipoDocumentoFacturacionDefault").Include("ImagenFondo");
                 }
                 return _pOSSet;
             }
@@ -1775,7 +1779,7 @@ namespace MileLio.Entities
             {
                 if ((_precioCompetenciaSet == null))
                 {
-                    _precioCompetenciaSet = CreateObjectSet<PrecioCompetencia>("PrecioCompetenciaSet").Include("ProductoEmpresa");
+                    _precioCompetenciaSet = CreateObjectSet<PrecioCompetencia>("PrecioCompetenciaSet").Include("Moneda").Include("SKUEmpresa").Include("ProductoEmpresa");
                 }
                 return _precioCompetenciaSet;
             }
@@ -1801,7 +1805,7 @@ namespace MileLio.Entities
             {
                 if ((_precioProveedorSet == null))
                 {
-                    _precioProveedorSet = CreateObjectSet<PrecioProveedor>("PrecioProveedorSet").Include("ProductoEmpresa").Include("Proveedor");
+                    _precioProveedorSet = CreateObjectSet<PrecioProveedor>("PrecioProveedorSet").Include("Moneda").Include("ProductoEmpresa").Include("Proveedor").Include("SKUEmpresa");
                 }
                 return _precioProveedorSet;
             }
@@ -1893,7 +1897,7 @@ namespace MileLio.Entities
             {
                 if ((_productoEmpresaSet == null))
                 {
-                    _productoEmpresaSet = CreateObjectSet<ProductoEmpresa>("ProductoEmpresaSet").Include("CuentaContableVentas").Include("CuentaContableStock").Include("Impuesto").Include("Costo").Include("Proveedor").Include("CuentaContableDtoVentas").Include("ImpuestoInterno");
+                    _productoEmpresaSet = CreateObjectSet<ProductoEmpresa>("ProductoEmpresaSet").Include("CuentaContableVentas").Include("CuentaContableStock").Include("Empresa").Include("Impuesto").Include("Producto").Include("Costo").Include("Proveedor").Include("CuentaContableDtoVentas").Include("ImpuestoInterno");
                     _productoEmpresaSet = _productoEmpresaSet.Where("it.Borrado = false");
                 }
                 return _productoEmpresaSet;
@@ -1907,7 +1911,7 @@ namespace MileLio.Entities
             {
                 if ((_productoEmpresaSet1 == null))
                 {
-                    _productoEmpresaSet1 = CreateObjectSet<ProductoEmpresa>("ProductoEmpresaSet").Include("CuentaContableVentas").Include("CuentaContableStock").Include("Impuesto").Include("Costo").Include("Proveedor").Include("CuentaContableDtoVentas").Include("ImpuestoInterno");
+                    _productoEmpresaSet1 = CreateObjectSet<ProductoEmpresa>("ProductoEmpresaSet").Include("CuentaContableVentas").Include("CuentaContableStock").Include("Empresa").Include("Impuesto").Include("Producto").Include("Costo").Include("Proveedor").Include("CuentaContableDtoVentas").Include("ImpuestoInterno");
                 }
                 return _productoEmpresaSet1;
             }
@@ -1933,7 +1937,7 @@ namespace MileLio.Entities
             {
                 if ((_productoImagenesSet == null))
                 {
-                    _productoImagenesSet = CreateObjectSet<ProductoImagen>("ProductoImagenesSet").Include("Imagen").Include("CategoriaVariante");
+                    _productoImagenesSet = CreateObjectSet<ProductoImagen>("ProductoImagenesSet").Include("Imagen").Include("Producto").Include("CategoriaVariante");
                 }
                 return _productoImagenesSet;
             }
@@ -2025,7 +2029,7 @@ namespace MileLio.Entities
             {
                 if ((_promocionFinancieraSet == null))
                 {
-                    _promocionFinancieraSet = CreateObjectSet<PromocionFinanciera>("PromocionFinancieraSet").Include("PlanPagos");
+                    _promocionFinancieraSet = CreateObjectSet<PromocionFinanciera>("PromocionFinancieraSet").Include("Banco").Include("PlanPagos");
                     _promocionFinancieraSet = _promocionFinancieraSet.Where("it.Borrado = false");
                 }
                 return _promocionFinancieraSet;
@@ -2066,7 +2070,7 @@ namespace MileLio.Entities
             {
                 if ((_proveedorSet == null))
                 {
-                    _proveedorSet = CreateObjectSet<Proveedor>("ProveedorSet");
+                    _proveedorSet = CreateObjectSet<Proveedor>("ProveedorSet").Include("DatosEmpresa").Include("Empresa");
                     _proveedorSet = _proveedorSet.Where("it.Borrado = false");
                 }
                 return _proveedorSet;
@@ -2120,7 +2124,7 @@ namespace MileLio.Entities
             {
                 if ((_reciboSet == null))
                 {
-                    _reciboSet = CreateObjectSet<Documento>("DocumentoSet").OfType<Recibo>().Include("Proveedor").Include("ImpuestoIVA").Include("POS").Include("ProximaHoja").Include("CFEData").Include("DatosSecundarios");
+                    _reciboSet = CreateObjectSet<Documento>("DocumentoSet").OfType<Recibo>().Include("ArqueoApertura").Include("Cliente").Include("UsuarioCobrador").Include("Proveedor").Include("Empresa").Include("ImpuestoIVA").Include("Moneda").Include("POS").Include("ProximaHoja").Include("Sucursal").Include("TipoDocumento").Include("CFEData").Include("DatosSecundarios");
                     _reciboSet = _reciboSet.Where("it.Borrado = false");
                 }
                 return _reciboSet;
@@ -2160,7 +2164,8 @@ namespace MileLio.Entities
             {
                 if ((_empty_remitoSet == null))
                 {
-                    _empty_remitoSet = CreateObjectSet<Remito>("RemitoSet");
+                    _empty_remitoSet = CreateObjectSet<Documento>("DocumentoSet").OfType<Remito>();
+                    _empty_remitoSet = _empty_remitoSet.Where("it.Borrado = false");
                 }
                 return _empty_remitoSet;
             }
@@ -2238,7 +2243,7 @@ namespace MileLio.Entities
             {
                 if ((_saldosCalculadosSet == null))
                 {
-                    _saldosCalculadosSet = CreateObjectSet<SaldosCalculado>("SaldosCalculadosSet");
+                    _saldosCalculadosSet = CreateObjectSet<SaldosCalculado>("SaldosCalculadosSet").Include("Cliente").Include("Empresa").Include("Moneda");
                 }
                 return _saldosCalculadosSet;
             }
@@ -2251,7 +2256,7 @@ namespace MileLio.Entities
             {
                 if ((_sistemaExternoSet == null))
                 {
-                    _sistemaExternoSet = CreateObjectSet<SistemaExterno>("SistemaExternoSet").Include("Imagen");
+                    _sistemaExternoSet = CreateObjectSet<SistemaExterno>("SistemaExternoSet").Include("Empresa").Include("Imagen");
                 }
                 return _sistemaExternoSet;
             }
@@ -2278,7 +2283,7 @@ namespace MileLio.Entities
             {
                 if ((_sKUSet == null))
                 {
-                    _sKUSet = CreateObjectSet<SKU>("SKUSet").Include("Talle").Include("Temporada");
+                    _sKUSet = CreateObjectSet<SKU>("SKUSet").Include("Producto").Include("Talle").Include("Temporada");
                     _sKUSet = _sKUSet.Where("it.Borrado = false");
                 }
                 return _sKUSet;
@@ -2422,7 +2427,7 @@ namespace MileLio.Entities
             {
                 if ((_stockSucursalLimiteSet == null))
                 {
-                    _stockSucursalLimiteSet = CreateObjectSet<StockSucursalLimite>("StockSucursalLimiteSet").Include("Deposito");
+                    _stockSucursalLimiteSet = CreateObjectSet<StockSucursalLimite>("StockSucursalLimiteSet").Include("Deposito").Include("SucursalDestino").Include("SucursalOrigen");
                 }
                 return _stockSucursalLimiteSet;
             }
@@ -2487,7 +2492,7 @@ namespace MileLio.Entities
             {
                 if ((_sucursalEmpleadosFijosSet == null))
                 {
-                    _sucursalEmpleadosFijosSet = CreateObjectSet<SucursalEmpleadosFijos>("SucursalEmpleadosFijosSet").Include("Empleado").Include("TipoEmpleado");
+                    _sucursalEmpleadosFijosSet = CreateObjectSet<SucursalEmpleadosFijos>("SucursalEmpleadosFijosSet").Include("Empleado").Include("Sucursal").Include("TipoEmpleado");
                 }
                 return _sucursalEmpleadosFijosSet;
             }
@@ -2500,7 +2505,7 @@ namespace MileLio.Entities
             {
                 if ((_sucursalEmpleadosVarSet == null))
                 {
-                    _sucursalEmpleadosVarSet = CreateObjectSet<SucursalEmpleadosVar>("SucursalEmpleadosVarSet").Include("Empleado").Include("TipoEmpleado");
+                    _sucursalEmpleadosVarSet = CreateObjectSet<SucursalEmpleadosVar>("SucursalEmpleadosVarSet").Include("Empleado").Include("Sucursal").Include("TipoEmpleado");
                 }
                 return _sucursalEmpleadosVarSet;
             }
@@ -2832,7 +2837,7 @@ namespace MileLio.Entities
             {
                 if ((_tipoMedioPagoEmpresaSet == null))
                 {
-                    _tipoMedioPagoEmpresaSet = CreateObjectSet<TipoMedioPagoEmpresa>("TipoMedioPagoEmpresaSet").Include("CuentaContable").Include("TipoMedioPago");
+                    _tipoMedioPagoEmpresaSet = CreateObjectSet<TipoMedioPagoEmpresa>("TipoMedioPagoEmpresaSet").Include("CuentaContable").Include("Empresa").Include("Moneda").Include("TipoMedioPago");
                 }
                 return _tipoMedioPagoEmpresaSet;
             }
@@ -2859,7 +2864,7 @@ namespace MileLio.Entities
             {
                 if ((_tipoMovimientoCajaSet1 == null))
                 {
-                    _tipoMovimientoCajaSet1 = CreateObjectSet<TipoMovimientoCaja>("TipoMovimientoCajaSet").Include("RolAutoriza");
+                    _tipoMovimientoCajaSet1 = CreateObjectSet<TipoMovimientoCaja>("TipoMovimientoCajaSet").Include("RolAutoriza").Include("UsuarioAutoriza");
                 }
                 return _tipoMovimientoCajaSet1;
             }
@@ -2885,7 +2890,7 @@ namespace MileLio.Entities
             {
                 if ((_tipoMovimientoCajaEmpresaSet == null))
                 {
-                    _tipoMovimientoCajaEmpresaSet = CreateObjectSet<TipoMovimientoCajaEmpresa>("TipoMovimientoCajaEmpresaSet").Include("CuentaContable").Include("TipoMovimientoCaja");
+                    _tipoMovimientoCajaEmpresaSet = CreateObjectSet<TipoMovimientoCajaEmpresa>("TipoMovimientoCajaEmpresaSet").Include("CuentaContable").Include("Empresa").Include("Moneda").Include("TipoMovimientoCaja");
                 }
                 return _tipoMovimientoCajaEmpresaSet;
             }
@@ -2965,7 +2970,7 @@ namespace MileLio.Entities
             {
                 if ((_unidadGestionSet == null))
                 {
-                    _unidadGestionSet = CreateObjectSet<UnidadGestion>("UnidadGestionSet").Include("UnidadGestionPadre").Include("ImpuestoDefault");
+                    _unidadGestionSet = CreateObjectSet<UnidadGestion>("UnidadGestionSet").Include("TipoProductoDefault").Include("UnidadMedidaDefault").Include("UnidadGestionPadre").Include("ImpuestoDefault");
                 }
                 return _unidadGestionSet;
             }
@@ -3111,7 +3116,7 @@ namespace MileLio.Entities
             {
                 if ((_variableNegocioSet == null))
                 {
-                    _variableNegocioSet = CreateObjectSet<VariableNegocio>("VariableNegocioSet");
+                    _variableNegocioSet = CreateObjectSet<VariableNegocio>("VariableNegocioSet").Include("Empresa");
                     _variableNegocioSet = _variableNegocioSet.Where("it.Borrado = false");
                 }
                 return _variableNegocioSet;
