@@ -469,7 +469,7 @@ namespace MileLio.Branch.BL
             {
                 // With BD_CENTRAL, the context connects to the main server. Any other value passes
                 // null, which gives CreateNewContext's default connection.
-                var connectionString = tipoConexion == TipoConexion.BD_CENTRAL ? GetMainServerConnectionString() : null;
+                var connectionString = tipoConexion == TipoConexion.Servidor ? GetMainServerConnectionString() : null;
                 using (var context = CreateNewContext(connectionString))
                 {
                     if (context.Connection.State != System.Data.ConnectionState.Open)

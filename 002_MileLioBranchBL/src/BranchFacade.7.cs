@@ -568,7 +568,7 @@ namespace MileLio.Branch.BL
 			{
 				// When working at the POS, the receipt is written straight to the main server.
 				// Otherwise the default context is used.
-				string mainServerConnStr = tipoConexion == TipoConexion.EnPOS ? GetMainServerConnectionString() : null;
+				string mainServerConnStr = tipoConexion == TipoConexion.Servidor ? GetMainServerConnectionString() : null;
 
 				using (var ctx = CreateNewContext(mainServerConnStr))
 				{
@@ -614,7 +614,7 @@ namespace MileLio.Branch.BL
 
 				// After a successful write to the main server, the time of that last server
 				// movement is recorded in the local configuration.
-				if (tipoConexion == TipoConexion.EnPOS && mainServerConnStr != null)
+				if (tipoConexion == TipoConexion.Servidor && mainServerConnStr != null)
 				{
 					using (var ctx = CreateNewContext())
 					{
@@ -635,7 +635,7 @@ namespace MileLio.Branch.BL
 		{
 			try
 			{
-				string mainServerConnStr = tipoConexion == TipoConexion.EnPOS ? GetMainServerConnectionString() : null;
+				string mainServerConnStr = tipoConexion == TipoConexion.Servidor ? GetMainServerConnectionString() : null;
 
 				using (var ctx = CreateNewContext(mainServerConnStr))
 				{

@@ -35,7 +35,7 @@ namespace MileLio.Branch.BL
         internal ConfiguracionMenuPOS GetTipoDocumentoDefaultForFacturacion()
         {
             var tipoDoc = Context.ConfiguracionMenuPOSSet
-                .Where(tdu => tdu.POS.IDPOS == Pos.IDPOS && tdu.TipoDocumento.tTipo == (int)TipoDoc.Factura
+                .Where(tdu => tdu.POS.IDPOS == Pos.IDPOS && tdu.TipoDocumento.tTipo == (int)TipoDoc.FACTURA
                 && tdu.TipoDocumento.IDTipoDocumento == Pos.TipoDocumentoFacturacionDefault.IDTipoDocumento
                 && tdu.Moneda.IDMoneda == Pos.MonedaFacturacionDefault.IDMoneda)
                 .FirstOrDefault();
@@ -46,7 +46,7 @@ namespace MileLio.Branch.BL
             // the POS default.
             var list =
                 Context.ConfiguracionMenuPOSSet
-                    .Where(tdu => tdu.POS.IDPOS == Pos.IDPOS && tdu.TipoDocumento.tTipo == (int)TipoDoc.Factura)
+                    .Where(tdu => tdu.POS.IDPOS == Pos.IDPOS && tdu.TipoDocumento.tTipo == (int)TipoDoc.FACTURA)
                     .ToList();
 
             var tiposDocContado = list.Where(x => x.TipoDocumento.EsContado).FirstOrDefault();

@@ -462,7 +462,7 @@ namespace MileLio.Branch.BL
                 ChequeEmitido chequeEnCartera = Context.ChequeEmitidoSet.Where(x => x.IDBanco == mpago.ChequeIDBanco && x.Numero == numero).FirstOrDefault();
                 if (chequeEnCartera != null)
                 {
-                    chequeEnCartera.Estado = EstadoChequeEmitido.Depositado;
+                    chequeEnCartera.Estado = EstadoChequeEmitido.DEPOSITADO;
                     Context.ApplyChanges(chequeEnCartera);
                 }
             }

@@ -23,7 +23,7 @@ namespace MileLio.Branch.BL
         {
             if (arqueo == null)
             {
-                arqueo = CreateNewArqueoCaja(TipoArqueo.Cierre);
+                arqueo = CreateNewArqueoCaja(TipoArqueo.CIERRE_CAJA);
             }
             else
             {

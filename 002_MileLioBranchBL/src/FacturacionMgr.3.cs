@@ -179,7 +179,7 @@ namespace MileLio.Branch.BL
                     {
                         throw new ErrorDeProgramacionException("El Valor arqueo del comprobante se debió haber creado antes");
                     }
-                    if (mov.Signo == Signo.INGRESO)
+                    if (mov.Signo == Signo.POSITIVO)
                     {
                         valor.MontoTeorico += mov.Monto;
                     }
@@ -230,7 +230,7 @@ namespace MileLio.Branch.BL
                 {
                     // Non-manual movements add for income and subtract for outflow. For example,
                     // 100 in and 30 out change the line by +70.
-                    valor.MontoTeorico += mov.Monto * (mov.Signo == Signo.EGRESO ? -1 : 1);
+                    valor.MontoTeorico += mov.Monto * (mov.Signo == Signo.NEGATIVO ? -1 : 1);
                 }
             }
             foreach (var valor in arqueo.Valores)

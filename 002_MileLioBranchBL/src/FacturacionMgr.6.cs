@@ -151,7 +151,7 @@ namespace MileLio.Branch.BL
                     // The entry or exit type depends on document kind, the return flag and the
                     // sign of the quantity. A positive line on a normal invoice is an exit, on a
                     // credit note an entry, and the return flag inverts both.
-                    if (tipoDocFactura.Tipo == TipoDoc.Factura)
+                    if (tipoDocFactura.Tipo == TipoDoc.FACTURA)
                     {
                         if (tipoDocFactura.EsDevolucion)
                         {
@@ -168,7 +168,7 @@ namespace MileLio.Branch.BL
                                     : tipoDocFactura.IDTipoMovimientoStockEntrada.Value;
                         }
                     }
-                    else if (tipoDocFactura.Tipo == TipoDoc.NotaDeCredito)
+                    else if (tipoDocFactura.Tipo == TipoDoc.FACTURA)
                     {
                         if (tipoDocFactura.EsDevolucion)
                         {

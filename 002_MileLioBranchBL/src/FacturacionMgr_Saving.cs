@@ -42,13 +42,13 @@ namespace MileLio.Branch.BL
 
             // Outside a partial count, any non-Movimiento value off by more than 0.1 rejects the
             // whole count; smaller gaps such as 0.05 pass and are still booked below.
-            if (arqueo.TipoArqueo != TipoArqueo.Parcial)
+            if (arqueo.TipoArqueo != TipoArqueo.VISTO)
                 if (arqueo.Valores.Any(x => x.TipoValorArqueo != TipoValorArqueo.Movimiento && Math.Abs(x.MontoReal - x.MontoTeorico) > 0.1M))
                     throw new ErrorDeProgramacionException("No se puede guardar un arqueo con diferencias en los comprobantes");
 
             // Cheques are checked like document values: a cheque movement off by more than 0.1
             // stops an opening or closing.
-            if (arqueo.TipoArqueo != TipoArqueo.Parcial)
+            if (arqueo.TipoArqueo != TipoArqueo.VISTO)
                 if (arqueo.Valores.Any(x => x.TipoValorArqueo == TipoValorArqueo.Movimiento && x.TipoMedioPago.TipoMPago == TipoMPago.Cheque && Math.Abs(x.MontoReal - x.MontoTeorico) > 0.1M))
                     throw new ErrorDeProgramacionException("No se puede guardar un arqueo con diferencias en los comprobantes");
 
@@ -65,9 +65,9 @@ namespace MileLio.Branch.BL
             // The open or closed state comes from the last count of this POS's till, so opening
             // twice or closing an already closed till is refused.
             bool lastArqueoWasApertura = this.IsCajaDelPOSAbierta();
-            if (lastArqueoWasApertura && arqueo.TipoArqueo == TipoArqueo.Apertura)
+            if (lastArqueoWasApertura && arqueo.TipoArqueo == TipoArqueo.APERTURA_CAJA)
                 throw new BusinessException(Messages.ArqueoCaja_CajaAlreadyAbierta);
-            if (!lastArqueoWasApertura && arqueo.TipoArqueo == TipoArqueo.Cierre)
+            if (!lastArqueoWasApertura && arqueo.TipoArqueo == TipoArqueo.CIERRE_CAJA)
                 throw new BusinessException(Messages.ArqueoCaja_CajaAlreadyCerrada);
             #endregion
 
@@ -88,7 +88,7 @@ namespace MileLio.Branch.BL
             // as the count's difference.
             decimal sumaRemesas = 0;
             // A closing always starts unaudited, whatever the caller sent.
-            if (arqueo.TipoArqueo == TipoArqueo.Cierre)
+            if (arqueo.TipoArqueo == TipoArqueo.CIERRE_CAJA)
                 arqueo.EstadoAuditoria = EstadoAuditoria.NoAuditado;
 
             ArqueoCaja arqueoDB = new ArqueoCaja
@@ -107,7 +107,7 @@ namespace MileLio.Branch.BL
             // A closing gets the next internal number of the Cierre Z document type for this
             // branch; the printed form number is taken only when this POS has a local printer
             // mapping.
-            if (arqueo.TipoArqueo == TipoArqueo.Cierre)
+            if (arqueo.TipoArqueo == TipoArqueo.CIERRE_CAJA)
             {
                 DocumentoCommonMgr docMgr = new DocumentoCommonMgr(this.Context, this.CallerUser, this.Empresa, this.Sucursal);
                 ConfiguracionCommonMgr confMgr = new ConfiguracionCommonMgr(this.Context, this.CallerUser, this.Empresa, this.Sucursal);
@@ -156,7 +156,7 @@ namespace MileLio.Branch.BL
                 if (vc.MontoTeorico != vc.MontoReal)
                 {
                     sumaRemesas += productoMgr.ConvertPrecio(vc.MontoReal - vc.MontoTeorico, new EntityID<Moneda>(vc.Moneda.ID), IDsHelper.GetEntityID<Moneda>(this.Empresa.Moneda), false);
-                    if (arqueo.TipoArqueo == TipoArqueo.Apertura || arqueo.TipoArqueo == TipoArqueo.Cierre)
+                    if (arqueo.TipoArqueo == TipoArqueo.APERTURA_CAJA || arqueo.TipoArqueo == TipoArqueo.CIERRE_CAJA)
                     {
                         // Monto is signed real minus expected, e.g. counted 95 against expected
                         // 100 books -5 in the value's own currency.
@@ -170,10 +170,10 @@ namespace MileLio.Branch.BL
                             IDTipoMovimientoCaja = tipoAjuste.ID,
                             IDPlanPagos = vc.GetIdPlanPagos(),
                             Monto = vc.MontoReal - vc.MontoTeorico,
-                            ArqueoApertura = arqueo.TipoArqueo == TipoArqueo.Apertura ? arqueoDB : null,
+                            ArqueoApertura = arqueo.TipoArqueo == TipoArqueo.APERTURA_CAJA ? arqueoDB : null,
                             IDTipoDocVale = vc.IDTipoDocVale
                         };
-                        CreateMovimientoCaja(mov, arqueo.TipoArqueo == TipoArqueo.Apertura, false);
+                        CreateMovimientoCaja(mov, arqueo.TipoArqueo == TipoArqueo.APERTURA_CAJA, false);
                     }
                 }
             }
@@ -248,7 +248,7 @@ namespace MileLio.Branch.BL
                     arqueo.Comentarios += Environment.NewLine + "Transacciones Confirmadas no Facturadas: " + borradasConfirmadas;
             }
 
-            if (arqueo.TipoArqueo == TipoArqueo.Cierre)
+            if (arqueo.TipoArqueo == TipoArqueo.CIERRE_CAJA)
             {
                 // Closing totals cover only sales of the opening this closing ends.
                 arqueoDB.TotalVentasML = CalculateTotalVentasML(arqueo.AperturaCaja.ID);
@@ -284,7 +284,7 @@ namespace MileLio.Branch.BL
             {
                 // Groups with a positive cash movement sign are negated, e.g. 100 with Positivo
                 // adds -100 and 40 with any other sign adds 40.
-                var vtaML = vta.Total * (vta.Signo == Signo.Positivo ? -1 : 1);
+                var vtaML = vta.Total * (vta.Signo == Signo.POSITIVO ? -1 : 1);
                 totalVtas += productoMgr.ConvertPrecio(vtaML, vta.Moneda.ID(), this.Empresa.Moneda.ID(), false, sucursalIDOfrigen: this.Sucursal.ID);
             }
 

@@ -69,7 +69,7 @@ namespace MileLio.Common.BL
 
                 //Si el tipo de asiento es unico no cargo en remesas el ingreso.
                 if (generarUnicoAsientoPorCierre == TipoAsientoGenerar.AsientoUnico
-                    && mov.TipoMovimientoCaja.Signo == Signo.Ingreso
+                    && mov.TipoMovimientoCaja.Signo == Signo.POSITIVO
                     && mov.TipoMovimientoCaja.Codigo != "DIF_CAJA")
                     continue;
 
@@ -365,11 +365,11 @@ namespace MileLio.Common.BL
 
                 // Mayorista takes priority over employee, and anything else is retail.
                 if (clientesMayoristasRecibos.TryGetValue(recibo.IDCliente, out cliMay)) {
-                    tipoCCB = TipoCuentaContableGeneral.MAYORISTAS;
+                    tipoCCB = TipoCuentaContableGeneral.DEUDORES_VARIOS_MAYORISTA;
                 } else if (empleadosRecibos.TryGetValue(recibo.IDCliente, out emp)) {
-                    tipoCCB = TipoCuentaContableGeneral.EMPLEADOS;
+                    tipoCCB = TipoCuentaContableGeneral.DEUDORES_VARIOS_EMPLEADOS;
                 } else {
-                    tipoCCB = TipoCuentaContableGeneral.RETAIL;
+                    tipoCCB = TipoCuentaContableGeneral.DEUDORES_VARIOS_RETAIL;
                 }
 
                 lineaAsientoCcFisica = new AsientoContableLN();

@@ -23,21 +23,21 @@ namespace MileLio.Common.BL
             {
                 switch (tipoCuenta)
                 {
-                    case TipoCuentaContableGeneral.RedondeosIvaDebe:
+                    case TipoCuentaContableGeneral.REDONDEOS:
                         throw new BusinessException(StringUtils.FormatString("No se definió la cuenta contable de REDONDEOS para la moneda {0}", moneda.Nombre));
-					case TipoCuentaContableGeneral.RedondeosIvaHaber:
+					case TipoCuentaContableGeneral.RECARGOS:
 						throw new BusinessException(StringUtils.FormatString("No se definió la cuenta contable de RECARGOS para la moneda {0}", moneda.Nombre));
-					case TipoCuentaContableGeneral.DeudoresVarios_Empleados:
+					case TipoCuentaContableGeneral.DEUDORES_VARIOS_EMPLEADOS:
                         throw new BusinessException(StringUtils.FormatString("No se definió la cuenta contable de DEUDORES_VARIOS_EMPLEADOS para la moneda {0}", moneda.Nombre));
-                    case TipoCuentaContableGeneral.DeudoresVarios_Mayorista:
+                    case TipoCuentaContableGeneral.DEUDORES_VARIOS_MAYORISTA:
                         throw new BusinessException(StringUtils.FormatString("No se definió la cuenta contable de DEUDORES_VARIOS_MAYORISTA para la moneda {0}", moneda.Nombre));
-                    case TipoCuentaContableGeneral.DeudoresVarios_Retail:
+                    case TipoCuentaContableGeneral.DEUDORES_VARIOS_RETAIL:
                         throw new BusinessException(StringUtils.FormatString("No se definió la cuenta contable de DEUDORES_VARIOS_RETAIL para la moneda {0}", moneda.Nombre));
-                    case TipoCuentaContableGeneral.Diferencia_Cambio_Ganada:
+                    case TipoCuentaContableGeneral.DIF_CAMBIO_GANADA:
                         throw new BusinessException(StringUtils.FormatString("No se definió la cuenta contable de DIF_CAMBIO_GANADA para la moneda {0}", moneda.Nombre));
-                    case TipoCuentaContableGeneral.Diferencia_Cambio_Perdida:
+                    case TipoCuentaContableGeneral.DIF_CAMBIO_PERDIDA:
                         throw new BusinessException(StringUtils.FormatString("No se definió la cuenta contable de DIF_CAMBIO_PERDIDA para la moneda {0}", moneda.Nombre));
-                    case TipoCuentaContableGeneral.AcreedoresVarios:
+                    case TipoCuentaContableGeneral.ACREEDORES_VARIOS:
                         throw new BusinessException(StringUtils.FormatString("No se definió la cuenta contable de ACREEDORES_VARIOS para la moneda {0}", moneda.Nombre));
                     default:
                         throw new ErrorDeProgramacionException(StringUtils.FormatString("Falta el error para el tipo de Cuenta {0}", tipoCuenta));
@@ -107,7 +107,7 @@ namespace MileLio.Common.BL
                         // A positive result is a gain, so it is credited; a negative result is a
                         // loss, so it is debited. Both lookups throw when the account is not
                         // configured for the currency.
-                        CuentaContable difCuenta = difCambio > 0 ? GetCuentaGen(confConbtableEmpresaGen, TipoCuentaContableGeneral.Diferencia_Cambio_Ganada, moneda) : GetCuentaGen(confConbtableEmpresaGen, TipoCuentaContableGeneral.Diferencia_Cambio_Perdida, moneda);
+                        CuentaContable difCuenta = difCambio > 0 ? GetCuentaGen(confConbtableEmpresaGen, TipoCuentaContableGeneral.DIF_CAMBIO_GANADA, moneda) : GetCuentaGen(confConbtableEmpresaGen, TipoCuentaContableGeneral.DIF_CAMBIO_PERDIDA, moneda);
 
                         SetCuentaToAsientoLinea(linea, cierreCaja.Caja.Sucursal, difCuenta, confContEmpresa.NombreAuxiliarSucursales);
                         linea.Comentarios = StringUtils.FormatString("DIF. CAMBIO {0}", difCambio > 0 ? "GANADA" : "PERDIDA");

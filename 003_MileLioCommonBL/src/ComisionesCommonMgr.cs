@@ -40,7 +40,7 @@ namespace MileLio.Common.BL
             if (pg == null)
                 return null;
 
-            List<PromocionEnGrupo> reglasRelacionadas = GetAllEffectiveComsReglas(TipoReglaComision.ForVendedor, tipoEmpleado, pg);
+            List<PromocionEnGrupo> reglasRelacionadas = GetAllEffectiveComsReglas(TipoReglaComision.FACTURA_VENDEDOR, tipoEmpleado, pg);
 
             // The rule processor decides which candidate applies, given the invoice and the
             // business variables in force. Null means no rule matched.

@@ -199,7 +199,7 @@ namespace MileLio.Common.BL
 
 
         /// <summary>
-        ///  *IMPORTANTE*  Si tipoConexion = TipoConexion.Principal entonces utiliza la cadena de conexion del servidor principal
+        ///  *IMPORTANTE*  Si tipoConexion = TipoConexion.Servidor entonces utiliza la cadena de conexion del servidor principal
         /// </summary>
         /// <param name="tipo"></param>
         /// <param name="aperturaID"></param>
@@ -217,7 +217,7 @@ namespace MileLio.Common.BL
             try
             {
                 //Indica si corresponde cambiar la cadena de conexion de la Fachada a la ubicada en la BD del Servidor Principal o no
-                var connectionStr = tipoConexion == TipoConexion.Principal ? this.GetMainServerConnectionString() : null;
+                var connectionStr = tipoConexion == TipoConexion.Servidor ? this.GetMainServerConnectionString() : null;
 
                 using (var context = CreateNewContext(connectionStr))
                 {
@@ -262,7 +262,7 @@ namespace MileLio.Common.BL
                     return new List<FacturaSelectionData>();
                 }
                 //Indica si corresponde cambiar la cadena de conexion de la Fachada a la ubicada en la BD del Servidor Principal o no
-                string connectionStr = tipoConexion == TipoConexion.Principal ? this.GetMainServerConnectionString() : null;
+                string connectionStr = tipoConexion == TipoConexion.Servidor ? this.GetMainServerConnectionString() : null;
 
                 using (var context = CreateNewContext(connectionStr))
                 {

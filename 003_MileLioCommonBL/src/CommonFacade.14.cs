@@ -176,7 +176,7 @@ namespace MileLio.Common.BL
                 FacturacionCommonMgr mgr = new FacturacionCommonMgr(ctx, CallerUser, Empresa, Sucursal);
                 // DateTime.Now uses the server clock, so the result is the last closing before
                 // this moment as that clock sees it.
-                return mgr.GetUltimoArqueoCajaAntesDeFecha(TipoArqueo.Cierre, IDsHelper.GetEntityID<Caja>(Pos.CajaAcumula), DateTime.Now);
+                return mgr.GetUltimoArqueoCajaAntesDeFecha(TipoArqueo.CIERRE_CAJA, IDsHelper.GetEntityID<Caja>(Pos.CajaAcumula), DateTime.Now);
             }
             catch (Exception ex)
             {

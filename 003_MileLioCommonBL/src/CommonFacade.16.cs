@@ -37,7 +37,7 @@ namespace MileLio.Common.BL
 					{
 						LogHelper.LogFacturacionMessage("Iniciando carga de Vencimientos: Conexión Servidor");
 					}
-					todasSucursales.AddRange(GetVencimientosFromClienteInernal(IDCliente, TipoConexion.Server));
+					todasSucursales.AddRange(GetVencimientosFromClienteInernal(IDCliente, TipoConexion.Servidor));
 					if (esSucursalDB)
 					{
 						LogHelper.LogFacturacionMessage("Vencimientos Cargados: Servidor");
@@ -142,7 +142,7 @@ namespace MileLio.Common.BL
 
 		private List<PagoFacturaSelectionData> GetVencimientosFromClienteInernal(long IDCliente, TipoConexion tipoConexion)
 		{
-			var mainServerConnectionString = tipoConexion ==TipoConexion.Server ? GetMainServerConnectionString() : null;
+			var mainServerConnectionString = tipoConexion ==TipoConexion.Servidor ? GetMainServerConnectionString() : null;
 			using (var ctx = CreateNewContext(mainServerConnectionString))
 			{
 				if (ctx.Connection.State != System.Data.ConnectionState.Open)

@@ -314,7 +314,7 @@ namespace MileLio.Common.BL
             // A fiscal credit note that is accepted or in contingency may already have CFE data
             // stored under this document's ID. In that case no second row is added, and cfeExists
             // later skips renumbering.
-            if (tipoDoc.Modo == ModoTipoDocumento.Fiscal && tipoDoc.Tipo == TipoDoc.NotaCredito)
+            if (tipoDoc.Modo == ModoTipoDocumento.Fiscal && tipoDoc.Tipo == TipoDoc.FACTURA)
             {
                 // si es aceptado o contingencia
                 if (cfeData.Estado == EstadoCFE.ACEPTADO || cfeData.Estado == EstadoCFE.CONTINGENCIA)

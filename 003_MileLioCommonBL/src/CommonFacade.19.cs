@@ -74,7 +74,7 @@ namespace MileLio.Common.BL
                         doc.AcceptChanges();
 
                         bool IncluirVencimientosPendientes = false;
-                        if (doc.TipoDocumento.Tipo == TipoDoc.Fiscal)
+                        if (doc.TipoDocumento.Tipo == TipoDoc.FACTURA)
                         {
                             // A printer mapping returned by the manager takes precedence.
                             // Otherwise the mapping configured for this document type and POS is
@@ -222,7 +222,7 @@ namespace MileLio.Common.BL
                                 documentoCommonMgr.RealPrintDocument(result as MileLio.Entities.FacturaSelectionData, doc.TipoDocumento, mapeoImpresora);
                             }
                         }
-                        else if (doc.TipoDocumento.Tipo == TipoDoc.NotaDePedido)
+                        else if (doc.TipoDocumento.Tipo == TipoDoc.PEDIDO)
                         {
                             if (mapeoImpresora == null) mapeoImpresora = (new ConfiguracionCommonMgr(context, CallerUser, Empresa, Sucursal)).FindMapeoImpresoraLocal(doc.TipoDocumento.CreateEntityID(), idPos.CreateEntityID<POS>());
                             if (mapeoImpresora == null) throw new BusinessException(StringUtils.FormatString(Messages.BadPrinterConfiguration_MapeoNotFound, doc.TipoDocumento.Nombre), ExceptionType.ERROR);
@@ -240,7 +240,7 @@ namespace MileLio.Common.BL
                             }
                             documentoCommonMgr.RealPrintDocument(doc, mapeoImpresora);
                         }
-                        else if (doc.TipoDocumento.Tipo == TipoDoc.Remito)
+                        else if (doc.TipoDocumento.Tipo == TipoDoc.REMITO)
                         {
                             // The printer mapping passed in by the caller is used only for
                             // delivery notes. It overrides the one returned by the manager.
@@ -257,7 +257,7 @@ namespace MileLio.Common.BL
                             result = remito;
                             documentoCommonMgr.RealPrintDocument(result as RemitoSelectionData, doc.TipoDocumento, mapeoImpresora);
                         }
-                        else if (doc.TipoDocumento.Tipo == TipoDoc.Vale)
+                        else if (doc.TipoDocumento.Tipo == TipoDoc.VALE)
                         {
                             if (mapeoImpresora == null) mapeoImpresora = (new ConfiguracionCommonMgr(context, CallerUser, Empresa, Sucursal)).FindMapeoImpresoraLocal(doc.TipoDocumento.CreateEntityID(), idPos.CreateEntityID<POS>());
                             if (mapeoImpresora == null) throw new BusinessException(StringUtils.FormatString(Messages.BadPrinterConfiguration_MapeoNotFound, doc.TipoDocumento.Nombre), ExceptionType.ERROR);
@@ -265,7 +265,7 @@ namespace MileLio.Common.BL
                             LoadDocumentoPropertiesForImpresion<Vale>(context, doc);
                             documentoCommonMgr.RealPrintDocument(doc, mapeoImpresora);
                         }
-                        else if (doc.TipoDocumento.Tipo == TipoDoc.Recibo)
+                        else if (doc.TipoDocumento.Tipo == TipoDoc.RECIBO)
                         {
                             if (mapeoImpresora == null) mapeoImpresora = (new ConfiguracionCommonMgr(context, CallerUser, Empresa, Sucursal)).FindMapeoImpresoraLocal(doc.TipoDocumento.CreateEntityID(), idPos.CreateEntityID<POS>());
                             if (mapeoImpresora == null) throw new BusinessException(StringUtils.FormatString(Messages.BadPrinterConfiguration_MapeoNotFound, doc.TipoDocumento.Nombre), ExceptionType.ERROR);

@@ -253,13 +253,13 @@ namespace MileLio.Common.BL
            
         }
 
-        public List<ReciboSelectionData> GetRecibosByFilter(EntityID<Recibo> reciboID, EntityID<Cliente> idCliente = null, DateTime? desde = null, DateTime? hasta = null, EntityID<Moneda> idMoneda = null, EntityID<ArqueoCaja> idArqueo = null, bool soloConImportesPendientes = false, EntityID<Sucursal> idSucursal = null, string serieInterno = null, int? nroInterno = null,TipoConexion tipoConexion = TipoConexion.PROPIA, EntityID<Factura> facturaPagaID = null)
+        public List<ReciboSelectionData> GetRecibosByFilter(EntityID<Recibo> reciboID, EntityID<Cliente> idCliente = null, DateTime? desde = null, DateTime? hasta = null, EntityID<Moneda> idMoneda = null, EntityID<ArqueoCaja> idArqueo = null, bool soloConImportesPendientes = false, EntityID<Sucursal> idSucursal = null, string serieInterno = null, int? nroInterno = null,TipoConexion tipoConexion = TipoConexion.Local, EntityID<Factura> facturaPagaID = null)
         {
             try
             {
                 // SERVIDOR reads from the main server's database. For any other connection type a
                 // null connection string is passed, which selects the default context.
-                var connectionString =tipoConexion == TipoConexion.SERVIDOR ? GetMainServerConnectionString():null;
+                var connectionString =tipoConexion == TipoConexion.Servidor ? GetMainServerConnectionString():null;
 
                 using var ctx = this.CreateNewContext(connectionString);
 
@@ -274,7 +274,7 @@ namespace MileLio.Common.BL
                 throw BLExceptionHandler.HandleException(ex);
             }
         }
-        public List<ReciboSelectionData> GetRecibosByFilter(List<long> recibosID,TipoConexion tipoConexion = TipoConexion.PROPIA)
+        public List<ReciboSelectionData> GetRecibosByFilter(List<long> recibosID,TipoConexion tipoConexion = TipoConexion.Local)
         {
             try
             {
@@ -283,7 +283,7 @@ namespace MileLio.Common.BL
                 // An empty id list returns an empty result without opening a context.
                 if (StringUtils.IsEmpty(recibosID))
                     return new List<ReciboSelectionData> ();
-                var connectionString = tipoConexion == TipoConexion.SERVIDOR ? GetMainServerConnectionString() : null;
+                var connectionString = tipoConexion == TipoConexion.Servidor ? GetMainServerConnectionString() : null;
 
                 using var ctx = this.CreateNewContext(connectionString);
 
@@ -297,11 +297,11 @@ namespace MileLio.Common.BL
                 throw BLExceptionHandler.HandleException(ex);
             }
         }
-        public List<ReciboSelectionData> GetRecibosCompraByFilter(EntityID<Recibo> reciboID, EntityID<Proveedor> idProveedor = null, DateTime? desde = null, DateTime? hasta = null, EntityID<Moneda> idMoneda = null, EntityID<ArqueoCaja> idArqueo = null, bool soloConImportesPendientes = false, EntityID<Sucursal> idSucursal = null, string serieInterno = null, int? nroInterno = null, TipoConexion tipoConexion = TipoConexion.PROPIA)
+        public List<ReciboSelectionData> GetRecibosCompraByFilter(EntityID<Recibo> reciboID, EntityID<Proveedor> idProveedor = null, DateTime? desde = null, DateTime? hasta = null, EntityID<Moneda> idMoneda = null, EntityID<ArqueoCaja> idArqueo = null, bool soloConImportesPendientes = false, EntityID<Sucursal> idSucursal = null, string serieInterno = null, int? nroInterno = null, TipoConexion tipoConexion = TipoConexion.Local)
         {
             try
             {
-                var connectionString = tipoConexion == TipoConexion.SERVIDOR ? GetMainServerConnectionString() : null;
+                var connectionString = tipoConexion == TipoConexion.Servidor ? GetMainServerConnectionString() : null;
 
                 using var ctx = this.CreateNewContext(connectionString);
                 var facturacionMgr = new FacturacionCommonMgr(ctx,this.CallerUser, this.Empresa, this.Sucursal);

@@ -358,7 +358,7 @@ namespace MileLio.Common.BL
                     // FirstOrDefault yields null for an unknown id, so the state check below
                     // throws instead of a business error; the order must exist.
                     var orden = ctx.GetEmptyOrdenWebSet().Where(x => x.IDOrdenWeb == idorden.ID).FirstOrDefault();
-                    if (orden.Estado == (int)OrdenWebEstado.Completado) throw new BusinessException("No se puede cancelar una orden web finalizada", ExceptionType.ERROR);
+                    if (orden.Estado == (int)OrdenWebEstado.FINALIZADA) throw new BusinessException("No se puede cancelar una orden web finalizada", ExceptionType.ERROR);
                     // Only delivery notes with tEstado 0 are detached and deleted later; notes in
                     // any other state keep their link to the cancelled order.
                     var remitos = ctx.GetEmptyRemitoSet().Where(x => x.IDOrdenWeb == idorden.ID && x.tEstado == 0).ToList();
@@ -380,7 +380,7 @@ namespace MileLio.Common.BL
                         item.IDRemito = null;
                         ctx.ApplyChanges(item);
                     }
-                    orden.Estado = (int)OrdenWebEstado.Cancelado;
+                    orden.Estado = (int)OrdenWebEstado.CANCELADA;
                     // Saving before deleting means the order and its lines no longer point at the
                     // notes when BorrarRemito runs. BorrarRemito opens its own work, so a failure
                     // there leaves the order already cancelled.

@@ -297,7 +297,7 @@ namespace MileLio.Common.BL
 
                 var remito = q.FirstOrDefault();
 
-                if(remito.EstadoRemito == EstadoRemito.Recibido && RemitoAsociadoOrdenWeb(remitoID))
+                if(remito.EstadoRemito == EstadoRemito.RECEPCIONADO_SIN_DIF && RemitoAsociadoOrdenWeb(remitoID))
                 {
                     AgregarLineaRemitoFinalOrdenWeb(remitoID);
                     UpdateEstadoOrdenWebEnCambioRemito(remitoID);
@@ -364,7 +364,7 @@ namespace MileLio.Common.BL
                         // transaction. If it fails, the reception is still kept.
                         transaction.Commit();
 
-                        if (remitoToSave.EstadoRemito == EstadoRemito.Recibido && RemitoAsociadoOrdenWeb(remitoToSave.GetEntityID()))
+                        if (remitoToSave.EstadoRemito == EstadoRemito.RECEPCIONADO_SIN_DIF && RemitoAsociadoOrdenWeb(remitoToSave.GetEntityID()))
                         {
                             AgregarLineaRemitoFinalOrdenWeb(remitoToSave.GetEntityID());
                             UpdateEstadoOrdenWebEnCambioRemito(remitoToSave.GetEntityID());

@@ -336,7 +336,7 @@ namespace MileLio.Common.BL
             List<ReciboSelectionData> recibosPendif = new List<ReciboSelectionData>();
             
 
-            if (tipoConexion == TipoConexion.Remote)
+            if (tipoConexion == TipoConexion.Servidor)
             {
                 var bdSucursal = EsSucursalDB();
                 if (bdSucursal)
@@ -362,7 +362,7 @@ namespace MileLio.Common.BL
                 try
                 {
                     LogHelper.LogFacturacionMessage("Comienza la carga de los vencimiento de recibos desde el Servidor");
-                    recibosPendif = GetRecibosByFilter(IDCliente: IDCliente, IdMonedaAPagar: IdMoneda, SoloPendientes: SoloPendientes, tipoConexion: TipoConexion.Remote);
+                    recibosPendif = GetRecibosByFilter(IDCliente: IDCliente, IdMonedaAPagar: IdMoneda, SoloPendientes: SoloPendientes, tipoConexion: TipoConexion.Servidor);
                     LogHelper.LogFacturacionMessage("Vencimientos Cargados desde: Servidor");
                 }
                 catch (Exception ex)
@@ -380,7 +380,7 @@ namespace MileLio.Common.BL
                     // Receipts are looked up on the server by the IDs already loaded locally and
                     // limited to the current branch. ToDictionary requires the server to return
                     // each ID only once.
-                    var RecibosRemote = GetRecibosByFilter(estaSucursal.Select(x => x.ID).ToList(), tipoConexion: TipoConexion.Remote).Where(x => x.IDSucursal == this.Sucursal.ID).ToDictionary(x => x.ID);
+                    var RecibosRemote = GetRecibosByFilter(estaSucursal.Select(x => x.ID).ToList(), tipoConexion: TipoConexion.Servidor).Where(x => x.IDSucursal == this.Sucursal.ID).ToDictionary(x => x.ID);
                     LogHelper.LogFacturacionMessage(StringUtils.FormatString("CONTROL DE SALDOS: Recibos Cargados desde: Servidor. Es SucursalDB: {0}", bdSucursal));
 
                     foreach (ReciboSelectionData rsd in estaSucursal)

@@ -47,7 +47,7 @@ namespace MileLio.Common.BL
             {
                 // Non-CFE documents can only be reprinted from the POS that issued them. Delivery
                 // notes (Remito) are exempt.
-                if (doc.IDPOS != idPos && doc.TipoDocumento.Tipo != TipoDoc.Remito)
+                if (doc.IDPOS != idPos && doc.TipoDocumento.Tipo != TipoDoc.REMITO)
                 {
                     throw new BusinessException(Messages.ImpresionDocs_ReimprimirOtroPos);
                 }
@@ -62,16 +62,16 @@ namespace MileLio.Common.BL
 
             // Finds the most recent opening or closing count for the POS's cash box. A null result
             // skips the invoice checks below.
-            ArqueoCaja arqueo = this.Context.EmptyArqueoCajaSet.Where(x => x.IDCaja == pos.IDCajaAcumula && (x.tTipoArqueo == (short)TipoArqueo.Apertura || x.tTipoArqueo == (short)TipoArqueo.Cierre)).OrderByDescending(x => x.Fecha).FirstOrDefault();
+            ArqueoCaja arqueo = this.Context.EmptyArqueoCajaSet.Where(x => x.IDCaja == pos.IDCajaAcumula && (x.tTipoArqueo == (short)TipoArqueo.APERTURA_CAJA || x.tTipoArqueo == (short)TipoArqueo.CIERRE_CAJA)).OrderByDescending(x => x.Fecha).FirstOrDefault();
 
 
-            if (!doc.TipoDocumento.EsCFE && doc.TipoDocumento.Tipo != TipoDoc.Remito)
+            if (!doc.TipoDocumento.EsCFE && doc.TipoDocumento.Tipo != TipoDoc.REMITO)
             {
                 // Only non-CFE invoices must belong to the cash-box opening that is currently
                 // active, and the box must not be closed.
                 if (arqueo != null && doc as Factura != null)
                 {
-                    if (arqueo.TipoArqueo == TipoArqueo.Cierre)
+                    if (arqueo.TipoArqueo == TipoArqueo.CIERRE_CAJA)
                     {
                         throw new BusinessException(Messages.ReimprecionDocumento_CajaCerrada, ExceptionType.WARNING);
                     }

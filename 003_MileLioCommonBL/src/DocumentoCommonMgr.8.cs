@@ -44,7 +44,7 @@ namespace MileLio.Common.BL
             if (doc is Remito)
             {
                 Remito remito = doc as Remito;
-                if (remito.EstadoRemito == EstadoRemito.ENTREGADA || remito.EstadoRemito == EstadoRemito.PENDIENTE || remito.EstadoRemito == EstadoRemito.PENDIENTEDEBITO)
+                if (remito.EstadoRemito == EstadoRemito.RECEPCIONADO_SIN_DIF || remito.EstadoRemito == EstadoRemito.NUEVO || remito.EstadoRemito == EstadoRemito.ENVIADO)
                 {
                     object estado = new EstadoRemitoLabelConverter().Convert(remito.EstadoRemito, null, null, null);
                     throw new BusinessException(StringUtils.FormatString(ExceptionsMsgs.AnularDocumento_EstadoInvalido, estado), ExceptionType.INFORMATION);

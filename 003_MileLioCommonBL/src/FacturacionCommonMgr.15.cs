@@ -277,7 +277,7 @@ namespace MileLio.Common.BL
                 {
                     // A cheque issued by the company becomes Entregado when paid out and goes back
                     // to Pendiente on a return document.
-                    chequeEmitido.Estado = tipoDoc.EsDevolucion ? EstadoChequeEmitido.Pendiente : EstadoChequeEmitido.Entregado;
+                    chequeEmitido.Estado = tipoDoc.EsDevolucion ? EstadoChequeEmitido.CARTERA : EstadoChequeEmitido.COBRADO;
                     Context.ApplyChanges(chequeEmitido);
                 }
                 else
@@ -285,7 +285,7 @@ namespace MileLio.Common.BL
                     var cheque = Context.ChequesRecibidosSet.Where(x => x.ChequeIDBanco == mp.IDChequeBanco && x.ChequeNumero == mp.ChequeNumero).FirstOrDefault();
                     if (cheque != null)
                     {
-                        if (tipoDoc.Tipo == TipoDoc.ReciboCompra)
+                        if (tipoDoc.Tipo == TipoDoc.RECIBO_COMPRA)
                         {
                             // For a purchase receipt a received cheque is handed to the supplier.
                             // It is stamped as deposited now, and a return clears the stamp and
@@ -354,8 +354,8 @@ namespace MileLio.Common.BL
             SaveReciboUpdateStrategy strategy;
             switch (tipoDocumento.Tipo)
             {
-                case TipoDoc.ReciboVenta: strategy = new SaveReciboVentaUpdateStrategy(); break;
-                case TipoDoc.ReciboCompra: strategy = new SaveReciboCompraUpdateStrategy(); break;
+                case TipoDoc.RECIBO: strategy = new SaveReciboVentaUpdateStrategy(); break;
+                case TipoDoc.RECIBO_COMPRA: strategy = new SaveReciboCompraUpdateStrategy(); break;
                 // Only sales and purchase receipts have an update strategy. Any other type is
                 // rejected.
                 default: throw new ErrorDeProgramacionException(StringUtils.FormatString("Se encontro un recibo que no es de venta ni de compra. {0}", tipoDocumento.Tipo));

@@ -38,7 +38,7 @@ namespace MileLio.Common.BL
                 throw new EntityNotFoundException(typeof(Recibo), idRecibo.ID);
             // Purchase receipts pay supplier due dates (VencimientoCompra); any other type pays
             // sales due dates (Vencimiento), so this flag picks which invoice ID to collect.
-            bool add = recibo.TipoDocumento.Tipo == TipoDoc.ReciboCompra;
+            bool add = recibo.TipoDocumento.Tipo == TipoDoc.RECIBO_COMPRA;
 
 
             // Snapshot of the receipt taken before it is deleted; its XML is stored in Dato6 of
@@ -137,7 +137,7 @@ namespace MileLio.Common.BL
 
                 if (chequeEmitido != null)
                 {
-                    chequeEmitido.Estado = EstadoChequeEmitido.PendienteEntrega;
+                    chequeEmitido.Estado = EstadoChequeEmitido.CARTERA;
                     Context.ApplyChanges(chequeEmitido);
                 }
                 else

@@ -25,19 +25,19 @@ namespace MileLio.Common.BL
       // key throws before any movement is built.
       foreach (ReciboMedioPago medioPago in recibo.MediosPago)
         medioPago.TipoMedioPago = dictionary[medioPago.IDTipoMedioPago.Value];
-      if (tipoDoc.Tipo == TipoDoc.OrdenPago)
+      if (tipoDoc.Tipo == TipoDoc.RECIBO_COMPRA)
       {
         DateTime fecha = default(DateTime);
         if (fecha.Subtract(new DateTime(2019, 6, 15)).TotalDays < 30.0)
         {
           TipoMovimientoCaja movimientoCaja = Queryable.FirstOrDefault<TipoMovimientoCaja>(Queryable.Where<TipoMovimientoCaja>(Context.EmptyTipoMovimientoCajaSet, (Expression<Func<TipoMovimientoCaja, bool>>) (x => (long?) x.IDTipoMovimientoCaja == tipoDoc.IDTipoMovimientoCaja)));
-          if (movimientoCaja != null && movimientoCaja.Signo == Signo.Positivo)
+          if (movimientoCaja != null && movimientoCaja.Signo == Signo.POSITIVO)
           {
             throw new BusinessException(StringUtils.FormatString("El Tipo de Documento {0} está mal configurado. Por favor vuelva a configurarlo ingresarndo un Tipo de Movimiento de caja NEGATIVO", (object) tipoDoc.Nombre), ExceptionType.ERROR);
           }
         }
       }
-      string desc = tipoDoc.Tipo == TipoDoc.OrdenPago ? StringUtils.FormatString("Pago a Proveedor {0}", (object) recibo.Proveedor) : StringUtils.FormatString("Pago de Recibo {0}", (object) recibo.Cliente);
+      string desc = tipoDoc.Tipo == TipoDoc.RECIBO_COMPRA ? StringUtils.FormatString("Pago a Proveedor {0}", (object) recibo.Proveedor) : StringUtils.FormatString("Pago de Recibo {0}", (object) recibo.Cliente);
       // Current-account payments are skipped because no money passes through the till, so a
       // receipt paid only that way creates no movements.
       Enumerable.ToList<ReciboMedioPago>(Enumerable.Where<ReciboMedioPago>((IEnumerable<ReciboMedioPago>) recibo.MediosPago, (Func<ReciboMedioPago, bool>) (x => x.TipoMPago != TipoMPago.CuentaCorriente))).ForEach((Action<ReciboMedioPago>) (mp =>
@@ -79,7 +79,7 @@ namespace MileLio.Common.BL
           throw new BusinessException(Messages.MovimientoCaja_CajaAbiertaMasUnMes, ExceptionType.ERROR);
         e.IDArqueoApertura = new long?(aperturaCajaActual.Item1.ID);
       }
-      else if (e.ArqueoApertura != null && e.ArqueoApertura.TipoArqueo != TipoArqueo.Apertura)
+      else if (e.ArqueoApertura != null && e.ArqueoApertura.TipoArqueo != TipoArqueo.APERTURA_CAJA)
         throw new ErrorDeProgramacionException("El arqueo de apertura para los movimientos de caja debe ser de Tipo APERTURA");
       // A reference ID of zero means no till is set yet, so the POS's accumulating till is used.
       if (IDsHelper.ReferenceID<MovimientoCaja, Caja>(e, (Expression<Func<MovimientoCaja, Caja>>) (x => x.Caja)) == 0L)

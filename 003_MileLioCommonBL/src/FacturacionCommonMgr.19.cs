@@ -104,7 +104,7 @@ namespace MileLio.Common.BL
                     // Under FacturaCompraVenta a positive quantity is an exit, or an entry on a
                     // return. Cotizacion inverts both cases. A negative quantity takes the
                     // opposite movement.
-                    if (tipoDocFactura.Tipo == TipoDoc.FacturaCompraVenta)
+                    if (tipoDocFactura.Tipo == TipoDoc.FACTURA_COMPRA)
                     {
                         if (tipoDocFactura.EsDevolucion)
                         {
@@ -115,7 +115,7 @@ namespace MileLio.Common.BL
                             idTipoMovimientoAUtilizar = lineaCaptura.Cantidad > 0 ? tipoDocFactura.IDTipoMovimientoStockSalida.Value : tipoDocFactura.IDTipoMovimientoStockEntrada.Value;
                         }
                     }
-                    else if (tipoDocFactura.Tipo == TipoDoc.Cotizacion)
+                    else if (tipoDocFactura.Tipo == TipoDoc.PEDIDO)
                     {
                         if (tipoDocFactura.EsDevolucion)
                         {

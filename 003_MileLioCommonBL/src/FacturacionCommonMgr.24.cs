@@ -129,7 +129,7 @@ namespace MileLio.Common.BL
                 if (cheque2 != null)
                 {
                     // An issued cheque with the same number and bank goes back to not delivered.
-                    cheque2.Estado = EstadoChequeEmitido.NoEntregado;
+                    cheque2.Estado = EstadoChequeEmitido.CARTERA;
                     Context.ApplyChanges(cheque2);
                 }
             }

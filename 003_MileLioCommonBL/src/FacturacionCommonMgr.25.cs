@@ -181,10 +181,10 @@ namespace MileLio.Common.BL
             // A closing count is marked directly. For any other count, the closing count whose
             // IDAperturaCaja equals this count's IDArqueoCaja is looked up; if none exists,
             // nothing further is updated.
-            if (arqueoValor.ArqueoCaja.TipoArqueo == TipoArqueo.Cierre)
+            if (arqueoValor.ArqueoCaja.TipoArqueo == TipoArqueo.CIERRE_CAJA)
                 arqueoCaja = arqueoValor.ArqueoCaja;
             else
-                arqueoCaja = Context.EmptyArqueoCajaSet.FirstOrDefault(x => x.tTipoArqueo == (short)TipoArqueo.Cierre && x.IDAperturaCaja == arqueoValor.IDArqueoCaja);
+                arqueoCaja = Context.EmptyArqueoCajaSet.FirstOrDefault(x => x.tTipoArqueo == (short)TipoArqueo.CIERRE_CAJA && x.IDAperturaCaja == arqueoValor.IDArqueoCaja);
 
             if (arqueoCaja != null)
             {

@@ -38,7 +38,7 @@ namespace MileLio.Common.BL
 
             // An opening has no documents, so it lists only the movements tied to it up to its own
             // time.
-            if (arqueo.TipoArqueo == TipoArqueo.Apertura)
+            if (arqueo.TipoArqueo == TipoArqueo.APERTURA_CAJA)
             {
                 //En el solo vienen estos movimientos.
                 movimientosCaja = Context.VW_Movimientos_Caja.Where(x => x.ID_Arqueo_Apertura == arqueo.ID && x.Fecha_Hora <= arqueo.Fecha).ToList();
@@ -48,7 +48,7 @@ namespace MileLio.Common.BL
                 // Closings take every movement of the opening. Partial counts and changes are then
                 // trimmed to the count time, so movements registered after the count are left out.
                 movimientosCaja = GetMovimientosCajaByFilter(null, null, null, null, null, null, null, arqueo.AperturaCaja.GetEntityID(), true);
-                if (arqueo.TipoArqueo == TipoArqueo.ArqueoParcial || arqueo.TipoArqueo == TipoArqueo.Cambio)
+                if (arqueo.TipoArqueo == TipoArqueo.VISTO || arqueo.TipoArqueo == TipoArqueo.VISTO)
                 {
                     movimientosCaja = movimientosCaja.Where(x => x.Fecha_Hora <= arqueo.Fecha).ToList();
                 }
@@ -111,7 +111,7 @@ namespace MileLio.Common.BL
             List<CierreCajaResumenVentaData> resumenRecibos = new List<CierreCajaResumenVentaData>();
             var monedas = Context.EmptyMonedaSet.ToDictionary(x => x.IDMoneda);
             //Se completa con la información de los documentos si es cierre
-            if (arqueo.TipoArqueo == TipoArqueo.ArqueoFin)
+            if (arqueo.TipoArqueo == TipoArqueo.CIERRE_CAJA)
             {
                 List<FormularioNumerador> formularios = Context.EmptyFormularioNumeradorSet.ToList();
                 List<TipoDocumento> tiposDoc = Context.EmptyTipoDocumentoSet.ToList();
@@ -260,8 +260,8 @@ namespace MileLio.Common.BL
                 null,
                 null
                 ).ToString();
-            ret.IsApertura = arqueo.TipoArqueo == TipoArqueo.Apertura;
-            ret.IsCierre = arqueo.TipoArqueo == TipoArqueo.ArqueoFin;
+            ret.IsApertura = arqueo.TipoArqueo == TipoArqueo.APERTURA_CAJA;
+            ret.IsCierre = arqueo.TipoArqueo == TipoArqueo.CIERRE_CAJA;
             ret.ResumenVentaCredito = resumenVentaCredito;
             ret.ResumenVentaContado = resumenVentaContado;
             ret.ResumenRecibos = resumenRecibos;
@@ -306,7 +306,7 @@ namespace MileLio.Common.BL
             #region Modificacion para sacar las movimientos de caja que salieron de la apertura de caja
             // Only changes, partial counts and closings carry the opening float. An opening's own
             // values are already its counted values.
-            if (arqueo.AperturaCaja != null && arqueo.TipoArqueo != TipoArqueo.Apertura)
+            if (arqueo.AperturaCaja != null && arqueo.TipoArqueo != TipoArqueo.APERTURA_CAJA)
             {
                 Context.LoadPropertiesIfNull(arqueo, x => x.AperturaCaja.Valores.ToList()[0].PlanPagos.TarjetaCredito);
                 foreach (var valorArqueo in arqueo.AperturaCaja.Valores)

@@ -94,7 +94,7 @@ namespace MileLio.Common.BL
                 throw new ErrorDeProgramacionException("El POS no utiliza CAJA");
 
             IQueryable<ArqueoCaja> queryFiltered = from x in Context.ArqueoCajaSet
-                                                   where x.IDCaja == pos.IDCajaAcumula && (x.tTipoArqueo == TipoArqueo.APERTURA || x.tTipoArqueo == TipoArqueo.CIERREPARCIALCAJA)
+                                                   where x.IDCaja == pos.IDCajaAcumula && (x.tTipoArqueo == TipoArqueo.APERTURA_CAJA || x.tTipoArqueo == TipoArqueo.VISTO)
                                                    select x;
 
             // With no opening or partial close for the register, there is no open session.
@@ -105,7 +105,7 @@ namespace MileLio.Common.BL
             // the session is treated as not open and null is returned. Example: opening at 09:00
             // and partial close at 14:00 gives null.
             var ultimoArqueo = queryFiltered.OrderByDescending(x => x.Fecha).Select(x => new { x.tTipoArqueo, x.IDArqueoCaja, x.Fecha }).First();
-            if (ultimoArqueo.tTipoArqueo == TipoArqueo.APERTURA)
+            if (ultimoArqueo.tTipoArqueo == TipoArqueo.APERTURA_CAJA)
                 return new Tuple<EntityID<ArqueoCaja>, DateTime>((EntityID<ArqueoCaja>)ultimoArqueo.IDArqueoCaja, ultimoArqueo.Fecha);
             else
                 return null;

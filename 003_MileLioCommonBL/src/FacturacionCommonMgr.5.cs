@@ -36,7 +36,7 @@ namespace MileLio.Common.BL
             fechaDesde = DateTimeUtil.GetDateFloorOrMinDate(fechaDesde);
 
             // 1. Busco el último Arqueo editado de la caja, anterior a fechaDesde
-            var ultimoArqueo = GetUltimoArqueoCajaAntesDeFecha(TipoArqueo.ABRIR, caja.GetEntityID(), fechaDesde.Value);
+            var ultimoArqueo = GetUltimoArqueoCajaAntesDeFecha(TipoArqueo.APERTURA_CAJA, caja.GetEntityID(), fechaDesde.Value);
 
             // Si no existe, devuelve el saldo inicial; fecha = primero de 1900 
             if (ultimoArqueo == null)
@@ -317,7 +317,7 @@ namespace MileLio.Common.BL
 
             // When vouchers are included in the calculation no currency rounding is applied. The
             // previously stored Redondeo is added back further down.
-            TipoRedondeo tipoRedondeo = calculateMedioPagoVale ? TipoRedondeo.NO_ROUND : GetTipoRedondeoMonedaFactura(factura);
+            TipoRedondeo tipoRedondeo = calculateMedioPagoVale ? TipoRedondeo.NINGUNO : GetTipoRedondeoMonedaFactura(factura);
 
             #region Totales
 
@@ -349,7 +349,7 @@ namespace MileLio.Common.BL
             // Element 0 is used as the rounded amount and element 1 as the rounding difference.
             decimal[] totalRedondeo = MathUtils.RoundDecimal(montoAPagar, tipoRedondeo);
 
-            if (tipoRedondeo != TipoRedondeo.NO_ROUND)
+            if (tipoRedondeo != TipoRedondeo.NINGUNO)
                 factura.Redondeo = Math.Round(totalRedondeo[1], 2);
             else
                 totalRedondeo[0] = totalRedondeo[0] + factura.Redondeo;
@@ -491,19 +491,19 @@ namespace MileLio.Common.BL
         {
             // Non-billable delivery notes, invoices from FenicioAPI and clients marked
             // *NO_REDONDEAR* are never rounded.
-            if (factura.TipoDocumento != null && factura.TipoDocumento.Tipo == TipoDoc.REMITO_NO_FACTURABLE)
+            if (factura.TipoDocumento != null && factura.TipoDocumento.Tipo == TipoDoc.REMITO)
             {
-                return TipoRedondeo.NO_ROUND;
+                return TipoRedondeo.NINGUNO;
             }
 
             if (StringUtils.EqualsIgnoreCase(factura.VersionApp, "FenicioAPI"))
             {
-                return TipoRedondeo.NO_ROUND;
+                return TipoRedondeo.NINGUNO;
             }
 
             if (factura.Cliente != null && factura.Cliente.CondicionesFacturacion != null && factura.Cliente.CondicionesFacturacion.Contains("*NO_REDONDEAR*"))
             {
-                return TipoRedondeo.NO_ROUND;
+                return TipoRedondeo.NINGUNO;
             }
 
             if (factura.Moneda != null)

@@ -101,7 +101,7 @@ namespace MileLio.Common.BL
                 long idRecibo = reciboID.ID;
                 // The main-server connection string is fetched only in TraerYActualizarServer
                 // mode; otherwise null is passed and the local context is used.
-                string mainServerConnStr = tipoConexion == TipoConexion.TraerYActualizarServer ? GetMainServerConnectionString() : null;
+                string mainServerConnStr = tipoConexion == TipoConexion.Servidor ? GetMainServerConnectionString() : null;
                 using (var ctx = CreateNewContext(mainServerConnStr))
                 {
                     if (ctx.Connection.State != System.Data.ConnectionState.Open)
@@ -125,7 +125,7 @@ namespace MileLio.Common.BL
                     //si el tipo de doc tiene gestion de series obtengo el proximo numero disponible antes de impreimir
                     //si no uso el de la base local.
                     SucursalNumeradorDoc numerador = null;
-                    if (tipoConexion == TipoConexion.TraerYActualizarServer && mainServerConnStr != null)
+                    if (tipoConexion == TipoConexion.Servidor && mainServerConnStr != null)
                     {
                         using (var mainCtx = CreateEmptyContext())
                         {
@@ -186,7 +186,7 @@ namespace MileLio.Common.BL
                             // After printing, the serie and number read back from the document are
                             // pushed to the main server in a separate context, so the next number
                             // handed out centrally follows the one used here.
-                            if (tipoConexion == TipoConexion.TraerYActualizarServer && mainServerConnStr != null)
+                            if (tipoConexion == TipoConexion.Servidor && mainServerConnStr != null)
                             {
                                 var numeradorLocal = new DocumentoCommonMgr(ctx, CallerUser, Empresa, Sucursal).GetSucursalNumeradorDocumento(tipoDocumento.GetEntityID());                                
 

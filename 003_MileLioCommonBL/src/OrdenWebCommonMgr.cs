@@ -241,7 +241,7 @@ namespace MileLio.Common.BL
                     long? sucursalRetiroDestino = Context.EmptyOrdenWebSet.Where(x => x.IDOrdenWeb == orderLine.IDOrdenWeb).Select(x => x.IDSucursalRetiro).FirstOrDefault();
                     // The status change that follows is applied but not saved. The cast throws if
                     // the order has no pickup branch.
-                    UpdateWebOrderStatus(new EntityID<OrdenWeb>(orderLine.IDOrdenWeb), OrdenWebEstado.ListaParaRetiro, new EntityID<Sucursal>((long)sucursalRetiroDestino));
+                    UpdateWebOrderStatus(new EntityID<OrdenWeb>(orderLine.IDOrdenWeb), OrdenWebEstado.PRONTO_RETIRO, new EntityID<Sucursal>((long)sucursalRetiroDestino));
                     return true;
                 }
             }
@@ -267,7 +267,7 @@ namespace MileLio.Common.BL
             IQueryable<long?> idremitos = lineasOW.Where(x => x.IDRemito != null).Select(x => x.IDRemito);
             // All() over an empty set is true, so an order with no transfer notes counts as
             // accepted.
-            bool ordenWebAceptada = Context.EmptyRemitoSet.Where(x => idremitos.Contains(x.IDDocumento)).All(y => y.tEstado == (byte)EstadoRemito.Confirmado);
+            bool ordenWebAceptada = Context.EmptyRemitoSet.Where(x => idremitos.Contains(x.IDDocumento)).All(y => y.tEstado == (byte)EstadoRemito.CONFIRMADO);
             return ordenWebAceptada;
         }
 
@@ -528,13 +528,13 @@ namespace MileLio.Common.BL
             OrdenWeb orden = Context.EmptyOrdenWebSet.Where(x => x.IDOrdenWeb == ordenid).Include(x => x.Factura).Include(x => x.Factura.Cliente).FirstOrDefault();
             // With every note confirmed, the order becomes ready only if its unnoted lines are
             // also reserved. When no line of the order has a note, All() is true here.
-            if (remitos.All(y => y.tEstado == (byte)EstadoRemito.Confirmado))
+            if (remitos.All(y => y.tEstado == (byte)EstadoRemito.CONFIRMADO))
             {
                 bool ordenwebaceptada = OrderWebComplete(new EntityID<OrdenWeb>(orden.IDOrdenWeb));
 
                 if (ordenwebaceptada)
                 {
-                    orden.Estado = (int)OrdenWebEstado.ListaParaRetiro;
+                    orden.Estado = (int)OrdenWebEstado.PRONTO_RETIRO;
                     if (orden.Factura.Cliente != null)
                     {
                         userInfo = new Tuple<string, bool, bool>(orden.Factura.Cliente.Email, true, orden.TipoPickup == 0);
@@ -547,9 +547,9 @@ namespace MileLio.Common.BL
 
                 }
             }
-            else if (remitos.Any(z => z.tEstado != (byte)EstadoRemito.NoConfirmado))
+            else if (remitos.Any(z => z.tEstado != (byte)EstadoRemito.NUEVO))
             {
-                orden.Estado = (int)OrdenWebEstado.Procesando;
+                orden.Estado = (int)OrdenWebEstado.ASIGNADO;
             }
 
             Context.ApplyChanges(orden);
@@ -659,18 +659,18 @@ namespace MileLio.Common.BL
 
                     switch (status)
                     {
-                        case EstadoRemito.Confirmado:
-                        case EstadoRemito.Cancelado:
+                        case EstadoRemito.CONFIRMADO:
+                        case EstadoRemito.RESUELTO:
                             break;
                         default:
-                            if (status != EstadoRemito.Parcial)
+                            if (status != EstadoRemito.RECEPCIONADO_CON_DIF)
                             {
                                 result = result + nombreSucursal + ",";
                             }
                             break;
                     }
 
-                    if (status == EstadoRemito.Parcial)
+                    if (status == EstadoRemito.RECEPCIONADO_CON_DIF)
                     {
                         Remito remitoEnviado = Context.EmptyRemitoSet.Include(x => x.DepositoDestino).Where(x => x.IDDocumento == idremito).FirstOrDefault();
                         Deposito netoEnviado = Context.EmptyDepositoSet.Include(x => x.Sucursal).Where(x => x.IDDeposito == remitoEnviado.IDDepositoDestino).FirstOrDefault();
@@ -716,7 +716,7 @@ namespace MileLio.Common.BL
                 throw new ErrorDeProgramacionException("Se intentó obtener un estado de una orden cuyo ID no existe");
             }
             OrdenWeb orden = Context.EmptyOrdenWebSet.Where(x => x.IDOrdenWeb == entityID.ID).Include(x => x.OrdenWebLineas).FirstOrDefault();
-            if (orden.Estado == (byte)OrdenWebEstado.Retirada || orden.Estado == (byte)OrdenWebEstado.OrdenCancelada || orden.Estado == (byte)OrdenWebEstado.EnCarrito)
+            if (orden.Estado == (byte)OrdenWebEstado.FINALIZADA || orden.Estado == (byte)OrdenWebEstado.CANCELADA || orden.Estado == (byte)OrdenWebEstado.PENDIENTE)
             {
                 return new List<OrdenWebEstadoLineasDTO>();
             }
@@ -762,11 +762,11 @@ namespace MileLio.Common.BL
 
             if (!todasSucursales)
             {
-                ordenes = Context.EmptyOrdenWebSet.Include(x => x.OrdenWebLineas).Where(x => (x.IDSucursalRetiro == idsucursal.ID || x.OrdenWebLineas.Any(y => y.IDSucursalOrigen == idsucursal.ID)) && (x.Estado != (byte)OrdenWebEstado.OrdenCancelada && x.Estado != (byte)OrdenWebEstado.EnCarrito && x.Estado != (byte)OrdenWebEstado.EnviandoAOMS && x.Estado != (byte)OrdenWebEstado.Retirada));//Es a lo sumo uno con pcikup o la del sucursalOrigen de la OrdenWebLinea
+                ordenes = Context.EmptyOrdenWebSet.Include(x => x.OrdenWebLineas).Where(x => (x.IDSucursalRetiro == idsucursal.ID || x.OrdenWebLineas.Any(y => y.IDSucursalOrigen == idsucursal.ID)) && (x.Estado != (byte)OrdenWebEstado.CANCELADA && x.Estado != (byte)OrdenWebEstado.PENDIENTE && x.Estado != (byte)OrdenWebEstado.PENDIENTE && x.Estado != (byte)OrdenWebEstado.FINALIZADA));//Es a lo sumo uno con pcikup o la del sucursalOrigen de la OrdenWebLinea
             }
             else
             {
-                ordenes = Context.EmptyOrdenWebSet.Include(x => x.OrdenWebLineas).Where(x => x.Estado != (byte)OrdenWebEstado.OrdenCancelada && x.Estado != (byte)OrdenWebEstado.EnCarrito && x.Estado != (byte)OrdenWebEstado.EnviandoAOMS && x.Estado != (byte)OrdenWebEstado.Retirada);//Es a lo sumo uno con pcikup o la del sucursalOrigen de la OrdenWebLinea
+                ordenes = Context.EmptyOrdenWebSet.Include(x => x.OrdenWebLineas).Where(x => x.Estado != (byte)OrdenWebEstado.CANCELADA && x.Estado != (byte)OrdenWebEstado.PENDIENTE && x.Estado != (byte)OrdenWebEstado.PENDIENTE && x.Estado != (byte)OrdenWebEstado.FINALIZADA);//Es a lo sumo uno con pcikup o la del sucursalOrigen de la OrdenWebLinea
             }
 
             List<OrdenWebEstadoDTO> retorno = new List<OrdenWebEstadoDTO>();
@@ -805,7 +805,7 @@ namespace MileLio.Common.BL
                 throw new ErrorDeProgramacionException("Se intentó obtener un estado de una orden cuyo ID no existe");
             }
 
-            if (!Context.EmptyOrdenWebSet.Any(x => x.IDOrdenWeb == entityID.ID && x.Estado != (byte)OrdenWebEstado.EnCarrito && x.Estado != (byte)OrdenWebEstado.Retirada && x.Estado != (byte)OrdenWebEstado.OrdenCancelada))
+            if (!Context.EmptyOrdenWebSet.Any(x => x.IDOrdenWeb == entityID.ID && x.Estado != (byte)OrdenWebEstado.PENDIENTE && x.Estado != (byte)OrdenWebEstado.FINALIZADA && x.Estado != (byte)OrdenWebEstado.CANCELADA))
             {
                 return false;
             }

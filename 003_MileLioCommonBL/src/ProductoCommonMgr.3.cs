@@ -187,7 +187,7 @@ namespace MileLio.Common.BL
                     // its base, the result holds 100.
                     if (!retorno.Precios.ContainsKey(s.IDSKUEmpresa))
                     {
-                        if (current.TipoPreciosLista == TipoPreciosLista.SKUsRelacion) // por ahora solo esta el incremental
+                        if (current.TipoPreciosLista == TipoPreciosLista.COMUN) // por ahora solo esta el incremental
                         {
                             // Relative lists get their real price recalculated here. This
                             // overwrites Precio on the same object held by the source list, and a

@@ -74,12 +74,12 @@ namespace MileLio.Common.BL
                 listaPrecio.Precios.TryGetValue(idSKUEmpresa,out preSKU);
                 if (preSKU != null)
                 {
-                    if (listaPrecio.TipoPreciosLista == TipoPreciosLista.ListaBasica)
+                    if (listaPrecio.TipoPreciosLista == TipoPreciosLista.COMUN)
                     {
                         //si es lista básica, hay un precio real en ésta misma lista, retorno eso
                         return preSKU.Precio;
                     }
-                    else if (listaPrecio.TipoPreciosLista == TipoPreciosLista.ListaDependiente)
+                    else if (listaPrecio.TipoPreciosLista == TipoPreciosLista.PORCENTAJE)
                     {
                         //si es lista dependiente, retorno el precio real obtenido desde la lista base * el factor de multiplicación del %
 

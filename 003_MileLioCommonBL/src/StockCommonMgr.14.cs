@@ -24,7 +24,7 @@ namespace MileLio.Common.BL
             rm.SKUEmpresa = skuEmp;
             rm.Remito = remitoActual;
 
-            if (remitoActual.EstadoRemito == EstadoRemito.Recibido)
+            if (remitoActual.EstadoRemito == EstadoRemito.RECEPCIONADO_SIN_DIF)
             {
                 rm.CantidadRecibida = cantidad;
             }

@@ -37,17 +37,17 @@ namespace MileLio.Common.BL
 
             // These dispatch-note states still hold stock at the origin deposit.
             int[] estadosDetRemStockOrigen = new int[] {
-                (int)EstadoRemito.PendientePreparacion,
-                (int)EstadoRemito.Preparado,
-                (int)EstadoRemito.EnviadoOrigen
+                (int)EstadoRemito.CONFIRMADO,
+                (int)EstadoRemito.SURTIDO,
+                (int)EstadoRemito.ENVIADO
             };
 
             // These order states still hold stock at the origin deposit, including partly
             // delivered orders.
             int[] estadosDetPedidoStockOrigen = new int[] { 
-                (int)EstadoPedido.PendientePreparacion, 
-                (int)EstadoPedido.Preparado,
-                (int)EstadoPedido.ParcialmenteEntregado
+                (int)EstadoPedido.PENDIENTE, 
+                (int)EstadoPedido.PENDIENTE_SERVIDO,
+                (int)EstadoPedido.PENDIENTE_BACKORDER
             };
 
             #region Consultar Stock en Depósitos
@@ -262,7 +262,7 @@ namespace MileLio.Common.BL
 
             // Only dispatch notes in EnviadoOrigen count here. They go to the destination branch,
             // not the origin, so the goods show as pending reception where they will arrive.
-            var remitosEnTransito = SQLDao.Instance.EnvioMercaderiaEnTransito(Employee.ID, new int[] {(int)EstadoRemito.EnviadoOrigen});
+            var remitosEnTransito = SQLDao.Instance.EnvioMercaderiaEnTransito(Employee.ID, new int[] {(int)EstadoRemito.ENVIADO});
             foreach (var x in remitosEnTransito)
             {
                 //me aseguro que el PendienteRecepcion existe en el sukSucursales

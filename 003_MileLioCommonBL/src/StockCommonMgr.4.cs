@@ -406,9 +406,9 @@ namespace MileLio.Common.BL
             if (pedido.IDSucursalDestino == 0 && pedido.IDCliente == 0) { throw new ErrorDeProgramacionException("Falta el Destino del Pedido ID: " + pedido.ID); }
 
             // Only orders in the state approved for delivery can produce a delivery note.
-            if (pedido.EstadoPedido != EstadoPedido.ApibadoParaRemitir)
+            if (pedido.EstadoPedido != EstadoPedido.PENDIENTE)
             {
-                throw new BusinessException(string.Format(Messages.Pedido_CrearRemito_InvalidEstado, pedido.EstadoPedido, EstadoPedido.ApibadoParaRemitir));
+                throw new BusinessException(string.Format(Messages.Pedido_CrearRemito_InvalidEstado, pedido.EstadoPedido, EstadoPedido.PENDIENTE));
             }
 
             var nuevo = new Remito

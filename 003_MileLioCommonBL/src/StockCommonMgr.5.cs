@@ -168,7 +168,7 @@ namespace MileLio.Common.BL
            // remitos below the cap count as open. The first match is returned with its
            // TipoDocumento loaded.
            return Context.EmptyRemitoSet.Include(x => x.TipoDocumento).Where(x => x.IDPedido == idPedido 
-                && x.tEstado == (int)EstadoRemito.Creado
+                && x.tEstado == (int)EstadoRemito.NUEVO
                 && (x.TipoDocumento.CantLineasFormulario == 0 || x.Lineas.Count() < x.TipoDocumento.CantLineasFormulario)
                 && x.IDTipoDocumento == tipoDoc.ID
                 && x.IDDepositoOrigen == depositoOrigen.ID)
@@ -197,11 +197,11 @@ namespace MileLio.Common.BL
             }
             else
             {
-                estado = (int)EstadoRemito.Creado;
+                estado = (int)EstadoRemito.NUEVO;
             }
 
             // Confirmation is allowed only from Creado, both in memory and in storage.
-            if (remito.EstadoRemito != EstadoRemito.Creado || estado != (int)EstadoRemito.Creado)
+            if (remito.EstadoRemito != EstadoRemito.NUEVO || estado != (int)EstadoRemito.NUEVO)
             {
                 throw new BusinessException(Messages.Remito_Confirmacion_RemitoAlreadyConfmirado, ExceptionType.ERROR);
             }
@@ -259,7 +259,7 @@ namespace MileLio.Common.BL
             }
 
             // Once confirmed the remito moves to Cerrado, recording who confirmed it and when.
-            remito.EstadoRemito = EstadoRemito.Cerrado;
+            remito.EstadoRemito = EstadoRemito.CONFIRMADO;
             remito.IDUsuarioConfirmacion = CallerUser.IDUsuario;
             remito.FechaConfirmado = CommonFacade.FechaActual();
 
@@ -303,11 +303,11 @@ namespace MileLio.Common.BL
 
             // Delivery is allowed only from Cerrado, checked both in memory and in storage.
             var statusRemito = Context.EmptyRemitoSet.Where(x => x.IDDocumento == remito.IDDocumento).Select(x => x.tEstado).First();
-            if (remito.EstadoRemito != EstadoRemito.Cerrado || statusRemito != (int)EstadoRemito.Cerrado)
-                throw new BusinessException(String.Format(Messages.Remito_Entrega_InvalidEstado, EstadoRemito.Cerrado), ExceptionType.ERROR);
+            if (remito.EstadoRemito != EstadoRemito.CONFIRMADO || statusRemito != (int)EstadoRemito.CONFIRMADO)
+                throw new BusinessException(String.Format(Messages.Remito_Entrega_InvalidEstado, EstadoRemito.CONFIRMADO), ExceptionType.ERROR);
 
             //cambiamos el estado y grabamos
-            remito.EstadoRemito = EstadoRemito.Entregado;
+            remito.EstadoRemito = EstadoRemito.SURTIDO;
             remito.FechaEntregado = now;
             // Falls back to the calling user when no delivering user is given.
             remito.IDUsuarioSalida = idUsuarioEntrega.GetIDOrNull() ?? CallerUser.IDUsuario;
@@ -404,7 +404,7 @@ namespace MileLio.Common.BL
 
             var estado = Context.EmptyRemitoSet.Where(x => x.IDDocumento == remito.IDDocumento).Select(x => x.tEstado).First();
             // Sending is allowed only from Entregado, checked both in memory and in storage.
-            if (remito.EstadoRemito != EstadoRemito.Entregado || estado != (int)EstadoRemito.Entregado)
+            if (remito.EstadoRemito != EstadoRemito.SURTIDO || estado != (int)EstadoRemito.SURTIDO)
                 throw new BusinessException(String.Format(Messages.Remito_Envio_InvalidEstado, (EstadoRemito)estado), ExceptionType.ERROR);
 
             Context.LoadPropertiesIfNull(remito, x => x.DepositoDestino);
@@ -413,11 +413,11 @@ namespace MileLio.Common.BL
             // With a customer it is treated as received at once.
             if (remito.IDCliente == null) //Si no tiene cliente de destino.
             {
-                remito.EstadoRemito = EstadoRemito.EnTransito;
+                remito.EstadoRemito = EstadoRemito.ENVIADO;
             }
             else //si tiene cliente de destino
             {
-                remito.EstadoRemito = EstadoRemito.EnDeposito;
+                remito.EstadoRemito = EstadoRemito.RECEPCIONADO_SIN_DIF;
                 //paso las cantidades enviadas a recibidas.
                 Context.LoadPropertiesIfNull(remito, x => x.Lineas);
                 foreach (var linea in remito.Lineas)

@@ -57,7 +57,7 @@ namespace MileLio.Common.BL
 
             // Both the in-memory state and the state re-read from the database must be Confirmado,
             // so a stale entity cannot slip through; paraOMS skips this check entirely.
-            if ((remito.EstadoRemito != EstadoRemito.Confirmado || estadoRemito != (int)EstadoRemito.Confirmado) && !paraOMS)
+            if ((remito.EstadoRemito != EstadoRemito.CONFIRMADO || estadoRemito != (int)EstadoRemito.CONFIRMADO) && !paraOMS)
             {
                 throw new BusinessException(string.Format(Messages.Remito_Recepcion_InvalidEstado, (EstadoRemito)estadoRemito), ExceptionType.ERROR);
             }
@@ -140,12 +140,12 @@ namespace MileLio.Common.BL
                 notif.CreateNotificacionRemitoRecepcionadoConDiferencias(remito);
 
                 //Actualiza estado de remito
-                remito.EstadoRemito = EstadoRemito.RecepcionadoConDif;
+                remito.EstadoRemito = EstadoRemito.RECEPCIONADO_CON_DIF;
             }
             else
             {
                 //Actualiza estado de remito
-                remito.EstadoRemito = EstadoRemito.RecepcionadoSinDif;
+                remito.EstadoRemito = EstadoRemito.RECEPCIONADO_SIN_DIF;
             }
 
         }
@@ -311,11 +311,11 @@ namespace MileLio.Common.BL
             this.Context.LoadPropertiesIfNull(remito, x => x.DepositoOrigen.Sucursal);
             this.Context.LoadPropertiesIfNull(remito, x => x.DepositoDestino.Sucursal);
             this.Context.LoadPropertiesIfNull(remito, x => x.TipoDocumento);
-            if (remito.EstadoRemito != EstadoRemito.RecepcionadoConDif)
+            if (remito.EstadoRemito != EstadoRemito.RECEPCIONADO_CON_DIF)
             {
                 // The message is formatted with RecepcionadoSinDif, although the state required is
                 // RecepcionadoConDif.
-                throw new BusinessException(string.Format(Messages.Remito_ResolucionDiferencias_InvalidEstado, EstadoRemito.RecepcionadoSinDif), ExceptionType.ERROR);
+                throw new BusinessException(string.Format(Messages.Remito_ResolucionDiferencias_InvalidEstado, EstadoRemito.RECEPCIONADO_SIN_DIF), ExceptionType.ERROR);
             }
             var movimientoStockAjustePositivo = GetTipoMovimientoAjusteDeStockDifRemito(false);
             var movimientoStockAjusteNegativo = GetTipoMovimientoAjusteDeStockDifRemito(true);
@@ -467,7 +467,7 @@ namespace MileLio.Common.BL
             // Movements from both rejection cases are created in one call, after every remito
             // generated in the loop.
             CreateMovimientosStock(movimientosStock);
-            remito.EstadoRemito = EstadoRemito.ResueltoConDif;
+            remito.EstadoRemito = EstadoRemito.RESUELTO;
 
             //Cierro la notificacion de remito con diferencias
             var notif = new NotificacionesCommonMgr(this.Context, CallerUser, Empresa, Sucursal);

@@ -166,11 +166,11 @@ namespace MileLio.Common.BL
             }
 
             // Only Pendiente and Confirmado orders can be accepted.
-            if (ePedido.EstadoPedido != EstadoPedido.Pendiente && ePedido.EstadoPedido != EstadoPedido.Confirmado) {
+            if (ePedido.EstadoPedido != EstadoPedido.PENDIENTE && ePedido.EstadoPedido != EstadoPedido.CONFIRMADO_SOLICITANTE) {
                 throw new BusinessException(string.Format(Messages.Pedido_AceptarPedido_InvalidEstado, ePedido.EstadoPedido), 
                                             ExceptionType.VALIDATION);
             }
-            ePedido.EstadoPedido = EstadoPedido.Aceptado;
+            ePedido.EstadoPedido = EstadoPedido.PENDIENTE;
             Context.ApplyChanges(ePedido);
 
             var managerNotif = new NotificacionesCommonMgr(this.Context, this.CallerUser,
@@ -196,13 +196,13 @@ namespace MileLio.Common.BL
             }
 
             // A note already in PreRemito is treated as a caller error, not a business validation.
-            if (eRemito.EstadoRemito == EstadoRemito.PreRemito) {
+            if (eRemito.EstadoRemito == EstadoRemito.NUEVO) {
                 throw new ErrorDeProgramacionException("El Remito ya es un PRE-REMITO.");
             }
 
             // This relies on the numeric order of EstadoRemito: any state past Entregado cannot be
             // reverted.
-            if (eRemito.EstadoRemito > EstadoRemito.Entregado) {
+            if (eRemito.EstadoRemito > EstadoRemito.SURTIDO) {
                 throw new BusinessException(string.Format(Messages.Remito_DesconfirmarRemito_InvalidEstado, eRemito.EstadoRemito),
                                             ExceptionType.VALIDATION);
             }
@@ -212,7 +212,7 @@ namespace MileLio.Common.BL
                     throw new BusinessException( StringUtils.FormatString("No es posible modificar el estado de un Remito Impreso. Fecha Impresión {0}", eRemito.FechaImpresion),
                                             ExceptionType.VALIDATION);
 
-            eRemito.EstadoRemito = EstadoRemito.PreRemito;
+            eRemito.EstadoRemito = EstadoRemito.NUEVO;
             Context.ApplyChanges(eRemito);
 
             return eRemito;
@@ -234,12 +234,12 @@ namespace MileLio.Common.BL
 
             //Si ya está en Pendiente no tengo que hacer nada. Sino, veo si estaba
             //"Confirmado" o Aceptado y actualizo el estado.
-            if (ePedido.EstadoPedido == EstadoPedido.Pendiente) {
+            if (ePedido.EstadoPedido == EstadoPedido.PENDIENTE) {
                 return;
             }
 
             // An order already in A_Remitir cannot step back.
-            if (ePedido.EstadoPedido == EstadoPedido.A_Remitir) {
+            if (ePedido.EstadoPedido == EstadoPedido.PENDIENTE) {
                 throw new BusinessException(string.Format(Messages.Pedido_DesconfirmarPedido_InvalidEstado, ePedido.EstadoPedido),
                                             ExceptionType.VALIDATION);
             }
@@ -247,7 +247,7 @@ namespace MileLio.Common.BL
 
             // Aceptado steps back to Confirmado. Every other state that reaches here, Confirmado
             // included, goes to Pendiente.
-            ePedido.EstadoPedido = ePedido.EstadoPedido == EstadoPedido.Aceptado ? EstadoPedido.Confirmado : EstadoPedido.Pendiente;
+            ePedido.EstadoPedido = ePedido.EstadoPedido == EstadoPedido.PENDIENTE ? EstadoPedido.CONFIRMADO_SOLICITANTE : EstadoPedido.PENDIENTE;
             Context.ApplyChanges(ePedido);
         }
 
@@ -267,13 +267,13 @@ namespace MileLio.Common.BL
             }
 
             // Only a Pendiente order can be confirmed by the requester.
-            if (ePedido.EstadoPedido != EstadoPedido.Pendiente) {
+            if (ePedido.EstadoPedido != EstadoPedido.PENDIENTE) {
                 throw new BusinessException(string.Format(Messages.Pedido_Confirmacion_InvalidEstado, ePedido.EstadoPedido),
                                             ExceptionType.VALIDATION);
             }
 
             //Primero: Cambio el estado
-            ePedido.EstadoPedido = EstadoPedido.Confirmado;
+            ePedido.EstadoPedido = EstadoPedido.CONFIRMADO_SOLICITANTE;
             Context.ApplyChanges<Pedido>(ePedido);
             
             //Si sucursal origen es la actual ó Cliente, confirmo y aceptado y Notif y salgo del método
@@ -373,17 +373,17 @@ namespace MileLio.Common.BL
 
             // Reopening an order that is already Aceptado does nothing. Only Entregado or
             // Cancelado orders can be reopened.
-            if (ePedido.EstadoPedido == EstadoPedido.Aceptado) {
+            if (ePedido.EstadoPedido == EstadoPedido.PENDIENTE) {
                 return;
             }
 
-            if (ePedido.EstadoPedido != EstadoPedido.Entregado && ePedido.EstadoPedido != EstadoPedido.Cancelado)
+            if (ePedido.EstadoPedido != EstadoPedido.REMITIDO && ePedido.EstadoPedido != EstadoPedido.CANCELADO)
             {
                 throw new BusinessException(string.Format(Messages.Pedido_AbrirPedido_InvalidEstado,
                     ePedido.EstadoPedido),
                                             ExceptionType.VALIDATION);
             }
-            ePedido.EstadoPedido = EstadoPedido.Aceptado;
+            ePedido.EstadoPedido = EstadoPedido.PENDIENTE;
             Context.ApplyChanges(ePedido);
         }
         
@@ -403,17 +403,17 @@ namespace MileLio.Common.BL
 
             // Closing is idempotent for Entregado orders. Only Aceptado orders can move to
             // Entregado.
-            if (ePedido.EstadoPedido == EstadoPedido.Entregado) {
+            if (ePedido.EstadoPedido == EstadoPedido.REMITIDO) {
                 return;
             }
 
-            if (ePedido.EstadoPedido != EstadoPedido.Aceptado)
+            if (ePedido.EstadoPedido != EstadoPedido.PENDIENTE)
             {
                 throw new BusinessException(string.Format(Messages.Pedido_CerrarPedido_InvalidEstado, 
                     ePedido.EstadoPedido),
                                             ExceptionType.VALIDATION);
             }
-            ePedido.EstadoPedido = EstadoPedido.Entregado;
+            ePedido.EstadoPedido = EstadoPedido.REMITIDO;
             Context.ApplyChanges(ePedido);
         }
 
@@ -424,14 +424,14 @@ namespace MileLio.Common.BL
             }
 
             // The state check runs on the caller's instance, not on a freshly loaded order.
-            if (pedido.EstadoPedido != EstadoPedido.Cancelado)
+            if (pedido.EstadoPedido != EstadoPedido.CANCELADO)
             {
                 throw new BusinessException(string.Format(Messages.Pedido_Reactivacion_InvalidEstado,
                     pedido.EstadoPedido),
                                             ExceptionType.VALIDATION);
             }
 
-            pedido.EstadoPedido = EstadoPedido.Aceptado;
+            pedido.EstadoPedido = EstadoPedido.PENDIENTE;
 
             SavePedido(pedido);
         }
@@ -452,11 +452,11 @@ namespace MileLio.Common.BL
 
             // Only A_Remitir orders can be cancelled. The cancellation notification follows the
             // state change.
-            if (ePedido.EstadoPedido != EstadoPedido.A_Remitir) {
+            if (ePedido.EstadoPedido != EstadoPedido.PENDIENTE) {
                 throw new BusinessException($"No es posible CANCELAR un pedido con estado {ePedido.EstadoPedido}",
                                             ExceptionType.VALIDATION);
             }
-            ePedido.EstadoPedido = EstadoPedido.Cancelado;
+            ePedido.EstadoPedido = EstadoPedido.CANCELADO;
             Context.ApplyChanges(ePedido);
 
             var managerNotif = new NotificacionesCommonMgr(this.Context, this.CallerUser,

@@ -62,7 +62,7 @@ namespace MileLio.Entities
         {
             get
             {
-                if(TipoArqueo==TipoArqueo.Inicial)
+                if(TipoArqueo==TipoArqueo.APERTURA_CAJA)
                 {
                     return Fecha;
                 }

@@ -651,7 +651,7 @@ using System.ComponentModel;
         {
             // New links default to the Constituyente type. Because this goes through the tracked
             // setter before tracking starts, nothing is recorded.
-            TipoDireccion = TipoDireccion.Constituyente;
+            TipoDireccion = TipoDireccion.FACTURACION;
         }
 
         public TipoDireccion TipoDireccion

@@ -52,7 +52,7 @@ namespace MileLio.Entities
         /// <summary>
         /// Returns give a negative cash movement sign, all other documents positive.
         /// </summary>
-        public Signo? TipoDocumentoTipoMovimientoCajaSigno => TipoDocumentoEsDevolucion ? Signo.Negativo : Signo.Positivo;
+        public Signo? TipoDocumentoTipoMovimientoCajaSigno => TipoDocumentoEsDevolucion ? Signo.NEGATIVO : Signo.POSITIVO;
 
         public long IDMoneda { get; set; }
         public string Moneda { get; set; }

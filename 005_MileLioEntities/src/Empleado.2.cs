@@ -12,12 +12,12 @@ namespace MileLio.Entities
     public partial class Empleado : ISTAuditableEntity, ISTEntity
     {
         /// <summary>
-        /// A new employee starts enabled and with Sexo.Indefinido.
+        /// A new employee starts enabled and with Sexo.NOSELECCIONADO.
         /// </summary>
         public Empleado()
         {
             this.EmpleadoHabilitado = true;
-            this.Sexo = Sexo.Indefinido;
+            this.Sexo = Sexo.NOSELECCIONADO;
         }
 
         #region Metodos

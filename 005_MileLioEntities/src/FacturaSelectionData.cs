@@ -439,7 +439,7 @@ namespace MileLio.Entities
                     // documents whose cash movement is negative. Total 1000 with 600 pending gives
                     // 400, or −400 on a credit note. ImportePendiente.Value is safe here only
                     // because EsContado guards the null case.
-                    return ((TotalFinalIVAIncl - ImportePendiente.Value) * (decimal)(TipoDocumentoTipoMovimientoCajaSigno == Signo.Negativo ? -1 : 1));
+                    return ((TotalFinalIVAIncl - ImportePendiente.Value) * (decimal)(TipoDocumentoTipoMovimientoCajaSigno == Signo.NEGATIVO ? -1 : 1));
                 }
             }
         }
@@ -463,7 +463,7 @@ namespace MileLio.Entities
 
         public decimal? ImportePendienteConSigno
         {
-            get { return ImportePendiente == null ? null : (decimal?)(ImportePendiente * (decimal)(TipoDocumentoTipoMovimientoCajaSigno == Signo.Negativo ? -1 : 1)); }
+            get { return ImportePendiente == null ? null : (decimal?)(ImportePendiente * (decimal)(TipoDocumentoTipoMovimientoCajaSigno == Signo.NEGATIVO ? -1 : 1)); }
         }
 
         /// <summary>
@@ -472,12 +472,12 @@ namespace MileLio.Entities
         /// </summary>
         public decimal TotalFinalIVAIncConSigno
         {
-            get { return TotalFinalIVAIncl * (decimal)(TipoDocumentoTipoMovimientoCajaSigno == Signo.Negativo ? -1 : 1); }
+            get { return TotalFinalIVAIncl * (decimal)(TipoDocumentoTipoMovimientoCajaSigno == Signo.NEGATIVO ? -1 : 1); }
         }
 
         public decimal TotalNetoConSigno
         {
-            get { return TotalNeto * (decimal)(TipoDocumentoTipoMovimientoCajaSigno == Signo.Negativo ? -1 : 1); }
+            get { return TotalNeto * (decimal)(TipoDocumentoTipoMovimientoCajaSigno == Signo.NEGATIVO ? -1 : 1); }
         }
 
 
@@ -497,47 +497,47 @@ namespace MileLio.Entities
 
         public decimal TotalImpuestosConSigno
         {
-            get { return TotalImpuestos * (decimal)(TipoDocumentoTipoMovimientoCajaSigno == Signo.Negativo ? -1 : 1); }
+            get { return TotalImpuestos * (decimal)(TipoDocumentoTipoMovimientoCajaSigno == Signo.NEGATIVO ? -1 : 1); }
         }
 
         public decimal DescuentoTotalPromoReglasSinIVAConSigno
         {
-            get { return DescuentoTotalPromoReglasSinIVA * (decimal)(TipoDocumentoTipoMovimientoCajaSigno == Signo.Negativo ? -1 : 1); }
+            get { return DescuentoTotalPromoReglasSinIVA * (decimal)(TipoDocumentoTipoMovimientoCajaSigno == Signo.NEGATIVO ? -1 : 1); }
         }
 
         public decimal DescuentoTotalPromoReglasIVAIncConSigno
         {
-            get { return DescuentoTotalPromoReglasIVAInc * (decimal)(TipoDocumentoTipoMovimientoCajaSigno == Signo.Negativo ? -1 : 1); }
+            get { return DescuentoTotalPromoReglasIVAInc * (decimal)(TipoDocumentoTipoMovimientoCajaSigno == Signo.NEGATIVO ? -1 : 1); }
         }
 
         public decimal DescuentoTotalUsuarioSinIVAConSigno
         {
-            get { return DescuentoTotalUsuarioSinIVA * (decimal)(TipoDocumentoTipoMovimientoCajaSigno == Signo.Negativo ? -1 : 1); }
+            get { return DescuentoTotalUsuarioSinIVA * (decimal)(TipoDocumentoTipoMovimientoCajaSigno == Signo.NEGATIVO ? -1 : 1); }
         }
 
         public decimal DescuentoTotalPromoFinancierasIVAIncConSigno
         {
-            get { return DescuentoTotalPromoFinancierasIVAInc * (decimal)(TipoDocumentoTipoMovimientoCajaSigno == Signo.Negativo ? -1 : 1); }
+            get { return DescuentoTotalPromoFinancierasIVAInc * (decimal)(TipoDocumentoTipoMovimientoCajaSigno == Signo.NEGATIVO ? -1 : 1); }
         }
 
         public decimal MontoConSigno
         {
-            get { return Monto * (decimal)(TipoDocumentoTipoMovimientoCajaSigno == Signo.Negativo ? -1 : 1); }
+            get { return Monto * (decimal)(TipoDocumentoTipoMovimientoCajaSigno == Signo.NEGATIVO ? -1 : 1); }
         }
 
         public decimal TotalDescuentosConSigno
         {
-            get { return TotalDescuentos * (decimal)(TipoDocumentoTipoMovimientoCajaSigno == Signo.Negativo ? -1 : 1); }
+            get { return TotalDescuentos * (decimal)(TipoDocumentoTipoMovimientoCajaSigno == Signo.NEGATIVO ? -1 : 1); }
         }
 
         public decimal RedondeoConSigno
         {
-            get { return Redondeo * (decimal)(TipoDocumentoTipoMovimientoCajaSigno == Signo.Negativo ? -1 : 1); }
+            get { return Redondeo * (decimal)(TipoDocumentoTipoMovimientoCajaSigno == Signo.NEGATIVO ? -1 : 1); }
         }
 
         public decimal RecargoConSigno
         {
-            get { return Recargo * (decimal)(TipoDocumentoTipoMovimientoCajaSigno == Signo.Negativo ? -1 : 1); }
+            get { return Recargo * (decimal)(TipoDocumentoTipoMovimientoCajaSigno == Signo.NEGATIVO ? -1 : 1); }
         }
 
         public override int CantLineas

@@ -1934,9 +1934,9 @@ namespace MileLio.Entities {
             // is created here and each value passes through RecordOriginalValue and
             // OnPropertyChanged. ColorFondo ends as "255,255,255" and ColorFuente as "0,0,0".
             EstadoListaPrecios = EstadoListaPrecios.Abierta;
-            TipoListaPrecios = TipoListaPrecios.Resumen;
-            TipoPreciosLista = TipoPreciosLista.Manual;
-            TipoRedondeo = TipoRedondeo.SinRedondeo;
+            TipoListaPrecios = TipoListaPrecios.PUBLICO;
+            TipoPreciosLista = TipoPreciosLista.COMUN;
+            TipoRedondeo = TipoRedondeo.NINGUNO;
             MediaColorFondo = System.Windows.Media.Colors.White;
             MediaColorFuente = System.Windows.Media.Colors.Black;
 
@@ -2019,7 +2019,7 @@ namespace MileLio.Entities {
             // Reads TipoPreciosLista, so this check throws first when tTipoPrecios is null. A
             // ConBase list needs the ListaBase reference itself; unlike the checks above, a key in
             // IDListaBase does not satisfy it.
-            if(TipoPreciosLista == TipoPreciosLista.ConBase && ListaBase == null)
+            if(TipoPreciosLista == TipoPreciosLista.PORCENTAJE && ListaBase == null)
                 throw new InvalidPropertyValueException(this, "ListaBase");
         }
 

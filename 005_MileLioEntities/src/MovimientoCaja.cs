@@ -1471,7 +1471,7 @@ namespace MileLio.Entities
                 // Reads TipoMovimientoCaja directly, so this throws NullReferenceException when
                 // only IDTipoMovimientoCaja is set and the object is not loaded. For example, with
                 // Monto = 150 and a negative sign, the result is -150.
-                if (TipoMovimientoCaja.Signo == Signo.Negativo)
+                if (TipoMovimientoCaja.Signo == Signo.NEGATIVO)
                     return -Monto;
                 else
                     return Monto;

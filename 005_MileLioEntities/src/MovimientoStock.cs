@@ -1473,7 +1473,7 @@ namespace MileLio.Entities
 
                 // Every sign other than Positivo negates. Cantidad 5 gives -5 for any non-positive
                 // type and 5 for a positive one; Cantidad -3 with a non-positive type gives 3.
-                if (TipoMovimiento.Signo != Signo.Positivo)
+                if (TipoMovimiento.Signo != Signo.POSITIVO)
                     return -Cantidad;
                 else
                     return Cantidad;

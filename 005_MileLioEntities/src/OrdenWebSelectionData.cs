@@ -30,7 +30,7 @@ namespace MileLio.Entities {
         public OrdenWebTipoPickup TipoPickup { get; set; }
         public string TipoPickupString {
             // Any pickup type other than Pickup shows as DELIVERY.
-            get { return TipoPickup == OrdenWebTipoPickup.Pickup ? "PICKUP" : "DELIVERY"; }
+            get { return TipoPickup == OrdenWebTipoPickup.PICKUP ? "PICKUP" : "DELIVERY"; }
         }
         public int? CantidadArticulos { get; set; }
         public bool RequiereAtencion { get; set; }
@@ -86,13 +86,13 @@ namespace MileLio.Entities {
 
         public string EstadoString {
             get {
-                if (this.Estado == OrdenWebEstado.EnTransito) {
+                if (this.Estado == OrdenWebEstado.EN_TRANSITO) {
                     return "EN TRANSITO";
                 }
-                if (this.Estado == OrdenWebEstado.PendienteRetirar) {
+                if (this.Estado == OrdenWebEstado.PRONTO_RETIRO) {
                     return "A RETIRAR";
                 }
-                if (this.Estado == OrdenWebEstado.RequiereAtencion) {
+                if (this.Estado == OrdenWebEstado.REQUIERE_ATENCION) {
                     return "REQUIERE ATENCION";
                 }
                 // States without a fixed label show their enum name.

@@ -48,7 +48,7 @@ namespace MileLio.Entities
         {
 			// New orders start as Guardado with Normal priority. Both go through the tracked
 			// setters.
-			this.EstadoPedido = EstadoPedido.Guardado;
+			this.EstadoPedido = EstadoPedido.NUEVO;
 			this.Prioridad = Prioridad.Normal;
 		}
 

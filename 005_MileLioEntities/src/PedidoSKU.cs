@@ -917,7 +917,7 @@ namespace MileLio.Entities
                 // loaded for this loop to run.
                 foreach (RemitoLinea rl in RemitoLineasAbastecidas)
                 {
-                    if (rl.Remito.EstadoRemito == EstadoRemito.Borrador)
+                    if (rl.Remito.EstadoRemito == EstadoRemito.NUEVO)
                         ret += rl.CantidadEnviar;
                 }
                 return ret;

@@ -321,7 +321,7 @@ namespace MileLio.Entities
         {
             get
             {
-                return this.EstadoPedido == EstadoPedido.Cerrado || this.EstadoPedido == EstadoPedido.Preparado;
+                return this.EstadoPedido == EstadoPedido.CERRADO || this.EstadoPedido == EstadoPedido.PENDIENTE_SERVIDO;
             }
         }
 
@@ -329,7 +329,7 @@ namespace MileLio.Entities
         {
             get
             {
-                return this.EstadoPedido == EstadoPedido.Abierto;
+                return this.EstadoPedido == EstadoPedido.NUEVO;
             }
         }
         #endregion

@@ -383,9 +383,9 @@ namespace MileLio.Entities
             {
                 // Confirmed and delivered notes count as received as well as the received state
                 // itself.
-                return EstadoRemito == EstadoRemito.Confirmado ||
-                    EstadoRemito == EstadoRemito.Recepcionado ||
-                    EstadoRemito == EstadoRemito.Entregado;
+                return EstadoRemito == EstadoRemito.CONFIRMADO ||
+                    EstadoRemito == EstadoRemito.RECEPCIONADO_SIN_DIF ||
+                    EstadoRemito == EstadoRemito.SURTIDO;
             }
         }
 

@@ -390,7 +390,7 @@ namespace MileLio.Entities
         public bool TagOn { get; set; }
 
         public EstadoSKU EstadoSKU { get; set; }
-        public bool BloqueadoVenta => EstadoSKU == EstadoSKU.Bloqueado;
+        public bool BloqueadoVenta => EstadoSKU == EstadoSKU.BLOQUEADO_VENTA;
 
         public double StockEmpresa
         {

@@ -378,14 +378,14 @@ namespace MileLio.CreditValidation.LAPOS
 
                         switch (msgRes)
                         {
-                            case MessageConfirmationResult.LeftButton:
+                            case MessageConfirmationResult.YES:
                                 continue;
-                            case MessageConfirmationResult.RightButton:
+                            case MessageConfirmationResult.NO:
                                 // Retrying offline keeps the loop going with online = false; the
                                 // popup then shows the OFF-LINE mark.
                                 online = false;
                                 continue;
-                            case MessageConfirmationResult.Cancel:
+                            case MessageConfirmationResult.CANCEL:
                             default:
                                 // A cancel falls through and returns the timed-out, not-approved
                                 // result.

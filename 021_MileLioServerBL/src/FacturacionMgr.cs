@@ -153,17 +153,17 @@ namespace MileLio.Server.BL
 
             // Percentage lists derive from a base list, so a first-level list must use absolute
             // prices.
-            if (e.ListaBase == null && e.TipoPreciosLista == TipoPreciosLista.Porcentaje)
+            if (e.ListaBase == null && e.TipoPreciosLista == TipoPreciosLista.PORCENTAJE)
                 throw new BusinessException(ResourceHelper.GetExceptionMsg("ListaPrecios_FirstLevel_TipoPorcentaje"), ExceptionType.VALIDATION);
 
             foreach (var p in precios)
             {
                 // In percentage lists the stored price is forced to 0 and only Porcentaje carries
                 // meaning.
-                if (e.TipoPreciosLista == TipoPreciosLista.Porcentaje)
+                if (e.TipoPreciosLista == TipoPreciosLista.PORCENTAJE)
                     p.Precio.Precio = 0;
 
-                if (e.TipoPreciosLista == TipoPreciosLista.AbsolutosYEditables && p.Precio.Precio < 0)
+                if (e.TipoPreciosLista == TipoPreciosLista.COMUN && p.Precio.Precio < 0)
                     throw new BusinessException(ResourceHelper.GetExceptionMsg("ListaPrecios_PrecioNegativo"), ExceptionType.VALIDATION);
             }
 
@@ -563,7 +563,7 @@ namespace MileLio.Server.BL
             // merged onto matching payments even outside the range. Coupons with no card pass the
             // card filter.
             var fromDB = Context.EmptyCuponesConciliacionSet
-                .Where(x => (x.IDFacturaMedioPago != null && x.tTipoConciliacion == (int)TipoConciliacion.TCCredito_ConciliadoManual)
+                .Where(x => (x.IDFacturaMedioPago != null && x.tTipoConciliacion == (int)TipoConciliacion.CONCILIACION_MANUAL)
                         || (x.Fecha >= fechaDesde
                         && x.Fecha <= fechaHasta
                         && tipos.Contains(x.tTipoConciliacion)
@@ -635,7 +635,7 @@ namespace MileLio.Server.BL
                     Fecha = ((DateTime?)x.FechaDocumento),
                     IDMoneda = ((long?)x.Moneda.ID),
                     IDTarjetaCredito = ((long?)x.TarjetaCredito.ID),
-                    TipoCupon = (x.Externa ? (x.Manual ? TipoCuponCredito.TCCredito_ExternoConLecturaManual : TipoCuponCredito.TCCredito_Externo) : (x.Manual ? TipoCuponCredito.TCCredito_LecturaManual : TipoCuponCredito.TCCredito_LecturaAutomatica)),
+                    TipoCupon = (x.Externa ? (x.Manual ? TipoCuponCredito.OFFLINE : TipoCuponCredito.SISTEMA_EXTERNO) : (x.Manual ? TipoCuponCredito.MANUAL : TipoCuponCredito.ONLINE)),
                     MonedaCodigo = x.Moneda.Codigo,
                     Monto = ((decimal?)x.Monto),
                     NroTarjeta = x.TarjetaCreditoNumero.ToStringOrEmpty(),
@@ -654,7 +654,7 @@ namespace MileLio.Server.BL
                     Fecha = ((DateTime?)x.FechaDocumento),
                     IDMoneda = ((long?)x.Moneda.ID),
                     IDTarjetaCredito = ((long?)x.TarjetaCredito.ID),
-                    TipoCupon = (x.Externa ? (x.Manual ? TipoCuponCredito.TCCredito_ExternoConLecturaManual : TipoCuponCredito.TCCredito_Externo) : (x.Manual ? TipoCuponCredito.TCCredito_LecturaManual : TipoCuponCredito.TCCredito_LecturaAutomatica)),
+                    TipoCupon = (x.Externa ? (x.Manual ? TipoCuponCredito.OFFLINE : TipoCuponCredito.SISTEMA_EXTERNO) : (x.Manual ? TipoCuponCredito.MANUAL : TipoCuponCredito.ONLINE)),
                     MonedaCodigo = x.Moneda.Codigo,
                     Monto = ((decimal?)x.Monto),
                     NroTarjeta = x.TarjetaCreditoNumero.ToStringOrEmpty(),
@@ -696,8 +696,8 @@ namespace MileLio.Server.BL
             // because those appear in the second list through the merge above. Manual-reconciled
             // coupons with no payment stay in the first list.
             return new Tuple<List<CuponesConciliacion>, List<CuponesConciliacion>>(
-                fromDB.Where(x => x.tTipoConciliacion != (int)TipoConciliacion.TCCredito_ConciliadoManual || 
-                (x.tTipoConciliacion == (int)TipoConciliacion.TCCredito_ConciliadoManual && !x.IDFacturaOReciboMP.HasValue)).ToList(),
+                fromDB.Where(x => x.tTipoConciliacion != (int)TipoConciliacion.CONCILIACION_MANUAL || 
+                (x.tTipoConciliacion == (int)TipoConciliacion.CONCILIACION_MANUAL && !x.IDFacturaOReciboMP.HasValue)).ToList(),
                 finalList);
         }
 
@@ -730,11 +730,11 @@ namespace MileLio.Server.BL
             var reciboMPgosIds = nuevos.Where(x => x.IDReciboMedioPago.HasValue).Select(X => X.IDReciboMedioPago).ToList();
 
             //Los que pasaron de ser conciliados manual a cupon de crédito se eliminan, para no perder la info en la grilla.
-            Context.EmptyCuponesConciliacionSet.Where(x => (facturaMPgosIds.Contains(x.IDFacturaMedioPago) || reciboMPgosIds.Contains(x.IDReciboMedioPago)) && x.tTipoConciliacion == (int)TipoConciliacion.TCCredito_ConciliadoManual)
+            Context.EmptyCuponesConciliacionSet.Where(x => (facturaMPgosIds.Contains(x.IDFacturaMedioPago) || reciboMPgosIds.Contains(x.IDReciboMedioPago)) && x.tTipoConciliacion == (int)TipoConciliacion.CONCILIACION_MANUAL)
                 .ToList().ForEach(x => Context.DeleteObject(x));
 
 
-            nuevos.Where(x => x.TipoConciliacion == TipoConciliacion.TCCredito_ConciliadoManual).ToList().ForEach(pago => 
+            nuevos.Where(x => x.TipoConciliacion == TipoConciliacion.CONCILIACION_MANUAL).ToList().ForEach(pago => 
             {
                 
                 var conciliado = new CuponesConciliacion();

@@ -225,9 +225,9 @@ namespace MileLio.Server.BL
                 {
                     // With no padding the segment may be shorter than Digitos, so the total code
                     // length can vary between products.
-                    case ConfigCodBarraTipoRelleno.SIN_RELLENO: return value;
-                    case ConfigCodBarraTipoRelleno.CARACTERES_INICIO: return relleno + value;
-                    case ConfigCodBarraTipoRelleno.CARACTERES_FINAL: return value + relleno;
+                    case ConfigCodBarraTipoRelleno.NO_RELLENAR: return value;
+                    case ConfigCodBarraTipoRelleno.RELLENAR_DELANTE: return relleno + value;
+                    case ConfigCodBarraTipoRelleno.RELLENAR_FINAL: return value + relleno;
                     default: throw new ErrorDeProgramacionException("Tipo de Relleno no fefinido");
                 }
             }

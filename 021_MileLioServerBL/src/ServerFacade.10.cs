@@ -54,7 +54,7 @@ namespace MileLio.Server.BL
                         && f.IDEmpresa == this.Empresa.IDEmpresa
                         && f.Suspendida == false
                         && f.FechaDocumento >= desde && f.FechaDocumento <= hasta
-                        && f.Sucursal.tTipoSucursal != TipoSucursal.TIENDAEMP); // Excluimos las tiendas empleados porque no pertenecen a la caja del comercio; la relación es con el personal
+                        && f.Sucursal.tTipoSucursal != TipoSucursal.EXCLUSIVO); // Excluimos las tiendas empleados porque no pertenecen a la caja del comercio; la relación es con el personal
 
                     // The grouping key is the calendar day, series, document type and currency, so
                     // each combination becomes one daily summary row.
@@ -92,7 +92,7 @@ namespace MileLio.Server.BL
                         && f.IDEmpresa == this.Empresa.IDEmpresa
                         && f.Suspendida == false
                         && f.FechaDocumento >= desde && f.FechaDocumento <= hasta
-                        && f.Sucursal.tTipoSucursal != TipoSucursal.TIENDAEMP) // Excluimos las tiendas empleados porque no pertenecen a la caja del comercio; la relación es con el personal
+                        && f.Sucursal.tTipoSucursal != TipoSucursal.EXCLUSIVO) // Excluimos las tiendas empleados porque no pertenecen a la caja del comercio; la relación es con el personal
                         .Select(f => new
                         {
                             f.FechaDocumento,

@@ -157,7 +157,7 @@ namespace MileLio.Server.BL
 
                     // Only types whose Signo is Positivo are accepted for a transfer. Any other
                     // sign stops the transfer before any movement is created.
-                    if (tipoMov.Signo != Signo.Positivo)
+                    if (tipoMov.Signo != Signo.POSITIVO)
                     {
                         throw new BusinessException(ExceptionsMsgs.StockTransfer_SameUbicaciones);
                     }

@@ -337,8 +337,8 @@ namespace MileLio.Server.BL
             var pasillo = new DepositoPasillo { Nombre = nombre, Orden = orden };
 
             var estanteriaIdx = 1;
-            AddEstanteriasToPasillo(deposito, pasillo, Lado.Derecha, ref estanteriaIdx, cantEstanteriasDer, cantEstantes);
-            AddEstanteriasToPasillo(deposito, pasillo, Lado.Izquierda, ref estanteriaIdx, cantEstanteriasIzq, cantEstantes);
+            AddEstanteriasToPasillo(deposito, pasillo, Lado.DERECHA, ref estanteriaIdx, cantEstanteriasDer, cantEstantes);
+            AddEstanteriasToPasillo(deposito, pasillo, Lado.IZQUIERDA, ref estanteriaIdx, cantEstanteriasIzq, cantEstantes);
 
             //forzamos update del root
             deposito.Pasillos.Add(pasillo);

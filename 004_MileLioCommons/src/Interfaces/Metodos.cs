@@ -1,4 +1,3 @@
-using MileLio.Commons.DBMS.SQLServer;
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Properties;
 using MileLio.Commons.Utils;

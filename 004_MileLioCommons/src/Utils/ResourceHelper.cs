@@ -27,7 +27,7 @@ namespace MileLio.Commons.Utils
             string msg = string.Empty;
             try
             {
-                var rm = new ResourceManager(string.Format("MileLio.Commons.Properties.{0}", "ExceptionsMsgs"), Assembly.Load("Commons"));
+                var rm = new ResourceManager(string.Format("MileLio.Commons.Properties.{0}", "ExceptionsMsgs"), Assembly.Load("MileLio"));
                 // ResourceManager.GetString returns null for a missing key instead of throwing.
                 // Only a failure to load the assembly or its resource set reaches the catch, which
                 // drops the original exception.
@@ -65,7 +65,7 @@ namespace MileLio.Commons.Utils
             {
                 // Each lookup builds a new ResourceManager and reloads "Commons" by name. Nothing
                 // is cached here.
-                var rm = new ResourceManager(string.Format("MileLio.Commons.Properties.{0}", "EntitiesFields"), Assembly.Load("Commons"));
+                var rm = new ResourceManager(string.Format("MileLio.Commons.Properties.{0}", "EntitiesFields"), Assembly.Load("MileLio"));
                 fieldName = rm.GetString(key);
             }
             catch (Exception)

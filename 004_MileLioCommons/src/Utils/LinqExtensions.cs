@@ -1,0 +1,31 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Linq.Expressions;
+
+namespace MileLio.Commons.Utils
+{
+    public static class LinqExtensions
+    {
+        /// <summary>Suma, dando 0 si no hay elementos (también en consultas a la base de datos).</summary>
+        public static decimal SumIfAny<T>(this IEnumerable<T> source, Func<T, decimal> selector)
+        {
+            return source.Any() ? source.Sum(selector) : 0;
+        }
+
+        public static double SumIfAny<T>(this IEnumerable<T> source, Func<T, double> selector)
+        {
+            return source.Any() ? source.Sum(selector) : 0;
+        }
+
+        public static decimal SumIfAny<T>(this IQueryable<T> source, Expression<Func<T, decimal>> selector)
+        {
+            return source.Any() ? source.Sum(selector) : 0;
+        }
+
+        public static double SumIfAny<T>(this IQueryable<T> source, Expression<Func<T, double>> selector)
+        {
+            return source.Any() ? source.Sum(selector) : 0;
+        }
+    }
+}
