@@ -3,17 +3,13 @@ using System.Linq;
 using System.Data.Entity;
 using System.Diagnostics;
 using MileLio.Entities;
-using MileLio.Entities.PointOfSale;
-using Commons.Utils;
-using Commons.Exceptions;
 using MileLio.Commons.Utils;
-using Commons.BL;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Properties;
 
 namespace MileLio.Common.BL
 {
-	public class DocumentoCommonMgr : BLManager
+	public partial class DocumentoCommonMgr : BLManager
 	{
         [DebuggerStepThrough]
         public DocumentoCommonMgr(MileLioEntities context, Usuario callerUser, Empresa empresa, Sucursal sucursal) : base(context, callerUser, empresa, sucursal) { }
