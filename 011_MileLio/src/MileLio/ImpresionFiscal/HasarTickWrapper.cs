@@ -199,7 +199,7 @@ namespace MileLio.ImpresionFiscal
 
         internal override void ImprimirUltimoDocumento()
         {
-            throw new BusinessException("La impresora fiscal de primera generación no puede reimprimir el último documento.", ExceptionType.FiscalError);
+            throw new BusinessException("La impresora fiscal de primera generación no puede reimprimir el último documento.", ExceptionType.ERROR);
         }
 
         internal override int? GetCierresZDisponibles_HistoryCapacity()
