@@ -10,7 +10,7 @@ using MileLio.Commons.Exceptions;
 using MileLio.Commons.Utils;
 using MileLio.Common.BL.Exceptions;
 using MileLio.Commons.Properties;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using MileLio.Common.BL.ValidacionFinanciera;
 using MileLio.Common.DTO.Mobile;
 using MileLio.Commons.Log;
@@ -18,7 +18,7 @@ using System.Transactions;
 
 namespace MileLio.Branch.BL
 {
-    public class FacturacionMgr : BranchBLManager
+    public partial class FacturacionMgr : BranchBLManager
     {
         private const int CIFRAS_REDONDEO = 2;
 
