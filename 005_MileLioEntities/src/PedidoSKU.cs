@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
+using System.Data.Entity.Core;
 using System.Data.Entity.Core.Objects;
 using System.Data.Entity.Core.Objects.DataClasses;
 using System.Linq;
@@ -917,7 +917,7 @@ namespace MileLio.Entities
                 // loaded for this loop to run.
                 foreach (RemitoLinea rl in RemitoLineasAbastecidas)
                 {
-                    if (rl.Remito.EstadoRemito == EstadoRemito.Borrador)
+                    if (rl.Remito.EstadoRemito == EstadoRemito.NUEVO)
                         ret += rl.CantidadEnviar;
                 }
                 return ret;

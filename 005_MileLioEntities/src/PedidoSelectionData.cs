@@ -1,6 +1,5 @@
 using MileLio.Commons.Utils;
 using MileLio.Entities.Attributes;
-using MileLio.Entities.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -321,7 +320,7 @@ namespace MileLio.Entities
         {
             get
             {
-                return this.EstadoPedido == EstadoPedido.Cerrado || this.EstadoPedido == EstadoPedido.Preparado;
+                return this.EstadoPedido == EstadoPedido.CERRADO || this.EstadoPedido == EstadoPedido.PENDIENTE_SERVIDO;
             }
         }
 
@@ -329,7 +328,7 @@ namespace MileLio.Entities
         {
             get
             {
-                return this.EstadoPedido == EstadoPedido.Abierto;
+                return this.EstadoPedido == EstadoPedido.NUEVO;
             }
         }
         #endregion

@@ -10,7 +10,7 @@ using MileLio.Commons.Util;
 using System.Data.Entity;
 using MileLio.Server.BL.Model.ReportsDTO;
 using MileLio.Common.BL.ParamObjects;
-using System.Data.Objects.DataClasses;
+using System.Data.Entity.Core.Objects.DataClasses;
 using System.Data;
 using MileLio.Server.BL.ParamObjects;
 using MileLio.Entities.Datos;
@@ -157,7 +157,7 @@ namespace MileLio.Server.BL
 
                     // Only types whose Signo is Positivo are accepted for a transfer. Any other
                     // sign stops the transfer before any movement is created.
-                    if (tipoMov.Signo != Signo.Positivo)
+                    if (tipoMov.Signo != Signo.POSITIVO)
                     {
                         throw new BusinessException(ExceptionsMsgs.StockTransfer_SameUbicaciones);
                     }
