@@ -62,7 +62,7 @@ namespace MileLio.Common.BL
                     // so today's invoices up to now are included.
                     DateTime dtFin = DateTime.Now;
 
-                    List<FacturaSelectionData> facturas = GetFacturas(false, null, null, null, false, null, null, dtIni, dtFin, "", null, "", null, null, IDsHelper.GetEntityID<Sucursal>(Sucursal), null, null, null, 0, TipoIncluirImagen.NO_INCLUIR, TipoIncluirImagen.NO_INCLUIR, null, false, null, null, false, 0, 0);
+                    List<FacturaSelectionData> facturas = GetFacturas(false, null, null, null, false, null, null, dtIni, dtFin, "", null, "", null, null, IDsHelper.GetEntityID<Sucursal>(Sucursal), null, null, null, 0, TipoIncluirImagen.No, TipoIncluirImagen.No, null, false, null, null, false, 0, 0);
                     if (facturas != null)
                     {
                         foreach (FacturaSelectionData fl in facturas)

@@ -24,7 +24,7 @@ namespace MileLio.Common.BL
         internal List<FacturaCompraSelectionData> GetFacturasCompra(List<long> facturasID, EntityID<ArqueoCaja> aperturaID,
             TipoDocumento tipoDoc, Moneda moneda, DateTime? fechaDesde, DateTime? fechaHasta, string serie,
             long? numero, EntityID<Sucursal> sucursalRecepcion, EntityID<Proveedor> proveedor, bool soloPendendientesDePago,
-            string numeroSerie_Lote, TipoIncluirImagen incluirImagenProductos = TipoIncluirImagen.NoIncluir)
+            string numeroSerie_Lote, TipoIncluirImagen incluirImagenProductos = TipoIncluirImagen.No)
         {
 
             // The view is flat, with the header columns repeated on each line and payment row. The
