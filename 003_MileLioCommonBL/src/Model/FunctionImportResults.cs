@@ -1,0 +1,41 @@
+using System;
+
+namespace MileLio.Entities
+{
+    // Rows of the context's function imports (stored procedures) that 003 reads.
+
+    /// <summary>Row of CRM_GET_ASUNTOS_ABIERTOS: a customer with an open follow-up issue.</summary>
+    public class CRM_GET_ASUNTOS_ABIERTOS_Result
+    {
+        public long ID_Cliente { get; set; }
+        public string numero_registro_impositivo { get; set; }
+        public string Nombre { get; set; }
+        public string Apellido { get; set; }
+        public string Cliente_Empresa { get; set; }
+        public string Telefono1 { get; set; }
+        public string Telefono2 { get; set; }
+        public int? LLamarCadaXDias { get; set; }
+        public DateTime? Fecha_Evento { get; set; }
+        public string Condiciones_Facturacion { get; set; }
+        public string Tipo_Evento { get; set; }
+        public DateTime? Ultima_Factura_Fecha { get; set; }
+        public decimal? Ultima_Factura_Total { get; set; }
+        public long? Ultima_Factura_ID_DOCUMENTO { get; set; }
+        public long? ID_Vendedor { get; set; }
+        public string Ultimo_Evento_Descripcion { get; set; }
+        public string Notas { get; set; }
+        public string Ultimo_Evento_Comentarios { get; set; }
+        public DateTime? Ultimo_Evento_Vigencia { get; set; }
+        public long? Ultimo_Evento_ID_Asunto_Cliente { get; set; }
+    }
+
+    /// <summary>Row of GET_SALDOS_CLIENTE: a customer's balance.</summary>
+    public class GET_SALDOS_CLIENTE_Result
+    {
+    }
+
+    /// <summary>Row of GET_RESUMEN_VENTAS_CLIENTE: a customer's sales summary.</summary>
+    public class GET_RESUMEN_VENTAS_CLIENTE_Result
+    {
+    }
+}
