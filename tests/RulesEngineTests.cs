@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Brilania.PromocionesCommons.Exceptions;
 using Brilania.PromocionesCommons.Interfaces;
+using MileLio.CommisionsEngine;
 using MileLio.ParserReglas;
 using Xunit;
 
@@ -92,6 +93,18 @@ namespace MileLio.Tests
         public void GenerarArbol_RejectsOrderingOfText()
         {
             Assert.Throws<TypesErrorException>(() => parser.GenerarArbol("'a' < 3"));
+        }
+
+        [Fact]
+        public void CompileRegla_AcceptsKnownActionAndRejectsOthers()
+        {
+            var procesador = ProcesadorReglas.getInstance();
+            var buena = new Promo { ConditionText = "Factura.Total > 100", ActionText = "AplicarDescuentoFactura(10)" };
+
+            Assert.Equal("AplicarDescuentoFactura", procesador.CompileRegla(buena).Action.lexema);
+            Assert.Throws<RulesParserMainException>(() => procesador.CompileRegla(new Promo { ConditionText = "Factura.Total > 100", ActionText = "Regalar(10)" }));
+            Assert.Throws<RulesParserMainException>(() => procesador.CompileRegla(new Promo { ConditionText = "Factura.Total > 100" }));
+            Assert.Throws<SyntaxisException>(() => procesador.CompileRegla(new Promo { ConditionText = "Factura.Total >", ActionText = "AplicarDescuentoFactura(10)" }));
         }
     }
 }

@@ -269,12 +269,12 @@ namespace MileLio.Common.BL
         #region Promociones
         public List<ReglaFuncion> GetPromocionesFunciones()
         {
-            return ReglasUtil.GetPromocionesFunciones();
+            return ReglasUtil.GetPromocionesFunciones(null);
         }
 
         public List<ReglaFuncion> GetPromocionesAcciones()
         {
-            return ReglasUtil.GetPromocionesAcciones();
+            return ReglasUtil.GetPromocionesAcciones(null);
         }
         #endregion
 

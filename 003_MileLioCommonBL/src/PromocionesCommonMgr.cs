@@ -135,7 +135,7 @@ namespace MileLio.Common.BL
         {
             switch (action.Action)
             {
-                case PromoActionsEnum.ApplyDiscountToTotal:
+                case PromoActionsEnum.InvoiceDiscount:
 
                     //En el caso de existir un descuento por la totalidad de la factura, quedará aplicado el que se considere mayor
                     if (factura.DescuentoPromoReglas >= (double)action.Discount)
@@ -156,7 +156,7 @@ namespace MileLio.Common.BL
                     factura.PromocionesAplicadas.Add(new PromocionAplicada { DescuentoAplicado = (double)action.Discount, FactorPuntosGenerados = 1, IDPromocion = promocion.IDPromocion, IDPromocionesGrupo = promocion.IDPromocionesGrupo });
                     return true;
 
-                case PromoActionsEnum.ApplyDiscountToArticle:
+                case PromoActionsEnum.ArticleDiscount:
 
                     if (action.InvoiceArticleID != null)
                     {
@@ -183,7 +183,7 @@ namespace MileLio.Common.BL
                     }
                     return false;
 
-                case PromoActionsEnum.SetPrecioArticuloInMediosDePagoTransaccion:
+                case PromoActionsEnum.ArticlePrice:
 
                     if (action.InvoiceArticleID != null)
                     {

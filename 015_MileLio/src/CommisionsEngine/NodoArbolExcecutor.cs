@@ -57,18 +57,18 @@ namespace MileLio.CommisionsEngine
             object result = null;
             switch (nodo.TipoNodo)
             {
-                case TiposNodo.MENOR:
-                case TiposNodo.MENOR_O_IGUAL:
-                case TiposNodo.MAYOR:
-                case TiposNodo.MAYOR_O_IGUAL:
-                case TiposNodo.DISTINTO:
-                case TiposNodo.IGUAL:
-                case TiposNodo.STARTSWITH:
-                case TiposNodo.LIKE:
-                case TiposNodo.ENDSWITH:
-                case TiposNodo.CONTAINS:
+                case TiposNodo.menor:
+                case TiposNodo.menorOIgual:
+                case TiposNodo.mayor:
+                case TiposNodo.mayorOIgual:
+                case TiposNodo.distinto:
+                case TiposNodo.igual:
+                case TiposNodo.startWith:
+                case TiposNodo.like:
+                case TiposNodo.endsWith:
+                case TiposNodo.contains:
                     return GetValorRelacion(nodo, contenedor);
-                case TiposNodo.OR:
+                case TiposNodo.or:
                     object nodo_izq_or = null;
                     object nodo_der_or = null;
                     try
@@ -84,7 +84,7 @@ namespace MileLio.CommisionsEngine
                         throw new TypesErrorException(nodo_izq_or, nodo_der_or, "OR");
                     }
                     break;
-                case TiposNodo.AND:
+                case TiposNodo.and:
                     object nodo_izq_and = null;
                     object nodo_der_and = null;
                     try
@@ -107,7 +107,7 @@ namespace MileLio.CommisionsEngine
                         throw new TypesErrorException(nodo_izq_and, nodo_der_and, "AND");
                     }
                     break;
-                case TiposNodo.NOT:
+                case TiposNodo.not:
                     object nodo_izq_not = null;
                     try
                     {
@@ -121,7 +121,7 @@ namespace MileLio.CommisionsEngine
                         throw new TypesErrorException(nodo_izq_not, null, "NOT");
                     }
                     break;
-                case TiposNodo.IN:
+                case TiposNodo.clausulaIN:
                     // The IN candidate list comes from the node's auxiliary data, not its
                     // children; an absent or empty list is an error rather than false.
                     List<NodoArbol> nodosFunciones = (List<NodoArbol>)nodo.GetAuxData();
@@ -154,7 +154,7 @@ namespace MileLio.CommisionsEngine
                     }
 
                     return false;
-                case TiposNodo.VARIABLE_NEGOCIO:
+                case TiposNodo.variableNegocio:
                     string nombre = nodo.getLexema().ToUpper();
                     // The business variable named NULL, in any case, is the null literal.
                     if (nombre.Equals("NULL")) return null;
@@ -163,39 +163,39 @@ namespace MileLio.CommisionsEngine
                     if (obj == null)
                         obj = "-987654321";
                     return obj;
-                case TiposNodo.RESTA: 
-                case TiposNodo.SUMA: 
-                case TiposNodo.MULT:
-                case TiposNodo.DIV:
-                case TiposNodo.MOD:
+                case TiposNodo.menos: 
+                case TiposNodo.mas: 
+                case TiposNodo.por:
+                case TiposNodo.dividido:
+                case TiposNodo.mod:
                     return GetValorOperacion(nodo, contenedor);
-                case TiposNodo.METODO:
+                case TiposNodo.llamadoFuncion:
                         // A method is only reachable as part of a property chain, through
                         // GetValorAtributoDeObjeto.
                         throw new Exception("El llamado a funciones se debe hacer desde propiedades.");
-                case TiposNodo.PROPIEDAD:
+                case TiposNodo.propiedad:
                     // The whole container is passed as the starting object, so the first segment
                     // of the path is resolved through ContenedorObjetos.getProperty.
                     return GetValorAtributoDeObjeto(nodo, contenedor);
-                case TiposNodo.NUMERO: 
+                case TiposNodo.valor_float: 
                     return ReglasUtil.ToNumber(nodo.getLexema());
-                case TiposNodo.NUMERO_ENTERO:
+                case TiposNodo.valor_int:
                     return ReglasUtil.ToNumber(nodo.getLexema());
-                case TiposNodo.BOOLEAN:
+                case TiposNodo.valor_bool:
                     return bool.Parse(nodo.getLexema());
-                case TiposNodo.STRING:
+                case TiposNodo.valor_string:
                     // Strips the first and last characters of the lexeme, which are taken to be
                     // its quotes: 'ABC' gives ABC. A lexeme shorter than two characters would
                     // throw.
                     return nodo.getLexema().Substring(1, nodo.getLexema().Length - 2);
-                case TiposNodo.NODO_PARAMETRO_AGRUPA_LISTA:
+                case TiposNodo.nodoEncapsulado:
                     // Returns the child node itself, not its evaluated value.
                     return nodo.getHijoIzq();
 
                 default:
                     return null;
                     
-                case TiposNodo.NULO:
+                case TiposNodo.nulo:
                     return null;
             }
 
@@ -230,17 +230,17 @@ namespace MileLio.CommisionsEngine
 
                 // The null and empty-string checks use reference comparison on object. With null
                 // present, only = and <> can give true; every other relation gives false.
-                if (valor_izq != valor_der && nodoRelacion.TipoNodo == TiposNodo.DISTINTO)
+                if (valor_izq != valor_der && nodoRelacion.TipoNodo == TiposNodo.distinto)
                     return true;
 
-                if (valor_izq == valor_der && nodoRelacion.TipoNodo == TiposNodo.IGUAL)
+                if (valor_izq == valor_der && nodoRelacion.TipoNodo == TiposNodo.igual)
                     return true;
 
                 return false;
             }
 
             bool tipoRelacionParaNumerosOfechas = EsRelacionParaNumerosOfechas(nodoRelacion.TipoNodo);
-            bool relacionConCadenaNormal = nodoRelacion.TipoNodo == TiposNodo.STARTSWITH || nodoRelacion.TipoNodo == TiposNodo.LIKE;
+            bool relacionConCadenaNormal = nodoRelacion.TipoNodo == TiposNodo.startWith || nodoRelacion.TipoNodo == TiposNodo.like;
 
             /* Si son fechas las tomamos tal cual están, no se deben formatear */
             bool ambasExpresionesSonDatetime = valor_izq is DateTime && valor_der is DateTime;
@@ -307,39 +307,39 @@ namespace MileLio.CommisionsEngine
 
             switch (nodoRelacion.TipoNodo)
             {
-                case TiposNodo.MENOR:
+                case TiposNodo.menor:
                     // Ordering relations need IComparable values, which only numbers and dates
                     // provide here; strings and bools throw.
                     if (!usarCasting)
                         throw new TypesErrorException(valor_izq, valor_der, "MENOR");
                     return valor_izq_cast.CompareTo(valor_der_cast) < 0;
 
-                case TiposNodo.MENOR_O_IGUAL:
+                case TiposNodo.menorOIgual:
                     if (!usarCasting)
                         throw new TypesErrorException(valor_izq, valor_der, "MENOR O IGUAL");
                     return valor_izq_cast.CompareTo(valor_der_cast) <= 0;
 
-                case TiposNodo.MAYOR:
+                case TiposNodo.mayor:
                     if (!usarCasting)
                         throw new TypesErrorException(valor_izq, valor_der, "MAYOR");
                     return valor_izq_cast.CompareTo(valor_der_cast) > 0;
 
-                case TiposNodo.MAYOR_O_IGUAL:
+                case TiposNodo.mayorOIgual:
                     if (!usarCasting)
                         throw new TypesErrorException(valor_izq, valor_der, "MAYOR O IGUAL");
                     return valor_izq_cast.CompareTo(valor_der_cast) >= 0;
 
                 // Equality uses Equals on the converted values, so both sides must have the same
                 // runtime type to match.
-                case TiposNodo.DISTINTO: return !valor_izq.Equals(valor_der);
-                case TiposNodo.IGUAL: return valor_izq.Equals(valor_der);
-                case TiposNodo.STARTSWITH: 
+                case TiposNodo.distinto: return !valor_izq.Equals(valor_der);
+                case TiposNodo.igual: return valor_izq.Equals(valor_der);
+                case TiposNodo.startWith: 
                     return valor_izq.ToString().StartsWith(valor_der.ToString());
-                case TiposNodo.ENDSWITH: 
+                case TiposNodo.endsWith: 
                     return valor_izq.ToString().EndsWith(valor_der.ToString());
-                case TiposNodo.CONTAINS: 
+                case TiposNodo.contains: 
                     return valor_izq.ToString().Contains(valor_der.ToString());
-                case TiposNodo.LIKE:
+                case TiposNodo.like:
                     return ReglasUtil.IsSqlLikeMatch(valor_izq.ToString(), valor_der.ToString());
                 default: 
                     throw new Exception("Error en la relación");
@@ -350,10 +350,10 @@ namespace MileLio.CommisionsEngine
         {
             switch (tipoNodo)
             {
-                case TiposNodo.MENOR:
-                case TiposNodo.MENOR_O_IGUAL:
-                case TiposNodo.MAYOR:
-                case TiposNodo.MAYOR_O_IGUAL:
+                case TiposNodo.menor:
+                case TiposNodo.menorOIgual:
+                case TiposNodo.mayor:
+                case TiposNodo.mayorOIgual:
                     return true;
             }
 
@@ -385,19 +385,19 @@ namespace MileLio.CommisionsEngine
             decimal? valor_izq_number = ReglasUtil.ToNumberOrNull(valor_izq.ToString());
             decimal? valor_der_number = ReglasUtil.ToNumberOrNull(valor_der.ToString());
 
-            if (nodo.TipoNodo == TiposNodo.SUMA)
+            if (nodo.TipoNodo == TiposNodo.mas)
                 return valor_izq_number.GetValueOrDefault() + valor_der_number.GetValueOrDefault();
 
-            if (nodo.TipoNodo == TiposNodo.RESTA)
+            if (nodo.TipoNodo == TiposNodo.menos)
                 return valor_izq_number.GetValueOrDefault() - valor_der_number.GetValueOrDefault();
 
-            if (nodo.TipoNodo == TiposNodo.MULT)
+            if (nodo.TipoNodo == TiposNodo.por)
                 return valor_der_number.GetValueOrDefault() * valor_izq_number.GetValueOrDefault();
 
-            if (nodo.TipoNodo == TiposNodo.DIV)
+            if (nodo.TipoNodo == TiposNodo.dividido)
                 return valor_izq_number.GetValueOrDefault() / valor_der_number.GetValueOrDefault();
 
-            if (nodo.TipoNodo == TiposNodo.MOD)
+            if (nodo.TipoNodo == TiposNodo.mod)
                 return valor_izq_number % valor_der_number ?? 0;
 
             throw new Exception("No debería llegar acá.");
@@ -411,7 +411,7 @@ namespace MileLio.CommisionsEngine
                 return null;
             }
 
-            if (nodo.getTipoNodo() == TiposNodo.PROPIEDAD)
+            if (nodo.getTipoNodo() == TiposNodo.propiedad)
             {
 
                 // Business objects with a flattened property dictionary answer the full path, for
@@ -450,7 +450,7 @@ namespace MileLio.CommisionsEngine
 
             }
 
-            else if (nodo.getTipoNodo() == TiposNodo.METODO)
+            else if (nodo.getTipoNodo() == TiposNodo.llamadoFuncion)
             {
                 // Arguments are evaluated against the root container, not against the object that
                 // owns the method.

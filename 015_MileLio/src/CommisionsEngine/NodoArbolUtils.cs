@@ -22,7 +22,7 @@ namespace MileLio.CommisionsEngine
             List<String> res = new List<string>();
             // Passes true to the search, so the nested segments of a chain are not collected
             // separately.
-            var nodosPropiedades = GetNodosHijos(nodoEjecucion, TiposNodo.PROPIEDAD, true);
+            var nodosPropiedades = GetNodosHijos(nodoEjecucion, TiposNodo.propiedad, true);
             foreach(var n in nodosPropiedades)
             {
                 res.Add(n.getRutaCompletaLlamadoPropiedad());
@@ -35,7 +35,7 @@ namespace MileLio.CommisionsEngine
             List<string> res = new List<string>();
             // Collects every business variable, with the lexeme kept in its original case,
             // although the executor looks names up upper-cased.
-            var nodos = GetNodosHijos(nodoEjecucion, TiposNodo.VARIABLE_NEGOCIO, false);
+            var nodos = GetNodosHijos(nodoEjecucion, TiposNodo.variableNegocio, false);
             foreach(var n in nodos)
             {
                 res.Add(n.getLexema());

@@ -303,8 +303,8 @@ namespace MileLio.CommisionsEngine
             List<PromoAction> retorno = new List<PromoAction>();
             // Line actions are all kept. Of the invoice discounts, only the smallest one survives,
             // so several invoice-discount actions never add up.
-            retorno.AddRange(originalList.Where(x => x.Action == PromoActionsEnum.DISCOUNT_LINE || x.Action == PromoActionsEnum.UPDATE_LINE_PRICE));
-            var f = originalList.Where(x => x.Action == PromoActionsEnum.LIMIT_INVOICE_DISCOUNT).OrderBy(x => x.Discount).FirstOrDefault();
+            retorno.AddRange(originalList.Where(x => x.Action == PromoActionsEnum.ArticleDiscount || x.Action == PromoActionsEnum.ArticlePrice));
+            var f = originalList.Where(x => x.Action == PromoActionsEnum.InvoiceDiscount).OrderBy(x => x.Discount).FirstOrDefault();
             if (f != null)
                 retorno.Add(f);
             return retorno;
@@ -326,7 +326,7 @@ namespace MileLio.CommisionsEngine
         {
             // Leaf "for each" conditions are collected by walking the AND tree. Any other node
             // must have both children, or the recursion hits null.
-            if (nodo.TipoNodo == TiposNodo.CadaCondOne || nodo.TipoNodo == TiposNodo.CadaCondSelected || nodo.TipoNodo == TiposNodo.CadaCondConjunto)
+            if (nodo.TipoNodo == TiposNodo.CadaMismo || nodo.TipoNodo == TiposNodo.Cada || nodo.TipoNodo == TiposNodo.CadaSumaImporte)
             {
                 listaActual.Add(nodo);
                 return;
@@ -340,7 +340,7 @@ namespace MileLio.CommisionsEngine
                                                    ContenedorObjetos contenedorPrincipal)
         {
             List<PromoAction> retorno = new List<PromoAction>();
-            if (action.TipoNodo != TiposNodo.Func)
+            if (action.TipoNodo != TiposNodo.llamadoFuncion)
             {
                 throw new Exception("Error en Tipo de Nodo, debe ser un Nodo Función");
             }
@@ -375,7 +375,7 @@ namespace MileLio.CommisionsEngine
                                 discount = decimal.Parse(act.GetValorNodoNoPrincipal().ToString());
 
 
-                            retorno.Add(new PromoAction(PromoActionsEnum.LIMIT_INVOICE_DISCOUNT, discount));
+                            retorno.Add(new PromoAction(PromoActionsEnum.InvoiceDiscount, discount));
                             break;
                         }
                     case "APLICARDESCUENTOFACTURAENMONTOIVAINC":
@@ -408,7 +408,7 @@ namespace MileLio.CommisionsEngine
                                                           ? 100
                                                           : discountMaterial * 100 / invSumDiscounted,
                                                           2);
-                            retorno.Add(new PromoAction(PromoActionsEnum.LIMIT_INVOICE_DISCOUNT, percentGiven));
+                            retorno.Add(new PromoAction(PromoActionsEnum.InvoiceDiscount, percentGiven));
                             break;
                         }
 
@@ -441,7 +441,7 @@ namespace MileLio.CommisionsEngine
                             // A DISCOUNT_LINE with a null article ID and a zero discount is still
                             // emitted when no line matches. Callers receive a no-op action instead
                             // of nothing.
-                            retorno.Add(new PromoAction(PromoActionsEnum.DISCOUNT_LINE, discount, articleThatApplies == null ? null : articleThatApplies.Article.InvoiceArticleID, true));
+                            retorno.Add(new PromoAction(PromoActionsEnum.ArticleDiscount, discount, articleThatApplies == null ? null : articleThatApplies.Article.InvoiceArticleID, true));
                             break;
                         }
                     case "APLICARDESCUENTOARTICULOMASBARATO":
@@ -476,7 +476,7 @@ namespace MileLio.CommisionsEngine
                                     article.MarkPromoApplied();
                                 }
                             }
-                            retorno.Add(new PromoAction(PromoActionsEnum.DISCOUNT_LINE, discount, article == null ? null : article.Article.InvoiceArticleID, true));
+                            retorno.Add(new PromoAction(PromoActionsEnum.ArticleDiscount, discount, article == null ? null : article.Article.InvoiceArticleID, true));
                         }
                         break;
 
@@ -528,17 +528,17 @@ namespace MileLio.CommisionsEngine
                                     if (functionName.StartsWith("SET"))
                                     {
                                         if (x.Article.ItemUnitPrice > discount)
-                                            retorno.Add(new PromoAction(PromoActionsEnum.DISCOUNT_LINE, 100 * (1m - discount / x.Article.ItemUnitPrice), x.Article.InvoiceArticleID, true));
+                                            retorno.Add(new PromoAction(PromoActionsEnum.ArticleDiscount, 100 * (1m - discount / x.Article.ItemUnitPrice), x.Article.InvoiceArticleID, true));
                                     }
                                     else
-                                        retorno.Add(new PromoAction(PromoActionsEnum.UPDATE_LINE_PRICE, discount, x.Article.InvoiceArticleID, true));
+                                        retorno.Add(new PromoAction(PromoActionsEnum.ArticlePrice, discount, x.Article.InvoiceArticleID, true));
                                 }
                                 );
                             }
                             else
                             //no lo encontró ninguna línea que aplique
                             {
-                                retorno.Add(new PromoAction(PromoActionsEnum.DISCOUNT_LINE, 0, null, true));
+                                retorno.Add(new PromoAction(PromoActionsEnum.ArticleDiscount, 0, null, true));
                             }
                         }
                         break;
@@ -568,14 +568,14 @@ namespace MileLio.CommisionsEngine
                                     else
                                         discount = decimal.Parse(act.GetValorNodoNoPrincipal().ToString());
                                     x.MarkPromoApplied();
-                                    retorno.Add(new PromoAction(PromoActionsEnum.DISCOUNT_LINE, discount, x.Article.InvoiceArticleID, true));
+                                    retorno.Add(new PromoAction(PromoActionsEnum.ArticleDiscount, discount, x.Article.InvoiceArticleID, true));
                                 }
                                 );
                             }
                             else
                             //no lo encontró ninguna línea que aplique
                             {
-                                retorno.Add(new PromoAction(PromoActionsEnum.DISCOUNT_LINE, 0, null, true));
+                                retorno.Add(new PromoAction(PromoActionsEnum.ArticleDiscount, 0, null, true));
                             }
                         }
                         break;
@@ -607,13 +607,13 @@ namespace MileLio.CommisionsEngine
                                     else
                                         discount = decimal.Parse(act.GetValorNodoNoPrincipal().ToString());
                                     x.MarkPromoApplied();
-                                    retorno.Add(new PromoAction(PromoActionsEnum.DISCOUNT_LINE, discount, x.Article.InvoiceArticleID, true));
+                                    retorno.Add(new PromoAction(PromoActionsEnum.ArticleDiscount, discount, x.Article.InvoiceArticleID, true));
                                 });
                             }
                             else
                             //no lo encontró ninguna línea que aplique
                             {
-                                retorno.Add(new PromoAction(PromoActionsEnum.DISCOUNT_LINE, 0, null, true));
+                                retorno.Add(new PromoAction(PromoActionsEnum.ArticleDiscount, 0, null, true));
                             }
                         }
                         break;
@@ -647,16 +647,16 @@ namespace MileLio.CommisionsEngine
                                     if (functionName.StartsWith("SET"))
                                     {
                                         if (x.Article.ItemUnitPrice > precio)
-                                            retorno.Add(new PromoAction(PromoActionsEnum.DISCOUNT_LINE, 100 * (1m - precio / x.Article.ItemUnitPrice), x.Article.InvoiceArticleID, true));
+                                            retorno.Add(new PromoAction(PromoActionsEnum.ArticleDiscount, 100 * (1m - precio / x.Article.ItemUnitPrice), x.Article.InvoiceArticleID, true));
                                     }
                                     else
-                                        retorno.Add(new PromoAction(PromoActionsEnum.UPDATE_LINE_PRICE, precio, x.Article.InvoiceArticleID, true));
+                                        retorno.Add(new PromoAction(PromoActionsEnum.ArticlePrice, precio, x.Article.InvoiceArticleID, true));
                                 });
                             }
                             else
                             //no lo encontró ninguna línea que aplique
                             {
-                                retorno.Add(new PromoAction(PromoActionsEnum.DISCOUNT_LINE, 0, null, true));
+                                retorno.Add(new PromoAction(PromoActionsEnum.ArticleDiscount, 0, null, true));
                             }
                         }
                         break;
@@ -698,7 +698,7 @@ namespace MileLio.CommisionsEngine
                 // group can't be completed, or when only set conditions exist.
                 while (aplica)
                 {
-                    foreach (var cond in lista.Where(x => x.TipoNodo == TiposNodo.CadaCondConjunto))
+                    foreach (var cond in lista.Where(x => x.TipoNodo == TiposNodo.CadaSumaImporte))
                     {
                         if (aplica)
                         {
@@ -741,7 +741,7 @@ namespace MileLio.CommisionsEngine
                             }
                         }
                     }
-                    List<NodoArbol> listaCADACONJ = lista.Where(x => x.TipoNodo != TiposNodo.CadaCondConjunto).ToList();
+                    List<NodoArbol> listaCADACONJ = lista.Where(x => x.TipoNodo != TiposNodo.CadaSumaImporte).ToList();
                     if (listaCADACONJ.Any())
                     {
                         foreach (var item in listaCADACONJ)
@@ -753,7 +753,7 @@ namespace MileLio.CommisionsEngine
                                 cadaCant = int.Parse(cantArriba.GetValorNodoNoPrincipal().ToString());
                                 List<ArticleCadaApplication> artsThatApply = new List<ArticleCadaApplication>();
                                 List<ArticleCadaApplication> allArtThatAply = GetAllArticleThatAplly(item.getHijoDer(), articleList, contenedorPrincipal, mark, false);
-                                if (item.TipoNodo == TiposNodo.CadaCondOne)
+                                if (item.TipoNodo == TiposNodo.CadaMismo)
                                 {
                                     // Only the first article code with at least cadaCant eligible
                                     // lines is taken. Lines of other codes don't count together
@@ -764,7 +764,7 @@ namespace MileLio.CommisionsEngine
                                     if (f != null)
                                         artsThatApply = f.ToList();
                                 }
-                                else if (item.TipoNodo == TiposNodo.CadaCondSelected)
+                                else if (item.TipoNodo == TiposNodo.Cada)
                                 {
                                     artsThatApply = allArtThatAply;
                                 }

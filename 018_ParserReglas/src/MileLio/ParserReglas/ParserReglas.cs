@@ -312,7 +312,8 @@ namespace MileLio.ParserReglas
         like,
         nodoEncapsulado,
         endsWith,
-        contains
+        contains,
+        nulo
     }
 
     public class ParsedRule
