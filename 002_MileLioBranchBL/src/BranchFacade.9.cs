@@ -16,11 +16,11 @@ using MileLio.Server.BL.Exceptions;
 using MileLio.Server.BL.Model.ReportsDTO;
 using System.Collections.Generic;
 using System;
-using System.Data.Objects.SqlClient;
+using System.Data.Entity.SqlServer;
 using System.Data.Entity.Validation;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using System.Linq.Expressions;
-using System.Data.Objects.DataClasses;
+using System.Data.Entity.Core.Objects.DataClasses;
 using System.Transactions;
 using System.Linq;
 
@@ -51,7 +51,7 @@ namespace MileLio.Branch.BL
                     // Only invoices that are still suspended, belong to this branch and have a web
                     // order whose state is not Finalizada are kept. Invoices with no web order
                     // never appear in the result.
-                    ids = ctx.EmptyOrdenWebSet.Include(x => x.Factura).Where(x => idsfacturasSuspendidas.Contains(x.IDFactura)).Where(x => x.Factura.Suspendida && x.Factura.IDSucursal == this.Sucursal.IDSucursal && x.Estado != (int)OrdenWebEstado.Finalizada).Select(x => x.IDFactura).ToList();
+                    ids = ctx.EmptyOrdenWebSet.Include(x => x.Factura).Where(x => idsfacturasSuspendidas.Contains(x.IDFactura)).Where(x => x.Factura.Suspendida && x.Factura.IDSucursal == this.Sucursal.IDSucursal && x.Estado != (int)OrdenWebEstado.FINALIZADA).Select(x => x.IDFactura).ToList();
                 }
                 return ids;
             }
