@@ -120,8 +120,8 @@ namespace MileLio.CreditValidation.TransactT4WS
                     case CreditValidatorParams.TipoOperacion.Venta:
                         TransActTransaccion.Operacion = "VTA";
                         break;
-                    case CreditValidatorParams.TipoOperacion.NotaCredito:
-                    case CreditValidatorParams.TipoOperacion.AnulacionVenta:
+                    case CreditValidatorParams.TipoOperacion.Devolucion:
+                    case CreditValidatorParams.TipoOperacion.Anulacion:
                         TransActTransaccion.Operacion = "DEV";
                         break;
                     default:
@@ -187,8 +187,8 @@ namespace MileLio.CreditValidation.TransactT4WS
                     case CreditValidatorParams.TipoOperacion.Venta:
                         TransActTransaccion.Operacion = "VTA";
                         break;
-                    case CreditValidatorParams.TipoOperacion.NotaCredito:
-                    case CreditValidatorParams.TipoOperacion.AnulacionVenta:
+                    case CreditValidatorParams.TipoOperacion.Devolucion:
+                    case CreditValidatorParams.TipoOperacion.Anulacion:
                         TransActTransaccion.Operacion = "DEV";
                         break;
                     default:
@@ -244,7 +244,7 @@ namespace MileLio.CreditValidation.TransactT4WS
                 // For a credit note, the card is read first in a separate worker and dialog. Only
                 // after that does the transaction get posted. The original ticket number must be
                 // set before posting, because the service needs it to find the original sale.
-                if (CreditValidatorParams.Operacion == CreditValidatorParams.TipoOperacion.NotaCredito)
+                if (CreditValidatorParams.Operacion == CreditValidatorParams.TipoOperacion.Devolucion)
                 {
                     if (string.IsNullOrEmpty(CreditValidatorParams.NroDocOriginal))
                     {
@@ -336,7 +336,7 @@ namespace MileLio.CreditValidation.TransactT4WS
 
                     // Any operation code other than "VTA" or "DEV" is treated as an annulment.
                     creditValidatorResult.Operacion = RespConsulta.DatosTransaccion.Operacion == "VTA" ? CreditValidatorParams.TipoOperacion.Venta :
-                        RespConsulta.DatosTransaccion.Operacion == "DEV" ? CreditValidatorParams.TipoOperacion.NotaCredito : CreditValidatorParams.TipoOperacion.AnulacionVenta;
+                        RespConsulta.DatosTransaccion.Operacion == "DEV" ? CreditValidatorParams.TipoOperacion.Devolucion : CreditValidatorParams.TipoOperacion.Anulacion;
                     creditValidatorResult.EsDebito = RespConsulta.TarjetaTipo == "DEB";
                     creditValidatorResult.Cuotas = Convert.ToInt16(RespConsulta.DatosTransaccion.Cuotas);
                     // The service reports the amount in hundredths, so it is divided by 100 to get
@@ -476,7 +476,7 @@ namespace MileLio.CreditValidation.TransactT4WS
                 string codMileLio = StringUtils.TrimOrEmpty(mapCode.CodigoMileLio);
                 if (!codMileLio.IsNullOrWhiteSpace())
                 {
-                    if (mapCode.Entidad == MapeCodigosSistemaTipoEntidad.TarjetasCredito)
+                    if (mapCode.Entidad == MapeCodigosSistemaTipoEntidad.TARJETA_CREDITO)
                     {
                         MapeoTarjetasCreditoKey.Add(codMileLio.ToUpper(), codExterno);
 
@@ -492,7 +492,7 @@ namespace MileLio.CreditValidation.TransactT4WS
                         }
                     }
 
-                    if (mapCode.Entidad == MapeCodigosSistemaTipoEntidad.Monedas)
+                    if (mapCode.Entidad == MapeCodigosSistemaTipoEntidad.MONEDA)
                     {
                         MapeoMonedasKey.Add(codMileLio.ToUpper(), codExterno);
                         if (MapeoMonedasValue.ContainsKey(codExterno))
@@ -504,7 +504,7 @@ namespace MileLio.CreditValidation.TransactT4WS
                             MapeoMonedasValue.Add(codExterno, codMileLio.ToUpper());
                         }
                     }
-                    if (mapCode.Entidad == MapeCodigosSistemaTipoEntidad.Bancos)
+                    if (mapCode.Entidad == MapeCodigosSistemaTipoEntidad.BANCO)
                     {
                         if (MapeoBancosValue.ContainsKey(codExterno))
                         {

@@ -154,7 +154,7 @@ namespace MileLio.CreditValidation.LAPOS
 
                 if (!StringUtils.IsNullOrWhiteSpace(value))
                 {
-                    if (mapeo.Entidad == MapeCodigosSistemaTipoEntidad.TarjetaCredito)
+                    if (mapeo.Entidad == MapeCodigosSistemaTipoEntidad.TARJETA_CREDITO)
                     {
                         // A repeated MileLio code makes Add throw ArgumentException, not
                         // BusinessException. The Key dictionary is filled before the duplicate
@@ -173,7 +173,7 @@ namespace MileLio.CreditValidation.LAPOS
                         }
 
                     }
-                    if (mapeo.Entidad == MapeCodigosSistemaTipoEntidad.Moneda)
+                    if (mapeo.Entidad == MapeCodigosSistemaTipoEntidad.MONEDA)
                     {
                         mapeoMonedasKey.Add(value.ToUpper(), key);
                         // The same rule applies to currencies: each terminal code may map back to

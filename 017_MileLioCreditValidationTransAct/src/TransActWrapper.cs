@@ -68,7 +68,7 @@ namespace MileLio.CreditValidation.TransAct
                 if (!StringUtils.IsNullOrWhiteSpace(milelio))
                 {
                     //Validacion tipos de Tarjeta
-                    if (mapeoCodigosSistema.Entidad == MapeCodigosSistemaTipoEntidad.TarjetaCredito)
+                    if (mapeoCodigosSistema.Entidad == MapeCodigosSistemaTipoEntidad.TARJETA_CREDITO)
                     {
                         // MileLio codes are stored upper-cased so lookups ignore case. This Add
                         // runs before the duplicate check, so a repeated MileLio card code fails
@@ -86,7 +86,7 @@ namespace MileLio.CreditValidation.TransAct
                     }
 
                     //Validacion tipos de Moneda
-                    if (mapeoCodigosSistema.Entidad == MapeCodigosSistemaTipoEntidad.Moneda)
+                    if (mapeoCodigosSistema.Entidad == MapeCodigosSistemaTipoEntidad.MONEDA)
                     {
                         // Currency mappings follow the same rules as cards: MileLio codes are
                         // upper-cased, and each external code may be used only once.
@@ -348,8 +348,8 @@ namespace MileLio.CreditValidation.TransAct
                     case CreditValidatorParams.TipoOperacion.Venta:
                         ISOTransAct.Operacion = 0;
                         break;
-                    case CreditValidatorParams.TipoOperacion.Ajuste:
-                    case CreditValidatorParams.TipoOperacion.Extorno:
+                    case CreditValidatorParams.TipoOperacion.Devolucion:
+                    case CreditValidatorParams.TipoOperacion.Anulacion:
                         ISOTransAct.Operacion = 1;
                         break;
                 }
@@ -478,7 +478,7 @@ namespace MileLio.CreditValidation.TransAct
                     }
                     retValue.CodComercio = ISOTransAct.CodComercio;
                     retValue.IDTerminal = ISOTransAct.IDTerminal;
-                    retValue.Operacion = ISOTransAct.Operacion;
+                    retValue.Operacion = (CreditValidatorParams.TipoOperacion)ISOTransAct.Operacion;
                     retValue.DevIVATexto = ISOTransAct.DevIVATexto;
                     retValue.EsDebito = ISOTransAct.Debito;
                     retValue.Cuotas = ISOTransAct.Cuotas;

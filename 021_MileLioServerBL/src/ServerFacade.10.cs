@@ -143,7 +143,7 @@ namespace MileLio.Server.BL
                             }
 
                             documentValues[0] = doc.FechaDocumento; //Fecha del comprobante
-                            documentValues[1] = GetMapeoSistemaExterno(mapeos, MapeCodigosSistemaTipoEntidad.Documentos, doc.TipoDocumentoCodigo, true); //Tipo de comprobante
+                            documentValues[1] = GetMapeoSistemaExterno(mapeos, MapeCodigosSistemaTipoEntidad.TIPO_DOCUMENTO, doc.TipoDocumentoCodigo, true); //Tipo de comprobante
                             // SerieInterna must parse as an integer; a non-numeric series throws,
                             // and the exception handler below ends the whole export.
                             documentValues[2] = int.Parse(doc.SerieInterna); //Punto de venta, Número de factura - documento
@@ -212,7 +212,7 @@ namespace MileLio.Server.BL
                             documentValues[14] = 0;
 
                             documentValues[15] = 0; //Percepciones a no Categorizados - Retenciones IVA recibidas
-                            documentValues[16] = GetMapeoSistemaExterno(mapeos, MapeCodigosSistemaTipoEntidad.Monedas, doc.MonedaCodigo, true); //Código de moneda                    
+                            documentValues[16] = GetMapeoSistemaExterno(mapeos, MapeCodigosSistemaTipoEntidad.MONEDA, doc.MonedaCodigo, true); //Código de moneda                    
                             documentValues[17] = StringUtils.ToExportStringFormat(doc.ValorCotizacion, 10, 6, null, cultureInfo); //Tipo de cambio
                             documentValues[18] = doc.LineasImpuestos.Count(); //Cantidad de alicuotas de IVA
                             // The rate count is never written as 0: a document with no lines still
@@ -351,7 +351,7 @@ namespace MileLio.Server.BL
 
                             DateTime fecha = new DateTime(doc.Year, doc.Month, doc.Day);
                             documentValues[0] = fecha; //Fecha del comprobante
-                            documentValues[1] = GetMapeoSistemaExterno(mapeos, MapeCodigosSistemaTipoEntidad.Documentos, doc.TipoDocumentoCodigo, true); //Tipo de comprobante
+                            documentValues[1] = GetMapeoSistemaExterno(mapeos, MapeCodigosSistemaTipoEntidad.TIPO_DOCUMENTO, doc.TipoDocumentoCodigo, true); //Tipo de comprobante
                             documentValues[2] = int.Parse(doc.SerieInterna); //Punto de venta, Número de factura - documento
                             documentValues[3] = doc.MinNumeroInterno; //Número de factura - documento (From)
                             documentValues[4] = doc.MaxNumeroInterno; //Número de factura - documento (Hasta)
@@ -379,7 +379,7 @@ namespace MileLio.Server.BL
                             documentValues[14] = 0;
 
                             documentValues[15] = 0; //Percepciones a no Categorizados
-                            documentValues[16] = GetMapeoSistemaExterno(mapeos, MapeCodigosSistemaTipoEntidad.Monedas, doc.MonedaCodigo, true); //Código de moneda                    
+                            documentValues[16] = GetMapeoSistemaExterno(mapeos, MapeCodigosSistemaTipoEntidad.MONEDA, doc.MonedaCodigo, true); //Código de moneda                    
                             documentValues[17] = StringUtils.ToExportStringFormat(doc.MinCotizacion, 10, 6, null, cultureInfo); //Tipo de cambio
                             documentValues[18] = doc.LineasImpuestos.Count(); //Cantidad de alicuotas de IVA
                             if ((int)documentValues[18] == 0) documentValues[18] = 1;

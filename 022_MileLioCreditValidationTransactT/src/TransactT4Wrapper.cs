@@ -165,11 +165,11 @@ namespace MileLio.CreditValidation.TransactT4Api
                 // OTRA is sent to the provider as a refund ("DEV"), the same as DEVOLUCION.
                 switch (param.Operacion)
                 {
-                    case CreditValidatorParams.TipoOperacion.VENTA:
+                    case CreditValidatorParams.TipoOperacion.Venta:
                         TransActT4Tarjetas.Transaccion.Operacion = "VTA";
                         break;
-                    case CreditValidatorParams.TipoOperacion.DEVOLUCION:
-                    case CreditValidatorParams.TipoOperacion.OTRA:
+                    case CreditValidatorParams.TipoOperacion.Devolucion:
+                    case CreditValidatorParams.TipoOperacion.Anulacion:
                         TransActT4Tarjetas.Transaccion.Operacion = "DEV";
                         break;
                 }
@@ -324,11 +324,11 @@ namespace MileLio.CreditValidation.TransactT4Api
 
                 switch (CreditValidatorParams.Operacion)
                 {
-                    case CreditValidatorParams.TipoOperacion.VENTA:
+                    case CreditValidatorParams.TipoOperacion.Venta:
                         TransActT4Tarjetas.Transaccion.Operacion = "VTA";
                         break;
-                    case CreditValidatorParams.TipoOperacion.DEVOLUCION:
-                    case CreditValidatorParams.TipoOperacion.OTRA:
+                    case CreditValidatorParams.TipoOperacion.Devolucion:
+                    case CreditValidatorParams.TipoOperacion.Anulacion:
                         TransActT4Tarjetas.Transaccion.Operacion = "DEV";
                         break;
                 }
@@ -388,7 +388,7 @@ namespace MileLio.CreditValidation.TransactT4Api
                 // A refund needs the original document number and, when not editable, a non-zero
                 // installment count. It also loads the card before processing, so the terminal
                 // reads the card as part of the refund.
-                if (CreditValidatorParams.Operacion == CreditValidatorParams.TipoOperacion.DEVOLUCION)
+                if (CreditValidatorParams.Operacion == CreditValidatorParams.TipoOperacion.Devolucion)
                 {
                     if (string.IsNullOrEmpty(CreditValidatorParams.NroDocOriginal)) throw new CreditValidationException("No se ha ingresado el Numero de Documento");
                     if (!editable && CreditValidatorParams.Cuotas == 0) throw new CreditValidationException("No se setearon las cuotas");
@@ -452,7 +452,7 @@ namespace MileLio.CreditValidation.TransactT4Api
                     result.IDTerminal = TransActT4Tarjetas.Transaccion.Respuesta.DatosTransaccion.Extendida.TerminalID;
                     // Provider operations "VTA" and "DEV" map back to VENTA and DEVOLUCION.
                     // Anything else becomes OTRA.
-                    result.Operacion = (TransActT4Tarjetas.Transaccion.Respuesta.DatosTransaccion.Operacion == "VTA") ? CreditValidatorParams.TipoOperacion.VENTA : (TransActT4Tarjetas.Transaccion.Respuesta.DatosTransaccion.Operacion == "DEV") ? CreditValidatorParams.TipoOperacion.DEVOLUCION : CreditValidatorParams.TipoOperacion.OTRA;
+                    result.Operacion = (TransActT4Tarjetas.Transaccion.Respuesta.DatosTransaccion.Operacion == "VTA") ? CreditValidatorParams.TipoOperacion.Venta : (TransActT4Tarjetas.Transaccion.Respuesta.DatosTransaccion.Operacion == "DEV") ? CreditValidatorParams.TipoOperacion.Devolucion : CreditValidatorParams.TipoOperacion.Anulacion;
                     result.EsDebito = (TransActT4Tarjetas.Transaccion.Respuesta.TarjetaTipo == "DEB") ? true : false;
                     result.Cuotas = Convert.ToInt16(TransActT4Tarjetas.Transaccion.Respuesta.DatosTransaccion.Cuotas);
                     // The provider's amount is in cents. For example, 9000 is stored as 90.00.

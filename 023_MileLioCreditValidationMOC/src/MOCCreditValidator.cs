@@ -131,7 +131,7 @@ namespace MileLio.CreditValidation.MOC
             {
                 if (!parMapeo.CodigoMileLio.IsNullOrWhiteSpace())
                 {
-                    if (parMapeo.Entidad == MapeCodigosSistemaTipoEntidad.OPTIONS_TARJETA_CREDITO)
+                    if (parMapeo.Entidad == MapeCodigosSistemaTipoEntidad.TARJETA_CREDITO)
                     {
                         MapeoTarjetasCreditoKey.Add(parMapeo.CodigoMileLio.ToUpper(), parMapeo.CodigoExterno);
                         // The processor code must map back to a single till card, otherwise
@@ -143,7 +143,7 @@ namespace MileLio.CreditValidation.MOC
                         }
                         MapeoTarjetasCreditoValue.Add(parMapeo.CodigoExterno, parMapeo.CodigoMileLio.ToUpper());
                     }
-                    if (parMapeo.Entidad == MapeCodigosSistemaTipoEntidad.OPTIONS_MONEDA)
+                    if (parMapeo.Entidad == MapeCodigosSistemaTipoEntidad.MONEDA)
                     {
                         MapeoMonedasKey.Add(parMapeo.CodigoMileLio.ToUpper(), parMapeo.CodigoExterno);
                         // The processor code must map back to a single till currency for

@@ -115,7 +115,7 @@ namespace MileLio.CreditValidation.PosNet
 
         public override CreditValidatorResult DoQuery(CreditValidatorParams validatorParams, bool editable = false)
         {
-            if (validatorParams.Operacion == CreditValidatorParams.TipoOperacion.venta)
+            if (validatorParams.Operacion == CreditValidatorParams.TipoOperacion.Venta)
                return BuyQueryResult(validatorParams);
             else 
                return VoidQueryResult(validatorParams);
@@ -548,7 +548,7 @@ namespace MileLio.CreditValidation.PosNet
             {
                 GetCardRequest request = new GetCardRequest();
 
-                var reqType = (param.Operacion == CreditValidatorParams.TipoOperacion.venta ? GetCardRequest.TransactionTypeEnum.Buy : GetCardRequest.TransactionTypeEnum.Void);
+                var reqType = (param.Operacion == CreditValidatorParams.TipoOperacion.Venta ? GetCardRequest.TransactionTypeEnum.Buy : GetCardRequest.TransactionTypeEnum.Void);
 
                 request.TransactionRequestType = GetCardRequest.TransactionRequestTypeEnum.GetCard;
                 request.TransactionType = reqType;
@@ -758,13 +758,13 @@ namespace MileLio.CreditValidation.PosNet
                 var mileLioCode = mapeo.CodigoMileLio.Trim();
                 var externalCode = mapeo.CodigoExterno.Trim();
 
-                if (mapeo.Entidad == MapeCodigosSistemaTipoEntidad.TarjetasDeCredito)
+                if (mapeo.Entidad == MapeCodigosSistemaTipoEntidad.TARJETA_CREDITO)
                 {
                     
                     AddExtCard(mileLioCode,externalCode);
 
                 }
-                else if (mapeo.Entidad == MapeCodigosSistemaTipoEntidad.Monedas)
+                else if (mapeo.Entidad == MapeCodigosSistemaTipoEntidad.MONEDA)
                 {
                     AddExtCurrency(mileLioCode, externalCode);
                 }

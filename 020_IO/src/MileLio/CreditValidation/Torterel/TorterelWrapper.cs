@@ -536,10 +536,10 @@ namespace MileLio.CreditValidation.Torterel {
                 var externalCode = mapKey.CodigoMileLio.Trim();
                 var systemCode = mapKey.CodigoExterno.Trim();
                 switch(mapKey.Entidad) {
-                    case MapeCodigosSistemaTipoEntidad.Banco:
+                    case MapeCodigosSistemaTipoEntidad.BANCO:
                         ExternalCardMapping.Add(externalCode , systemCode);
                         break;
-                    case MapeCodigosSistemaTipoEntidad.Moneda:
+                    case MapeCodigosSistemaTipoEntidad.MONEDA:
                         ExternalCurrencyMapping.Add(externalCode , systemCode);
                         break;
                 }
