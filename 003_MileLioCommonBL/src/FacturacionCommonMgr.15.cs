@@ -178,12 +178,12 @@ namespace MileLio.Common.BL
 
             if (mediosPago != null)
             {
-                if (mediosPago.Any(mdp => mdp.TipoMPago == TipoMPago.Tarjeta))
+                if (mediosPago.Any(mdp => mdp.TipoMPago == TipoMPago.TarjetaCredito))
                 {
                     // The detection above checks mdp.TipoMPago, but this line selects by
                     // TipoMedioPago.TipoMPago. SingleOrDefault throws if more than one card
                     // payment matches.
-                    ReciboMedioPago tarjetaMDP = mediosPago.Where(mdp => mdp.TipoMedioPago.TipoMPago == TipoMPago.Tarjeta).SingleOrDefault();
+                    ReciboMedioPago tarjetaMDP = mediosPago.Where(mdp => mdp.TipoMedioPago.TipoMPago == TipoMPago.TarjetaCredito).SingleOrDefault();
                     // A missing loyalty ID becomes 0, and First then throws unless a
                     // FidelizacionCliente with ID 0 exists.
                     long idFidelizacion = tarjetaMDP.TarjetaFidIDFidelizacionCliente ?? 0;
@@ -227,7 +227,7 @@ namespace MileLio.Common.BL
                 throw new BusinessException(
                     StringUtils.FormatString(Messages.DocumentoManual_ExisteSerieNumero,
                     tipoDoc.Nombre, recibo.SerieInterna, recibo.NumeroInterno, duplicated),
-                    ExceptionType.Alert);
+                    ExceptionType.WARNING);
             }
 
             // Each reference ID is read before the navigation property is cleared. Clearing the
@@ -253,7 +253,7 @@ namespace MileLio.Common.BL
             var arqueoActual = GetAperturaCajaActual(pos);
             if (arqueoActual == null)
             {
-                throw new BusinessException(ExceptionsMsgs.Caja_Cerrada, ExceptionType.Easy);
+                throw new BusinessException(ExceptionsMsgs.Caja_Cerrada, ExceptionType.ERROR);
             }
             recibo.IDArqueoApertura = arqueoActual.Item1.ID;
 
@@ -348,7 +348,7 @@ namespace MileLio.Common.BL
             // other than zero.
             if (!documentosCargadosID.Any() && recibo.MontoPendienteAsignar == 0)
             {
-                throw new BusinessException(Messages.Recibos_NoDocumentSelected, ExceptionType.Easy);
+                throw new BusinessException(Messages.Recibos_NoDocumentSelected, ExceptionType.ERROR);
             }
 
             SaveReciboUpdateStrategy strategy;
