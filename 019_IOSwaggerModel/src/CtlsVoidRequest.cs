@@ -7,7 +7,6 @@ using System.Runtime.Serialization;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using System.ComponentModel.DataAnnotations;
-using VA;
 namespace IO.Swagger.Model
 { 
     /// <summary>

@@ -1,4 +1,3 @@
-using MileLio.CreditValidation.Commons;
 using System;
 using System.Windows;
 using System.Windows.Controls;

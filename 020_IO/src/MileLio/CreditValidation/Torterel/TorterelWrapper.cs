@@ -615,7 +615,7 @@ namespace MileLio.CreditValidation.Torterel {
             bool? lineItem = null;
             const string shops = null;
             const string tickets = null;
-            return new PaymentRequestData(subnetAcquirerId , amount , currency , null ,
+            return new PaymentProperties(subnetAcquirerId , amount , currency , null ,
                 installments , description , device , posVersion , checkSum , null ,
                 shops , printMethod , printCopied , terminals , tickets , cardOperation , lineItem ,
                 null , null);
