@@ -1,22 +1,15 @@
 using MileLio.Commons.Utils;
 using MileLio.Entities;
-using Facturante;
-using Facturante.Mercadotecnia;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http.Headers;
 using System.Security.Principal;
 using MileLio.Commons.Exceptions;
-using MileLio.Common.BL.Vistas;
 using System.Data.Entity.Infrastructure;
 using MileLio.Common.BL.Utils;
-using System.Data.Objects;
-using MileLio.Common.BL.Promociones;
-using MileLio.Common.BL.Asientos;
+using System.Data.Entity.Core.Objects;
 using System.Data.Entity;
-using MileLio.Common.BL.Caja;
-using MileLio.Common.BL.PresupuestoOnline;
 using MileLio.Commons;
 
 namespace MileLio.Common.BL
@@ -36,13 +29,13 @@ namespace MileLio.Common.BL
             {
                 // On a branch database the local list is loaded and checked against the server.
                 // Otherwise only the server list is used, and facturas stays empty.
-                bool TraerSaldosServidor = this.EsSucursalDB();
+                bool TraerSaldosServidor = EsSucursalDB();
                 if (TraerSaldosServidor)
                 {
                     try
                     {
                         LogHelper.LogFacturacionMessage("Comienza la carga de los vencimiento de facturas desde Conexión local");
-                        facturas = GetFacturas(tipoFactura: null, null, null, esCotizacion: false, TipoDocumento: null, MonedaSelected: MonedaSelected, FacturaDesde: null, FacturaHasta: null, AlumnoNombre: null, AlumnoDNI: null, Marca: null, null, Cliente, null, null, null, soloPendientes: SoloPendientes, NroFactura: null, NumeroTransaccionPos: null);
+                        facturas = GetFacturas(tipo: null, facturaID: null, aperturaID: null, suspendidas: false, moneda: MonedaSelected, cliente: Cliente, soloPendendientesDePago: SoloPendientes);
                         LogHelper.LogFacturacionMessage("Vencimientos Cargados desde: Conexión local");
                     }
                     catch(Exception ex)
@@ -57,7 +50,7 @@ namespace MileLio.Common.BL
                     LogHelper.LogFacturacionMessage(StringUtils.FormatString("Comienza la carga de los vencimiento de facturas desde el Servidor. Es SucursalDB: {0}", TraerSaldosServidor));
                     // A server query runs on every Servidor request, whether or not this is a
                     // branch database.
-                    facturasFromServer = GetFacturas(tipoFactura: null, null, null, esCotizacion: false, TipoDocumento: null, MonedaSelected: MonedaSelected, FacturaDesde: null, FacturaHasta: null, AlumnoNombre: null, AlumnoDNI: null, Marca: null, null, Cliente, null, null, null, soloPendientes: SoloPendientes, tipoConexion: TipoConexion.Servidor);
+                    facturasFromServer = GetFacturas(tipo: null, facturaID: null, aperturaID: null, suspendidas: false, moneda: MonedaSelected, cliente: Cliente, soloPendendientesDePago: SoloPendientes, tipoConexion: TipoConexion.Servidor);
                     LogHelper.LogFacturacionMessage(StringUtils.FormatString("Vencimientos Cargados desde: Servidor. Es SucursalDB: {0}", TraerSaldosServidor));
                 }
                 catch(Exception ex)
@@ -97,7 +90,7 @@ namespace MileLio.Common.BL
             }
             else if ((tipoConexion == TipoConexion.Local))
             {
-                facturas = GetFacturas(tipoFactura: null, null, null, esCotizacion: false, TipoDocumento: null, MonedaSelected: MonedaSelected, FacturaDesde: null, FacturaHasta: null, AlumnoNombre: null, AlumnoDNI: null, Marca: null, null, Cliente, null, null, null, soloPendientes: SoloPendientes);
+                facturas = GetFacturas(tipo: null, facturaID: null, aperturaID: null, suspendidas: false, moneda: MonedaSelected, cliente: Cliente, soloPendendientesDePago: SoloPendientes);
             }
             else
             {

@@ -1,8 +1,6 @@
-using MileLio.Commons.BL;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
-using MileLio.Entities.CommonMgrs;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -37,7 +35,7 @@ namespace MileLio.Common.BL
 					{
 						LogHelper.LogFacturacionMessage("Iniciando carga de Vencimientos: Conexión Servidor");
 					}
-					todasSucursales.AddRange(GetVencimientosFromClienteInernal(IDCliente, TipoConexion.Server));
+					todasSucursales.AddRange(GetVencimientosFromClienteInernal(IDCliente, TipoConexion.Servidor));
 					if (esSucursalDB)
 					{
 						LogHelper.LogFacturacionMessage("Vencimientos Cargados: Servidor");
@@ -142,7 +140,7 @@ namespace MileLio.Common.BL
 
 		private List<PagoFacturaSelectionData> GetVencimientosFromClienteInernal(long IDCliente, TipoConexion tipoConexion)
 		{
-			var mainServerConnectionString = tipoConexion ==TipoConexion.Server ? GetMainServerConnectionString() : null;
+			var mainServerConnectionString = tipoConexion ==TipoConexion.Servidor ? GetMainServerConnectionString() : null;
 			using (var ctx = CreateNewContext(mainServerConnectionString))
 			{
 				if (ctx.Connection.State != System.Data.ConnectionState.Open)

@@ -4,12 +4,12 @@ using MileLio.Entities;
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.Objects.DataClasses;
+using System.Data.Entity.Core.Objects.DataClasses;
 using System.Linq;
 
 namespace MileLio.Common.BL
 {
-    public class FacturacionCommonMgr: BLManager
+    public partial class FacturacionCommonMgr: BLManager
     {
         public List<ReciboSelectionData> GetRecibosByFilter(List<long> recibosID, bool esInstalacionMultiEmpresa, EntityID<Cliente> idCliente = null, 
             EntityID<Proveedor> idProveedor = null, DateTime? desde = null, DateTime? hasta = null, EntityID<Moneda> idMoneda = null,
