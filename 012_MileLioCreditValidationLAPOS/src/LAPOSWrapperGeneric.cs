@@ -8,7 +8,6 @@ using MileLio.Commons.CreditValidations;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Exceptions.CreditValidation;
 using MileLio.Commons.Interfaces;
-using MileLio.Commons.Messages;
 using MileLio.Commons.Utils;
 using Path = System.IO.Path;
 using vpiCSharpWrapper;
@@ -378,14 +377,14 @@ namespace MileLio.CreditValidation.LAPOS
 
                         switch (msgRes)
                         {
-                            case MessageConfirmationResult.LeftButton:
+                            case MessageConfirmationResult.YES:
                                 continue;
-                            case MessageConfirmationResult.RightButton:
+                            case MessageConfirmationResult.NO:
                                 // Retrying offline keeps the loop going with online = false; the
                                 // popup then shows the OFF-LINE mark.
                                 online = false;
                                 continue;
-                            case MessageConfirmationResult.Cancel:
+                            case MessageConfirmationResult.CANCEL:
                             default:
                                 // A cancel falls through and returns the timed-out, not-approved
                                 // result.

@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+
+namespace MileLio.Commons.Utils
+{
+    public static class DictionaryUtils
+    {
+        /// <summary>
+        /// The value under key, or defaultValue when the key is missing.
+        /// </summary>
+        public static TValue GetValue<TKey, TValue>(this Dictionary<TKey, TValue> dictionary, TKey key, TValue defaultValue)
+        {
+            TValue value;
+            return dictionary.TryGetValue(key, out value) ? value : defaultValue;
+        }
+    }
+}
