@@ -320,7 +320,7 @@ namespace MileLio.Entities
         {
             get
             {
-                return this.EstadoPedido == EstadoPedido.Cerrado || this.EstadoPedido == EstadoPedido.Preparado;
+                return this.EstadoPedido == EstadoPedido.CERRADO || this.EstadoPedido == EstadoPedido.PENDIENTE_SERVIDO;
             }
         }
 
@@ -328,7 +328,7 @@ namespace MileLio.Entities
         {
             get
             {
-                return this.EstadoPedido == EstadoPedido.Abierto;
+                return this.EstadoPedido == EstadoPedido.NUEVO;
             }
         }
         #endregion
