@@ -1,10 +1,5 @@
 using MileLio.Commons.Exceptions;
 using MileLio.Entities;
-using MileLio.Entities.CollectedEntities;
-using MileLio.Entities.CustomPrintEntities;
-using MileLio.Entities.CustomPrintEntities.AR22;
-using MileLio.GEOITD.BL;
-using MileLio.Reports.Branch;
 using System.Data.Entity;
 
 namespace MileLio.Branch.BL

@@ -10,10 +10,6 @@ using MileLio.Common.BL.ParamObjects;
 using MileLio.Common.BL;
 using MileLio.Common.BL.Utils;
 using System.Data.Common;
-using MileLio.Commons.Extensors;
-using MileLio.Commons.Entidades;
-using MileLio.Commons.Reflexion;
-using MileLio.Common.BL.Extensors;
 
 namespace MileLio.Branch.BL
 {

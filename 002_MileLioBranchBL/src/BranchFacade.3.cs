@@ -6,14 +6,9 @@ using MileLio.Common.BL;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
-using MileLio.Entities.Utils.Publicidad;
-using MileLio.Entities.Utils.Stocks;
 using MileLio.Common.BL.ParamObjects;
 using MileLio.Common.BL.Utils;
-using MileLio.Common.BL.CFE;
-using MileLio.Entities.JsonUtils;
 using MileLio.Entities.Utils;
-using MileLio.Entities.Reports.DTO;
 using System.Text.RegularExpressions;
 
 namespace MileLio.Branch.BL

@@ -1,22 +1,13 @@
 using System;
-using MileLio.Branch.BL.Utils;
 using MileLio.Common.BL;
 using MileLio.Commons.Interfaces;
-using MileLio.Commons.ServiceBusRequests;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
-using MileLio.Entities.Entities.EFCore;
 using MileLio.Common.BL.Utils;
 using MileLio.Commons.Exceptions;
 using System.Linq;
-using MileLio.Branch.BL.Interfaces;
-using ValidacionFinancieraMOC;
-using MileLio.Entities.Interfaces;
-using MileLio.Commons.ServiceBusRequests.Facturacion;
 using System.Collections.Generic;
 using MileLio.Common.BL.ParamObjects;
-using Entities.ReportesParams;
-using MileLio.Entities.Entities.EFCore.Servicios;
 
 namespace MileLio.Branch.BL
 {

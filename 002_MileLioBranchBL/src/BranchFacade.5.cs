@@ -8,18 +8,12 @@ using MileLio.Commons.Exceptions;
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Properties;
 using MileLio.Commons.Utils;
-using MileLio.Branch.BL.Model;
 using MileLio.Entities;
-using MileLio.Entities.Reports.DTOs;
 using MileLio.Entities.Utils;
-using MileLio.TicketPrinting;
-using MileLio.Branch.BL.Utils;
 using System.Runtime.Remoting.Contexts;
 using MileLio.Common.BL.Utils;
-using MileLio.Entities.Custom;
 using MileLio.Common.BL.Model;
 using MileLio.Common.BL.ParamObjects;
-using MileLio.Common.BL.Model.Conventions.DropObsolete;
 
 namespace MileLio.Branch.BL
 {

@@ -7,7 +7,6 @@ using MileLio.Common;
 using MileLio.Common.BL;
 using MileLio.Common.BL.Utils;
 using MileLio.Entities;
-using MileLio.Sucursal;
 using System;
 using System.Collections.Generic;
 using System.Data;

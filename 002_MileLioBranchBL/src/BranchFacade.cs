@@ -1,21 +1,14 @@
 namespace MileLio.Branch.BL
 {
-    using MileLio.Branch.BL.AccesoHandler;
     using MileLio.Branch.BL.MilelioWS;
-    using MileLio.Branch.BL.ParamObjects;
-    using MileLio.Branch.BL.Utils;
     using MileLio.Commons.Exceptions;
     using MileLio.Commons.Interfaces;
     using MileLio.Commons.Properties;
     using MileLio.Commons.Utils;
     using MileLio.Common.BL;
-    using MileLio.Common.BL.InventarioObjects;
-    using MileLio.Common.BL.Invoice.SimpleModel;
     using MileLio.Common.BL.ParamObjects;
     using MileLio.Common.BL.Utils;
     using MileLio.Entities;
-    using MileLio.Reports.Reports;
-    using MileLio.TransAct;
     using System;
     using System.Collections.Generic;
     using System.Data;

@@ -1,4 +1,3 @@
-using MileLio.Commons.Configuration.Data;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
 using System;

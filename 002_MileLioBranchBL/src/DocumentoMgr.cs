@@ -5,16 +5,9 @@ using MileLio.Common.BL.ParamObjects;
 using MileLio.Entities;
 using MileLio.Commons.Properties;
 using MileLio.Common.BL;
-using MileLio.Entities.Queries;
 using MileLio.Commons.Utils;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Interfaces;
-using MileLio.Branch.BL.Header;
-using MileLio.Entities.EntitiesExtensions;
-using MileLio.Entities.EntitiesHelpers;
-using MileLio.Entities.DocumentoItems;
-using MileLio.Entities.Mapping;
-using MileLio.Common.BL.Interfaces;
 
 namespace MileLio.Branch.BL
 {

@@ -7,24 +7,13 @@ using System.Data.SqlClient;
 using MileLio.Commons;
 using MileLio.Commons.Utils;
 using MileLio.Commons.Exceptions;
-using MileLio.Commons.DTO;
 using MileLio.Entities;
 using MileLio.Commons.Interfaces;
 using System.ServiceModel;
 using System.Transactions;
-using MileLio.POS.BL;
 using MileLio.Common.BL;
-using MileLio.GEOITD.BL;
-using ValidacionFinancieraMOC;
 using MileLio.Commons.Properties;
-using MileLio.Commons.Reports;
-using MileLio.Entities.Dtos;
 using MileLio.Reports;
-using MileLio.TransAct;
-using TransactT4Api;
-using MileLio.Commons.DTO.TransAct;
-using MileLio.Commons.DTO.TransAct.ConsultaComercio;
-using ResonanceITD;
 
 namespace MileLio.Branch.BL
 {

@@ -8,16 +8,9 @@ using MileLio.Commons.Interfaces;
 using MileLio.Commons.Properties;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
-using MileLio.Entities.Extensions;
-using MileLio.Entities.Transactional;
 using MileLio.Common.BL.Model;
 using MileLio.Common.BL.ParamObjects;
-using MileLio.GEOITD.ServicioUIPS.DataContracts;
-using MileLio.POS.BL.DataContracts;
-using MileLio.POS.BL.ParamObjects;
 using MileLio.Reports.Documentos;
-using MileLio.Reports.ListadosOperativos.Adapters;
-using MileLio.Branch.BL.Properties;
 using MileLio.Common.Utils;
 
 

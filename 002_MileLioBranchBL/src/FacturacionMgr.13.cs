@@ -7,10 +7,6 @@ using MileLio.Entities;
 using MileLio.Commons.Exceptions;
 using System.Transactions;
 
-using MileLio.GEOITD.Adapters;
-using MileLio.Entities.POS.PosNet;
-using MileLio.Reports.ListadosOperativos.Adapters;
-using MileLio.GEOITD;
 
 namespace MileLio.Branch.BL
 {

@@ -7,7 +7,6 @@ using MileLio.Commons;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Utils;
-using MileLio.Datos;
 using MileLio.Entities;
 
 namespace MileLio.Branch.BL

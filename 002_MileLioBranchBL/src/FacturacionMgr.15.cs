@@ -3,10 +3,8 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Data;
 using System.Runtime;
-using Common_BL;
 using MileLio.Entities;
 using MileLio.Commons.Utils;
-using MileLio.Entities.POSNET;
 using MileLio.Commons;
 
 namespace MileLio.Branch.BL

@@ -1,16 +1,10 @@
 using System.Linq;
 using System.Transactions;
-using ValidacionFinancieraMOC;
-using MileLio.Branch.BL.Exceptions;
 using MileLio.Common.BL;
-using MileLio.Commons.BL;
-using MileLio.Commons.BL.Exceptions;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
-using MileLio.Entities.Filters;
-using MileLio.Commons.Reports.v1;
 using MileLio.Commons.Properties;
 
 namespace MileLio.Branch.BL

@@ -11,19 +11,13 @@ using Entities = MileLio.Entities;
 using Reports =MileLio.Reports;
 using Commons =MileLio.Commons;
 
-using MileLio.Infrastructure.SOAPClient;
 using MileLio.Common.BL;
 using MileLio.Common.BL.ParamObjects;
 using DevExpress.XtraReports.UI;
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Properties;
-using MileLio.Common.BL.BindingInfo;
 using System.Transactions;
 using MileLio.Entities;
-using MileLio.Branch.BL.Properties;
-using MileLio.Branch.BL.Utils;
-using LAPOS.ITF.Transb10b.Entities;
-using LAPOS.ITF.Transb10b.BL;
 using MileLio.Common.BL.Utils;
 
 namespace MileLio.Branch.BL

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using MileLio.Common.BL;
 using MileLio.Entities;
-using MileLio.Entities.SubSonic;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Properties;
 using MileLio.Commons.Utils;

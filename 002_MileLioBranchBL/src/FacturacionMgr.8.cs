@@ -7,7 +7,6 @@ using MileLio.Commons.Properties;
 using MileLio.Commons.Utils;
 using MileLio.Common.BL;
 using MileLio.Entities;
-using MileLio.Common.BL.Impresion.DocFiscal;
 
 namespace MileLio.Branch.BL
 {

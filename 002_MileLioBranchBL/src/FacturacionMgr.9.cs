@@ -4,17 +4,10 @@ using MileLio.Entities;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Properties;
 using MileLio.Commons.Utils;
-using PtoVtaMessage = MileLio.Branch.BL.Commons.Properties.Messages;
-using MileLio.Comun.GEODisValid;
-using MileLio.Objects.POS;
 using APIsPagos.Pagos.Entities;
-using MileLio.Branch.BL.Entities;
-using LAPOS.Entities;
 using System.Security.Cryptography.X509Certificates;
 using MileLio.Common.BL;
 using System.Transactions;
-using MileLio.Branch.BL.Miscelaneas;
-using IPoin.Common;
 
 namespace MileLio.Branch.BL
 {

@@ -4,16 +4,11 @@ using System.Linq;
 using System.Linq.Expressions;
 using MileLio.Entities;
 using MileLio.Common.BL;
-using MileLio.Common.DTO;
 using MileLio.Common.BL.ParamObjects;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Utils;
-using MileLio.Common.BL.Exceptions;
 using MileLio.Commons.Properties;
 using System.Data.Entity.Core.Objects;
-using MileLio.Common.BL.ValidacionFinanciera;
-using MileLio.Common.DTO.Mobile;
-using MileLio.Commons.Log;
 using System.Transactions;
 
 namespace MileLio.Branch.BL

@@ -1,23 +1,13 @@
 using System;
 using System.Linq;
-using MileLio.Branch.BL.Helpers;
-using MileLio.Branch.BL.Model;
 using MileLio.Commons;
 using MileLio.Commons.Exceptions;
-using MileLio.Commons.Formatters;
-using MileLio.Commons.Linq;
-using MileLio.Commons.ObjectMapping;
 using MileLio.Commons.Properties;
-using MileLio.Commons.Reporting;
-using MileLio.Commons.Security;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
-using MileLio.Entities.Auxiliary;
-using Model = MileLio.Branch.BL.Model;
 using System.Resources;
 using MileLio.Common.BL;
 using System.ServiceModel;
-using MileLio.Entities.Extensions;
 
 namespace MileLio.Branch.BL
 {

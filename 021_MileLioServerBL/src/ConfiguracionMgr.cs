@@ -10,14 +10,10 @@ using MileLio.Commons.Utils;
 using MileLio.Common.BL;
 using MileLio.Commons.Exceptions;
 using E = System.Linq.Expressions;
-using MileLio.Common.Reports;
 using MileLio.Commons.Properties;
 using System.Data.SqlClient;
 using System.Data;
 using DevExpress.XtraReports.UI;
-using MileLio.Entities.Model.Extensions;
-using MileLio.Commons.Extensions;
-using MileLio.Entities.Model;
 
 namespace MileLio.Server.BL
 {

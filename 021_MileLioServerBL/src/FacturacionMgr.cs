@@ -18,7 +18,6 @@ using MileLio.Common.BL.ParamObjects;
 using MileLio.Server.BL.Model.ReportsDTO;
 
 using MileLio.Commons.Properties;
-using MileLio.Common.SD.Util;
 using MileLio.Server.BL.ParamObjects;
 
 #endregion

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using MileLio.Common.BL;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
-using MileLio.Entities.Constants;
 using MileLio.Server.BL.Model.ReportsDTO;
 
 namespace MileLio.Server.BL

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using MileLio.Commons.Utils;
 using MileLio.Commons.Properties;
 using MileLio.Common.BL;
-using MileLio.Commons.Cache;
 using MileLio.Commons.Interfaces;
 using MileLio.Common;
 using MileLio.Server.BL.ParamObjects;

@@ -1,4 +1,3 @@
-using MileLio.Commons.BusinessEventArgs;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Utils;
@@ -11,11 +10,7 @@ using System.Collections.Generic;
 using MileLio.Common.BL.Model;
 using MileLio.Common.BL.ParamObjects;
 using MileLio.Common.BL.Utils;
-using MileLio.Server.BL.Exceptions;
-using MileLio.Commons.IoC;
 using MileLio.Common.BL;
-using MileLio.Commons.Datos;
-using MileLio.Common.BL.Exceptions;
 
 namespace MileLio.Server.BL
 {

@@ -8,7 +8,6 @@ using MileLio.Entities;
 using MileLio.Commons.Exceptions;
 using MileLio.Common.BL;
 using MileLio.Commons;
-using MileLio.Commons.ClientServer;
 using MileLio.Commons.Utils;
 using MileLio.Commons.Properties;
 using System.Data.Entity;

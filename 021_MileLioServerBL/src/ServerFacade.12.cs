@@ -1,33 +1,20 @@
 using System;
 using System.Data.SqlClient;
 using System.Linq;
-using MileLio.Commons.CommonLogger;
 
 using System.Collections.Generic;
-using MileLio.Entities.Collections;
-using MileLio.Entities.Collections.List;
 using MileLio.Entities.Utils;
-using MileLio.Server.Entities.Entities;
 using MileLio.Common.BL;
 using MileLio.Common.BL.Utils;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
-using MileLio.Entities.FiltersEntitiesDTO;
-using MileLio.Entities.Sorting;
 using MileLio.Reports;
-using MileLio.Server.Entities.Entities.Collections;
 using System.Data;
-using MileLio.Server.Entities.Entities.CustomReports;
-using MileLio.Server.Entities.Utils;
-using MileLio.Entities.HistoryEntity;
 using System.Collections.Concurrent;
 
 using System.Data.Entity;
 
-using MileLio.Entities.ConnectivityChecker;
-using Entity = MileLio.Entities.Entity;
 using Exception = System.Exception;
-using MileLio.Server.Entities.Reportes;
 
 namespace MileLio.Server.BL
 {

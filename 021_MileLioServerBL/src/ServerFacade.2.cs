@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using MileLio.Common.BL;
 using MileLio.Entities;
-using MileLio.Commons.Results;
 using MileLio.Common.BL.Utils;
 using MileLio.Commons.Utils;
 

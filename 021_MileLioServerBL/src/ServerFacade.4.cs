@@ -4,23 +4,16 @@ using System.Linq;
 using MileLio.Common.BL;
 using MileLio.Entities;
 using MileLio.Commons.Utils;
-using MileLio.Commons.Definitions;
 using MileLio.Commons.Exceptions;
-using MileLio.Commons.Util;
 using System.Data.Entity;
 using MileLio.Server.BL.Model.ReportsDTO;
 using MileLio.Common.BL.ParamObjects;
 using System.Data.Entity.Core.Objects.DataClasses;
 using System.Data;
 using MileLio.Server.BL.ParamObjects;
-using MileLio.Entities.Datos;
 using MileLio.Common.BL.Utils;
-using MileLio.Server.Properties;
 using MileLio.Commons.Properties;
-using Entities;
 using MileLio.Commons.Interfaces;
-using MileLio.Entities.Define;
-using MileLio.Entities.Configuration;
 using System.Linq.Expressions;
 
 namespace MileLio.Server.BL

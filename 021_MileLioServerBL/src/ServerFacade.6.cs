@@ -5,19 +5,13 @@ using System.Data.Entity.Core.Objects;
 using System.Linq;
 using System.Linq.Expressions;
 using MileLio.Common.BL;
-using MileLio.Common.BL.MD;
 using MileLio.Common.BL.Utils;
 using MileLio.Commons;
-using MileLio.Commons.BL.Utils;
-using MileLio.Commons.Core.Utils;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
-using MileLio.Server.BL.Exceptions;
 using MileLio.Common.BL.ParamObjects;
-using MileLio.Server.Lib.ReportesCore;
-using MileLio.Shared.Commons.Utils;
 
 namespace MileLio.Server.BL
 {

@@ -1,11 +1,7 @@
 using MileLio.Common.BL;
 using MileLio.Common.BL.Utils;
-using MileLio.Common.BL.Utils.BusinessEvents;
 using MileLio.Commons.Exceptions;
-using MileLio.Commons.ExceptionUtils;
 using MileLio.Entities;
-using MileLio.Entities.Enumerados;
-using MileLio.Entities.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -1,7 +1,6 @@
 namespace MileLio.Server.BL
 {
     using MileLio.Common.BL;
-    using MileLio.Common.BL.Sql;
     using MileLio.Common.BL.Utils;
     using MileLio.Commons.Exceptions;
     using MileLio.Commons.Interfaces;
