@@ -8,7 +8,6 @@ using MileLio.Commons.CreditValidations;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Exceptions.CreditValidation;
 using MileLio.Commons.Interfaces;
-using MileLio.Commons.Messages;
 using MileLio.Commons.Utils;
 using Path = System.IO.Path;
 using vpiCSharpWrapper;
@@ -154,7 +153,7 @@ namespace MileLio.CreditValidation.LAPOS
 
                 if (!StringUtils.IsNullOrWhiteSpace(value))
                 {
-                    if (mapeo.Entidad == MapeCodigosSistemaTipoEntidad.TarjetaCredito)
+                    if (mapeo.Entidad == MapeCodigosSistemaTipoEntidad.TARJETA_CREDITO)
                     {
                         // A repeated MileLio code makes Add throw ArgumentException, not
                         // BusinessException. The Key dictionary is filled before the duplicate
@@ -173,7 +172,7 @@ namespace MileLio.CreditValidation.LAPOS
                         }
 
                     }
-                    if (mapeo.Entidad == MapeCodigosSistemaTipoEntidad.Moneda)
+                    if (mapeo.Entidad == MapeCodigosSistemaTipoEntidad.MONEDA)
                     {
                         mapeoMonedasKey.Add(value.ToUpper(), key);
                         // The same rule applies to currencies: each terminal code may map back to
