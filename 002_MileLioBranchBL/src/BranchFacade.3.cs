@@ -10,6 +10,7 @@ using MileLio.Common.BL.ParamObjects;
 using MileLio.Common.BL.Utils;
 using MileLio.Entities.Utils;
 using System.Text.RegularExpressions;
+using System.Data.Entity;
 
 namespace MileLio.Branch.BL
 {
@@ -231,7 +232,7 @@ namespace MileLio.Branch.BL
                 // Item1 of the current cash opening tuple supplies the arqueo ID, so resuming
                 // needs an open cash register.
                 factura.IDArqueoApertura =GetAperturaCajaActual().Item1.ID;
-                factura.FechaDocumento = GetFechaActual();
+                factura.FechaDocumento = FechaActual();
                 factura.Suspendida = false;
 
                 // A due date already in the past is moved to the new document date. For example, a

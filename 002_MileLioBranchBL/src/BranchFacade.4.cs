@@ -7,6 +7,7 @@ using MileLio.Common.BL.Utils;
 using MileLio.Commons.Exceptions;
 using System.Linq;
 using System.Collections.Generic;
+using System.Data.Entity;
 using MileLio.Common.BL.ParamObjects;
 
 namespace MileLio.Branch.BL

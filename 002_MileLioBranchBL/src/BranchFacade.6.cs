@@ -21,6 +21,7 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.ServiceModel;
 using System.Transactions;
+using System.Data.Entity;
 
 namespace MileLio.Branch.BL{
   public partial class BranchFacade : CommonFacade

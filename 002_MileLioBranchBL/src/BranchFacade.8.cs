@@ -15,6 +15,7 @@ using MileLio.Common.Utils;
 using APIsPagos;
 using MileLio.Commons;
 using System.Text;
+using System.Data.Entity;
 
 
 namespace MileLio.Branch.BL

@@ -12,6 +12,7 @@ using System.Linq.Expressions;
 using System.Data.Entity.Core.Objects.DataClasses;
 using System.Transactions;
 using System.Linq;
+using System.Data.Entity;
 
 namespace MileLio.Branch.BL
 {

@@ -17,6 +17,7 @@ namespace MileLio.Branch.BL
     using System.Security.Cryptography;
     using System.ServiceModel;
     using System.Text;
+    using System.Data.Entity;
 
     public partial class BranchFacade : CommonFacade
     {

@@ -11,6 +11,7 @@ using MileLio.Entities;
 using MileLio.Commons.Interfaces;
 using System.ServiceModel;
 using System.Transactions;
+using System.Data.Entity;
 using MileLio.Common.BL;
 using MileLio.Commons.Properties;
 using MileLio.Reports;

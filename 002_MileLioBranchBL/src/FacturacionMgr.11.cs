@@ -14,6 +14,7 @@ using System.Data;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Transactions;
+using System.Data.Entity;
 
 namespace MileLio.Branch.BL
 {

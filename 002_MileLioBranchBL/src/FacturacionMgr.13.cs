@@ -6,6 +6,7 @@ using MileLio.Commons.Utils;
 using MileLio.Entities;
 using MileLio.Commons.Exceptions;
 using System.Transactions;
+using System.Data.Entity;
 
 
 namespace MileLio.Branch.BL

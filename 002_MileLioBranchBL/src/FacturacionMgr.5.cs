@@ -17,6 +17,7 @@ using DevExpress.XtraReports.UI;
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Properties;
 using System.Transactions;
+using System.Data.Entity;
 using MileLio.Entities;
 using MileLio.Common.BL.Utils;
 

@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Linq;
 using System.Transactions;
+using System.Data.Entity;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Properties;
 using MileLio.Commons.Utils;

@@ -8,6 +8,7 @@ using APIsPagos.Pagos.Entities;
 using System.Security.Cryptography.X509Certificates;
 using MileLio.Common.BL;
 using System.Transactions;
+using System.Data.Entity;
 
 namespace MileLio.Branch.BL
 {

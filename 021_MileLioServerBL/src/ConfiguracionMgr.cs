@@ -13,6 +13,7 @@ using E = System.Linq.Expressions;
 using MileLio.Commons.Properties;
 using System.Data.SqlClient;
 using System.Data;
+using System.Data.Entity;
 using DevExpress.XtraReports.UI;
 
 namespace MileLio.Server.BL

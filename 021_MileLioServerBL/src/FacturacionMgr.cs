@@ -7,6 +7,7 @@ using System.Linq;
 using System.Text;
 
 using System.Data;
+using System.Data.Entity;
 
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Exceptions;

@@ -6,6 +6,7 @@ using MileLio.Commons.Exceptions;
 using MileLio.Commons.Utils;
 using System.Data.Entity.Core.Objects;
 using System.Linq.Expressions;
+using System.Data.Entity;
 using MileLio.Commons;
 using MileLio.Common.BL;
 using MileLio.Common.BL.ParamObjects;

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Entity.Core.Objects;
 using System.Linq;
+using System.Data.Entity;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Properties;
 using MileLio.Commons.Utils;

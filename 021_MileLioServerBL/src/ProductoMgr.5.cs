@@ -8,6 +8,7 @@ using MileLio.Entities;
 using System.Data;
 using System.Data.Entity.Core.Objects;
 using System.Linq.Expressions;
+using System.Data.Entity;
 
 namespace MileLio.Server.BL
 {

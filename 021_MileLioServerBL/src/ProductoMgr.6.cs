@@ -3,6 +3,7 @@ using System.Linq;
 using MileLio.Commons.Exceptions;
 using MileLio.Entities;
 using System.Collections.Generic;
+using System.Data.Entity;
 using MileLio.Commons.Utils;
 using MileLio.Commons.Properties;
 using MileLio.Common.BL;

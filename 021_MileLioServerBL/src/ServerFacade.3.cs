@@ -13,6 +13,7 @@ using MileLio.Common.BL.Utils;
 using MileLio.Common.BL.ParamObjects;
 using MileLio.Commons.Interfaces;
 using System.Data.Entity.Core.Objects;
+using System.Data.Entity;
 using DevExpress.XtraReports.UI;
 
 namespace MileLio.Server.BL

@@ -4,6 +4,7 @@ using System.Data.Entity.Core.EntityClient;
 using System.Data.Entity.Core.Objects;
 using System.Linq;
 using System.Linq.Expressions;
+using System.Data.Entity;
 using MileLio.Common.BL;
 using MileLio.Common.BL.Utils;
 using MileLio.Commons;

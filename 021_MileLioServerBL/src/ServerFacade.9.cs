@@ -8,6 +8,7 @@ using System.Data;
 using System.Data.Entity.Core.Objects;
 using System.Data.Entity.SqlServer;
 using System.Linq;
+using System.Data.Entity;
 
 namespace MileLio.Server.BL
 {
