@@ -13,6 +13,7 @@ using MileLio.Common.Utils;
 using MileLio.Common.BL.Utils;
 using MileLio.Entities;
 using MileLio.Entities.Utils;
+using static MileLio.Common.Utils.MailUtils;
 
 namespace MileLio.Common.BL
 {

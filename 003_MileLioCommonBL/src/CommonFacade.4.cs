@@ -11,7 +11,9 @@ using MileLio.Entities.Utils;
 
 namespace MileLio.Common.BL
 {
+    using Utils;
     using System.Linq;
+    using Model;
 
     public partial class CommonFacade
     {
