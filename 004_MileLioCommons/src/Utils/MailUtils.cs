@@ -11,7 +11,7 @@ namespace MileLio.Common.Utils
     /// (SupportMailTo, SupportMailFrom, SmtpHost, SmtpPort, SmtpUser, SmtpPassword); sin ellos el
     /// mensaje queda sólo en el log.
     /// </summary>
-    public static class MailUtils
+    public static partial class MailUtils
     {
         public static void SendMailToSupport(string body, string subject, bool async = true)
         {
