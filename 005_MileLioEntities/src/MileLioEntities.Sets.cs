@@ -148,7 +148,7 @@ namespace MileLio.Entities
             {
                 if ((_chequeEmitidoSet == null))
                 {
-                    _chequeEmitidoSet = CreateObjectSet<ChequeEmitido>("ChequeEmitidoSet");
+                    _chequeEmitidoSet = CreateObjectSet<ChequeEmitido>("ChequeEmitidoSet").Include("Proveedor");
                 }
                 return _chequeEmitidoSet;
             }
@@ -161,7 +161,7 @@ namespace MileLio.Entities
             {
                 if ((_chequesRecibidosSet == null))
                 {
-                    _chequesRecibidosSet = CreateObjectSet<ChequeRecibido>("ChequesRecibidosSet");
+                    _chequesRecibidosSet = CreateObjectSet<ChequeRecibido>("ChequesRecibidosSet").Include("FacturaMedioPagoRecepcion").Include("MovimientoCajaDeposito").Include("ReciboMedioPagoRecepcion");
                 }
                 return _chequesRecibidosSet;
             }
@@ -175,6 +175,7 @@ namespace MileLio.Entities
                 if ((_empty_clienteFinalRetailSet == null))
                 {
                     _empty_clienteFinalRetailSet = CreateObjectSet<Cliente>("ClienteSet").OfType<ClienteFinalRetail>();
+                    _empty_clienteFinalRetailSet = _empty_clienteFinalRetailSet.Where("it.Borrado = false");
                 }
                 return _empty_clienteFinalRetailSet;
             }
@@ -188,6 +189,7 @@ namespace MileLio.Entities
                 if ((_empty_clienteMayoristaSet == null))
                 {
                     _empty_clienteMayoristaSet = CreateObjectSet<Cliente>("ClienteSet").OfType<ClienteMayorista>();
+                    _empty_clienteMayoristaSet = _empty_clienteMayoristaSet.Where("it.Borrado = false");
                 }
                 return _empty_clienteMayoristaSet;
             }
@@ -200,7 +202,8 @@ namespace MileLio.Entities
             {
                 if ((_clienteMayoristaSet == null))
                 {
-                    _clienteMayoristaSet = CreateObjectSet<Cliente>("ClienteSet").OfType<ClienteMayorista>();
+                    _clienteMayoristaSet = CreateObjectSet<Cliente>("ClienteSet").OfType<ClienteMayorista>().Include("DatosEmpresa").Include("ListaPrecios").Include("TerminoPagoDefault").Include("Vendedor").Include("SucursalCreacion").Include("Empresa");
+                    _clienteMayoristaSet = _clienteMayoristaSet.Where("it.Borrado = false");
                 }
                 return _clienteMayoristaSet;
             }
@@ -214,6 +217,7 @@ namespace MileLio.Entities
                 if ((_empty_clienteRetailSet == null))
                 {
                     _empty_clienteRetailSet = CreateObjectSet<Cliente>("ClienteSet").OfType<ClienteRetail>();
+                    _empty_clienteRetailSet = _empty_clienteRetailSet.Where("it.Borrado = false");
                 }
                 return _empty_clienteRetailSet;
             }
@@ -226,7 +230,8 @@ namespace MileLio.Entities
             {
                 if ((_clienteRetailSet == null))
                 {
-                    _clienteRetailSet = CreateObjectSet<Cliente>("ClienteSet").OfType<ClienteRetail>();
+                    _clienteRetailSet = CreateObjectSet<Cliente>("ClienteSet").OfType<ClienteRetail>().Include("CategoriaCliente").Include("Direccion").Include("SucursalCreacion").Include("Empresa");
+                    _clienteRetailSet = _clienteRetailSet.Where("it.Borrado = false");
                 }
                 return _clienteRetailSet;
             }
@@ -278,7 +283,7 @@ namespace MileLio.Entities
             {
                 if ((_configuracionContableUnidadGestionSet == null))
                 {
-                    _configuracionContableUnidadGestionSet = CreateObjectSet<ConfiguracionContableUnidadGestion>("ConfiguracionContableUnidadGestionSet");
+                    _configuracionContableUnidadGestionSet = CreateObjectSet<ConfiguracionContableUnidadGestion>("ConfiguracionContableUnidadGestionSet").Include("Calidad").Include("CuentaContable").Include("CuentaContableCompras").Include("CuentaDescuentos").Include("CuentaDescuentosCompras").Include("ImpuestoIVA").Include("UnidadGestion");
                 }
                 return _configuracionContableUnidadGestionSet;
             }
@@ -369,7 +374,7 @@ namespace MileLio.Entities
             {
                 if ((_cuentaClienteSet == null))
                 {
-                    _cuentaClienteSet = CreateObjectSet<CuentaCliente>("CuentaClienteSet");
+                    _cuentaClienteSet = CreateObjectSet<CuentaCliente>("CuentaClienteSet").Include("SistemaExterno");
                 }
                 return _cuentaClienteSet;
             }
@@ -422,7 +427,7 @@ namespace MileLio.Entities
             {
                 if ((_cuponesConciliacionSet == null))
                 {
-                    _cuponesConciliacionSet = CreateObjectSet<CuponesConciliacion>("CuponesConciliacionSet");
+                    _cuponesConciliacionSet = CreateObjectSet<CuponesConciliacion>("CuponesConciliacionSet").Include("Autorizacion").Include("ReciboMedioPago").Include("Sucursal").Include("TarjetaCredito");
                 }
                 return _cuponesConciliacionSet;
             }
@@ -623,6 +628,7 @@ namespace MileLio.Entities
                 if ((_empty_empleadoSet == null))
                 {
                     _empty_empleadoSet = CreateObjectSet<Cliente>("ClienteSet").OfType<Empleado>();
+                    _empty_empleadoSet = _empty_empleadoSet.Where("it.Borrado = false");
                 }
                 return _empty_empleadoSet;
             }
@@ -635,7 +641,8 @@ namespace MileLio.Entities
             {
                 if ((_empleadoSet == null))
                 {
-                    _empleadoSet = CreateObjectSet<Cliente>("ClienteSet").OfType<Empleado>().Include("TipoEmpleado").Include("User").Include("Vendedor");
+                    _empleadoSet = CreateObjectSet<Cliente>("ClienteSet").OfType<Empleado>().Include("TipoEmpleado").Include("User").Include("Vendedor").Include("CategoriaCliente").Include("Direccion").Include("SucursalCreacion").Include("Empresa");
+                    _empleadoSet = _empleadoSet.Where("it.Borrado = false");
                 }
                 return _empleadoSet;
             }
@@ -661,7 +668,7 @@ namespace MileLio.Entities
             {
                 if ((_empresaSet == null))
                 {
-                    _empresaSet = CreateObjectSet<Empresa>("EmpresaSet");
+                    _empresaSet = CreateObjectSet<Empresa>("EmpresaSet").Include("ConfiguracionContable").Include("GrupoComercial").Include("Imagen").Include("ImpuestoIVA").Include("ListaPrecioValuacionSaldos").Include("Moneda").Include("TerminoPagoDefault");
                 }
                 return _empresaSet;
             }
@@ -792,7 +799,7 @@ namespace MileLio.Entities
             {
                 if ((_facturaSet == null))
                 {
-                    _facturaSet = CreateObjectSet<Documento>("DocumentoSet").OfType<Factura>().Include("Empresa").Include("ImpuestoIVA").Include("Moneda").Include("POS").Include("ProximaHoja").Include("Sucursal").Include("TipoDocumento").Include("CFEData").Include("DatosSecundarios");
+                    _facturaSet = CreateObjectSet<Documento>("DocumentoSet").OfType<Factura>().Include("Cajero").Include("Cliente").Include("ClienteMayorista").Include("ClienteRetail").Include("Direccion").Include("EnvioVenta").Include("FacturaAnulacion").Include("FacturasContraDocumento").Include("FidelizacionCliente").Include("ListaPrecio").Include("Pedido").Include("RecalculoComision").Include("TipoEmpleadoVendedor").Include("ValeAutoGenerado").Include("ValeVendido").Include("Vendedor").Include("Empresa").Include("ImpuestoIVA").Include("Moneda").Include("POS").Include("ProximaHoja").Include("Sucursal").Include("TipoDocumento").Include("CFEData").Include("DatosSecundarios");
                     _facturaSet = _facturaSet.Where("it.Borrado = false");
                 }
                 return _facturaSet;
@@ -820,7 +827,7 @@ namespace MileLio.Entities
             {
                 if ((_facturaCompraSet == null))
                 {
-                    _facturaCompraSet = CreateObjectSet<Documento>("DocumentoSet").OfType<FacturaCompra>().Include("Empresa").Include("ImpuestoIVA").Include("Moneda").Include("POS").Include("ProximaHoja").Include("Sucursal").Include("TipoDocumento").Include("CFEData").Include("DatosSecundarios");
+                    _facturaCompraSet = CreateObjectSet<Documento>("DocumentoSet").OfType<FacturaCompra>().Include("Documento").Include("Orden").Include("Proveedor").Include("Empresa").Include("ImpuestoIVA").Include("Moneda").Include("POS").Include("ProximaHoja").Include("Sucursal").Include("TipoDocumento").Include("CFEData").Include("DatosSecundarios");
                     _facturaCompraSet = _facturaCompraSet.Where("it.Borrado = false");
                 }
                 return _facturaCompraSet;
@@ -1018,7 +1025,7 @@ namespace MileLio.Entities
             {
                 if ((_funcionSet == null))
                 {
-                    _funcionSet = CreateObjectSet<Funcion>("FuncionSet");
+                    _funcionSet = CreateObjectSet<Funcion>("FuncionSet").Include("FuncionAgrupador");
                 }
                 return _funcionSet;
             }
@@ -1607,7 +1614,7 @@ namespace MileLio.Entities
             {
                 if ((_ordenWebSet == null))
                 {
-                    _ordenWebSet = CreateObjectSet<OrdenWeb>("OrdenWebSet");
+                    _ordenWebSet = CreateObjectSet<OrdenWeb>("OrdenWebSet").Include("Factura").Include("SucursalFacturacion").Include("SucursalRetiro");
                 }
                 return _ordenWebSet;
             }
@@ -1740,7 +1747,7 @@ namespace MileLio.Entities
             {
                 if ((_planVentaDiariaConfigSet == null))
                 {
-                    _planVentaDiariaConfigSet = CreateObjectSet<PlanVentaDiariaConfig>("PlanVentaDiariaConfigSet");
+                    _planVentaDiariaConfigSet = CreateObjectSet<PlanVentaDiariaConfig>("PlanVentaDiariaConfigSet").Include("Categoria_Producto");
                 }
                 return _planVentaDiariaConfigSet;
             }
@@ -1845,6 +1852,7 @@ namespace MileLio.Entities
                 if ((_empty_productoSet == null))
                 {
                     _empty_productoSet = CreateObjectSet<Producto>("ProductoSet");
+                    _empty_productoSet = _empty_productoSet.Where("it.Borrado = false");
                 }
                 return _empty_productoSet;
             }
@@ -1857,7 +1865,8 @@ namespace MileLio.Entities
             {
                 if ((_productoSet == null))
                 {
-                    _productoSet = CreateObjectSet<Producto>("ProductoSet");
+                    _productoSet = CreateObjectSet<Producto>("ProductoSet").Include("CurvaTalles").Include("ImagenPrincipal").Include("Talleria").Include("Temporada").Include("UnidadGestion");
+                    _productoSet = _productoSet.Where("it.Borrado = false");
                 }
                 return _productoSet;
             }
@@ -1870,7 +1879,7 @@ namespace MileLio.Entities
             {
                 if ((_productoSet1 == null))
                 {
-                    _productoSet1 = CreateObjectSet<Producto>("ProductoSet");
+                    _productoSet1 = CreateObjectSet<Producto>("ProductoSet").Include("CurvaTalles").Include("ImagenPrincipal").Include("Talleria").Include("Temporada").Include("UnidadGestion");
                 }
                 return _productoSet1;
             }
@@ -1963,7 +1972,7 @@ namespace MileLio.Entities
             {
                 if ((_promocionSet == null))
                 {
-                    _promocionSet = CreateObjectSet<Promocion>("PromocionSet");
+                    _promocionSet = CreateObjectSet<Promocion>("PromocionSet").Include("Empresa");
                 }
                 return _promocionSet;
             }
@@ -2324,6 +2333,7 @@ namespace MileLio.Entities
                 if ((_empty_sKUEmpresaSet == null))
                 {
                     _empty_sKUEmpresaSet = CreateObjectSet<SKUEmpresa>("SKUEmpresaSet");
+                    _empty_sKUEmpresaSet = _empty_sKUEmpresaSet.Where("it.Borrado = false");
                 }
                 return _empty_sKUEmpresaSet;
             }
@@ -2336,7 +2346,8 @@ namespace MileLio.Entities
             {
                 if ((_sKUEmpresaSet == null))
                 {
-                    _sKUEmpresaSet = CreateObjectSet<SKUEmpresa>("SKUEmpresaSet");
+                    _sKUEmpresaSet = CreateObjectSet<SKUEmpresa>("SKUEmpresaSet").Include("Calidad").Include("Costo").Include("Empresa").Include("Lote").Include("ProductoEmpresa").Include("SKU").Include("UnidadVentas");
+                    _sKUEmpresaSet = _sKUEmpresaSet.Where("it.Borrado = false");
                 }
                 return _sKUEmpresaSet;
             }
@@ -2349,7 +2360,7 @@ namespace MileLio.Entities
             {
                 if ((_sKUEmpresaSet1 == null))
                 {
-                    _sKUEmpresaSet1 = CreateObjectSet<SKUEmpresa>("SKUEmpresaSet");
+                    _sKUEmpresaSet1 = CreateObjectSet<SKUEmpresa>("SKUEmpresaSet").Include("Calidad").Include("Costo").Include("Empresa").Include("Lote").Include("ProductoEmpresa").Include("SKU").Include("UnidadVentas");
                 }
                 return _sKUEmpresaSet1;
             }
@@ -2388,7 +2399,7 @@ namespace MileLio.Entities
             {
                 if ((_sKUEmpresaUbicacionSet == null))
                 {
-                    _sKUEmpresaUbicacionSet = CreateObjectSet<SKUEmpresaUbicacion>("SKUEmpresaUbicacionSet");
+                    _sKUEmpresaUbicacionSet = CreateObjectSet<SKUEmpresaUbicacion>("SKUEmpresaUbicacionSet").Include("Ubicacion");
                 }
                 return _sKUEmpresaUbicacionSet;
             }
@@ -2441,6 +2452,7 @@ namespace MileLio.Entities
                 if ((_empty_sucursalSet == null))
                 {
                     _empty_sucursalSet = CreateObjectSet<Sucursal>("SucursalSet");
+                    _empty_sucursalSet = _empty_sucursalSet.Where("it.Borrado = false");
                 }
                 return _empty_sucursalSet;
             }
@@ -2453,7 +2465,8 @@ namespace MileLio.Entities
             {
                 if ((_sucursalSet == null))
                 {
-                    _sucursalSet = CreateObjectSet<Sucursal>("SucursalSet");
+                    _sucursalSet = CreateObjectSet<Sucursal>("SucursalSet").Include("DepositoTransferencias").Include("DepositoVentas").Include("Direccion").Include("Empresa").Include("Imagen").Include("ImagenReportes").Include("Zona");
+                    _sucursalSet = _sucursalSet.Where("it.Borrado = false");
                 }
                 return _sucursalSet;
             }
@@ -2466,7 +2479,7 @@ namespace MileLio.Entities
             {
                 if ((_sucursalSet1 == null))
                 {
-                    _sucursalSet1 = CreateObjectSet<Sucursal>("SucursalSet");
+                    _sucursalSet1 = CreateObjectSet<Sucursal>("SucursalSet").Include("DepositoTransferencias").Include("DepositoVentas").Include("Direccion").Include("Empresa").Include("Imagen").Include("ImagenReportes").Include("Zona");
                 }
                 return _sucursalSet1;
             }
@@ -2690,7 +2703,7 @@ namespace MileLio.Entities
             {
                 if ((_tipoDocumentoSet == null))
                 {
-                    _tipoDocumentoSet = CreateObjectSet<TipoDocumento>("TipoDocumentoSet");
+                    _tipoDocumentoSet = CreateObjectSet<TipoDocumento>("TipoDocumentoSet").Include("ImagenMenu").Include("TipoDocContraDoc").Include("TipoMovimientoCaja").Include("TipoMovimientoStockEntrada").Include("TipoMovimientoStockSalida");
                 }
                 return _tipoDocumentoSet;
             }
@@ -2996,7 +3009,7 @@ namespace MileLio.Entities
             {
                 if ((_usuarioSet == null))
                 {
-                    _usuarioSet = CreateObjectSet<Usuario>("UsuarioSet");
+                    _usuarioSet = CreateObjectSet<Usuario>("UsuarioSet").Include("Empleado").Include("Foto");
                 }
                 return _usuarioSet;
             }
