@@ -111,7 +111,7 @@ namespace MileLio.Common.BL
                         if (generarUnicoAsientoPorCierre != TipoAsientoGenerar.UnoPorMovimiento) {
                             cabezal = asientos.First().Value;
                         } else if (!asientos.TryGetValue(key, out cabezal)) {
-                            cabezal = new AsientoContable(cierreCaja.ID, mov.FechaHora, cierreCaja.Caja.Sucursal.Codigo, TipoAsiento.Normal);
+                            cabezal = new AsientoContable(cierreCaja.ID, mov.FechaHora, cierreCaja.Caja.Sucursal.Codigo, TipoAsiento.MOVIMIENTOS);
                             asientos.Add(key, cabezal);
                         }
 
@@ -153,7 +153,7 @@ namespace MileLio.Common.BL
                                 var isVenta = doc.tTipo == (int)DocumentoTipo.Type.FacturaVenta || doc.tTipo == (int)DocumentoTipo.Type.Recibo;
                                 cabezal = new AsientoContable(cierreCaja.ID, mov.IDDocumento.Value, mov.FechaHora, cierreCaja.Caja.Sucursal.Codigo, isVenta);
                             } else {
-                                cabezal = new AsientoContable(cierreCaja.ID, mov.FechaHora, cierreCaja.Caja.Sucursal.Codigo, TipoAsiento.Normal);
+                                cabezal = new AsientoContable(cierreCaja.ID, mov.FechaHora, cierreCaja.Caja.Sucursal.Codigo, TipoAsiento.MOVIMIENTOS);
                             }
                             asientos.Add(key, cabezal);
                         }

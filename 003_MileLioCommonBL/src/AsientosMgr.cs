@@ -233,20 +233,20 @@ namespace MileLio.Common.BL
                             case TipoAsiento.CIERRE_CAJA:
                                 outputFile = Path.Combine(opd, string.Format("asiento_{0}_{1:yyyyMMdd}_{2}.csv", a.SucursalPath, a.Fecha, a.IDCierreCaja));
                                 break;
-                            case TipoAsiento.CIERRE_CAJA_GLOBLIZADO:
+                            case TipoAsiento.MES:
                                 // Globalized entries use the fixed suffix "MES" instead of the
                                 // closing id, so two globalized entries for the same SucursalPath
                                 // and date get the same file name.
                                 outputFile = Path.Combine(opd, string.Format("asiento_{0}_{1:yyyyMMdd}_{2}.csv", a.SucursalPath, a.Fecha, "MES"));
                                 break;
-                            case TipoAsiento.DOCUMENTO:
-                            case TipoAsiento.DOCUMENTO_SANCION:
-                                // Documents and sanction documents share one name pattern with the
+                            case TipoAsiento.DOCUMENTO_VENTA:
+                            case TipoAsiento.DOCUMENTO_COMPRA:
+                                // Sales and purchase documents share one name pattern with the
                                 // DOC prefix and the document id, so a document yields one file
                                 // per SucursalPath and date.
                                 outputFile = Path.Combine(opd, string.Format("asiento_{0}_{1:yyyyMMdd}_{2}_{3}.csv", a.SucursalPath, a.Fecha, PREFIX_DOCUMENTO, a.IDDocumento));
                                 break;
-                            case TipoAsiento.MOVIMIENTO_MANUAL:
+                            case TipoAsiento.MOVIMIENTOS:
                                 outputFile = Path.Combine(opd, string.Format("asiento_{0}_{1:yyyyMMdd}_{2}_{3}.csv", a.SucursalPath, a.Fecha, a.IDCierreCaja, "MOVS"));
                                 break;
                             default:
