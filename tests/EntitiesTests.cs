@@ -1,0 +1,55 @@
+using System;
+using MileLio.Commons.Exceptions.Validation;
+using MileLio.Entities;
+using Xunit;
+
+namespace MileLio.Tests
+{
+    public class EntitiesTests
+    {
+        [Fact]
+        public void ChangedPropertyMarksModifiedAndKeepsFirstOriginalValue()
+        {
+            var row = new CartonSKU { IDCarton = 1, IDSKUEmpresa = 2, Cantidad = 3 };
+            row.MarkAsUnchanged();
+
+            row.Cantidad = 5;
+            row.Cantidad = 7;
+
+            Assert.Equal(ObjectState.Modified, row.ChangeTracker.State);
+            Assert.Equal(3.0, row.ChangeTracker.OriginalValues["Cantidad"]);
+        }
+
+        [Fact]
+        public void KeyChangeOnTrackedEntityThrows()
+        {
+            var row = new CartonSKU { IDCarton = 1, IDSKUEmpresa = 2 };
+            row.MarkAsUnchanged();
+
+            Assert.Throws<InvalidOperationException>(() => row.IDCarton = 9);
+        }
+
+        [Fact]
+        public void IdChangeDetachesTheNavigationThatNoLongerMatches()
+        {
+            var carton = new Carton { IDCarton = 1 };
+            var row = new CartonSKU { Carton = carton };
+            Assert.Equal(1L, row.IDCarton);
+            Assert.Contains(row, carton.CartonsSKU);
+
+            row.IDCarton = 2;
+
+            Assert.Null(row.Carton);
+            Assert.DoesNotContain(row, carton.CartonsSKU);
+        }
+
+        [Fact]
+        public void ValidateRejectsBlankNameWhichIsTheUniqueKey()
+        {
+            var categoria = new CategoriaClienteRetail { Nombre = "  " };
+
+            Assert.Throws<InvalidPropertyValueException>(() => categoria.Validate());
+            Assert.Equal(new[] { "Nombre" }, categoria.GetUniqueKeyProperties()[0].Unique);
+        }
+    }
+}
