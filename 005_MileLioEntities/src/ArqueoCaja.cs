@@ -37,8 +37,6 @@ namespace MileLio.Entities
         [DataMember] public string ComentariosAuditoría { get { return _comentariosAuditoría; } set { if (_comentariosAuditoría != value) { ChangeTracker.RecordOriginalValue("ComentariosAuditoría", _comentariosAuditoría); _comentariosAuditoría = value; OnPropertyChanged("ComentariosAuditoría"); } } }
         private string _comentariosEntrega;
         [DataMember] public string ComentariosEntrega { get { return _comentariosEntrega; } set { if (_comentariosEntrega != value) { ChangeTracker.RecordOriginalValue("ComentariosEntrega", _comentariosEntrega); _comentariosEntrega = value; OnPropertyChanged("ComentariosEntrega"); } } }
-        private EstadoAuditoria _estadoAuditoria;
-        [DataMember] public EstadoAuditoria EstadoAuditoria { get { return _estadoAuditoria; } set { if (_estadoAuditoria != value) { ChangeTracker.RecordOriginalValue("EstadoAuditoria", _estadoAuditoria); _estadoAuditoria = value; OnPropertyChanged("EstadoAuditoria"); } } }
         private DateTime _fecha;
         [DataMember] public DateTime Fecha { get { return _fecha; } set { if (_fecha != value) { ChangeTracker.RecordOriginalValue("Fecha", _fecha); _fecha = value; OnPropertyChanged("Fecha"); } } }
         private DateTime? _fechaEntrega;
@@ -59,8 +57,6 @@ namespace MileLio.Entities
         [DataMember] public long NumeroInterno { get { return _numeroInterno; } set { if (_numeroInterno != value) { ChangeTracker.RecordOriginalValue("NumeroInterno", _numeroInterno); _numeroInterno = value; OnPropertyChanged("NumeroInterno"); } } }
         private string _serieInterna;
         [DataMember] public string SerieInterna { get { return _serieInterna; } set { if (_serieInterna != value) { ChangeTracker.RecordOriginalValue("SerieInterna", _serieInterna); _serieInterna = value; OnPropertyChanged("SerieInterna"); } } }
-        private string _tipoArqueo;
-        [DataMember] public string TipoArqueo { get { return _tipoArqueo; } set { if (_tipoArqueo != value) { ChangeTracker.RecordOriginalValue("TipoArqueo", _tipoArqueo); _tipoArqueo = value; OnPropertyChanged("TipoArqueo"); } } }
         private decimal _totalVentasML;
         [DataMember] public decimal TotalVentasML { get { return _totalVentasML; } set { if (_totalVentasML != value) { ChangeTracker.RecordOriginalValue("TotalVentasML", _totalVentasML); _totalVentasML = value; OnPropertyChanged("TotalVentasML"); } } }
         private int _tEstadoAuditoria;
@@ -101,6 +97,8 @@ namespace MileLio.Entities
             get { if (_valores == null) { _valores = new TrackableCollection<ArqueoValorCaja>(); _valores.CollectionChanged += FixupValores; } return _valores; }
             set { if (!ReferenceEquals(_valores, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_valores != null) _valores.CollectionChanged -= FixupValores; _valores = value; if (_valores != null) _valores.CollectionChanged += FixupValores; OnNavigationPropertyChanged("Valores"); } }
         }
+        public EstadoAuditoria EstadoAuditoria { get { return (EstadoAuditoria)tEstadoAuditoria; } set { tEstadoAuditoria = (int)value; } }
+        public TipoArqueo TipoArqueo { get { return (TipoArqueo)tTipoArqueo; } set { tTipoArqueo = (int)value; } }
 
         #region ChangeTracking
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }

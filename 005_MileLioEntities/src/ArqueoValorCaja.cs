@@ -14,6 +14,8 @@ namespace MileLio.Entities
     [KnownType(typeof(ArqueoCaja))]
     [KnownType(typeof(PlanPagos))]
     [KnownType(typeof(TipoMovimientoCaja))]
+    [KnownType(typeof(Moneda))]
+    [KnownType(typeof(TipoMedioPago))]
     public partial class ArqueoValorCaja : ISTEntity, IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity
     {
         // ID is the key read through ISTEntity; the Static* members are read by reflection on the root class.
@@ -26,13 +28,13 @@ namespace MileLio.Entities
         private long _iDArqueoValorCaja;
         [DataMember] public long IDArqueoValorCaja { get { return _iDArqueoValorCaja; } set { if (_iDArqueoValorCaja != value) { if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added) throw new InvalidOperationException("The property 'IDArqueoValorCaja' is part of the object's key and cannot be changed. Changes to key properties can only be made when the object is not being tracked or is in the Added state."); _iDArqueoValorCaja = value; OnPropertyChanged("IDArqueoValorCaja"); } } }
         private long _iDMoneda;
-        [DataMember] public long IDMoneda { get { return _iDMoneda; } set { if (_iDMoneda != value) { ChangeTracker.RecordOriginalValue("IDMoneda", _iDMoneda); _iDMoneda = value; OnPropertyChanged("IDMoneda"); } } }
+        [DataMember] public long IDMoneda { get { return _iDMoneda; } set { if (_iDMoneda != value) { ChangeTracker.RecordOriginalValue("IDMoneda", _iDMoneda); if (!IsDeserializing && Moneda != null && Moneda.IDMoneda != value) Moneda = null; _iDMoneda = value; OnPropertyChanged("IDMoneda"); } } }
         private long? _iDPlanPagos;
         [DataMember] public long? IDPlanPagos { get { return _iDPlanPagos; } set { if (_iDPlanPagos != value) { ChangeTracker.RecordOriginalValue("IDPlanPagos", _iDPlanPagos); if (!IsDeserializing && PlanPagos != null && PlanPagos.IDPlanPagos != value) PlanPagos = null; _iDPlanPagos = value; OnPropertyChanged("IDPlanPagos"); } } }
         private long? _iDTipoDocVale;
         [DataMember] public long? IDTipoDocVale { get { return _iDTipoDocVale; } set { if (_iDTipoDocVale != value) { ChangeTracker.RecordOriginalValue("IDTipoDocVale", _iDTipoDocVale); _iDTipoDocVale = value; OnPropertyChanged("IDTipoDocVale"); } } }
         private long? _iDTipoMedioPago;
-        [DataMember] public long? IDTipoMedioPago { get { return _iDTipoMedioPago; } set { if (_iDTipoMedioPago != value) { ChangeTracker.RecordOriginalValue("IDTipoMedioPago", _iDTipoMedioPago); _iDTipoMedioPago = value; OnPropertyChanged("IDTipoMedioPago"); } } }
+        [DataMember] public long? IDTipoMedioPago { get { return _iDTipoMedioPago; } set { if (_iDTipoMedioPago != value) { ChangeTracker.RecordOriginalValue("IDTipoMedioPago", _iDTipoMedioPago); if (!IsDeserializing && TipoMedioPago != null && TipoMedioPago.IDTipoMedioPago != value) TipoMedioPago = null; _iDTipoMedioPago = value; OnPropertyChanged("IDTipoMedioPago"); } } }
         private long _iDTipoMovCajaManual;
         [DataMember] public long IDTipoMovCajaManual { get { return _iDTipoMovCajaManual; } set { if (_iDTipoMovCajaManual != value) { ChangeTracker.RecordOriginalValue("IDTipoMovCajaManual", _iDTipoMovCajaManual); if (!IsDeserializing && TipoMovCajaManual != null && TipoMovCajaManual.IDTipoMovimientoCaja != value) TipoMovCajaManual = null; _iDTipoMovCajaManual = value; OnPropertyChanged("IDTipoMovCajaManual"); } } }
         private long _iDValorCaja;
@@ -47,8 +49,12 @@ namespace MileLio.Entities
         [DataMember] public decimal MontoTeoricoML { get { return _montoTeoricoML; } set { if (_montoTeoricoML != value) { ChangeTracker.RecordOriginalValue("MontoTeoricoML", _montoTeoricoML); _montoTeoricoML = value; OnPropertyChanged("MontoTeoricoML"); } } }
         private string _nombre;
         [DataMember] public string Nombre { get { return _nombre; } set { if (_nombre != value) { ChangeTracker.RecordOriginalValue("Nombre", _nombre); _nombre = value; OnPropertyChanged("Nombre"); } } }
-        private string _tipoValorArqueo;
-        [DataMember] public string TipoValorArqueo { get { return _tipoValorArqueo; } set { if (_tipoValorArqueo != value) { ChangeTracker.RecordOriginalValue("TipoValorArqueo", _tipoValorArqueo); _tipoValorArqueo = value; OnPropertyChanged("TipoValorArqueo"); } } }
+        private string _diferencia;
+        [DataMember] public string Diferencia { get { return _diferencia; } set { if (_diferencia != value) { ChangeTracker.RecordOriginalValue("Diferencia", _diferencia); _diferencia = value; OnPropertyChanged("Diferencia"); } } }
+        private string _diferenciaML;
+        [DataMember] public string DiferenciaML { get { return _diferenciaML; } set { if (_diferenciaML != value) { ChangeTracker.RecordOriginalValue("DiferenciaML", _diferenciaML); _diferenciaML = value; OnPropertyChanged("DiferenciaML"); } } }
+        private int _tTipoValorArqueo;
+        [DataMember] public int tTipoValorArqueo { get { return _tTipoValorArqueo; } set { if (_tTipoValorArqueo != value) { ChangeTracker.RecordOriginalValue("tTipoValorArqueo", _tTipoValorArqueo); _tTipoValorArqueo = value; OnPropertyChanged("tTipoValorArqueo"); } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;
@@ -65,6 +71,11 @@ namespace MileLio.Entities
         [DataMember] public PlanPagos PlanPagos { get { return _planPagos; } set { if (!ReferenceEquals(_planPagos, value)) { var previousValue = _planPagos; _planPagos = value; if (!ChangeTracker.ManualPropertySet) { FixupPlanPagos(previousValue); OnNavigationPropertyChanged("PlanPagos"); } } } }
         private TipoMovimientoCaja _tipoMovCajaManual;
         [DataMember] public TipoMovimientoCaja TipoMovCajaManual { get { return _tipoMovCajaManual; } set { if (!ReferenceEquals(_tipoMovCajaManual, value)) { var previousValue = _tipoMovCajaManual; _tipoMovCajaManual = value; if (!ChangeTracker.ManualPropertySet) { FixupTipoMovCajaManual(previousValue); OnNavigationPropertyChanged("TipoMovCajaManual"); } } } }
+        private Moneda _moneda;
+        [DataMember] public Moneda Moneda { get { return _moneda; } set { if (!ReferenceEquals(_moneda, value)) { var previousValue = _moneda; _moneda = value; if (!ChangeTracker.ManualPropertySet) { FixupMoneda(previousValue); OnNavigationPropertyChanged("Moneda"); } } } }
+        private TipoMedioPago _tipoMedioPago;
+        [DataMember] public TipoMedioPago TipoMedioPago { get { return _tipoMedioPago; } set { if (!ReferenceEquals(_tipoMedioPago, value)) { var previousValue = _tipoMedioPago; _tipoMedioPago = value; if (!ChangeTracker.ManualPropertySet) { FixupTipoMedioPago(previousValue); OnNavigationPropertyChanged("TipoMedioPago"); } } } }
+        public TipoValorArqueo TipoValorArqueo { get { return (TipoValorArqueo)tTipoValorArqueo; } set { tTipoValorArqueo = (int)value; } }
 
         #region ChangeTracking
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
@@ -87,7 +98,7 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() { ArqueoCaja = null; PlanPagos = null; TipoMovCajaManual = null; }
+        protected virtual void ClearNavigationProperties() { ArqueoCaja = null; PlanPagos = null; TipoMovCajaManual = null; Moneda = null; TipoMedioPago = null; }
         private void FixupArqueoCaja(ArqueoCaja previousValue)
         {
             if (IsDeserializing) return;
@@ -123,6 +134,29 @@ namespace MileLio.Entities
                 if (ChangeTracker.OriginalValues.ContainsKey("TipoMovCajaManual") && ReferenceEquals(ChangeTracker.OriginalValues["TipoMovCajaManual"], TipoMovCajaManual)) ChangeTracker.OriginalValues.Remove("TipoMovCajaManual");
                 else ChangeTracker.RecordOriginalValue("TipoMovCajaManual", previousValue);
                 if (TipoMovCajaManual != null && !TipoMovCajaManual.ChangeTracker.ChangeTrackingEnabled) TipoMovCajaManual.StartTracking();
+            }
+        }
+        private void FixupMoneda(Moneda previousValue)
+        {
+            if (IsDeserializing) return;
+            if (Moneda != null) { IDMoneda = Moneda.IDMoneda; }
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("Moneda") && ReferenceEquals(ChangeTracker.OriginalValues["Moneda"], Moneda)) ChangeTracker.OriginalValues.Remove("Moneda");
+                else ChangeTracker.RecordOriginalValue("Moneda", previousValue);
+                if (Moneda != null && !Moneda.ChangeTracker.ChangeTrackingEnabled) Moneda.StartTracking();
+            }
+        }
+        private void FixupTipoMedioPago(TipoMedioPago previousValue)
+        {
+            if (IsDeserializing) return;
+            if (TipoMedioPago != null) { IDTipoMedioPago = TipoMedioPago.IDTipoMedioPago; }
+            else if (!ChangeTracker.ManualPropertySet) IDTipoMedioPago = null;
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("TipoMedioPago") && ReferenceEquals(ChangeTracker.OriginalValues["TipoMedioPago"], TipoMedioPago)) ChangeTracker.OriginalValues.Remove("TipoMedioPago");
+                else ChangeTracker.RecordOriginalValue("TipoMedioPago", previousValue);
+                if (TipoMedioPago != null && !TipoMedioPago.ChangeTracker.ChangeTrackingEnabled) TipoMedioPago.StartTracking();
             }
         }
         #endregion

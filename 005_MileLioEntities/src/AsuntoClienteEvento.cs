@@ -25,14 +25,14 @@ namespace MileLio.Entities
         [DataMember] public long IDAsuntoClienteEvento { get { return _iDAsuntoClienteEvento; } set { if (_iDAsuntoClienteEvento != value) { if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added) throw new InvalidOperationException("The property 'IDAsuntoClienteEvento' is part of the object's key and cannot be changed. Changes to key properties can only be made when the object is not being tracked or is in the Added state."); _iDAsuntoClienteEvento = value; OnPropertyChanged("IDAsuntoClienteEvento"); } } }
         private bool _cerrarAsunto;
         [DataMember] public bool CerrarAsunto { get { return _cerrarAsunto; } set { if (_cerrarAsunto != value) { ChangeTracker.RecordOriginalValue("CerrarAsunto", _cerrarAsunto); _cerrarAsunto = value; OnPropertyChanged("CerrarAsunto"); } } }
-        private bool _estadoAsuntoCliente;
-        [DataMember] public bool EstadoAsuntoCliente { get { return _estadoAsuntoCliente; } set { if (_estadoAsuntoCliente != value) { ChangeTracker.RecordOriginalValue("EstadoAsuntoCliente", _estadoAsuntoCliente); _estadoAsuntoCliente = value; OnPropertyChanged("EstadoAsuntoCliente"); } } }
         private DateTime? _fecha;
         [DataMember] public DateTime? Fecha { get { return _fecha; } set { if (_fecha != value) { ChangeTracker.RecordOriginalValue("Fecha", _fecha); _fecha = value; OnPropertyChanged("Fecha"); } } }
         private long _iDUsuario;
         [DataMember] public long IDUsuario { get { return _iDUsuario; } set { if (_iDUsuario != value) { ChangeTracker.RecordOriginalValue("IDUsuario", _iDUsuario); _iDUsuario = value; OnPropertyChanged("IDUsuario"); } } }
         private string _respuesta;
         [DataMember] public string Respuesta { get { return _respuesta; } set { if (_respuesta != value) { ChangeTracker.RecordOriginalValue("Respuesta", _respuesta); _respuesta = value; OnPropertyChanged("Respuesta"); } } }
+        private int _tEstadoAsuntoCliente;
+        [DataMember] public int tEstadoAsuntoCliente { get { return _tEstadoAsuntoCliente; } set { if (_tEstadoAsuntoCliente != value) { ChangeTracker.RecordOriginalValue("tEstadoAsuntoCliente", _tEstadoAsuntoCliente); _tEstadoAsuntoCliente = value; OnPropertyChanged("tEstadoAsuntoCliente"); } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;
@@ -45,6 +45,7 @@ namespace MileLio.Entities
         [DataMember] public long IDAsuntoCliente { get { return _iDAsuntoCliente; } set { if (_iDAsuntoCliente != value) { ChangeTracker.RecordOriginalValue("IDAsuntoCliente", _iDAsuntoCliente); if (!IsDeserializing && AsuntoCliente != null && AsuntoCliente.IDAsuntoCliente != value) AsuntoCliente = null; _iDAsuntoCliente = value; OnPropertyChanged("IDAsuntoCliente"); } } }
         private AsuntoCliente _asuntoCliente;
         [DataMember] public AsuntoCliente AsuntoCliente { get { return _asuntoCliente; } set { if (!ReferenceEquals(_asuntoCliente, value)) { var previousValue = _asuntoCliente; _asuntoCliente = value; if (!ChangeTracker.ManualPropertySet) { FixupAsuntoCliente(previousValue); OnNavigationPropertyChanged("AsuntoCliente"); } } } }
+        public EstadoAsuntoCliente EstadoAsuntoCliente { get { return (EstadoAsuntoCliente)tEstadoAsuntoCliente; } set { tEstadoAsuntoCliente = (int)value; } }
 
         #region ChangeTracking
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }

@@ -31,6 +31,8 @@ namespace MileLio.Entities
         [DataMember] public long IDPais { get { return _iDPais; } set { if (_iDPais != value) { ChangeTracker.RecordOriginalValue("IDPais", _iDPais); _iDPais = value; OnPropertyChanged("IDPais"); } } }
         private string _nombre;
         [DataMember] public string Nombre { get { return _nombre; } set { if (_nombre != value) { ChangeTracker.RecordOriginalValue("Nombre", _nombre); _nombre = value; OnPropertyChanged("Nombre"); } } }
+        private string _codigo;
+        [DataMember] public string Codigo { get { return _codigo; } set { if (_codigo != value) { ChangeTracker.RecordOriginalValue("Codigo", _codigo); _codigo = value; OnPropertyChanged("Codigo"); } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;

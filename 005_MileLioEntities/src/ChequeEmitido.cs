@@ -23,8 +23,12 @@ namespace MileLio.Entities
 
         private long _iDChequeEmitido;
         [DataMember] public long IDChequeEmitido { get { return _iDChequeEmitido; } set { if (_iDChequeEmitido != value) { if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added) throw new InvalidOperationException("The property 'IDChequeEmitido' is part of the object's key and cannot be changed. Changes to key properties can only be made when the object is not being tracked or is in the Added state."); _iDChequeEmitido = value; OnPropertyChanged("IDChequeEmitido"); } } }
-        private bool _estado;
-        [DataMember] public bool Estado { get { return _estado; } set { if (_estado != value) { ChangeTracker.RecordOriginalValue("Estado", _estado); _estado = value; OnPropertyChanged("Estado"); } } }
+        private long _iDBanco;
+        [DataMember] public long IDBanco { get { return _iDBanco; } set { if (_iDBanco != value) { ChangeTracker.RecordOriginalValue("IDBanco", _iDBanco); _iDBanco = value; OnPropertyChanged("IDBanco"); } } }
+        private long _numero;
+        [DataMember] public long Numero { get { return _numero; } set { if (_numero != value) { ChangeTracker.RecordOriginalValue("Numero", _numero); _numero = value; OnPropertyChanged("Numero"); } } }
+        private int _tEstado;
+        [DataMember] public int tEstado { get { return _tEstado; } set { if (_tEstado != value) { ChangeTracker.RecordOriginalValue("tEstado", _tEstado); _tEstado = value; OnPropertyChanged("tEstado"); } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;
@@ -37,6 +41,7 @@ namespace MileLio.Entities
         [DataMember] public long IDProveedor { get { return _iDProveedor; } set { if (_iDProveedor != value) { ChangeTracker.RecordOriginalValue("IDProveedor", _iDProveedor); if (!IsDeserializing && Proveedor != null && Proveedor.IDProveedor != value) Proveedor = null; _iDProveedor = value; OnPropertyChanged("IDProveedor"); } } }
         private Proveedor _proveedor;
         [DataMember] public Proveedor Proveedor { get { return _proveedor; } set { if (!ReferenceEquals(_proveedor, value)) { var previousValue = _proveedor; _proveedor = value; if (!ChangeTracker.ManualPropertySet) { FixupProveedor(previousValue); OnNavigationPropertyChanged("Proveedor"); } } } }
+        public EstadoChequeEmitido Estado { get { return (EstadoChequeEmitido)tEstado; } set { tEstado = (int)value; } }
 
         #region ChangeTracking
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }

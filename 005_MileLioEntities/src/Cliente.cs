@@ -25,6 +25,8 @@ namespace MileLio.Entities
     [KnownType(typeof(Vale))]
     [KnownType(typeof(Sucursal))]
     [KnownType(typeof(Empresa))]
+    [KnownType(typeof(ListaPrecio))]
+    [KnownType(typeof(CategoriaClienteRetail))]
     [KnownType(typeof(ClienteMayorista))]
     [KnownType(typeof(ClienteRetail))]
     public partial class Cliente : ISTEntity, IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity
@@ -44,8 +46,6 @@ namespace MileLio.Entities
         [DataMember] public string Email { get { return _email; } set { if (_email != value) { ChangeTracker.RecordOriginalValue("Email", _email); _email = value; OnPropertyChanged("Email"); } } }
         private string _empresaCliente;
         [DataMember] public string EmpresaCliente { get { return _empresaCliente; } set { if (_empresaCliente != value) { ChangeTracker.RecordOriginalValue("EmpresaCliente", _empresaCliente); _empresaCliente = value; OnPropertyChanged("EmpresaCliente"); } } }
-        private bool _estadoAvisos;
-        [DataMember] public bool EstadoAvisos { get { return _estadoAvisos; } set { if (_estadoAvisos != value) { ChangeTracker.RecordOriginalValue("EstadoAvisos", _estadoAvisos); _estadoAvisos = value; OnPropertyChanged("EstadoAvisos"); } } }
         private string _fullNombre;
         [DataMember] public string FullNombre { get { return _fullNombre; } set { if (_fullNombre != value) { ChangeTracker.RecordOriginalValue("FullNombre", _fullNombre); _fullNombre = value; OnPropertyChanged("FullNombre"); } } }
         private string _nombre;
@@ -68,6 +68,18 @@ namespace MileLio.Entities
         [DataMember] public string Telefono1 { get { return _telefono1; } set { if (_telefono1 != value) { ChangeTracker.RecordOriginalValue("Telefono1", _telefono1); _telefono1 = value; OnPropertyChanged("Telefono1"); } } }
         private string _telefono2;
         [DataMember] public string Telefono2 { get { return _telefono2; } set { if (_telefono2 != value) { ChangeTracker.RecordOriginalValue("Telefono2", _telefono2); _telefono2 = value; OnPropertyChanged("Telefono2"); } } }
+        private string _categoriaClienteReal;
+        [DataMember] public string CategoriaClienteReal { get { return _categoriaClienteReal; } set { if (_categoriaClienteReal != value) { ChangeTracker.RecordOriginalValue("CategoriaClienteReal", _categoriaClienteReal); _categoriaClienteReal = value; OnPropertyChanged("CategoriaClienteReal"); } } }
+        private double _categoriaClienteRetailDescuento;
+        [DataMember] public double CategoriaClienteRetailDescuento { get { return _categoriaClienteRetailDescuento; } set { if (_categoriaClienteRetailDescuento != value) { ChangeTracker.RecordOriginalValue("CategoriaClienteRetailDescuento", _categoriaClienteRetailDescuento); _categoriaClienteRetailDescuento = value; OnPropertyChanged("CategoriaClienteRetailDescuento"); } } }
+        private string _dato6;
+        [DataMember] public string Dato6 { get { return _dato6; } set { if (_dato6 != value) { ChangeTracker.RecordOriginalValue("Dato6", _dato6); _dato6 = value; OnPropertyChanged("Dato6"); } } }
+        private long _iDCategoriaCliente;
+        [DataMember] public long IDCategoriaCliente { get { return _iDCategoriaCliente; } set { if (_iDCategoriaCliente != value) { ChangeTracker.RecordOriginalValue("IDCategoriaCliente", _iDCategoriaCliente); if (!IsDeserializing && CategoriaCliente != null && CategoriaCliente.IDCategoriaClienteRetail != value) CategoriaCliente = null; _iDCategoriaCliente = value; OnPropertyChanged("IDCategoriaCliente"); } } }
+        private string _condicionesFacturacion;
+        [DataMember] public string CondicionesFacturacion { get { return _condicionesFacturacion; } set { if (_condicionesFacturacion != value) { ChangeTracker.RecordOriginalValue("CondicionesFacturacion", _condicionesFacturacion); _condicionesFacturacion = value; OnPropertyChanged("CondicionesFacturacion"); } } }
+        private bool _suspendido;
+        [DataMember] public bool Suspendido { get { return _suspendido; } set { if (_suspendido != value) { ChangeTracker.RecordOriginalValue("Suspendido", _suspendido); _suspendido = value; OnPropertyChanged("Suspendido"); } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;
@@ -76,6 +88,8 @@ namespace MileLio.Entities
         [DataMember] public long? UsrModificacion { get { return _usrModificacion; } set { if (_usrModificacion != value) { ChangeTracker.RecordOriginalValue("UsrModificacion", _usrModificacion); _usrModificacion = value; OnPropertyChanged("UsrModificacion"); } } }
         private DateTime? _fechaModificacion;
         [DataMember] public DateTime? FechaModificacion { get { return _fechaModificacion; } set { if (_fechaModificacion != value) { ChangeTracker.RecordOriginalValue("FechaModificacion", _fechaModificacion); _fechaModificacion = value; OnPropertyChanged("FechaModificacion"); } } }
+        private long? _iDCategoriaClienteRetailListaPrecios;
+        [DataMember] public long? IDCategoriaClienteRetailListaPrecios { get { return _iDCategoriaClienteRetailListaPrecios; } set { if (_iDCategoriaClienteRetailListaPrecios != value) { ChangeTracker.RecordOriginalValue("IDCategoriaClienteRetailListaPrecios", _iDCategoriaClienteRetailListaPrecios); if (!IsDeserializing && CategoriaClienteRetailListaPrecios != null && CategoriaClienteRetailListaPrecios.IDListaPrecio != value) CategoriaClienteRetailListaPrecios = null; _iDCategoriaClienteRetailListaPrecios = value; OnPropertyChanged("IDCategoriaClienteRetailListaPrecios"); } } }
         private TrackableCollection<AsuntoCliente> _asuntosCliente;
         [DataMember] public TrackableCollection<AsuntoCliente> AsuntosCliente
         {
@@ -152,6 +166,11 @@ namespace MileLio.Entities
         [DataMember] public Sucursal SucursalCreacion { get { return _sucursalCreacion; } set { if (!ReferenceEquals(_sucursalCreacion, value)) { var previousValue = _sucursalCreacion; _sucursalCreacion = value; if (!ChangeTracker.ManualPropertySet) { FixupSucursalCreacion(previousValue); OnNavigationPropertyChanged("SucursalCreacion"); } } } }
         private Empresa _empresa;
         [DataMember] public Empresa Empresa { get { return _empresa; } set { if (!ReferenceEquals(_empresa, value)) { var previousValue = _empresa; _empresa = value; if (!ChangeTracker.ManualPropertySet) { FixupEmpresa(previousValue); OnNavigationPropertyChanged("Empresa"); } } } }
+        private ListaPrecio _categoriaClienteRetailListaPrecios;
+        [DataMember] public ListaPrecio CategoriaClienteRetailListaPrecios { get { return _categoriaClienteRetailListaPrecios; } set { if (!ReferenceEquals(_categoriaClienteRetailListaPrecios, value)) { var previousValue = _categoriaClienteRetailListaPrecios; _categoriaClienteRetailListaPrecios = value; if (!ChangeTracker.ManualPropertySet) { FixupCategoriaClienteRetailListaPrecios(previousValue); OnNavigationPropertyChanged("CategoriaClienteRetailListaPrecios"); } } } }
+        private CategoriaClienteRetail _categoriaCliente;
+        [DataMember] public CategoriaClienteRetail CategoriaCliente { get { return _categoriaCliente; } set { if (!ReferenceEquals(_categoriaCliente, value)) { var previousValue = _categoriaCliente; _categoriaCliente = value; if (!ChangeTracker.ManualPropertySet) { FixupCategoriaCliente(previousValue); OnNavigationPropertyChanged("CategoriaCliente"); } } } }
+        public ClienteEstadoAvisos EstadoAvisos { get { return (ClienteEstadoAvisos)tEstadoAvisos; } set { tEstadoAvisos = (int)value; } }
 
         #region ChangeTracking
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
@@ -174,7 +193,7 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() { AsuntosCliente.Clear(); CUPON_PROMO.Clear(); DocumentoFormularioOtros.Clear(); MOVIMIENTO_FIDELIZACION.Clear(); Mailings.Clear(); Orden.Clear(); Pedidos.Clear(); PrestamosMercaderia.Clear(); Recibos.Clear(); ReservasMercaderia.Clear(); SALDOS_CALCULADOS.Clear(); Vales.Clear(); SucursalCreacion = null; Empresa = null; }
+        protected virtual void ClearNavigationProperties() { AsuntosCliente.Clear(); CUPON_PROMO.Clear(); DocumentoFormularioOtros.Clear(); MOVIMIENTO_FIDELIZACION.Clear(); Mailings.Clear(); Orden.Clear(); Pedidos.Clear(); PrestamosMercaderia.Clear(); Recibos.Clear(); ReservasMercaderia.Clear(); SALDOS_CALCULADOS.Clear(); Vales.Clear(); SucursalCreacion = null; Empresa = null; CategoriaClienteRetailListaPrecios = null; CategoriaCliente = null; }
         private void FixupAsuntosCliente(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (IsDeserializing) return;
@@ -268,6 +287,30 @@ namespace MileLio.Entities
                 if (ChangeTracker.OriginalValues.ContainsKey("Empresa") && ReferenceEquals(ChangeTracker.OriginalValues["Empresa"], Empresa)) ChangeTracker.OriginalValues.Remove("Empresa");
                 else ChangeTracker.RecordOriginalValue("Empresa", previousValue);
                 if (Empresa != null && !Empresa.ChangeTracker.ChangeTrackingEnabled) Empresa.StartTracking();
+            }
+        }
+        private void FixupCategoriaClienteRetailListaPrecios(ListaPrecio previousValue)
+        {
+            if (IsDeserializing) return;
+            if (CategoriaClienteRetailListaPrecios != null) { IDCategoriaClienteRetailListaPrecios = CategoriaClienteRetailListaPrecios.IDListaPrecio; }
+            else if (!ChangeTracker.ManualPropertySet) IDCategoriaClienteRetailListaPrecios = null;
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("CategoriaClienteRetailListaPrecios") && ReferenceEquals(ChangeTracker.OriginalValues["CategoriaClienteRetailListaPrecios"], CategoriaClienteRetailListaPrecios)) ChangeTracker.OriginalValues.Remove("CategoriaClienteRetailListaPrecios");
+                else ChangeTracker.RecordOriginalValue("CategoriaClienteRetailListaPrecios", previousValue);
+                if (CategoriaClienteRetailListaPrecios != null && !CategoriaClienteRetailListaPrecios.ChangeTracker.ChangeTrackingEnabled) CategoriaClienteRetailListaPrecios.StartTracking();
+            }
+        }
+        private void FixupCategoriaCliente(CategoriaClienteRetail previousValue)
+        {
+            if (IsDeserializing) return;
+            if (previousValue != null && previousValue.Clientes.Contains(this)) previousValue.Clientes.Remove(this);
+            if (CategoriaCliente != null) { if (!CategoriaCliente.Clientes.Contains(this)) CategoriaCliente.Clientes.Add(this); IDCategoriaCliente = CategoriaCliente.IDCategoriaClienteRetail; }
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("CategoriaCliente") && ReferenceEquals(ChangeTracker.OriginalValues["CategoriaCliente"], CategoriaCliente)) ChangeTracker.OriginalValues.Remove("CategoriaCliente");
+                else ChangeTracker.RecordOriginalValue("CategoriaCliente", previousValue);
+                if (CategoriaCliente != null && !CategoriaCliente.ChangeTracker.ChangeTrackingEnabled) CategoriaCliente.StartTracking();
             }
         }
         #endregion

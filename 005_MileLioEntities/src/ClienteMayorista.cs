@@ -21,8 +21,6 @@ namespace MileLio.Entities
     {
         private string _codigo;
         [DataMember] public string Codigo { get { return _codigo; } set { if (_codigo != value) { ChangeTracker.RecordOriginalValue("Codigo", _codigo); _codigo = value; OnPropertyChanged("Codigo"); } } }
-        private string _condicionesFacturacion;
-        [DataMember] public string CondicionesFacturacion { get { return _condicionesFacturacion; } set { if (_condicionesFacturacion != value) { ChangeTracker.RecordOriginalValue("CondicionesFacturacion", _condicionesFacturacion); _condicionesFacturacion = value; OnPropertyChanged("CondicionesFacturacion"); } } }
         private string _datosEnvio;
         [DataMember] public string DatosEnvio { get { return _datosEnvio; } set { if (_datosEnvio != value) { ChangeTracker.RecordOriginalValue("DatosEnvio", _datosEnvio); _datosEnvio = value; OnPropertyChanged("DatosEnvio"); } } }
         private string _firstDireccionFacturacion;
@@ -33,8 +31,6 @@ namespace MileLio.Entities
         [DataMember] public string NroClienteContabilidad { get { return _nroClienteContabilidad; } set { if (_nroClienteContabilidad != value) { ChangeTracker.RecordOriginalValue("NroClienteContabilidad", _nroClienteContabilidad); _nroClienteContabilidad = value; OnPropertyChanged("NroClienteContabilidad"); } } }
         private int? _prioridadEntrega;
         [DataMember] public int? PrioridadEntrega { get { return _prioridadEntrega; } set { if (_prioridadEntrega != value) { ChangeTracker.RecordOriginalValue("PrioridadEntrega", _prioridadEntrega); _prioridadEntrega = value; OnPropertyChanged("PrioridadEntrega"); } } }
-        private bool _suspendido;
-        [DataMember] public bool Suspendido { get { return _suspendido; } set { if (_suspendido != value) { ChangeTracker.RecordOriginalValue("Suspendido", _suspendido); _suspendido = value; OnPropertyChanged("Suspendido"); } } }
         private long? _iDDatosEmpresa;
         [DataMember] public long? IDDatosEmpresa { get { return _iDDatosEmpresa; } set { if (_iDDatosEmpresa != value) { ChangeTracker.RecordOriginalValue("IDDatosEmpresa", _iDDatosEmpresa); if (!IsDeserializing && DatosEmpresa != null && DatosEmpresa.IDDatosEmpresa != value) DatosEmpresa = null; _iDDatosEmpresa = value; OnPropertyChanged("IDDatosEmpresa"); } } }
         private long _iDListaPrecios;

@@ -11,13 +11,11 @@ using MileLio.Commons.Exceptions.Validation;
 namespace MileLio.Entities
 {
     [DataContract(IsReference = true)]
-    [KnownType(typeof(CategoriaClienteRetail))]
+    [KnownType(typeof(TipoDocumentoIdentidad))]
     [KnownType(typeof(Direccion))]
     [KnownType(typeof(ClienteFinalRetail))]
     public partial class ClienteRetail : Cliente
     {
-        private long _iDCategoriaCliente;
-        [DataMember] public long IDCategoriaCliente { get { return _iDCategoriaCliente; } set { if (_iDCategoriaCliente != value) { ChangeTracker.RecordOriginalValue("IDCategoriaCliente", _iDCategoriaCliente); if (!IsDeserializing && CategoriaCliente != null && CategoriaCliente.IDCategoriaClienteRetail != value) CategoriaCliente = null; _iDCategoriaCliente = value; OnPropertyChanged("IDCategoriaCliente"); } } }
         private string _apellido;
         [DataMember] public string Apellido { get { return _apellido; } set { if (_apellido != value) { ChangeTracker.RecordOriginalValue("Apellido", _apellido); _apellido = value; OnPropertyChanged("Apellido"); } } }
         private string _celular;
@@ -29,19 +27,15 @@ namespace MileLio.Entities
         private string _fidelizaciones;
         [DataMember] public string Fidelizaciones { get { return _fidelizaciones; } set { if (_fidelizaciones != value) { ChangeTracker.RecordOriginalValue("Fidelizaciones", _fidelizaciones); _fidelizaciones = value; OnPropertyChanged("Fidelizaciones"); } } }
         private long _iDTipoDocIdentidad;
-        [DataMember] public long IDTipoDocIdentidad { get { return _iDTipoDocIdentidad; } set { if (_iDTipoDocIdentidad != value) { ChangeTracker.RecordOriginalValue("IDTipoDocIdentidad", _iDTipoDocIdentidad); _iDTipoDocIdentidad = value; OnPropertyChanged("IDTipoDocIdentidad"); } } }
-        private string _tipoDocIdentidad;
-        [DataMember] public string TipoDocIdentidad { get { return _tipoDocIdentidad; } set { if (_tipoDocIdentidad != value) { ChangeTracker.RecordOriginalValue("TipoDocIdentidad", _tipoDocIdentidad); _tipoDocIdentidad = value; OnPropertyChanged("TipoDocIdentidad"); } } }
+        [DataMember] public long IDTipoDocIdentidad { get { return _iDTipoDocIdentidad; } set { if (_iDTipoDocIdentidad != value) { ChangeTracker.RecordOriginalValue("IDTipoDocIdentidad", _iDTipoDocIdentidad); if (!IsDeserializing && TipoDocIdentidad != null && TipoDocIdentidad.IDTipoDocumentoIdentidad != value) TipoDocIdentidad = null; _iDTipoDocIdentidad = value; OnPropertyChanged("IDTipoDocIdentidad"); } } }
         private int _tSexo;
         [DataMember] public int tSexo { get { return _tSexo; } set { if (_tSexo != value) { ChangeTracker.RecordOriginalValue("tSexo", _tSexo); _tSexo = value; OnPropertyChanged("tSexo"); } } }
         private string _nombreApellido;
         [DataMember] public string NombreApellido { get { return _nombreApellido; } set { if (_nombreApellido != value) { ChangeTracker.RecordOriginalValue("NombreApellido", _nombreApellido); _nombreApellido = value; OnPropertyChanged("NombreApellido"); } } }
-        private string _sexo;
-        [DataMember] public string Sexo { get { return _sexo; } set { if (_sexo != value) { ChangeTracker.RecordOriginalValue("Sexo", _sexo); _sexo = value; OnPropertyChanged("Sexo"); } } }
         private long? _iDDireccion;
         [DataMember] public long? IDDireccion { get { return _iDDireccion; } set { if (_iDDireccion != value) { ChangeTracker.RecordOriginalValue("IDDireccion", _iDDireccion); if (!IsDeserializing && Direccion != null && Direccion.IDDireccion != value) Direccion = null; _iDDireccion = value; OnPropertyChanged("IDDireccion"); } } }
-        private CategoriaClienteRetail _categoriaCliente;
-        [DataMember] public CategoriaClienteRetail CategoriaCliente { get { return _categoriaCliente; } set { if (!ReferenceEquals(_categoriaCliente, value)) { var previousValue = _categoriaCliente; _categoriaCliente = value; if (!ChangeTracker.ManualPropertySet) { FixupCategoriaCliente(previousValue); OnNavigationPropertyChanged("CategoriaCliente"); } } } }
+        private TipoDocumentoIdentidad _tipoDocIdentidad;
+        [DataMember] public TipoDocumentoIdentidad TipoDocIdentidad { get { return _tipoDocIdentidad; } set { if (!ReferenceEquals(_tipoDocIdentidad, value)) { var previousValue = _tipoDocIdentidad; _tipoDocIdentidad = value; if (!ChangeTracker.ManualPropertySet) { FixupTipoDocIdentidad(previousValue); OnNavigationPropertyChanged("TipoDocIdentidad"); } } } }
         private Direccion _direccion;
         [DataMember] public Direccion Direccion { get { return _direccion; } set { if (!ReferenceEquals(_direccion, value)) { var previousValue = _direccion; _direccion = value; if (!ChangeTracker.ManualPropertySet) { FixupDireccion(previousValue); OnNavigationPropertyChanged("Direccion"); } } } }
         private TrackableCollection<Direccion> _direcciones;
@@ -50,19 +44,19 @@ namespace MileLio.Entities
             get { if (_direcciones == null) { _direcciones = new TrackableCollection<Direccion>(); _direcciones.CollectionChanged += FixupDirecciones; } return _direcciones; }
             set { if (!ReferenceEquals(_direcciones, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_direcciones != null) _direcciones.CollectionChanged -= FixupDirecciones; _direcciones = value; if (_direcciones != null) _direcciones.CollectionChanged += FixupDirecciones; OnNavigationPropertyChanged("Direcciones"); } }
         }
+        public Sexo Sexo { get { return (Sexo)tSexo; } set { tSexo = (int)value; } }
 
         #region ChangeTracking
-        protected override void ClearNavigationProperties() { base.ClearNavigationProperties(); CategoriaCliente = null; Direccion = null; Direcciones.Clear(); }
-        private void FixupCategoriaCliente(CategoriaClienteRetail previousValue)
+        protected override void ClearNavigationProperties() { base.ClearNavigationProperties(); TipoDocIdentidad = null; Direccion = null; Direcciones.Clear(); }
+        private void FixupTipoDocIdentidad(TipoDocumentoIdentidad previousValue)
         {
             if (IsDeserializing) return;
-            if (previousValue != null && previousValue.Clientes.Contains(this)) previousValue.Clientes.Remove(this);
-            if (CategoriaCliente != null) { if (!CategoriaCliente.Clientes.Contains(this)) CategoriaCliente.Clientes.Add(this); IDCategoriaCliente = CategoriaCliente.IDCategoriaClienteRetail; }
+            if (TipoDocIdentidad != null) { IDTipoDocIdentidad = TipoDocIdentidad.IDTipoDocumentoIdentidad; }
             if (ChangeTracker.ChangeTrackingEnabled)
             {
-                if (ChangeTracker.OriginalValues.ContainsKey("CategoriaCliente") && ReferenceEquals(ChangeTracker.OriginalValues["CategoriaCliente"], CategoriaCliente)) ChangeTracker.OriginalValues.Remove("CategoriaCliente");
-                else ChangeTracker.RecordOriginalValue("CategoriaCliente", previousValue);
-                if (CategoriaCliente != null && !CategoriaCliente.ChangeTracker.ChangeTrackingEnabled) CategoriaCliente.StartTracking();
+                if (ChangeTracker.OriginalValues.ContainsKey("TipoDocIdentidad") && ReferenceEquals(ChangeTracker.OriginalValues["TipoDocIdentidad"], TipoDocIdentidad)) ChangeTracker.OriginalValues.Remove("TipoDocIdentidad");
+                else ChangeTracker.RecordOriginalValue("TipoDocIdentidad", previousValue);
+                if (TipoDocIdentidad != null && !TipoDocIdentidad.ChangeTracker.ChangeTrackingEnabled) TipoDocIdentidad.StartTracking();
             }
         }
         private void FixupDireccion(Direccion previousValue)

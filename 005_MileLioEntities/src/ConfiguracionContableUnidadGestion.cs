@@ -34,6 +34,8 @@ namespace MileLio.Entities
         [DataMember] public long IDImpuestoIVA { get { return _iDImpuestoIVA; } set { if (_iDImpuestoIVA != value) { ChangeTracker.RecordOriginalValue("IDImpuestoIVA", _iDImpuestoIVA); if (!IsDeserializing && ImpuestoIVA != null && ImpuestoIVA.IDImpuesto != value) ImpuestoIVA = null; _iDImpuestoIVA = value; OnPropertyChanged("IDImpuestoIVA"); } } }
         private long _iDUnidadGestion;
         [DataMember] public long IDUnidadGestion { get { return _iDUnidadGestion; } set { if (_iDUnidadGestion != value) { ChangeTracker.RecordOriginalValue("IDUnidadGestion", _iDUnidadGestion); if (!IsDeserializing && UnidadGestion != null && UnidadGestion.IDUnidadGestion != value) UnidadGestion = null; _iDUnidadGestion = value; OnPropertyChanged("IDUnidadGestion"); } } }
+        private long _iDEmpresa;
+        [DataMember] public long IDEmpresa { get { return _iDEmpresa; } set { if (_iDEmpresa != value) { ChangeTracker.RecordOriginalValue("IDEmpresa", _iDEmpresa); _iDEmpresa = value; OnPropertyChanged("IDEmpresa"); } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;

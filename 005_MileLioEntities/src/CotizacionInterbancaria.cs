@@ -26,6 +26,10 @@ namespace MileLio.Entities
         [DataMember] public long IDPais { get { return _iDPais; } set { if (_iDPais != value) { ChangeTracker.RecordOriginalValue("IDPais", _iDPais); _iDPais = value; OnPropertyChanged("IDPais"); } } }
         private decimal _valor;
         [DataMember] public decimal Valor { get { return _valor; } set { if (_valor != value) { ChangeTracker.RecordOriginalValue("Valor", _valor); _valor = value; OnPropertyChanged("Valor"); } } }
+        private DateTime _fecha;
+        [DataMember] public DateTime Fecha { get { return _fecha; } set { if (_fecha != value) { ChangeTracker.RecordOriginalValue("Fecha", _fecha); _fecha = value; OnPropertyChanged("Fecha"); } } }
+        private long _iDMoneda;
+        [DataMember] public long IDMoneda { get { return _iDMoneda; } set { if (_iDMoneda != value) { ChangeTracker.RecordOriginalValue("IDMoneda", _iDMoneda); _iDMoneda = value; OnPropertyChanged("IDMoneda"); } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;

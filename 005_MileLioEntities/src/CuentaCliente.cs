@@ -25,6 +25,8 @@ namespace MileLio.Entities
         [DataMember] public long IDCuentaCliente { get { return _iDCuentaCliente; } set { if (_iDCuentaCliente != value) { if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added) throw new InvalidOperationException("The property 'IDCuentaCliente' is part of the object's key and cannot be changed. Changes to key properties can only be made when the object is not being tracked or is in the Added state."); _iDCuentaCliente = value; OnPropertyChanged("IDCuentaCliente"); } } }
         private string _identificadorExterno;
         [DataMember] public string IdentificadorExterno { get { return _identificadorExterno; } set { if (_identificadorExterno != value) { ChangeTracker.RecordOriginalValue("IdentificadorExterno", _identificadorExterno); _identificadorExterno = value; OnPropertyChanged("IdentificadorExterno"); } } }
+        private long _iDCliente;
+        [DataMember] public long IDCliente { get { return _iDCliente; } set { if (_iDCliente != value) { ChangeTracker.RecordOriginalValue("IDCliente", _iDCliente); _iDCliente = value; OnPropertyChanged("IDCliente"); } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;

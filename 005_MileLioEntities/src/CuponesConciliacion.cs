@@ -15,6 +15,7 @@ namespace MileLio.Entities
     [KnownType(typeof(ReciboMedioPago))]
     [KnownType(typeof(Sucursal))]
     [KnownType(typeof(TarjetaCredito))]
+    [KnownType(typeof(Moneda))]
     public partial class CuponesConciliacion : ISTEntity, IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity
     {
         // ID is the key read through ISTEntity; the Static* members are read by reflection on the root class.
@@ -33,7 +34,7 @@ namespace MileLio.Entities
         private long? _iDFacturaMedioPago;
         [DataMember] public long? IDFacturaMedioPago { get { return _iDFacturaMedioPago; } set { if (_iDFacturaMedioPago != value) { ChangeTracker.RecordOriginalValue("IDFacturaMedioPago", _iDFacturaMedioPago); _iDFacturaMedioPago = value; OnPropertyChanged("IDFacturaMedioPago"); } } }
         private long? _iDMoneda;
-        [DataMember] public long? IDMoneda { get { return _iDMoneda; } set { if (_iDMoneda != value) { ChangeTracker.RecordOriginalValue("IDMoneda", _iDMoneda); _iDMoneda = value; OnPropertyChanged("IDMoneda"); } } }
+        [DataMember] public long? IDMoneda { get { return _iDMoneda; } set { if (_iDMoneda != value) { ChangeTracker.RecordOriginalValue("IDMoneda", _iDMoneda); if (!IsDeserializing && Moneda != null && Moneda.IDMoneda != value) Moneda = null; _iDMoneda = value; OnPropertyChanged("IDMoneda"); } } }
         private long? _iDReciboMedioPago;
         [DataMember] public long? IDReciboMedioPago { get { return _iDReciboMedioPago; } set { if (_iDReciboMedioPago != value) { ChangeTracker.RecordOriginalValue("IDReciboMedioPago", _iDReciboMedioPago); if (!IsDeserializing && ReciboMedioPago != null && ReciboMedioPago.IDReciboMedioPago != value) ReciboMedioPago = null; _iDReciboMedioPago = value; OnPropertyChanged("IDReciboMedioPago"); } } }
         private long? _iDTarjetaCredito;
@@ -50,10 +51,18 @@ namespace MileLio.Entities
         [DataMember] public string TarjetaBin { get { return _tarjetaBin; } set { if (_tarjetaBin != value) { ChangeTracker.RecordOriginalValue("TarjetaBin", _tarjetaBin); _tarjetaBin = value; OnPropertyChanged("TarjetaBin"); } } }
         private string _tarjetaCodigo;
         [DataMember] public string TarjetaCodigo { get { return _tarjetaCodigo; } set { if (_tarjetaCodigo != value) { ChangeTracker.RecordOriginalValue("TarjetaCodigo", _tarjetaCodigo); _tarjetaCodigo = value; OnPropertyChanged("TarjetaCodigo"); } } }
-        private string _tipoConciliacion;
-        [DataMember] public string TipoConciliacion { get { return _tipoConciliacion; } set { if (_tipoConciliacion != value) { ChangeTracker.RecordOriginalValue("TipoConciliacion", _tipoConciliacion); _tipoConciliacion = value; OnPropertyChanged("TipoConciliacion"); } } }
         private string _tipoCupon;
         [DataMember] public string TipoCupon { get { return _tipoCupon; } set { if (_tipoCupon != value) { ChangeTracker.RecordOriginalValue("TipoCupon", _tipoCupon); _tipoCupon = value; OnPropertyChanged("TipoCupon"); } } }
+        private string _archivoImportacion;
+        [DataMember] public string ArchivoImportacion { get { return _archivoImportacion; } set { if (_archivoImportacion != value) { ChangeTracker.RecordOriginalValue("ArchivoImportacion", _archivoImportacion); _archivoImportacion = value; OnPropertyChanged("ArchivoImportacion"); } } }
+        private string _comentarios;
+        [DataMember] public string Comentarios { get { return _comentarios; } set { if (_comentarios != value) { ChangeTracker.RecordOriginalValue("Comentarios", _comentarios); _comentarios = value; OnPropertyChanged("Comentarios"); } } }
+        private long _iDFacturaOReciboMP;
+        [DataMember] public long IDFacturaOReciboMP { get { return _iDFacturaOReciboMP; } set { if (_iDFacturaOReciboMP != value) { ChangeTracker.RecordOriginalValue("IDFacturaOReciboMP", _iDFacturaOReciboMP); _iDFacturaOReciboMP = value; OnPropertyChanged("IDFacturaOReciboMP"); } } }
+        private long _iDUsuarioConciliacion;
+        [DataMember] public long IDUsuarioConciliacion { get { return _iDUsuarioConciliacion; } set { if (_iDUsuarioConciliacion != value) { ChangeTracker.RecordOriginalValue("IDUsuarioConciliacion", _iDUsuarioConciliacion); _iDUsuarioConciliacion = value; OnPropertyChanged("IDUsuarioConciliacion"); } } }
+        private int _tTipoConciliacion;
+        [DataMember] public int tTipoConciliacion { get { return _tTipoConciliacion; } set { if (_tTipoConciliacion != value) { ChangeTracker.RecordOriginalValue("tTipoConciliacion", _tTipoConciliacion); _tTipoConciliacion = value; OnPropertyChanged("tTipoConciliacion"); } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;
@@ -74,6 +83,9 @@ namespace MileLio.Entities
         [DataMember] public Sucursal Sucursal { get { return _sucursal; } set { if (!ReferenceEquals(_sucursal, value)) { var previousValue = _sucursal; _sucursal = value; if (!ChangeTracker.ManualPropertySet) { FixupSucursal(previousValue); OnNavigationPropertyChanged("Sucursal"); } } } }
         private TarjetaCredito _tarjetaCredito;
         [DataMember] public TarjetaCredito TarjetaCredito { get { return _tarjetaCredito; } set { if (!ReferenceEquals(_tarjetaCredito, value)) { var previousValue = _tarjetaCredito; _tarjetaCredito = value; if (!ChangeTracker.ManualPropertySet) { FixupTarjetaCredito(previousValue); OnNavigationPropertyChanged("TarjetaCredito"); } } } }
+        private Moneda _moneda;
+        [DataMember] public Moneda Moneda { get { return _moneda; } set { if (!ReferenceEquals(_moneda, value)) { var previousValue = _moneda; _moneda = value; if (!ChangeTracker.ManualPropertySet) { FixupMoneda(previousValue); OnNavigationPropertyChanged("Moneda"); } } } }
+        public TipoConciliacion TipoConciliacion { get { return (TipoConciliacion)tTipoConciliacion; } set { tTipoConciliacion = (int)value; } }
 
         #region ChangeTracking
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
@@ -96,7 +108,7 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() { Autorizacion = null; ReciboMedioPago = null; Sucursal = null; TarjetaCredito = null; }
+        protected virtual void ClearNavigationProperties() { Autorizacion = null; ReciboMedioPago = null; Sucursal = null; TarjetaCredito = null; Moneda = null; }
         private void FixupAutorizacion(Autorizacion previousValue)
         {
             if (IsDeserializing) return;
@@ -145,6 +157,18 @@ namespace MileLio.Entities
                 if (ChangeTracker.OriginalValues.ContainsKey("TarjetaCredito") && ReferenceEquals(ChangeTracker.OriginalValues["TarjetaCredito"], TarjetaCredito)) ChangeTracker.OriginalValues.Remove("TarjetaCredito");
                 else ChangeTracker.RecordOriginalValue("TarjetaCredito", previousValue);
                 if (TarjetaCredito != null && !TarjetaCredito.ChangeTracker.ChangeTrackingEnabled) TarjetaCredito.StartTracking();
+            }
+        }
+        private void FixupMoneda(Moneda previousValue)
+        {
+            if (IsDeserializing) return;
+            if (Moneda != null) { IDMoneda = Moneda.IDMoneda; }
+            else if (!ChangeTracker.ManualPropertySet) IDMoneda = null;
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("Moneda") && ReferenceEquals(ChangeTracker.OriginalValues["Moneda"], Moneda)) ChangeTracker.OriginalValues.Remove("Moneda");
+                else ChangeTracker.RecordOriginalValue("Moneda", previousValue);
+                if (Moneda != null && !Moneda.ChangeTracker.ChangeTrackingEnabled) Moneda.StartTracking();
             }
         }
         #endregion

@@ -27,10 +27,10 @@ namespace MileLio.Entities
         [DataMember] public long IDDepositoEstanteria { get { return _iDDepositoEstanteria; } set { if (_iDDepositoEstanteria != value) { if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added) throw new InvalidOperationException("The property 'IDDepositoEstanteria' is part of the object's key and cannot be changed. Changes to key properties can only be made when the object is not being tracked or is in the Added state."); _iDDepositoEstanteria = value; OnPropertyChanged("IDDepositoEstanteria"); } } }
         private bool _estantes;
         [DataMember] public bool Estantes { get { return _estantes; } set { if (_estantes != value) { ChangeTracker.RecordOriginalValue("Estantes", _estantes); _estantes = value; OnPropertyChanged("Estantes"); } } }
-        private string _lado;
-        [DataMember] public string Lado { get { return _lado; } set { if (_lado != value) { ChangeTracker.RecordOriginalValue("Lado", _lado); _lado = value; OnPropertyChanged("Lado"); } } }
         private string _nombre;
         [DataMember] public string Nombre { get { return _nombre; } set { if (_nombre != value) { ChangeTracker.RecordOriginalValue("Nombre", _nombre); _nombre = value; OnPropertyChanged("Nombre"); } } }
+        private int _tLado;
+        [DataMember] public int tLado { get { return _tLado; } set { if (_tLado != value) { ChangeTracker.RecordOriginalValue("tLado", _tLado); _tLado = value; OnPropertyChanged("tLado"); } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;
@@ -53,6 +53,7 @@ namespace MileLio.Entities
             get { if (_ubicaciones == null) { _ubicaciones = new TrackableCollection<DepositoUbicacion>(); _ubicaciones.CollectionChanged += FixupUbicaciones; } return _ubicaciones; }
             set { if (!ReferenceEquals(_ubicaciones, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_ubicaciones != null) _ubicaciones.CollectionChanged -= FixupUbicaciones; _ubicaciones = value; if (_ubicaciones != null) _ubicaciones.CollectionChanged += FixupUbicaciones; OnNavigationPropertyChanged("Ubicaciones"); } }
         }
+        public Lado Lado { get { return (Lado)tLado; } set { tLado = (int)value; } }
 
         #region ChangeTracking
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }

@@ -43,6 +43,8 @@ namespace MileLio.Entities
         [DataMember] public string Localidad { get { return _localidad; } set { if (_localidad != value) { ChangeTracker.RecordOriginalValue("Localidad", _localidad); _localidad = value; OnPropertyChanged("Localidad"); } } }
         private string _numero;
         [DataMember] public string Numero { get { return _numero; } set { if (_numero != value) { ChangeTracker.RecordOriginalValue("Numero", _numero); _numero = value; OnPropertyChanged("Numero"); } } }
+        private string _direccionCorta;
+        [DataMember] public string DireccionCorta { get { return _direccionCorta; } set { if (_direccionCorta != value) { ChangeTracker.RecordOriginalValue("DireccionCorta", _direccionCorta); _direccionCorta = value; OnPropertyChanged("DireccionCorta"); } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;

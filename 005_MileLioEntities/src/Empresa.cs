@@ -66,6 +66,8 @@ namespace MileLio.Entities
         [DataMember] public string Nombre { get { return _nombre; } set { if (_nombre != value) { ChangeTracker.RecordOriginalValue("Nombre", _nombre); _nombre = value; OnPropertyChanged("Nombre"); } } }
         private string _nroRegImpositivo;
         [DataMember] public string NroRegImpositivo { get { return _nroRegImpositivo; } set { if (_nroRegImpositivo != value) { ChangeTracker.RecordOriginalValue("NroRegImpositivo", _nroRegImpositivo); _nroRegImpositivo = value; OnPropertyChanged("NroRegImpositivo"); } } }
+        private string _razonSocial;
+        [DataMember] public string RazonSocial { get { return _razonSocial; } set { if (_razonSocial != value) { ChangeTracker.RecordOriginalValue("RazonSocial", _razonSocial); _razonSocial = value; OnPropertyChanged("RazonSocial"); } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;

@@ -7,6 +7,7 @@ using System.Runtime.Serialization;
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Utils;
 using MileLio.Commons.Exceptions.Validation;
+using Brilania.PromocionesCommons.Interfaces;
 
 namespace MileLio.Entities
 {
@@ -16,11 +17,9 @@ namespace MileLio.Entities
     [KnownType(typeof(Cliente))]
     [KnownType(typeof(ClienteMayorista))]
     [KnownType(typeof(ClienteRetail))]
-    [KnownType(typeof(Direccion))]
     [KnownType(typeof(EnvioVenta))]
     [KnownType(typeof(FidelizacionCliente))]
     [KnownType(typeof(FacturaLinea))]
-    [KnownType(typeof(IFacturaLinea))]
     [KnownType(typeof(ListaPrecio))]
     [KnownType(typeof(MovimientoFidelizacion))]
     [KnownType(typeof(FacturaMedioPago))]
@@ -33,7 +32,8 @@ namespace MileLio.Entities
     [KnownType(typeof(TipoEmpleado))]
     [KnownType(typeof(Vale))]
     [KnownType(typeof(FacturaVencimiento))]
-    public partial class Factura : Documento
+    [KnownType(typeof(CanalVenta))]
+    public partial class Factura : Documento, IFactura, IInvoice
     {
         private long _cajeroNumero;
         [DataMember] public long CajeroNumero { get { return _cajeroNumero; } set { if (_cajeroNumero != value) { ChangeTracker.RecordOriginalValue("CajeroNumero", _cajeroNumero); _cajeroNumero = value; OnPropertyChanged("CajeroNumero"); } } }
@@ -53,12 +53,12 @@ namespace MileLio.Entities
         [DataMember] public string ComisionVendedorColor { get { return _comisionVendedorColor; } set { if (_comisionVendedorColor != value) { ChangeTracker.RecordOriginalValue("ComisionVendedorColor", _comisionVendedorColor); _comisionVendedorColor = value; OnPropertyChanged("ComisionVendedorColor"); } } }
         private decimal _cotizacionUSD;
         [DataMember] public decimal CotizacionUSD { get { return _cotizacionUSD; } set { if (_cotizacionUSD != value) { ChangeTracker.RecordOriginalValue("CotizacionUSD", _cotizacionUSD); _cotizacionUSD = value; OnPropertyChanged("CotizacionUSD"); } } }
-        private int _descuento;
-        [DataMember] public int Descuento { get { return _descuento; } set { if (_descuento != value) { ChangeTracker.RecordOriginalValue("Descuento", _descuento); _descuento = value; OnPropertyChanged("Descuento"); } } }
-        private int _descuentoPromoReglas;
-        [DataMember] public int DescuentoPromoReglas { get { return _descuentoPromoReglas; } set { if (_descuentoPromoReglas != value) { ChangeTracker.RecordOriginalValue("DescuentoPromoReglas", _descuentoPromoReglas); _descuentoPromoReglas = value; OnPropertyChanged("DescuentoPromoReglas"); } } }
-        private int _descuentoTotalPorcentaje;
-        [DataMember] public int DescuentoTotalPorcentaje { get { return _descuentoTotalPorcentaje; } set { if (_descuentoTotalPorcentaje != value) { ChangeTracker.RecordOriginalValue("DescuentoTotalPorcentaje", _descuentoTotalPorcentaje); _descuentoTotalPorcentaje = value; OnPropertyChanged("DescuentoTotalPorcentaje"); } } }
+        private double _descuento;
+        [DataMember] public double Descuento { get { return _descuento; } set { if (_descuento != value) { ChangeTracker.RecordOriginalValue("Descuento", _descuento); _descuento = value; OnPropertyChanged("Descuento"); } } }
+        private double _descuentoPromoReglas;
+        [DataMember] public double DescuentoPromoReglas { get { return _descuentoPromoReglas; } set { if (_descuentoPromoReglas != value) { ChangeTracker.RecordOriginalValue("DescuentoPromoReglas", _descuentoPromoReglas); _descuentoPromoReglas = value; OnPropertyChanged("DescuentoPromoReglas"); } } }
+        private double _descuentoTotalPorcentaje;
+        [DataMember] public double DescuentoTotalPorcentaje { get { return _descuentoTotalPorcentaje; } set { if (_descuentoTotalPorcentaje != value) { ChangeTracker.RecordOriginalValue("DescuentoTotalPorcentaje", _descuentoTotalPorcentaje); _descuentoTotalPorcentaje = value; OnPropertyChanged("DescuentoTotalPorcentaje"); } } }
         private decimal _descuentoTotalPromoFinancierasIVAInc;
         [DataMember] public decimal DescuentoTotalPromoFinancierasIVAInc { get { return _descuentoTotalPromoFinancierasIVAInc; } set { if (_descuentoTotalPromoFinancierasIVAInc != value) { ChangeTracker.RecordOriginalValue("DescuentoTotalPromoFinancierasIVAInc", _descuentoTotalPromoFinancierasIVAInc); _descuentoTotalPromoFinancierasIVAInc = value; OnPropertyChanged("DescuentoTotalPromoFinancierasIVAInc"); } } }
         private decimal _descuentoTotalPromoFinancierasSinIVA;
@@ -67,12 +67,10 @@ namespace MileLio.Entities
         [DataMember] public decimal DescuentoTotalPromoReglasIVAInc { get { return _descuentoTotalPromoReglasIVAInc; } set { if (_descuentoTotalPromoReglasIVAInc != value) { ChangeTracker.RecordOriginalValue("DescuentoTotalPromoReglasIVAInc", _descuentoTotalPromoReglasIVAInc); _descuentoTotalPromoReglasIVAInc = value; OnPropertyChanged("DescuentoTotalPromoReglasIVAInc"); } } }
         private decimal _descuentoTotalPromoReglasSinIVA;
         [DataMember] public decimal DescuentoTotalPromoReglasSinIVA { get { return _descuentoTotalPromoReglasSinIVA; } set { if (_descuentoTotalPromoReglasSinIVA != value) { ChangeTracker.RecordOriginalValue("DescuentoTotalPromoReglasSinIVA", _descuentoTotalPromoReglasSinIVA); _descuentoTotalPromoReglasSinIVA = value; OnPropertyChanged("DescuentoTotalPromoReglasSinIVA"); } } }
-        private int? _descuentoTotalPuntosIVAInc;
-        [DataMember] public int? DescuentoTotalPuntosIVAInc { get { return _descuentoTotalPuntosIVAInc; } set { if (_descuentoTotalPuntosIVAInc != value) { ChangeTracker.RecordOriginalValue("DescuentoTotalPuntosIVAInc", _descuentoTotalPuntosIVAInc); _descuentoTotalPuntosIVAInc = value; OnPropertyChanged("DescuentoTotalPuntosIVAInc"); } } }
+        private decimal? _descuentoTotalPuntosIVAInc;
+        [DataMember] public decimal? DescuentoTotalPuntosIVAInc { get { return _descuentoTotalPuntosIVAInc; } set { if (_descuentoTotalPuntosIVAInc != value) { ChangeTracker.RecordOriginalValue("DescuentoTotalPuntosIVAInc", _descuentoTotalPuntosIVAInc); _descuentoTotalPuntosIVAInc = value; OnPropertyChanged("DescuentoTotalPuntosIVAInc"); } } }
         private decimal _descuentoTotalUsuarioSinIVA;
         [DataMember] public decimal DescuentoTotalUsuarioSinIVA { get { return _descuentoTotalUsuarioSinIVA; } set { if (_descuentoTotalUsuarioSinIVA != value) { ChangeTracker.RecordOriginalValue("DescuentoTotalUsuarioSinIVA", _descuentoTotalUsuarioSinIVA); _descuentoTotalUsuarioSinIVA = value; OnPropertyChanged("DescuentoTotalUsuarioSinIVA"); } } }
-        private decimal _descuentoUsuarioYPromoReglas;
-        [DataMember] public decimal DescuentoUsuarioYPromoReglas { get { return _descuentoUsuarioYPromoReglas; } set { if (_descuentoUsuarioYPromoReglas != value) { ChangeTracker.RecordOriginalValue("DescuentoUsuarioYPromoReglas", _descuentoUsuarioYPromoReglas); _descuentoUsuarioYPromoReglas = value; OnPropertyChanged("DescuentoUsuarioYPromoReglas"); } } }
         private string _empresaCliente;
         [DataMember] public string EmpresaCliente { get { return _empresaCliente; } set { if (_empresaCliente != value) { ChangeTracker.RecordOriginalValue("EmpresaCliente", _empresaCliente); _empresaCliente = value; OnPropertyChanged("EmpresaCliente"); } } }
         private string _empresaNombre;
@@ -85,8 +83,8 @@ namespace MileLio.Entities
         [DataMember] public byte? ExpoViaTransporte { get { return _expoViaTransporte; } set { if (_expoViaTransporte != value) { ChangeTracker.RecordOriginalValue("ExpoViaTransporte", _expoViaTransporte); _expoViaTransporte = value; OnPropertyChanged("ExpoViaTransporte"); } } }
         private bool _extornada;
         [DataMember] public bool Extornada { get { return _extornada; } set { if (_extornada != value) { ChangeTracker.RecordOriginalValue("Extornada", _extornada); _extornada = value; OnPropertyChanged("Extornada"); } } }
-        private int _factorPuntosGeneradosPromociones;
-        [DataMember] public int FactorPuntosGeneradosPromociones { get { return _factorPuntosGeneradosPromociones; } set { if (_factorPuntosGeneradosPromociones != value) { ChangeTracker.RecordOriginalValue("FactorPuntosGeneradosPromociones", _factorPuntosGeneradosPromociones); _factorPuntosGeneradosPromociones = value; OnPropertyChanged("FactorPuntosGeneradosPromociones"); } } }
+        private double _factorPuntosGeneradosPromociones;
+        [DataMember] public double FactorPuntosGeneradosPromociones { get { return _factorPuntosGeneradosPromociones; } set { if (_factorPuntosGeneradosPromociones != value) { ChangeTracker.RecordOriginalValue("FactorPuntosGeneradosPromociones", _factorPuntosGeneradosPromociones); _factorPuntosGeneradosPromociones = value; OnPropertyChanged("FactorPuntosGeneradosPromociones"); } } }
         private DateTime _fechaVencimiento;
         [DataMember] public DateTime FechaVencimiento { get { return _fechaVencimiento; } set { if (_fechaVencimiento != value) { ChangeTracker.RecordOriginalValue("FechaVencimiento", _fechaVencimiento); _fechaVencimiento = value; OnPropertyChanged("FechaVencimiento"); } } }
         private bool _hasValeAutogeneradoOrMedioPago;
@@ -113,14 +111,12 @@ namespace MileLio.Entities
         [DataMember] public long IDTipoEmpleadoVendedor { get { return _iDTipoEmpleadoVendedor; } set { if (_iDTipoEmpleadoVendedor != value) { ChangeTracker.RecordOriginalValue("IDTipoEmpleadoVendedor", _iDTipoEmpleadoVendedor); if (!IsDeserializing && TipoEmpleadoVendedor != null && TipoEmpleadoVendedor.IDTipoEmpleado != value) TipoEmpleadoVendedor = null; _iDTipoEmpleadoVendedor = value; OnPropertyChanged("IDTipoEmpleadoVendedor"); } } }
         private long _iDVendedor;
         [DataMember] public long IDVendedor { get { return _iDVendedor; } set { if (_iDVendedor != value) { ChangeTracker.RecordOriginalValue("IDVendedor", _iDVendedor); if (!IsDeserializing && Vendedor != null && Vendedor.IDUsuario != value) Vendedor = null; _iDVendedor = value; OnPropertyChanged("IDVendedor"); } } }
-        private int _importePendiente;
-        [DataMember] public int ImportePendiente { get { return _importePendiente; } set { if (_importePendiente != value) { ChangeTracker.RecordOriginalValue("ImportePendiente", _importePendiente); _importePendiente = value; OnPropertyChanged("ImportePendiente"); } } }
+        private decimal? _importePendiente;
+        [DataMember] public decimal? ImportePendiente { get { return _importePendiente; } set { if (_importePendiente != value) { ChangeTracker.RecordOriginalValue("ImportePendiente", _importePendiente); _importePendiente = value; OnPropertyChanged("ImportePendiente"); } } }
         private bool _ingresoManual;
         [DataMember] public bool IngresoManual { get { return _ingresoManual; } set { if (_ingresoManual != value) { ChangeTracker.RecordOriginalValue("IngresoManual", _ingresoManual); _ingresoManual = value; OnPropertyChanged("IngresoManual"); } } }
         private string _intervencionInterfaz;
         [DataMember] public string IntervencionInterfaz { get { return _intervencionInterfaz; } set { if (_intervencionInterfaz != value) { ChangeTracker.RecordOriginalValue("IntervencionInterfaz", _intervencionInterfaz); _intervencionInterfaz = value; OnPropertyChanged("IntervencionInterfaz"); } } }
-        private string _mediosPagoSinVale;
-        [DataMember] public string MediosPagoSinVale { get { return _mediosPagoSinVale; } set { if (_mediosPagoSinVale != value) { ChangeTracker.RecordOriginalValue("MediosPagoSinVale", _mediosPagoSinVale); _mediosPagoSinVale = value; OnPropertyChanged("MediosPagoSinVale"); } } }
         private string _mensaje;
         [DataMember] public string Mensaje { get { return _mensaje; } set { if (_mensaje != value) { ChangeTracker.RecordOriginalValue("Mensaje", _mensaje); _mensaje = value; OnPropertyChanged("Mensaje"); } } }
         private decimal _monto;
@@ -137,12 +133,10 @@ namespace MileLio.Entities
         [DataMember] public int POSNumero { get { return _pOSNumero; } set { if (_pOSNumero != value) { ChangeTracker.RecordOriginalValue("POSNumero", _pOSNumero); _pOSNumero = value; OnPropertyChanged("POSNumero"); } } }
         private string _periodoFacturacion;
         [DataMember] public string PeriodoFacturacion { get { return _periodoFacturacion; } set { if (_periodoFacturacion != value) { ChangeTracker.RecordOriginalValue("PeriodoFacturacion", _periodoFacturacion); _periodoFacturacion = value; OnPropertyChanged("PeriodoFacturacion"); } } }
-        private int _recargo;
-        [DataMember] public int Recargo { get { return _recargo; } set { if (_recargo != value) { ChangeTracker.RecordOriginalValue("Recargo", _recargo); _recargo = value; OnPropertyChanged("Recargo"); } } }
+        private decimal _recargo;
+        [DataMember] public decimal Recargo { get { return _recargo; } set { if (_recargo != value) { ChangeTracker.RecordOriginalValue("Recargo", _recargo); _recargo = value; OnPropertyChanged("Recargo"); } } }
         private decimal _redondeo;
         [DataMember] public decimal Redondeo { get { return _redondeo; } set { if (_redondeo != value) { ChangeTracker.RecordOriginalValue("Redondeo", _redondeo); _redondeo = value; OnPropertyChanged("Redondeo"); } } }
-        private bool _serie;
-        [DataMember] public bool Serie { get { return _serie; } set { if (_serie != value) { ChangeTracker.RecordOriginalValue("Serie", _serie); _serie = value; OnPropertyChanged("Serie"); } } }
         private string _serieFacturaAnulacion;
         [DataMember] public string SerieFacturaAnulacion { get { return _serieFacturaAnulacion; } set { if (_serieFacturaAnulacion != value) { ChangeTracker.RecordOriginalValue("SerieFacturaAnulacion", _serieFacturaAnulacion); _serieFacturaAnulacion = value; OnPropertyChanged("SerieFacturaAnulacion"); } } }
         private string _sucursalNombre;
@@ -155,12 +149,6 @@ namespace MileLio.Entities
         [DataMember] public decimal TarjetaFidelizacionPuntos { get { return _tarjetaFidelizacionPuntos; } set { if (_tarjetaFidelizacionPuntos != value) { ChangeTracker.RecordOriginalValue("TarjetaFidelizacionPuntos", _tarjetaFidelizacionPuntos); _tarjetaFidelizacionPuntos = value; OnPropertyChanged("TarjetaFidelizacionPuntos"); } } }
         private DateTime? _tarjetaFidelizacionVencimientoPuntos;
         [DataMember] public DateTime? TarjetaFidelizacionVencimientoPuntos { get { return _tarjetaFidelizacionVencimientoPuntos; } set { if (_tarjetaFidelizacionVencimientoPuntos != value) { ChangeTracker.RecordOriginalValue("TarjetaFidelizacionVencimientoPuntos", _tarjetaFidelizacionVencimientoPuntos); _tarjetaFidelizacionVencimientoPuntos = value; OnPropertyChanged("TarjetaFidelizacionVencimientoPuntos"); } } }
-        private string _tipoDocumentoCondicionIVA;
-        [DataMember] public string TipoDocumentoCondicionIVA { get { return _tipoDocumentoCondicionIVA; } set { if (_tipoDocumentoCondicionIVA != value) { ChangeTracker.RecordOriginalValue("TipoDocumentoCondicionIVA", _tipoDocumentoCondicionIVA); _tipoDocumentoCondicionIVA = value; OnPropertyChanged("TipoDocumentoCondicionIVA"); } } }
-        private bool _tipoDocumentoEsDevolucion;
-        [DataMember] public bool TipoDocumentoEsDevolucion { get { return _tipoDocumentoEsDevolucion; } set { if (_tipoDocumentoEsDevolucion != value) { ChangeTracker.RecordOriginalValue("TipoDocumentoEsDevolucion", _tipoDocumentoEsDevolucion); _tipoDocumentoEsDevolucion = value; OnPropertyChanged("TipoDocumentoEsDevolucion"); } } }
-        private string _tipoFactura;
-        [DataMember] public string TipoFactura { get { return _tipoFactura; } set { if (_tipoFactura != value) { ChangeTracker.RecordOriginalValue("TipoFactura", _tipoFactura); _tipoFactura = value; OnPropertyChanged("TipoFactura"); } } }
         private double _totalArticulos;
         [DataMember] public double TotalArticulos { get { return _totalArticulos; } set { if (_totalArticulos != value) { ChangeTracker.RecordOriginalValue("TotalArticulos", _totalArticulos); _totalArticulos = value; OnPropertyChanged("TotalArticulos"); } } }
         private decimal _totalDescuentos;
@@ -169,24 +157,34 @@ namespace MileLio.Entities
         [DataMember] public decimal TotalDescuentosSinIVA { get { return _totalDescuentosSinIVA; } set { if (_totalDescuentosSinIVA != value) { ChangeTracker.RecordOriginalValue("TotalDescuentosSinIVA", _totalDescuentosSinIVA); _totalDescuentosSinIVA = value; OnPropertyChanged("TotalDescuentosSinIVA"); } } }
         private decimal _totalFinalIVAIncl;
         [DataMember] public decimal TotalFinalIVAIncl { get { return _totalFinalIVAIncl; } set { if (_totalFinalIVAIncl != value) { ChangeTracker.RecordOriginalValue("TotalFinalIVAIncl", _totalFinalIVAIncl); _totalFinalIVAIncl = value; OnPropertyChanged("TotalFinalIVAIncl"); } } }
-        private int _totalFinalSinIVA;
-        [DataMember] public int TotalFinalSinIVA { get { return _totalFinalSinIVA; } set { if (_totalFinalSinIVA != value) { ChangeTracker.RecordOriginalValue("TotalFinalSinIVA", _totalFinalSinIVA); _totalFinalSinIVA = value; OnPropertyChanged("TotalFinalSinIVA"); } } }
+        private decimal _totalFinalSinIVA;
+        [DataMember] public decimal TotalFinalSinIVA { get { return _totalFinalSinIVA; } set { if (_totalFinalSinIVA != value) { ChangeTracker.RecordOriginalValue("TotalFinalSinIVA", _totalFinalSinIVA); _totalFinalSinIVA = value; OnPropertyChanged("TotalFinalSinIVA"); } } }
         private decimal _totalImpuestos;
         [DataMember] public decimal TotalImpuestos { get { return _totalImpuestos; } set { if (_totalImpuestos != value) { ChangeTracker.RecordOriginalValue("TotalImpuestos", _totalImpuestos); _totalImpuestos = value; OnPropertyChanged("TotalImpuestos"); } } }
         private decimal _totalNeto;
         [DataMember] public decimal TotalNeto { get { return _totalNeto; } set { if (_totalNeto != value) { ChangeTracker.RecordOriginalValue("TotalNeto", _totalNeto); _totalNeto = value; OnPropertyChanged("TotalNeto"); } } }
-        private int _totalPagoVales;
-        [DataMember] public int TotalPagoVales { get { return _totalPagoVales; } set { if (_totalPagoVales != value) { ChangeTracker.RecordOriginalValue("TotalPagoVales", _totalPagoVales); _totalPagoVales = value; OnPropertyChanged("TotalPagoVales"); } } }
+        private decimal _totalPagoVales;
+        [DataMember] public decimal TotalPagoVales { get { return _totalPagoVales; } set { if (_totalPagoVales != value) { ChangeTracker.RecordOriginalValue("TotalPagoVales", _totalPagoVales); _totalPagoVales = value; OnPropertyChanged("TotalPagoVales"); } } }
         private decimal _valorCotizacion;
         [DataMember] public decimal ValorCotizacion { get { return _valorCotizacion; } set { if (_valorCotizacion != value) { ChangeTracker.RecordOriginalValue("ValorCotizacion", _valorCotizacion); _valorCotizacion = value; OnPropertyChanged("ValorCotizacion"); } } }
         private long _vendedorNumero;
         [DataMember] public long VendedorNumero { get { return _vendedorNumero; } set { if (_vendedorNumero != value) { ChangeTracker.RecordOriginalValue("VendedorNumero", _vendedorNumero); _vendedorNumero = value; OnPropertyChanged("VendedorNumero"); } } }
+        private string _clienteDireccion;
+        [DataMember] public string ClienteDireccion { get { return _clienteDireccion; } set { if (_clienteDireccion != value) { ChangeTracker.RecordOriginalValue("ClienteDireccion", _clienteDireccion); _clienteDireccion = value; OnPropertyChanged("ClienteDireccion"); } } }
+        private long? _iDUsuarioDtoAuditado;
+        [DataMember] public long? IDUsuarioDtoAuditado { get { return _iDUsuarioDtoAuditado; } set { if (_iDUsuarioDtoAuditado != value) { ChangeTracker.RecordOriginalValue("IDUsuarioDtoAuditado", _iDUsuarioDtoAuditado); if (!IsDeserializing && UsuarioDtoAuditado != null && UsuarioDtoAuditado.IDUsuario != value) UsuarioDtoAuditado = null; _iDUsuarioDtoAuditado = value; OnPropertyChanged("IDUsuarioDtoAuditado"); } } }
+        private string _serieYNroPreimpreso;
+        [DataMember] public string SerieYNroPreimpreso { get { return _serieYNroPreimpreso; } set { if (_serieYNroPreimpreso != value) { ChangeTracker.RecordOriginalValue("SerieYNroPreimpreso", _serieYNroPreimpreso); _serieYNroPreimpreso = value; OnPropertyChanged("SerieYNroPreimpreso"); } } }
+        private decimal _totalFinalIVAIncConSigno;
+        [DataMember] public decimal TotalFinalIVAIncConSigno { get { return _totalFinalIVAIncConSigno; } set { if (_totalFinalIVAIncConSigno != value) { ChangeTracker.RecordOriginalValue("TotalFinalIVAIncConSigno", _totalFinalIVAIncConSigno); _totalFinalIVAIncConSigno = value; OnPropertyChanged("TotalFinalIVAIncConSigno"); } } }
+        private int _tTipoFactura;
+        [DataMember] public int tTipoFactura { get { return _tTipoFactura; } set { if (_tTipoFactura != value) { ChangeTracker.RecordOriginalValue("tTipoFactura", _tTipoFactura); _tTipoFactura = value; OnPropertyChanged("tTipoFactura"); } } }
+        private string _direccion;
+        [DataMember] public string Direccion { get { return _direccion; } set { if (_direccion != value) { ChangeTracker.RecordOriginalValue("Direccion", _direccion); _direccion = value; OnPropertyChanged("Direccion"); } } }
         private long? _iDClienteMayorista;
         [DataMember] public long? IDClienteMayorista { get { return _iDClienteMayorista; } set { if (_iDClienteMayorista != value) { ChangeTracker.RecordOriginalValue("IDClienteMayorista", _iDClienteMayorista); if (!IsDeserializing && ClienteMayorista != null && ClienteMayorista.IDCliente != value) ClienteMayorista = null; _iDClienteMayorista = value; OnPropertyChanged("IDClienteMayorista"); } } }
         private long? _iDClienteRetail;
         [DataMember] public long? IDClienteRetail { get { return _iDClienteRetail; } set { if (_iDClienteRetail != value) { ChangeTracker.RecordOriginalValue("IDClienteRetail", _iDClienteRetail); if (!IsDeserializing && ClienteRetail != null && ClienteRetail.IDCliente != value) ClienteRetail = null; _iDClienteRetail = value; OnPropertyChanged("IDClienteRetail"); } } }
-        private long? _iDDireccion;
-        [DataMember] public long? IDDireccion { get { return _iDDireccion; } set { if (_iDDireccion != value) { ChangeTracker.RecordOriginalValue("IDDireccion", _iDDireccion); if (!IsDeserializing && Direccion != null && Direccion.IDDireccion != value) Direccion = null; _iDDireccion = value; OnPropertyChanged("IDDireccion"); } } }
         private long _iDEnvioVenta;
         [DataMember] public long IDEnvioVenta { get { return _iDEnvioVenta; } set { if (_iDEnvioVenta != value) { ChangeTracker.RecordOriginalValue("IDEnvioVenta", _iDEnvioVenta); if (!IsDeserializing && EnvioVenta != null && EnvioVenta.IDEnvio != value) EnvioVenta = null; _iDEnvioVenta = value; OnPropertyChanged("IDEnvioVenta"); } } }
         private long? _iDFacturasContraDocumento;
@@ -197,6 +195,8 @@ namespace MileLio.Entities
         [DataMember] public long IDValeAutoGenerado { get { return _iDValeAutoGenerado; } set { if (_iDValeAutoGenerado != value) { ChangeTracker.RecordOriginalValue("IDValeAutoGenerado", _iDValeAutoGenerado); if (!IsDeserializing && ValeAutoGenerado != null && ValeAutoGenerado.IDDocumento != value) ValeAutoGenerado = null; _iDValeAutoGenerado = value; OnPropertyChanged("IDValeAutoGenerado"); } } }
         private long _iDValeVendido;
         [DataMember] public long IDValeVendido { get { return _iDValeVendido; } set { if (_iDValeVendido != value) { ChangeTracker.RecordOriginalValue("IDValeVendido", _iDValeVendido); if (!IsDeserializing && ValeVendido != null && ValeVendido.IDDocumento != value) ValeVendido = null; _iDValeVendido = value; OnPropertyChanged("IDValeVendido"); } } }
+        private long? _iDCanalVenta;
+        [DataMember] public long? IDCanalVenta { get { return _iDCanalVenta; } set { if (_iDCanalVenta != value) { ChangeTracker.RecordOriginalValue("IDCanalVenta", _iDCanalVenta); if (!IsDeserializing && CanalVenta != null && CanalVenta.IDCanalVenta != value) CanalVenta = null; _iDCanalVenta = value; OnPropertyChanged("IDCanalVenta"); } } }
         private TrackableCollection<AsuntoCliente> _asuntosCliente;
         [DataMember] public TrackableCollection<AsuntoCliente> AsuntosCliente
         {
@@ -211,8 +211,6 @@ namespace MileLio.Entities
         [DataMember] public ClienteMayorista ClienteMayorista { get { return _clienteMayorista; } set { if (!ReferenceEquals(_clienteMayorista, value)) { var previousValue = _clienteMayorista; _clienteMayorista = value; if (!ChangeTracker.ManualPropertySet) { FixupClienteMayorista(previousValue); OnNavigationPropertyChanged("ClienteMayorista"); } } } }
         private ClienteRetail _clienteRetail;
         [DataMember] public ClienteRetail ClienteRetail { get { return _clienteRetail; } set { if (!ReferenceEquals(_clienteRetail, value)) { var previousValue = _clienteRetail; _clienteRetail = value; if (!ChangeTracker.ManualPropertySet) { FixupClienteRetail(previousValue); OnNavigationPropertyChanged("ClienteRetail"); } } } }
-        private Direccion _direccion;
-        [DataMember] public Direccion Direccion { get { return _direccion; } set { if (!ReferenceEquals(_direccion, value)) { var previousValue = _direccion; _direccion = value; if (!ChangeTracker.ManualPropertySet) { FixupDireccion(previousValue); OnNavigationPropertyChanged("Direccion"); } } } }
         private EnvioVenta _envioVenta;
         [DataMember] public EnvioVenta EnvioVenta { get { return _envioVenta; } set { if (!ReferenceEquals(_envioVenta, value)) { var previousValue = _envioVenta; _envioVenta = value; if (!ChangeTracker.ManualPropertySet) { FixupEnvioVenta(previousValue); OnNavigationPropertyChanged("EnvioVenta"); } } } }
         private Factura _facturaAnulacion;
@@ -226,12 +224,6 @@ namespace MileLio.Entities
         {
             get { if (_lineas == null) { _lineas = new TrackableCollection<FacturaLinea>(); _lineas.CollectionChanged += FixupLineas; } return _lineas; }
             set { if (!ReferenceEquals(_lineas, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_lineas != null) _lineas.CollectionChanged -= FixupLineas; _lineas = value; if (_lineas != null) _lineas.CollectionChanged += FixupLineas; OnNavigationPropertyChanged("Lineas"); } }
-        }
-        private TrackableCollection<IFacturaLinea> _lineasReales;
-        [DataMember] public TrackableCollection<IFacturaLinea> LineasReales
-        {
-            get { if (_lineasReales == null) { _lineasReales = new TrackableCollection<IFacturaLinea>(); _lineasReales.CollectionChanged += FixupLineasReales; } return _lineasReales; }
-            set { if (!ReferenceEquals(_lineasReales, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_lineasReales != null) _lineasReales.CollectionChanged -= FixupLineasReales; _lineasReales = value; if (_lineasReales != null) _lineasReales.CollectionChanged += FixupLineasReales; OnNavigationPropertyChanged("LineasReales"); } }
         }
         private ListaPrecio _listaPrecio;
         [DataMember] public ListaPrecio ListaPrecio { get { return _listaPrecio; } set { if (!ReferenceEquals(_listaPrecio, value)) { var previousValue = _listaPrecio; _listaPrecio = value; if (!ChangeTracker.ManualPropertySet) { FixupListaPrecio(previousValue); OnNavigationPropertyChanged("ListaPrecio"); } } } }
@@ -295,13 +287,86 @@ namespace MileLio.Entities
         }
         private Usuario _vendedor;
         [DataMember] public Usuario Vendedor { get { return _vendedor; } set { if (!ReferenceEquals(_vendedor, value)) { var previousValue = _vendedor; _vendedor = value; if (!ChangeTracker.ManualPropertySet) { FixupVendedor(previousValue); OnNavigationPropertyChanged("Vendedor"); } } } }
+        private CanalVenta _canalVenta;
+        [DataMember] public CanalVenta CanalVenta { get { return _canalVenta; } set { if (!ReferenceEquals(_canalVenta, value)) { var previousValue = _canalVenta; _canalVenta = value; if (!ChangeTracker.ManualPropertySet) { FixupCanalVenta(previousValue); OnNavigationPropertyChanged("CanalVenta"); } } } }
+        private Usuario _usuarioDtoAuditado;
+        [DataMember] public Usuario UsuarioDtoAuditado { get { return _usuarioDtoAuditado; } set { if (!ReferenceEquals(_usuarioDtoAuditado, value)) { var previousValue = _usuarioDtoAuditado; _usuarioDtoAuditado = value; if (!ChangeTracker.ManualPropertySet) { FixupUsuarioDtoAuditado(previousValue); OnNavigationPropertyChanged("UsuarioDtoAuditado"); } } } }
         private List<Autorizacion> _autorizacionesPendientes;
         // Authorizations asked for while the invoice was made; not stored with it, saved after the invoice gets its ID.
         public List<Autorizacion> AutorizacionesPendientes { get { return _autorizacionesPendientes ?? (_autorizacionesPendientes = new List<Autorizacion>()); } set { _autorizacionesPendientes = value; } }
         internal void HandleCascadeDelete(object sender, ObjectStateChangingEventArgs e) { if (e.NewState == ObjectState.Deleted) this.MarkAsDeleted(); }
+        public TipoFactura TipoFactura { get { return (TipoFactura)tTipoFactura; } set { tTipoFactura = (int)value; } }
+        
+        #region Calculated
+        // Discount percentages combine multiplicatively: 10% then 20% is 28%, not 30%.
+        public static decimal MultipicarDescuentos(params decimal[] porcentajes)
+        {
+            decimal factor = 1;
+            foreach (decimal p in porcentajes) factor *= 1 - p / 100;
+            return (1 - factor) * 100;
+        }
+        public decimal DescuentoUsuarioYPromoReglas { get { return MultipicarDescuentos((decimal)Descuento, (decimal)DescuentoPromoReglas); } }
+        public override int CantLineas { get { return Lineas.Count; } }
+        public void AddObservaciones(string texto) { Observaciones = string.IsNullOrEmpty(Observaciones) ? texto : Observaciones + " " + texto; }
+        public List<FacturaMedioPago> GetMediosPagoTarjeta() { return MediosPago.Where(x => x.TipoMPago == TipoMPago.TarjetaCredito).ToList(); }
+        // The voucher payment typed in by hand, not found through a lookup; null when there is none.
+        public FacturaMedioPago GetMedioPagoValeManual() { return MediosPago.FirstOrDefault(x => x.TipoMPago == TipoMPago.Vale && x.Vale != null && !x.IsValeViaConsulta); }
+        public void RemoveAllPromociones(TipoPromocionComision tipoPromocionComision)
+        {
+            foreach (var item in PromocionesAplicadas.Where(x => x.GetTipoPromocionComision() == tipoPromocionComision).ToList()) PromocionesAplicadas.Remove(item);
+        }
+        public IEnumerable<FacturaMedioPago> MediosPagoSinVale { get { return MediosPago.Where(x => x.TipoMPago != TipoMPago.Vale); } }
+        public bool TipoDocumentoEsManual { get { return TipoDocumento != null && TipoDocumento.Manual; } }
+        #endregion
+        
+        #region IFactura
+        public long Referencia { get { return ID; } }
+        public string TipoDocumentoNombre { get { return TipoDocumento != null ? TipoDocumento.Nombre : null; } }
+        public bool TipoDocumentoEsDevolucion { get { return TipoDocumento != null && TipoDocumento.EsDevolucion; } }
+        public CondicionIVA TipoDocumentoCondicionIVA { get { return TipoDocumento != null ? TipoDocumento.CondicionIVA : default(CondicionIVA); } }
+        public string ClienteString { get { return !string.IsNullOrEmpty(EmpresaCliente) ? EmpresaCliente : (Cliente != null ? Cliente.ToString() : null); } }
+        public string ClienteTipoDocIdentidad { get { return ClienteRetail != null && ClienteRetail.TipoDocIdentidad != null ? ClienteRetail.TipoDocIdentidad.Nombre : null; } }
+        public string NroFacturaAnulacion { get { return FacturaAnulacion != null ? FacturaAnulacion.SerieYNroInterno : (NumeroFacturaAnulacion != 0 ? SerieFacturaAnulacion + NumeroFacturaAnulacion : null); } }
+        public string MonedaSimbolo { get { return Moneda != null ? Moneda.Simbolo : null; } }
+        public string VendedorNombreUsuario { get { return Vendedor != null ? Vendedor.NombreUsuario : null; } }
+        public double ImpuestoEmpresaTasa { get { return ImpuestoIVA != null ? (double)ImpuestoIVA.Tasa : 0; } }
+        public double DescuentoTotalPorcentajeSinConsiderarVales
+        {
+            get
+            {
+                decimal baseTotal = TotalFinalIVAIncl + (DescuentoTotalPuntosIVAInc ?? 0) - Recargo + DescuentoTotalPromoFinancierasIVAInc;
+                decimal dtoTarjetas = baseTotal > 0 ? Math.Round(DescuentoTotalPromoFinancierasIVAInc / baseTotal * 100, 8) : 0;
+                decimal dtoPuntos = baseTotal > 0 ? Math.Round((DescuentoTotalPuntosIVAInc ?? 0) / baseTotal * 100, 8) : 0;
+                return (double)MultipicarDescuentos(DescuentoUsuarioYPromoReglas, dtoTarjetas, dtoPuntos);
+            }
+        }
+        // The lines printed: the articles, then the vouchers sold or generated.
+        public List<IFacturaLinea> LineasReales
+        {
+            get
+            {
+                var lineas = Lineas.Cast<IFacturaLinea>().ToList();
+                if (ValeVendido != null) lineas.Add(ValeVendido);
+                if (ValeAutoGenerado != null) lineas.Add(ValeAutoGenerado);
+                return lineas;
+            }
+        }
+        public List<IFacturaMedioPago> IFacturaMediosPagoSinVales { get { return MediosPagoSinVale.Cast<IFacturaMedioPago>().ToList(); } }
+        public decimal GetTotalInteresesPlanesPago() { return MediosPagoSinVale.Where(x => x.TarjetaCreditoMontoInteres.HasValue).Sum(x => x.TarjetaCreditoMontoInteres.Value); }
+        #endregion
+        
+        #region IInvoice
+        public string InvoiceNumber { get { return SerieYNroInterno; } }
+        public string BranchID { get { return IDSucursal.ToString(); } }
+        public string SellerID { get { return IDVendedor.ToString(); } }
+        public string Client { get { return ClienteString; } }
+        public List<IInvoiceArticle> Articles { get { return Lineas.Cast<IInvoiceArticle>().ToList(); } }
+        public DateTime Date { get { return FechaDocumento; } }
+        public decimal Total { get { return TotalFinalIVAIncl; } }
+        #endregion
 
         #region ChangeTracking
-        protected override void ClearNavigationProperties() { base.ClearNavigationProperties(); AsuntosCliente.Clear(); Cajero = null; Cliente = null; ClienteMayorista = null; ClienteRetail = null; Direccion = null; EnvioVenta = null; FacturaAnulacion = null; FacturasContraDocumento = null; FidelizacionCliente = null; Lineas.Clear(); LineasReales.Clear(); ListaPrecio = null; MOVIMIENTO_FIDELIZACION1.Clear(); MediosPago.Clear(); MovimientosFidelizacion.Clear(); Pedido = null; PromocionesAplicadas.Clear(); RecalculoComision = null; RecibosMedioPagoDevIVA.Clear(); Remitos.Clear(); TerminosPago.Clear(); TipoEmpleadoVendedor = null; ValeAutoGenerado = null; ValeVendido = null; Vencimientos.Clear(); Vendedor = null; }
+        protected override void ClearNavigationProperties() { base.ClearNavigationProperties(); AsuntosCliente.Clear(); Cajero = null; Cliente = null; ClienteMayorista = null; ClienteRetail = null; EnvioVenta = null; FacturaAnulacion = null; FacturasContraDocumento = null; FidelizacionCliente = null; Lineas.Clear(); ListaPrecio = null; MOVIMIENTO_FIDELIZACION1.Clear(); MediosPago.Clear(); MovimientosFidelizacion.Clear(); Pedido = null; PromocionesAplicadas.Clear(); RecalculoComision = null; RecibosMedioPagoDevIVA.Clear(); Remitos.Clear(); TerminosPago.Clear(); TipoEmpleadoVendedor = null; ValeAutoGenerado = null; ValeVendido = null; Vencimientos.Clear(); Vendedor = null; CanalVenta = null; UsuarioDtoAuditado = null; }
         private void FixupAsuntosCliente(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (IsDeserializing) return;
@@ -353,18 +418,6 @@ namespace MileLio.Entities
                 if (ChangeTracker.OriginalValues.ContainsKey("ClienteRetail") && ReferenceEquals(ChangeTracker.OriginalValues["ClienteRetail"], ClienteRetail)) ChangeTracker.OriginalValues.Remove("ClienteRetail");
                 else ChangeTracker.RecordOriginalValue("ClienteRetail", previousValue);
                 if (ClienteRetail != null && !ClienteRetail.ChangeTracker.ChangeTrackingEnabled) ClienteRetail.StartTracking();
-            }
-        }
-        private void FixupDireccion(Direccion previousValue)
-        {
-            if (IsDeserializing) return;
-            if (Direccion != null) { IDDireccion = Direccion.IDDireccion; }
-            else if (!ChangeTracker.ManualPropertySet) IDDireccion = null;
-            if (ChangeTracker.ChangeTrackingEnabled)
-            {
-                if (ChangeTracker.OriginalValues.ContainsKey("Direccion") && ReferenceEquals(ChangeTracker.OriginalValues["Direccion"], Direccion)) ChangeTracker.OriginalValues.Remove("Direccion");
-                else ChangeTracker.RecordOriginalValue("Direccion", previousValue);
-                if (Direccion != null && !Direccion.ChangeTracker.ChangeTrackingEnabled) Direccion.StartTracking();
             }
         }
         private void FixupEnvioVenta(EnvioVenta previousValue)
@@ -420,12 +473,6 @@ namespace MileLio.Entities
             if (IsDeserializing) return;
             if (e.NewItems != null) foreach (FacturaLinea item in e.NewItems) { item.Factura = this; if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("Lineas", item); } }
             if (e.OldItems != null) foreach (FacturaLinea item in e.OldItems) { if (ReferenceEquals(item.Factura, this)) item.Factura = null; if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("Lineas", item); }
-        }
-        private void FixupLineasReales(object sender, NotifyCollectionChangedEventArgs e)
-        {
-            if (IsDeserializing) return;
-            if (e.NewItems != null) foreach (IFacturaLinea item in e.NewItems) { if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("LineasReales", item); } }
-            if (e.OldItems != null) foreach (IFacturaLinea item in e.OldItems) { if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("LineasReales", item); }
         }
         private void FixupListaPrecio(ListaPrecio previousValue)
         {
@@ -557,6 +604,30 @@ namespace MileLio.Entities
                 if (ChangeTracker.OriginalValues.ContainsKey("Vendedor") && ReferenceEquals(ChangeTracker.OriginalValues["Vendedor"], Vendedor)) ChangeTracker.OriginalValues.Remove("Vendedor");
                 else ChangeTracker.RecordOriginalValue("Vendedor", previousValue);
                 if (Vendedor != null && !Vendedor.ChangeTracker.ChangeTrackingEnabled) Vendedor.StartTracking();
+            }
+        }
+        private void FixupCanalVenta(CanalVenta previousValue)
+        {
+            if (IsDeserializing) return;
+            if (CanalVenta != null) { IDCanalVenta = CanalVenta.IDCanalVenta; }
+            else if (!ChangeTracker.ManualPropertySet) IDCanalVenta = null;
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("CanalVenta") && ReferenceEquals(ChangeTracker.OriginalValues["CanalVenta"], CanalVenta)) ChangeTracker.OriginalValues.Remove("CanalVenta");
+                else ChangeTracker.RecordOriginalValue("CanalVenta", previousValue);
+                if (CanalVenta != null && !CanalVenta.ChangeTracker.ChangeTrackingEnabled) CanalVenta.StartTracking();
+            }
+        }
+        private void FixupUsuarioDtoAuditado(Usuario previousValue)
+        {
+            if (IsDeserializing) return;
+            if (UsuarioDtoAuditado != null) { IDUsuarioDtoAuditado = UsuarioDtoAuditado.IDUsuario; }
+            else if (!ChangeTracker.ManualPropertySet) IDUsuarioDtoAuditado = null;
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("UsuarioDtoAuditado") && ReferenceEquals(ChangeTracker.OriginalValues["UsuarioDtoAuditado"], UsuarioDtoAuditado)) ChangeTracker.OriginalValues.Remove("UsuarioDtoAuditado");
+                else ChangeTracker.RecordOriginalValue("UsuarioDtoAuditado", previousValue);
+                if (UsuarioDtoAuditado != null && !UsuarioDtoAuditado.ChangeTracker.ChangeTrackingEnabled) UsuarioDtoAuditado.StartTracking();
             }
         }
         #endregion

@@ -12,7 +12,6 @@ namespace MileLio.Entities
 {
     [DataContract(IsReference = true)]
     [KnownType(typeof(Costo))]
-    [KnownType(typeof(Documento))]
     [KnownType(typeof(FacturaCompraLinea))]
     [KnownType(typeof(Orden))]
     [KnownType(typeof(Proveedor))]
@@ -47,8 +46,6 @@ namespace MileLio.Entities
         [DataMember] public string LineasReales { get { return _lineasReales; } set { if (_lineasReales != value) { ChangeTracker.RecordOriginalValue("LineasReales", _lineasReales); _lineasReales = value; OnPropertyChanged("LineasReales"); } } }
         private string _mediosPago;
         [DataMember] public string MediosPago { get { return _mediosPago; } set { if (_mediosPago != value) { ChangeTracker.RecordOriginalValue("MediosPago", _mediosPago); _mediosPago = value; OnPropertyChanged("MediosPago"); } } }
-        private string _monedaSimbolo;
-        [DataMember] public string MonedaSimbolo { get { return _monedaSimbolo; } set { if (_monedaSimbolo != value) { ChangeTracker.RecordOriginalValue("MonedaSimbolo", _monedaSimbolo); _monedaSimbolo = value; OnPropertyChanged("MonedaSimbolo"); } } }
         private decimal _monto;
         [DataMember] public decimal Monto { get { return _monto; } set { if (_monto != value) { ChangeTracker.RecordOriginalValue("Monto", _monto); _monto = value; OnPropertyChanged("Monto"); } } }
         private string _observaciones;
@@ -63,6 +60,8 @@ namespace MileLio.Entities
         [DataMember] public decimal TotalImpuestos { get { return _totalImpuestos; } set { if (_totalImpuestos != value) { ChangeTracker.RecordOriginalValue("TotalImpuestos", _totalImpuestos); _totalImpuestos = value; OnPropertyChanged("TotalImpuestos"); } } }
         private decimal _valorCotizacion;
         [DataMember] public decimal ValorCotizacion { get { return _valorCotizacion; } set { if (_valorCotizacion != value) { ChangeTracker.RecordOriginalValue("ValorCotizacion", _valorCotizacion); _valorCotizacion = value; OnPropertyChanged("ValorCotizacion"); } } }
+        private decimal _totalFinalIVAIncl;
+        [DataMember] public decimal TotalFinalIVAIncl { get { return _totalFinalIVAIncl; } set { if (_totalFinalIVAIncl != value) { ChangeTracker.RecordOriginalValue("TotalFinalIVAIncl", _totalFinalIVAIncl); _totalFinalIVAIncl = value; OnPropertyChanged("TotalFinalIVAIncl"); } } }
         private long _iDOrden;
         [DataMember] public long IDOrden { get { return _iDOrden; } set { if (_iDOrden != value) { ChangeTracker.RecordOriginalValue("IDOrden", _iDOrden); if (!IsDeserializing && Orden != null && Orden.IDOrden != value) Orden = null; _iDOrden = value; OnPropertyChanged("IDOrden"); } } }
         private TrackableCollection<Costo> _costosUltimaCompra;
@@ -71,8 +70,6 @@ namespace MileLio.Entities
             get { if (_costosUltimaCompra == null) { _costosUltimaCompra = new TrackableCollection<Costo>(); _costosUltimaCompra.CollectionChanged += FixupCostosUltimaCompra; } return _costosUltimaCompra; }
             set { if (!ReferenceEquals(_costosUltimaCompra, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_costosUltimaCompra != null) _costosUltimaCompra.CollectionChanged -= FixupCostosUltimaCompra; _costosUltimaCompra = value; if (_costosUltimaCompra != null) _costosUltimaCompra.CollectionChanged += FixupCostosUltimaCompra; OnNavigationPropertyChanged("CostosUltimaCompra"); } }
         }
-        private Documento _documento;
-        [DataMember] public Documento Documento { get { return _documento; } set { if (!ReferenceEquals(_documento, value)) { var previousValue = _documento; _documento = value; if (!ChangeTracker.ManualPropertySet) { FixupDocumento(previousValue); OnNavigationPropertyChanged("Documento"); } } } }
         private TrackableCollection<FacturaCompraLinea> _lineas;
         [DataMember] public TrackableCollection<FacturaCompraLinea> Lineas
         {
@@ -89,26 +86,15 @@ namespace MileLio.Entities
             get { if (_vencimientos == null) { _vencimientos = new TrackableCollection<FacturaCompraVencimiento>(); _vencimientos.CollectionChanged += FixupVencimientos; } return _vencimientos; }
             set { if (!ReferenceEquals(_vencimientos, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_vencimientos != null) _vencimientos.CollectionChanged -= FixupVencimientos; _vencimientos = value; if (_vencimientos != null) _vencimientos.CollectionChanged += FixupVencimientos; OnNavigationPropertyChanged("Vencimientos"); } }
         }
+        public string MonedaSimbolo { get { return Moneda != null ? Moneda.Simbolo : null; } }
 
         #region ChangeTracking
-        protected override void ClearNavigationProperties() { base.ClearNavigationProperties(); CostosUltimaCompra.Clear(); Documento = null; Lineas.Clear(); Orden = null; Proveedor = null; Vencimientos.Clear(); }
+        protected override void ClearNavigationProperties() { base.ClearNavigationProperties(); CostosUltimaCompra.Clear(); Lineas.Clear(); Orden = null; Proveedor = null; Vencimientos.Clear(); }
         private void FixupCostosUltimaCompra(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (IsDeserializing) return;
             if (e.NewItems != null) foreach (Costo item in e.NewItems) { item.UltimaCompraDocumento = this; if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("CostosUltimaCompra", item); } }
             if (e.OldItems != null) foreach (Costo item in e.OldItems) { if (ReferenceEquals(item.UltimaCompraDocumento, this)) item.UltimaCompraDocumento = null; if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("CostosUltimaCompra", item); }
-        }
-        private void FixupDocumento(Documento previousValue)
-        {
-            if (IsDeserializing) return;
-            if (Documento != null) { IDDocumento = Documento.IDDocumento; }
-            else if (!ChangeTracker.ManualPropertySet) IDDocumento = null;
-            if (ChangeTracker.ChangeTrackingEnabled)
-            {
-                if (ChangeTracker.OriginalValues.ContainsKey("Documento") && ReferenceEquals(ChangeTracker.OriginalValues["Documento"], Documento)) ChangeTracker.OriginalValues.Remove("Documento");
-                else ChangeTracker.RecordOriginalValue("Documento", previousValue);
-                if (Documento != null && !Documento.ChangeTracker.ChangeTrackingEnabled) Documento.StartTracking();
-            }
         }
         private void FixupLineas(object sender, NotifyCollectionChangedEventArgs e)
         {

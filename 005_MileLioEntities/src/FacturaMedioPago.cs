@@ -20,7 +20,10 @@ namespace MileLio.Entities
     [KnownType(typeof(FidelizacionCliente))]
     [KnownType(typeof(TipoMedioPago))]
     [KnownType(typeof(Vale))]
-    public partial class FacturaMedioPago : ISTEntity, IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity
+    [KnownType(typeof(CuponesConciliacion))]
+    [KnownType(typeof(Factura))]
+    [KnownType(typeof(FacturacionCommonMgr))]
+    public partial class FacturaMedioPago : ISTEntity, IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity, IFacturaMedioPago
     {
         // ID is the key read through ISTEntity; the Static* members are read by reflection on the root class.
         public long ID { get { return _iDFacturaMediopago; } }
@@ -70,7 +73,7 @@ namespace MileLio.Entities
         private long _iDCotizacion;
         [DataMember] public long IDCotizacion { get { return _iDCotizacion; } set { if (_iDCotizacion != value) { ChangeTracker.RecordOriginalValue("IDCotizacion", _iDCotizacion); if (!IsDeserializing && Cotizacion != null && Cotizacion.IDMonedaCotizacion != value) Cotizacion = null; _iDCotizacion = value; OnPropertyChanged("IDCotizacion"); } } }
         private long _iDFactura;
-        [DataMember] public long IDFactura { get { return _iDFactura; } set { if (_iDFactura != value) { ChangeTracker.RecordOriginalValue("IDFactura", _iDFactura); _iDFactura = value; OnPropertyChanged("IDFactura"); } } }
+        [DataMember] public long IDFactura { get { return _iDFactura; } set { if (_iDFactura != value) { ChangeTracker.RecordOriginalValue("IDFactura", _iDFactura); if (!IsDeserializing && Factura != null && Factura.IDFacturacionCommonMgr != value) Factura = null; _iDFactura = value; OnPropertyChanged("IDFactura"); } } }
         private long? _iDMoneda;
         [DataMember] public long? IDMoneda { get { return _iDMoneda; } set { if (_iDMoneda != value) { ChangeTracker.RecordOriginalValue("IDMoneda", _iDMoneda); if (!IsDeserializing && Moneda != null && Moneda.IDMoneda != value) Moneda = null; _iDMoneda = value; OnPropertyChanged("IDMoneda"); } } }
         private long? _iDTarjetaCreditoPromocion;
@@ -79,8 +82,8 @@ namespace MileLio.Entities
         [DataMember] public long IDTipoMedioPago { get { return _iDTipoMedioPago; } set { if (_iDTipoMedioPago != value) { ChangeTracker.RecordOriginalValue("IDTipoMedioPago", _iDTipoMedioPago); if (!IsDeserializing && TipoMedioPago != null && TipoMedioPago.IDTipoMedioPago != value) TipoMedioPago = null; _iDTipoMedioPago = value; OnPropertyChanged("IDTipoMedioPago"); } } }
         private bool _isValeViaConsulta;
         [DataMember] public bool IsValeViaConsulta { get { return _isValeViaConsulta; } set { if (_isValeViaConsulta != value) { ChangeTracker.RecordOriginalValue("IsValeViaConsulta", _isValeViaConsulta); _isValeViaConsulta = value; OnPropertyChanged("IsValeViaConsulta"); } } }
-        private int _monto;
-        [DataMember] public int Monto { get { return _monto; } set { if (_monto != value) { ChangeTracker.RecordOriginalValue("Monto", _monto); _monto = value; OnPropertyChanged("Monto"); } } }
+        private decimal _monto;
+        [DataMember] public decimal Monto { get { return _monto; } set { if (_monto != value) { ChangeTracker.RecordOriginalValue("Monto", _monto); _monto = value; OnPropertyChanged("Monto"); } } }
         private string _planPagosTemp;
         [DataMember] public string PlanPagosTemp { get { return _planPagosTemp; } set { if (_planPagosTemp != value) { ChangeTracker.RecordOriginalValue("PlanPagosTemp", _planPagosTemp); _planPagosTemp = value; OnPropertyChanged("PlanPagosTemp"); } } }
         private string _tarjetaCreditoAutorizacion;
@@ -143,14 +146,30 @@ namespace MileLio.Entities
         [DataMember] public string TarjetaCreditoVencimiento { get { return _tarjetaCreditoVencimiento; } set { if (_tarjetaCreditoVencimiento != value) { ChangeTracker.RecordOriginalValue("TarjetaCreditoVencimiento", _tarjetaCreditoVencimiento); _tarjetaCreditoVencimiento = value; OnPropertyChanged("TarjetaCreditoVencimiento"); } } }
         private long? _tarjetaFidIDFidelizacionCliente;
         [DataMember] public long? TarjetaFidIDFidelizacionCliente { get { return _tarjetaFidIDFidelizacionCliente; } set { if (_tarjetaFidIDFidelizacionCliente != value) { ChangeTracker.RecordOriginalValue("TarjetaFidIDFidelizacionCliente", _tarjetaFidIDFidelizacionCliente); _tarjetaFidIDFidelizacionCliente = value; OnPropertyChanged("TarjetaFidIDFidelizacionCliente"); } } }
-        private string _tipoMPago;
-        [DataMember] public string TipoMPago { get { return _tipoMPago; } set { if (_tipoMPago != value) { ChangeTracker.RecordOriginalValue("TipoMPago", _tipoMPago); _tipoMPago = value; OnPropertyChanged("TipoMPago"); } } }
         private string _valeIDDocumento;
         [DataMember] public string ValeIDDocumento { get { return _valeIDDocumento; } set { if (_valeIDDocumento != value) { ChangeTracker.RecordOriginalValue("ValeIDDocumento", _valeIDDocumento); _valeIDDocumento = value; OnPropertyChanged("ValeIDDocumento"); } } }
         private string _valeTemp;
         [DataMember] public string ValeTemp { get { return _valeTemp; } set { if (_valeTemp != value) { ChangeTracker.RecordOriginalValue("ValeTemp", _valeTemp); _valeTemp = value; OnPropertyChanged("ValeTemp"); } } }
         private decimal _valorCotizacion;
         [DataMember] public decimal ValorCotizacion { get { return _valorCotizacion; } set { if (_valorCotizacion != value) { ChangeTracker.RecordOriginalValue("ValorCotizacion", _valorCotizacion); _valorCotizacion = value; OnPropertyChanged("ValorCotizacion"); } } }
+        private bool _isVale;
+        [DataMember] public bool IsVale { get { return _isVale; } set { if (_isVale != value) { ChangeTracker.RecordOriginalValue("IsVale", _isVale); _isVale = value; OnPropertyChanged("IsVale"); } } }
+        private string _monedaCodigo;
+        [DataMember] public string MonedaCodigo { get { return _monedaCodigo; } set { if (_monedaCodigo != value) { ChangeTracker.RecordOriginalValue("MonedaCodigo", _monedaCodigo); _monedaCodigo = value; OnPropertyChanged("MonedaCodigo"); } } }
+        private string _tarjetaCreditoCodigo;
+        [DataMember] public string TarjetaCreditoCodigo { get { return _tarjetaCreditoCodigo; } set { if (_tarjetaCreditoCodigo != value) { ChangeTracker.RecordOriginalValue("TarjetaCreditoCodigo", _tarjetaCreditoCodigo); _tarjetaCreditoCodigo = value; OnPropertyChanged("TarjetaCreditoCodigo"); } } }
+        private int _tarjetaCreditoCuotas;
+        [DataMember] public int TarjetaCreditoCuotas { get { return _tarjetaCreditoCuotas; } set { if (_tarjetaCreditoCuotas != value) { ChangeTracker.RecordOriginalValue("TarjetaCreditoCuotas", _tarjetaCreditoCuotas); _tarjetaCreditoCuotas = value; OnPropertyChanged("TarjetaCreditoCuotas"); } } }
+        private bool _tarjetaCreditoEsDebito;
+        [DataMember] public bool TarjetaCreditoEsDebito { get { return _tarjetaCreditoEsDebito; } set { if (_tarjetaCreditoEsDebito != value) { ChangeTracker.RecordOriginalValue("TarjetaCreditoEsDebito", _tarjetaCreditoEsDebito); _tarjetaCreditoEsDebito = value; OnPropertyChanged("TarjetaCreditoEsDebito"); } } }
+        private string _tarjetaCreditoIDDocDevIVAPromo;
+        [DataMember] public string TarjetaCreditoIDDocDevIVAPromo { get { return _tarjetaCreditoIDDocDevIVAPromo; } set { if (_tarjetaCreditoIDDocDevIVAPromo != value) { ChangeTracker.RecordOriginalValue("TarjetaCreditoIDDocDevIVAPromo", _tarjetaCreditoIDDocDevIVAPromo); _tarjetaCreditoIDDocDevIVAPromo = value; OnPropertyChanged("TarjetaCreditoIDDocDevIVAPromo"); } } }
+        private string _tarjetaCreditoNombre;
+        [DataMember] public string TarjetaCreditoNombre { get { return _tarjetaCreditoNombre; } set { if (_tarjetaCreditoNombre != value) { ChangeTracker.RecordOriginalValue("TarjetaCreditoNombre", _tarjetaCreditoNombre); _tarjetaCreditoNombre = value; OnPropertyChanged("TarjetaCreditoNombre"); } } }
+        private string _tarjetaCreditoNroDGI;
+        [DataMember] public string TarjetaCreditoNroDGI { get { return _tarjetaCreditoNroDGI; } set { if (_tarjetaCreditoNroDGI != value) { ChangeTracker.RecordOriginalValue("TarjetaCreditoNroDGI", _tarjetaCreditoNroDGI); _tarjetaCreditoNroDGI = value; OnPropertyChanged("TarjetaCreditoNroDGI"); } } }
+        private int _tTipoMPago;
+        [DataMember] public int tTipoMPago { get { return _tTipoMPago; } set { if (_tTipoMPago != value) { ChangeTracker.RecordOriginalValue("tTipoMPago", _tTipoMPago); _tTipoMPago = value; OnPropertyChanged("tTipoMPago"); } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;
@@ -169,6 +188,10 @@ namespace MileLio.Entities
         [DataMember] public long IDTarjetaFidFidelizacionCliente { get { return _iDTarjetaFidFidelizacionCliente; } set { if (_iDTarjetaFidFidelizacionCliente != value) { ChangeTracker.RecordOriginalValue("IDTarjetaFidFidelizacionCliente", _iDTarjetaFidFidelizacionCliente); if (!IsDeserializing && TarjetaFidFidelizacionCliente != null && TarjetaFidFidelizacionCliente.IDFidelizacionCliente != value) TarjetaFidFidelizacionCliente = null; _iDTarjetaFidFidelizacionCliente = value; OnPropertyChanged("IDTarjetaFidFidelizacionCliente"); } } }
         private long _iDVale;
         [DataMember] public long IDVale { get { return _iDVale; } set { if (_iDVale != value) { ChangeTracker.RecordOriginalValue("IDVale", _iDVale); if (!IsDeserializing && Vale != null && Vale.IDDocumento != value) Vale = null; _iDVale = value; OnPropertyChanged("IDVale"); } } }
+        private long? _iDCuponesConciliacion;
+        [DataMember] public long? IDCuponesConciliacion { get { return _iDCuponesConciliacion; } set { if (_iDCuponesConciliacion != value) { ChangeTracker.RecordOriginalValue("IDCuponesConciliacion", _iDCuponesConciliacion); if (!IsDeserializing && CuponesConciliacion != null && CuponesConciliacion.IDCuponesConciliacion != value) CuponesConciliacion = null; _iDCuponesConciliacion = value; OnPropertyChanged("IDCuponesConciliacion"); } } }
+        private long? _iDDocDevolucionIVAPromo;
+        [DataMember] public long? IDDocDevolucionIVAPromo { get { return _iDDocDevolucionIVAPromo; } set { if (_iDDocDevolucionIVAPromo != value) { ChangeTracker.RecordOriginalValue("IDDocDevolucionIVAPromo", _iDDocDevolucionIVAPromo); if (!IsDeserializing && DocDevolucionIVAPromo != null && DocDevolucionIVAPromo.IDDocumento != value) DocDevolucionIVAPromo = null; _iDDocDevolucionIVAPromo = value; OnPropertyChanged("IDDocDevolucionIVAPromo"); } } }
         private Banco _chequeBanco;
         [DataMember] public Banco ChequeBanco { get { return _chequeBanco; } set { if (!ReferenceEquals(_chequeBanco, value)) { var previousValue = _chequeBanco; _chequeBanco = value; if (!ChangeTracker.ManualPropertySet) { FixupChequeBanco(previousValue); OnNavigationPropertyChanged("ChequeBanco"); } } } }
         private MonedaCotizacion _cotizacion;
@@ -199,6 +222,16 @@ namespace MileLio.Entities
             get { if (_valesUso == null) { _valesUso = new TrackableCollection<Vale>(); _valesUso.CollectionChanged += FixupValesUso; } return _valesUso; }
             set { if (!ReferenceEquals(_valesUso, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_valesUso != null) _valesUso.CollectionChanged -= FixupValesUso; _valesUso = value; if (_valesUso != null) _valesUso.CollectionChanged += FixupValesUso; OnNavigationPropertyChanged("ValesUso"); } }
         }
+        private CuponesConciliacion _cuponesConciliacion;
+        [DataMember] public CuponesConciliacion CuponesConciliacion { get { return _cuponesConciliacion; } set { if (!ReferenceEquals(_cuponesConciliacion, value)) { var previousValue = _cuponesConciliacion; _cuponesConciliacion = value; if (!ChangeTracker.ManualPropertySet) { FixupCuponesConciliacion(previousValue); OnNavigationPropertyChanged("CuponesConciliacion"); } } } }
+        private Factura _docDevolucionIVAPromo;
+        [DataMember] public Factura DocDevolucionIVAPromo { get { return _docDevolucionIVAPromo; } set { if (!ReferenceEquals(_docDevolucionIVAPromo, value)) { var previousValue = _docDevolucionIVAPromo; _docDevolucionIVAPromo = value; if (!ChangeTracker.ManualPropertySet) { FixupDocDevolucionIVAPromo(previousValue); OnNavigationPropertyChanged("DocDevolucionIVAPromo"); } } } }
+        private FacturacionCommonMgr _factura;
+        [DataMember] public FacturacionCommonMgr Factura { get { return _factura; } set { if (!ReferenceEquals(_factura, value)) { var previousValue = _factura; _factura = value; if (!ChangeTracker.ManualPropertySet) { FixupFactura(previousValue); OnNavigationPropertyChanged("Factura"); } } } }
+        public TipoMPago TipoMPago { get { return (TipoMPago)tTipoMPago; } set { tTipoMPago = (int)value; } }
+        // IFacturaMedioPago: names shown on printed documents.
+        public string TipoMedioPagoDesc { get { return TipoMedioPago != null ? TipoMedioPago.Nombre : null; } }
+        public string MonedaSimbolo { get { return Moneda != null ? Moneda.Simbolo : null; } }
 
         #region ChangeTracking
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
@@ -221,7 +254,7 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() { ChequeBanco = null; Cotizacion = null; Moneda = null; MovimientoCaja.Clear(); TarjetaCreditoBanco = null; TarjetaCreditoPlanPagos = null; TarjetaCreditoPromocionFinanciera = null; TarjetaFidFidelizacionCliente = null; TipoMedioPago = null; Vale = null; ValesUso.Clear(); }
+        protected virtual void ClearNavigationProperties() { ChequeBanco = null; Cotizacion = null; Moneda = null; MovimientoCaja.Clear(); TarjetaCreditoBanco = null; TarjetaCreditoPlanPagos = null; TarjetaCreditoPromocionFinanciera = null; TarjetaFidFidelizacionCliente = null; TipoMedioPago = null; Vale = null; ValesUso.Clear(); CuponesConciliacion = null; DocDevolucionIVAPromo = null; Factura = null; }
         private void FixupChequeBanco(Banco previousValue)
         {
             if (IsDeserializing) return;
@@ -339,6 +372,41 @@ namespace MileLio.Entities
             if (IsDeserializing) return;
             if (e.NewItems != null) foreach (Vale item in e.NewItems) { item.FacturaMedioPagoUso = this; if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("ValesUso", item); } }
             if (e.OldItems != null) foreach (Vale item in e.OldItems) { if (ReferenceEquals(item.FacturaMedioPagoUso, this)) item.FacturaMedioPagoUso = null; if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("ValesUso", item); }
+        }
+        private void FixupCuponesConciliacion(CuponesConciliacion previousValue)
+        {
+            if (IsDeserializing) return;
+            if (CuponesConciliacion != null) { IDCuponesConciliacion = CuponesConciliacion.IDCuponesConciliacion; }
+            else if (!ChangeTracker.ManualPropertySet) IDCuponesConciliacion = null;
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("CuponesConciliacion") && ReferenceEquals(ChangeTracker.OriginalValues["CuponesConciliacion"], CuponesConciliacion)) ChangeTracker.OriginalValues.Remove("CuponesConciliacion");
+                else ChangeTracker.RecordOriginalValue("CuponesConciliacion", previousValue);
+                if (CuponesConciliacion != null && !CuponesConciliacion.ChangeTracker.ChangeTrackingEnabled) CuponesConciliacion.StartTracking();
+            }
+        }
+        private void FixupDocDevolucionIVAPromo(Factura previousValue)
+        {
+            if (IsDeserializing) return;
+            if (DocDevolucionIVAPromo != null) { IDDocDevolucionIVAPromo = DocDevolucionIVAPromo.IDDocumento; }
+            else if (!ChangeTracker.ManualPropertySet) IDDocDevolucionIVAPromo = null;
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("DocDevolucionIVAPromo") && ReferenceEquals(ChangeTracker.OriginalValues["DocDevolucionIVAPromo"], DocDevolucionIVAPromo)) ChangeTracker.OriginalValues.Remove("DocDevolucionIVAPromo");
+                else ChangeTracker.RecordOriginalValue("DocDevolucionIVAPromo", previousValue);
+                if (DocDevolucionIVAPromo != null && !DocDevolucionIVAPromo.ChangeTracker.ChangeTrackingEnabled) DocDevolucionIVAPromo.StartTracking();
+            }
+        }
+        private void FixupFactura(FacturacionCommonMgr previousValue)
+        {
+            if (IsDeserializing) return;
+            if (Factura != null) { IDFactura = Factura.IDFacturacionCommonMgr; }
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("Factura") && ReferenceEquals(ChangeTracker.OriginalValues["Factura"], Factura)) ChangeTracker.OriginalValues.Remove("Factura");
+                else ChangeTracker.RecordOriginalValue("Factura", previousValue);
+                if (Factura != null && !Factura.ChangeTracker.ChangeTrackingEnabled) Factura.StartTracking();
+            }
         }
         #endregion
 

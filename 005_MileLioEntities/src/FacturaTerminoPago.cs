@@ -12,6 +12,7 @@ namespace MileLio.Entities
 {
     [DataContract(IsReference = true)]
     [KnownType(typeof(TerminoPago))]
+    [KnownType(typeof(Moneda))]
     public partial class FacturaTerminoPago : ISTEntity, IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity
     {
         // ID is the key read through ISTEntity; the Static* members are read by reflection on the root class.
@@ -26,13 +27,19 @@ namespace MileLio.Entities
         private string _descripcion;
         [DataMember] public string Descripcion { get { return _descripcion; } set { if (_descripcion != value) { ChangeTracker.RecordOriginalValue("Descripcion", _descripcion); _descripcion = value; OnPropertyChanged("Descripcion"); } } }
         private long _iDMoneda;
-        [DataMember] public long IDMoneda { get { return _iDMoneda; } set { if (_iDMoneda != value) { ChangeTracker.RecordOriginalValue("IDMoneda", _iDMoneda); _iDMoneda = value; OnPropertyChanged("IDMoneda"); } } }
+        [DataMember] public long IDMoneda { get { return _iDMoneda; } set { if (_iDMoneda != value) { ChangeTracker.RecordOriginalValue("IDMoneda", _iDMoneda); if (!IsDeserializing && Moneda != null && Moneda.IDMoneda != value) Moneda = null; _iDMoneda = value; OnPropertyChanged("IDMoneda"); } } }
         private long _iDTerminoPago;
         [DataMember] public long IDTerminoPago { get { return _iDTerminoPago; } set { if (_iDTerminoPago != value) { ChangeTracker.RecordOriginalValue("IDTerminoPago", _iDTerminoPago); if (!IsDeserializing && TerminoPago != null && TerminoPago.IDTerminoPago != value) TerminoPago = null; _iDTerminoPago = value; OnPropertyChanged("IDTerminoPago"); } } }
         private decimal _monto;
         [DataMember] public decimal Monto { get { return _monto; } set { if (_monto != value) { ChangeTracker.RecordOriginalValue("Monto", _monto); _monto = value; OnPropertyChanged("Monto"); } } }
         private decimal _valorCotizacion;
         [DataMember] public decimal ValorCotizacion { get { return _valorCotizacion; } set { if (_valorCotizacion != value) { ChangeTracker.RecordOriginalValue("ValorCotizacion", _valorCotizacion); _valorCotizacion = value; OnPropertyChanged("ValorCotizacion"); } } }
+        private long _iDFactura;
+        [DataMember] public long IDFactura { get { return _iDFactura; } set { if (_iDFactura != value) { ChangeTracker.RecordOriginalValue("IDFactura", _iDFactura); _iDFactura = value; OnPropertyChanged("IDFactura"); } } }
+        private string _terminoPagoCodigo;
+        [DataMember] public string TerminoPagoCodigo { get { return _terminoPagoCodigo; } set { if (_terminoPagoCodigo != value) { ChangeTracker.RecordOriginalValue("TerminoPagoCodigo", _terminoPagoCodigo); _terminoPagoCodigo = value; OnPropertyChanged("TerminoPagoCodigo"); } } }
+        private string _terminoPagoNombre;
+        [DataMember] public string TerminoPagoNombre { get { return _terminoPagoNombre; } set { if (_terminoPagoNombre != value) { ChangeTracker.RecordOriginalValue("TerminoPagoNombre", _terminoPagoNombre); _terminoPagoNombre = value; OnPropertyChanged("TerminoPagoNombre"); } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;
@@ -43,6 +50,8 @@ namespace MileLio.Entities
         [DataMember] public DateTime? FechaModificacion { get { return _fechaModificacion; } set { if (_fechaModificacion != value) { ChangeTracker.RecordOriginalValue("FechaModificacion", _fechaModificacion); _fechaModificacion = value; OnPropertyChanged("FechaModificacion"); } } }
         private TerminoPago _terminoPago;
         [DataMember] public TerminoPago TerminoPago { get { return _terminoPago; } set { if (!ReferenceEquals(_terminoPago, value)) { var previousValue = _terminoPago; _terminoPago = value; if (!ChangeTracker.ManualPropertySet) { FixupTerminoPago(previousValue); OnNavigationPropertyChanged("TerminoPago"); } } } }
+        private Moneda _moneda;
+        [DataMember] public Moneda Moneda { get { return _moneda; } set { if (!ReferenceEquals(_moneda, value)) { var previousValue = _moneda; _moneda = value; if (!ChangeTracker.ManualPropertySet) { FixupMoneda(previousValue); OnNavigationPropertyChanged("Moneda"); } } } }
 
         #region ChangeTracking
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
@@ -65,7 +74,7 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() { TerminoPago = null; }
+        protected virtual void ClearNavigationProperties() { TerminoPago = null; Moneda = null; }
         private void FixupTerminoPago(TerminoPago previousValue)
         {
             if (IsDeserializing) return;
@@ -76,6 +85,17 @@ namespace MileLio.Entities
                 if (ChangeTracker.OriginalValues.ContainsKey("TerminoPago") && ReferenceEquals(ChangeTracker.OriginalValues["TerminoPago"], TerminoPago)) ChangeTracker.OriginalValues.Remove("TerminoPago");
                 else ChangeTracker.RecordOriginalValue("TerminoPago", previousValue);
                 if (TerminoPago != null && !TerminoPago.ChangeTracker.ChangeTrackingEnabled) TerminoPago.StartTracking();
+            }
+        }
+        private void FixupMoneda(Moneda previousValue)
+        {
+            if (IsDeserializing) return;
+            if (Moneda != null) { IDMoneda = Moneda.IDMoneda; }
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("Moneda") && ReferenceEquals(ChangeTracker.OriginalValues["Moneda"], Moneda)) ChangeTracker.OriginalValues.Remove("Moneda");
+                else ChangeTracker.RecordOriginalValue("Moneda", previousValue);
+                if (Moneda != null && !Moneda.ChangeTracker.ChangeTrackingEnabled) Moneda.StartTracking();
             }
         }
         #endregion

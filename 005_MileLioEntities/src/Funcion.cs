@@ -26,6 +26,8 @@ namespace MileLio.Entities
         [DataMember] public long IDFuncion { get { return _iDFuncion; } set { if (_iDFuncion != value) { if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added) throw new InvalidOperationException("The property 'IDFuncion' is part of the object's key and cannot be changed. Changes to key properties can only be made when the object is not being tracked or is in the Added state."); _iDFuncion = value; OnPropertyChanged("IDFuncion"); } } }
         private bool _enRol;
         [DataMember] public bool EnRol { get { return _enRol; } set { if (_enRol != value) { ChangeTracker.RecordOriginalValue("EnRol", _enRol); _enRol = value; OnPropertyChanged("EnRol"); } } }
+        private string _nombre;
+        [DataMember] public string Nombre { get { return _nombre; } set { if (_nombre != value) { ChangeTracker.RecordOriginalValue("Nombre", _nombre); _nombre = value; OnPropertyChanged("Nombre"); } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;

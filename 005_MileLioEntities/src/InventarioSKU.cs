@@ -12,6 +12,7 @@ namespace MileLio.Entities
 {
     [DataContract(IsReference = true)]
     [KnownType(typeof(Inventario))]
+    [KnownType(typeof(SKUEmpresa))]
     public partial class InventarioSKU : ISTEntity, IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity
     {
         // ID is the key read through ISTEntity; the Static* members are read by reflection on the root class.
@@ -41,8 +42,12 @@ namespace MileLio.Entities
         [DataMember] public DateTime? FechaModificacion { get { return _fechaModificacion; } set { if (_fechaModificacion != value) { ChangeTracker.RecordOriginalValue("FechaModificacion", _fechaModificacion); _fechaModificacion = value; OnPropertyChanged("FechaModificacion"); } } }
         private long _iDInventario;
         [DataMember] public long IDInventario { get { return _iDInventario; } set { if (_iDInventario != value) { ChangeTracker.RecordOriginalValue("IDInventario", _iDInventario); if (!IsDeserializing && Inventario != null && Inventario.IDInventario != value) Inventario = null; _iDInventario = value; OnPropertyChanged("IDInventario"); } } }
+        private long? _iDSKUEmpresa;
+        [DataMember] public long? IDSKUEmpresa { get { return _iDSKUEmpresa; } set { if (_iDSKUEmpresa != value) { ChangeTracker.RecordOriginalValue("IDSKUEmpresa", _iDSKUEmpresa); if (!IsDeserializing && SKUEmpresa != null && SKUEmpresa.IDSKUEmpresa != value) SKUEmpresa = null; _iDSKUEmpresa = value; OnPropertyChanged("IDSKUEmpresa"); } } }
         private Inventario _inventario;
         [DataMember] public Inventario Inventario { get { return _inventario; } set { if (!ReferenceEquals(_inventario, value)) { var previousValue = _inventario; _inventario = value; if (!ChangeTracker.ManualPropertySet) { FixupInventario(previousValue); OnNavigationPropertyChanged("Inventario"); } } } }
+        private SKUEmpresa _sKUEmpresa;
+        [DataMember] public SKUEmpresa SKUEmpresa { get { return _sKUEmpresa; } set { if (!ReferenceEquals(_sKUEmpresa, value)) { var previousValue = _sKUEmpresa; _sKUEmpresa = value; if (!ChangeTracker.ManualPropertySet) { FixupSKUEmpresa(previousValue); OnNavigationPropertyChanged("SKUEmpresa"); } } } }
 
         #region ChangeTracking
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
@@ -65,7 +70,7 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() { Inventario = null; }
+        protected virtual void ClearNavigationProperties() { Inventario = null; SKUEmpresa = null; }
         private void FixupInventario(Inventario previousValue)
         {
             if (IsDeserializing) return;
@@ -76,6 +81,18 @@ namespace MileLio.Entities
                 if (ChangeTracker.OriginalValues.ContainsKey("Inventario") && ReferenceEquals(ChangeTracker.OriginalValues["Inventario"], Inventario)) ChangeTracker.OriginalValues.Remove("Inventario");
                 else ChangeTracker.RecordOriginalValue("Inventario", previousValue);
                 if (Inventario != null && !Inventario.ChangeTracker.ChangeTrackingEnabled) Inventario.StartTracking();
+            }
+        }
+        private void FixupSKUEmpresa(SKUEmpresa previousValue)
+        {
+            if (IsDeserializing) return;
+            if (SKUEmpresa != null) { IDSKUEmpresa = SKUEmpresa.IDSKUEmpresa; }
+            else if (!ChangeTracker.ManualPropertySet) IDSKUEmpresa = null;
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("SKUEmpresa") && ReferenceEquals(ChangeTracker.OriginalValues["SKUEmpresa"], SKUEmpresa)) ChangeTracker.OriginalValues.Remove("SKUEmpresa");
+                else ChangeTracker.RecordOriginalValue("SKUEmpresa", previousValue);
+                if (SKUEmpresa != null && !SKUEmpresa.ChangeTracker.ChangeTrackingEnabled) SKUEmpresa.StartTracking();
             }
         }
         #endregion

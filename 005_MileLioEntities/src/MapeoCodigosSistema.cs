@@ -29,6 +29,10 @@ namespace MileLio.Entities
         [DataMember] public string CodigoMileLio { get { return _codigoMileLio; } set { if (_codigoMileLio != value) { ChangeTracker.RecordOriginalValue("CodigoMileLio", _codigoMileLio); _codigoMileLio = value; OnPropertyChanged("CodigoMileLio"); } } }
         private string _entidad;
         [DataMember] public string Entidad { get { return _entidad; } set { if (_entidad != value) { ChangeTracker.RecordOriginalValue("Entidad", _entidad); _entidad = value; OnPropertyChanged("Entidad"); } } }
+        private long? _iDSucursal;
+        [DataMember] public long? IDSucursal { get { return _iDSucursal; } set { if (_iDSucursal != value) { ChangeTracker.RecordOriginalValue("IDSucursal", _iDSucursal); _iDSucursal = value; OnPropertyChanged("IDSucursal"); } } }
+        private int _tEntidad;
+        [DataMember] public int tEntidad { get { return _tEntidad; } set { if (_tEntidad != value) { ChangeTracker.RecordOriginalValue("tEntidad", _tEntidad); _tEntidad = value; OnPropertyChanged("tEntidad"); } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;

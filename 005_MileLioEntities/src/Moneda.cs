@@ -48,6 +48,8 @@ namespace MileLio.Entities
         [DataMember] public string Nombre { get { return _nombre; } set { if (_nombre != value) { ChangeTracker.RecordOriginalValue("Nombre", _nombre); _nombre = value; OnPropertyChanged("Nombre"); } } }
         private string _simbolo;
         [DataMember] public string Simbolo { get { return _simbolo; } set { if (_simbolo != value) { ChangeTracker.RecordOriginalValue("Simbolo", _simbolo); _simbolo = value; OnPropertyChanged("Simbolo"); } } }
+        private int _tTipoRedondeo;
+        [DataMember] public int tTipoRedondeo { get { return _tTipoRedondeo; } set { if (_tTipoRedondeo != value) { ChangeTracker.RecordOriginalValue("tTipoRedondeo", _tTipoRedondeo); _tTipoRedondeo = value; OnPropertyChanged("tTipoRedondeo"); } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;
@@ -182,6 +184,7 @@ namespace MileLio.Entities
             get { if (_tiposMovimientosCajaEmpresa == null) { _tiposMovimientosCajaEmpresa = new TrackableCollection<TipoMovimientoCajaEmpresa>(); _tiposMovimientosCajaEmpresa.CollectionChanged += FixupTiposMovimientosCajaEmpresa; } return _tiposMovimientosCajaEmpresa; }
             set { if (!ReferenceEquals(_tiposMovimientosCajaEmpresa, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_tiposMovimientosCajaEmpresa != null) _tiposMovimientosCajaEmpresa.CollectionChanged -= FixupTiposMovimientosCajaEmpresa; _tiposMovimientosCajaEmpresa = value; if (_tiposMovimientosCajaEmpresa != null) _tiposMovimientosCajaEmpresa.CollectionChanged += FixupTiposMovimientosCajaEmpresa; OnNavigationPropertyChanged("TiposMovimientosCajaEmpresa"); } }
         }
+        public TipoRedondeo TipoRedondeo { get { return (TipoRedondeo)tTipoRedondeo; } set { tTipoRedondeo = (int)value; } }
 
         #region ChangeTracking
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }

@@ -23,6 +23,8 @@ namespace MileLio.Entities
 
         private long _iDMotivoReimpDoc;
         [DataMember] public long IDMotivoReimpDoc { get { return _iDMotivoReimpDoc; } set { if (_iDMotivoReimpDoc != value) { if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added) throw new InvalidOperationException("The property 'IDMotivoReimpDoc' is part of the object's key and cannot be changed. Changes to key properties can only be made when the object is not being tracked or is in the Added state."); _iDMotivoReimpDoc = value; OnPropertyChanged("IDMotivoReimpDoc"); } } }
+        private string _motivo;
+        [DataMember] public string Motivo { get { return _motivo; } set { if (_motivo != value) { ChangeTracker.RecordOriginalValue("Motivo", _motivo); _motivo = value; OnPropertyChanged("Motivo"); } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;

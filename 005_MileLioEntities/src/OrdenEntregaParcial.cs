@@ -35,6 +35,10 @@ namespace MileLio.Entities
         [DataMember] public DateTime FechaRecepcionReal { get { return _fechaRecepcionReal; } set { if (_fechaRecepcionReal != value) { ChangeTracker.RecordOriginalValue("FechaRecepcionReal", _fechaRecepcionReal); _fechaRecepcionReal = value; OnPropertyChanged("FechaRecepcionReal"); } } }
         private long _nroDocProveedor;
         [DataMember] public long NroDocProveedor { get { return _nroDocProveedor; } set { if (_nroDocProveedor != value) { ChangeTracker.RecordOriginalValue("NroDocProveedor", _nroDocProveedor); _nroDocProveedor = value; OnPropertyChanged("NroDocProveedor"); } } }
+        private DateTime? _fechaDocProveedor;
+        [DataMember] public DateTime? FechaDocProveedor { get { return _fechaDocProveedor; } set { if (_fechaDocProveedor != value) { ChangeTracker.RecordOriginalValue("FechaDocProveedor", _fechaDocProveedor); _fechaDocProveedor = value; OnPropertyChanged("FechaDocProveedor"); } } }
+        private long _iDFacturaCompraTerceros;
+        [DataMember] public long IDFacturaCompraTerceros { get { return _iDFacturaCompraTerceros; } set { if (_iDFacturaCompraTerceros != value) { ChangeTracker.RecordOriginalValue("IDFacturaCompraTerceros", _iDFacturaCompraTerceros); _iDFacturaCompraTerceros = value; OnPropertyChanged("IDFacturaCompraTerceros"); } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;

@@ -65,6 +65,20 @@ namespace MileLio.Entities
         [DataMember] public bool TemporadaANivelProducto { get { return _temporadaANivelProducto; } set { if (_temporadaANivelProducto != value) { ChangeTracker.RecordOriginalValue("TemporadaANivelProducto", _temporadaANivelProducto); _temporadaANivelProducto = value; OnPropertyChanged("TemporadaANivelProducto"); } } }
         private bool _usaLote;
         [DataMember] public bool UsaLote { get { return _usaLote; } set { if (_usaLote != value) { ChangeTracker.RecordOriginalValue("UsaLote", _usaLote); _usaLote = value; OnPropertyChanged("UsaLote"); } } }
+        private bool _cambiarDescripcion;
+        [DataMember] public bool CambiarDescripcion { get { return _cambiarDescripcion; } set { if (_cambiarDescripcion != value) { ChangeTracker.RecordOriginalValue("CambiarDescripcion", _cambiarDescripcion); _cambiarDescripcion = value; OnPropertyChanged("CambiarDescripcion"); } } }
+        private string _codigoGTINEFactura;
+        [DataMember] public string CodigoGTINEFactura { get { return _codigoGTINEFactura; } set { if (_codigoGTINEFactura != value) { ChangeTracker.RecordOriginalValue("CodigoGTINEFactura", _codigoGTINEFactura); _codigoGTINEFactura = value; OnPropertyChanged("CodigoGTINEFactura"); } } }
+        private string _codigoOrigen;
+        [DataMember] public string CodigoOrigen { get { return _codigoOrigen; } set { if (_codigoOrigen != value) { ChangeTracker.RecordOriginalValue("CodigoOrigen", _codigoOrigen); _codigoOrigen = value; OnPropertyChanged("CodigoOrigen"); } } }
+        private string _descripcion;
+        [DataMember] public string Descripcion { get { return _descripcion; } set { if (_descripcion != value) { ChangeTracker.RecordOriginalValue("Descripcion", _descripcion); _descripcion = value; OnPropertyChanged("Descripcion"); } } }
+        private string _temporadaString;
+        [DataMember] public string TemporadaString { get { return _temporadaString; } set { if (_temporadaString != value) { ChangeTracker.RecordOriginalValue("TemporadaString", _temporadaString); _temporadaString = value; OnPropertyChanged("TemporadaString"); } } }
+        private string _unidadStockDefecto;
+        [DataMember] public string UnidadStockDefecto { get { return _unidadStockDefecto; } set { if (_unidadStockDefecto != value) { ChangeTracker.RecordOriginalValue("UnidadStockDefecto", _unidadStockDefecto); _unidadStockDefecto = value; OnPropertyChanged("UnidadStockDefecto"); } } }
+        private string _unidadVtaDefecto;
+        [DataMember] public string UnidadVtaDefecto { get { return _unidadVtaDefecto; } set { if (_unidadVtaDefecto != value) { ChangeTracker.RecordOriginalValue("UnidadVtaDefecto", _unidadVtaDefecto); _unidadVtaDefecto = value; OnPropertyChanged("UnidadVtaDefecto"); } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;

@@ -26,12 +26,26 @@ namespace MileLio.Entities
         [DataMember] public long IDPromocion { get { return _iDPromocion; } set { if (_iDPromocion != value) { if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added) throw new InvalidOperationException("The property 'IDPromocion' is part of the object's key and cannot be changed. Changes to key properties can only be made when the object is not being tracked or is in the Added state."); _iDPromocion = value; OnPropertyChanged("IDPromocion"); } } }
         private string _color;
         [DataMember] public string Color { get { return _color; } set { if (_color != value) { ChangeTracker.RecordOriginalValue("Color", _color); _color = value; OnPropertyChanged("Color"); } } }
-        private int _iDEmpresa;
-        [DataMember] public int IDEmpresa { get { return _iDEmpresa; } set { if (_iDEmpresa != value) { ChangeTracker.RecordOriginalValue("IDEmpresa", _iDEmpresa); if (!IsDeserializing && Empresa != null && Empresa.IDEmpresa != value) Empresa = null; _iDEmpresa = value; OnPropertyChanged("IDEmpresa"); } } }
+        private long _iDEmpresa;
+        [DataMember] public long IDEmpresa { get { return _iDEmpresa; } set { if (_iDEmpresa != value) { ChangeTracker.RecordOriginalValue("IDEmpresa", _iDEmpresa); if (!IsDeserializing && Empresa != null && Empresa.IDEmpresa != value) Empresa = null; _iDEmpresa = value; OnPropertyChanged("IDEmpresa"); } } }
         private string _textoCondicion;
         [DataMember] public string TextoCondicion { get { return _textoCondicion; } set { if (_textoCondicion != value) { ChangeTracker.RecordOriginalValue("TextoCondicion", _textoCondicion); _textoCondicion = value; OnPropertyChanged("TextoCondicion"); } } }
-        private string _tipoPromocionComision;
-        [DataMember] public string TipoPromocionComision { get { return _tipoPromocionComision; } set { if (_tipoPromocionComision != value) { ChangeTracker.RecordOriginalValue("TipoPromocionComision", _tipoPromocionComision); _tipoPromocionComision = value; OnPropertyChanged("TipoPromocionComision"); } } }
+        private bool _habilitada;
+        [DataMember] public bool Habilitada { get { return _habilitada; } set { if (_habilitada != value) { ChangeTracker.RecordOriginalValue("Habilitada", _habilitada); _habilitada = value; OnPropertyChanged("Habilitada"); } } }
+        private bool _isVigente;
+        [DataMember] public bool IsVigente { get { return _isVigente; } set { if (_isVigente != value) { ChangeTracker.RecordOriginalValue("IsVigente", _isVigente); _isVigente = value; OnPropertyChanged("IsVigente"); } } }
+        private string _nombre;
+        [DataMember] public string Nombre { get { return _nombre; } set { if (_nombre != value) { ChangeTracker.RecordOriginalValue("Nombre", _nombre); _nombre = value; OnPropertyChanged("Nombre"); } } }
+        private string _textoAccion;
+        [DataMember] public string TextoAccion { get { return _textoAccion; } set { if (_textoAccion != value) { ChangeTracker.RecordOriginalValue("TextoAccion", _textoAccion); _textoAccion = value; OnPropertyChanged("TextoAccion"); } } }
+        private string _textoCADA;
+        [DataMember] public string TextoCADA { get { return _textoCADA; } set { if (_textoCADA != value) { ChangeTracker.RecordOriginalValue("TextoCADA", _textoCADA); _textoCADA = value; OnPropertyChanged("TextoCADA"); } } }
+        private int _tTipoPromocionComision;
+        [DataMember] public int tTipoPromocionComision { get { return _tTipoPromocionComision; } set { if (_tTipoPromocionComision != value) { ChangeTracker.RecordOriginalValue("tTipoPromocionComision", _tTipoPromocionComision); _tTipoPromocionComision = value; OnPropertyChanged("tTipoPromocionComision"); } } }
+        private int _tTipoComision;
+        [DataMember] public int tTipoComision { get { return _tTipoComision; } set { if (_tTipoComision != value) { ChangeTracker.RecordOriginalValue("tTipoComision", _tTipoComision); _tTipoComision = value; OnPropertyChanged("tTipoComision"); } } }
+        private string _mensajePantalla;
+        [DataMember] public string MensajePantalla { get { return _mensajePantalla; } set { if (_mensajePantalla != value) { ChangeTracker.RecordOriginalValue("MensajePantalla", _mensajePantalla); _mensajePantalla = value; OnPropertyChanged("MensajePantalla"); } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;
@@ -40,6 +54,8 @@ namespace MileLio.Entities
         [DataMember] public long? UsrModificacion { get { return _usrModificacion; } set { if (_usrModificacion != value) { ChangeTracker.RecordOriginalValue("UsrModificacion", _usrModificacion); _usrModificacion = value; OnPropertyChanged("UsrModificacion"); } } }
         private DateTime? _fechaModificacion;
         [DataMember] public DateTime? FechaModificacion { get { return _fechaModificacion; } set { if (_fechaModificacion != value) { ChangeTracker.RecordOriginalValue("FechaModificacion", _fechaModificacion); _fechaModificacion = value; OnPropertyChanged("FechaModificacion"); } } }
+        private long? _iDPromocionesEnGrupo;
+        [DataMember] public long? IDPromocionesEnGrupo { get { return _iDPromocionesEnGrupo; } set { if (_iDPromocionesEnGrupo != value) { ChangeTracker.RecordOriginalValue("IDPromocionesEnGrupo", _iDPromocionesEnGrupo); if (!IsDeserializing && PromocionesEnGrupo != null && PromocionesEnGrupo.IDPromocion != value) PromocionesEnGrupo = null; _iDPromocionesEnGrupo = value; OnPropertyChanged("IDPromocionesEnGrupo"); } } }
         private Empresa _empresa;
         [DataMember] public Empresa Empresa { get { return _empresa; } set { if (!ReferenceEquals(_empresa, value)) { var previousValue = _empresa; _empresa = value; if (!ChangeTracker.ManualPropertySet) { FixupEmpresa(previousValue); OnNavigationPropertyChanged("Empresa"); } } } }
         private TrackableCollection<PromocionAplicada> _promocionesAplicadas;
@@ -48,6 +64,10 @@ namespace MileLio.Entities
             get { if (_promocionesAplicadas == null) { _promocionesAplicadas = new TrackableCollection<PromocionAplicada>(); _promocionesAplicadas.CollectionChanged += FixupPromocionesAplicadas; } return _promocionesAplicadas; }
             set { if (!ReferenceEquals(_promocionesAplicadas, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_promocionesAplicadas != null) _promocionesAplicadas.CollectionChanged -= FixupPromocionesAplicadas; _promocionesAplicadas = value; if (_promocionesAplicadas != null) _promocionesAplicadas.CollectionChanged += FixupPromocionesAplicadas; OnNavigationPropertyChanged("PromocionesAplicadas"); } }
         }
+        private Promocion _promocionesEnGrupo;
+        [DataMember] public Promocion PromocionesEnGrupo { get { return _promocionesEnGrupo; } set { if (!ReferenceEquals(_promocionesEnGrupo, value)) { var previousValue = _promocionesEnGrupo; _promocionesEnGrupo = value; if (!ChangeTracker.ManualPropertySet) { FixupPromocionesEnGrupo(previousValue); OnNavigationPropertyChanged("PromocionesEnGrupo"); } } } }
+        public TipoPromocionComision TipoPromocionComision { get { return (TipoPromocionComision)tTipoPromocionComision; } set { tTipoPromocionComision = (int)value; } }
+        public TipoReglaComision TipoComision { get { return (TipoReglaComision)tTipoComision; } set { tTipoComision = (int)value; } }
 
         #region ChangeTracking
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
@@ -70,7 +90,7 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() { Empresa = null; PromocionesAplicadas.Clear(); }
+        protected virtual void ClearNavigationProperties() { Empresa = null; PromocionesAplicadas.Clear(); PromocionesEnGrupo = null; }
         private void FixupEmpresa(Empresa previousValue)
         {
             if (IsDeserializing) return;
@@ -87,6 +107,18 @@ namespace MileLio.Entities
             if (IsDeserializing) return;
             if (e.NewItems != null) foreach (PromocionAplicada item in e.NewItems) { item.Promocion = this; if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("PromocionesAplicadas", item); } }
             if (e.OldItems != null) foreach (PromocionAplicada item in e.OldItems) { if (ReferenceEquals(item.Promocion, this)) item.Promocion = null; if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("PromocionesAplicadas", item); }
+        }
+        private void FixupPromocionesEnGrupo(Promocion previousValue)
+        {
+            if (IsDeserializing) return;
+            if (PromocionesEnGrupo != null) { IDPromocionesEnGrupo = PromocionesEnGrupo.IDPromocion; }
+            else if (!ChangeTracker.ManualPropertySet) IDPromocionesEnGrupo = null;
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("PromocionesEnGrupo") && ReferenceEquals(ChangeTracker.OriginalValues["PromocionesEnGrupo"], PromocionesEnGrupo)) ChangeTracker.OriginalValues.Remove("PromocionesEnGrupo");
+                else ChangeTracker.RecordOriginalValue("PromocionesEnGrupo", previousValue);
+                if (PromocionesEnGrupo != null && !PromocionesEnGrupo.ChangeTracker.ChangeTrackingEnabled) PromocionesEnGrupo.StartTracking();
+            }
         }
         #endregion
 

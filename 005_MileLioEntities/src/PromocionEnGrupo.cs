@@ -16,6 +16,7 @@ namespace MileLio.Entities
     [KnownType(typeof(PromocionFinanciera))]
     [KnownType(typeof(PromocionesGrupo))]
     [KnownType(typeof(TipoEmpleado))]
+    [KnownType(typeof(Orden))]
     public partial class PromocionEnGrupo : ISTEntity, IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity
     {
         // ID is the key read through ISTEntity; the Static* members are read by reflection on the root class.
@@ -39,6 +40,8 @@ namespace MileLio.Entities
         [DataMember] public string PtajeComision { get { return _ptajeComision; } set { if (_ptajeComision != value) { ChangeTracker.RecordOriginalValue("PtajeComision", _ptajeComision); _ptajeComision = value; OnPropertyChanged("PtajeComision"); } } }
         private double _ptajePagaTercero;
         [DataMember] public double PtajePagaTercero { get { return _ptajePagaTercero; } set { if (_ptajePagaTercero != value) { ChangeTracker.RecordOriginalValue("PtajePagaTercero", _ptajePagaTercero); _ptajePagaTercero = value; OnPropertyChanged("PtajePagaTercero"); } } }
+        private string _promocionesDeshabilita;
+        [DataMember] public string PromocionesDeshabilita { get { return _promocionesDeshabilita; } set { if (_promocionesDeshabilita != value) { ChangeTracker.RecordOriginalValue("PromocionesDeshabilita", _promocionesDeshabilita); _promocionesDeshabilita = value; OnPropertyChanged("PromocionesDeshabilita"); } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;
@@ -47,6 +50,8 @@ namespace MileLio.Entities
         [DataMember] public long? UsrModificacion { get { return _usrModificacion; } set { if (_usrModificacion != value) { ChangeTracker.RecordOriginalValue("UsrModificacion", _usrModificacion); _usrModificacion = value; OnPropertyChanged("UsrModificacion"); } } }
         private DateTime? _fechaModificacion;
         [DataMember] public DateTime? FechaModificacion { get { return _fechaModificacion; } set { if (_fechaModificacion != value) { ChangeTracker.RecordOriginalValue("FechaModificacion", _fechaModificacion); _fechaModificacion = value; OnPropertyChanged("FechaModificacion"); } } }
+        private long? _iDOrden;
+        [DataMember] public long? IDOrden { get { return _iDOrden; } set { if (_iDOrden != value) { ChangeTracker.RecordOriginalValue("IDOrden", _iDOrden); if (!IsDeserializing && Orden != null && Orden.IDOrden != value) Orden = null; _iDOrden = value; OnPropertyChanged("IDOrden"); } } }
         private TrackableCollection<PlanPagos> _planesPagosDeshabilita;
         [DataMember] public TrackableCollection<PlanPagos> PlanesPagosDeshabilita
         {
@@ -65,6 +70,8 @@ namespace MileLio.Entities
         [DataMember] public PromocionesGrupo PromocionesGrupo { get { return _promocionesGrupo; } set { if (!ReferenceEquals(_promocionesGrupo, value)) { var previousValue = _promocionesGrupo; _promocionesGrupo = value; if (!ChangeTracker.ManualPropertySet) { FixupPromocionesGrupo(previousValue); OnNavigationPropertyChanged("PromocionesGrupo"); } } } }
         private TipoEmpleado _tipoEmpleado;
         [DataMember] public TipoEmpleado TipoEmpleado { get { return _tipoEmpleado; } set { if (!ReferenceEquals(_tipoEmpleado, value)) { var previousValue = _tipoEmpleado; _tipoEmpleado = value; if (!ChangeTracker.ManualPropertySet) { FixupTipoEmpleado(previousValue); OnNavigationPropertyChanged("TipoEmpleado"); } } } }
+        private Orden _orden;
+        [DataMember] public Orden Orden { get { return _orden; } set { if (!ReferenceEquals(_orden, value)) { var previousValue = _orden; _orden = value; if (!ChangeTracker.ManualPropertySet) { FixupOrden(previousValue); OnNavigationPropertyChanged("Orden"); } } } }
 
         #region ChangeTracking
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
@@ -87,7 +94,7 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() { PlanesPagosDeshabilita.Clear(); Promocion = null; PromocionesFinancieraDeshabilita.Clear(); PromocionesGrupo = null; TipoEmpleado = null; }
+        protected virtual void ClearNavigationProperties() { PlanesPagosDeshabilita.Clear(); Promocion = null; PromocionesFinancieraDeshabilita.Clear(); PromocionesGrupo = null; TipoEmpleado = null; Orden = null; }
         private void FixupPlanesPagosDeshabilita(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (IsDeserializing) return;
@@ -134,6 +141,18 @@ namespace MileLio.Entities
                 if (ChangeTracker.OriginalValues.ContainsKey("TipoEmpleado") && ReferenceEquals(ChangeTracker.OriginalValues["TipoEmpleado"], TipoEmpleado)) ChangeTracker.OriginalValues.Remove("TipoEmpleado");
                 else ChangeTracker.RecordOriginalValue("TipoEmpleado", previousValue);
                 if (TipoEmpleado != null && !TipoEmpleado.ChangeTracker.ChangeTrackingEnabled) TipoEmpleado.StartTracking();
+            }
+        }
+        private void FixupOrden(Orden previousValue)
+        {
+            if (IsDeserializing) return;
+            if (Orden != null) { IDOrden = Orden.IDOrden; }
+            else if (!ChangeTracker.ManualPropertySet) IDOrden = null;
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("Orden") && ReferenceEquals(ChangeTracker.OriginalValues["Orden"], Orden)) ChangeTracker.OriginalValues.Remove("Orden");
+                else ChangeTracker.RecordOriginalValue("Orden", previousValue);
+                if (Orden != null && !Orden.ChangeTracker.ChangeTrackingEnabled) Orden.StartTracking();
             }
         }
         #endregion

@@ -30,8 +30,6 @@ namespace MileLio.Entities
         [DataMember] public bool? CreadoEnDestino { get { return _creadoEnDestino; } set { if (_creadoEnDestino != value) { ChangeTracker.RecordOriginalValue("CreadoEnDestino", _creadoEnDestino); _creadoEnDestino = value; OnPropertyChanged("CreadoEnDestino"); } } }
         private string _descripcion;
         [DataMember] public string Descripcion { get { return _descripcion; } set { if (_descripcion != value) { ChangeTracker.RecordOriginalValue("Descripcion", _descripcion); _descripcion = value; OnPropertyChanged("Descripcion"); } } }
-        private bool _estadoRemito;
-        [DataMember] public bool EstadoRemito { get { return _estadoRemito; } set { if (_estadoRemito != value) { ChangeTracker.RecordOriginalValue("EstadoRemito", _estadoRemito); _estadoRemito = value; OnPropertyChanged("EstadoRemito"); } } }
         private DateTime? _fechaConfirmado;
         [DataMember] public DateTime? FechaConfirmado { get { return _fechaConfirmado; } set { if (_fechaConfirmado != value) { ChangeTracker.RecordOriginalValue("FechaConfirmado", _fechaConfirmado); _fechaConfirmado = value; OnPropertyChanged("FechaConfirmado"); } } }
         private DateTime? _fechaEntregado;
@@ -74,6 +72,10 @@ namespace MileLio.Entities
         [DataMember] public decimal TotalIvaInc { get { return _totalIvaInc; } set { if (_totalIvaInc != value) { ChangeTracker.RecordOriginalValue("TotalIvaInc", _totalIvaInc); _totalIvaInc = value; OnPropertyChanged("TotalIvaInc"); } } }
         private int _tEstado;
         [DataMember] public int tEstado { get { return _tEstado; } set { if (_tEstado != value) { ChangeTracker.RecordOriginalValue("tEstado", _tEstado); _tEstado = value; OnPropertyChanged("tEstado"); } } }
+        private string _direccionDestino;
+        [DataMember] public string DireccionDestino { get { return _direccionDestino; } set { if (_direccionDestino != value) { ChangeTracker.RecordOriginalValue("DireccionDestino", _direccionDestino); _direccionDestino = value; OnPropertyChanged("DireccionDestino"); } } }
+        private int _tEstadoRemito;
+        [DataMember] public int tEstadoRemito { get { return _tEstadoRemito; } set { if (_tEstadoRemito != value) { ChangeTracker.RecordOriginalValue("tEstadoRemito", _tEstadoRemito); _tEstadoRemito = value; OnPropertyChanged("tEstadoRemito"); } } }
         private long? _iDClienteMayorista;
         [DataMember] public long? IDClienteMayorista { get { return _iDClienteMayorista; } set { if (_iDClienteMayorista != value) { ChangeTracker.RecordOriginalValue("IDClienteMayorista", _iDClienteMayorista); if (!IsDeserializing && ClienteMayorista != null && ClienteMayorista.IDCliente != value) ClienteMayorista = null; _iDClienteMayorista = value; OnPropertyChanged("IDClienteMayorista"); } } }
         private long? _iDClienteRetail;
@@ -114,6 +116,7 @@ namespace MileLio.Entities
             get { if (_reservasMercaderia == null) { _reservasMercaderia = new TrackableCollection<ReservaMercaderia>(); _reservasMercaderia.CollectionChanged += FixupReservasMercaderia; } return _reservasMercaderia; }
             set { if (!ReferenceEquals(_reservasMercaderia, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_reservasMercaderia != null) _reservasMercaderia.CollectionChanged -= FixupReservasMercaderia; _reservasMercaderia = value; if (_reservasMercaderia != null) _reservasMercaderia.CollectionChanged += FixupReservasMercaderia; OnNavigationPropertyChanged("ReservasMercaderia"); } }
         }
+        public EstadoRemito EstadoRemito { get { return (EstadoRemito)tEstadoRemito; } set { tEstadoRemito = (int)value; } }
 
         #region ChangeTracking
         protected override void ClearNavigationProperties() { base.ClearNavigationProperties(); Cartons.Clear(); Cliente = null; ClienteMayorista = null; ClienteRetail = null; DepositoDestino = null; DepositoOrigen = null; Factura = null; IDOrdenWeb = null; OrdenAnulacion = null; Pedido = null; Proveedor = null; ReservasMercaderia.Clear(); }

@@ -11,6 +11,7 @@ using MileLio.Commons.Exceptions.Validation;
 namespace MileLio.Entities
 {
     [DataContract(IsReference = true)]
+    [KnownType(typeof(Usuario))]
     public partial class ReporteLayout : ISTEntity, IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity
     {
         // ID is the key read through ISTEntity; the Static* members are read by reflection on the root class.
@@ -23,13 +24,17 @@ namespace MileLio.Entities
         private long _iDReporteLayout;
         [DataMember] public long IDReporteLayout { get { return _iDReporteLayout; } set { if (_iDReporteLayout != value) { if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added) throw new InvalidOperationException("The property 'IDReporteLayout' is part of the object's key and cannot be changed. Changes to key properties can only be made when the object is not being tracked or is in the Added state."); _iDReporteLayout = value; OnPropertyChanged("IDReporteLayout"); } } }
         private long _iDUsuario;
-        [DataMember] public long IDUsuario { get { return _iDUsuario; } set { if (_iDUsuario != value) { ChangeTracker.RecordOriginalValue("IDUsuario", _iDUsuario); _iDUsuario = value; OnPropertyChanged("IDUsuario"); } } }
+        [DataMember] public long IDUsuario { get { return _iDUsuario; } set { if (_iDUsuario != value) { ChangeTracker.RecordOriginalValue("IDUsuario", _iDUsuario); if (!IsDeserializing && Usuario != null && Usuario.IDUsuario != value) Usuario = null; _iDUsuario = value; OnPropertyChanged("IDUsuario"); } } }
         private string _layout;
         [DataMember] public string Layout { get { return _layout; } set { if (_layout != value) { ChangeTracker.RecordOriginalValue("Layout", _layout); _layout = value; OnPropertyChanged("Layout"); } } }
         private string _nombre;
         [DataMember] public string Nombre { get { return _nombre; } set { if (_nombre != value) { ChangeTracker.RecordOriginalValue("Nombre", _nombre); _nombre = value; OnPropertyChanged("Nombre"); } } }
         private string _tipoReporte;
         [DataMember] public string TipoReporte { get { return _tipoReporte; } set { if (_tipoReporte != value) { ChangeTracker.RecordOriginalValue("TipoReporte", _tipoReporte); _tipoReporte = value; OnPropertyChanged("TipoReporte"); } } }
+        private string _elemVerifAut;
+        [DataMember] public string ElemVerifAut { get { return _elemVerifAut; } set { if (_elemVerifAut != value) { ChangeTracker.RecordOriginalValue("ElemVerifAut", _elemVerifAut); _elemVerifAut = value; OnPropertyChanged("ElemVerifAut"); } } }
+        private string _soloPublico;
+        [DataMember] public string SoloPublico { get { return _soloPublico; } set { if (_soloPublico != value) { ChangeTracker.RecordOriginalValue("SoloPublico", _soloPublico); _soloPublico = value; OnPropertyChanged("SoloPublico"); } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;
@@ -38,6 +43,8 @@ namespace MileLio.Entities
         [DataMember] public long? UsrModificacion { get { return _usrModificacion; } set { if (_usrModificacion != value) { ChangeTracker.RecordOriginalValue("UsrModificacion", _usrModificacion); _usrModificacion = value; OnPropertyChanged("UsrModificacion"); } } }
         private DateTime? _fechaModificacion;
         [DataMember] public DateTime? FechaModificacion { get { return _fechaModificacion; } set { if (_fechaModificacion != value) { ChangeTracker.RecordOriginalValue("FechaModificacion", _fechaModificacion); _fechaModificacion = value; OnPropertyChanged("FechaModificacion"); } } }
+        private Usuario _usuario;
+        [DataMember] public Usuario Usuario { get { return _usuario; } set { if (!ReferenceEquals(_usuario, value)) { var previousValue = _usuario; _usuario = value; if (!ChangeTracker.ManualPropertySet) { FixupUsuario(previousValue); OnNavigationPropertyChanged("Usuario"); } } } }
 
         #region ChangeTracking
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
@@ -60,7 +67,18 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() {  }
+        protected virtual void ClearNavigationProperties() { Usuario = null; }
+        private void FixupUsuario(Usuario previousValue)
+        {
+            if (IsDeserializing) return;
+            if (Usuario != null) { IDUsuario = Usuario.IDUsuario; }
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("Usuario") && ReferenceEquals(ChangeTracker.OriginalValues["Usuario"], Usuario)) ChangeTracker.OriginalValues.Remove("Usuario");
+                else ChangeTracker.RecordOriginalValue("Usuario", previousValue);
+                if (Usuario != null && !Usuario.ChangeTracker.ChangeTrackingEnabled) Usuario.StartTracking();
+            }
+        }
         #endregion
 
         public void Validate() { }

@@ -27,6 +27,10 @@ namespace MileLio.Entities
         [DataMember] public decimal Cantidad { get { return _cantidad; } set { if (_cantidad != value) { ChangeTracker.RecordOriginalValue("Cantidad", _cantidad); _cantidad = value; OnPropertyChanged("Cantidad"); } } }
         private long _iDComponente;
         [DataMember] public long IDComponente { get { return _iDComponente; } set { if (_iDComponente != value) { ChangeTracker.RecordOriginalValue("IDComponente", _iDComponente); if (!IsDeserializing && Componente != null && Componente.IDSKUEmpresa != value) Componente = null; _iDComponente = value; OnPropertyChanged("IDComponente"); } } }
+        private long _iDCompuesto;
+        [DataMember] public long IDCompuesto { get { return _iDCompuesto; } set { if (_iDCompuesto != value) { ChangeTracker.RecordOriginalValue("IDCompuesto", _iDCompuesto); _iDCompuesto = value; OnPropertyChanged("IDCompuesto"); } } }
+        private long _iDSKUEmpresaComponente;
+        [DataMember] public long IDSKUEmpresaComponente { get { return _iDSKUEmpresaComponente; } set { if (_iDSKUEmpresaComponente != value) { ChangeTracker.RecordOriginalValue("IDSKUEmpresaComponente", _iDSKUEmpresaComponente); _iDSKUEmpresaComponente = value; OnPropertyChanged("IDSKUEmpresaComponente"); } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;

@@ -37,6 +37,9 @@ namespace MileLio.Entities
     [KnownType(typeof(SurtidoLinea))]
     [KnownType(typeof(Unidad))]
     [KnownType(typeof(UnidadFisica))]
+    [KnownType(typeof(Inventario))]
+    [KnownType(typeof(Remito))]
+    [KnownType(typeof(Sucursal))]
     public partial class SKUEmpresa : ISTEntity, IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity
     {
         // ID is the key read through ISTEntity; the Static* members are read by reflection on the root class.
@@ -56,8 +59,6 @@ namespace MileLio.Entities
         [DataMember] public string CodigosBarras { get { return _codigosBarras; } set { if (_codigosBarras != value) { ChangeTracker.RecordOriginalValue("CodigosBarras", _codigosBarras); _codigosBarras = value; OnPropertyChanged("CodigosBarras"); } } }
         private bool _esSaldo;
         [DataMember] public bool EsSaldo { get { return _esSaldo; } set { if (_esSaldo != value) { ChangeTracker.RecordOriginalValue("EsSaldo", _esSaldo); _esSaldo = value; OnPropertyChanged("EsSaldo"); } } }
-        private bool _estadoSKU;
-        [DataMember] public bool EstadoSKU { get { return _estadoSKU; } set { if (_estadoSKU != value) { ChangeTracker.RecordOriginalValue("EstadoSKU", _estadoSKU); _estadoSKU = value; OnPropertyChanged("EstadoSKU"); } } }
         private long _iDCalidad;
         [DataMember] public long IDCalidad { get { return _iDCalidad; } set { if (_iDCalidad != value) { ChangeTracker.RecordOriginalValue("IDCalidad", _iDCalidad); if (!IsDeserializing && Calidad != null && Calidad.IDCalidad != value) Calidad = null; _iDCalidad = value; OnPropertyChanged("IDCalidad"); } } }
         private long _iDEmpresa;
@@ -74,6 +75,10 @@ namespace MileLio.Entities
         [DataMember] public long IDUnidadVentas { get { return _iDUnidadVentas; } set { if (_iDUnidadVentas != value) { ChangeTracker.RecordOriginalValue("IDUnidadVentas", _iDUnidadVentas); if (!IsDeserializing && UnidadVentas != null && UnidadVentas.IDUnidad != value) UnidadVentas = null; _iDUnidadVentas = value; OnPropertyChanged("IDUnidadVentas"); } } }
         private string _unidadStock;
         [DataMember] public string UnidadStock { get { return _unidadStock; } set { if (_unidadStock != value) { ChangeTracker.RecordOriginalValue("UnidadStock", _unidadStock); _unidadStock = value; OnPropertyChanged("UnidadStock"); } } }
+        private string _entregasParciales;
+        [DataMember] public string EntregasParciales { get { return _entregasParciales; } set { if (_entregasParciales != value) { ChangeTracker.RecordOriginalValue("EntregasParciales", _entregasParciales); _entregasParciales = value; OnPropertyChanged("EntregasParciales"); } } }
+        private int _tEstadoSKU;
+        [DataMember] public int tEstadoSKU { get { return _tEstadoSKU; } set { if (_tEstadoSKU != value) { ChangeTracker.RecordOriginalValue("tEstadoSKU", _tEstadoSKU); _tEstadoSKU = value; OnPropertyChanged("tEstadoSKU"); } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;
@@ -84,6 +89,8 @@ namespace MileLio.Entities
         [DataMember] public DateTime? FechaModificacion { get { return _fechaModificacion; } set { if (_fechaModificacion != value) { ChangeTracker.RecordOriginalValue("FechaModificacion", _fechaModificacion); _fechaModificacion = value; OnPropertyChanged("FechaModificacion"); } } }
         private long _iDCosto;
         [DataMember] public long IDCosto { get { return _iDCosto; } set { if (_iDCosto != value) { ChangeTracker.RecordOriginalValue("IDCosto", _iDCosto); if (!IsDeserializing && Costo != null && Costo.IDCosto != value) Costo = null; _iDCosto = value; OnPropertyChanged("IDCosto"); } } }
+        private long? _iDRemitosLineas;
+        [DataMember] public long? IDRemitosLineas { get { return _iDRemitosLineas; } set { if (_iDRemitosLineas != value) { ChangeTracker.RecordOriginalValue("IDRemitosLineas", _iDRemitosLineas); if (!IsDeserializing && RemitosLineas != null && RemitosLineas.IDDocumento != value) RemitosLineas = null; _iDRemitosLineas = value; OnPropertyChanged("IDRemitosLineas"); } } }
         private TrackableCollection<AsuntoCliente> _asuntosCliente;
         [DataMember] public TrackableCollection<AsuntoCliente> AsuntosCliente
         {
@@ -212,7 +219,22 @@ namespace MileLio.Entities
             get { if (_unidadesFisicas == null) { _unidadesFisicas = new TrackableCollection<UnidadFisica>(); _unidadesFisicas.CollectionChanged += FixupUnidadesFisicas; } return _unidadesFisicas; }
             set { if (!ReferenceEquals(_unidadesFisicas, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_unidadesFisicas != null) _unidadesFisicas.CollectionChanged -= FixupUnidadesFisicas; _unidadesFisicas = value; if (_unidadesFisicas != null) _unidadesFisicas.CollectionChanged += FixupUnidadesFisicas; OnNavigationPropertyChanged("UnidadesFisicas"); } }
         }
+        private TrackableCollection<Inventario> _inventarios;
+        [DataMember] public TrackableCollection<Inventario> Inventarios
+        {
+            get { if (_inventarios == null) { _inventarios = new TrackableCollection<Inventario>(); _inventarios.CollectionChanged += FixupInventarios; } return _inventarios; }
+            set { if (!ReferenceEquals(_inventarios, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_inventarios != null) _inventarios.CollectionChanged -= FixupInventarios; _inventarios = value; if (_inventarios != null) _inventarios.CollectionChanged += FixupInventarios; OnNavigationPropertyChanged("Inventarios"); } }
+        }
+        private Remito _remitosLineas;
+        [DataMember] public Remito RemitosLineas { get { return _remitosLineas; } set { if (!ReferenceEquals(_remitosLineas, value)) { var previousValue = _remitosLineas; _remitosLineas = value; if (!ChangeTracker.ManualPropertySet) { FixupRemitosLineas(previousValue); OnNavigationPropertyChanged("RemitosLineas"); } } } }
+        private TrackableCollection<Sucursal> _sucursales;
+        [DataMember] public TrackableCollection<Sucursal> Sucursales
+        {
+            get { if (_sucursales == null) { _sucursales = new TrackableCollection<Sucursal>(); _sucursales.CollectionChanged += FixupSucursales; } return _sucursales; }
+            set { if (!ReferenceEquals(_sucursales, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_sucursales != null) _sucursales.CollectionChanged -= FixupSucursales; _sucursales = value; if (_sucursales != null) _sucursales.CollectionChanged += FixupSucursales; OnNavigationPropertyChanged("Sucursales"); } }
+        }
         internal void HandleCascadeDelete(object sender, ObjectStateChangingEventArgs e) { if (e.NewState == ObjectState.Deleted) this.MarkAsDeleted(); }
+        public EstadoSKU EstadoSKU { get { return (EstadoSKU)tEstadoSKU; } set { tEstadoSKU = (int)value; } }
 
         #region ChangeTracking
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
@@ -235,7 +257,7 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() { AsuntosCliente.Clear(); Calidad = null; CartonsSKUs.Clear(); Componentes.Clear(); Costo = null; Empresa = null; FacturasLineas.Clear(); Fallas.Clear(); InsumosOrden.Clear(); Liquidaciones.Clear(); Lote = null; MovimientosStock.Clear(); Pedidos.Clear(); PreciosCompetencia.Clear(); PreciosProveedores.Clear(); PrestamosMercaderia.Clear(); ProductoEmpresa = null; Propiedades.Clear(); ReservasMercaderia.Clear(); ResumenesStockActual.Clear(); SKU = null; SKUsOrden.Clear(); StockCierres.Clear(); SurtidosLineas.Clear(); UnidadVentas = null; UnidadesFisicas.Clear(); }
+        protected virtual void ClearNavigationProperties() { AsuntosCliente.Clear(); Calidad = null; CartonsSKUs.Clear(); Componentes.Clear(); Costo = null; Empresa = null; FacturasLineas.Clear(); Fallas.Clear(); InsumosOrden.Clear(); Liquidaciones.Clear(); Lote = null; MovimientosStock.Clear(); Pedidos.Clear(); PreciosCompetencia.Clear(); PreciosProveedores.Clear(); PrestamosMercaderia.Clear(); ProductoEmpresa = null; Propiedades.Clear(); ReservasMercaderia.Clear(); ResumenesStockActual.Clear(); SKU = null; SKUsOrden.Clear(); StockCierres.Clear(); SurtidosLineas.Clear(); UnidadVentas = null; UnidadesFisicas.Clear(); Inventarios.Clear(); RemitosLineas = null; Sucursales.Clear(); }
         private void FixupAsuntosCliente(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (IsDeserializing) return;
@@ -429,6 +451,30 @@ namespace MileLio.Entities
             if (IsDeserializing) return;
             if (e.NewItems != null) foreach (UnidadFisica item in e.NewItems) { item.SKUEmpresa = this; if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("UnidadesFisicas", item); } }
             if (e.OldItems != null) foreach (UnidadFisica item in e.OldItems) { if (ReferenceEquals(item.SKUEmpresa, this)) item.SKUEmpresa = null; if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("UnidadesFisicas", item); }
+        }
+        private void FixupInventarios(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (IsDeserializing) return;
+            if (e.NewItems != null) foreach (Inventario item in e.NewItems) { if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("Inventarios", item); } }
+            if (e.OldItems != null) foreach (Inventario item in e.OldItems) { if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("Inventarios", item); }
+        }
+        private void FixupRemitosLineas(Remito previousValue)
+        {
+            if (IsDeserializing) return;
+            if (RemitosLineas != null) { IDRemitosLineas = RemitosLineas.IDDocumento; }
+            else if (!ChangeTracker.ManualPropertySet) IDRemitosLineas = null;
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("RemitosLineas") && ReferenceEquals(ChangeTracker.OriginalValues["RemitosLineas"], RemitosLineas)) ChangeTracker.OriginalValues.Remove("RemitosLineas");
+                else ChangeTracker.RecordOriginalValue("RemitosLineas", previousValue);
+                if (RemitosLineas != null && !RemitosLineas.ChangeTracker.ChangeTrackingEnabled) RemitosLineas.StartTracking();
+            }
+        }
+        private void FixupSucursales(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (IsDeserializing) return;
+            if (e.NewItems != null) foreach (Sucursal item in e.NewItems) { if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("Sucursales", item); } }
+            if (e.OldItems != null) foreach (Sucursal item in e.OldItems) { if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("Sucursales", item); }
         }
         #endregion
 

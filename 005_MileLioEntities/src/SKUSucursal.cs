@@ -26,6 +26,12 @@ namespace MileLio.Entities
         [DataMember] public long IDSKUEmpresa { get { return _iDSKUEmpresa; } set { if (_iDSKUEmpresa != value) { ChangeTracker.RecordOriginalValue("IDSKUEmpresa", _iDSKUEmpresa); _iDSKUEmpresa = value; OnPropertyChanged("IDSKUEmpresa"); } } }
         private long _iDSucursal;
         [DataMember] public long IDSucursal { get { return _iDSucursal; } set { if (_iDSucursal != value) { ChangeTracker.RecordOriginalValue("IDSucursal", _iDSucursal); _iDSucursal = value; OnPropertyChanged("IDSucursal"); } } }
+        private double _puntoPedido;
+        [DataMember] public double PuntoPedido { get { return _puntoPedido; } set { if (_puntoPedido != value) { ChangeTracker.RecordOriginalValue("PuntoPedido", _puntoPedido); _puntoPedido = value; OnPropertyChanged("PuntoPedido"); } } }
+        private double _stockMaximo;
+        [DataMember] public double StockMaximo { get { return _stockMaximo; } set { if (_stockMaximo != value) { ChangeTracker.RecordOriginalValue("StockMaximo", _stockMaximo); _stockMaximo = value; OnPropertyChanged("StockMaximo"); } } }
+        private double _stockMinimo;
+        [DataMember] public double StockMinimo { get { return _stockMinimo; } set { if (_stockMinimo != value) { ChangeTracker.RecordOriginalValue("StockMinimo", _stockMinimo); _stockMinimo = value; OnPropertyChanged("StockMinimo"); } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;

@@ -63,8 +63,8 @@ namespace MileLio.Entities
         [DataMember] public string Cont_Nro_CC { get { return _cont_Nro_CC; } set { if (_cont_Nro_CC != value) { ChangeTracker.RecordOriginalValue("Cont_Nro_CC", _cont_Nro_CC); _cont_Nro_CC = value; OnPropertyChanged("Cont_Nro_CC"); } } }
         private bool _esConsignacion;
         [DataMember] public bool EsConsignacion { get { return _esConsignacion; } set { if (_esConsignacion != value) { ChangeTracker.RecordOriginalValue("EsConsignacion", _esConsignacion); _esConsignacion = value; OnPropertyChanged("EsConsignacion"); } } }
-        private int _iDDepositoTransferencias;
-        [DataMember] public int IDDepositoTransferencias { get { return _iDDepositoTransferencias; } set { if (_iDDepositoTransferencias != value) { ChangeTracker.RecordOriginalValue("IDDepositoTransferencias", _iDDepositoTransferencias); if (!IsDeserializing && DepositoTransferencias != null && DepositoTransferencias.IDDeposito != value) DepositoTransferencias = null; _iDDepositoTransferencias = value; OnPropertyChanged("IDDepositoTransferencias"); } } }
+        private long? _iDDepositoTransferencias;
+        [DataMember] public long? IDDepositoTransferencias { get { return _iDDepositoTransferencias; } set { if (_iDDepositoTransferencias != value) { ChangeTracker.RecordOriginalValue("IDDepositoTransferencias", _iDDepositoTransferencias); if (!IsDeserializing && DepositoTransferencias != null && DepositoTransferencias.IDDeposito != value) DepositoTransferencias = null; _iDDepositoTransferencias = value; OnPropertyChanged("IDDepositoTransferencias"); } } }
         private long? _iDDepositoVentas;
         [DataMember] public long? IDDepositoVentas { get { return _iDDepositoVentas; } set { if (_iDDepositoVentas != value) { ChangeTracker.RecordOriginalValue("IDDepositoVentas", _iDDepositoVentas); if (!IsDeserializing && DepositoVentas != null && DepositoVentas.IDDeposito != value) DepositoVentas = null; _iDDepositoVentas = value; OnPropertyChanged("IDDepositoVentas"); } } }
         private long _iDDireccion;
@@ -85,6 +85,18 @@ namespace MileLio.Entities
         [DataMember] public string Telefono1 { get { return _telefono1; } set { if (_telefono1 != value) { ChangeTracker.RecordOriginalValue("Telefono1", _telefono1); _telefono1 = value; OnPropertyChanged("Telefono1"); } } }
         private string _tiposMediosPagoHabilitados;
         [DataMember] public string TiposMediosPagoHabilitados { get { return _tiposMediosPagoHabilitados; } set { if (_tiposMediosPagoHabilitados != value) { ChangeTracker.RecordOriginalValue("TiposMediosPagoHabilitados", _tiposMediosPagoHabilitados); _tiposMediosPagoHabilitados = value; OnPropertyChanged("TiposMediosPagoHabilitados"); } } }
+        private string _autorizaVales2;
+        [DataMember] public string AutorizaVales2 { get { return _autorizaVales2; } set { if (_autorizaVales2 != value) { ChangeTracker.RecordOriginalValue("AutorizaVales2", _autorizaVales2); _autorizaVales2 = value; OnPropertyChanged("AutorizaVales2"); } } }
+        private string _gruposSucursales;
+        [DataMember] public string GruposSucursales { get { return _gruposSucursales; } set { if (_gruposSucursales != value) { ChangeTracker.RecordOriginalValue("GruposSucursales", _gruposSucursales); _gruposSucursales = value; OnPropertyChanged("GruposSucursales"); } } }
+        private string _telefono2;
+        [DataMember] public string Telefono2 { get { return _telefono2; } set { if (_telefono2 != value) { ChangeTracker.RecordOriginalValue("Telefono2", _telefono2); _telefono2 = value; OnPropertyChanged("Telefono2"); } } }
+        private string _ubicacionLatitud;
+        [DataMember] public string UbicacionLatitud { get { return _ubicacionLatitud; } set { if (_ubicacionLatitud != value) { ChangeTracker.RecordOriginalValue("UbicacionLatitud", _ubicacionLatitud); _ubicacionLatitud = value; OnPropertyChanged("UbicacionLatitud"); } } }
+        private string _ubicacionLongitud;
+        [DataMember] public string UbicacionLongitud { get { return _ubicacionLongitud; } set { if (_ubicacionLongitud != value) { ChangeTracker.RecordOriginalValue("UbicacionLongitud", _ubicacionLongitud); _ubicacionLongitud = value; OnPropertyChanged("UbicacionLongitud"); } } }
+        private int _tTipoSucursal;
+        [DataMember] public int tTipoSucursal { get { return _tTipoSucursal; } set { if (_tTipoSucursal != value) { ChangeTracker.RecordOriginalValue("tTipoSucursal", _tTipoSucursal); _tTipoSucursal = value; OnPropertyChanged("tTipoSucursal"); } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;
@@ -281,6 +293,7 @@ namespace MileLio.Entities
         }
         private Zona _zona;
         [DataMember] public Zona Zona { get { return _zona; } set { if (!ReferenceEquals(_zona, value)) { var previousValue = _zona; _zona = value; if (!ChangeTracker.ManualPropertySet) { FixupZona(previousValue); OnNavigationPropertyChanged("Zona"); } } } }
+        public TipoSucursal TipoSucursal { get { return (TipoSucursal)tTipoSucursal; } set { tTipoSucursal = (int)value; } }
 
         #region ChangeTracking
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
@@ -327,6 +340,7 @@ namespace MileLio.Entities
             if (IsDeserializing) return;
             if (previousValue != null && previousValue.SucursalesDepositoTransferencias.Contains(this)) previousValue.SucursalesDepositoTransferencias.Remove(this);
             if (DepositoTransferencias != null) { if (!DepositoTransferencias.SucursalesDepositoTransferencias.Contains(this)) DepositoTransferencias.SucursalesDepositoTransferencias.Add(this); IDDepositoTransferencias = DepositoTransferencias.IDDeposito; }
+            else if (!ChangeTracker.ManualPropertySet) IDDepositoTransferencias = null;
             if (ChangeTracker.ChangeTrackingEnabled)
             {
                 if (ChangeTracker.OriginalValues.ContainsKey("DepositoTransferencias") && ReferenceEquals(ChangeTracker.OriginalValues["DepositoTransferencias"], DepositoTransferencias)) ChangeTracker.OriginalValues.Remove("DepositoTransferencias");

@@ -43,8 +43,6 @@ namespace MileLio.Entities
         [DataMember] public int CantViasImprimir { get { return _cantViasImprimir; } set { if (_cantViasImprimir != value) { ChangeTracker.RecordOriginalValue("CantViasImprimir", _cantViasImprimir); _cantViasImprimir = value; OnPropertyChanged("CantViasImprimir"); } } }
         private string _codigo;
         [DataMember] public string Codigo { get { return _codigo; } set { if (_codigo != value) { ChangeTracker.RecordOriginalValue("Codigo", _codigo); _codigo = value; OnPropertyChanged("Codigo"); } } }
-        private string _condicionIVA;
-        [DataMember] public string CondicionIVA { get { return _condicionIVA; } set { if (_condicionIVA != value) { ChangeTracker.RecordOriginalValue("CondicionIVA", _condicionIVA); _condicionIVA = value; OnPropertyChanged("CondicionIVA"); } } }
         private bool _esCFE;
         [DataMember] public bool EsCFE { get { return _esCFE; } set { if (_esCFE != value) { ChangeTracker.RecordOriginalValue("EsCFE", _esCFE); _esCFE = value; OnPropertyChanged("EsCFE"); } } }
         private bool _esContado;
@@ -71,10 +69,6 @@ namespace MileLio.Entities
         [DataMember] public bool InternoSistema { get { return _internoSistema; } set { if (_internoSistema != value) { ChangeTracker.RecordOriginalValue("InternoSistema", _internoSistema); _internoSistema = value; OnPropertyChanged("InternoSistema"); } } }
         private bool _manual;
         [DataMember] public bool Manual { get { return _manual; } set { if (_manual != value) { ChangeTracker.RecordOriginalValue("Manual", _manual); _manual = value; OnPropertyChanged("Manual"); } } }
-        private ModoTipoDocumento? _modo;
-        [DataMember] public ModoTipoDocumento? Modo { get { return _modo; } set { if (_modo != value) { ChangeTracker.RecordOriginalValue("Modo", _modo); _modo = value; OnPropertyChanged("Modo"); } } }
-        private string _modoImpresion;
-        [DataMember] public string ModoImpresion { get { return _modoImpresion; } set { if (_modoImpresion != value) { ChangeTracker.RecordOriginalValue("ModoImpresion", _modoImpresion); _modoImpresion = value; OnPropertyChanged("ModoImpresion"); } } }
         private bool _mueveStock;
         [DataMember] public bool MueveStock { get { return _mueveStock; } set { if (_mueveStock != value) { ChangeTracker.RecordOriginalValue("MueveStock", _mueveStock); _mueveStock = value; OnPropertyChanged("MueveStock"); } } }
         private string _nombre;
@@ -87,8 +81,6 @@ namespace MileLio.Entities
         [DataMember] public bool RequiereFactura { get { return _requiereFactura; } set { if (_requiereFactura != value) { ChangeTracker.RecordOriginalValue("RequiereFactura", _requiereFactura); _requiereFactura = value; OnPropertyChanged("RequiereFactura"); } } }
         private string _textoVias;
         [DataMember] public string TextoVias { get { return _textoVias; } set { if (_textoVias != value) { ChangeTracker.RecordOriginalValue("TextoVias", _textoVias); _textoVias = value; OnPropertyChanged("TextoVias"); } } }
-        private string _tipo;
-        [DataMember] public string Tipo { get { return _tipo; } set { if (_tipo != value) { ChangeTracker.RecordOriginalValue("Tipo", _tipo); _tipo = value; OnPropertyChanged("Tipo"); } } }
         private string _tipoDocGeneracionVale;
         [DataMember] public string TipoDocGeneracionVale { get { return _tipoDocGeneracionVale; } set { if (_tipoDocGeneracionVale != value) { ChangeTracker.RecordOriginalValue("TipoDocGeneracionVale", _tipoDocGeneracionVale); _tipoDocGeneracionVale = value; OnPropertyChanged("TipoDocGeneracionVale"); } } }
         private string _types;
@@ -97,6 +89,14 @@ namespace MileLio.Entities
         [DataMember] public int tModo { get { return _tModo; } set { if (_tModo != value) { ChangeTracker.RecordOriginalValue("tModo", _tModo); _tModo = value; OnPropertyChanged("tModo"); } } }
         private int? _tTipo;
         [DataMember] public int? tTipo { get { return _tTipo; } set { if (_tTipo != value) { ChangeTracker.RecordOriginalValue("tTipo", _tTipo); _tTipo = value; OnPropertyChanged("tTipo"); } } }
+        private bool _borrado;
+        [DataMember] public bool Borrado { get { return _borrado; } set { if (_borrado != value) { ChangeTracker.RecordOriginalValue("Borrado", _borrado); _borrado = value; OnPropertyChanged("Borrado"); } } }
+        private string _diasVencimiento;
+        [DataMember] public string DiasVencimiento { get { return _diasVencimiento; } set { if (_diasVencimiento != value) { ChangeTracker.RecordOriginalValue("DiasVencimiento", _diasVencimiento); _diasVencimiento = value; OnPropertyChanged("DiasVencimiento"); } } }
+        private int _tCondicionIVA;
+        [DataMember] public int tCondicionIVA { get { return _tCondicionIVA; } set { if (_tCondicionIVA != value) { ChangeTracker.RecordOriginalValue("tCondicionIVA", _tCondicionIVA); _tCondicionIVA = value; OnPropertyChanged("tCondicionIVA"); } } }
+        private int _tModoImpresion;
+        [DataMember] public int tModoImpresion { get { return _tModoImpresion; } set { if (_tModoImpresion != value) { ChangeTracker.RecordOriginalValue("tModoImpresion", _tModoImpresion); _tModoImpresion = value; OnPropertyChanged("tModoImpresion"); } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;
@@ -165,6 +165,10 @@ namespace MileLio.Entities
             get { if (_tiposDocumentosUsuarios == null) { _tiposDocumentosUsuarios = new TrackableCollection<ConfiguracionMenuPOS>(); _tiposDocumentosUsuarios.CollectionChanged += FixupTiposDocumentosUsuarios; } return _tiposDocumentosUsuarios; }
             set { if (!ReferenceEquals(_tiposDocumentosUsuarios, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_tiposDocumentosUsuarios != null) _tiposDocumentosUsuarios.CollectionChanged -= FixupTiposDocumentosUsuarios; _tiposDocumentosUsuarios = value; if (_tiposDocumentosUsuarios != null) _tiposDocumentosUsuarios.CollectionChanged += FixupTiposDocumentosUsuarios; OnNavigationPropertyChanged("TiposDocumentosUsuarios"); } }
         }
+        public CondicionIVA CondicionIVA { get { return (CondicionIVA)tCondicionIVA; } set { tCondicionIVA = (int)value; } }
+        public ModoTipoDocumento Modo { get { return (ModoTipoDocumento)tModo; } set { tModo = (int)value; } }
+        public ModoImpresion ModoImpresion { get { return (ModoImpresion)tModoImpresion; } set { tModoImpresion = (int)value; } }
+        public TipoDoc Tipo { get { return (TipoDoc)tTipo; } set { tTipo = (int)value; } }
 
         #region ChangeTracking
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }

@@ -22,6 +22,8 @@ namespace MileLio.Entities
 
         private long _iDTipoDocumentoIdentidad;
         [DataMember] public long IDTipoDocumentoIdentidad { get { return _iDTipoDocumentoIdentidad; } set { if (_iDTipoDocumentoIdentidad != value) { if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added) throw new InvalidOperationException("The property 'IDTipoDocumentoIdentidad' is part of the object's key and cannot be changed. Changes to key properties can only be made when the object is not being tracked or is in the Added state."); _iDTipoDocumentoIdentidad = value; OnPropertyChanged("IDTipoDocumentoIdentidad"); } } }
+        private string _nombre;
+        [DataMember] public string Nombre { get { return _nombre; } set { if (_nombre != value) { ChangeTracker.RecordOriginalValue("Nombre", _nombre); _nombre = value; OnPropertyChanged("Nombre"); } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;

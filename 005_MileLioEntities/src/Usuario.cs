@@ -41,6 +41,8 @@ namespace MileLio.Entities
         [DataMember] public string NombreUsuario { get { return _nombreUsuario; } set { if (_nombreUsuario != value) { ChangeTracker.RecordOriginalValue("NombreUsuario", _nombreUsuario); _nombreUsuario = value; OnPropertyChanged("NombreUsuario"); } } }
         private string _password;
         [DataMember] public string Password { get { return _password; } set { if (_password != value) { ChangeTracker.RecordOriginalValue("Password", _password); _password = value; OnPropertyChanged("Password"); } } }
+        private string _codigoBarras;
+        [DataMember] public string CodigoBarras { get { return _codigoBarras; } set { if (_codigoBarras != value) { ChangeTracker.RecordOriginalValue("CodigoBarras", _codigoBarras); _codigoBarras = value; OnPropertyChanged("CodigoBarras"); } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;

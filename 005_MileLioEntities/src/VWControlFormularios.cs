@@ -26,6 +26,24 @@ namespace MileLio.Entities
         [DataMember] public long IDDocFormularioOAnulacion { get { return _iDDocFormularioOAnulacion; } set { if (_iDDocFormularioOAnulacion != value) { ChangeTracker.RecordOriginalValue("IDDocFormularioOAnulacion", _iDDocFormularioOAnulacion); _iDDocFormularioOAnulacion = value; OnPropertyChanged("IDDocFormularioOAnulacion"); } } }
         private string _tipoRegistro;
         [DataMember] public string TipoRegistro { get { return _tipoRegistro; } set { if (_tipoRegistro != value) { ChangeTracker.RecordOriginalValue("TipoRegistro", _tipoRegistro); _tipoRegistro = value; OnPropertyChanged("TipoRegistro"); } } }
+        private DateTime? _fechaImpresion;
+        [DataMember] public DateTime? FechaImpresion { get { return _fechaImpresion; } set { if (_fechaImpresion != value) { ChangeTracker.RecordOriginalValue("FechaImpresion", _fechaImpresion); _fechaImpresion = value; OnPropertyChanged("FechaImpresion"); } } }
+        private long _iDFormulario;
+        [DataMember] public long IDFormulario { get { return _iDFormulario; } set { if (_iDFormulario != value) { ChangeTracker.RecordOriginalValue("IDFormulario", _iDFormulario); _iDFormulario = value; OnPropertyChanged("IDFormulario"); } } }
+        private long _iDSucursal;
+        [DataMember] public long IDSucursal { get { return _iDSucursal; } set { if (_iDSucursal != value) { ChangeTracker.RecordOriginalValue("IDSucursal", _iDSucursal); _iDSucursal = value; OnPropertyChanged("IDSucursal"); } } }
+        private long _iD_Apertura_Caja;
+        [DataMember] public long ID_Apertura_Caja { get { return _iD_Apertura_Caja; } set { if (_iD_Apertura_Caja != value) { ChangeTracker.RecordOriginalValue("ID_Apertura_Caja", _iD_Apertura_Caja); _iD_Apertura_Caja = value; OnPropertyChanged("ID_Apertura_Caja"); } } }
+        private long _numeroPreImpreso;
+        [DataMember] public long NumeroPreImpreso { get { return _numeroPreImpreso; } set { if (_numeroPreImpreso != value) { ChangeTracker.RecordOriginalValue("NumeroPreImpreso", _numeroPreImpreso); _numeroPreImpreso = value; OnPropertyChanged("NumeroPreImpreso"); } } }
+        private string _seriePreImpresa;
+        [DataMember] public string SeriePreImpresa { get { return _seriePreImpresa; } set { if (_seriePreImpresa != value) { ChangeTracker.RecordOriginalValue("SeriePreImpresa", _seriePreImpresa); _seriePreImpresa = value; OnPropertyChanged("SeriePreImpresa"); } } }
+        private long _iDTipoDocumento;
+        [DataMember] public long IDTipoDocumento { get { return _iDTipoDocumento; } set { if (_iDTipoDocumento != value) { ChangeTracker.RecordOriginalValue("IDTipoDocumento", _iDTipoDocumento); _iDTipoDocumento = value; OnPropertyChanged("IDTipoDocumento"); } } }
+        private string _serieYNumeroPreImpreso;
+        [DataMember] public string SerieYNumeroPreImpreso { get { return _serieYNumeroPreImpreso; } set { if (_serieYNumeroPreImpreso != value) { ChangeTracker.RecordOriginalValue("SerieYNumeroPreImpreso", _serieYNumeroPreImpreso); _serieYNumeroPreImpreso = value; OnPropertyChanged("SerieYNumeroPreImpreso"); } } }
+        private string _serieYNumeroInterno;
+        [DataMember] public string SerieYNumeroInterno { get { return _serieYNumeroInterno; } set { if (_serieYNumeroInterno != value) { ChangeTracker.RecordOriginalValue("SerieYNumeroInterno", _serieYNumeroInterno); _serieYNumeroInterno = value; OnPropertyChanged("SerieYNumeroInterno"); } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;
