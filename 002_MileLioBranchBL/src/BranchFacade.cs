@@ -1,21 +1,14 @@
 namespace MileLio.Branch.BL
 {
-    using MileLio.Branch.BL.AccesoHandler;
     using MileLio.Branch.BL.MilelioWS;
-    using MileLio.Branch.BL.ParamObjects;
-    using MileLio.Branch.BL.Utils;
     using MileLio.Commons.Exceptions;
     using MileLio.Commons.Interfaces;
     using MileLio.Commons.Properties;
     using MileLio.Commons.Utils;
     using MileLio.Common.BL;
-    using MileLio.Common.BL.InventarioObjects;
-    using MileLio.Common.BL.Invoice.SimpleModel;
     using MileLio.Common.BL.ParamObjects;
     using MileLio.Common.BL.Utils;
     using MileLio.Entities;
-    using MileLio.Reports.Reports;
-    using MileLio.TransAct;
     using System;
     using System.Collections.Generic;
     using System.Data;
@@ -539,8 +532,8 @@ namespace MileLio.Branch.BL
             {
                 using (MileLioEntities context = CreateNewContext())
                 {
-                    ProductoMgr mgr = new ProductoMgr(context, this.CallerUser, this.Sucursal, this.Pos);
-                    return mgr.GetProductoByCode(code);
+                    ProductoCommonMgr mgr = new ProductoCommonMgr(context, this.CallerUser, this.Empresa, this.Sucursal);
+                    return mgr.GetProductoEmpresaByCodigo(code);
                 }
             }
             catch (Exception e)
@@ -559,8 +552,8 @@ namespace MileLio.Branch.BL
             {
                 using (MileLioEntities context = CreateNewContext())
                 {
-                    ProductoMgr mgr = new ProductoMgr(context, this.CallerUser, this.Sucursal, this.Pos);
-                    mgr.GenerarPasajeDeCalidad(idSKUEmpresaOrigen, idCalidadDestino, cantidadAPasar, fallas, idUbicacionMovimiento);
+                    Server.BL.ProductoMgr mgr = new Server.BL.ProductoMgr(context, this.CallerUser, this.Empresa, this.Sucursal);
+                    mgr.GenerarPasajeDeCalidad(idSKUEmpresaOrigen, idCalidadDestino, cantidadAPasar, fallas, idUbicacionMovimiento, null);
                     context.SaveChanges();
                 }
             }

@@ -5,16 +5,9 @@ using MileLio.Common.BL.ParamObjects;
 using MileLio.Entities;
 using MileLio.Commons.Properties;
 using MileLio.Common.BL;
-using MileLio.Entities.Queries;
 using MileLio.Commons.Utils;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Interfaces;
-using MileLio.Branch.BL.Header;
-using MileLio.Entities.EntitiesExtensions;
-using MileLio.Entities.EntitiesHelpers;
-using MileLio.Entities.DocumentoItems;
-using MileLio.Entities.Mapping;
-using MileLio.Common.BL.Interfaces;
 
 namespace MileLio.Branch.BL
 {
@@ -35,7 +28,7 @@ namespace MileLio.Branch.BL
         internal ConfiguracionMenuPOS GetTipoDocumentoDefaultForFacturacion()
         {
             var tipoDoc = Context.ConfiguracionMenuPOSSet
-                .Where(tdu => tdu.POS.IDPOS == Pos.IDPOS && tdu.TipoDocumento.tTipo == (int)TipoDoc.Factura
+                .Where(tdu => tdu.POS.IDPOS == Pos.IDPOS && tdu.TipoDocumento.tTipo == (int)TipoDoc.FACTURA
                 && tdu.TipoDocumento.IDTipoDocumento == Pos.TipoDocumentoFacturacionDefault.IDTipoDocumento
                 && tdu.Moneda.IDMoneda == Pos.MonedaFacturacionDefault.IDMoneda)
                 .FirstOrDefault();
@@ -46,7 +39,7 @@ namespace MileLio.Branch.BL
             // the POS default.
             var list =
                 Context.ConfiguracionMenuPOSSet
-                    .Where(tdu => tdu.POS.IDPOS == Pos.IDPOS && tdu.TipoDocumento.tTipo == (int)TipoDoc.Factura)
+                    .Where(tdu => tdu.POS.IDPOS == Pos.IDPOS && tdu.TipoDocumento.tTipo == (int)TipoDoc.FACTURA)
                     .ToList();
 
             var tiposDocContado = list.Where(x => x.TipoDocumento.EsContado).FirstOrDefault();

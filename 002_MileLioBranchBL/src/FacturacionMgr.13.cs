@@ -7,10 +7,6 @@ using MileLio.Entities;
 using MileLio.Commons.Exceptions;
 using System.Transactions;
 
-using MileLio.GEOITD.Adapters;
-using MileLio.Entities.POS.PosNet;
-using MileLio.Reports.ListadosOperativos.Adapters;
-using MileLio.GEOITD;
 
 namespace MileLio.Branch.BL
 {
@@ -462,7 +458,7 @@ namespace MileLio.Branch.BL
                 ChequeEmitido chequeEnCartera = Context.ChequeEmitidoSet.Where(x => x.IDBanco == mpago.ChequeIDBanco && x.Numero == numero).FirstOrDefault();
                 if (chequeEnCartera != null)
                 {
-                    chequeEnCartera.Estado = EstadoChequeEmitido.Depositado;
+                    chequeEnCartera.Estado = EstadoChequeEmitido.DEPOSITADO;
                     Context.ApplyChanges(chequeEnCartera);
                 }
             }

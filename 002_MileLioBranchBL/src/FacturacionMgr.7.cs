@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using MileLio.Common.BL;
 using MileLio.Entities;
-using MileLio.Entities.SubSonic;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Properties;
 using MileLio.Commons.Utils;
@@ -293,7 +292,7 @@ namespace MileLio.Branch.BL
         {
             if (idFacturaOrigen == null) throw new ArgumentNullException("idFacturaOrigen");
 
-            MilelioWS.FacturaDTO_V1 factura = null;
+            ENTITIES.DTOs.FacturaDTO_V1 factura = null;
 
             // Any failure of the remote call is logged, mailed to support and then thrown again.
             try

@@ -4,21 +4,16 @@ using System.Linq;
 using System.Linq.Expressions;
 using MileLio.Entities;
 using MileLio.Common.BL;
-using MileLio.Common.DTO;
 using MileLio.Common.BL.ParamObjects;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Utils;
-using MileLio.Common.BL.Exceptions;
 using MileLio.Commons.Properties;
-using System.Data.Objects;
-using MileLio.Common.BL.ValidacionFinanciera;
-using MileLio.Common.DTO.Mobile;
-using MileLio.Commons.Log;
+using System.Data.Entity.Core.Objects;
 using System.Transactions;
 
 namespace MileLio.Branch.BL
 {
-    public class FacturacionMgr : BranchBLManager
+    public partial class FacturacionMgr : BranchBLManager
     {
         private const int CIFRAS_REDONDEO = 2;
 

@@ -69,7 +69,7 @@ namespace MileLio.Entities
             {
                 if ((_cambioTipoEmpleadoSet == null))
                 {
-                    _cambioTipoEmpleadoSet = CreateObjectSet<CambioTipoEmpleado>("CambioTipoEmpleadoSet").Include("TipoEmpleadoDesde").Include("TipoEmpleadoHasta");
+                    _cambioTipoEmpleadoSet = CreateObjectSet<CambioTipoEmpleado>("CambioTipoEmpleadoSet").Include("TipoEmpleadoDesde").Include("TipoEmpleadoHasta").Include("Sucursal");
                 }
                 return _cambioTipoEmpleadoSet;
             }
@@ -121,7 +121,7 @@ namespace MileLio.Entities
             {
                 if ((_categoriaClienteRetailSucursalSet == null))
                 {
-                    _categoriaClienteRetailSucursalSet = CreateObjectSet<CategoriaClienteRetailSucursal>("CategoriaClienteRetailSucursalSet").Include("CategoriaClienteRetail").Include("ListaPrecio");
+                    _categoriaClienteRetailSucursalSet = CreateObjectSet<CategoriaClienteRetailSucursal>("CategoriaClienteRetailSucursalSet").Include("CategoriaClienteRetail").Include("ListaPrecio").Include("Sucursal");
                     _categoriaClienteRetailSucursalSet = _categoriaClienteRetailSucursalSet.Where("it.Borrado = false");
                 }
                 return _categoriaClienteRetailSucursalSet;
@@ -148,7 +148,7 @@ namespace MileLio.Entities
             {
                 if ((_chequeEmitidoSet == null))
                 {
-                    _chequeEmitidoSet = CreateObjectSet<ChequeEmitido>("ChequeEmitidoSet");
+                    _chequeEmitidoSet = CreateObjectSet<ChequeEmitido>("ChequeEmitidoSet").Include("Proveedor");
                 }
                 return _chequeEmitidoSet;
             }
@@ -161,7 +161,7 @@ namespace MileLio.Entities
             {
                 if ((_chequesRecibidosSet == null))
                 {
-                    _chequesRecibidosSet = CreateObjectSet<ChequeRecibido>("ChequesRecibidosSet");
+                    _chequesRecibidosSet = CreateObjectSet<ChequeRecibido>("ChequesRecibidosSet").Include("FacturaMedioPagoRecepcion").Include("MovimientoCajaDeposito").Include("ReciboMedioPagoRecepcion");
                 }
                 return _chequesRecibidosSet;
             }
@@ -174,7 +174,8 @@ namespace MileLio.Entities
             {
                 if ((_empty_clienteFinalRetailSet == null))
                 {
-                    _empty_clienteFinalRetailSet = CreateObjectSet<ClienteFinalRetail>("ClienteFinalRetailSet");
+                    _empty_clienteFinalRetailSet = CreateObjectSet<Cliente>("ClienteSet").OfType<ClienteFinalRetail>();
+                    _empty_clienteFinalRetailSet = _empty_clienteFinalRetailSet.Where("it.Borrado = false");
                 }
                 return _empty_clienteFinalRetailSet;
             }
@@ -187,7 +188,8 @@ namespace MileLio.Entities
             {
                 if ((_empty_clienteMayoristaSet == null))
                 {
-                    _empty_clienteMayoristaSet = CreateObjectSet<ClienteMayorista>("ClienteMayoristaSet");
+                    _empty_clienteMayoristaSet = CreateObjectSet<Cliente>("ClienteSet").OfType<ClienteMayorista>();
+                    _empty_clienteMayoristaSet = _empty_clienteMayoristaSet.Where("it.Borrado = false");
                 }
                 return _empty_clienteMayoristaSet;
             }
@@ -200,7 +202,8 @@ namespace MileLio.Entities
             {
                 if ((_clienteMayoristaSet == null))
                 {
-                    _clienteMayoristaSet = CreateObjectSet<ClienteMayorista>("ClienteMayoristaSet");
+                    _clienteMayoristaSet = CreateObjectSet<Cliente>("ClienteSet").OfType<ClienteMayorista>().Include("DatosEmpresa").Include("ListaPrecios").Include("TerminoPagoDefault").Include("Vendedor").Include("SucursalCreacion").Include("Empresa");
+                    _clienteMayoristaSet = _clienteMayoristaSet.Where("it.Borrado = false");
                 }
                 return _clienteMayoristaSet;
             }
@@ -213,7 +216,8 @@ namespace MileLio.Entities
             {
                 if ((_empty_clienteRetailSet == null))
                 {
-                    _empty_clienteRetailSet = CreateObjectSet<ClienteRetail>("ClienteRetailSet");
+                    _empty_clienteRetailSet = CreateObjectSet<Cliente>("ClienteSet").OfType<ClienteRetail>();
+                    _empty_clienteRetailSet = _empty_clienteRetailSet.Where("it.Borrado = false");
                 }
                 return _empty_clienteRetailSet;
             }
@@ -226,7 +230,8 @@ namespace MileLio.Entities
             {
                 if ((_clienteRetailSet == null))
                 {
-                    _clienteRetailSet = CreateObjectSet<ClienteRetail>("ClienteRetailSet");
+                    _clienteRetailSet = CreateObjectSet<Cliente>("ClienteSet").OfType<ClienteRetail>().Include("CategoriaCliente").Include("Direccion").Include("SucursalCreacion").Include("Empresa");
+                    _clienteRetailSet = _clienteRetailSet.Where("it.Borrado = false");
                 }
                 return _clienteRetailSet;
             }
@@ -239,7 +244,7 @@ namespace MileLio.Entities
             {
                 if ((_confContableEmpresaGenSet == null))
                 {
-                    _confContableEmpresaGenSet = CreateObjectSet<ConfContableEmpresaGen>("ConfContableEmpresaGenSet").Include("CuentaContable");
+                    _confContableEmpresaGenSet = CreateObjectSet<ConfContableEmpresaGen>("ConfContableEmpresaGenSet").Include("CuentaContable").Include("Empresa").Include("Moneda");
                 }
                 return _confContableEmpresaGenSet;
             }
@@ -252,7 +257,7 @@ namespace MileLio.Entities
             {
                 if ((_configuracionContableEmpresaSet == null))
                 {
-                    _configuracionContableEmpresaSet = CreateObjectSet<ConfiguracionContableEmpresa>("ConfiguracionContableEmpresaSet");
+                    _configuracionContableEmpresaSet = CreateObjectSet<ConfiguracionContableEmpresa>("ConfiguracionContableEmpresaSet").Include("Empresa");
                 }
                 return _configuracionContableEmpresaSet;
             }
@@ -265,7 +270,7 @@ namespace MileLio.Entities
             {
                 if ((_configuracionContableTarjetaCreditoSet == null))
                 {
-                    _configuracionContableTarjetaCreditoSet = CreateObjectSet<ConfiguracionContableTarjetaCredito>("ConfiguracionContableTarjetaCreditoSet").Include("CuentaContable").Include("TarjetaCredito");
+                    _configuracionContableTarjetaCreditoSet = CreateObjectSet<ConfiguracionContableTarjetaCredito>("ConfiguracionContableTarjetaCreditoSet").Include("CuentaContable").Include("Empresa").Include("Moneda").Include("TarjetaCredito");
                 }
                 return _configuracionContableTarjetaCreditoSet;
             }
@@ -278,7 +283,7 @@ namespace MileLio.Entities
             {
                 if ((_configuracionContableUnidadGestionSet == null))
                 {
-                    _configuracionContableUnidadGestionSet = CreateObjectSet<ConfiguracionContableUnidadGestion>("ConfiguracionContableUnidadGestionSet");
+                    _configuracionContableUnidadGestionSet = CreateObjectSet<ConfiguracionContableUnidadGestion>("ConfiguracionContableUnidadGestionSet").Include("Calidad").Include("CuentaContable").Include("CuentaContableCompras").Include("CuentaDescuentos").Include("CuentaDescuentosCompras").Include("ImpuestoIVA").Include("UnidadGestion");
                 }
                 return _configuracionContableUnidadGestionSet;
             }
@@ -291,7 +296,7 @@ namespace MileLio.Entities
             {
                 if ((_configuracionContableValeSet == null))
                 {
-                    _configuracionContableValeSet = CreateObjectSet<ConfiguracionContableVale>("ConfiguracionContableValeSet").Include("CuentaCobro").Include("CuentaEmision").Include("CuentaDescuentos");
+                    _configuracionContableValeSet = CreateObjectSet<ConfiguracionContableVale>("ConfiguracionContableValeSet").Include("TipoDocumento").Include("CuentaCobro").Include("CuentaEmision").Include("Empresa").Include("Moneda").Include("CuentaDescuentos");
                 }
                 return _configuracionContableValeSet;
             }
@@ -304,7 +309,7 @@ namespace MileLio.Entities
             {
                 if ((_configuracionMenuPOSSet == null))
                 {
-                    _configuracionMenuPOSSet = CreateObjectSet<ConfiguracionMenuPOS>("ConfiguracionMenuPOSSet").Include("POS");
+                    _configuracionMenuPOSSet = CreateObjectSet<ConfiguracionMenuPOS>("ConfiguracionMenuPOSSet").Include("Moneda").Include("POS").Include("TipoDocumento");
                 }
                 return _configuracionMenuPOSSet;
             }
@@ -369,7 +374,7 @@ namespace MileLio.Entities
             {
                 if ((_cuentaClienteSet == null))
                 {
-                    _cuentaClienteSet = CreateObjectSet<CuentaCliente>("CuentaClienteSet");
+                    _cuentaClienteSet = CreateObjectSet<CuentaCliente>("CuentaClienteSet").Include("SistemaExterno");
                 }
                 return _cuentaClienteSet;
             }
@@ -422,7 +427,7 @@ namespace MileLio.Entities
             {
                 if ((_cuponesConciliacionSet == null))
                 {
-                    _cuponesConciliacionSet = CreateObjectSet<CuponesConciliacion>("CuponesConciliacionSet");
+                    _cuponesConciliacionSet = CreateObjectSet<CuponesConciliacion>("CuponesConciliacionSet").Include("Autorizacion").Include("ReciboMedioPago").Include("Sucursal").Include("TarjetaCredito");
                 }
                 return _cuponesConciliacionSet;
             }
@@ -488,7 +493,7 @@ namespace MileLio.Entities
             {
                 if ((_depositoSet == null))
                 {
-                    _depositoSet = CreateObjectSet<Deposito>("DepositoSet").Include("UbicacionDefault");
+                    _depositoSet = CreateObjectSet<Deposito>("DepositoSet").Include("Direccion").Include("Sucursal").Include("UbicacionDefault");
                     _depositoSet = _depositoSet.Where("it.Borrado = false");
                 }
                 return _depositoSet;
@@ -502,7 +507,7 @@ namespace MileLio.Entities
             {
                 if ((_depositoSet1 == null))
                 {
-                    _depositoSet1 = CreateObjectSet<Deposito>("DepositoSet").Include("UbicacionDefault");
+                    _depositoSet1 = CreateObjectSet<Deposito>("DepositoSet").Include("Direccion").Include("Sucursal").Include("UbicacionDefault");
                 }
                 return _depositoSet1;
             }
@@ -542,7 +547,7 @@ namespace MileLio.Entities
             {
                 if ((_depositoUbicacionSet == null))
                 {
-                    _depositoUbicacionSet = CreateObjectSet<DepositoUbicacion>("DepositoUbicacionSet").Include("Deposito").Include("Pasillo");
+                    _depositoUbicacionSet = CreateObjectSet<DepositoUbicacion>("DepositoUbicacionSet").Include("Deposito").Include("Estante").Include("Estanteria").Include("Pasillo");
                     _depositoUbicacionSet = _depositoUbicacionSet.Where("it.Borrado = false");
                 }
                 return _depositoUbicacionSet;
@@ -622,7 +627,8 @@ namespace MileLio.Entities
             {
                 if ((_empty_empleadoSet == null))
                 {
-                    _empty_empleadoSet = CreateObjectSet<Empleado>("EmpleadoSet");
+                    _empty_empleadoSet = CreateObjectSet<Cliente>("ClienteSet").OfType<Empleado>();
+                    _empty_empleadoSet = _empty_empleadoSet.Where("it.Borrado = false");
                 }
                 return _empty_empleadoSet;
             }
@@ -635,7 +641,8 @@ namespace MileLio.Entities
             {
                 if ((_empleadoSet == null))
                 {
-                    _empleadoSet = CreateObjectSet<Empleado>("EmpleadoSet").Include("TipoEmpleado").Include("Vendedor");
+                    _empleadoSet = CreateObjectSet<Cliente>("ClienteSet").OfType<Empleado>().Include("TipoEmpleado").Include("User").Include("Vendedor").Include("CategoriaCliente").Include("Direccion").Include("SucursalCreacion").Include("Empresa");
+                    _empleadoSet = _empleadoSet.Where("it.Borrado = false");
                 }
                 return _empleadoSet;
             }
@@ -661,7 +668,7 @@ namespace MileLio.Entities
             {
                 if ((_empresaSet == null))
                 {
-                    _empresaSet = CreateObjectSet<Empresa>("EmpresaSet");
+                    _empresaSet = CreateObjectSet<Empresa>("EmpresaSet").Include("ConfiguracionContable").Include("GrupoComercial").Include("Imagen").Include("ImpuestoIVA").Include("ListaPrecioValuacionSaldos").Include("Moneda").Include("TerminoPagoDefault");
                 }
                 return _empresaSet;
             }
@@ -726,7 +733,7 @@ namespace MileLio.Entities
             {
                 if ((_entradaSalidaSet == null))
                 {
-                    _entradaSalidaSet = CreateObjectSet<EntradaSalida>("EntradaSalidaSet").Include("TipoEmpleado");
+                    _entradaSalidaSet = CreateObjectSet<EntradaSalida>("EntradaSalidaSet").Include("Sucursal").Include("Usuario").Include("TipoEmpleado");
                 }
                 return _entradaSalidaSet;
             }
@@ -739,7 +746,7 @@ namespace MileLio.Entities
             {
                 if ((_envioVentaSet == null))
                 {
-                    _envioVentaSet = CreateObjectSet<EnvioVenta>("EnvioVentaSet");
+                    _envioVentaSet = CreateObjectSet<EnvioVenta>("EnvioVentaSet").Include("DireccionFacturacion").Include("DireccionEnvio");
                 }
                 return _envioVentaSet;
             }
@@ -778,7 +785,8 @@ namespace MileLio.Entities
             {
                 if ((_empty_facturaSet == null))
                 {
-                    _empty_facturaSet = CreateObjectSet<Factura>("FacturaSet");
+                    _empty_facturaSet = CreateObjectSet<Documento>("DocumentoSet").OfType<Factura>();
+                    _empty_facturaSet = _empty_facturaSet.Where("it.Borrado = false");
                 }
                 return _empty_facturaSet;
             }
@@ -791,7 +799,8 @@ namespace MileLio.Entities
             {
                 if ((_facturaSet == null))
                 {
-                    _facturaSet = CreateObjectSet<Factura>("FacturaSet");
+                    _facturaSet = CreateObjectSet<Documento>("DocumentoSet").OfType<Factura>().Include("Cajero").Include("Cliente").Include("ClienteMayorista").Include("ClienteRetail").Include("Direccion").Include("EnvioVenta").Include("FacturaAnulacion").Include("FacturasContraDocumento").Include("FidelizacionCliente").Include("ListaPrecio").Include("Pedido").Include("RecalculoComision").Include("TipoEmpleadoVendedor").Include("ValeAutoGenerado").Include("ValeVendido").Include("Vendedor").Include("Empresa").Include("ImpuestoIVA").Include("Moneda").Include("POS").Include("ProximaHoja").Include("Sucursal").Include("TipoDocumento").Include("CFEData").Include("DatosSecundarios");
+                    _facturaSet = _facturaSet.Where("it.Borrado = false");
                 }
                 return _facturaSet;
             }
@@ -804,7 +813,8 @@ namespace MileLio.Entities
             {
                 if ((_empty_facturaCompraSet == null))
                 {
-                    _empty_facturaCompraSet = CreateObjectSet<FacturaCompra>("FacturaCompraSet");
+                    _empty_facturaCompraSet = CreateObjectSet<Documento>("DocumentoSet").OfType<FacturaCompra>();
+                    _empty_facturaCompraSet = _empty_facturaCompraSet.Where("it.Borrado = false");
                 }
                 return _empty_facturaCompraSet;
             }
@@ -817,7 +827,8 @@ namespace MileLio.Entities
             {
                 if ((_facturaCompraSet == null))
                 {
-                    _facturaCompraSet = CreateObjectSet<FacturaCompra>("FacturaCompraSet");
+                    _facturaCompraSet = CreateObjectSet<Documento>("DocumentoSet").OfType<FacturaCompra>().Include("Documento").Include("Orden").Include("Proveedor").Include("Empresa").Include("ImpuestoIVA").Include("Moneda").Include("POS").Include("ProximaHoja").Include("Sucursal").Include("TipoDocumento").Include("CFEData").Include("DatosSecundarios");
+                    _facturaCompraSet = _facturaCompraSet.Where("it.Borrado = false");
                 }
                 return _facturaCompraSet;
             }
@@ -882,7 +893,7 @@ namespace MileLio.Entities
             {
                 if ((_facturaLineaSet == null))
                 {
-                    _facturaLineaSet = CreateObjectSet<FacturaLinea>("FacturaLineaSet").Include("ImpuestoIVA");
+                    _facturaLineaSet = CreateObjectSet<FacturaLinea>("FacturaLineaSet").Include("Factura").Include("SKUEmpresa").Include("UnidadVenta").Include("ImpuestoIVA");
                 }
                 return _facturaLineaSet;
             }
@@ -974,7 +985,7 @@ namespace MileLio.Entities
             {
                 if ((_fidelizacionClienteSet == null))
                 {
-                    _fidelizacionClienteSet = CreateObjectSet<FidelizacionCliente>("FidelizacionClienteSet").Include("TarjetaFidelizacion");
+                    _fidelizacionClienteSet = CreateObjectSet<FidelizacionCliente>("FidelizacionClienteSet").Include("ClienteRetail").Include("TarjetaFidelizacion");
                     _fidelizacionClienteSet = _fidelizacionClienteSet.Where("it.Borrado = false");
                 }
                 return _fidelizacionClienteSet;
@@ -1001,7 +1012,7 @@ namespace MileLio.Entities
             {
                 if ((_formularioNumeradorSet == null))
                 {
-                    _formularioNumeradorSet = CreateObjectSet<FormularioNumerador>("FormularioNumeradorSet");
+                    _formularioNumeradorSet = CreateObjectSet<FormularioNumerador>("FormularioNumeradorSet").Include("Sucursal");
                 }
                 return _formularioNumeradorSet;
             }
@@ -1014,7 +1025,7 @@ namespace MileLio.Entities
             {
                 if ((_funcionSet == null))
                 {
-                    _funcionSet = CreateObjectSet<Funcion>("FuncionSet");
+                    _funcionSet = CreateObjectSet<Funcion>("FuncionSet").Include("FuncionAgrupador");
                 }
                 return _funcionSet;
             }
@@ -1053,7 +1064,7 @@ namespace MileLio.Entities
             {
                 if ((_gadgetUsuarioSet == null))
                 {
-                    _gadgetUsuarioSet = CreateObjectSet<GadgetUsuario>("GadgetUsuarioSet").Include("GadgetWindow");
+                    _gadgetUsuarioSet = CreateObjectSet<GadgetUsuario>("GadgetUsuarioSet").Include("GadgetWindow").Include("Usuario");
                 }
                 return _gadgetUsuarioSet;
             }
@@ -1079,7 +1090,7 @@ namespace MileLio.Entities
             {
                 if ((_gadgetWindowUsuarioSet == null))
                 {
-                    _gadgetWindowUsuarioSet = CreateObjectSet<GadgetWindowUsuario>("GadgetWindowUsuarioSet").Include("ImagenMenu");
+                    _gadgetWindowUsuarioSet = CreateObjectSet<GadgetWindowUsuario>("GadgetWindowUsuarioSet").Include("ImagenMenu").Include("Usuario");
                 }
                 return _gadgetWindowUsuarioSet;
             }
@@ -1131,7 +1142,7 @@ namespace MileLio.Entities
             {
                 if ((_identificacionTarjetaBancoSet == null))
                 {
-                    _identificacionTarjetaBancoSet = CreateObjectSet<IdentificacionTarjetaBanco>("IdentificacionTarjetaBancoSet").Include("TarjetaCredito");
+                    _identificacionTarjetaBancoSet = CreateObjectSet<IdentificacionTarjetaBanco>("IdentificacionTarjetaBancoSet").Include("Banco").Include("Pais").Include("TarjetaCredito");
                 }
                 return _identificacionTarjetaBancoSet;
             }
@@ -1198,7 +1209,7 @@ namespace MileLio.Entities
             {
                 if ((_impuestoEmpresaSet == null))
                 {
-                    _impuestoEmpresaSet = CreateObjectSet<ImpuestoEmpresa>("ImpuestoEmpresaSet").Include("CuentaContable").Include("Impuesto").Include("CuentaContableCompras");
+                    _impuestoEmpresaSet = CreateObjectSet<ImpuestoEmpresa>("ImpuestoEmpresaSet").Include("CuentaContable").Include("Empresa").Include("Impuesto").Include("Moneda").Include("CuentaContableCompras");
                 }
                 return _impuestoEmpresaSet;
             }
@@ -1224,7 +1235,7 @@ namespace MileLio.Entities
             {
                 if ((_inventarioSet == null))
                 {
-                    _inventarioSet = CreateObjectSet<Inventario>("InventarioSet").Include("Deposito").Include("DepositoUbicacion").Include("UnidadGestion");
+                    _inventarioSet = CreateObjectSet<Inventario>("InventarioSet").Include("Deposito").Include("DepositoUbicacion").Include("UnidadGestion").Include("UsuarioResponsable");
                 }
                 return _inventarioSet;
             }
@@ -1264,7 +1275,7 @@ namespace MileLio.Entities
             {
                 if ((_listaPrecioSet == null))
                 {
-                    _listaPrecioSet = CreateObjectSet<ListaPrecio>("ListaPrecioSet").Include("ListaBase").Include("Temporada");
+                    _listaPrecioSet = CreateObjectSet<ListaPrecio>("ListaPrecioSet").Include("Empresa").Include("ListaBase").Include("Moneda").Include("Temporada");
                     _listaPrecioSet = _listaPrecioSet.Where("it.Borrado = false");
                 }
                 return _listaPrecioSet;
@@ -1278,7 +1289,7 @@ namespace MileLio.Entities
             {
                 if ((_listaPrecioSet1 == null))
                 {
-                    _listaPrecioSet1 = CreateObjectSet<ListaPrecio>("ListaPrecioSet").Include("ListaBase").Include("Temporada");
+                    _listaPrecioSet1 = CreateObjectSet<ListaPrecio>("ListaPrecioSet").Include("Empresa").Include("ListaBase").Include("Moneda").Include("Temporada");
                 }
                 return _listaPrecioSet1;
             }
@@ -1408,7 +1419,7 @@ namespace MileLio.Entities
             {
                 if ((_monedaCotizacionSet == null))
                 {
-                    _monedaCotizacionSet = CreateObjectSet<MonedaCotizacion>("MonedaCotizacionSet");
+                    _monedaCotizacionSet = CreateObjectSet<MonedaCotizacion>("MonedaCotizacionSet").Include("Moneda").Include("Sucursal");
                 }
                 return _monedaCotizacionSet;
             }
@@ -1460,7 +1471,7 @@ namespace MileLio.Entities
             {
                 if ((_movimientoCajaSet == null))
                 {
-                    _movimientoCajaSet = CreateObjectSet<MovimientoCaja>("MovimientoCajaSet").Include("Caja").Include("Documento").Include("TipoMovimientoCaja").Include("TipoMedioPago").Include("PlanPagos");
+                    _movimientoCajaSet = CreateObjectSet<MovimientoCaja>("MovimientoCajaSet").Include("Caja").Include("Documento").Include("Moneda").Include("TipoMovimientoCaja").Include("TipoMedioPago").Include("ArqueoApertura").Include("PlanPagos").Include("TipoDocVale").Include("FacturaMedioPago");
                 }
                 return _movimientoCajaSet;
             }
@@ -1499,7 +1510,7 @@ namespace MileLio.Entities
             {
                 if ((_movimientoStockSet == null))
                 {
-                    _movimientoStockSet = CreateObjectSet<MovimientoStock>("MovimientoStockSet").Include("Carton").Include("Ubicacion").Include("Documento").Include("TipoMovimiento");
+                    _movimientoStockSet = CreateObjectSet<MovimientoStock>("MovimientoStockSet").Include("Carton").Include("Ubicacion").Include("Documento").Include("RemitoLinea").Include("SKUEmpresa").Include("TipoMovimiento").Include("Usuario").Include("OrdenEntregaParcial");
                 }
                 return _movimientoStockSet;
             }
@@ -1603,7 +1614,7 @@ namespace MileLio.Entities
             {
                 if ((_ordenWebSet == null))
                 {
-                    _ordenWebSet = CreateObjectSet<OrdenWeb>("OrdenWebSet");
+                    _ordenWebSet = CreateObjectSet<OrdenWeb>("OrdenWebSet").Include("Factura").Include("SucursalFacturacion").Include("SucursalRetiro");
                 }
                 return _ordenWebSet;
             }
@@ -1682,7 +1693,7 @@ namespace MileLio.Entities
             {
                 if ((_permisoSeguridadSet == null))
                 {
-                    _permisoSeguridadSet = CreateObjectSet<PermisoSeguridad>("PermisoSeguridadSet").Include("UnidadGestion").Include("Rol");
+                    _permisoSeguridadSet = CreateObjectSet<PermisoSeguridad>("PermisoSeguridadSet").Include("UnidadGestion").Include("Rol").Include("Usuario");
                 }
                 return _permisoSeguridadSet;
             }
@@ -1709,7 +1720,7 @@ namespace MileLio.Entities
             {
                 if ((_planPagosSet == null))
                 {
-                    _planPagosSet = CreateObjectSet<PlanPagos>("PlanPagosSet").Include("ImpuestoIvaInteres").Include("TarjetaCredito");
+                    _planPagosSet = CreateObjectSet<PlanPagos>("PlanPagosSet").Include("Empresa").Include("ImpuestoIvaInteres").Include("TarjetaCredito");
                     _planPagosSet = _planPagosSet.Where("it.Borrado = false");
                 }
                 return _planPagosSet;
@@ -1736,7 +1747,7 @@ namespace MileLio.Entities
             {
                 if ((_planVentaDiariaConfigSet == null))
                 {
-                    _planVentaDiariaConfigSet = CreateObjectSet<PlanVentaDiariaConfig>("PlanVentaDiariaConfigSet");
+                    _planVentaDiariaConfigSet = CreateObjectSet<PlanVentaDiariaConfig>("PlanVentaDiariaConfigSet").Include("Categoria_Producto");
                 }
                 return _planVentaDiariaConfigSet;
             }
@@ -1762,7 +1773,7 @@ namespace MileLio.Entities
             {
                 if ((_pOSSet == null))
                 {
-                    _pOSSet = CreateObjectSet<POS>("POSSet").Include("CajaAcumula").Include("ImpresoraFacturas").Include("ImpresoraRemitos").Include("ImagenFondo");
+                    _pOSSet = CreateObjectSet<POS>("POSSet").Include("CajaAcumula").Include("ImpresoraFacturas").Include("ImpresoraRemitos").Include("MonedaFacturacionDefault").Include("Sucursal").Include("TipoDocumentoFacturacionDefault").Include("ImagenFondo");
                 }
                 return _pOSSet;
             }
@@ -1775,7 +1786,7 @@ namespace MileLio.Entities
             {
                 if ((_precioCompetenciaSet == null))
                 {
-                    _precioCompetenciaSet = CreateObjectSet<PrecioCompetencia>("PrecioCompetenciaSet").Include("ProductoEmpresa");
+                    _precioCompetenciaSet = CreateObjectSet<PrecioCompetencia>("PrecioCompetenciaSet").Include("Moneda").Include("SKUEmpresa").Include("ProductoEmpresa");
                 }
                 return _precioCompetenciaSet;
             }
@@ -1801,7 +1812,7 @@ namespace MileLio.Entities
             {
                 if ((_precioProveedorSet == null))
                 {
-                    _precioProveedorSet = CreateObjectSet<PrecioProveedor>("PrecioProveedorSet").Include("ProductoEmpresa").Include("Proveedor");
+                    _precioProveedorSet = CreateObjectSet<PrecioProveedor>("PrecioProveedorSet").Include("Moneda").Include("ProductoEmpresa").Include("Proveedor").Include("SKUEmpresa");
                 }
                 return _precioProveedorSet;
             }
@@ -1841,6 +1852,7 @@ namespace MileLio.Entities
                 if ((_empty_productoSet == null))
                 {
                     _empty_productoSet = CreateObjectSet<Producto>("ProductoSet");
+                    _empty_productoSet = _empty_productoSet.Where("it.Borrado = false");
                 }
                 return _empty_productoSet;
             }
@@ -1853,7 +1865,8 @@ namespace MileLio.Entities
             {
                 if ((_productoSet == null))
                 {
-                    _productoSet = CreateObjectSet<Producto>("ProductoSet");
+                    _productoSet = CreateObjectSet<Producto>("ProductoSet").Include("CurvaTalles").Include("ImagenPrincipal").Include("Talleria").Include("Temporada").Include("UnidadGestion");
+                    _productoSet = _productoSet.Where("it.Borrado = false");
                 }
                 return _productoSet;
             }
@@ -1866,7 +1879,7 @@ namespace MileLio.Entities
             {
                 if ((_productoSet1 == null))
                 {
-                    _productoSet1 = CreateObjectSet<Producto>("ProductoSet");
+                    _productoSet1 = CreateObjectSet<Producto>("ProductoSet").Include("CurvaTalles").Include("ImagenPrincipal").Include("Talleria").Include("Temporada").Include("UnidadGestion");
                 }
                 return _productoSet1;
             }
@@ -1893,7 +1906,7 @@ namespace MileLio.Entities
             {
                 if ((_productoEmpresaSet == null))
                 {
-                    _productoEmpresaSet = CreateObjectSet<ProductoEmpresa>("ProductoEmpresaSet").Include("CuentaContableVentas").Include("CuentaContableStock").Include("Impuesto").Include("Costo").Include("Proveedor").Include("CuentaContableDtoVentas").Include("ImpuestoInterno");
+                    _productoEmpresaSet = CreateObjectSet<ProductoEmpresa>("ProductoEmpresaSet").Include("CuentaContableVentas").Include("CuentaContableStock").Include("Empresa").Include("Impuesto").Include("Producto").Include("Costo").Include("Proveedor").Include("CuentaContableDtoVentas").Include("ImpuestoInterno");
                     _productoEmpresaSet = _productoEmpresaSet.Where("it.Borrado = false");
                 }
                 return _productoEmpresaSet;
@@ -1907,7 +1920,7 @@ namespace MileLio.Entities
             {
                 if ((_productoEmpresaSet1 == null))
                 {
-                    _productoEmpresaSet1 = CreateObjectSet<ProductoEmpresa>("ProductoEmpresaSet").Include("CuentaContableVentas").Include("CuentaContableStock").Include("Impuesto").Include("Costo").Include("Proveedor").Include("CuentaContableDtoVentas").Include("ImpuestoInterno");
+                    _productoEmpresaSet1 = CreateObjectSet<ProductoEmpresa>("ProductoEmpresaSet").Include("CuentaContableVentas").Include("CuentaContableStock").Include("Empresa").Include("Impuesto").Include("Producto").Include("Costo").Include("Proveedor").Include("CuentaContableDtoVentas").Include("ImpuestoInterno");
                 }
                 return _productoEmpresaSet1;
             }
@@ -1933,7 +1946,7 @@ namespace MileLio.Entities
             {
                 if ((_productoImagenesSet == null))
                 {
-                    _productoImagenesSet = CreateObjectSet<ProductoImagen>("ProductoImagenesSet").Include("Imagen").Include("CategoriaVariante");
+                    _productoImagenesSet = CreateObjectSet<ProductoImagen>("ProductoImagenesSet").Include("Imagen").Include("Producto").Include("CategoriaVariante");
                 }
                 return _productoImagenesSet;
             }
@@ -1959,7 +1972,7 @@ namespace MileLio.Entities
             {
                 if ((_promocionSet == null))
                 {
-                    _promocionSet = CreateObjectSet<Promocion>("PromocionSet");
+                    _promocionSet = CreateObjectSet<Promocion>("PromocionSet").Include("Empresa");
                 }
                 return _promocionSet;
             }
@@ -2025,7 +2038,7 @@ namespace MileLio.Entities
             {
                 if ((_promocionFinancieraSet == null))
                 {
-                    _promocionFinancieraSet = CreateObjectSet<PromocionFinanciera>("PromocionFinancieraSet").Include("PlanPagos");
+                    _promocionFinancieraSet = CreateObjectSet<PromocionFinanciera>("PromocionFinancieraSet").Include("Banco").Include("PlanPagos");
                     _promocionFinancieraSet = _promocionFinancieraSet.Where("it.Borrado = false");
                 }
                 return _promocionFinancieraSet;
@@ -2066,7 +2079,7 @@ namespace MileLio.Entities
             {
                 if ((_proveedorSet == null))
                 {
-                    _proveedorSet = CreateObjectSet<Proveedor>("ProveedorSet");
+                    _proveedorSet = CreateObjectSet<Proveedor>("ProveedorSet").Include("DatosEmpresa").Include("Empresa");
                     _proveedorSet = _proveedorSet.Where("it.Borrado = false");
                 }
                 return _proveedorSet;
@@ -2120,7 +2133,7 @@ namespace MileLio.Entities
             {
                 if ((_reciboSet == null))
                 {
-                    _reciboSet = CreateObjectSet<Documento>("DocumentoSet").OfType<Recibo>().Include("Proveedor").Include("ImpuestoIVA").Include("POS").Include("ProximaHoja").Include("CFEData").Include("DatosSecundarios");
+                    _reciboSet = CreateObjectSet<Documento>("DocumentoSet").OfType<Recibo>().Include("ArqueoApertura").Include("Cliente").Include("UsuarioCobrador").Include("Proveedor").Include("Empresa").Include("ImpuestoIVA").Include("Moneda").Include("POS").Include("ProximaHoja").Include("Sucursal").Include("TipoDocumento").Include("CFEData").Include("DatosSecundarios");
                     _reciboSet = _reciboSet.Where("it.Borrado = false");
                 }
                 return _reciboSet;
@@ -2160,7 +2173,8 @@ namespace MileLio.Entities
             {
                 if ((_empty_remitoSet == null))
                 {
-                    _empty_remitoSet = CreateObjectSet<Remito>("RemitoSet");
+                    _empty_remitoSet = CreateObjectSet<Documento>("DocumentoSet").OfType<Remito>();
+                    _empty_remitoSet = _empty_remitoSet.Where("it.Borrado = false");
                 }
                 return _empty_remitoSet;
             }
@@ -2238,7 +2252,7 @@ namespace MileLio.Entities
             {
                 if ((_saldosCalculadosSet == null))
                 {
-                    _saldosCalculadosSet = CreateObjectSet<SaldosCalculado>("SaldosCalculadosSet");
+                    _saldosCalculadosSet = CreateObjectSet<SaldosCalculado>("SaldosCalculadosSet").Include("Cliente").Include("Empresa").Include("Moneda");
                 }
                 return _saldosCalculadosSet;
             }
@@ -2251,7 +2265,7 @@ namespace MileLio.Entities
             {
                 if ((_sistemaExternoSet == null))
                 {
-                    _sistemaExternoSet = CreateObjectSet<SistemaExterno>("SistemaExternoSet").Include("Imagen");
+                    _sistemaExternoSet = CreateObjectSet<SistemaExterno>("SistemaExternoSet").Include("Empresa").Include("Imagen");
                 }
                 return _sistemaExternoSet;
             }
@@ -2278,7 +2292,7 @@ namespace MileLio.Entities
             {
                 if ((_sKUSet == null))
                 {
-                    _sKUSet = CreateObjectSet<SKU>("SKUSet").Include("Talle").Include("Temporada");
+                    _sKUSet = CreateObjectSet<SKU>("SKUSet").Include("Producto").Include("Talle").Include("Temporada");
                     _sKUSet = _sKUSet.Where("it.Borrado = false");
                 }
                 return _sKUSet;
@@ -2319,6 +2333,7 @@ namespace MileLio.Entities
                 if ((_empty_sKUEmpresaSet == null))
                 {
                     _empty_sKUEmpresaSet = CreateObjectSet<SKUEmpresa>("SKUEmpresaSet");
+                    _empty_sKUEmpresaSet = _empty_sKUEmpresaSet.Where("it.Borrado = false");
                 }
                 return _empty_sKUEmpresaSet;
             }
@@ -2331,7 +2346,8 @@ namespace MileLio.Entities
             {
                 if ((_sKUEmpresaSet == null))
                 {
-                    _sKUEmpresaSet = CreateObjectSet<SKUEmpresa>("SKUEmpresaSet");
+                    _sKUEmpresaSet = CreateObjectSet<SKUEmpresa>("SKUEmpresaSet").Include("Calidad").Include("Costo").Include("Empresa").Include("Lote").Include("ProductoEmpresa").Include("SKU").Include("UnidadVentas");
+                    _sKUEmpresaSet = _sKUEmpresaSet.Where("it.Borrado = false");
                 }
                 return _sKUEmpresaSet;
             }
@@ -2344,7 +2360,7 @@ namespace MileLio.Entities
             {
                 if ((_sKUEmpresaSet1 == null))
                 {
-                    _sKUEmpresaSet1 = CreateObjectSet<SKUEmpresa>("SKUEmpresaSet");
+                    _sKUEmpresaSet1 = CreateObjectSet<SKUEmpresa>("SKUEmpresaSet").Include("Calidad").Include("Costo").Include("Empresa").Include("Lote").Include("ProductoEmpresa").Include("SKU").Include("UnidadVentas");
                 }
                 return _sKUEmpresaSet1;
             }
@@ -2383,7 +2399,7 @@ namespace MileLio.Entities
             {
                 if ((_sKUEmpresaUbicacionSet == null))
                 {
-                    _sKUEmpresaUbicacionSet = CreateObjectSet<SKUEmpresaUbicacion>("SKUEmpresaUbicacionSet");
+                    _sKUEmpresaUbicacionSet = CreateObjectSet<SKUEmpresaUbicacion>("SKUEmpresaUbicacionSet").Include("Ubicacion");
                 }
                 return _sKUEmpresaUbicacionSet;
             }
@@ -2422,7 +2438,7 @@ namespace MileLio.Entities
             {
                 if ((_stockSucursalLimiteSet == null))
                 {
-                    _stockSucursalLimiteSet = CreateObjectSet<StockSucursalLimite>("StockSucursalLimiteSet").Include("Deposito");
+                    _stockSucursalLimiteSet = CreateObjectSet<StockSucursalLimite>("StockSucursalLimiteSet").Include("Deposito").Include("SucursalDestino").Include("SucursalOrigen");
                 }
                 return _stockSucursalLimiteSet;
             }
@@ -2436,6 +2452,7 @@ namespace MileLio.Entities
                 if ((_empty_sucursalSet == null))
                 {
                     _empty_sucursalSet = CreateObjectSet<Sucursal>("SucursalSet");
+                    _empty_sucursalSet = _empty_sucursalSet.Where("it.Borrado = false");
                 }
                 return _empty_sucursalSet;
             }
@@ -2448,7 +2465,8 @@ namespace MileLio.Entities
             {
                 if ((_sucursalSet == null))
                 {
-                    _sucursalSet = CreateObjectSet<Sucursal>("SucursalSet");
+                    _sucursalSet = CreateObjectSet<Sucursal>("SucursalSet").Include("DepositoTransferencias").Include("DepositoVentas").Include("Direccion").Include("Empresa").Include("Imagen").Include("ImagenReportes").Include("Zona");
+                    _sucursalSet = _sucursalSet.Where("it.Borrado = false");
                 }
                 return _sucursalSet;
             }
@@ -2461,7 +2479,7 @@ namespace MileLio.Entities
             {
                 if ((_sucursalSet1 == null))
                 {
-                    _sucursalSet1 = CreateObjectSet<Sucursal>("SucursalSet");
+                    _sucursalSet1 = CreateObjectSet<Sucursal>("SucursalSet").Include("DepositoTransferencias").Include("DepositoVentas").Include("Direccion").Include("Empresa").Include("Imagen").Include("ImagenReportes").Include("Zona");
                 }
                 return _sucursalSet1;
             }
@@ -2487,7 +2505,7 @@ namespace MileLio.Entities
             {
                 if ((_sucursalEmpleadosFijosSet == null))
                 {
-                    _sucursalEmpleadosFijosSet = CreateObjectSet<SucursalEmpleadosFijos>("SucursalEmpleadosFijosSet").Include("Empleado").Include("TipoEmpleado");
+                    _sucursalEmpleadosFijosSet = CreateObjectSet<SucursalEmpleadosFijos>("SucursalEmpleadosFijosSet").Include("Empleado").Include("Sucursal").Include("TipoEmpleado");
                 }
                 return _sucursalEmpleadosFijosSet;
             }
@@ -2500,7 +2518,7 @@ namespace MileLio.Entities
             {
                 if ((_sucursalEmpleadosVarSet == null))
                 {
-                    _sucursalEmpleadosVarSet = CreateObjectSet<SucursalEmpleadosVar>("SucursalEmpleadosVarSet").Include("Empleado").Include("TipoEmpleado");
+                    _sucursalEmpleadosVarSet = CreateObjectSet<SucursalEmpleadosVar>("SucursalEmpleadosVarSet").Include("Empleado").Include("Sucursal").Include("TipoEmpleado");
                 }
                 return _sucursalEmpleadosVarSet;
             }
@@ -2685,7 +2703,7 @@ namespace MileLio.Entities
             {
                 if ((_tipoDocumentoSet == null))
                 {
-                    _tipoDocumentoSet = CreateObjectSet<TipoDocumento>("TipoDocumentoSet");
+                    _tipoDocumentoSet = CreateObjectSet<TipoDocumento>("TipoDocumentoSet").Include("ImagenMenu").Include("TipoDocContraDoc").Include("TipoMovimientoCaja").Include("TipoMovimientoStockEntrada").Include("TipoMovimientoStockSalida");
                 }
                 return _tipoDocumentoSet;
             }
@@ -2832,7 +2850,7 @@ namespace MileLio.Entities
             {
                 if ((_tipoMedioPagoEmpresaSet == null))
                 {
-                    _tipoMedioPagoEmpresaSet = CreateObjectSet<TipoMedioPagoEmpresa>("TipoMedioPagoEmpresaSet").Include("CuentaContable").Include("TipoMedioPago");
+                    _tipoMedioPagoEmpresaSet = CreateObjectSet<TipoMedioPagoEmpresa>("TipoMedioPagoEmpresaSet").Include("CuentaContable").Include("Empresa").Include("Moneda").Include("TipoMedioPago");
                 }
                 return _tipoMedioPagoEmpresaSet;
             }
@@ -2859,7 +2877,7 @@ namespace MileLio.Entities
             {
                 if ((_tipoMovimientoCajaSet1 == null))
                 {
-                    _tipoMovimientoCajaSet1 = CreateObjectSet<TipoMovimientoCaja>("TipoMovimientoCajaSet").Include("RolAutoriza");
+                    _tipoMovimientoCajaSet1 = CreateObjectSet<TipoMovimientoCaja>("TipoMovimientoCajaSet").Include("RolAutoriza").Include("UsuarioAutoriza");
                 }
                 return _tipoMovimientoCajaSet1;
             }
@@ -2885,7 +2903,7 @@ namespace MileLio.Entities
             {
                 if ((_tipoMovimientoCajaEmpresaSet == null))
                 {
-                    _tipoMovimientoCajaEmpresaSet = CreateObjectSet<TipoMovimientoCajaEmpresa>("TipoMovimientoCajaEmpresaSet").Include("CuentaContable").Include("TipoMovimientoCaja");
+                    _tipoMovimientoCajaEmpresaSet = CreateObjectSet<TipoMovimientoCajaEmpresa>("TipoMovimientoCajaEmpresaSet").Include("CuentaContable").Include("Empresa").Include("Moneda").Include("TipoMovimientoCaja");
                 }
                 return _tipoMovimientoCajaEmpresaSet;
             }
@@ -2965,7 +2983,7 @@ namespace MileLio.Entities
             {
                 if ((_unidadGestionSet == null))
                 {
-                    _unidadGestionSet = CreateObjectSet<UnidadGestion>("UnidadGestionSet").Include("UnidadGestionPadre").Include("ImpuestoDefault");
+                    _unidadGestionSet = CreateObjectSet<UnidadGestion>("UnidadGestionSet").Include("TipoProductoDefault").Include("UnidadMedidaDefault").Include("UnidadGestionPadre").Include("ImpuestoDefault");
                 }
                 return _unidadGestionSet;
             }
@@ -2991,7 +3009,7 @@ namespace MileLio.Entities
             {
                 if ((_usuarioSet == null))
                 {
-                    _usuarioSet = CreateObjectSet<Usuario>("UsuarioSet");
+                    _usuarioSet = CreateObjectSet<Usuario>("UsuarioSet").Include("Empleado").Include("Foto");
                 }
                 return _usuarioSet;
             }
@@ -3111,7 +3129,7 @@ namespace MileLio.Entities
             {
                 if ((_variableNegocioSet == null))
                 {
-                    _variableNegocioSet = CreateObjectSet<VariableNegocio>("VariableNegocioSet");
+                    _variableNegocioSet = CreateObjectSet<VariableNegocio>("VariableNegocioSet").Include("Empresa");
                     _variableNegocioSet = _variableNegocioSet.Where("it.Borrado = false");
                 }
                 return _variableNegocioSet;

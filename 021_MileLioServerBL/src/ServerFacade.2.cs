@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using MileLio.Common.BL;
 using MileLio.Entities;
-using MileLio.Commons.Results;
 using MileLio.Common.BL.Utils;
 using MileLio.Commons.Utils;
 
@@ -14,7 +13,7 @@ namespace MileLio.Server.BL
     /// what it returns. All methods except GetAllTipoMovimientoStockParaMovimientoManual open their
     /// own context.
     /// </summary>
-    public class ServerFacade : CommonFacade
+    public partial class ServerFacade : CommonFacade
     {
         public List<TipoMovimientoStock> GetAllTipoMovimientoStockParaAuditoriaHold(bool confirmacionHold)
         {

@@ -1,16 +1,12 @@
 using MileLio.Common.BL;
 using MileLio.Common.BL.Utils;
-using MileLio.Common.BL.Utils.BusinessEvents;
 using MileLio.Commons.Exceptions;
-using MileLio.Commons.ExceptionUtils;
 using MileLio.Entities;
-using MileLio.Entities.Enumerados;
-using MileLio.Entities.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.Objects;
-using System.Data.Objects.SqlClient;
+using System.Data.Entity.Core.Objects;
+using System.Data.Entity.SqlServer;
 using System.Linq;
 
 namespace MileLio.Server.BL
