@@ -202,7 +202,7 @@ namespace MileLio.Entities
             {
                 if ((_clienteMayoristaSet == null))
                 {
-                    _clienteMayoristaSet = CreateObjectSet<Cliente>("ClienteSet").OfType<ClienteMayorista>().Include("DatosEmpresa").Include("ListaPrecios").Include("TerminoPagoDefault").Include("Vendedor").Include("SucursalCreacion").Include("Empresa");
+                    _clienteMayoristaSet = CreateObjectSet<Cliente>("ClienteSet").OfType<ClienteMayorista>().Include("DatosEmpresa").Include("ListaPrecios").Include("TerminoPagoDefault").Include("Vendedor").Include("SucursalCreacion").Include("Empresa").Include("CategoriaClienteRetailListaPrecios").Include("CategoriaCliente");
                     _clienteMayoristaSet = _clienteMayoristaSet.Where("it.Borrado = false");
                 }
                 return _clienteMayoristaSet;
@@ -230,7 +230,7 @@ namespace MileLio.Entities
             {
                 if ((_clienteRetailSet == null))
                 {
-                    _clienteRetailSet = CreateObjectSet<Cliente>("ClienteSet").OfType<ClienteRetail>().Include("CategoriaCliente").Include("Direccion").Include("SucursalCreacion").Include("Empresa");
+                    _clienteRetailSet = CreateObjectSet<Cliente>("ClienteSet").OfType<ClienteRetail>().Include("TipoDocIdentidad").Include("Direccion").Include("SucursalCreacion").Include("Empresa").Include("CategoriaClienteRetailListaPrecios").Include("CategoriaCliente");
                     _clienteRetailSet = _clienteRetailSet.Where("it.Borrado = false");
                 }
                 return _clienteRetailSet;
@@ -427,7 +427,7 @@ namespace MileLio.Entities
             {
                 if ((_cuponesConciliacionSet == null))
                 {
-                    _cuponesConciliacionSet = CreateObjectSet<CuponesConciliacion>("CuponesConciliacionSet").Include("Autorizacion").Include("ReciboMedioPago").Include("Sucursal").Include("TarjetaCredito");
+                    _cuponesConciliacionSet = CreateObjectSet<CuponesConciliacion>("CuponesConciliacionSet").Include("Autorizacion").Include("ReciboMedioPago").Include("Sucursal").Include("TarjetaCredito").Include("Moneda");
                 }
                 return _cuponesConciliacionSet;
             }
@@ -641,7 +641,7 @@ namespace MileLio.Entities
             {
                 if ((_empleadoSet == null))
                 {
-                    _empleadoSet = CreateObjectSet<Cliente>("ClienteSet").OfType<Empleado>().Include("TipoEmpleado").Include("User").Include("Vendedor").Include("CategoriaCliente").Include("Direccion").Include("SucursalCreacion").Include("Empresa");
+                    _empleadoSet = CreateObjectSet<Cliente>("ClienteSet").OfType<Empleado>().Include("TipoEmpleado").Include("User").Include("Vendedor").Include("TipoDocIdentidad").Include("Direccion").Include("SucursalCreacion").Include("Empresa").Include("CategoriaClienteRetailListaPrecios").Include("CategoriaCliente");
                     _empleadoSet = _empleadoSet.Where("it.Borrado = false");
                 }
                 return _empleadoSet;
@@ -799,7 +799,7 @@ namespace MileLio.Entities
             {
                 if ((_facturaSet == null))
                 {
-                    _facturaSet = CreateObjectSet<Documento>("DocumentoSet").OfType<Factura>().Include("Cajero").Include("Cliente").Include("ClienteMayorista").Include("ClienteRetail").Include("Direccion").Include("EnvioVenta").Include("FacturaAnulacion").Include("FacturasContraDocumento").Include("FidelizacionCliente").Include("ListaPrecio").Include("Pedido").Include("RecalculoComision").Include("TipoEmpleadoVendedor").Include("ValeAutoGenerado").Include("ValeVendido").Include("Vendedor").Include("Empresa").Include("ImpuestoIVA").Include("Moneda").Include("POS").Include("ProximaHoja").Include("Sucursal").Include("TipoDocumento").Include("CFEData").Include("DatosSecundarios");
+                    _facturaSet = CreateObjectSet<Documento>("DocumentoSet").OfType<Factura>().Include("Cajero").Include("Cliente").Include("ClienteMayorista").Include("ClienteRetail").Include("EnvioVenta").Include("FacturaAnulacion").Include("FacturasContraDocumento").Include("FidelizacionCliente").Include("ListaPrecio").Include("Pedido").Include("RecalculoComision").Include("TipoEmpleadoVendedor").Include("ValeAutoGenerado").Include("ValeVendido").Include("Vendedor").Include("CanalVenta").Include("UsuarioDtoAuditado").Include("Empresa").Include("ImpuestoIVA").Include("Moneda").Include("POS").Include("ProximaHoja").Include("Sucursal").Include("TipoDocumento").Include("CFEData").Include("DatosSecundarios");
                     _facturaSet = _facturaSet.Where("it.Borrado = false");
                 }
                 return _facturaSet;
@@ -827,7 +827,7 @@ namespace MileLio.Entities
             {
                 if ((_facturaCompraSet == null))
                 {
-                    _facturaCompraSet = CreateObjectSet<Documento>("DocumentoSet").OfType<FacturaCompra>().Include("Documento").Include("Orden").Include("Proveedor").Include("Empresa").Include("ImpuestoIVA").Include("Moneda").Include("POS").Include("ProximaHoja").Include("Sucursal").Include("TipoDocumento").Include("CFEData").Include("DatosSecundarios");
+                    _facturaCompraSet = CreateObjectSet<Documento>("DocumentoSet").OfType<FacturaCompra>().Include("Orden").Include("Proveedor").Include("Empresa").Include("ImpuestoIVA").Include("Moneda").Include("POS").Include("ProximaHoja").Include("Sucursal").Include("TipoDocumento").Include("CFEData").Include("DatosSecundarios");
                     _facturaCompraSet = _facturaCompraSet.Where("it.Borrado = false");
                 }
                 return _facturaCompraSet;
@@ -1747,7 +1747,7 @@ namespace MileLio.Entities
             {
                 if ((_planVentaDiariaConfigSet == null))
                 {
-                    _planVentaDiariaConfigSet = CreateObjectSet<PlanVentaDiariaConfig>("PlanVentaDiariaConfigSet").Include("Categoria_Producto");
+                    _planVentaDiariaConfigSet = CreateObjectSet<PlanVentaDiariaConfig>("PlanVentaDiariaConfigSet").Include("Categoria_Producto").Include("Orden");
                 }
                 return _planVentaDiariaConfigSet;
             }
@@ -1972,7 +1972,7 @@ namespace MileLio.Entities
             {
                 if ((_promocionSet == null))
                 {
-                    _promocionSet = CreateObjectSet<Promocion>("PromocionSet").Include("Empresa");
+                    _promocionSet = CreateObjectSet<Promocion>("PromocionSet").Include("Empresa").Include("PromocionesEnGrupo");
                 }
                 return _promocionSet;
             }
@@ -2213,7 +2213,7 @@ namespace MileLio.Entities
             {
                 if ((_reporteLayoutSet == null))
                 {
-                    _reporteLayoutSet = CreateObjectSet<ReporteLayout>("ReporteLayoutSet");
+                    _reporteLayoutSet = CreateObjectSet<ReporteLayout>("ReporteLayoutSet").Include("Usuario");
                 }
                 return _reporteLayoutSet;
             }
@@ -2346,7 +2346,7 @@ namespace MileLio.Entities
             {
                 if ((_sKUEmpresaSet == null))
                 {
-                    _sKUEmpresaSet = CreateObjectSet<SKUEmpresa>("SKUEmpresaSet").Include("Calidad").Include("Costo").Include("Empresa").Include("Lote").Include("ProductoEmpresa").Include("SKU").Include("UnidadVentas");
+                    _sKUEmpresaSet = CreateObjectSet<SKUEmpresa>("SKUEmpresaSet").Include("Calidad").Include("Costo").Include("Empresa").Include("Lote").Include("ProductoEmpresa").Include("SKU").Include("UnidadVentas").Include("RemitosLineas");
                     _sKUEmpresaSet = _sKUEmpresaSet.Where("it.Borrado = false");
                 }
                 return _sKUEmpresaSet;
@@ -2360,7 +2360,7 @@ namespace MileLio.Entities
             {
                 if ((_sKUEmpresaSet1 == null))
                 {
-                    _sKUEmpresaSet1 = CreateObjectSet<SKUEmpresa>("SKUEmpresaSet").Include("Calidad").Include("Costo").Include("Empresa").Include("Lote").Include("ProductoEmpresa").Include("SKU").Include("UnidadVentas");
+                    _sKUEmpresaSet1 = CreateObjectSet<SKUEmpresa>("SKUEmpresaSet").Include("Calidad").Include("Costo").Include("Empresa").Include("Lote").Include("ProductoEmpresa").Include("SKU").Include("UnidadVentas").Include("RemitosLineas");
                 }
                 return _sKUEmpresaSet1;
             }
@@ -2691,6 +2691,7 @@ namespace MileLio.Entities
                 if ((_empty_tipoDocumentoSet == null))
                 {
                     _empty_tipoDocumentoSet = CreateObjectSet<TipoDocumento>("TipoDocumentoSet");
+                    _empty_tipoDocumentoSet = _empty_tipoDocumentoSet.Where("it.Borrado = false");
                 }
                 return _empty_tipoDocumentoSet;
             }
@@ -2704,6 +2705,7 @@ namespace MileLio.Entities
                 if ((_tipoDocumentoSet == null))
                 {
                     _tipoDocumentoSet = CreateObjectSet<TipoDocumento>("TipoDocumentoSet").Include("ImagenMenu").Include("TipoDocContraDoc").Include("TipoMovimientoCaja").Include("TipoMovimientoStockEntrada").Include("TipoMovimientoStockSalida");
+                    _tipoDocumentoSet = _tipoDocumentoSet.Where("it.Borrado = false");
                 }
                 return _tipoDocumentoSet;
             }
