@@ -25,7 +25,9 @@ namespace MileLio.CreditValidation.TransactT4WS
         private ITarjetasCierre_400Cierre TransactTarjetasCierre;
         static private BackgroundWorker _backgroundWorker;
         private CreditValidatorResult result;
-        private LecturaTarjetaPopUp popupMensaje;
+        private LecturaTarjetaPopUp popupMensaje { get { return (LecturaTarjetaPopUp)popup; } set { popup = value; } }
+        // Held as object so the class loads where WPF is absent (the tests run under Mono).
+        private object popup;
 
         CreditValidatorConfig creditConfig;
 

@@ -39,6 +39,8 @@ namespace MileLio.Commons.CreditValidations
         /// <summary>
         /// The till's window, over which a validator shows its own messages and popups.
         /// </summary>
-        public UIElement MainControl { get; set; }
+        public UIElement MainControl { get { return (UIElement)mainControl; } set { mainControl = value; } }
+        // Held as object so the class loads where WPF is absent (the tests run under Mono).
+        private object mainControl;
     }
 }

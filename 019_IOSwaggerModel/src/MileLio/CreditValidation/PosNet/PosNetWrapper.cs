@@ -27,7 +27,9 @@ namespace MileLio.CreditValidation.PosNet
         private string CurrentPosNetCardCode { get; set; }
         private Dictionary<string, string> ExternalCardMapping { get; set; }
         private AllApi RestAPI { get; set; }
-        private FrameworkElement MainWindow { get; set; }
+        private FrameworkElement MainWindow { get { return (FrameworkElement)mainWindow; } set { mainWindow = value; } }
+        // Held as object so the class loads where WPF is absent (the tests run under Mono).
+        private object mainWindow;
         private Dictionary<string, string> ExternalCurrencyMapping { get; set; }
 
 

@@ -51,7 +51,9 @@ namespace MileLio.CreditValidation.Torterel {
         //Diccionario de traduccion de codigo de tarjetas
         private Dictionary<string , string> ExternalCardMapping { get; set; }
         //Ventana principal
-        private FrameworkElement MainWindow { get; set; }
+        private FrameworkElement MainWindow { get { return (FrameworkElement)mainWindow; } set { mainWindow = value; } }
+        // Held as object so the class loads where WPF is absent (the tests run under Mono).
+        private object mainWindow;
         //Diccionario de traduccion de codigo de monedas
         private Dictionary<string , string> ExternalCurrencyMapping { get; set; }
         //Ultimo paymentId para reintentos. La devolucion no usa el ultimo ID porque tiene que usar el original.
@@ -127,7 +129,7 @@ namespace MileLio.CreditValidation.Torterel {
         private void BackupTokenFailed ( ) {
             using(var waitCursor = new WaitCursorHelper(MainWindow)) {
                 MessageHandler.ShowErrorMessage(MainWindow as Window ,
-                    "No se logró conectar con el servidor de Torterel, por favor intente nuevamente" , waitCursor , null);
+                    "No se logró conectar con el servidor de Torterel, por favor intente nuevamente" , waitCursor);
             }
         }
         //Confirmar una transaccion
