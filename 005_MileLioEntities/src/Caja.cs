@@ -5,9 +5,7 @@ namespace MileLio.Entities
     using System.Linq.Expressions;
 
     using MileLio.Commons.Exceptions.Validation;
-    using MileLio.Commons.Extensions;
     using MileLio.Commons.Interfaces;
-    using MileLio.Commons.Resources;
     using MileLio.Commons.Utils;
 
     public partial class Caja : ISTEntity

@@ -10,11 +10,7 @@ namespace MileLio.Entities
     using System.Linq;
     using MileLio.Commons.Interfaces;
     using MileLio.Commons.Exceptions.Validation;
-    using MileLio.Commons.Exceptions.Base;
-    using MileLio.Commons.Exceptions.Aplicacion;
     using MileLio.Commons.Properties;
-    using MileLio.Commons.Exceptions.Relaciones;
-    using MileLio.Commons.Exceptions.Base.BD;
 
     /// <summary>
     /// IsReference keeps shared related objects as one instance across serialization, so cycles

@@ -4,8 +4,6 @@ using System.Data.SqlTypes;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Utils;
-using MileLio.Commons.Utils.Interfaces;
-using MileLio.Commons.Utils.Extensions;
 using System.Runtime.Serialization;
 using System.ComponentModel;
 

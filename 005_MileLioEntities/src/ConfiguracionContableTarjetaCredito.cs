@@ -8,8 +8,6 @@ namespace MileLio.Entities
     using DataAnnotations = System.ComponentModel.DataAnnotations;
     using MileLio.Commons.Interfaces;
     using MileLio.Commons.Exceptions.Validation;
-    using MileLio.Commons.Exceptions.Validation.ErrorResources;
-    using MileLio.Commons.Infrastructure.Resources;
     using MileLio.Commons.Utils;
 
     [DataContract(IsReference=true)]

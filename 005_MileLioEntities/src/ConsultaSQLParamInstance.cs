@@ -1,7 +1,6 @@
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Utils;
 using MileLio.Commons.Exceptions.Validation;
-using MileLio.Commons.Resources;
 
 namespace MileLio.Entities
 {

@@ -8,11 +8,7 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Utils;
-using MileLio.Commons.Attributes;
-using MileLio.Commons.Exceptions.Base;
 using MileLio.Commons.Exceptions.Validation;
-using MileLio.Commons.Exceptions.Referencial;
-using MileLio.Commons.Exceptions.Serializacion;
 namespace MileLio.Entities
 {
     /// <summary>

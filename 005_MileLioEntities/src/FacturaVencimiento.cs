@@ -6,10 +6,8 @@ namespace MileLio.Entities
     using System.Collections.Specialized;
     using System.ComponentModel;
     using System.Runtime.Serialization;
-    using MileLio.Commons.DAO;
     using MileLio.Commons.Exceptions.Validation;
     using MileLio.Commons.Interfaces;
-    using MileLio.Commons.Types;
     using MileLio.Commons.Utils;
     using Entities;
     

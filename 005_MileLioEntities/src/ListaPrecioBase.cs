@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Runtime.Serialization;
 using MileLio.Commons.Exceptions.Validation;
 using MileLio.Commons.Interfaces;
-using MileLio.Commons.Logging;
 using MileLio.Commons.Utils;
 namespace MileLio.Entities
 {

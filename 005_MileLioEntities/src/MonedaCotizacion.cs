@@ -5,7 +5,6 @@ using System.Data.Entity;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.ComponentModel;
-using MileLio.Commons.CommonDB;
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Exceptions.Validation;
 

@@ -1,5 +1,4 @@
 using MileLio.Commons.Exceptions;
-using MileLio.Commons.Exceptions.Helpers;
 using MileLio.Commons.Utils;
 using System;
 using System.Collections.Generic;

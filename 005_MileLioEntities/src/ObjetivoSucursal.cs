@@ -4,9 +4,7 @@ namespace MileLio.Entities
 {
 	using System.Collections.Generic;
 	using System.Runtime.Serialization.Json;
-	using MileLio.Commons.Base;
 	using MileLio.Commons.Exceptions.Validation;
-	using MileLio.Commons.Generator;
 	using MileLio.Commons.Interfaces;
 	using MileLio.Commons.Utils;
 

@@ -5,8 +5,6 @@ using System.ComponentModel;
 using System.Data.Entity.Core;
 using System.Linq;
 using System.Runtime.Serialization;
-using MileLio.Commons.Utils.DataAccess;
-using MileLio.Commons.Utils.DataAccess.Interfaces;
 using MileLio.Commons.Exceptions.Validation;
 using MileLio.Commons.Utils;
 using MileLio.Commons.Interfaces;

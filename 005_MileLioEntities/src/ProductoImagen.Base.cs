@@ -6,12 +6,10 @@ namespace MileLio.Entities
     using System.Data.Entity;
     using System.Linq;
     using System.Runtime.Serialization;
-    using MileLio.Commons.Helpers;
     using MileLio.Commons.Exceptions.Validation;
     using MileLio.Commons.Exceptions;
     using MileLio.Commons.Interfaces;
     using MileLio.Commons.Utils;
-	using MileLio.Commons.Utils.Reflection;
 
     [DataContract(IsReference = true)]
     [KnownType(typeof(Imagen))]

@@ -10,7 +10,6 @@ using MileLio.Commons.Interfaces;
 using System.Runtime.Serialization;
 using MileLio.Commons.Exceptions.Validation;
 using MileLio.Commons.Utils;
-using MileLio.Commons.Resources;
 using MileLio.Commons.Exceptions;
 
 namespace MileLio.Entities

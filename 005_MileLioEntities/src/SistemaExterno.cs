@@ -1,4 +1,3 @@
-using MileLio.Commons.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -16,7 +15,6 @@ using System.Runtime.Serialization;
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Utils;
 using MileLio.Commons.Exceptions.Validation;
-using MileLio.Commons.Exceptions.NotFound;
 namespace MileLio.Entities
 {
     /// <summary>

@@ -6,7 +6,6 @@ using System.Linq;
 using MileLio.Commons.Exceptions.Validation;
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Utils;
-using MileLio.Commons.CustomSerializer;
 
 
 namespace MileLio.Entities 

@@ -7,7 +7,6 @@ using System.ComponentModel;
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Exceptions.Validation;
 using MileLio.Commons.Utils;
-using MileLio.Commons.Modularity;
 using System.Data.Entity;
 using System.Data.Entity.Core;
 namespace MileLio.Entities

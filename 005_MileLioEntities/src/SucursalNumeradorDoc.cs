@@ -9,7 +9,6 @@ namespace MileLio.Entities
     using MileLio.Commons.Exceptions;
     using MileLio.Commons.Interfaces;
     using MileLio.Commons.Exceptions.Validation;
-    using MileLio.Commons.Extensions.Extensions.ClassExtensions;
     using MileLio.Commons.Utils;
 
     /// <summary>

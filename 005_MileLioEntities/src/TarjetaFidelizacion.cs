@@ -7,7 +7,6 @@ using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
 using System.Runtime.Serialization;
-using MileLio.Commons.Entities;
 using System.Linq.Expressions;
 namespace MileLio.Entities
 {

@@ -5,11 +5,8 @@ using System.ComponentModel;
 using System.Linq.Expressions;
 using System.Runtime.Serialization;
 using MileLio.Commons.Exceptions.Validation;
-using MileLio.Commons.Exceptions.Logic;
-using MileLio.Commons.Exceptions.Persistence;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Interfaces;
-using MileLio.Commons.Helper;
 using MileLio.Commons.Utils;
 
 namespace MileLio.Entities

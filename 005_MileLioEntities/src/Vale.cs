@@ -11,9 +11,7 @@ using MileLio.Commons.Properties;
 using MileLio.Commons;
 using System.Data.Entity.Core.Objects.DataClasses;
 using System.Data.Entity.Core.Objects;
-using MileLio.Commons.Cache;
 using MileLio.Commons.Interfaces;
-using MileLio.Commons.Validators;
 using MileLio.Commons.Utils;
 
 #pragma warning disable 1591

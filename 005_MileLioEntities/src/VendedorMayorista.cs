@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System;
-using MileLio.Commons.Entities;
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Exceptions.Validation;
 using System.Data.Entity;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Utils;
-using MileLio.Commons.Data;
 using System.Linq;
 
 namespace MileLio.Entities.Utils.DataImportFormatTypes {
