@@ -171,6 +171,8 @@ namespace MileLio.Entities
         private CategoriaClienteRetail _categoriaCliente;
         [DataMember] public CategoriaClienteRetail CategoriaCliente { get { return _categoriaCliente; } set { if (!ReferenceEquals(_categoriaCliente, value)) { var previousValue = _categoriaCliente; _categoriaCliente = value; if (!ChangeTracker.ManualPropertySet) { FixupCategoriaCliente(previousValue); OnNavigationPropertyChanged("CategoriaCliente"); } } } }
         public ClienteEstadoAvisos EstadoAvisos { get { return (ClienteEstadoAvisos)tEstadoAvisos; } set { tEstadoAvisos = (int)value; } }
+        // The address printed for the client; each kind of client keeps it in its own place.
+        public virtual Direccion GetDireccion() { return null; }
 
         #region ChangeTracking
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }

@@ -59,6 +59,8 @@ namespace MileLio.Entities
         [DataMember] public TerminoPago TerminoPagoDefault { get { return _terminoPagoDefault; } set { if (!ReferenceEquals(_terminoPagoDefault, value)) { var previousValue = _terminoPagoDefault; _terminoPagoDefault = value; if (!ChangeTracker.ManualPropertySet) { FixupTerminoPagoDefault(previousValue); OnNavigationPropertyChanged("TerminoPagoDefault"); } } } }
         private Empleado _vendedor;
         [DataMember] public Empleado Vendedor { get { return _vendedor; } set { if (!ReferenceEquals(_vendedor, value)) { var previousValue = _vendedor; _vendedor = value; if (!ChangeTracker.ManualPropertySet) { FixupVendedor(previousValue); OnNavigationPropertyChanged("Vendedor"); } } } }
+        // The billing address of the company data first, else its first address.
+        public override Direccion GetDireccion() { if (DatosEmpresa == null) return null; var d = DatosEmpresa.Direcciones.FirstOrDefault(x => x.TipoDireccion == TipoDireccion.FACTURACION) ?? DatosEmpresa.Direcciones.FirstOrDefault(); return d != null ? d.Direccion : null; }
 
         #region ChangeTracking
         protected override void ClearNavigationProperties() { base.ClearNavigationProperties(); DatosEmpresa = null; ListaPrecios = null; ProductosRestricciones.Clear(); TarjetasCreditoDevIVA.Clear(); TerminoPagoDefault = null; Vendedor = null; }

@@ -45,6 +45,7 @@ namespace MileLio.Entities
             set { if (!ReferenceEquals(_direcciones, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_direcciones != null) _direcciones.CollectionChanged -= FixupDirecciones; _direcciones = value; if (_direcciones != null) _direcciones.CollectionChanged += FixupDirecciones; OnNavigationPropertyChanged("Direcciones"); } }
         }
         public Sexo Sexo { get { return (Sexo)tSexo; } set { tSexo = (int)value; } }
+        public override Direccion GetDireccion() { return Direccion ?? Direcciones.FirstOrDefault(); }
 
         #region ChangeTracking
         protected override void ClearNavigationProperties() { base.ClearNavigationProperties(); TipoDocIdentidad = null; Direccion = null; Direcciones.Clear(); }

@@ -33,6 +33,7 @@ namespace MileLio.Entities
     [KnownType(typeof(Vale))]
     [KnownType(typeof(FacturaVencimiento))]
     [KnownType(typeof(CanalVenta))]
+    [KnownType(typeof(Documento))]
     public partial class Factura : Documento, IFactura, IInvoice
     {
         private long _cajeroNumero;
@@ -181,6 +182,10 @@ namespace MileLio.Entities
         [DataMember] public int tTipoFactura { get { return _tTipoFactura; } set { if (_tTipoFactura != value) { ChangeTracker.RecordOriginalValue("tTipoFactura", _tTipoFactura); _tTipoFactura = value; OnPropertyChanged("tTipoFactura"); } } }
         private string _direccion;
         [DataMember] public string Direccion { get { return _direccion; } set { if (_direccion != value) { ChangeTracker.RecordOriginalValue("Direccion", _direccion); _direccion = value; OnPropertyChanged("Direccion"); } } }
+        private string _cantArticulos;
+        [DataMember] public string CantArticulos { get { return _cantArticulos; } set { if (_cantArticulos != value) { ChangeTracker.RecordOriginalValue("CantArticulos", _cantArticulos); _cantArticulos = value; OnPropertyChanged("CantArticulos"); } } }
+        private bool _serie;
+        [DataMember] public bool Serie { get { return _serie; } set { if (_serie != value) { ChangeTracker.RecordOriginalValue("Serie", _serie); _serie = value; OnPropertyChanged("Serie"); } } }
         private long? _iDClienteMayorista;
         [DataMember] public long? IDClienteMayorista { get { return _iDClienteMayorista; } set { if (_iDClienteMayorista != value) { ChangeTracker.RecordOriginalValue("IDClienteMayorista", _iDClienteMayorista); if (!IsDeserializing && ClienteMayorista != null && ClienteMayorista.IDCliente != value) ClienteMayorista = null; _iDClienteMayorista = value; OnPropertyChanged("IDClienteMayorista"); } } }
         private long? _iDClienteRetail;
@@ -291,6 +296,8 @@ namespace MileLio.Entities
         [DataMember] public CanalVenta CanalVenta { get { return _canalVenta; } set { if (!ReferenceEquals(_canalVenta, value)) { var previousValue = _canalVenta; _canalVenta = value; if (!ChangeTracker.ManualPropertySet) { FixupCanalVenta(previousValue); OnNavigationPropertyChanged("CanalVenta"); } } } }
         private Usuario _usuarioDtoAuditado;
         [DataMember] public Usuario UsuarioDtoAuditado { get { return _usuarioDtoAuditado; } set { if (!ReferenceEquals(_usuarioDtoAuditado, value)) { var previousValue = _usuarioDtoAuditado; _usuarioDtoAuditado = value; if (!ChangeTracker.ManualPropertySet) { FixupUsuarioDtoAuditado(previousValue); OnNavigationPropertyChanged("UsuarioDtoAuditado"); } } } }
+        private Documento _documento;
+        [DataMember] public Documento Documento { get { return _documento; } set { if (!ReferenceEquals(_documento, value)) { var previousValue = _documento; _documento = value; if (!ChangeTracker.ManualPropertySet) { FixupDocumento(previousValue); OnNavigationPropertyChanged("Documento"); } } } }
         private List<Autorizacion> _autorizacionesPendientes;
         // Authorizations asked for while the invoice was made; not stored with it, saved after the invoice gets its ID.
         public List<Autorizacion> AutorizacionesPendientes { get { return _autorizacionesPendientes ?? (_autorizacionesPendientes = new List<Autorizacion>()); } set { _autorizacionesPendientes = value; } }
@@ -366,7 +373,7 @@ namespace MileLio.Entities
         #endregion
 
         #region ChangeTracking
-        protected override void ClearNavigationProperties() { base.ClearNavigationProperties(); AsuntosCliente.Clear(); Cajero = null; Cliente = null; ClienteMayorista = null; ClienteRetail = null; EnvioVenta = null; FacturaAnulacion = null; FacturasContraDocumento = null; FidelizacionCliente = null; Lineas.Clear(); ListaPrecio = null; MOVIMIENTO_FIDELIZACION1.Clear(); MediosPago.Clear(); MovimientosFidelizacion.Clear(); Pedido = null; PromocionesAplicadas.Clear(); RecalculoComision = null; RecibosMedioPagoDevIVA.Clear(); Remitos.Clear(); TerminosPago.Clear(); TipoEmpleadoVendedor = null; ValeAutoGenerado = null; ValeVendido = null; Vencimientos.Clear(); Vendedor = null; CanalVenta = null; UsuarioDtoAuditado = null; }
+        protected override void ClearNavigationProperties() { base.ClearNavigationProperties(); AsuntosCliente.Clear(); Cajero = null; Cliente = null; ClienteMayorista = null; ClienteRetail = null; EnvioVenta = null; FacturaAnulacion = null; FacturasContraDocumento = null; FidelizacionCliente = null; Lineas.Clear(); ListaPrecio = null; MOVIMIENTO_FIDELIZACION1.Clear(); MediosPago.Clear(); MovimientosFidelizacion.Clear(); Pedido = null; PromocionesAplicadas.Clear(); RecalculoComision = null; RecibosMedioPagoDevIVA.Clear(); Remitos.Clear(); TerminosPago.Clear(); TipoEmpleadoVendedor = null; ValeAutoGenerado = null; ValeVendido = null; Vencimientos.Clear(); Vendedor = null; CanalVenta = null; UsuarioDtoAuditado = null; Documento = null; }
         private void FixupAsuntosCliente(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (IsDeserializing) return;
@@ -628,6 +635,18 @@ namespace MileLio.Entities
                 if (ChangeTracker.OriginalValues.ContainsKey("UsuarioDtoAuditado") && ReferenceEquals(ChangeTracker.OriginalValues["UsuarioDtoAuditado"], UsuarioDtoAuditado)) ChangeTracker.OriginalValues.Remove("UsuarioDtoAuditado");
                 else ChangeTracker.RecordOriginalValue("UsuarioDtoAuditado", previousValue);
                 if (UsuarioDtoAuditado != null && !UsuarioDtoAuditado.ChangeTracker.ChangeTrackingEnabled) UsuarioDtoAuditado.StartTracking();
+            }
+        }
+        private void FixupDocumento(Documento previousValue)
+        {
+            if (IsDeserializing) return;
+            if (Documento != null) { IDDocumento = Documento.IDDocumento; }
+            else if (!ChangeTracker.ManualPropertySet) IDDocumento = null;
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("Documento") && ReferenceEquals(ChangeTracker.OriginalValues["Documento"], Documento)) ChangeTracker.OriginalValues.Remove("Documento");
+                else ChangeTracker.RecordOriginalValue("Documento", previousValue);
+                if (Documento != null && !Documento.ChangeTracker.ChangeTrackingEnabled) Documento.StartTracking();
             }
         }
         #endregion

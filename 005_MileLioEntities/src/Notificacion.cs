@@ -27,6 +27,20 @@ namespace MileLio.Entities
         [DataMember] public long IDEntidad { get { return _iDEntidad; } set { if (_iDEntidad != value) { ChangeTracker.RecordOriginalValue("IDEntidad", _iDEntidad); _iDEntidad = value; OnPropertyChanged("IDEntidad"); } } }
         private int _tEntidad;
         [DataMember] public int tEntidad { get { return _tEntidad; } set { if (_tEntidad != value) { ChangeTracker.RecordOriginalValue("tEntidad", _tEntidad); _tEntidad = value; OnPropertyChanged("tEntidad"); } } }
+        private long _iDEmpresa;
+        [DataMember] public long IDEmpresa { get { return _iDEmpresa; } set { if (_iDEmpresa != value) { ChangeTracker.RecordOriginalValue("IDEmpresa", _iDEmpresa); _iDEmpresa = value; OnPropertyChanged("IDEmpresa"); } } }
+        private long _iDSucursalDestino;
+        [DataMember] public long IDSucursalDestino { get { return _iDSucursalDestino; } set { if (_iDSucursalDestino != value) { ChangeTracker.RecordOriginalValue("IDSucursalDestino", _iDSucursalDestino); _iDSucursalDestino = value; OnPropertyChanged("IDSucursalDestino"); } } }
+        private long _iDSucursalOrigen;
+        [DataMember] public long IDSucursalOrigen { get { return _iDSucursalOrigen; } set { if (_iDSucursalOrigen != value) { ChangeTracker.RecordOriginalValue("IDSucursalOrigen", _iDSucursalOrigen); _iDSucursalOrigen = value; OnPropertyChanged("IDSucursalOrigen"); } } }
+        private long _iDUsuarioAsignado;
+        [DataMember] public long IDUsuarioAsignado { get { return _iDUsuarioAsignado; } set { if (_iDUsuarioAsignado != value) { ChangeTracker.RecordOriginalValue("IDUsuarioAsignado", _iDUsuarioAsignado); _iDUsuarioAsignado = value; OnPropertyChanged("IDUsuarioAsignado"); } } }
+        private string _titulo;
+        [DataMember] public string Titulo { get { return _titulo; } set { if (_titulo != value) { ChangeTracker.RecordOriginalValue("Titulo", _titulo); _titulo = value; OnPropertyChanged("Titulo"); } } }
+        private int? _tEstadoNotificacion;
+        [DataMember] public int? tEstadoNotificacion { get { return _tEstadoNotificacion; } set { if (_tEstadoNotificacion != value) { ChangeTracker.RecordOriginalValue("tEstadoNotificacion", _tEstadoNotificacion); _tEstadoNotificacion = value; OnPropertyChanged("tEstadoNotificacion"); } } }
+        private int? _tTipoNotificacion;
+        [DataMember] public int? tTipoNotificacion { get { return _tTipoNotificacion; } set { if (_tTipoNotificacion != value) { ChangeTracker.RecordOriginalValue("tTipoNotificacion", _tTipoNotificacion); _tTipoNotificacion = value; OnPropertyChanged("tTipoNotificacion"); } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;

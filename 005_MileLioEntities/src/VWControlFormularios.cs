@@ -44,6 +44,10 @@ namespace MileLio.Entities
         [DataMember] public string SerieYNumeroPreImpreso { get { return _serieYNumeroPreImpreso; } set { if (_serieYNumeroPreImpreso != value) { ChangeTracker.RecordOriginalValue("SerieYNumeroPreImpreso", _serieYNumeroPreImpreso); _serieYNumeroPreImpreso = value; OnPropertyChanged("SerieYNumeroPreImpreso"); } } }
         private string _serieYNumeroInterno;
         [DataMember] public string SerieYNumeroInterno { get { return _serieYNumeroInterno; } set { if (_serieYNumeroInterno != value) { ChangeTracker.RecordOriginalValue("SerieYNumeroInterno", _serieYNumeroInterno); _serieYNumeroInterno = value; OnPropertyChanged("SerieYNumeroInterno"); } } }
+        private long? _numeroInterno;
+        [DataMember] public long? NumeroInterno { get { return _numeroInterno; } set { if (_numeroInterno != value) { ChangeTracker.RecordOriginalValue("NumeroInterno", _numeroInterno); _numeroInterno = value; OnPropertyChanged("NumeroInterno"); } } }
+        private string _serieInterna;
+        [DataMember] public string SerieInterna { get { return _serieInterna; } set { if (_serieInterna != value) { ChangeTracker.RecordOriginalValue("SerieInterna", _serieInterna); _serieInterna = value; OnPropertyChanged("SerieInterna"); } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;
