@@ -33,7 +33,6 @@ namespace MileLio.Entities
     [KnownType(typeof(Vale))]
     [KnownType(typeof(FacturaVencimiento))]
     [KnownType(typeof(CanalVenta))]
-    [KnownType(typeof(Documento))]
     public partial class Factura : Documento, IFactura, IInvoice
     {
         private long _cajeroNumero;
@@ -296,8 +295,6 @@ namespace MileLio.Entities
         [DataMember] public CanalVenta CanalVenta { get { return _canalVenta; } set { if (!ReferenceEquals(_canalVenta, value)) { var previousValue = _canalVenta; _canalVenta = value; if (!ChangeTracker.ManualPropertySet) { FixupCanalVenta(previousValue); OnNavigationPropertyChanged("CanalVenta"); } } } }
         private Usuario _usuarioDtoAuditado;
         [DataMember] public Usuario UsuarioDtoAuditado { get { return _usuarioDtoAuditado; } set { if (!ReferenceEquals(_usuarioDtoAuditado, value)) { var previousValue = _usuarioDtoAuditado; _usuarioDtoAuditado = value; if (!ChangeTracker.ManualPropertySet) { FixupUsuarioDtoAuditado(previousValue); OnNavigationPropertyChanged("UsuarioDtoAuditado"); } } } }
-        private Documento _documento;
-        [DataMember] public Documento Documento { get { return _documento; } set { if (!ReferenceEquals(_documento, value)) { var previousValue = _documento; _documento = value; if (!ChangeTracker.ManualPropertySet) { FixupDocumento(previousValue); OnNavigationPropertyChanged("Documento"); } } } }
         private List<Autorizacion> _autorizacionesPendientes;
         // Authorizations asked for while the invoice was made; not stored with it, saved after the invoice gets its ID.
         public List<Autorizacion> AutorizacionesPendientes { get { return _autorizacionesPendientes ?? (_autorizacionesPendientes = new List<Autorizacion>()); } set { _autorizacionesPendientes = value; } }
@@ -373,7 +370,7 @@ namespace MileLio.Entities
         #endregion
 
         #region ChangeTracking
-        protected override void ClearNavigationProperties() { base.ClearNavigationProperties(); AsuntosCliente.Clear(); Cajero = null; Cliente = null; ClienteMayorista = null; ClienteRetail = null; EnvioVenta = null; FacturaAnulacion = null; FacturasContraDocumento = null; FidelizacionCliente = null; Lineas.Clear(); ListaPrecio = null; MOVIMIENTO_FIDELIZACION1.Clear(); MediosPago.Clear(); MovimientosFidelizacion.Clear(); Pedido = null; PromocionesAplicadas.Clear(); RecalculoComision = null; RecibosMedioPagoDevIVA.Clear(); Remitos.Clear(); TerminosPago.Clear(); TipoEmpleadoVendedor = null; ValeAutoGenerado = null; ValeVendido = null; Vencimientos.Clear(); Vendedor = null; CanalVenta = null; UsuarioDtoAuditado = null; Documento = null; }
+        protected override void ClearNavigationProperties() { base.ClearNavigationProperties(); AsuntosCliente.Clear(); Cajero = null; Cliente = null; ClienteMayorista = null; ClienteRetail = null; EnvioVenta = null; FacturaAnulacion = null; FacturasContraDocumento = null; FidelizacionCliente = null; Lineas.Clear(); ListaPrecio = null; MOVIMIENTO_FIDELIZACION1.Clear(); MediosPago.Clear(); MovimientosFidelizacion.Clear(); Pedido = null; PromocionesAplicadas.Clear(); RecalculoComision = null; RecibosMedioPagoDevIVA.Clear(); Remitos.Clear(); TerminosPago.Clear(); TipoEmpleadoVendedor = null; ValeAutoGenerado = null; ValeVendido = null; Vencimientos.Clear(); Vendedor = null; CanalVenta = null; UsuarioDtoAuditado = null; }
         private void FixupAsuntosCliente(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (IsDeserializing) return;
@@ -635,18 +632,6 @@ namespace MileLio.Entities
                 if (ChangeTracker.OriginalValues.ContainsKey("UsuarioDtoAuditado") && ReferenceEquals(ChangeTracker.OriginalValues["UsuarioDtoAuditado"], UsuarioDtoAuditado)) ChangeTracker.OriginalValues.Remove("UsuarioDtoAuditado");
                 else ChangeTracker.RecordOriginalValue("UsuarioDtoAuditado", previousValue);
                 if (UsuarioDtoAuditado != null && !UsuarioDtoAuditado.ChangeTracker.ChangeTrackingEnabled) UsuarioDtoAuditado.StartTracking();
-            }
-        }
-        private void FixupDocumento(Documento previousValue)
-        {
-            if (IsDeserializing) return;
-            if (Documento != null) { IDDocumento = Documento.IDDocumento; }
-            else if (!ChangeTracker.ManualPropertySet) IDDocumento = null;
-            if (ChangeTracker.ChangeTrackingEnabled)
-            {
-                if (ChangeTracker.OriginalValues.ContainsKey("Documento") && ReferenceEquals(ChangeTracker.OriginalValues["Documento"], Documento)) ChangeTracker.OriginalValues.Remove("Documento");
-                else ChangeTracker.RecordOriginalValue("Documento", previousValue);
-                if (Documento != null && !Documento.ChangeTracker.ChangeTrackingEnabled) Documento.StartTracking();
             }
         }
         #endregion

@@ -16,7 +16,6 @@ namespace MileLio.Entities
     [KnownType(typeof(Orden))]
     [KnownType(typeof(Proveedor))]
     [KnownType(typeof(FacturaCompraVencimiento))]
-    [KnownType(typeof(Documento))]
     public partial class FacturaCompra : Documento
     {
         private TrackableCollection<ChequeRecibido> _cheque_Recibido;
@@ -87,12 +86,10 @@ namespace MileLio.Entities
             get { if (_vencimientos == null) { _vencimientos = new TrackableCollection<FacturaCompraVencimiento>(); _vencimientos.CollectionChanged += FixupVencimientos; } return _vencimientos; }
             set { if (!ReferenceEquals(_vencimientos, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_vencimientos != null) _vencimientos.CollectionChanged -= FixupVencimientos; _vencimientos = value; if (_vencimientos != null) _vencimientos.CollectionChanged += FixupVencimientos; OnNavigationPropertyChanged("Vencimientos"); } }
         }
-        private Documento _documento;
-        [DataMember] public Documento Documento { get { return _documento; } set { if (!ReferenceEquals(_documento, value)) { var previousValue = _documento; _documento = value; if (!ChangeTracker.ManualPropertySet) { FixupDocumento(previousValue); OnNavigationPropertyChanged("Documento"); } } } }
         public string MonedaSimbolo { get { return Moneda != null ? Moneda.Simbolo : null; } }
 
         #region ChangeTracking
-        protected override void ClearNavigationProperties() { base.ClearNavigationProperties(); CostosUltimaCompra.Clear(); Lineas.Clear(); Orden = null; Proveedor = null; Vencimientos.Clear(); Documento = null; }
+        protected override void ClearNavigationProperties() { base.ClearNavigationProperties(); CostosUltimaCompra.Clear(); Lineas.Clear(); Orden = null; Proveedor = null; Vencimientos.Clear(); }
         private void FixupCostosUltimaCompra(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (IsDeserializing) return;
@@ -134,18 +131,6 @@ namespace MileLio.Entities
             if (IsDeserializing) return;
             if (e.NewItems != null) foreach (FacturaCompraVencimiento item in e.NewItems) { item.FacturaCompra = this; if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("Vencimientos", item); } }
             if (e.OldItems != null) foreach (FacturaCompraVencimiento item in e.OldItems) { if (ReferenceEquals(item.FacturaCompra, this)) item.FacturaCompra = null; if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("Vencimientos", item); }
-        }
-        private void FixupDocumento(Documento previousValue)
-        {
-            if (IsDeserializing) return;
-            if (Documento != null) { IDDocumento = Documento.IDDocumento; }
-            else if (!ChangeTracker.ManualPropertySet) IDDocumento = null;
-            if (ChangeTracker.ChangeTrackingEnabled)
-            {
-                if (ChangeTracker.OriginalValues.ContainsKey("Documento") && ReferenceEquals(ChangeTracker.OriginalValues["Documento"], Documento)) ChangeTracker.OriginalValues.Remove("Documento");
-                else ChangeTracker.RecordOriginalValue("Documento", previousValue);
-                if (Documento != null && !Documento.ChangeTracker.ChangeTrackingEnabled) Documento.StartTracking();
-            }
         }
         #endregion
 
