@@ -22,7 +22,7 @@ namespace MileLio.Entities
     [KnownType(typeof(Vale))]
     [KnownType(typeof(CuponesConciliacion))]
     [KnownType(typeof(Factura))]
-    [KnownType(typeof(FacturacionCommonMgr))]
+    [KnownType(typeof(Factura))]
     public partial class FacturaMedioPago : ISTEntity, IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity, IFacturaMedioPago
     {
         // ID is the key read through ISTEntity; the Static* members are read by reflection on the root class.
@@ -73,7 +73,7 @@ namespace MileLio.Entities
         private long _iDCotizacion;
         [DataMember] public long IDCotizacion { get { return _iDCotizacion; } set { if (_iDCotizacion != value) { ChangeTracker.RecordOriginalValue("IDCotizacion", _iDCotizacion); if (!IsDeserializing && Cotizacion != null && Cotizacion.IDMonedaCotizacion != value) Cotizacion = null; _iDCotizacion = value; OnPropertyChanged("IDCotizacion"); } } }
         private long _iDFactura;
-        [DataMember] public long IDFactura { get { return _iDFactura; } set { if (_iDFactura != value) { ChangeTracker.RecordOriginalValue("IDFactura", _iDFactura); if (!IsDeserializing && Factura != null && Factura.IDFacturacionCommonMgr != value) Factura = null; _iDFactura = value; OnPropertyChanged("IDFactura"); } } }
+        [DataMember] public long IDFactura { get { return _iDFactura; } set { if (_iDFactura != value) { ChangeTracker.RecordOriginalValue("IDFactura", _iDFactura); if (!IsDeserializing && Factura != null && Factura.IDDocumento != value) Factura = null; _iDFactura = value; OnPropertyChanged("IDFactura"); } } }
         private long? _iDMoneda;
         [DataMember] public long? IDMoneda { get { return _iDMoneda; } set { if (_iDMoneda != value) { ChangeTracker.RecordOriginalValue("IDMoneda", _iDMoneda); if (!IsDeserializing && Moneda != null && Moneda.IDMoneda != value) Moneda = null; _iDMoneda = value; OnPropertyChanged("IDMoneda"); } } }
         private long? _iDTarjetaCreditoPromocion;
@@ -226,8 +226,8 @@ namespace MileLio.Entities
         [DataMember] public CuponesConciliacion CuponesConciliacion { get { return _cuponesConciliacion; } set { if (!ReferenceEquals(_cuponesConciliacion, value)) { var previousValue = _cuponesConciliacion; _cuponesConciliacion = value; if (!ChangeTracker.ManualPropertySet) { FixupCuponesConciliacion(previousValue); OnNavigationPropertyChanged("CuponesConciliacion"); } } } }
         private Factura _docDevolucionIVAPromo;
         [DataMember] public Factura DocDevolucionIVAPromo { get { return _docDevolucionIVAPromo; } set { if (!ReferenceEquals(_docDevolucionIVAPromo, value)) { var previousValue = _docDevolucionIVAPromo; _docDevolucionIVAPromo = value; if (!ChangeTracker.ManualPropertySet) { FixupDocDevolucionIVAPromo(previousValue); OnNavigationPropertyChanged("DocDevolucionIVAPromo"); } } } }
-        private FacturacionCommonMgr _factura;
-        [DataMember] public FacturacionCommonMgr Factura { get { return _factura; } set { if (!ReferenceEquals(_factura, value)) { var previousValue = _factura; _factura = value; if (!ChangeTracker.ManualPropertySet) { FixupFactura(previousValue); OnNavigationPropertyChanged("Factura"); } } } }
+        private Factura _factura;
+        [DataMember] public Factura Factura { get { return _factura; } set { if (!ReferenceEquals(_factura, value)) { var previousValue = _factura; _factura = value; if (!ChangeTracker.ManualPropertySet) { FixupFactura(previousValue); OnNavigationPropertyChanged("Factura"); } } } }
         public TipoMPago TipoMPago { get { return (TipoMPago)tTipoMPago; } set { tTipoMPago = (int)value; } }
         // IFacturaMedioPago: names shown on printed documents.
         public string TipoMedioPagoDesc { get { return TipoMedioPago != null ? TipoMedioPago.Nombre : null; } }
@@ -397,10 +397,10 @@ namespace MileLio.Entities
                 if (DocDevolucionIVAPromo != null && !DocDevolucionIVAPromo.ChangeTracker.ChangeTrackingEnabled) DocDevolucionIVAPromo.StartTracking();
             }
         }
-        private void FixupFactura(FacturacionCommonMgr previousValue)
+        private void FixupFactura(Factura previousValue)
         {
             if (IsDeserializing) return;
-            if (Factura != null) { IDFactura = Factura.IDFacturacionCommonMgr; }
+            if (Factura != null) { IDFactura = Factura.IDDocumento; }
             if (ChangeTracker.ChangeTrackingEnabled)
             {
                 if (ChangeTracker.OriginalValues.ContainsKey("Factura") && ReferenceEquals(ChangeTracker.OriginalValues["Factura"], Factura)) ChangeTracker.OriginalValues.Remove("Factura");

@@ -11,7 +11,6 @@ using MileLio.Commons.Exceptions.Validation;
 namespace MileLio.Entities
 {
     [DataContract(IsReference = true)]
-    [KnownType(typeof(CommonFacade))]
     [KnownType(typeof(OrdenWeb))]
     [KnownType(typeof(Sucursal))]
     public partial class OrdenWebLinea : ISTEntity, IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity
@@ -53,12 +52,10 @@ namespace MileLio.Entities
         [DataMember] public long? UsrModificacion { get { return _usrModificacion; } set { if (_usrModificacion != value) { ChangeTracker.RecordOriginalValue("UsrModificacion", _usrModificacion); _usrModificacion = value; OnPropertyChanged("UsrModificacion"); } } }
         private DateTime? _fechaModificacion;
         [DataMember] public DateTime? FechaModificacion { get { return _fechaModificacion; } set { if (_fechaModificacion != value) { ChangeTracker.RecordOriginalValue("FechaModificacion", _fechaModificacion); _fechaModificacion = value; OnPropertyChanged("FechaModificacion"); } } }
-        private long _iDIDRemito;
-        [DataMember] public long IDIDRemito { get { return _iDIDRemito; } set { if (_iDIDRemito != value) { ChangeTracker.RecordOriginalValue("IDIDRemito", _iDIDRemito); if (!IsDeserializing && IDRemito != null && IDRemito.IDCommonFacade != value) IDRemito = null; _iDIDRemito = value; OnPropertyChanged("IDIDRemito"); } } }
         private long? _iDSucursal;
         [DataMember] public long? IDSucursal { get { return _iDSucursal; } set { if (_iDSucursal != value) { ChangeTracker.RecordOriginalValue("IDSucursal", _iDSucursal); if (!IsDeserializing && Sucursal != null && Sucursal.IDSucursal != value) Sucursal = null; _iDSucursal = value; OnPropertyChanged("IDSucursal"); } } }
-        private CommonFacade _iDRemito;
-        [DataMember] public CommonFacade IDRemito { get { return _iDRemito; } set { if (!ReferenceEquals(_iDRemito, value)) { var previousValue = _iDRemito; _iDRemito = value; if (!ChangeTracker.ManualPropertySet) { FixupIDRemito(previousValue); OnNavigationPropertyChanged("IDRemito"); } } } }
+        private long? _iDRemito;
+        [DataMember] public long? IDRemito { get { return _iDRemito; } set { if (_iDRemito != value) { ChangeTracker.RecordOriginalValue("IDRemito", _iDRemito); _iDRemito = value; OnPropertyChanged("IDRemito"); } } }
         private OrdenWeb _ordenWeb;
         [DataMember] public OrdenWeb OrdenWeb { get { return _ordenWeb; } set { if (!ReferenceEquals(_ordenWeb, value)) { var previousValue = _ordenWeb; _ordenWeb = value; if (!ChangeTracker.ManualPropertySet) { FixupOrdenWeb(previousValue); OnNavigationPropertyChanged("OrdenWeb"); } } } }
         private Sucursal _sucursal;
@@ -85,18 +82,7 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() { IDRemito = null; OrdenWeb = null; Sucursal = null; }
-        private void FixupIDRemito(CommonFacade previousValue)
-        {
-            if (IsDeserializing) return;
-            if (IDRemito != null) { IDIDRemito = IDRemito.IDCommonFacade; }
-            if (ChangeTracker.ChangeTrackingEnabled)
-            {
-                if (ChangeTracker.OriginalValues.ContainsKey("IDRemito") && ReferenceEquals(ChangeTracker.OriginalValues["IDRemito"], IDRemito)) ChangeTracker.OriginalValues.Remove("IDRemito");
-                else ChangeTracker.RecordOriginalValue("IDRemito", previousValue);
-                if (IDRemito != null && !IDRemito.ChangeTracker.ChangeTrackingEnabled) IDRemito.StartTracking();
-            }
-        }
+        protected virtual void ClearNavigationProperties() { OrdenWeb = null; Sucursal = null; }
         private void FixupOrdenWeb(OrdenWeb previousValue)
         {
             if (IsDeserializing) return;

@@ -54,8 +54,6 @@ namespace MileLio.Entities
         [DataMember] public long? UsrModificacion { get { return _usrModificacion; } set { if (_usrModificacion != value) { ChangeTracker.RecordOriginalValue("UsrModificacion", _usrModificacion); _usrModificacion = value; OnPropertyChanged("UsrModificacion"); } } }
         private DateTime? _fechaModificacion;
         [DataMember] public DateTime? FechaModificacion { get { return _fechaModificacion; } set { if (_fechaModificacion != value) { ChangeTracker.RecordOriginalValue("FechaModificacion", _fechaModificacion); _fechaModificacion = value; OnPropertyChanged("FechaModificacion"); } } }
-        private long? _iDPromocionesEnGrupo;
-        [DataMember] public long? IDPromocionesEnGrupo { get { return _iDPromocionesEnGrupo; } set { if (_iDPromocionesEnGrupo != value) { ChangeTracker.RecordOriginalValue("IDPromocionesEnGrupo", _iDPromocionesEnGrupo); if (!IsDeserializing && PromocionesEnGrupo != null && PromocionesEnGrupo.IDPromocion != value) PromocionesEnGrupo = null; _iDPromocionesEnGrupo = value; OnPropertyChanged("IDPromocionesEnGrupo"); } } }
         private Empresa _empresa;
         [DataMember] public Empresa Empresa { get { return _empresa; } set { if (!ReferenceEquals(_empresa, value)) { var previousValue = _empresa; _empresa = value; if (!ChangeTracker.ManualPropertySet) { FixupEmpresa(previousValue); OnNavigationPropertyChanged("Empresa"); } } } }
         private TrackableCollection<PromocionAplicada> _promocionesAplicadas;
@@ -64,8 +62,12 @@ namespace MileLio.Entities
             get { if (_promocionesAplicadas == null) { _promocionesAplicadas = new TrackableCollection<PromocionAplicada>(); _promocionesAplicadas.CollectionChanged += FixupPromocionesAplicadas; } return _promocionesAplicadas; }
             set { if (!ReferenceEquals(_promocionesAplicadas, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_promocionesAplicadas != null) _promocionesAplicadas.CollectionChanged -= FixupPromocionesAplicadas; _promocionesAplicadas = value; if (_promocionesAplicadas != null) _promocionesAplicadas.CollectionChanged += FixupPromocionesAplicadas; OnNavigationPropertyChanged("PromocionesAplicadas"); } }
         }
-        private Promocion _promocionesEnGrupo;
-        [DataMember] public Promocion PromocionesEnGrupo { get { return _promocionesEnGrupo; } set { if (!ReferenceEquals(_promocionesEnGrupo, value)) { var previousValue = _promocionesEnGrupo; _promocionesEnGrupo = value; if (!ChangeTracker.ManualPropertySet) { FixupPromocionesEnGrupo(previousValue); OnNavigationPropertyChanged("PromocionesEnGrupo"); } } } }
+        private TrackableCollection<PromocionEnGrupo> _promocionesEnGrupo;
+        [DataMember] public TrackableCollection<PromocionEnGrupo> PromocionesEnGrupo
+        {
+            get { if (_promocionesEnGrupo == null) { _promocionesEnGrupo = new TrackableCollection<PromocionEnGrupo>(); _promocionesEnGrupo.CollectionChanged += FixupPromocionesEnGrupo; } return _promocionesEnGrupo; }
+            set { if (!ReferenceEquals(_promocionesEnGrupo, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_promocionesEnGrupo != null) _promocionesEnGrupo.CollectionChanged -= FixupPromocionesEnGrupo; _promocionesEnGrupo = value; if (_promocionesEnGrupo != null) _promocionesEnGrupo.CollectionChanged += FixupPromocionesEnGrupo; OnNavigationPropertyChanged("PromocionesEnGrupo"); } }
+        }
         public TipoPromocionComision TipoPromocionComision { get { return (TipoPromocionComision)tTipoPromocionComision; } set { tTipoPromocionComision = (int)value; } }
         public TipoReglaComision TipoComision { get { return (TipoReglaComision)tTipoComision; } set { tTipoComision = (int)value; } }
 
@@ -90,7 +92,7 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() { Empresa = null; PromocionesAplicadas.Clear(); PromocionesEnGrupo = null; }
+        protected virtual void ClearNavigationProperties() { Empresa = null; PromocionesAplicadas.Clear(); PromocionesEnGrupo.Clear(); }
         private void FixupEmpresa(Empresa previousValue)
         {
             if (IsDeserializing) return;
@@ -108,17 +110,11 @@ namespace MileLio.Entities
             if (e.NewItems != null) foreach (PromocionAplicada item in e.NewItems) { item.Promocion = this; if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("PromocionesAplicadas", item); } }
             if (e.OldItems != null) foreach (PromocionAplicada item in e.OldItems) { if (ReferenceEquals(item.Promocion, this)) item.Promocion = null; if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("PromocionesAplicadas", item); }
         }
-        private void FixupPromocionesEnGrupo(Promocion previousValue)
+        private void FixupPromocionesEnGrupo(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (IsDeserializing) return;
-            if (PromocionesEnGrupo != null) { IDPromocionesEnGrupo = PromocionesEnGrupo.IDPromocion; }
-            else if (!ChangeTracker.ManualPropertySet) IDPromocionesEnGrupo = null;
-            if (ChangeTracker.ChangeTrackingEnabled)
-            {
-                if (ChangeTracker.OriginalValues.ContainsKey("PromocionesEnGrupo") && ReferenceEquals(ChangeTracker.OriginalValues["PromocionesEnGrupo"], PromocionesEnGrupo)) ChangeTracker.OriginalValues.Remove("PromocionesEnGrupo");
-                else ChangeTracker.RecordOriginalValue("PromocionesEnGrupo", previousValue);
-                if (PromocionesEnGrupo != null && !PromocionesEnGrupo.ChangeTracker.ChangeTrackingEnabled) PromocionesEnGrupo.StartTracking();
-            }
+            if (e.NewItems != null) foreach (PromocionEnGrupo item in e.NewItems) { if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("PromocionesEnGrupo", item); } }
+            if (e.OldItems != null) foreach (PromocionEnGrupo item in e.OldItems) { if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("PromocionesEnGrupo", item); }
         }
         #endregion
 

@@ -17,7 +17,6 @@ namespace MileLio.Entities
     [KnownType(typeof(ClienteRetail))]
     [KnownType(typeof(Deposito))]
     [KnownType(typeof(Factura))]
-    [KnownType(typeof(CommonFacade))]
     [KnownType(typeof(Orden))]
     [KnownType(typeof(Pedido))]
     [KnownType(typeof(Proveedor))]
@@ -80,8 +79,6 @@ namespace MileLio.Entities
         [DataMember] public long? IDClienteMayorista { get { return _iDClienteMayorista; } set { if (_iDClienteMayorista != value) { ChangeTracker.RecordOriginalValue("IDClienteMayorista", _iDClienteMayorista); if (!IsDeserializing && ClienteMayorista != null && ClienteMayorista.IDCliente != value) ClienteMayorista = null; _iDClienteMayorista = value; OnPropertyChanged("IDClienteMayorista"); } } }
         private long? _iDClienteRetail;
         [DataMember] public long? IDClienteRetail { get { return _iDClienteRetail; } set { if (_iDClienteRetail != value) { ChangeTracker.RecordOriginalValue("IDClienteRetail", _iDClienteRetail); if (!IsDeserializing && ClienteRetail != null && ClienteRetail.IDCliente != value) ClienteRetail = null; _iDClienteRetail = value; OnPropertyChanged("IDClienteRetail"); } } }
-        private long _iDIDOrdenWeb;
-        [DataMember] public long IDIDOrdenWeb { get { return _iDIDOrdenWeb; } set { if (_iDIDOrdenWeb != value) { ChangeTracker.RecordOriginalValue("IDIDOrdenWeb", _iDIDOrdenWeb); if (!IsDeserializing && IDOrdenWeb != null && IDOrdenWeb.IDCommonFacade != value) IDOrdenWeb = null; _iDIDOrdenWeb = value; OnPropertyChanged("IDIDOrdenWeb"); } } }
         private long _iDProveedor;
         [DataMember] public long IDProveedor { get { return _iDProveedor; } set { if (_iDProveedor != value) { ChangeTracker.RecordOriginalValue("IDProveedor", _iDProveedor); if (!IsDeserializing && Proveedor != null && Proveedor.IDProveedor != value) Proveedor = null; _iDProveedor = value; OnPropertyChanged("IDProveedor"); } } }
         private TrackableCollection<Carton> _cartons;
@@ -102,8 +99,8 @@ namespace MileLio.Entities
         [DataMember] public Deposito DepositoOrigen { get { return _depositoOrigen; } set { if (!ReferenceEquals(_depositoOrigen, value)) { var previousValue = _depositoOrigen; _depositoOrigen = value; if (!ChangeTracker.ManualPropertySet) { FixupDepositoOrigen(previousValue); OnNavigationPropertyChanged("DepositoOrigen"); } } } }
         private Factura _factura;
         [DataMember] public Factura Factura { get { return _factura; } set { if (!ReferenceEquals(_factura, value)) { var previousValue = _factura; _factura = value; if (!ChangeTracker.ManualPropertySet) { FixupFactura(previousValue); OnNavigationPropertyChanged("Factura"); } } } }
-        private CommonFacade _iDOrdenWeb;
-        [DataMember] public CommonFacade IDOrdenWeb { get { return _iDOrdenWeb; } set { if (!ReferenceEquals(_iDOrdenWeb, value)) { var previousValue = _iDOrdenWeb; _iDOrdenWeb = value; if (!ChangeTracker.ManualPropertySet) { FixupIDOrdenWeb(previousValue); OnNavigationPropertyChanged("IDOrdenWeb"); } } } }
+        private long? _iDOrdenWeb;
+        [DataMember] public long? IDOrdenWeb { get { return _iDOrdenWeb; } set { if (_iDOrdenWeb != value) { ChangeTracker.RecordOriginalValue("IDOrdenWeb", _iDOrdenWeb); _iDOrdenWeb = value; OnPropertyChanged("IDOrdenWeb"); } } }
         private Orden _ordenAnulacion;
         [DataMember] public Orden OrdenAnulacion { get { return _ordenAnulacion; } set { if (!ReferenceEquals(_ordenAnulacion, value)) { var previousValue = _ordenAnulacion; _ordenAnulacion = value; if (!ChangeTracker.ManualPropertySet) { FixupOrdenAnulacion(previousValue); OnNavigationPropertyChanged("OrdenAnulacion"); } } } }
         private Pedido _pedido;
@@ -119,7 +116,7 @@ namespace MileLio.Entities
         public EstadoRemito EstadoRemito { get { return (EstadoRemito)tEstadoRemito; } set { tEstadoRemito = (int)value; } }
 
         #region ChangeTracking
-        protected override void ClearNavigationProperties() { base.ClearNavigationProperties(); Cartons.Clear(); Cliente = null; ClienteMayorista = null; ClienteRetail = null; DepositoDestino = null; DepositoOrigen = null; Factura = null; IDOrdenWeb = null; OrdenAnulacion = null; Pedido = null; Proveedor = null; ReservasMercaderia.Clear(); }
+        protected override void ClearNavigationProperties() { base.ClearNavigationProperties(); Cartons.Clear(); Cliente = null; ClienteMayorista = null; ClienteRetail = null; DepositoDestino = null; DepositoOrigen = null; Factura = null; OrdenAnulacion = null; Pedido = null; Proveedor = null; ReservasMercaderia.Clear(); }
         private void FixupCartons(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (IsDeserializing) return;
@@ -196,17 +193,6 @@ namespace MileLio.Entities
                 if (ChangeTracker.OriginalValues.ContainsKey("Factura") && ReferenceEquals(ChangeTracker.OriginalValues["Factura"], Factura)) ChangeTracker.OriginalValues.Remove("Factura");
                 else ChangeTracker.RecordOriginalValue("Factura", previousValue);
                 if (Factura != null && !Factura.ChangeTracker.ChangeTrackingEnabled) Factura.StartTracking();
-            }
-        }
-        private void FixupIDOrdenWeb(CommonFacade previousValue)
-        {
-            if (IsDeserializing) return;
-            if (IDOrdenWeb != null) { IDIDOrdenWeb = IDOrdenWeb.IDCommonFacade; }
-            if (ChangeTracker.ChangeTrackingEnabled)
-            {
-                if (ChangeTracker.OriginalValues.ContainsKey("IDOrdenWeb") && ReferenceEquals(ChangeTracker.OriginalValues["IDOrdenWeb"], IDOrdenWeb)) ChangeTracker.OriginalValues.Remove("IDOrdenWeb");
-                else ChangeTracker.RecordOriginalValue("IDOrdenWeb", previousValue);
-                if (IDOrdenWeb != null && !IDOrdenWeb.ChangeTracker.ChangeTrackingEnabled) IDOrdenWeb.StartTracking();
             }
         }
         private void FixupOrdenAnulacion(Orden previousValue)

@@ -89,8 +89,6 @@ namespace MileLio.Entities
         [DataMember] public DateTime? FechaModificacion { get { return _fechaModificacion; } set { if (_fechaModificacion != value) { ChangeTracker.RecordOriginalValue("FechaModificacion", _fechaModificacion); _fechaModificacion = value; OnPropertyChanged("FechaModificacion"); } } }
         private long _iDCosto;
         [DataMember] public long IDCosto { get { return _iDCosto; } set { if (_iDCosto != value) { ChangeTracker.RecordOriginalValue("IDCosto", _iDCosto); if (!IsDeserializing && Costo != null && Costo.IDCosto != value) Costo = null; _iDCosto = value; OnPropertyChanged("IDCosto"); } } }
-        private long? _iDRemitosLineas;
-        [DataMember] public long? IDRemitosLineas { get { return _iDRemitosLineas; } set { if (_iDRemitosLineas != value) { ChangeTracker.RecordOriginalValue("IDRemitosLineas", _iDRemitosLineas); if (!IsDeserializing && RemitosLineas != null && RemitosLineas.IDDocumento != value) RemitosLineas = null; _iDRemitosLineas = value; OnPropertyChanged("IDRemitosLineas"); } } }
         private TrackableCollection<AsuntoCliente> _asuntosCliente;
         [DataMember] public TrackableCollection<AsuntoCliente> AsuntosCliente
         {
@@ -225,8 +223,12 @@ namespace MileLio.Entities
             get { if (_inventarios == null) { _inventarios = new TrackableCollection<Inventario>(); _inventarios.CollectionChanged += FixupInventarios; } return _inventarios; }
             set { if (!ReferenceEquals(_inventarios, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_inventarios != null) _inventarios.CollectionChanged -= FixupInventarios; _inventarios = value; if (_inventarios != null) _inventarios.CollectionChanged += FixupInventarios; OnNavigationPropertyChanged("Inventarios"); } }
         }
-        private Remito _remitosLineas;
-        [DataMember] public Remito RemitosLineas { get { return _remitosLineas; } set { if (!ReferenceEquals(_remitosLineas, value)) { var previousValue = _remitosLineas; _remitosLineas = value; if (!ChangeTracker.ManualPropertySet) { FixupRemitosLineas(previousValue); OnNavigationPropertyChanged("RemitosLineas"); } } } }
+        private TrackableCollection<RemitoLinea> _remitosLineas;
+        [DataMember] public TrackableCollection<RemitoLinea> RemitosLineas
+        {
+            get { if (_remitosLineas == null) { _remitosLineas = new TrackableCollection<RemitoLinea>(); _remitosLineas.CollectionChanged += FixupRemitosLineas; } return _remitosLineas; }
+            set { if (!ReferenceEquals(_remitosLineas, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_remitosLineas != null) _remitosLineas.CollectionChanged -= FixupRemitosLineas; _remitosLineas = value; if (_remitosLineas != null) _remitosLineas.CollectionChanged += FixupRemitosLineas; OnNavigationPropertyChanged("RemitosLineas"); } }
+        }
         private TrackableCollection<Sucursal> _sucursales;
         [DataMember] public TrackableCollection<Sucursal> Sucursales
         {
@@ -257,7 +259,7 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() { AsuntosCliente.Clear(); Calidad = null; CartonsSKUs.Clear(); Componentes.Clear(); Costo = null; Empresa = null; FacturasLineas.Clear(); Fallas.Clear(); InsumosOrden.Clear(); Liquidaciones.Clear(); Lote = null; MovimientosStock.Clear(); Pedidos.Clear(); PreciosCompetencia.Clear(); PreciosProveedores.Clear(); PrestamosMercaderia.Clear(); ProductoEmpresa = null; Propiedades.Clear(); ReservasMercaderia.Clear(); ResumenesStockActual.Clear(); SKU = null; SKUsOrden.Clear(); StockCierres.Clear(); SurtidosLineas.Clear(); UnidadVentas = null; UnidadesFisicas.Clear(); Inventarios.Clear(); RemitosLineas = null; Sucursales.Clear(); }
+        protected virtual void ClearNavigationProperties() { AsuntosCliente.Clear(); Calidad = null; CartonsSKUs.Clear(); Componentes.Clear(); Costo = null; Empresa = null; FacturasLineas.Clear(); Fallas.Clear(); InsumosOrden.Clear(); Liquidaciones.Clear(); Lote = null; MovimientosStock.Clear(); Pedidos.Clear(); PreciosCompetencia.Clear(); PreciosProveedores.Clear(); PrestamosMercaderia.Clear(); ProductoEmpresa = null; Propiedades.Clear(); ReservasMercaderia.Clear(); ResumenesStockActual.Clear(); SKU = null; SKUsOrden.Clear(); StockCierres.Clear(); SurtidosLineas.Clear(); UnidadVentas = null; UnidadesFisicas.Clear(); Inventarios.Clear(); RemitosLineas.Clear(); Sucursales.Clear(); }
         private void FixupAsuntosCliente(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (IsDeserializing) return;
@@ -458,17 +460,11 @@ namespace MileLio.Entities
             if (e.NewItems != null) foreach (Inventario item in e.NewItems) { if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("Inventarios", item); } }
             if (e.OldItems != null) foreach (Inventario item in e.OldItems) { if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("Inventarios", item); }
         }
-        private void FixupRemitosLineas(Remito previousValue)
+        private void FixupRemitosLineas(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (IsDeserializing) return;
-            if (RemitosLineas != null) { IDRemitosLineas = RemitosLineas.IDDocumento; }
-            else if (!ChangeTracker.ManualPropertySet) IDRemitosLineas = null;
-            if (ChangeTracker.ChangeTrackingEnabled)
-            {
-                if (ChangeTracker.OriginalValues.ContainsKey("RemitosLineas") && ReferenceEquals(ChangeTracker.OriginalValues["RemitosLineas"], RemitosLineas)) ChangeTracker.OriginalValues.Remove("RemitosLineas");
-                else ChangeTracker.RecordOriginalValue("RemitosLineas", previousValue);
-                if (RemitosLineas != null && !RemitosLineas.ChangeTracker.ChangeTrackingEnabled) RemitosLineas.StartTracking();
-            }
+            if (e.NewItems != null) foreach (RemitoLinea item in e.NewItems) { if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("RemitosLineas", item); } }
+            if (e.OldItems != null) foreach (RemitoLinea item in e.OldItems) { if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("RemitosLineas", item); }
         }
         private void FixupSucursales(object sender, NotifyCollectionChangedEventArgs e)
         {
