@@ -41,9 +41,14 @@ namespace MileLio.Commons.Utils
             Write("Login.log", "Login " + nombreUsuario + " (" + idUsuario + ")");
         }
 
-        public static void LogUnhandledException(Exception ex, string additionalInfo = null)
+        /// <summary>
+        /// Logs the exception and returns the mail to support about it: body (the logged text) and subject.
+        /// </summary>
+        public static Tuple<string, string> LogUnhandledException(Exception ex, string additionalInfo = null)
         {
-            Write("Errors.log", (additionalInfo == null ? "" : additionalInfo + Environment.NewLine) + ex);
+            string texto = (additionalInfo == null ? "" : additionalInfo + Environment.NewLine) + ex;
+            Write("Errors.log", texto);
+            return Tuple.Create(texto, ex.Message);
         }
 
         public static void LogBusinesException(BusinessException ex, string additionalInfo)
