@@ -62,9 +62,9 @@ namespace MileLio.Branch.BL
                 if (onlyTiposDocManual.HasValue)
                 {
                     if (onlyTiposDocManual.Value)
-                        queryWithInclude = queryWithInclude.Where(x => x.TipoDocumento.tModo == (short)TipoDocManualAutomatico.Manual);
+                        queryWithInclude = queryWithInclude.Where(x => x.TipoDocumento.tModo == (short)ModoTipoDocumento.Manual);
                     else
-                        queryWithInclude = queryWithInclude.Where(x => x.TipoDocumento.tModo != (short)TipoDocManualAutomatico.Manual);
+                        queryWithInclude = queryWithInclude.Where(x => x.TipoDocumento.tModo != (short)ModoTipoDocumento.Manual);
                 }
 
                 return queryWithInclude.OrderBy(x => x.Orden).ToList();                
@@ -74,9 +74,9 @@ namespace MileLio.Branch.BL
             if (onlyTiposDocManual.HasValue)
             {
                 if (onlyTiposDocManual.Value)
-                    query = query.Where(x => x.TipoDocumento.tModo == (short) TipoDocManualAutomatico.Manual);
+                    query = query.Where(x => x.TipoDocumento.tModo == (short) ModoTipoDocumento.Manual);
                 else
-                    query = query.Where(x => x.TipoDocumento.tModo != (short)TipoDocManualAutomatico.Manual);
+                    query = query.Where(x => x.TipoDocumento.tModo != (short)ModoTipoDocumento.Manual);
             }
             return query.OrderBy(x => x.Orden).ToList();            
         }
@@ -243,10 +243,10 @@ namespace MileLio.Branch.BL
             // whether or not they have any. The newest such document by FechaDocumento decides the
             // type.
             return (from x in Context.EmptyDocumentoSet
-                    where x.IDPOS == Pos.ID && tiposDocIDs.Contains(x.IDTipoDocumento) && ((x.TipoDocumento.tModo == (short)TipoDocManualAutomatico.Automatico && x.Formularios.Any() == false) ||
-                                                                                           ((x.TipoDocumento.tModo == (short)TipoDocManualAutomatico.Manual
+                    where x.IDPOS == Pos.ID && tiposDocIDs.Contains(x.IDTipoDocumento) && ((x.TipoDocumento.tModo == (short)ModoTipoDocumento.Normal && x.Formularios.Any() == false) ||
+                                                                                           ((x.TipoDocumento.tModo == (short)ModoTipoDocumento.Manual
                                                                                            && x.TipoDocumento.CantLineasFormulario == 0)
-                                                                                           && x.Formularios.Any() == false) || (x.TipoDocumento.tModo == (short)TipoDocManualAutomatico.Manual
+                                                                                           && x.Formularios.Any() == false) || (x.TipoDocumento.tModo == (short)ModoTipoDocumento.Manual
                                                                                            && x.TipoDocumento.CantLineasFormulario > 0))
                     orderby x.FechaDocumento descending
                     select x.TipoDocumento).FirstOrDefault();

@@ -37,9 +37,9 @@ namespace MileLio.Branch.BL
                 });
             }
 
-            // Only Coin_Bill values can be sent on; every other value type is dropped before any
+            // Only MEDIO values can be sent on; every other value type is dropped before any
             // amount is adjusted.
-            arqueo.Valores.Where(x => x.TipoValorArqueo != TipoValorArqueo.Coin_Bill).ToList().ForEach(x => arqueo.Valores.Remove(x));
+            arqueo.Valores.Where(x => x.TipoValorArqueo != TipoValorArqueo.MEDIO).ToList().ForEach(x => arqueo.Valores.Remove(x));
 
             foreach (ArqueoValorCajaDTO valor in arqueo.Valores.ToList())
             {

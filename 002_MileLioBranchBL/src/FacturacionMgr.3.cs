@@ -302,7 +302,7 @@ namespace MileLio.Branch.BL
             // Only whether at least one such count exists matters. The nullable projection makes
             // "none found" come back as null instead of 0.
             var arqueo = Context.EmptyArqueoCajaSet
-                .Where(x => x.IDCaja == Pos.IDCajaAcumula && x.tEstadoAuditoria == EstadoAuditoria.DIFERENCIAS)
+                .Where(x => x.IDCaja == Pos.IDCajaAcumula && x.tEstadoAuditoria == (int)EstadoAuditoria.Pendiente)
                 .Select(x => (long?)x.IDArqueoCaja)
                 .FirstOrDefault();
             return arqueo != null;

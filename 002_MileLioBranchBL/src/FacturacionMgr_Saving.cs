@@ -30,16 +30,16 @@ namespace MileLio.Branch.BL
             if (arqueo.Valores.Where(x => x.TipoMedioPago.SolicitarEnArqueo == false).Any(x => x.MontoReal != x.MontoTeorico))
                 throw new ErrorDeProgramacionException("No puede haber diferencias en valores que no se deben \"Solicitar en Arqueo\"");
 
-            // Outside a partial count, any non-Movimiento value off by more than 0.1 rejects the
+            // Outside a partial count, any non-MEDIO value off by more than 0.1 rejects the
             // whole count; smaller gaps such as 0.05 pass and are still booked below.
             if (arqueo.TipoArqueo != TipoArqueo.VISTO)
-                if (arqueo.Valores.Any(x => x.TipoValorArqueo != TipoValorArqueo.Movimiento && Math.Abs(x.MontoReal - x.MontoTeorico) > 0.1M))
+                if (arqueo.Valores.Any(x => x.TipoValorArqueo != TipoValorArqueo.MEDIO && Math.Abs(x.MontoReal - x.MontoTeorico) > 0.1M))
                     throw new ErrorDeProgramacionException("No se puede guardar un arqueo con diferencias en los comprobantes");
 
-            // Cheques are checked like document values: a cheque movement off by more than 0.1
+            // Cheques are checked like document values: a cheque MEDIO value off by more than 0.1
             // stops an opening or closing.
             if (arqueo.TipoArqueo != TipoArqueo.VISTO)
-                if (arqueo.Valores.Any(x => x.TipoValorArqueo == TipoValorArqueo.Movimiento && x.TipoMedioPago.TipoMPago == TipoMPago.Cheque && Math.Abs(x.MontoReal - x.MontoTeorico) > 0.1M))
+                if (arqueo.Valores.Any(x => x.TipoValorArqueo == TipoValorArqueo.MEDIO && x.TipoMedioPago.TipoMPago == TipoMPago.Cheque && Math.Abs(x.MontoReal - x.MontoTeorico) > 0.1M))
                     throw new ErrorDeProgramacionException("No se puede guardar un arqueo con diferencias en los comprobantes");
 
             #region Pre-checks
@@ -66,7 +66,7 @@ namespace MileLio.Branch.BL
 
             // Checked after the empty rows are deleted, so a zero row without a payment type does
             // not raise this error.
-            if (arqueo.Valores.Where(x => x.TipoValorArqueo == TipoValorArqueo.Movimiento && x.TipoMedioPago == null).Any())
+            if (arqueo.Valores.Where(x => x.TipoValorArqueo == TipoValorArqueo.MEDIO && x.TipoMedioPago == null).Any())
                 throw new ErrorDeProgramacionException("Error en los medios de pago. Cierre y vuelva a abrir la pantalla");
 
             arqueo.Valores.Where(x => x.TipoValorArqueo == TipoValorArqueo.Especial).FirstOrDefault(x => x.Codigo == "E_NC_INT_CREDITO_ABIERTO");

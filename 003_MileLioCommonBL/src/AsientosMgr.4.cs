@@ -82,7 +82,7 @@ namespace MileLio.Common.BL
                 // Payment-method values are matched by card, voucher document type or payment
                 // type. Any other value is matched by its manual cash movement type. Every lookup
                 // also filters by the value's currency and takes the first match.
-                if (valorArqueo.TipoValorArqueo == TipoValorArqueo.MedioPago)
+                if (valorArqueo.TipoValorArqueo == TipoValorArqueo.MEDIO)
                 {
                     if (valorArqueo.TipoMedioPago.TipoMPago == TipoMPago.TarjetaCredito)
                     {

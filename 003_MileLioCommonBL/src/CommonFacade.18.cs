@@ -51,7 +51,7 @@ namespace MileLio.Common.BL
 
             var doc = vale.TipoDocumento;
 
-            if (doc.ModoImpresion != ModoImpresion.Ninguna)
+            if (doc.ModoImpresion != ModoImpresion.NoImprimible)
             {
               throw new BusinessException(
                 string.Format(MileLio.Commons.Properties.Messages.ConfiguracionImpresoras_TipoDocNotConfiguredForPrinting, doc.Nombre),
@@ -170,7 +170,7 @@ namespace MileLio.Common.BL
       tipoDocumento = ctx.EmptyTipoDocumentoSet.SingleOrDefault(x => x.IDTipoDocumento == remito.IDTipoDocumento);
 
       // CFE types skip this print-mode check.
-      if (tipoDocumento.ModoImpresion != ModoImpresion.Ninguna && !tipoDocumento.EsCFE)
+      if (tipoDocumento.ModoImpresion != ModoImpresion.NoImprimible && !tipoDocumento.EsCFE)
       {
         throw new BusinessException(
           string.Format(MileLio.Commons.Properties.Messages.ConfiguracionImpresoras_TipoDocNotConfiguredForPrinting, tipoDocumento.Nombre),
@@ -353,7 +353,7 @@ namespace MileLio.Common.BL
 
             var doc = pedido.TipoDocumento;
 
-            if (doc.ModoImpresion != ModoImpresion.Ninguna)
+            if (doc.ModoImpresion != ModoImpresion.NoImprimible)
             {
               throw new BusinessException(
                 string.Format(MileLio.Commons.Properties.Messages.ConfiguracionImpresoras_TipoDocNotConfiguredForPrinting, doc.Nombre),

@@ -337,7 +337,7 @@ namespace MileLio.Common.BL
                             // get their internal series and number changed.
                             var ds = context.EmptyDocumentoFormularioSet
                                         .Include(x => x.Documento.TipoDocumento)
-                                        .Where(x => formsDocNormalID.Contains(x.IDDocumentoFormulario) && x.Documento.TipoDocumento.tModo != TipoModo.Movimiento)
+                                        .Where(x => formsDocNormalID.Contains(x.IDDocumentoFormulario) && x.Documento.TipoDocumento.tModo != (int)ModoTipoDocumento.Fiscal)
                                         .ToList();
 
                             foreach (DocumentoFormulario formDoc in formulariosDoc)

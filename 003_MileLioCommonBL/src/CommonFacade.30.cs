@@ -397,7 +397,7 @@ namespace MileLio.Common.BL
                         // registration number. An empty or blank NumRegImpositivo counts as the
                         // kind without one.
                         Factura prevFactura = entities.EmptyFacturaSet
-                            .Where(x => x.TipoDocumento.tModo == (int)ModoTipoDoc.FacturaElectronica && x.TipoDocumento.EsDevolucion == esDevolucion
+                            .Where(x => x.TipoDocumento.tModo == (int)ModoTipoDocumento.CFE && x.TipoDocumento.EsDevolucion == esDevolucion
                             && ((esB && x.NumRegImpositivo == null) || (!esB && x.NumRegImpositivo != null)))
                             .OrderByDescending(x => x.FechaDocumento)
                             .FirstOrDefault();

@@ -134,10 +134,10 @@ namespace MileLio.Common.BL
             long idPosLong = idPOS.ID;
 
             // Only printed, non-suspended invoices of the requested return/sale kind at this
-            // branch and POS count; CONFORMEZ mode types and invoices tied to a sold voucher are
+            // branch and POS count; Fiscal mode types and invoices tied to a sold voucher are
             // left out. The newest by creation date wins.
             IQueryable<Factura> query = Context.EmptyFacturaSet
-                .Where(d => d.TipoDocumento.EsDevolucion == facturaEsDevolucion && d.IDSucursal == Sucursal.IDSucursal && d.IDPOS == idPosLong && d.TipoDocumento.tModo != (int)MileLio.Commons.Utils.TipoModo.CONFORMEZ
+                .Where(d => d.TipoDocumento.EsDevolucion == facturaEsDevolucion && d.IDSucursal == Sucursal.IDSucursal && d.IDPOS == idPosLong && d.TipoDocumento.tModo != (int)MileLio.Commons.Utils.ModoTipoDocumento.Fiscal
                 && !d.Suspendida && d.ValeVendido == null && d.FechaImpresion != null)
                 .OrderByDescending(x => x.FechaCreacion);
 

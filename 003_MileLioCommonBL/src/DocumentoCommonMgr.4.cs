@@ -171,10 +171,10 @@ namespace MileLio.Common.BL
             MapeoImpresoraLocal mapeoImpresora = confMgr.FindMapeoImpresoraLocal(tipoDocumento, idPos);
 
             // Single() throws if the document type ID does not exist. Document types set to
-            // NotPrint skip all printer checks, so they may have no mapping.
+            // NoImprimible skip all printer checks, so they may have no mapping.
             if (Context.EmptyTipoDocumentoSet.Where(x => x.IDTipoDocumento == tipoDocumento.ID)
                                              .Select(x => x.tModoImpresion)
-                                             .Single() != (int)ModoImpresion.NotPrint) // si el tipo doc no esta configurado para no imprimir
+                                             .Single() != (int)ModoImpresion.NoImprimible) // si el tipo doc no esta configurado para no imprimir
             {
                 if (mapeoImpresora == null)
                 {
@@ -282,7 +282,7 @@ namespace MileLio.Common.BL
             {
                 throw new ArgumentNullException("documento");
             }
-            // Only types set to Print are accepted, so NotPrint and any other print mode are
+            // Only types set to Print are accepted, so NoImprimible and any other print mode are
             // rejected before the mapping is used.
             if (tipoDoc.ModoImpresion != ModoImpresion.Print)
             {

@@ -60,7 +60,7 @@ namespace MileLio.Common.BL
 	        // Only a manual type sets modoTD from a loaded TipoDocumento; a type loaded without
 	        // Manual leaves it null, while an unloaded type is read from the database by
 	        // IDTipoDocumento.
-	        if (modoTD == ModoTipoDocumento.ComprobanteManual)
+	        if (modoTD == ModoTipoDocumento.Manual)
             {
                 remito.Dato4 = "FACTURA_MANUAL";
             }

@@ -264,7 +264,7 @@ namespace MileLio.Common.BL
                 item.TipoDocumentoEsDevolucion = x.TipoDocumento.EsDevolucion;
                 item.TipoDocumentoEsManual = x.TipoDocumento.Manual;
                 item.TipoDocumentoNombre = x.TipoDocumento != null ? x.TipoDocumento.Nombre : null;
-                item.TipoDocumentoModo = x.TipoDocumento != null ? x.TipoDocumento.Modo : ModoTipoDocumento.Sin;
+                item.TipoDocumentoModo = x.TipoDocumento != null ? x.TipoDocumento.Modo : ModoTipoDocumento.Normal;
                 item.SerieInterna = x.SerieInterna;
                 item.NumeroInterno = x.NumeroInterno;
                 item.MontoTotal = x.MontoTotal;

@@ -24,12 +24,12 @@ namespace MileLio.Common.BL
             // electronic and export in the other.
             if (facturasDeContingencia)
             {
-                query = query.Where(f => f.TipoDocumento.tModo == (int)TipoFacturacion.Contingencia 
-                || f.TipoDocumento.tModo == (int)TipoFacturacion.Offline);
+                query = query.Where(f => f.TipoDocumento.tModo == (int)ModoTipoDocumento.ManualContingencia 
+                || f.TipoDocumento.tModo == (int)ModoTipoDocumento.ManualOffLine);
             } else
             {
-                query = query.Where(f => f.TipoDocumento.tModo == (int)TipoFacturacion.Electronica
-                || f.TipoDocumento.tModo == (int)TipoFacturacion.Exportacion);
+                query = query.Where(f => f.TipoDocumento.tModo == (int)ModoTipoDocumento.CFE
+                || f.TipoDocumento.tModo == (int)ModoTipoDocumento.ModoExportacionElectronica);
             }
             return query.Select(f => f.IDDocumento).ToList();
         }

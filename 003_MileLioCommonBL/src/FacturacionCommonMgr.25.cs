@@ -142,7 +142,7 @@ namespace MileLio.Common.BL
 
             // Only sales and return delivery notes with no CFEData row are returned, as IDs only.
             var remitosIDs = Context.EmptyRemitoSet.Where(f => f.FechaDocumento >= fechaDesde &&
-            f.FechaDocumento <= fechaHasta && (f.TipoDocumento.tModo == (short)TipoModoFacRem.Ventas || f.TipoDocumento.tModo == (short)TipoModoFacRem.Devoluciones)
+            f.FechaDocumento <= fechaHasta && (f.TipoDocumento.tModo == (short)ModoTipoDocumento.CFE || f.TipoDocumento.tModo == (short)ModoTipoDocumento.ModoExportacionElectronica)
             && f.CFEData == null).Select(f => f.IDDocumento).ToList();
 
             return remitosIDs;

@@ -40,7 +40,7 @@ namespace MileLio.Common.BL
 
             // 2. Los valores del arqueo correspondientes a la moneda tipo de medio de pago / medio de pago y en caso de lo pasados en los parametros si fuera el caso
             var lstArqueoValor = ultimoArqueo.Valores.Where(x =>
-                (x.TipoValorArqueo == TipoValorArqueo.FORMA_DE_PAGO)
+                (x.TipoValorArqueo == TipoValorArqueo.MEDIO)
                 && (tipoMedioPago == null || x.IDTipoMedioPago == tipoMedioPago.ID)
                 && (moneda == null || x.IDMoneda == moneda.ID)
             ).ToList();

@@ -36,13 +36,13 @@ namespace MileLio.Common.BL
         #region Gadget Methods
         public void SaveGadgetSettings(Empresa empresa, Usuario usuario, long gadgetID, long gadgetUsuarioID, string settings)
         {
-            GadgetType gadgetType = GadgetType.GLOBAL;
+            GadgetType gadgetType = GadgetType.EscritorioServer;
             // The scope is chosen by the runtime type name of Facade, so only an instance whose
-            // class is named exactly GadgetBranchFacade saves as SUCURSAL; every other facade
-            // saves as GLOBAL.
+            // class is named exactly GadgetBranchFacade saves as Branch; every other facade
+            // saves as EscritorioServer.
             if (Facade.GetType().Name == "GadgetBranchFacade")
             {
-                gadgetType = GadgetType.SUCURSAL;
+                gadgetType = GadgetType.Branch;
             }
             Facade.SaveGadgetSettings(empresa, usuario, gadgetID, gadgetUsuarioID, settings, gadgetType);
         }

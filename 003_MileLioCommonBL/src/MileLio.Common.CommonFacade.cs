@@ -50,7 +50,7 @@ namespace MileLio.Common.BL
 
             // Signing only supports CFE types, so a NoImprimible type that is not CFE still stops
             // here.
-            if (td.Modo != MileLio.Commons.Utils.ModoTipoDocumento.TipoCFE)
+            if (td.Modo != MileLio.Commons.Utils.ModoTipoDocumento.CFE)
             {
                 throw new BusinessException("Solo se soporta el firmado de recibos con tipo de documento CFE");
             }
@@ -150,7 +150,7 @@ namespace MileLio.Common.BL
                             // CFE receipts with a non-printable mode are signed instead of going
                             // through PreparePrintDocument, and only when a Pos is set; its IDPOS
                             // is used rather than idPos.
-                            if (tipoDocumento.Modo == Commons.Utils.ModoTipoDocumento.TipoCFE && tipoDocumento.ModoImpresion == Commons.Utils.ModoImpresion.NoImprimible && Pos != null && tipoDocumento.Tipo == Commons.Utils.TipoDoc.Recibo)
+                            if (tipoDocumento.Modo == Commons.Utils.ModoTipoDocumento.CFE && tipoDocumento.ModoImpresion == Commons.Utils.ModoImpresion.NoImprimible && Pos != null && tipoDocumento.Tipo == Commons.Utils.TipoDoc.Recibo)
                             {
                                 recibo.CFEData = PrintReciboPrivate(ctx, recibo, Pos.IDPOS, mapeo);
                             }

@@ -89,7 +89,7 @@ namespace MileLio.Common.BL
                         IDUsuarioResponsable = UsuarioResponsableID.ID,
                         IDSKUEmpresa = idSKU.ID,
                         IDCliente = clienteID.ID,
-                        EstadoPrestamo = EstadoPrestamo.Generado,
+                        EstadoPrestamo = EstadoPrestamo.Prestado,
                         Fecha = fechaActual,
                         Comentarios = item.Comentarios + " - " + Comentarios,
                         IDDepositoOrigen = depositoID.ID,
@@ -118,7 +118,7 @@ namespace MileLio.Common.BL
 
             // All requested loans must still be in the Generado state; one wrong state rejects the
             // whole batch before any change is made.
-            var prestamosInvalidos = prestamos.Where(x => x.EstadoPrestamo != EstadoPrestamo.Generado).ToList();
+            var prestamosInvalidos = prestamos.Where(x => x.EstadoPrestamo != EstadoPrestamo.Prestado).ToList();
             if (prestamosInvalidos.Any())
             {
                 throw new BusinessException(

@@ -136,11 +136,11 @@ namespace MileLio.Entities
 
         /// <summary>
         /// After construction all four value collections are empty and non-null, and the audit
-        /// state starts as Sin_auditar.
+        /// state starts as NoAuditado.
         /// </summary>
         public ArqueoCajaDTO()
         {
-            this.EstadoAuditoria = EstadoAuditoria.Sin_auditar;
+            this.EstadoAuditoria = EstadoAuditoria.NoAuditado;
             this.Valores = new TrackableCollection<ArqueoValorCajaDTO>();
 
             this.ValoresInternos = new TrackableCollection<ArqueoValorCajaDTO>();

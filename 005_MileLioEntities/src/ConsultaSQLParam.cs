@@ -608,7 +608,7 @@ namespace MileLio.Entities
             }
             // An Entidad-type parameter needs an entity name; any filled-in name must be one of
             // the converter's values, and for any other type the name must be blank.
-            if(Tipo == TipoParametroConsultaSQL.Entidad && Entidad.IsNullOrWhiteSpace())
+            if(Tipo == TipoParametroConsultaSQL.SELECCION_ENTIDAD && Entidad.IsNullOrWhiteSpace())
             {
                 throw new InvalidPropertyValueException(this, "Entidad");
             }
@@ -616,7 +616,7 @@ namespace MileLio.Entities
             {
                 throw new InvalidPropertyValueException(this, "Entidad", Entidad, StringUtils.Flatten(EntidadParametroConsultaSQLLabelConverter.Values, ","));
             }
-            if(Tipo != TipoParametroConsultaSQL.Entidad && !Entidad.IsNullOrWhiteSpace())
+            if(Tipo != TipoParametroConsultaSQL.SELECCION_ENTIDAD && !Entidad.IsNullOrWhiteSpace())
             {
                 throw new InvalidPropertyValueException(this, "Entidad", Entidad, "NULL");
             }
@@ -664,9 +664,9 @@ namespace MileLio.Entities
 
                 switch (Tipo)
                 {
-                    case TipoParametroConsultaSQL.Numero:
+                    case TipoParametroConsultaSQL.NUMERO_DECIMAL:
                         return decimal.Parse(ValorDefecto);
-                    case TipoParametroConsultaSQL.Entidad:
+                    case TipoParametroConsultaSQL.SELECCION_ENTIDAD:
                         if (ValorDefecto.IsNullOrWhiteSpace())
                             return null;
                         else
@@ -681,22 +681,22 @@ namespace MileLio.Entities
                             }
                             catch { return null; }
                         }
-                    case TipoParametroConsultaSQL.Fecha:
-                    case TipoParametroConsultaSQL.FechaRango:
-                        // Fecha and FechaRango both read a single day/month/year value, matching
+                    case TipoParametroConsultaSQL.FECHA:
+                    case TipoParametroConsultaSQL.FECHA_HORA:
+                        // FECHA and FECHA_HORA both read a single day/month/year value, matching
                         // the "dd/MM/yyyy" form the setter writes for DateTime values.
                         return DateTimeUtil.ParseDayMonthYear(ValorDefecto);
-                    case TipoParametroConsultaSQL.NumeroInt:
+                    case TipoParametroConsultaSQL.NUMERO_ENTERO:
                         return int.Parse(ValorDefecto);
-                    case TipoParametroConsultaSQL.NumeroLong:
+                    case TipoParametroConsultaSQL.NUMERO_GRANDE:
                         return long.Parse(ValorDefecto);
-                    case TipoParametroConsultaSQL.Texto:
+                    case TipoParametroConsultaSQL.TEXTO:
                         return ValorDefecto;
-                    case TipoParametroConsultaSQL.LOV_Options:
+                    case TipoParametroConsultaSQL.SELECCION_TEXTO_NO_CONFIGURABLE:
                         return ValorDefecto;
-                    case TipoParametroConsultaSQL.PRI_LOV_String:
+                    case TipoParametroConsultaSQL.FECHA_CON_FORMATO:
                         return ValorDefecto;
-                    case TipoParametroConsultaSQL.Boolean:
+                    case TipoParametroConsultaSQL.SI_NO:
                         return bool.Parse(ValorDefecto);
                     default:                        
                         return null;

@@ -215,7 +215,7 @@ namespace MileLio.Entities
         {
     	    // New gadgets start with type None on page 1. These assignments go through the
     	    // setters, so the tracker is created here.
-    	    this.GadgetType = GadgetType.None;
+    	    this.GadgetType = GadgetType.Undefined;
             this.Pagina = 1;
         }
 

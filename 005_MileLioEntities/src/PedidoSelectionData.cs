@@ -203,22 +203,22 @@ namespace MileLio.Entities
         public MileLio.Commons.Utils.EstadoPedido EstadoPedido { get; set; }
 
         /// <summary>
-        /// Refines an open order using its lines. With nothing pending it shows as Cerrado. If
-        /// anything has been supplied or reserved it shows as Parcial. Any other state is returned
+        /// Refines an open order using its lines. With nothing pending it shows as CERRADO. If
+        /// anything has been supplied or reserved it shows as PENDIENTE_SERVIDO. Any other state is returned
         /// unchanged. For example, 10 ordered, 4 supplied and 6 reserved leaves 0 pending, which
-        /// gives Cerrado.
+        /// gives CERRADO.
         /// </summary>
         public MileLio.Commons.Utils.EstadoPedido EstadoPedidoConBackOrder
         {
             get
             {
-                if (this.EstadoPedido == MileLio.Commons.Utils.EstadoPedido.Abierto && this.CantidadPendiente <= 0)
+                if (this.EstadoPedido == MileLio.Commons.Utils.EstadoPedido.PENDIENTE && this.CantidadPendiente <= 0)
                 {
-                    return MileLio.Commons.Utils.EstadoPedido.Cerrado;
+                    return MileLio.Commons.Utils.EstadoPedido.CERRADO;
                 }
-                else if (this.EstadoPedido == MileLio.Commons.Utils.EstadoPedido.Abierto && (this.CantidadAbastecida > 0 || this.CantidadReservada > 0))
+                else if (this.EstadoPedido == MileLio.Commons.Utils.EstadoPedido.PENDIENTE && (this.CantidadAbastecida > 0 || this.CantidadReservada > 0))
                 {
-                    return MileLio.Commons.Utils.EstadoPedido.Parcial;
+                    return MileLio.Commons.Utils.EstadoPedido.PENDIENTE_SERVIDO;
                 }
                 else
                 {

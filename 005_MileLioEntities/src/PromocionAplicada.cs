@@ -1023,7 +1023,7 @@ namespace MileLio.Entities
         public TipoPromocionComision GetTipoPromocionComision()
         {
             // A loaded promotion decides the commission type. Otherwise, having an employee type
-            // reference (object or ID) makes it Comisionista. With neither, the type is Normal. An
+            // reference (object or ID) makes it ComisionAlVendedor. With neither, the type is Ventas. An
             // unloaded promotion is never looked up by IDPromocion.
             if (this.Promocion != null)
             {
@@ -1031,11 +1031,11 @@ namespace MileLio.Entities
             }
             else if (IDsHelper.ReferenceNulleableID<PromocionAplicada, TipoEmpleado>(this, x => x.TipoEmpleado).HasValue)
             {
-                return TipoPromocionComision.Comisionista;
+                return TipoPromocionComision.ComisionAlVendedor;
             }
             else
             {
-                return TipoPromocionComision.Normal;
+                return TipoPromocionComision.Ventas;
             }
         }
     }

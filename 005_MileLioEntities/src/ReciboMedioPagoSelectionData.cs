@@ -281,7 +281,7 @@ namespace MileLio.Entities {
         /// </summary>
         public double DiasPrestado {
             get {
-                if (EstadoPrestamo == EstadoPrestamo.Abierto) {
+                if (EstadoPrestamo == EstadoPrestamo.Prestado) {
                     var today = DateTime.Today;
                     // Ceiling of whole-day differences, since both dates are midnight; a future
                     // date gives a negative count.

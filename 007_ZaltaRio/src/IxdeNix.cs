@@ -1257,7 +1257,7 @@ namespace ZaltaRio
         {
             if (isRemito)
             {
-                if (TipoDocumentoModo == ModoTipoDocumento.Preventa)
+                if (TipoDocumentoModo == ModoTipoDocumento.ModoExportacionElectronica)
                 {
                     return 124;
                 }
@@ -1269,7 +1269,7 @@ namespace ZaltaRio
 
             if (docSel is ReciboSelectionData)
             {
-                if (TipoDocumentoModo == ModoTipoDocumento.Venta)
+                if (TipoDocumentoModo == ModoTipoDocumento.CFE)
 
                 {
                     if (TipoDocumentoEsDevolucion)
@@ -1303,7 +1303,7 @@ namespace ZaltaRio
 
             switch (TipoDocumentoModo)
             {
-                case ModoTipoDocumento.Venta:
+                case ModoTipoDocumento.CFE:
                     if (!TipoDocumentoEsDevolucion)
                     {
                         if (!string.IsNullOrEmpty(NumRegImpositivoCliente))
@@ -1327,7 +1327,7 @@ namespace ZaltaRio
                         }
                     }
 
-                case ModoTipoDocumento.Compra:
+                case ModoTipoDocumento.ManualContingencia:
                     if (!TipoDocumentoEsDevolucion)
                     {
                         if (!string.IsNullOrEmpty(NumRegImpositivoCliente))
@@ -1350,7 +1350,7 @@ namespace ZaltaRio
                             return 202;
                         }
                     }
-                case ModoTipoDocumento.Preventa:
+                case ModoTipoDocumento.ModoExportacionElectronica:
                     if (!TipoDocumentoEsDevolucion)
                     {
                         return 121;
@@ -1359,7 +1359,7 @@ namespace ZaltaRio
                     {
                         return 122;
                     }
-                case ModoTipoDocumento.PreCompra:
+                case ModoTipoDocumento.ModoExportacion:
                     if (!TipoDocumentoEsDevolucion)
                     {
                         return 221;

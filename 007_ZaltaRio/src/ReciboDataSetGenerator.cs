@@ -25,7 +25,7 @@ namespace ZaltaRio
             // including when there are no payment methods.
             FEcabezal.FEIDDocFmaPago = recibo.MediosPago.Any(x => x.EsTarjetaCredito) ? (short)2 : (short)1;
 
-            bool EsExportacion = documento.TipoDocumentoModo == ModoTipoDocumento.EFacturaExportacion || documento.TipoDocumentoModo == ModoTipoDocumento.EFacturaExportacionIDSingle;
+            bool EsExportacion = documento.TipoDocumentoModo == ModoTipoDocumento.ModoExportacionElectronica || documento.TipoDocumentoModo == ModoTipoDocumento.ModoExportacion;
 
             // A RUT gives type 2 only outside export; an export with a RUT still falls through to
             // the identity-document branch.

@@ -21,7 +21,7 @@ namespace ZaltaRio
             // 2) instead of a delivery to a customer (type 1).
             FEcabezal.FEIDDocTipoTraslado = StringUtils.IsNullOrWhiteSpace(remito.SucursalDestino) ? (short)1 : (short)2;
 
-            bool EsExportacion = documento.TipoDocumentoModo == ModoTipoDocumento.EFacturaExportacion || documento.TipoDocumentoModo == ModoTipoDocumento.EFacturaExportacionIDSingle;
+            bool EsExportacion = documento.TipoDocumentoModo == ModoTipoDocumento.ModoExportacionElectronica || documento.TipoDocumentoModo == ModoTipoDocumento.ModoExportacion;
 
             if (StringUtils.IsNullOrWhiteSpace(remito.SucursalDestino))
             {

@@ -48,7 +48,7 @@ namespace MileLio.Server.BL
             {
                 switch (item.TipoItemCodigo)
                 {
-                    case TipoItemCodigo.CALIDAD:
+                    case TipoItemCodigo.Calidad:
                         // With IgnorarCodCalidadInicial set, the quality segment is left out
                         // entirely, not padded, when the quality is the first quality, so the code
                         // comes out shorter by that item's width.
@@ -58,10 +58,10 @@ namespace MileLio.Server.BL
                             codigoInterno += FillCodigo(q1.Codigo, q1.Nombre, item);
                         }
                         break;
-                    case TipoItemCodigo.COD_PROD:
+                    case TipoItemCodigo.CodigoProducto:
                         codigoInterno += FillCodigo(codigoInternoProducto, "Prod: " + codigoInternoProducto, item);
                         break;
-                    case TipoItemCodigo.TALLE:
+                    case TipoItemCodigo.Talle:
                         if (idTalle != null)
                         {
                             var q2 = Context.EmptyTalleSet.Where(x => x.IDTalle == idTalle.ID).Select(x => new { x.Codigo, x.Valor1, x.Valor2, x.Valor3 }).First();
@@ -75,7 +75,7 @@ namespace MileLio.Server.BL
                             codigoInterno += FillCodigo("", "TALLE", item);
                         }
                         break;
-                    case TipoItemCodigo.CATEGORIA:
+                    case TipoItemCodigo.Categoria:
                         ValorCategoria valorCategoria = null;
 
                         // Category values set on the SKU take precedence over those on the
@@ -97,7 +97,7 @@ namespace MileLio.Server.BL
 
                         codigoInterno += FillCodigo(valorCategoria.Codigo, valorCategoria.Valor, item);
                         break;
-                    case TipoItemCodigo.TEMPORADA:
+                    case TipoItemCodigo.Temporada:
                         // FirstOrDefault also covers an unknown season; as with size, the segment
                         // is filled with padding. idTemporada must not be null, since its ID is
                         // read inside the query.
@@ -243,14 +243,14 @@ namespace MileLio.Server.BL
 
             switch (item.TipoItemCodigo)
             {
-                case TipoItemCodigo.CALIDAD:
+                case TipoItemCodigo.Calidad:
                     throw new BusinessException(ResourceHelper.GetExceptionMsg("GenerationCodigoBarras_CalidadTooLong", entityNameForError, value, value.Length, digitos));
-                case TipoItemCodigo.COD_PROD:
+                case TipoItemCodigo.CodigoProducto:
                     throw new BusinessException(ResourceHelper.GetExceptionMsg("GenerationCodigoBarras_CodigoTooLong", entityNameForError, value, value.Length, digitos));
-                case TipoItemCodigo.TALLE:
+                case TipoItemCodigo.Talle:
                     throw new BusinessException(ResourceHelper.GetExceptionMsg("GenerationCodigoBarras_TalleTooLong", entityNameForError, value, value.Length, digitos));   
-                case TipoItemCodigo.CATEGORIA: throw new BusinessException(ResourceHelper.GetExceptionMsg("GenerationCodigoBarras_CategoriaTooLong", entityNameForError, value, item.Categoria.Nombre, value.Length, digitos));
-                case TipoItemCodigo.TEMPORADA:
+                case TipoItemCodigo.Categoria: throw new BusinessException(ResourceHelper.GetExceptionMsg("GenerationCodigoBarras_CategoriaTooLong", entityNameForError, value, item.Categoria.Nombre, value.Length, digitos));
+                case TipoItemCodigo.Temporada:
                     throw new BusinessException(ResourceHelper.GetExceptionMsg("GenerationCodigoBarras_TemporadaTooLong", entityNameForError, value, value.Length, digitos));
                 default:
                     throw new ErrorDeProgramacionException("Error al generar Codigo de Barras, falta case en el switch para generar mensaje de error apropiado.");

@@ -432,7 +432,7 @@ namespace MileLio.Server.BL
             try
             {
                 // Only groups of the Promocion type are returned, each with its branches loaded.
-                List<PromocionesGrupo> promocionesGrupo = ctx.EmptyPromocionesGrupoSet.FilterEmpresaAndBorrados(Empresa).Include(x => x.Sucursales).Where(x => x.tTipoPromocionComision == (int)TipoPromocionComision.Promocion).ToList();
+                List<PromocionesGrupo> promocionesGrupo = ctx.EmptyPromocionesGrupoSet.FilterEmpresaAndBorrados(Empresa).Include(x => x.Sucursales).Where(x => x.tTipoPromocionComision == (int)TipoPromocionComision.Ventas).ToList();
                 // These lists are never read. Loading them into the same context lets Entity
                 // Framework fix up the navigation properties of the returned groups and their
                 // promotions. Removing them can change what callers find on those objects.

@@ -696,5 +696,49 @@ namespace MileLio.Commons.Properties {
         public static string TipoSucursal_OUTLET {
             get { return ResourceManager.GetString("TipoSucursal_OUTLET", resourceCulture); }
         }
+
+        public static string TipoValorArqueo_MEDIO {
+            get { return ResourceManager.GetString("TipoValorArqueo_MEDIO", resourceCulture); }
+        }
+
+        public static string TipoValorArqueo_MANUAL {
+            get { return ResourceManager.GetString("TipoValorArqueo_MANUAL", resourceCulture); }
+        }
+
+        public static string TipoValorArqueo_Especial {
+            get { return ResourceManager.GetString("TipoValorArqueo_Especial", resourceCulture); }
+        }
+
+        public static string TipoOrden_ORDEN {
+            get { return ResourceManager.GetString("TipoOrden_ORDEN", resourceCulture); }
+        }
+
+        public static string TipoOrden_REMITO_INGRESO {
+            get { return ResourceManager.GetString("TipoOrden_REMITO_INGRESO", resourceCulture); }
+        }
+
+        public static string EstadoPrestamo_Prestado {
+            get { return ResourceManager.GetString("EstadoPrestamo_Prestado", resourceCulture); }
+        }
+
+        public static string EstadoPrestamo_DevueltoParcialmente {
+            get { return ResourceManager.GetString("EstadoPrestamo_DevueltoParcialmente", resourceCulture); }
+        }
+
+        public static string EstadoPrestamo_Devuelto {
+            get { return ResourceManager.GetString("EstadoPrestamo_Devuelto", resourceCulture); }
+        }
+
+        public static string TemporalidadProducto_MODA_CONTINUO {
+            get { return ResourceManager.GetString("TemporalidadProducto_MODA_CONTINUO", resourceCulture); }
+        }
+
+        public static string TemporalidadProducto_BASICO {
+            get { return ResourceManager.GetString("TemporalidadProducto_BASICO", resourceCulture); }
+        }
+
+        public static string TemporalidadProducto_MODA {
+            get { return ResourceManager.GetString("TemporalidadProducto_MODA", resourceCulture); }
+        }
     }
 }

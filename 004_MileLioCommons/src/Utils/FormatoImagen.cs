@@ -1,0 +1,9 @@
+namespace MileLio.Commons.Utils
+{
+    /// <summary>
+    /// Formato de una imagen (Imagen.tFormato). El código no nombra ningún valor.
+    /// </summary>
+    public enum FormatoImagen
+    {
+    }
+}
