@@ -244,7 +244,7 @@ namespace MileLio.Branch.BL
             // whether or not they have any. The newest such document by FechaDocumento decides the
             // type.
             return (from x in Context.EmptyDocumentoSet
-                    where x.IDPOS == Pos.ID && tiposDocIDs.Contains(x.IDTipoDocumento) && ((x.TipoDocumento.tModo == (short)ModoTipoDocumento.Automatico && x.Formularios.Any() == false) ||
+                    where x.IDPOS == Pos.ID && tiposDocIDs.Contains(x.IDTipoDocumento) && ((x.TipoDocumento.tModo == (short)ModoTipoDocumento.Normal && x.Formularios.Any() == false) ||
                                                                                            ((x.TipoDocumento.tModo == (short)ModoTipoDocumento.Manual
                                                                                            && x.TipoDocumento.CantLineasFormulario == 0)
                                                                                            && x.Formularios.Any() == false) || (x.TipoDocumento.tModo == (short)ModoTipoDocumento.Manual
