@@ -81,5 +81,8 @@ namespace MileLio.Entities
         public override bool Equals(object o) { return this.IsEntityEqual(o); }
         // A stored entity hashes by its ID, a new one by reference.
         public override int GetHashCode() { return ID > 0 ? (int)ID : base.GetHashCode(); }
+
+        // The display name of an entity type, from EntitiesFields.
+        public static string GetEntityDisplayName(string entity) { return ResourceHelper.GetEntytyDisplayName(entity); }
     }
 }

@@ -7,7 +7,7 @@ namespace MileLio.Entities
     using MileLio.Commons.Interfaces;
     using System.Data.Entity;
 
-    public partial class CategoriaProducto  : MileLio.Commons.Interfaces.ISTAuditableEntity
+    public partial class CategoriaProducto  : MileLio.Commons.Interfaces.ISTAuditableEntity, MileLio.Commons.Interfaces.ISTEntity
     {
         /// <summary>
         /// The default goes through the setter, so the change tracker is created and this change is

@@ -50,8 +50,8 @@ namespace MileLio.Entities
         [DataMember] public string FullNombre { get { return _fullNombre; } set { if (_fullNombre != value) { ChangeTracker.RecordOriginalValue("FullNombre", _fullNombre); _fullNombre = value; OnPropertyChanged("FullNombre"); } } }
         private string _nombre;
         [DataMember] public string Nombre { get { return _nombre; } set { if (_nombre != value) { ChangeTracker.RecordOriginalValue("Nombre", _nombre); _nombre = value; OnPropertyChanged("Nombre"); } } }
-        private long _numeroRegistroImpositivo;
-        [DataMember] public long NumeroRegistroImpositivo { get { return _numeroRegistroImpositivo; } set { if (_numeroRegistroImpositivo != value) { ChangeTracker.RecordOriginalValue("NumeroRegistroImpositivo", _numeroRegistroImpositivo); _numeroRegistroImpositivo = value; OnPropertyChanged("NumeroRegistroImpositivo"); } } }
+        private string _numeroRegistroImpositivo;
+        [DataMember] public string NumeroRegistroImpositivo { get { return _numeroRegistroImpositivo; } set { if (_numeroRegistroImpositivo != value) { ChangeTracker.RecordOriginalValue("NumeroRegistroImpositivo", _numeroRegistroImpositivo); _numeroRegistroImpositivo = value; OnPropertyChanged("NumeroRegistroImpositivo"); } } }
         private int _tEstadoAvisos;
         [DataMember] public int tEstadoAvisos { get { return _tEstadoAvisos; } set { if (_tEstadoAvisos != value) { ChangeTracker.RecordOriginalValue("tEstadoAvisos", _tEstadoAvisos); _tEstadoAvisos = value; OnPropertyChanged("tEstadoAvisos"); } } }
         private bool _borrado;

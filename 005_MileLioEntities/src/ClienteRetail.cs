@@ -24,8 +24,12 @@ namespace MileLio.Entities
         [DataMember] public string DocumentoIdentidad { get { return _documentoIdentidad; } set { if (_documentoIdentidad != value) { ChangeTracker.RecordOriginalValue("DocumentoIdentidad", _documentoIdentidad); _documentoIdentidad = value; OnPropertyChanged("DocumentoIdentidad"); } } }
         private DateTime? _fechaNacimiento;
         [DataMember] public DateTime? FechaNacimiento { get { return _fechaNacimiento; } set { if (_fechaNacimiento != value) { ChangeTracker.RecordOriginalValue("FechaNacimiento", _fechaNacimiento); _fechaNacimiento = value; OnPropertyChanged("FechaNacimiento"); } } }
-        private string _fidelizaciones;
-        [DataMember] public string Fidelizaciones { get { return _fidelizaciones; } set { if (_fidelizaciones != value) { ChangeTracker.RecordOriginalValue("Fidelizaciones", _fidelizaciones); _fidelizaciones = value; OnPropertyChanged("Fidelizaciones"); } } }
+        private TrackableCollection<FidelizacionCliente> _fidelizaciones;
+        [DataMember] public TrackableCollection<FidelizacionCliente> Fidelizaciones
+        {
+            get { if (_fidelizaciones == null) { _fidelizaciones = new TrackableCollection<FidelizacionCliente>(); _fidelizaciones.CollectionChanged += FixupFidelizaciones; } return _fidelizaciones; }
+            set { if (!ReferenceEquals(_fidelizaciones, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_fidelizaciones != null) _fidelizaciones.CollectionChanged -= FixupFidelizaciones; _fidelizaciones = value; if (_fidelizaciones != null) _fidelizaciones.CollectionChanged += FixupFidelizaciones; OnNavigationPropertyChanged("Fidelizaciones"); } }
+        }
         private long _iDTipoDocIdentidad;
         [DataMember] public long IDTipoDocIdentidad { get { return _iDTipoDocIdentidad; } set { if (_iDTipoDocIdentidad != value) { ChangeTracker.RecordOriginalValue("IDTipoDocIdentidad", _iDTipoDocIdentidad); if (!IsDeserializing && TipoDocIdentidad != null && TipoDocIdentidad.IDTipoDocumentoIdentidad != value) TipoDocIdentidad = null; _iDTipoDocIdentidad = value; OnPropertyChanged("IDTipoDocIdentidad"); } } }
         private int _tSexo;
@@ -48,7 +52,13 @@ namespace MileLio.Entities
         public override Direccion GetDireccion() { return Direccion ?? Direcciones.FirstOrDefault(); }
 
         #region ChangeTracking
-        protected override void ClearNavigationProperties() { base.ClearNavigationProperties(); TipoDocIdentidad = null; Direccion = null; Direcciones.Clear(); }
+        protected override void ClearNavigationProperties() { base.ClearNavigationProperties(); Fidelizaciones.Clear(); TipoDocIdentidad = null; Direccion = null; Direcciones.Clear(); }
+        private void FixupFidelizaciones(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (IsDeserializing) return;
+            if (e.NewItems != null) foreach (FidelizacionCliente item in e.NewItems) { item.ClienteRetail = this; if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("Fidelizaciones", item); } }
+            if (e.OldItems != null) foreach (FidelizacionCliente item in e.OldItems) { if (ReferenceEquals(item.ClienteRetail, this)) item.ClienteRetail = null; if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("Fidelizaciones", item); }
+        }
         private void FixupTipoDocIdentidad(TipoDocumentoIdentidad previousValue)
         {
             if (IsDeserializing) return;

@@ -16,7 +16,7 @@ namespace MileLio.Entities
     /// </summary>
     [KnownType(typeof(ConsultaSQL))]
     [DataContract(IsReference=true)]
-    public class ConsultaSQLParam : IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity
+    public class ConsultaSQLParam : IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity, MileLio.Commons.Interfaces.ISTEntity
     {
         #region Primitive Properties
     

@@ -17,7 +17,7 @@ namespace MileLio.Entities
     /// </summary>
     [DataContract(IsReference = true)]
     [KnownType(typeof(Unidad))]
-    public class ConversionUnidad : IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity
+    public class ConversionUnidad : IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity, MileLio.Commons.Interfaces.ISTEntity
     {
         #region Primitive Properties
     

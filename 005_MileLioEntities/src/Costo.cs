@@ -21,7 +21,7 @@ namespace MileLio.Entities
     [KnownType(typeof(SKUEmpresa))]
     [KnownType(typeof(ProductoEmpresa))]
     [KnownType(typeof(FacturaCompra))]
-    public class Costo: IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity
+    public class Costo: IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity, MileLio.Commons.Interfaces.ISTEntity
     {
         #region Primitive Properties
         private long _iDCosto;

@@ -16,7 +16,7 @@ namespace MileLio.Entities
     [DataContract(IsReference=true)]
     [KnownType(typeof(CurvaTallesItem))]
 	[KnownType(typeof(Producto))]
-    public class CurvaTalles : IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity
+    public class CurvaTalles : IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity, MileLio.Commons.Interfaces.ISTEntity
     {
         #region Primitive Properties
 

@@ -14,7 +14,7 @@ namespace MileLio.Entities
     [DataContract(IsReference=true)]
     [KnownType(typeof(CurvaTalles))]
 	[KnownType(typeof(Talle))]
-    public class CurvaTallesItem : IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity
+    public class CurvaTallesItem : IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity, MileLio.Commons.Interfaces.ISTEntity
     {
         #region Primitive Properties
 

@@ -14,7 +14,6 @@ namespace MileLio.Entities
     [KnownType(typeof(DatosEmpresaDireccion))]
     [KnownType(typeof(Deposito))]
     [KnownType(typeof(EnvioVenta))]
-    [KnownType(typeof(Pais))]
     [KnownType(typeof(Pedido))]
     public partial class Direccion : ISTEntity, IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity
     {
@@ -53,8 +52,6 @@ namespace MileLio.Entities
         [DataMember] public long? UsrModificacion { get { return _usrModificacion; } set { if (_usrModificacion != value) { ChangeTracker.RecordOriginalValue("UsrModificacion", _usrModificacion); _usrModificacion = value; OnPropertyChanged("UsrModificacion"); } } }
         private DateTime? _fechaModificacion;
         [DataMember] public DateTime? FechaModificacion { get { return _fechaModificacion; } set { if (_fechaModificacion != value) { ChangeTracker.RecordOriginalValue("FechaModificacion", _fechaModificacion); _fechaModificacion = value; OnPropertyChanged("FechaModificacion"); } } }
-        private long? _iDPais;
-        [DataMember] public long? IDPais { get { return _iDPais; } set { if (_iDPais != value) { ChangeTracker.RecordOriginalValue("IDPais", _iDPais); if (!IsDeserializing && Pais != null && Pais.IDPais != value) Pais = null; _iDPais = value; OnPropertyChanged("IDPais"); } } }
         private TrackableCollection<DatosEmpresaDireccion> _datosEmpresasDirecciones;
         [DataMember] public TrackableCollection<DatosEmpresaDireccion> DatosEmpresasDirecciones
         {
@@ -79,8 +76,8 @@ namespace MileLio.Entities
             get { if (_enviosVentasFacturacion == null) { _enviosVentasFacturacion = new TrackableCollection<EnvioVenta>(); _enviosVentasFacturacion.CollectionChanged += FixupEnviosVentasFacturacion; } return _enviosVentasFacturacion; }
             set { if (!ReferenceEquals(_enviosVentasFacturacion, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_enviosVentasFacturacion != null) _enviosVentasFacturacion.CollectionChanged -= FixupEnviosVentasFacturacion; _enviosVentasFacturacion = value; if (_enviosVentasFacturacion != null) _enviosVentasFacturacion.CollectionChanged += FixupEnviosVentasFacturacion; OnNavigationPropertyChanged("EnviosVentasFacturacion"); } }
         }
-        private Pais _pais;
-        [DataMember] public Pais Pais { get { return _pais; } set { if (!ReferenceEquals(_pais, value)) { var previousValue = _pais; _pais = value; if (!ChangeTracker.ManualPropertySet) { FixupPais(previousValue); OnNavigationPropertyChanged("Pais"); } } } }
+        private string _pais;
+        [DataMember] public string Pais { get { return _pais; } set { if (_pais != value) { ChangeTracker.RecordOriginalValue("Pais", _pais); _pais = value; OnPropertyChanged("Pais"); } } }
         private TrackableCollection<Pedido> _pedidos;
         [DataMember] public TrackableCollection<Pedido> Pedidos
         {
@@ -109,7 +106,7 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() { DatosEmpresasDirecciones.Clear(); Depositos.Clear(); EnviosVentas.Clear(); EnviosVentasFacturacion.Clear(); Pais = null; Pedidos.Clear(); }
+        protected virtual void ClearNavigationProperties() { DatosEmpresasDirecciones.Clear(); Depositos.Clear(); EnviosVentas.Clear(); EnviosVentasFacturacion.Clear(); Pedidos.Clear(); }
         private void FixupDatosEmpresasDirecciones(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (IsDeserializing) return;
@@ -134,18 +131,6 @@ namespace MileLio.Entities
             if (e.NewItems != null) foreach (EnvioVenta item in e.NewItems) { item.DireccionFacturacion = this; if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("EnviosVentasFacturacion", item); } }
             if (e.OldItems != null) foreach (EnvioVenta item in e.OldItems) { if (ReferenceEquals(item.DireccionFacturacion, this)) item.DireccionFacturacion = null; if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("EnviosVentasFacturacion", item); }
         }
-        private void FixupPais(Pais previousValue)
-        {
-            if (IsDeserializing) return;
-            if (Pais != null) { IDPais = Pais.IDPais; }
-            else if (!ChangeTracker.ManualPropertySet) IDPais = null;
-            if (ChangeTracker.ChangeTrackingEnabled)
-            {
-                if (ChangeTracker.OriginalValues.ContainsKey("Pais") && ReferenceEquals(ChangeTracker.OriginalValues["Pais"], Pais)) ChangeTracker.OriginalValues.Remove("Pais");
-                else ChangeTracker.RecordOriginalValue("Pais", previousValue);
-                if (Pais != null && !Pais.ChangeTracker.ChangeTrackingEnabled) Pais.StartTracking();
-            }
-        }
         private void FixupPedidos(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (IsDeserializing) return;
@@ -159,5 +144,12 @@ namespace MileLio.Entities
         public override bool Equals(object o) { return this.IsEntityEqual(o); }
         // A stored entity hashes by its ID, a new one by reference.
         public override int GetHashCode() { return ID > 0 ? (int)ID : base.GetHashCode(); }
+
+        // A new address with the same values; no key and no links.
+        public Direccion Clone()
+        {
+            return new Direccion { Apartamento = Apartamento, Calle = Calle, Ciudad = Ciudad, CodigoPostal = CodigoPostal, Estado = Estado, IsEmpty = IsEmpty,
+                Localidad = Localidad, Numero = Numero, DireccionCorta = DireccionCorta, Pais = Pais };
+        }
     }
 }

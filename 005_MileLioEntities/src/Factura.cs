@@ -37,8 +37,8 @@ namespace MileLio.Entities
     {
         private long _cajeroNumero;
         [DataMember] public long CajeroNumero { get { return _cajeroNumero; } set { if (_cajeroNumero != value) { ChangeTracker.RecordOriginalValue("CajeroNumero", _cajeroNumero); _cajeroNumero = value; OnPropertyChanged("CajeroNumero"); } } }
-        private string _clienteCondicionIVA;
-        [DataMember] public string ClienteCondicionIVA { get { return _clienteCondicionIVA; } set { if (_clienteCondicionIVA != value) { ChangeTracker.RecordOriginalValue("ClienteCondicionIVA", _clienteCondicionIVA); _clienteCondicionIVA = value; OnPropertyChanged("ClienteCondicionIVA"); } } }
+        private CondicionIVA _clienteCondicionIVA;
+        [DataMember] public CondicionIVA ClienteCondicionIVA { get { return _clienteCondicionIVA; } set { if (_clienteCondicionIVA != value) { ChangeTracker.RecordOriginalValue("ClienteCondicionIVA", _clienteCondicionIVA); _clienteCondicionIVA = value; OnPropertyChanged("ClienteCondicionIVA"); } } }
         private long? _clienteIDTipoDocIdentidad;
         [DataMember] public long? ClienteIDTipoDocIdentidad { get { return _clienteIDTipoDocIdentidad; } set { if (_clienteIDTipoDocIdentidad != value) { ChangeTracker.RecordOriginalValue("ClienteIDTipoDocIdentidad", _clienteIDTipoDocIdentidad); _clienteIDTipoDocIdentidad = value; OnPropertyChanged("ClienteIDTipoDocIdentidad"); } } }
         private string _clienteNroDocumento;

@@ -138,18 +138,20 @@ namespace MileLio.Entities
         [DataMember] public string TarjetaCreditoTextoReintegroImp { get { return _tarjetaCreditoTextoReintegroImp; } set { if (_tarjetaCreditoTextoReintegroImp != value) { ChangeTracker.RecordOriginalValue("TarjetaCreditoTextoReintegroImp", _tarjetaCreditoTextoReintegroImp); _tarjetaCreditoTextoReintegroImp = value; OnPropertyChanged("TarjetaCreditoTextoReintegroImp"); } } }
         private string _tarjetaCreditoTipoCuenta;
         [DataMember] public string TarjetaCreditoTipoCuenta { get { return _tarjetaCreditoTipoCuenta; } set { if (_tarjetaCreditoTipoCuenta != value) { ChangeTracker.RecordOriginalValue("TarjetaCreditoTipoCuenta", _tarjetaCreditoTipoCuenta); _tarjetaCreditoTipoCuenta = value; OnPropertyChanged("TarjetaCreditoTipoCuenta"); } } }
-        private string _tarjetaCreditoTipoTarjeta;
-        [DataMember] public string TarjetaCreditoTipoTarjeta { get { return _tarjetaCreditoTipoTarjeta; } set { if (_tarjetaCreditoTipoTarjeta != value) { ChangeTracker.RecordOriginalValue("TarjetaCreditoTipoTarjeta", _tarjetaCreditoTipoTarjeta); _tarjetaCreditoTipoTarjeta = value; OnPropertyChanged("TarjetaCreditoTipoTarjeta"); } } }
+        private int? _tTarjetaCreditoTipoTarjeta;
+        [DataMember] public int? tTarjetaCreditoTipoTarjeta { get { return _tTarjetaCreditoTipoTarjeta; } set { if (_tTarjetaCreditoTipoTarjeta != value) { ChangeTracker.RecordOriginalValue("tTarjetaCreditoTipoTarjeta", _tTarjetaCreditoTipoTarjeta); _tTarjetaCreditoTipoTarjeta = value; OnPropertyChanged("tTarjetaCreditoTipoTarjeta"); } } }
+        // A stored null maps to the enum value 0.
+        public TipoTarjeta TarjetaCreditoTipoTarjeta { get { return (TipoTarjeta)tTarjetaCreditoTipoTarjeta.GetValueOrDefault(); } set { tTarjetaCreditoTipoTarjeta = (int)value; } }
         private string _tarjetaCreditoTitular;
         [DataMember] public string TarjetaCreditoTitular { get { return _tarjetaCreditoTitular; } set { if (_tarjetaCreditoTitular != value) { ChangeTracker.RecordOriginalValue("TarjetaCreditoTitular", _tarjetaCreditoTitular); _tarjetaCreditoTitular = value; OnPropertyChanged("TarjetaCreditoTitular"); } } }
         private string _tarjetaCreditoVencimiento;
         [DataMember] public string TarjetaCreditoVencimiento { get { return _tarjetaCreditoVencimiento; } set { if (_tarjetaCreditoVencimiento != value) { ChangeTracker.RecordOriginalValue("TarjetaCreditoVencimiento", _tarjetaCreditoVencimiento); _tarjetaCreditoVencimiento = value; OnPropertyChanged("TarjetaCreditoVencimiento"); } } }
         private long? _tarjetaFidIDFidelizacionCliente;
         [DataMember] public long? TarjetaFidIDFidelizacionCliente { get { return _tarjetaFidIDFidelizacionCliente; } set { if (_tarjetaFidIDFidelizacionCliente != value) { ChangeTracker.RecordOriginalValue("TarjetaFidIDFidelizacionCliente", _tarjetaFidIDFidelizacionCliente); _tarjetaFidIDFidelizacionCliente = value; OnPropertyChanged("TarjetaFidIDFidelizacionCliente"); } } }
-        private string _valeIDDocumento;
-        [DataMember] public string ValeIDDocumento { get { return _valeIDDocumento; } set { if (_valeIDDocumento != value) { ChangeTracker.RecordOriginalValue("ValeIDDocumento", _valeIDDocumento); _valeIDDocumento = value; OnPropertyChanged("ValeIDDocumento"); } } }
-        private string _valeTemp;
-        [DataMember] public string ValeTemp { get { return _valeTemp; } set { if (_valeTemp != value) { ChangeTracker.RecordOriginalValue("ValeTemp", _valeTemp); _valeTemp = value; OnPropertyChanged("ValeTemp"); } } }
+        private long? _valeIDDocumento;
+        [DataMember] public long? ValeIDDocumento { get { return _valeIDDocumento; } set { if (_valeIDDocumento != value) { ChangeTracker.RecordOriginalValue("ValeIDDocumento", _valeIDDocumento); _valeIDDocumento = value; OnPropertyChanged("ValeIDDocumento"); } } }
+        private Vale _valeTemp;
+        [DataMember] public Vale ValeTemp { get { return _valeTemp; } set { if (_valeTemp != value) { ChangeTracker.RecordOriginalValue("ValeTemp", _valeTemp); _valeTemp = value; OnPropertyChanged("ValeTemp"); } } }
         private decimal _valorCotizacion;
         [DataMember] public decimal ValorCotizacion { get { return _valorCotizacion; } set { if (_valorCotizacion != value) { ChangeTracker.RecordOriginalValue("ValorCotizacion", _valorCotizacion); _valorCotizacion = value; OnPropertyChanged("ValorCotizacion"); } } }
         private bool _isVale;
@@ -415,5 +417,8 @@ namespace MileLio.Entities
         public override bool Equals(object o) { return this.IsEntityEqual(o); }
         // A stored entity hashes by its ID, a new one by reference.
         public override int GetHashCode() { return ID > 0 ? (int)ID : base.GetHashCode(); }
+
+        // Same rule as the receipt's payments: Online/Offline for the branch's own terminal, Voucher Manual/Externo otherwise.
+        public static string GetTipoVoucherTC(bool? autorizacionExterna, bool? autorizacionManual) { return ReciboMedioPago.GetTipoVoucherTC(autorizacionExterna, autorizacionManual); }
     }
 }

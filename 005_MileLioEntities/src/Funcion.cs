@@ -94,5 +94,8 @@ namespace MileLio.Entities
         public override bool Equals(object o) { return this.IsEntityEqual(o); }
         // A stored entity hashes by its ID, a new one by reference.
         public override int GetHashCode() { return ID > 0 ? (int)ID : base.GetHashCode(); }
+
+        // Tells the bound views that EnRol is to be read again (see FuncionAgrupador.RaiseEnRol).
+        public void RaiseEnRol() { OnPropertyChanged("EnRol"); }
     }
 }

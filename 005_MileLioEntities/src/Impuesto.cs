@@ -25,7 +25,7 @@ namespace MileLio.Entities
 	[KnownType(typeof(FacturaLinea))]
 	[KnownType(typeof(ConfiguracionContableUnidadGestion))]
 	[KnownType(typeof(UnidadGestion))]
-	public class Impuesto : IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity
+	public class Impuesto : IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity, ISTEntity
     {
 		#region Primitive Properties
 		/// <summary>

@@ -13,7 +13,7 @@ namespace MileLio.Entities
     [KnownType(typeof(ListaPrecio))]
     [KnownType(typeof(Sucursal))]
 
-    public partial class ListaPrecioSucursal : IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity
+    public partial class ListaPrecioSucursal : IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity, MileLio.Commons.Interfaces.ISTEntity
     {
         private long _iDListaPrecioSucursal;
         private DateTime _vigenciaDesde;

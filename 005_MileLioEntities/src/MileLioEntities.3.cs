@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.Entity;
+using System.Data.Entity.Core;
+using UniqueConstraint = MileLio.Commons.Utils.UniqueConstraint;
 using System.Data.Entity.Core.EntityClient;
 using System.Data.SqlClient;
 using System.Data.Entity.Core.Objects;

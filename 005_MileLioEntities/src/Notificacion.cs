@@ -95,5 +95,15 @@ namespace MileLio.Entities
         public override bool Equals(object o) { return this.IsEntityEqual(o); }
         // A stored entity hashes by its ID, a new one by reference.
         public override int GetHashCode() { return ID > 0 ? (int)ID : base.GetHashCode(); }
+
+        public const int LargoDescripcionCorta = 100;
+        // The message's first line, cut to LargoDescripcionCorta characters with "..." when longer.
+        public static string GetShortDescription(string mensaje)
+        {
+            if (string.IsNullOrEmpty(mensaje)) return string.Empty;
+            string linea = mensaje.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries).FirstOrDefault() ?? string.Empty;
+            return linea.Length > LargoDescripcionCorta || linea.Length < mensaje.Trim().Length
+                ? (linea.Length > LargoDescripcionCorta ? linea.Substring(0, LargoDescripcionCorta) : linea) + "..." : linea;
+        }
     }
 }

@@ -11,7 +11,7 @@ namespace MileLio.Entities
     // ObjetivoSucursal
     [DataContract(IsReference = true)]
     [KnownType(typeof(Sucursal))]
-	public partial class ObjetivoSucursal : ISTAuditableEntity
+	public partial class ObjetivoSucursal : ISTAuditableEntity, MileLio.Commons.Interfaces.ISTEntity
     {
     	public TipoObjetivo Tipo
         {

@@ -149,5 +149,51 @@ namespace MileLio.Entities
         public override bool Equals(object o) { return this.IsEntityEqual(o); }
         // A stored entity hashes by its ID, a new one by reference.
         public override int GetHashCode() { return ID > 0 ? (int)ID : base.GetHashCode(); }
+
+        /// <summary>
+        /// Copies the delivery's fields onto destino and reconciles its lines as Orden.CopyTo does
+        /// with the order's: a new source line gets a new destination line, an existing one is
+        /// matched by ID, then by SKU, and destination lines missing from the source are deleted.
+        /// Returns the lines created (Item1) and deleted (Item2).
+        /// </summary>
+        public Tuple<List<OrdenEntregaParcialSKU>, List<OrdenEntregaParcialSKU>> CopyTo(OrdenEntregaParcial destino)
+        {
+            if (destino == null) throw new ArgumentNullException("destino");
+            var nuevos = new List<OrdenEntregaParcialSKU>();
+            destino.IDOrdenEntregaParcial = this.IDOrdenEntregaParcial;
+            destino.Comentarios = this.Comentarios;
+            destino.FechaEstimadaEntrega = this.FechaEstimadaEntrega;
+            destino.FechaRecepcionReal = this.FechaRecepcionReal;
+            destino.NroDocProveedor = this.NroDocProveedor;
+            destino.FechaDocProveedor = this.FechaDocProveedor;
+            destino.IDFacturaCompraTerceros = this.IDFacturaCompraTerceros;
+            destino.IDDepositoUbicacionIngreso = this.IDDepositoUbicacionIngreso;
+            destino.IDProveedor = this.IDProveedor;
+            destino.UsrCreacion = this.UsrCreacion;
+            destino.FechaCreacion = this.FechaCreacion;
+            destino.UsrModificacion = this.UsrModificacion;
+            destino.FechaModificacion = this.FechaModificacion;
+            foreach (OrdenEntregaParcialSKU o in this.SKUs)
+            {
+                OrdenEntregaParcialSKU hijo = o.IsNewEntity() ? null
+                    : destino.SKUs.SingleOrDefault(x => x.ID == o.ID) ?? destino.SKUs.FirstOrDefault(x => x.IDSKUEmpresa == o.IDSKUEmpresa);
+                if (hijo == null)
+                {
+                    hijo = new OrdenEntregaParcialSKU();
+                    destino.SKUs.Add(hijo);
+                    if (o.IsNewEntity()) nuevos.Add(hijo);
+                }
+                hijo.CantEntregada = o.CantEntregada;
+                hijo.CantEstimada = o.CantEstimada;
+                hijo.IDSKUEmpresa = o.IDSKUEmpresa;
+                hijo.UsrCreacion = o.UsrCreacion;
+                hijo.FechaCreacion = o.FechaCreacion;
+                hijo.UsrModificacion = o.UsrModificacion;
+                hijo.FechaModificacion = o.FechaModificacion;
+            }
+            var borrados = destino.SKUs.Where(x => x.ID != 0 && !this.SKUs.Select(y => y.ID).Contains(x.ID)).ToList();
+            borrados.ForEach(x => destino.SKUs.RemoveWithDelete(x));
+            return Tuple.Create(nuevos, borrados);
+        }
     }
 }

@@ -97,7 +97,7 @@ namespace MileLio.Entities
                 throw new InvalidPropertyValueException(this, "ClienteMayorista");
 
 			// Origin and destination branch must differ.
-			if (this.IDsHelper.ReferenceID(this, x => x.SucursalOrigen) == this.IDsHelper.ReferenceNulleableID(this, x => x.SucursalDestino))
+			if (IDsHelper.ReferenceID(this, x => x.SucursalOrigen) == IDsHelper.ReferenceNulleableID(this, x => x.SucursalDestino))
 				throw new InvalidPropertyValueException(this, "SucursalDestino", this.SucursalDestino, " <> " + this.SucursalOrigen);
 		}
 
@@ -134,22 +134,22 @@ namespace MileLio.Entities
 			destino.FechaPedido = this.FechaPedido;
 			// Keys pass through destino's foreign-key setters, which drop any destino reference
 			// whose key differs.
-			destino.IDCliente = this.IDsHelper.ReferenceNulleableID(this, x => x.Cliente);
-			destino.IDDireccion = this.IDsHelper.ReferenceID(this, x => x.Direccion);
-			destino.IDEmpresa = this.IDsHelper.ReferenceID(this, x => x.Empresa);
+			destino.IDCliente = IDsHelper.ReferenceNulleableID(this, x => x.Cliente);
+			destino.IDDireccion = IDsHelper.ReferenceID(this, x => x.Direccion);
+			destino.IDEmpresa = IDsHelper.ReferenceID(this, x => x.Empresa);
             destino.NroPedidoExterno = this.NroPedidoExterno;
-			destino.IDImpuestoIVA = this.IDsHelper.ReferenceNulleableID(this, x => x.ImpuestoIVA);
-			destino.IDMoneda = this.IDsHelper.ReferenceNulleableID(this, x => x.Moneda);
-			destino.IDPOS = this.IDsHelper.ReferenceNulleableID(this, x => x.POS);
-			destino.IDProveedor = this.IDsHelper.ReferenceNulleableID(this, x => x.Proveedor);
-			destino.IDProximaHoja = this.IDsHelper.ReferenceNulleableID(this, x => x.ProximaHoja);
-			destino.IDSucursal = this.IDsHelper.ReferenceID(this, x => x.Sucursal);
-			destino.IDSucursalDestino = this.IDsHelper.ReferenceNulleableID(this, x => x.SucursalDestino);
-            destino.IDDepositoDestino = this.IDsHelper.ReferenceNulleableID(this, x => x.DepositoDestino);
-            destino.IDDepositoOrigen = this.IDsHelper.ReferenceNulleableID(this, x => x.DepositoOrigen);
-            destino.IDSucursalOrigen = this.IDsHelper.ReferenceID(this, x => x.SucursalOrigen);
-			destino.IDTipoDocumento = this.IDsHelper.ReferenceID(this, x => x.TipoDocumento);
-			destino.IDVendedorMayorista = this.IDsHelper.ReferenceNulleableID(this, x => x.VendedorMayorista);
+			destino.IDImpuestoIVA = IDsHelper.ReferenceNulleableID(this, x => x.ImpuestoIVA);
+			destino.IDMoneda = IDsHelper.ReferenceNulleableID(this, x => x.Moneda);
+			destino.IDPOS = IDsHelper.ReferenceNulleableID(this, x => x.POS);
+			destino.IDProveedor = IDsHelper.ReferenceNulleableID(this, x => x.Proveedor);
+			destino.IDProximaHoja = IDsHelper.ReferenceNulleableID(this, x => x.ProximaHoja);
+			destino.IDSucursal = IDsHelper.ReferenceID(this, x => x.Sucursal);
+			destino.IDSucursalDestino = IDsHelper.ReferenceNulleableID(this, x => x.SucursalDestino);
+            destino.IDDepositoDestino = IDsHelper.ReferenceNulleableID(this, x => x.DepositoDestino);
+            destino.IDDepositoOrigen = IDsHelper.ReferenceNulleableID(this, x => x.DepositoOrigen);
+            destino.IDSucursalOrigen = IDsHelper.ReferenceID(this, x => x.SucursalOrigen);
+			destino.IDTipoDocumento = IDsHelper.ReferenceID(this, x => x.TipoDocumento);
+			destino.IDVendedorMayorista = IDsHelper.ReferenceNulleableID(this, x => x.VendedorMayorista);
 			destino.Prioridad = this.Prioridad;
 			destino.MailNotificaciones = this.MailNotificaciones;
 			destino.NumeroInterno = this.NumeroInterno;

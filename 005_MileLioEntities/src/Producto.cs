@@ -59,8 +59,8 @@ namespace MileLio.Entities
         [DataMember] public string Nombre { get { return _nombre; } set { if (_nombre != value) { ChangeTracker.RecordOriginalValue("Nombre", _nombre); _nombre = value; OnPropertyChanged("Nombre"); } } }
         private bool _requiereTalle;
         [DataMember] public bool RequiereTalle { get { return _requiereTalle; } set { if (_requiereTalle != value) { ChangeTracker.RecordOriginalValue("RequiereTalle", _requiereTalle); _requiereTalle = value; OnPropertyChanged("RequiereTalle"); } } }
-        private string _rubroInterfazShopping;
-        [DataMember] public string RubroInterfazShopping { get { return _rubroInterfazShopping; } set { if (_rubroInterfazShopping != value) { ChangeTracker.RecordOriginalValue("RubroInterfazShopping", _rubroInterfazShopping); _rubroInterfazShopping = value; OnPropertyChanged("RubroInterfazShopping"); } } }
+        private long? _rubroInterfazShopping;
+        [DataMember] public long? RubroInterfazShopping { get { return _rubroInterfazShopping; } set { if (_rubroInterfazShopping != value) { ChangeTracker.RecordOriginalValue("RubroInterfazShopping", _rubroInterfazShopping); _rubroInterfazShopping = value; OnPropertyChanged("RubroInterfazShopping"); } } }
         private bool _temporadaANivelProducto;
         [DataMember] public bool TemporadaANivelProducto { get { return _temporadaANivelProducto; } set { if (_temporadaANivelProducto != value) { ChangeTracker.RecordOriginalValue("TemporadaANivelProducto", _temporadaANivelProducto); _temporadaANivelProducto = value; OnPropertyChanged("TemporadaANivelProducto"); } } }
         private bool _usaLote;

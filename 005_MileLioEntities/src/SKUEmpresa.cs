@@ -13,6 +13,7 @@ namespace MileLio.Entities
     [DataContract(IsReference = true)]
     [KnownType(typeof(AsuntoCliente))]
     [KnownType(typeof(Calidad))]
+    [KnownType(typeof(CodigoBarra))]
     [KnownType(typeof(CartonSKU))]
     [KnownType(typeof(SKUComponente))]
     [KnownType(typeof(Costo))]
@@ -53,10 +54,14 @@ namespace MileLio.Entities
         [DataMember] public long IDSKUEmpresa { get { return _iDSKUEmpresa; } set { if (_iDSKUEmpresa != value) { if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added) throw new InvalidOperationException("The property 'IDSKUEmpresa' is part of the object's key and cannot be changed. Changes to key properties can only be made when the object is not being tracked or is in the Added state."); _iDSKUEmpresa = value; OnPropertyChanged("IDSKUEmpresa"); } } }
         private bool _borrado;
         [DataMember] public bool Borrado { get { return _borrado; } set { if (_borrado != value) { ChangeTracker.RecordOriginalValue("Borrado", _borrado); _borrado = value; OnPropertyChanged("Borrado"); } } }
-        private string _codigoInterno;
-        [DataMember] public string CodigoInterno { get { return _codigoInterno; } set { if (_codigoInterno != value) { ChangeTracker.RecordOriginalValue("CodigoInterno", _codigoInterno); _codigoInterno = value; OnPropertyChanged("CodigoInterno"); } } }
-        private string _codigosBarras;
-        [DataMember] public string CodigosBarras { get { return _codigosBarras; } set { if (_codigosBarras != value) { ChangeTracker.RecordOriginalValue("CodigosBarras", _codigosBarras); _codigosBarras = value; OnPropertyChanged("CodigosBarras"); } } }
+        // The internal bar code is the one of CodigosBarras marked EsInterno.
+        public CodigoBarra CodigoInterno { get { return CodigosBarras.FirstOrDefault(x => x.EsInterno); } }
+        private TrackableCollection<CodigoBarra> _codigosBarras;
+        [DataMember] public TrackableCollection<CodigoBarra> CodigosBarras
+        {
+            get { if (_codigosBarras == null) { _codigosBarras = new TrackableCollection<CodigoBarra>(); _codigosBarras.CollectionChanged += FixupCodigosBarras; } return _codigosBarras; }
+            set { if (!ReferenceEquals(_codigosBarras, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_codigosBarras != null) _codigosBarras.CollectionChanged -= FixupCodigosBarras; _codigosBarras = value; if (_codigosBarras != null) _codigosBarras.CollectionChanged += FixupCodigosBarras; OnNavigationPropertyChanged("CodigosBarras"); } }
+        }
         private bool _esSaldo;
         [DataMember] public bool EsSaldo { get { return _esSaldo; } set { if (_esSaldo != value) { ChangeTracker.RecordOriginalValue("EsSaldo", _esSaldo); _esSaldo = value; OnPropertyChanged("EsSaldo"); } } }
         private long _iDCalidad;
@@ -259,7 +264,13 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() { AsuntosCliente.Clear(); Calidad = null; CartonsSKUs.Clear(); Componentes.Clear(); Costo = null; Empresa = null; FacturasLineas.Clear(); Fallas.Clear(); InsumosOrden.Clear(); Liquidaciones.Clear(); Lote = null; MovimientosStock.Clear(); Pedidos.Clear(); PreciosCompetencia.Clear(); PreciosProveedores.Clear(); PrestamosMercaderia.Clear(); ProductoEmpresa = null; Propiedades.Clear(); ReservasMercaderia.Clear(); ResumenesStockActual.Clear(); SKU = null; SKUsOrden.Clear(); StockCierres.Clear(); SurtidosLineas.Clear(); UnidadVentas = null; UnidadesFisicas.Clear(); Inventarios.Clear(); RemitosLineas.Clear(); Sucursales.Clear(); }
+        protected virtual void ClearNavigationProperties() { CodigosBarras.Clear(); AsuntosCliente.Clear(); Calidad = null; CartonsSKUs.Clear(); Componentes.Clear(); Costo = null; Empresa = null; FacturasLineas.Clear(); Fallas.Clear(); InsumosOrden.Clear(); Liquidaciones.Clear(); Lote = null; MovimientosStock.Clear(); Pedidos.Clear(); PreciosCompetencia.Clear(); PreciosProveedores.Clear(); PrestamosMercaderia.Clear(); ProductoEmpresa = null; Propiedades.Clear(); ReservasMercaderia.Clear(); ResumenesStockActual.Clear(); SKU = null; SKUsOrden.Clear(); StockCierres.Clear(); SurtidosLineas.Clear(); UnidadVentas = null; UnidadesFisicas.Clear(); Inventarios.Clear(); RemitosLineas.Clear(); Sucursales.Clear(); }
+        private void FixupCodigosBarras(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (IsDeserializing) return;
+            if (e.NewItems != null) foreach (CodigoBarra item in e.NewItems) { if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("CodigosBarras", item); } }
+            if (e.OldItems != null) foreach (CodigoBarra item in e.OldItems) { if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("CodigosBarras", item); }
+        }
         private void FixupAsuntosCliente(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (IsDeserializing) return;
@@ -479,5 +490,23 @@ namespace MileLio.Entities
         public override bool Equals(object o) { return this.IsEntityEqual(o); }
         // A stored entity hashes by its ID, a new one by reference.
         public override int GetHashCode() { return ID > 0 ? (int)ID : base.GetHashCode(); }
+
+        // The SKU's value for the category, or the product's when the SKU has none.
+        public ValorCategoria GetValorCategoria(CategoriaProducto categoria) { return SKU.GetValorCategoria(categoria); }
+        // The quality, then the SKU name (values and size, SKU.GetNombre), then "Saldo" for a remnant.
+        public static string GetNombre(string calidad, IEnumerable<string> valoresSKU, string talle, bool esSaldo)
+        {
+            return ConNombreCalidadYSaldo(calidad, SKU.GetNombre(valoresSKU, talle), esSaldo);
+        }
+        // As GetNombre, with the product's values before the SKU's (SKU.GetFullNombre).
+        public static string GetFullNombre(string calidad, IEnumerable<string> valoresSKU, IEnumerable<string> valoresProducto, string talle, bool esSaldo)
+        {
+            return ConNombreCalidadYSaldo(calidad, SKU.GetFullNombre(valoresSKU, valoresProducto, talle), esSaldo);
+        }
+        private static string ConNombreCalidadYSaldo(string calidad, string nombre, bool esSaldo)
+        {
+            if (!string.IsNullOrWhiteSpace(calidad)) nombre = string.IsNullOrEmpty(nombre) ? calidad : calidad + ", " + nombre;
+            return esSaldo ? nombre + ", Saldo" : nombre;
+        }
     }
 }

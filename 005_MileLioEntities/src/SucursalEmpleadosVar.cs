@@ -16,7 +16,7 @@ namespace MileLio.Entities
 	[KnownType(typeof(Sucursal))]
 	[KnownType(typeof(TipoEmpleado))]
 	
-    public class SucursalEmpleadosVar: IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity, ICloneable 
+    public class SucursalEmpleadosVar: IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity, MileLio.Commons.Interfaces.ISTEntity, ICloneable 
     {
 		
     	#region Primitive Properties

@@ -23,7 +23,7 @@ namespace MileLio.Entities
     [KnownType(typeof (Producto))]
     [KnownType(typeof (SKU))]
     [KnownType(typeof (Pedido))]
-    public class Temporada : IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity
+    public class Temporada : IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity, ISTEntity
     {
         private long _iDTemporada;
         private string _nombre;

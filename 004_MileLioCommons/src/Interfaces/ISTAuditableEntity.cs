@@ -5,7 +5,7 @@ namespace MileLio.Commons.Interfaces
     /// <summary>
     /// Entidad con datos de auditoría, completados por el contexto al guardar.
     /// </summary>
-    public interface ISTAuditableEntity : ISTEntity
+    public interface ISTAuditableEntity
     {
         long UsrCreacion { get; set; }
         DateTime FechaCreacion { get; set; }

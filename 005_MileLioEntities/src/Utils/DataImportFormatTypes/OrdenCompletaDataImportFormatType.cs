@@ -120,7 +120,7 @@ namespace MileLio.Entities.Utils.DataImportFormatTypes
                     };
                     // The line is attached before the order is added to the list. Either way, the
                     // line ends up in the order already held by the list.
-                    orden.Lineas.Add(linea);
+                    ((List<OrdenLineaSelectionData>)orden.Lineas).Add(linea);
 
                     #endregion
 
