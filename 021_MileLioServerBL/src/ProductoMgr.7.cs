@@ -267,11 +267,11 @@ namespace MileLio.Server.BL
             // price lists of every company are returned.
             if (Empresa != null)
             {
-                return Context.ListaPrecioSet.Where(x => x.IDEmpresa == Empresa.ID && x.tTipoPrecios == (int)TipoPrecio.PRECIOPRODUCTO && x.Activa).ToList();
+                return Context.ListaPrecioSet.Where(x => x.IDEmpresa == Empresa.ID && x.tTipoPrecios == (int)TipoPreciosLista.COMUN && x.Activa).ToList();
             }
             else
             {
-                return Context.ListaPrecioSet.Where(x => x.tTipoPrecios == (int)TipoPrecio.PRECIOPRODUCTO && x.Activa).ToList();
+                return Context.ListaPrecioSet.Where(x => x.tTipoPrecios == (int)TipoPreciosLista.COMUN && x.Activa).ToList();
             }
         }
 

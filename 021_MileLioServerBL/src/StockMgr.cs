@@ -179,7 +179,7 @@ namespace MileLio.Server.BL
             var tipoDoc = Context.TipoDocumentoSet
                                  .Where(
                                      x =>
-                                     x.InternoSistema && x.tTipo == (int) TipoTipoDocumento.Pedido &&
+                                     x.InternoSistema && x.tTipo == (int) TipoDoc.PEDIDO &&
                                      x.Codigo == Enums.TipoDocumento_PedidoInterno_Code).First();
 
             foreach (var item in items)
@@ -284,7 +284,7 @@ namespace MileLio.Server.BL
                 var tipoDoc = Context.TipoDocumentoSet
                                      .Where(
                                          x =>
-                                         x.InternoSistema && x.tTipo == (int) TipoTipoDocumento.Pedido &&
+                                         x.InternoSistema && x.tTipo == (int) TipoDoc.PEDIDO &&
                                          x.Codigo == Enums.TipoDocumento_PedidoInterno_Code).First();
 
                 if (pedido == null)
