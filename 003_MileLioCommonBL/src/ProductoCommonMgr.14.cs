@@ -20,22 +20,22 @@ namespace MileLio.Common.BL
 
         public SKUEmpresaSelectionData GetSKUEmpresa(EntityID<SKUEmpresa> sku)
         {
-            return DAL<CommonDAL>(dal => dal.GetSKUEmpresa(Context, sku));
+            return DAL((CommonDAL dal) => dal.GetSKUEmpresa(Context, sku));
         }
 
         public virtual SKUEmpresaSelectionData GetSKUEmpresaIncluirInhabilitados(EntityID<SKUEmpresa> sku)
         {
-            return DAL<CommonDAL>(dal => dal.GetSKUEmpresaIncluirInhabilitados(Context, sku));
+            return DAL((CommonDAL dal) => dal.GetSKUEmpresaIncluirInhabilitados(Context, sku));
         }
 
         public virtual SKUEmpresaSelectionData GetSKUEmpresaIncluirInhabilitadosYAnteriores(EntityID<SKUEmpresa> sku)
         {
-            return DAL<CommonDAL>(dal => dal.GetSKUEmpresaIncluirInhabilitadosYAnteriores(Context, sku));
+            return DAL((CommonDAL dal) => dal.GetSKUEmpresaIncluirInhabilitadosYAnteriores(Context, sku));
         }
 
         public long GetIDProductoIDColorBySKUEmpresa(long idSKUEmpresa, long idProducto)
         {
-            return DAL<CommonDAL>(dal => dal.GetIDProductoIDColorBySKUEmpresa(Context, idSKUEmpresa, idProducto));
+            return DAL((CommonDAL dal) => dal.GetIDProductoIDColorBySKUEmpresa(Context, idSKUEmpresa, idProducto));
         }
 
         #endregion
@@ -44,28 +44,28 @@ namespace MileLio.Common.BL
 
         public List<SKUEmpresaStockSucursalSelectionData> GetSKUEmpresaStockSucursalBases()
         {
-            return DAL<CommonDAL>(dal => dal.GetSKUEmpresaStockSucursalBases(Context)).ToList();
+            return DAL((CommonDAL dal) => dal.GetSKUEmpresaStockSucursalBases(Context)).ToList();
         }
 
         public List<SKUEmpresaStockSucursalSelectionData> GetSKUEmpresaStockSucursalBases(int idSucursal)
         {
-            return DAL<CommonDAL>(dal => dal.GetSKUEmpresaStockSucursalBases(Context, idSucursal));
+            return DAL((CommonDAL dal) => dal.GetSKUEmpresaStockSucursalBases(Context, idSucursal));
         }
 
         public List<SKUEmpresaStockSucursalSelectionData> GetSKUEmpresaStockSucursalBases(EntityID<SKUEmpresa> idSKU,
             EntityID<Sucursal> idSucursal)
         {
-            return DAL<CommonDAL>(dal => dal.GetSKUEmpresaStockSucursalBases(Context, idSKU, idSucursal)).ToList();
+            return DAL((CommonDAL dal) => dal.GetSKUEmpresaStockSucursalBases(Context, idSKU, idSucursal)).ToList();
         }
 
         public ListaPrecioSelectionData GetListaPrecio(EntityID<ListaPrecio> idListaPrecio)
         {
-            return DAL<CommonDAL>(dal => dal.GetListaPrecio(Context, idListaPrecio));
+            return DAL((CommonDAL dal) => dal.GetListaPrecio(Context, idListaPrecio));
         }
 
         public List<ListaPrecioSelectionData> GetListaPrecios()
         {
-            return DAL<CommonDAL>(dal => dal.GetListaPrecios(Context));
+            return DAL((CommonDAL dal) => dal.GetListaPrecios(Context));
         }
 
         /// <summary>
@@ -74,7 +74,7 @@ namespace MileLio.Common.BL
         /// </summary>
         public List<Dictionary<long, PrecioSKUSelectionData>> GetPrecios(EntityID<ListaPrecio> idListaPrecios)
         {
-            List<SKUEmpresaSelectionData> lLista = DAL<CommonDAL>(dal => dal.GetSKUEmpresas(Context));
+            List<SKUEmpresaSelectionData> lLista = DAL((CommonDAL dal) => dal.GetSKUEmpresas(Context));
 
             List<Dictionary<long, PrecioSKUSelectionData>> lRetorno =
                 new List<Dictionary<long, PrecioSKUSelectionData>>();
@@ -208,32 +208,32 @@ namespace MileLio.Common.BL
 
         public List<CategoriaVarianteSelectionData> GetCategoriasVariantes()
         {
-            return DAL<CommonDAL>(dal => dal.GetCategoriasVariantes(Context));
+            return DAL((CommonDAL dal) => dal.GetCategoriasVariantes(Context));
         }
 
-        public int GetCountValoresCategoria(EntityID<CategoriaVariante> categoriaVariante)
+        public int GetCountValoresCategoria(EntityID<CategoriaProducto> categoriaVariante)
         {
-            return DAL<CommonDAL>(dal => dal.GetValoresCategoria(Context, categoriaVariante)).Count;
+            return DAL((CommonDAL dal) => dal.GetValoresCategoria(Context, categoriaVariante)).Count;
         }
 
         public List<ValorCategoriaSelectionData> GetValoresCategorias()
         {
-            return DAL<CommonDAL>(dal => dal.GetValoresCategoria(Context));
+            return DAL((CommonDAL dal) => dal.GetValoresCategoria(Context));
         }
 
         public List<ValorCategoriaSelectionData> GetValoresCategoria(string nombre)
         {
-            return DAL<CommonDAL>(dal => dal.GetValoresCategoria(Context, nombre));
+            return DAL((CommonDAL dal) => dal.GetValoresCategoria(Context, nombre));
         }
 
         public List<CalidadSelectionData> GetCalidades()
         {
-            return DAL<CommonDAL>(dal => dal.GetCalidades(Context));
+            return DAL((CommonDAL dal) => dal.GetCalidades(Context));
         }
 
         public List<TalleSelectionData> GetTalles()
         {
-            return DAL<CommonDAL>(dal => dal.GetTalles(Context));
+            return DAL((CommonDAL dal) => dal.GetTalles(Context));
         }
 
         #endregion
@@ -256,7 +256,7 @@ namespace MileLio.Common.BL
             SkuEmpresaQueryParams skuQueryParams, EntityID<Sucursal> idSucursal,
             List<EntityID<ListaPrecio>> includePreciosLista)
         {
-            List<SKUEmpresaSelectionData> skus = DAL<CommonDAL>(dal =>
+            List<SKUEmpresaSelectionData> skus = DAL((CommonDAL dal) =>
                 dal.GetSKUEmpresaCriteria(Context, queryParams, skuQueryParams, idSucursal, includePreciosLista)
             ).ToList();
 
@@ -272,14 +272,14 @@ namespace MileLio.Common.BL
 
         public List<Product2SelectionData> GetSkuEmpresaCompletos(List<EntityID<ListaPrecio>> includePreciosLista)
         {
-            return DAL<CommonDAL>(dal => dal.GetSkuEmpresaCompleto(Context, includePreciosLista));
+            return DAL((CommonDAL dal) => dal.GetSkuEmpresaCompleto(Context, includePreciosLista));
         }
 
         public List<Product2SelectionData> GetSkuEmpresaCompletos2(QueryParams queryParams,
             SkuEmpresaQueryParams skuEmpresaFiltro,
             List<EntityID<ListaPrecio>> includePreciosLista)
         {
-            return DAL<CommonDAL>(dal =>
+            return DAL((CommonDAL dal) =>
                 dal.GetSKUEmpresaCompleto(Context, queryParams, skuEmpresaFiltro, includePreciosLista));
         }
 
@@ -297,7 +297,7 @@ namespace MileLio.Common.BL
 
         public Dictionary<Producto, List<ProductoImagen>> GetProductosConImagenes(EntityID<Producto> idProducto)
         {
-            return DAL<CommonDAL>(dal => dal.GetProductosConImagenes(Context, idProducto));
+            return DAL((CommonDAL dal) => dal.GetProductosConImagenes(Context, idProducto));
         }
 
         /// <summary>
@@ -365,7 +365,7 @@ namespace MileLio.Common.BL
         public List<Product2SelectionDataVariance> GetProductos(EntityID<Sucursal> idSucursal,
             List<EntityID<ListaPrecio>> listaPreciosFiltro)
         {
-            List<Product2Selection> products = DAL<CommonDAL>(dal => dal.GetProductos(Context, idSucursal, listaPreciosFiltro));
+            List<Product2Selection> products = DAL((CommonDAL dal) => dal.GetProductos(Context, idSucursal, listaPreciosFiltro));
 
             // Each product is projected from its StockList, and an empty query yields an empty
             // list.
@@ -380,7 +380,7 @@ namespace MileLio.Common.BL
         public List<Product2SelectionDataVariance> GetProductos(EntityID<Sucursal> idSucursal,
             List<EntityID<ListaPrecio>> listaPreciosFiltro, PaginationBE pagination)
         {
-            var products = DAL<CommonDAL>(dal => dal.GetProductos(Context, idSucursal, listaPreciosFiltro, pagination)).ToList();
+            var products = DAL((CommonDAL dal) => dal.GetProductos(Context, idSucursal, listaPreciosFiltro, pagination)).ToList();
 
             if (products.Count == 0) return new List<Product2SelectionDataVariance>();
 
@@ -393,7 +393,7 @@ namespace MileLio.Common.BL
             List<EntityID<ListaPrecio>> listaPreciosFiltro)
         {
             List<Product2Selection> products =
-                DAL<CommonDAL>(dal => dal.GetParentProducts(Context, idSucursal, listaPreciosFiltro));
+                DAL((CommonDAL dal) => dal.GetParentProducts(Context, idSucursal, listaPreciosFiltro));
 
             if (products.Count == 0) return new List<Product2SelectionDataVariance>();
 
@@ -417,7 +417,7 @@ namespace MileLio.Common.BL
             string nombreProducto)
         {
             List<Product2SelectionDataVariance> lResult = new List<Product2SelectionDataVariance>();
-            var products = DAL<CommonDAL>(dal => dal.GetParentProducts(Context, sucursal)).ToList();
+            var products = DAL((CommonDAL dal) => dal.GetParentProducts(Context, sucursal)).ToList();
             // Images are loaded with one DAL call per product, and only then is the name filter
             // applied. Every product therefore costs a query even when it is filtered out.
             if (products == null || !products.Any()) return lResult;
@@ -426,7 +426,7 @@ namespace MileLio.Common.BL
             {
                 var PS = new Product2SelectionDataVariance(product.StockList);
 
-                List<ProductoImagenSelectionData> lProdImages = DAL<CommonDAL>(dal =>
+                List<ProductoImagenSelectionData> lProdImages = DAL((CommonDAL dal) =>
                     dal.GetProductoImagenes2(Context, new EntityID<Producto>(PS.ID))).ToList();
                 PS.ImagenVariantes = lProdImages;
 
@@ -455,7 +455,7 @@ namespace MileLio.Common.BL
                 .GroupBy(y => y.ProductoFinal.ID)
                 .Count()
                 .GT(1)).Take(100);
-            List<Product2Selection> products = DAL<CommonDAL>(dal => dal.GetProductos(Context, idProductoPadre.Select(x => new EntityID<Producto>(x.Hijo.ID)).ToList())).ToList();
+            List<Product2Selection> products = DAL((CommonDAL dal) => dal.GetProductos(Context, idProductoPadre.Select(x => new EntityID<Producto>(x.Hijo.ID)).ToList())).ToList();
 
             if (products == null || !products.Any()) return lResult;
 
@@ -463,7 +463,7 @@ namespace MileLio.Common.BL
             {
                 var PS = new Product2SelectionDataVariance(product.StockList);
 
-                List<ProductoImagenSelectionData> lProdImages = DAL<CommonDAL>(dal =>
+                List<ProductoImagenSelectionData> lProdImages = DAL((CommonDAL dal) =>
                     dal.GetProductoImagenes2(Context, new EntityID<Producto>(PS.ID))).ToList();
                 PS.ImagenVariantes = lProdImages;
 
@@ -487,14 +487,14 @@ namespace MileLio.Common.BL
             List<EntityID<ListaPrecio>> listaPrecios = new List<EntityID<ListaPrecio>>();
             // An empty price-list filter is passed, and the search text is applied only to the
             // page already returned.
-            var products = DAL<CommonDAL>(dal => dal.GetProductos(Context, idSucursal, listaPrecios, pagination)).ToList();
+            var products = DAL((CommonDAL dal) => dal.GetProductos(Context, idSucursal, listaPrecios, pagination)).ToList();
             if (products == null || !products.Any()) return lResult;
 
             foreach (var product in products)
             {
                 var PS = new Product2SelectionDataVariance(product.StockList);
 
-                List<ProductoImagenSelectionData> lProdImages = DAL<CommonDAL>(dal =>
+                List<ProductoImagenSelectionData> lProdImages = DAL((CommonDAL dal) =>
                     dal.GetProductoImagenes2(Context, new EntityID<Producto>(PS.ID))).ToList();
                 PS.ImagenVariantes = lProdImages;
 
@@ -515,16 +515,16 @@ namespace MileLio.Common.BL
         {
             // The as cast yields null when the DAL result is not a List of
             // Product2SelectionDataVariance.
-            return DAL<CommonDAL>(dal => dal.GetReceivedProductsWithImages(Context)) as
+            return DAL((CommonDAL dal) => dal.GetReceivedProductsWithImages(Context)) as
                 List<Product2SelectionDataVariance>;
         }
 
         public List<string> GetNombreProductos()
         {
-            string codeSucursal = ConfigurationManager.GetProperty("SucursalCodeDefault") as string;
-            var lsucursalDefault = DAL<CommonDAL>(dal => dal.GetSucursal(Context, codeSucursal));
+            string codeSucursal = PropertiesManager.GetApplicationProperty("SucursalCodeDefault") as string;
+            var lsucursalDefault = DAL((CommonDAL dal) => dal.GetSucursal(Context, codeSucursal));
             Sucursal sucursalDefault = new Sucursal();
-            var products = DAL<CommonDAL>(dal => dal.GetParentProducts(Context, sucursalDefault)).ToList();
+            var products = DAL((CommonDAL dal) => dal.GetParentProducts(Context, sucursalDefault)).ToList();
             // Returns null, not an empty list, when there are no products.
             if (products == null || !products.Any())
             {
@@ -539,7 +539,7 @@ namespace MileLio.Common.BL
         public List<SKUEmpresaSelectionData> GetProductosConSaldo()
         {
             // Filters in memory after loading every SKU.
-            return DAL<CommonDAL>(dal => dal.GetSKUEmpresas(Context))
+            return DAL((CommonDAL dal) => dal.GetSKUEmpresas(Context))
                 .Where(x => x.AplicaSaldo == true)
                 .ToList();
         }
@@ -550,19 +550,19 @@ namespace MileLio.Common.BL
 
         public List<GrupoProductoSelectionData> GetGruposProductos(EntityID<GrupoProductoBase> idGrupoProductoBase)
         {
-            return DAL<CommonDAL>(dal => dal.GetGruposProductos(Context, idGrupoProductoBase));
+            return DAL((CommonDAL dal) => dal.GetGruposProductos(Context, idGrupoProductoBase));
         }
 
         public List<GrupoProducto> GetGroupProductsByIDSKUEmpresa(long? IDSKUEmpresa)
         {
-            return DAL<CommonDAL>(dal => dal.GetGroupProductsByIDSKUEmpresa(Context, IDSKUEmpresa));
+            return DAL((CommonDAL dal) => dal.GetGroupProductsByIDSKUEmpresa(Context, IDSKUEmpresa));
         }
 
         public List<GrupoProductoSelectionData> GetGruposProductos(DateTime fechaConsultaDesde,
             DateTime fechaConsultaHasta,
             EntityID<GrupoProductoBase> idGrupoProductoBase)
         {
-            return DAL<CommonDAL>(dal =>
+            return DAL((CommonDAL dal) =>
                 dal.GetGruposProductos(Context, fechaConsultaDesde, fechaConsultaHasta, idGrupoProductoBase));
         }
 
@@ -572,13 +572,13 @@ namespace MileLio.Common.BL
 
         public List<PromocionSelectionData> GetPromocionesConsulta(DateTime fechaConsulta)
         {
-            return DAL<CommonDAL>(dal => dal.GetPromocionesConsulta(Context, fechaConsulta));
+            return DAL((CommonDAL dal) => dal.GetPromocionesConsulta(Context, fechaConsulta));
         }
 
         public List<PromocionSelectionData> GetPromocionesConsulta(DateTime fechaConsultaDesde,
             DateTime fechaConsultaHasta)
         {
-            return DAL<CommonDAL>(dal => dal.GetPromocionesConsulta(Context, fechaConsultaDesde, fechaConsultaHasta));
+            return DAL((CommonDAL dal) => dal.GetPromocionesConsulta(Context, fechaConsultaDesde, fechaConsultaHasta));
         }
 
         #endregion PROMOCION DE PRODUCTO
@@ -587,17 +587,17 @@ namespace MileLio.Common.BL
 
         public List<ListaPrecio> GetPreciosListas()
         {
-            return DAL<CommonDAL>(dal => dal.GetPreciosListas(Context));
+            return DAL((CommonDAL dal) => dal.GetPreciosListas(Context));
         }
 
         public List<ListaPrecio> GetPreciosListas(int? listaBaseRevision)
         {
-            return DAL<CommonDAL>(dal => dal.GetPreciosListas(Context, listaBaseRevision));
+            return DAL((CommonDAL dal) => dal.GetPreciosListas(Context, listaBaseRevision));
         }
 
         public List<ListaPrecioSucursal> GetListaPrecioSucursales()
         {
-            return DAL<CommonDAL>(dal => dal.GetListaPrecioSucursales(Context));
+            return DAL((CommonDAL dal) => dal.GetListaPrecioSucursales(Context));
         }
 
         /// <summary>
@@ -622,7 +622,7 @@ namespace MileLio.Common.BL
 
         public List<ListaPrecioSucursal> GetListaPrecioSucursalesNoVigentes()
         {
-            return DAL<CommonDAL>(dal => dal.GetListaPrecioSucNoVigentes(Context));
+            return DAL((CommonDAL dal) => dal.GetListaPrecioSucNoVigentes(Context));
         }
 
         #endregion SECCION LISTA DE PRECIOS
@@ -736,15 +736,15 @@ namespace MileLio.Common.BL
 
         #region SECCION DIVISA
 
-        public List<CotizacionesDivisasMercado> GetCotizacionesDivisasMercado()
+        public List<MonedaCotizacion> GetCotizacionesDivisasMercado()
         {
-            return DAL<CommonDAL>(dal => dal.GetCotizacionesDivisasMercado(Context));
+            return DAL((CommonDAL dal) => dal.GetCotizacionesDivisasMercado(Context));
         }
 
-        public CotizacionesDivisasMercado
+        public MonedaCotizacion
             GetCotizacionesByCodigoDivisa(string textCodigo, DateTime dtmCotizacionesDivisa)
         {
-            return DAL<CommonDAL>(dal =>
+            return DAL((CommonDAL dal) =>
                 dal.GetCotizacionesByCodigoDivisa(Context, textCodigo, dtmCotizacionesDivisa));
         }
 
