@@ -62,7 +62,7 @@ namespace MileLio.Common.BL
                 }
 
                 //Si es de tipo List of Values y el valor es null, busco el valor
-                if ((p != null) && (p.Parametro.TipoParametro == TipoParametro.ListaDeValores) && (p.Valor == null))
+                if ((p != null) && (p.Parametro.TipoParametro == TipoParametro.LOV) && (p.Valor == null))
                     Context.LoadPropertiesIfNull(p, x => x.Valor);
                 return p;
             }
@@ -1159,7 +1159,7 @@ namespace MileLio.Common.BL
                 foreach (var p in paramsFacElectronica)
                 {
                     var prm = configMgr.GetValorParametro(p, estructura, true);
-                    if (prm != null && p.TipoParametro == TipoParametro.ListaDeValores)
+                    if (prm != null && p.TipoParametro == TipoParametro.LOV)
                     {
                         // For list-of-values parameters the stored entry is the LOV code, not the
                         // value object, so callers compare it against ParametrosValues constants

@@ -813,7 +813,7 @@ namespace MileLio.Commons.Utils
             return mask;
         }
 
-        public static string FromDecimalToText(decimal value)
+        public static string FromDecimalToText(this decimal value)
         {
             int decimales = (int)((value % 1) * 100);
             return FromIntToText((int)Math.Truncate(value)) + " con " + decimales.ToString() + "/100";
