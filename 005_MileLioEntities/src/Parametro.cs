@@ -11,6 +11,7 @@ using MileLio.Commons.Exceptions.Validation;
 namespace MileLio.Entities
 {
     [DataContract(IsReference = true)]
+    [KnownType(typeof(ParametroValor))]
     [KnownType(typeof(ParametroInst))]
     public partial class Parametro : ISTEntity, IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity
     {
@@ -25,10 +26,15 @@ namespace MileLio.Entities
         [DataMember] public long IDParametro { get { return _iDParametro; } set { if (_iDParametro != value) { if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added) throw new InvalidOperationException("The property 'IDParametro' is part of the object's key and cannot be changed. Changes to key properties can only be made when the object is not being tracked or is in the Added state."); _iDParametro = value; OnPropertyChanged("IDParametro"); } } }
         private string _codigo;
         [DataMember] public string Codigo { get { return _codigo; } set { if (_codigo != value) { ChangeTracker.RecordOriginalValue("Codigo", _codigo); _codigo = value; OnPropertyChanged("Codigo"); } } }
-        private string _tipoParametro;
-        [DataMember] public string TipoParametro { get { return _tipoParametro; } set { if (_tipoParametro != value) { ChangeTracker.RecordOriginalValue("TipoParametro", _tipoParametro); _tipoParametro = value; OnPropertyChanged("TipoParametro"); } } }
-        private decimal _valoresPosibles;
-        [DataMember] public decimal ValoresPosibles { get { return _valoresPosibles; } set { if (_valoresPosibles != value) { ChangeTracker.RecordOriginalValue("ValoresPosibles", _valoresPosibles); _valoresPosibles = value; OnPropertyChanged("ValoresPosibles"); } } }
+        private int _tTipoParametro;
+        [DataMember] public int tTipoParametro { get { return _tTipoParametro; } set { if (_tTipoParametro != value) { ChangeTracker.RecordOriginalValue("tTipoParametro", _tTipoParametro); _tTipoParametro = value; OnPropertyChanged("tTipoParametro"); } } }
+        public TipoParametro TipoParametro { get { return (TipoParametro)tTipoParametro; } set { tTipoParametro = (int)value; } }
+        private TrackableCollection<ParametroValor> _valoresPosibles;
+        [DataMember] public TrackableCollection<ParametroValor> ValoresPosibles
+        {
+            get { if (_valoresPosibles == null) { _valoresPosibles = new TrackableCollection<ParametroValor>(); _valoresPosibles.CollectionChanged += FixupValoresPosibles; } return _valoresPosibles; }
+            set { if (!ReferenceEquals(_valoresPosibles, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_valoresPosibles != null) _valoresPosibles.CollectionChanged -= FixupValoresPosibles; _valoresPosibles = value; if (_valoresPosibles != null) _valoresPosibles.CollectionChanged += FixupValoresPosibles; OnNavigationPropertyChanged("ValoresPosibles"); } }
+        }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;
@@ -65,7 +71,13 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() { Instanciaciones.Clear(); }
+        protected virtual void ClearNavigationProperties() { ValoresPosibles.Clear(); Instanciaciones.Clear(); }
+        private void FixupValoresPosibles(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (IsDeserializing) return;
+            if (e.NewItems != null) foreach (ParametroValor item in e.NewItems) { if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("ValoresPosibles", item); } }
+            if (e.OldItems != null) foreach (ParametroValor item in e.OldItems) { if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("ValoresPosibles", item); }
+        }
         private void FixupInstanciaciones(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (IsDeserializing) return;

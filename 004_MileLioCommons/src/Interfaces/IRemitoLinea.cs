@@ -8,5 +8,8 @@ namespace MileLio.Commons.Interfaces
         double Cantidad { get; }
         string CodigoSKU { get; }
         string CodigoProducto { get; }
+        decimal? ImporteLinea { get; }
+        decimal? TotalImpuestos { get; }
+        decimal? TotalLinea { get; }
     }
 }

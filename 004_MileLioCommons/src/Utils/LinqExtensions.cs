@@ -27,5 +27,11 @@ namespace MileLio.Commons.Utils
         {
             return source.Any() ? source.Sum(selector) : 0;
         }
+
+        /// <summary>Mínimo, dando null si no hay elementos.</summary>
+        public static TResult? MinIfAny<T, TResult>(this IEnumerable<T> source, Func<T, TResult> selector) where TResult : struct
+        {
+            return source.Any() ? source.Min(selector) : (TResult?)null;
+        }
     }
 }

@@ -8,7 +8,7 @@ namespace MileLio.Commons.Exceptions.Validation
     /// </summary>
     public class InvalidPropertyValueException : ValidationException
     {
-        public InvalidPropertyValueException(ISTEntity entity, string property, object value = null, string validValues = null)
+        public InvalidPropertyValueException(ISTEntity entity, string property, object value = null, object validValues = null)
             : base(entity)
         {
             string propertyName = ResourceHelper.GetPropertyDisplayName(entity.GetType().Name, property);
