@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data.Entity.Core.Objects;
 using System.Linq;
+using System.Runtime.Serialization;
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Utils;
 using MileLio.Data.DAL;
@@ -21,7 +22,7 @@ namespace MileLio.Common.BL
         }
 
         /// <summary>
-        /// Every row of an entity set, or of the entity set behind a selection-data type with the
+        /// Every row of an entity set (with its one-to-one navigations), or of the entity set behind a selection-data type with the
         /// same-named properties copied.
         /// </summary>
         protected RawQuery<T> SelectRaw<T>() where T : class
@@ -51,7 +52,13 @@ namespace MileLio.Common.BL
             while (entity != null && !(entity.IsGenericType && entity.GetGenericTypeDefinition() == typeof(EntitySelectionData<>)))
                 entity = entity.BaseType;
             if (entity == null)
-                return EntitySet(typeof(T)).Cast<T>();
+            {
+                // An entity comes with its one-to-one navigations, which the filters read.
+                var q = (ObjectQuery<T>)EntitySet(typeof(T));
+                foreach (var p in typeof(T).GetProperties().Where(p => typeof(ISTEntity).IsAssignableFrom(p.PropertyType) && p.IsDefined(typeof(DataMemberAttribute), true)))
+                    q = q.Include(p.Name);
+                return q;
+            }
 
             var props = typeof(T).GetProperties().Where(p => p.CanWrite).ToList();
             return EntitySet(entity.GetGenericArguments()[0]).Cast<ISTEntity>().Select(e =>
