@@ -29,8 +29,8 @@ namespace MileLio.Entities
         [DataMember] public long IDArqueoCaja { get { return _iDArqueoCaja; } set { if (_iDArqueoCaja != value) { if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added) throw new InvalidOperationException("The property 'IDArqueoCaja' is part of the object's key and cannot be changed. Changes to key properties can only be made when the object is not being tracked or is in the Added state."); _iDArqueoCaja = value; OnPropertyChanged("IDArqueoCaja"); } } }
         private bool _activeForReplication;
         [DataMember] public bool ActiveForReplication { get { return _activeForReplication; } set { if (_activeForReplication != value) { ChangeTracker.RecordOriginalValue("ActiveForReplication", _activeForReplication); _activeForReplication = value; OnPropertyChanged("ActiveForReplication"); } } }
-        private string _aperturaCaja;
-        [DataMember] public string AperturaCaja { get { return _aperturaCaja; } set { if (_aperturaCaja != value) { ChangeTracker.RecordOriginalValue("AperturaCaja", _aperturaCaja); _aperturaCaja = value; OnPropertyChanged("AperturaCaja"); } } }
+        private ArqueoCaja _aperturaCaja;
+        [DataMember] public ArqueoCaja AperturaCaja { get { return _aperturaCaja; } set { if (!ReferenceEquals(_aperturaCaja, value)) { var previousValue = _aperturaCaja; _aperturaCaja = value; if (!ChangeTracker.ManualPropertySet) { FixupAperturaCaja(previousValue); OnNavigationPropertyChanged("AperturaCaja"); } } } }
         private string _comentarios;
         [DataMember] public string Comentarios { get { return _comentarios; } set { if (_comentarios != value) { ChangeTracker.RecordOriginalValue("Comentarios", _comentarios); _comentarios = value; OnPropertyChanged("Comentarios"); } } }
         private string _comentariosAuditoría;
@@ -44,7 +44,7 @@ namespace MileLio.Entities
         private DateTime _fechaPasajeContabilidad;
         [DataMember] public DateTime FechaPasajeContabilidad { get { return _fechaPasajeContabilidad; } set { if (_fechaPasajeContabilidad != value) { ChangeTracker.RecordOriginalValue("FechaPasajeContabilidad", _fechaPasajeContabilidad); _fechaPasajeContabilidad = value; OnPropertyChanged("FechaPasajeContabilidad"); } } }
         private long? _iDAperturaCaja;
-        [DataMember] public long? IDAperturaCaja { get { return _iDAperturaCaja; } set { if (_iDAperturaCaja != value) { ChangeTracker.RecordOriginalValue("IDAperturaCaja", _iDAperturaCaja); _iDAperturaCaja = value; OnPropertyChanged("IDAperturaCaja"); } } }
+        [DataMember] public long? IDAperturaCaja { get { return _iDAperturaCaja; } set { if (_iDAperturaCaja != value) { ChangeTracker.RecordOriginalValue("IDAperturaCaja", _iDAperturaCaja); if (!IsDeserializing && AperturaCaja != null && AperturaCaja.IDArqueoCaja != value) AperturaCaja = null; _iDAperturaCaja = value; OnPropertyChanged("IDAperturaCaja"); } } }
         private long _iDCaja;
         [DataMember] public long IDCaja { get { return _iDCaja; } set { if (_iDCaja != value) { ChangeTracker.RecordOriginalValue("IDCaja", _iDCaja); if (!IsDeserializing && Caja != null && Caja.IDCaja != value) Caja = null; _iDCaja = value; OnPropertyChanged("IDCaja"); } } }
         private long _iDUsuarioAuditoria;
@@ -121,7 +121,19 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() { Caja = null; DocumentoFormularioOtros.Clear(); MovimientosApertura.Clear(); Recibos.Clear(); Valores.Clear(); }
+        protected virtual void ClearNavigationProperties() { AperturaCaja = null; Caja = null; DocumentoFormularioOtros.Clear(); MovimientosApertura.Clear(); Recibos.Clear(); Valores.Clear(); }
+        private void FixupAperturaCaja(ArqueoCaja previousValue)
+        {
+            if (IsDeserializing) return;
+            if (AperturaCaja != null) { IDAperturaCaja = AperturaCaja.IDArqueoCaja; }
+            else if (!ChangeTracker.ManualPropertySet) IDAperturaCaja = null;
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("AperturaCaja") && ReferenceEquals(ChangeTracker.OriginalValues["AperturaCaja"], AperturaCaja)) ChangeTracker.OriginalValues.Remove("AperturaCaja");
+                else ChangeTracker.RecordOriginalValue("AperturaCaja", previousValue);
+                if (AperturaCaja != null && !AperturaCaja.ChangeTracker.ChangeTrackingEnabled) AperturaCaja.StartTracking();
+            }
+        }
         private void FixupCaja(Caja previousValue)
         {
             if (IsDeserializing) return;

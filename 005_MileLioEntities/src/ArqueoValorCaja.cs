@@ -35,8 +35,8 @@ namespace MileLio.Entities
         [DataMember] public long? IDTipoDocVale { get { return _iDTipoDocVale; } set { if (_iDTipoDocVale != value) { ChangeTracker.RecordOriginalValue("IDTipoDocVale", _iDTipoDocVale); _iDTipoDocVale = value; OnPropertyChanged("IDTipoDocVale"); } } }
         private long? _iDTipoMedioPago;
         [DataMember] public long? IDTipoMedioPago { get { return _iDTipoMedioPago; } set { if (_iDTipoMedioPago != value) { ChangeTracker.RecordOriginalValue("IDTipoMedioPago", _iDTipoMedioPago); if (!IsDeserializing && TipoMedioPago != null && TipoMedioPago.IDTipoMedioPago != value) TipoMedioPago = null; _iDTipoMedioPago = value; OnPropertyChanged("IDTipoMedioPago"); } } }
-        private long _iDTipoMovCajaManual;
-        [DataMember] public long IDTipoMovCajaManual { get { return _iDTipoMovCajaManual; } set { if (_iDTipoMovCajaManual != value) { ChangeTracker.RecordOriginalValue("IDTipoMovCajaManual", _iDTipoMovCajaManual); if (!IsDeserializing && TipoMovCajaManual != null && TipoMovCajaManual.IDTipoMovimientoCaja != value) TipoMovCajaManual = null; _iDTipoMovCajaManual = value; OnPropertyChanged("IDTipoMovCajaManual"); } } }
+        private long? _iDTipoMovCajaManual;
+        [DataMember] public long? IDTipoMovCajaManual { get { return _iDTipoMovCajaManual; } set { if (_iDTipoMovCajaManual != value) { ChangeTracker.RecordOriginalValue("IDTipoMovCajaManual", _iDTipoMovCajaManual); if (!IsDeserializing && TipoMovCajaManual != null && TipoMovCajaManual.IDTipoMovimientoCaja != value) TipoMovCajaManual = null; _iDTipoMovCajaManual = value; OnPropertyChanged("IDTipoMovCajaManual"); } } }
         private long _iDValorCaja;
         [DataMember] public long IDValorCaja { get { return _iDValorCaja; } set { if (_iDValorCaja != value) { ChangeTracker.RecordOriginalValue("IDValorCaja", _iDValorCaja); _iDValorCaja = value; OnPropertyChanged("IDValorCaja"); } } }
         private decimal _montoReal;

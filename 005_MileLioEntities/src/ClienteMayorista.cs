@@ -35,8 +35,8 @@ namespace MileLio.Entities
         [DataMember] public long? IDDatosEmpresa { get { return _iDDatosEmpresa; } set { if (_iDDatosEmpresa != value) { ChangeTracker.RecordOriginalValue("IDDatosEmpresa", _iDDatosEmpresa); if (!IsDeserializing && DatosEmpresa != null && DatosEmpresa.IDDatosEmpresa != value) DatosEmpresa = null; _iDDatosEmpresa = value; OnPropertyChanged("IDDatosEmpresa"); } } }
         private long _iDListaPrecios;
         [DataMember] public long IDListaPrecios { get { return _iDListaPrecios; } set { if (_iDListaPrecios != value) { ChangeTracker.RecordOriginalValue("IDListaPrecios", _iDListaPrecios); if (!IsDeserializing && ListaPrecios != null && ListaPrecios.IDListaPrecio != value) ListaPrecios = null; _iDListaPrecios = value; OnPropertyChanged("IDListaPrecios"); } } }
-        private long _iDTerminoPagoDefault;
-        [DataMember] public long IDTerminoPagoDefault { get { return _iDTerminoPagoDefault; } set { if (_iDTerminoPagoDefault != value) { ChangeTracker.RecordOriginalValue("IDTerminoPagoDefault", _iDTerminoPagoDefault); if (!IsDeserializing && TerminoPagoDefault != null && TerminoPagoDefault.IDTerminoPago != value) TerminoPagoDefault = null; _iDTerminoPagoDefault = value; OnPropertyChanged("IDTerminoPagoDefault"); } } }
+        private long? _iDTerminoPagoDefault;
+        [DataMember] public long? IDTerminoPagoDefault { get { return _iDTerminoPagoDefault; } set { if (_iDTerminoPagoDefault != value) { ChangeTracker.RecordOriginalValue("IDTerminoPagoDefault", _iDTerminoPagoDefault); if (!IsDeserializing && TerminoPagoDefault != null && TerminoPagoDefault.IDTerminoPago != value) TerminoPagoDefault = null; _iDTerminoPagoDefault = value; OnPropertyChanged("IDTerminoPagoDefault"); } } }
         private long _iDVendedor;
         [DataMember] public long IDVendedor { get { return _iDVendedor; } set { if (_iDVendedor != value) { ChangeTracker.RecordOriginalValue("IDVendedor", _iDVendedor); if (!IsDeserializing && Vendedor != null && Vendedor.IDCliente != value) Vendedor = null; _iDVendedor = value; OnPropertyChanged("IDVendedor"); } } }
         private DatosEmpresa _datosEmpresa;

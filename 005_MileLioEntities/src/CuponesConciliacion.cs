@@ -57,8 +57,8 @@ namespace MileLio.Entities
         [DataMember] public string ArchivoImportacion { get { return _archivoImportacion; } set { if (_archivoImportacion != value) { ChangeTracker.RecordOriginalValue("ArchivoImportacion", _archivoImportacion); _archivoImportacion = value; OnPropertyChanged("ArchivoImportacion"); } } }
         private string _comentarios;
         [DataMember] public string Comentarios { get { return _comentarios; } set { if (_comentarios != value) { ChangeTracker.RecordOriginalValue("Comentarios", _comentarios); _comentarios = value; OnPropertyChanged("Comentarios"); } } }
-        private long _iDFacturaOReciboMP;
-        [DataMember] public long IDFacturaOReciboMP { get { return _iDFacturaOReciboMP; } set { if (_iDFacturaOReciboMP != value) { ChangeTracker.RecordOriginalValue("IDFacturaOReciboMP", _iDFacturaOReciboMP); _iDFacturaOReciboMP = value; OnPropertyChanged("IDFacturaOReciboMP"); } } }
+        private long? _iDFacturaOReciboMP;
+        [DataMember] public long? IDFacturaOReciboMP { get { return _iDFacturaOReciboMP; } set { if (_iDFacturaOReciboMP != value) { ChangeTracker.RecordOriginalValue("IDFacturaOReciboMP", _iDFacturaOReciboMP); _iDFacturaOReciboMP = value; OnPropertyChanged("IDFacturaOReciboMP"); } } }
         private long _iDUsuarioConciliacion;
         [DataMember] public long IDUsuarioConciliacion { get { return _iDUsuarioConciliacion; } set { if (_iDUsuarioConciliacion != value) { ChangeTracker.RecordOriginalValue("IDUsuarioConciliacion", _iDUsuarioConciliacion); _iDUsuarioConciliacion = value; OnPropertyChanged("IDUsuarioConciliacion"); } } }
         private int _tTipoConciliacion;

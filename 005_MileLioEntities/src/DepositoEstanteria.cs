@@ -25,8 +25,12 @@ namespace MileLio.Entities
 
         private long _iDDepositoEstanteria;
         [DataMember] public long IDDepositoEstanteria { get { return _iDDepositoEstanteria; } set { if (_iDDepositoEstanteria != value) { if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added) throw new InvalidOperationException("The property 'IDDepositoEstanteria' is part of the object's key and cannot be changed. Changes to key properties can only be made when the object is not being tracked or is in the Added state."); _iDDepositoEstanteria = value; OnPropertyChanged("IDDepositoEstanteria"); } } }
-        private bool _estantes;
-        [DataMember] public bool Estantes { get { return _estantes; } set { if (_estantes != value) { ChangeTracker.RecordOriginalValue("Estantes", _estantes); _estantes = value; OnPropertyChanged("Estantes"); } } }
+        private TrackableCollection<DepositoEstante> _estantes;
+        [DataMember] public TrackableCollection<DepositoEstante> Estantes
+        {
+            get { if (_estantes == null) { _estantes = new TrackableCollection<DepositoEstante>(); _estantes.CollectionChanged += FixupEstantes; } return _estantes; }
+            set { if (!ReferenceEquals(_estantes, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_estantes != null) _estantes.CollectionChanged -= FixupEstantes; _estantes = value; if (_estantes != null) _estantes.CollectionChanged += FixupEstantes; OnNavigationPropertyChanged("Estantes"); } }
+        }
         private string _nombre;
         [DataMember] public string Nombre { get { return _nombre; } set { if (_nombre != value) { ChangeTracker.RecordOriginalValue("Nombre", _nombre); _nombre = value; OnPropertyChanged("Nombre"); } } }
         private int _tLado;
@@ -76,7 +80,13 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() { Orden = null; Pasillo = null; Ubicaciones.Clear(); }
+        protected virtual void ClearNavigationProperties() { Estantes.Clear(); Orden = null; Pasillo = null; Ubicaciones.Clear(); }
+        private void FixupEstantes(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (IsDeserializing) return;
+            if (e.NewItems != null) foreach (DepositoEstante item in e.NewItems) { if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("Estantes", item); } }
+            if (e.OldItems != null) foreach (DepositoEstante item in e.OldItems) { if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("Estantes", item); }
+        }
         private void FixupOrden(Orden previousValue)
         {
             if (IsDeserializing) return;

@@ -60,8 +60,8 @@ namespace MileLio.Entities
         [DataMember] public long? IDMonedaLocal { get { return _iDMonedaLocal; } set { if (_iDMonedaLocal != value) { ChangeTracker.RecordOriginalValue("IDMonedaLocal", _iDMonedaLocal); _iDMonedaLocal = value; OnPropertyChanged("IDMonedaLocal"); } } }
         private long _iDPais;
         [DataMember] public long IDPais { get { return _iDPais; } set { if (_iDPais != value) { ChangeTracker.RecordOriginalValue("IDPais", _iDPais); _iDPais = value; OnPropertyChanged("IDPais"); } } }
-        private string _implGadgetCotizaciones;
-        [DataMember] public string ImplGadgetCotizaciones { get { return _implGadgetCotizaciones; } set { if (_implGadgetCotizaciones != value) { ChangeTracker.RecordOriginalValue("ImplGadgetCotizaciones", _implGadgetCotizaciones); _implGadgetCotizaciones = value; OnPropertyChanged("ImplGadgetCotizaciones"); } } }
+        private long? _implGadgetCotizaciones;
+        [DataMember] public long? ImplGadgetCotizaciones { get { return _implGadgetCotizaciones; } set { if (_implGadgetCotizaciones != value) { ChangeTracker.RecordOriginalValue("ImplGadgetCotizaciones", _implGadgetCotizaciones); _implGadgetCotizaciones = value; OnPropertyChanged("ImplGadgetCotizaciones"); } } }
         private string _nombre;
         [DataMember] public string Nombre { get { return _nombre; } set { if (_nombre != value) { ChangeTracker.RecordOriginalValue("Nombre", _nombre); _nombre = value; OnPropertyChanged("Nombre"); } } }
         private string _nroRegImpositivo;

@@ -34,14 +34,14 @@ namespace MileLio.Entities
         [DataMember] public DateTime FechaVencimiento { get { return _fechaVencimiento; } set { if (_fechaVencimiento != value) { ChangeTracker.RecordOriginalValue("FechaVencimiento", _fechaVencimiento); _fechaVencimiento = value; OnPropertyChanged("FechaVencimiento"); } } }
         private long _iDArqueoApertura;
         [DataMember] public long IDArqueoApertura { get { return _iDArqueoApertura; } set { if (_iDArqueoApertura != value) { ChangeTracker.RecordOriginalValue("IDArqueoApertura", _iDArqueoApertura); _iDArqueoApertura = value; OnPropertyChanged("IDArqueoApertura"); } } }
-        private long _iDProveedor;
-        [DataMember] public long IDProveedor { get { return _iDProveedor; } set { if (_iDProveedor != value) { ChangeTracker.RecordOriginalValue("IDProveedor", _iDProveedor); if (!IsDeserializing && Proveedor != null && Proveedor.IDProveedor != value) Proveedor = null; _iDProveedor = value; OnPropertyChanged("IDProveedor"); } } }
+        private long? _iDProveedor;
+        [DataMember] public long? IDProveedor { get { return _iDProveedor; } set { if (_iDProveedor != value) { ChangeTracker.RecordOriginalValue("IDProveedor", _iDProveedor); if (!IsDeserializing && Proveedor != null && Proveedor.IDProveedor != value) Proveedor = null; _iDProveedor = value; OnPropertyChanged("IDProveedor"); } } }
         private long _iDTerminoPago;
         [DataMember] public long IDTerminoPago { get { return _iDTerminoPago; } set { if (_iDTerminoPago != value) { ChangeTracker.RecordOriginalValue("IDTerminoPago", _iDTerminoPago); _iDTerminoPago = value; OnPropertyChanged("IDTerminoPago"); } } }
         private string _iFacturaMediosPagoSinVales;
         [DataMember] public string IFacturaMediosPagoSinVales { get { return _iFacturaMediosPagoSinVales; } set { if (_iFacturaMediosPagoSinVales != value) { ChangeTracker.RecordOriginalValue("IFacturaMediosPagoSinVales", _iFacturaMediosPagoSinVales); _iFacturaMediosPagoSinVales = value; OnPropertyChanged("IFacturaMediosPagoSinVales"); } } }
-        private decimal _importePendiente;
-        [DataMember] public decimal ImportePendiente { get { return _importePendiente; } set { if (_importePendiente != value) { ChangeTracker.RecordOriginalValue("ImportePendiente", _importePendiente); _importePendiente = value; OnPropertyChanged("ImportePendiente"); } } }
+        private decimal? _importePendiente;
+        [DataMember] public decimal? ImportePendiente { get { return _importePendiente; } set { if (_importePendiente != value) { ChangeTracker.RecordOriginalValue("ImportePendiente", _importePendiente); _importePendiente = value; OnPropertyChanged("ImportePendiente"); } } }
         private string _lineasReales;
         [DataMember] public string LineasReales { get { return _lineasReales; } set { if (_lineasReales != value) { ChangeTracker.RecordOriginalValue("LineasReales", _lineasReales); _lineasReales = value; OnPropertyChanged("LineasReales"); } } }
         private string _mediosPago;

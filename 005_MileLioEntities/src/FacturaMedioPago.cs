@@ -78,8 +78,8 @@ namespace MileLio.Entities
         [DataMember] public long? IDMoneda { get { return _iDMoneda; } set { if (_iDMoneda != value) { ChangeTracker.RecordOriginalValue("IDMoneda", _iDMoneda); if (!IsDeserializing && Moneda != null && Moneda.IDMoneda != value) Moneda = null; _iDMoneda = value; OnPropertyChanged("IDMoneda"); } } }
         private long? _iDTarjetaCreditoPromocion;
         [DataMember] public long? IDTarjetaCreditoPromocion { get { return _iDTarjetaCreditoPromocion; } set { if (_iDTarjetaCreditoPromocion != value) { ChangeTracker.RecordOriginalValue("IDTarjetaCreditoPromocion", _iDTarjetaCreditoPromocion); _iDTarjetaCreditoPromocion = value; OnPropertyChanged("IDTarjetaCreditoPromocion"); } } }
-        private long _iDTipoMedioPago;
-        [DataMember] public long IDTipoMedioPago { get { return _iDTipoMedioPago; } set { if (_iDTipoMedioPago != value) { ChangeTracker.RecordOriginalValue("IDTipoMedioPago", _iDTipoMedioPago); if (!IsDeserializing && TipoMedioPago != null && TipoMedioPago.IDTipoMedioPago != value) TipoMedioPago = null; _iDTipoMedioPago = value; OnPropertyChanged("IDTipoMedioPago"); } } }
+        private long? _iDTipoMedioPago;
+        [DataMember] public long? IDTipoMedioPago { get { return _iDTipoMedioPago; } set { if (_iDTipoMedioPago != value) { ChangeTracker.RecordOriginalValue("IDTipoMedioPago", _iDTipoMedioPago); if (!IsDeserializing && TipoMedioPago != null && TipoMedioPago.IDTipoMedioPago != value) TipoMedioPago = null; _iDTipoMedioPago = value; OnPropertyChanged("IDTipoMedioPago"); } } }
         private bool _isValeViaConsulta;
         [DataMember] public bool IsValeViaConsulta { get { return _isValeViaConsulta; } set { if (_isValeViaConsulta != value) { ChangeTracker.RecordOriginalValue("IsValeViaConsulta", _isValeViaConsulta); _isValeViaConsulta = value; OnPropertyChanged("IsValeViaConsulta"); } } }
         private decimal _monto;

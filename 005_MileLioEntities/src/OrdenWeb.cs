@@ -31,8 +31,8 @@ namespace MileLio.Entities
         [DataMember] public bool Facturado { get { return _facturado; } set { if (_facturado != value) { ChangeTracker.RecordOriginalValue("Facturado", _facturado); _facturado = value; OnPropertyChanged("Facturado"); } } }
         private long _iDFactura;
         [DataMember] public long IDFactura { get { return _iDFactura; } set { if (_iDFactura != value) { ChangeTracker.RecordOriginalValue("IDFactura", _iDFactura); if (!IsDeserializing && Factura != null && Factura.IDDocumento != value) Factura = null; _iDFactura = value; OnPropertyChanged("IDFactura"); } } }
-        private long _iDRemitoFinal;
-        [DataMember] public long IDRemitoFinal { get { return _iDRemitoFinal; } set { if (_iDRemitoFinal != value) { ChangeTracker.RecordOriginalValue("IDRemitoFinal", _iDRemitoFinal); _iDRemitoFinal = value; OnPropertyChanged("IDRemitoFinal"); } } }
+        private long? _iDRemitoFinal;
+        [DataMember] public long? IDRemitoFinal { get { return _iDRemitoFinal; } set { if (_iDRemitoFinal != value) { ChangeTracker.RecordOriginalValue("IDRemitoFinal", _iDRemitoFinal); _iDRemitoFinal = value; OnPropertyChanged("IDRemitoFinal"); } } }
         private long _iDSucursalFacturacion;
         [DataMember] public long IDSucursalFacturacion { get { return _iDSucursalFacturacion; } set { if (_iDSucursalFacturacion != value) { ChangeTracker.RecordOriginalValue("IDSucursalFacturacion", _iDSucursalFacturacion); if (!IsDeserializing && SucursalFacturacion != null && SucursalFacturacion.IDSucursal != value) SucursalFacturacion = null; _iDSucursalFacturacion = value; OnPropertyChanged("IDSucursalFacturacion"); } } }
         private long? _iDSucursalRetiro;

@@ -24,8 +24,8 @@ namespace MileLio.Entities
 
         private long _iDOrdenWebLinea;
         [DataMember] public long IDOrdenWebLinea { get { return _iDOrdenWebLinea; } set { if (_iDOrdenWebLinea != value) { if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added) throw new InvalidOperationException("The property 'IDOrdenWebLinea' is part of the object's key and cannot be changed. Changes to key properties can only be made when the object is not being tracked or is in the Added state."); _iDOrdenWebLinea = value; OnPropertyChanged("IDOrdenWebLinea"); } } }
-        private string _alertado;
-        [DataMember] public string Alertado { get { return _alertado; } set { if (_alertado != value) { ChangeTracker.RecordOriginalValue("Alertado", _alertado); _alertado = value; OnPropertyChanged("Alertado"); } } }
+        private bool? _alertado;
+        [DataMember] public bool? Alertado { get { return _alertado; } set { if (_alertado != value) { ChangeTracker.RecordOriginalValue("Alertado", _alertado); _alertado = value; OnPropertyChanged("Alertado"); } } }
         private int? _cantidad;
         [DataMember] public int? Cantidad { get { return _cantidad; } set { if (_cantidad != value) { ChangeTracker.RecordOriginalValue("Cantidad", _cantidad); _cantidad = value; OnPropertyChanged("Cantidad"); } } }
         private string _dato4;
@@ -40,10 +40,10 @@ namespace MileLio.Entities
         [DataMember] public long? IDSucursalOrigen { get { return _iDSucursalOrigen; } set { if (_iDSucursalOrigen != value) { ChangeTracker.RecordOriginalValue("IDSucursalOrigen", _iDSucursalOrigen); _iDSucursalOrigen = value; OnPropertyChanged("IDSucursalOrigen"); } } }
         private string _ordenLineaComentario;
         [DataMember] public string OrdenLineaComentario { get { return _ordenLineaComentario; } set { if (_ordenLineaComentario != value) { ChangeTracker.RecordOriginalValue("OrdenLineaComentario", _ordenLineaComentario); _ordenLineaComentario = value; OnPropertyChanged("OrdenLineaComentario"); } } }
-        private bool _requiereAtencion;
-        [DataMember] public bool RequiereAtencion { get { return _requiereAtencion; } set { if (_requiereAtencion != value) { ChangeTracker.RecordOriginalValue("RequiereAtencion", _requiereAtencion); _requiereAtencion = value; OnPropertyChanged("RequiereAtencion"); } } }
-        private bool _reservado;
-        [DataMember] public bool Reservado { get { return _reservado; } set { if (_reservado != value) { ChangeTracker.RecordOriginalValue("Reservado", _reservado); _reservado = value; OnPropertyChanged("Reservado"); } } }
+        private bool? _requiereAtencion;
+        [DataMember] public bool? RequiereAtencion { get { return _requiereAtencion; } set { if (_requiereAtencion != value) { ChangeTracker.RecordOriginalValue("RequiereAtencion", _requiereAtencion); _requiereAtencion = value; OnPropertyChanged("RequiereAtencion"); } } }
+        private bool? _reservado;
+        [DataMember] public bool? Reservado { get { return _reservado; } set { if (_reservado != value) { ChangeTracker.RecordOriginalValue("Reservado", _reservado); _reservado = value; OnPropertyChanged("Reservado"); } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;

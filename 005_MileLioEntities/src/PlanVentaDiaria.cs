@@ -28,8 +28,8 @@ namespace MileLio.Entities
         [DataMember] public decimal GANANCIA { get { return _gANANCIA; } set { if (_gANANCIA != value) { ChangeTracker.RecordOriginalValue("GANANCIA", _gANANCIA); _gANANCIA = value; OnPropertyChanged("GANANCIA"); } } }
         private long _iDSucursal;
         [DataMember] public long IDSucursal { get { return _iDSucursal; } set { if (_iDSucursal != value) { ChangeTracker.RecordOriginalValue("IDSucursal", _iDSucursal); _iDSucursal = value; OnPropertyChanged("IDSucursal"); } } }
-        private decimal _ventaIVAInc;
-        [DataMember] public decimal VentaIVAInc { get { return _ventaIVAInc; } set { if (_ventaIVAInc != value) { ChangeTracker.RecordOriginalValue("VentaIVAInc", _ventaIVAInc); _ventaIVAInc = value; OnPropertyChanged("VentaIVAInc"); } } }
+        private decimal? _ventaIVAInc;
+        [DataMember] public decimal? VentaIVAInc { get { return _ventaIVAInc; } set { if (_ventaIVAInc != value) { ChangeTracker.RecordOriginalValue("VentaIVAInc", _ventaIVAInc); _ventaIVAInc = value; OnPropertyChanged("VentaIVAInc"); } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;

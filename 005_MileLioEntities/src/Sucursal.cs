@@ -83,8 +83,12 @@ namespace MileLio.Entities
         [DataMember] public int? PrioridadEntrega { get { return _prioridadEntrega; } set { if (_prioridadEntrega != value) { ChangeTracker.RecordOriginalValue("PrioridadEntrega", _prioridadEntrega); _prioridadEntrega = value; OnPropertyChanged("PrioridadEntrega"); } } }
         private string _telefono1;
         [DataMember] public string Telefono1 { get { return _telefono1; } set { if (_telefono1 != value) { ChangeTracker.RecordOriginalValue("Telefono1", _telefono1); _telefono1 = value; OnPropertyChanged("Telefono1"); } } }
-        private string _tiposMediosPagoHabilitados;
-        [DataMember] public string TiposMediosPagoHabilitados { get { return _tiposMediosPagoHabilitados; } set { if (_tiposMediosPagoHabilitados != value) { ChangeTracker.RecordOriginalValue("TiposMediosPagoHabilitados", _tiposMediosPagoHabilitados); _tiposMediosPagoHabilitados = value; OnPropertyChanged("TiposMediosPagoHabilitados"); } } }
+        private TrackableCollection<TipoMedioPago> _tiposMediosPagoHabilitados;
+        [DataMember] public TrackableCollection<TipoMedioPago> TiposMediosPagoHabilitados
+        {
+            get { if (_tiposMediosPagoHabilitados == null) { _tiposMediosPagoHabilitados = new TrackableCollection<TipoMedioPago>(); _tiposMediosPagoHabilitados.CollectionChanged += FixupTiposMediosPagoHabilitados; } return _tiposMediosPagoHabilitados; }
+            set { if (!ReferenceEquals(_tiposMediosPagoHabilitados, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_tiposMediosPagoHabilitados != null) _tiposMediosPagoHabilitados.CollectionChanged -= FixupTiposMediosPagoHabilitados; _tiposMediosPagoHabilitados = value; if (_tiposMediosPagoHabilitados != null) _tiposMediosPagoHabilitados.CollectionChanged += FixupTiposMediosPagoHabilitados; OnNavigationPropertyChanged("TiposMediosPagoHabilitados"); } }
+        }
         private string _autorizaVales2;
         [DataMember] public string AutorizaVales2 { get { return _autorizaVales2; } set { if (_autorizaVales2 != value) { ChangeTracker.RecordOriginalValue("AutorizaVales2", _autorizaVales2); _autorizaVales2 = value; OnPropertyChanged("AutorizaVales2"); } } }
         private string _gruposSucursales;
@@ -316,7 +320,13 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() { AsuntosCliente.Clear(); Cajas.Clear(); CategoriasClienteRetailSucursales.Clear(); DepositoTransferencias = null; DepositoVentas = null; Depositos.Clear(); Direccion = null; EmpleadosFijos.Clear(); EmpleadosVar.Clear(); Empresa = null; Encuestas.Clear(); EntradasSalidas.Clear(); Imagen = null; ImagenReportes = null; Impresoras.Clear(); LimitesStockDestino.Clear(); LimitesStockOrigen.Clear(); ListasPrecios.Clear(); MOVIMIENTO_FIDELIZACION.Clear(); MonedasCotizaciones.Clear(); NumeradoresDocumentos.Clear(); Objetivos.Clear(); Ordenes.Clear(); POSs.Clear(); PedidosDestino.Clear(); PedidosOrigen.Clear(); PlanesPagos.Clear(); PromocionesFinancieras.Clear(); PromocionesGrupos.Clear(); ReservasMercaderiaDestino.Clear(); ReservasMercaderiaOrigen.Clear(); RestriccionesProductos.Clear(); ResultadosEncuestas.Clear(); ResumenesStockActual.Clear(); Zona = null; }
+        protected virtual void ClearNavigationProperties() { TiposMediosPagoHabilitados.Clear(); AsuntosCliente.Clear(); Cajas.Clear(); CategoriasClienteRetailSucursales.Clear(); DepositoTransferencias = null; DepositoVentas = null; Depositos.Clear(); Direccion = null; EmpleadosFijos.Clear(); EmpleadosVar.Clear(); Empresa = null; Encuestas.Clear(); EntradasSalidas.Clear(); Imagen = null; ImagenReportes = null; Impresoras.Clear(); LimitesStockDestino.Clear(); LimitesStockOrigen.Clear(); ListasPrecios.Clear(); MOVIMIENTO_FIDELIZACION.Clear(); MonedasCotizaciones.Clear(); NumeradoresDocumentos.Clear(); Objetivos.Clear(); Ordenes.Clear(); POSs.Clear(); PedidosDestino.Clear(); PedidosOrigen.Clear(); PlanesPagos.Clear(); PromocionesFinancieras.Clear(); PromocionesGrupos.Clear(); ReservasMercaderiaDestino.Clear(); ReservasMercaderiaOrigen.Clear(); RestriccionesProductos.Clear(); ResultadosEncuestas.Clear(); ResumenesStockActual.Clear(); Zona = null; }
+        private void FixupTiposMediosPagoHabilitados(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (IsDeserializing) return;
+            if (e.NewItems != null) foreach (TipoMedioPago item in e.NewItems) { if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("TiposMediosPagoHabilitados", item); } }
+            if (e.OldItems != null) foreach (TipoMedioPago item in e.OldItems) { if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("TiposMediosPagoHabilitados", item); }
+        }
         private void FixupAsuntosCliente(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (IsDeserializing) return;

@@ -53,8 +53,8 @@ namespace MileLio.Entities
         [DataMember] public DateTime? FechaModificacion { get { return _fechaModificacion; } set { if (_fechaModificacion != value) { ChangeTracker.RecordOriginalValue("FechaModificacion", _fechaModificacion); _fechaModificacion = value; OnPropertyChanged("FechaModificacion"); } } }
         private long _iDEmpleado;
         [DataMember] public long IDEmpleado { get { return _iDEmpleado; } set { if (_iDEmpleado != value) { ChangeTracker.RecordOriginalValue("IDEmpleado", _iDEmpleado); if (!IsDeserializing && Empleado != null && Empleado.IDCliente != value) Empleado = null; _iDEmpleado = value; OnPropertyChanged("IDEmpleado"); } } }
-        private long _iDFoto;
-        [DataMember] public long IDFoto { get { return _iDFoto; } set { if (_iDFoto != value) { ChangeTracker.RecordOriginalValue("IDFoto", _iDFoto); if (!IsDeserializing && Foto != null && Foto.IDImagen != value) Foto = null; _iDFoto = value; OnPropertyChanged("IDFoto"); } } }
+        private long? _iDFoto;
+        [DataMember] public long? IDFoto { get { return _iDFoto; } set { if (_iDFoto != value) { ChangeTracker.RecordOriginalValue("IDFoto", _iDFoto); if (!IsDeserializing && Foto != null && Foto.IDImagen != value) Foto = null; _iDFoto = value; OnPropertyChanged("IDFoto"); } } }
         private TrackableCollection<AsuntoCliente> _asuntosCliente;
         [DataMember] public TrackableCollection<AsuntoCliente> AsuntosCliente
         {
