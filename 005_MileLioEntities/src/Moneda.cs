@@ -341,5 +341,7 @@ namespace MileLio.Entities
         public override bool Equals(object o) { return this.IsEntityEqual(o); }
         // A stored entity hashes by its ID, a new one by reference.
         public override int GetHashCode() { return ID > 0 ? (int)ID : base.GetHashCode(); }
+
+        public EntityID<Moneda> GetRefEntityID() { return new EntityID<Moneda>(this); }
     }
 }

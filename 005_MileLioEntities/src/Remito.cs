@@ -16,6 +16,7 @@ namespace MileLio.Entities
     [KnownType(typeof(ClienteMayorista))]
     [KnownType(typeof(ClienteRetail))]
     [KnownType(typeof(Deposito))]
+    [KnownType(typeof(Direccion))]
     [KnownType(typeof(Factura))]
     [KnownType(typeof(Orden))]
     [KnownType(typeof(Pedido))]
@@ -48,7 +49,7 @@ namespace MileLio.Entities
         private long _iDDepositoOrigen;
         [DataMember] public long IDDepositoOrigen { get { return _iDDepositoOrigen; } set { if (_iDDepositoOrigen != value) { ChangeTracker.RecordOriginalValue("IDDepositoOrigen", _iDDepositoOrigen); if (!IsDeserializing && DepositoOrigen != null && DepositoOrigen.IDDeposito != value) DepositoOrigen = null; _iDDepositoOrigen = value; OnPropertyChanged("IDDepositoOrigen"); } } }
         private long? _iDDireccionDestino;
-        [DataMember] public long? IDDireccionDestino { get { return _iDDireccionDestino; } set { if (_iDDireccionDestino != value) { ChangeTracker.RecordOriginalValue("IDDireccionDestino", _iDDireccionDestino); _iDDireccionDestino = value; OnPropertyChanged("IDDireccionDestino"); } } }
+        [DataMember] public long? IDDireccionDestino { get { return _iDDireccionDestino; } set { if (_iDDireccionDestino != value) { ChangeTracker.RecordOriginalValue("IDDireccionDestino", _iDDireccionDestino); if (!IsDeserializing && DireccionDestino != null && DireccionDestino.IDDireccion != value) DireccionDestino = null; _iDDireccionDestino = value; OnPropertyChanged("IDDireccionDestino"); } } }
         private long _iDFactura;
         [DataMember] public long IDFactura { get { return _iDFactura; } set { if (_iDFactura != value) { ChangeTracker.RecordOriginalValue("IDFactura", _iDFactura); if (!IsDeserializing && Factura != null && Factura.IDDocumento != value) Factura = null; _iDFactura = value; OnPropertyChanged("IDFactura"); } } }
         private long _iDOrdenAnulacion;
@@ -62,7 +63,11 @@ namespace MileLio.Entities
         private long? _iDUsuarioSalida;
         [DataMember] public long? IDUsuarioSalida { get { return _iDUsuarioSalida; } set { if (_iDUsuarioSalida != value) { ChangeTracker.RecordOriginalValue("IDUsuarioSalida", _iDUsuarioSalida); _iDUsuarioSalida = value; OnPropertyChanged("IDUsuarioSalida"); } } }
         private TrackableCollection<RemitoLinea> _lineas;
-        [DataMember] public TrackableCollection<RemitoLinea> Lineas { get { return _lineas; } set { if (_lineas != value) { ChangeTracker.RecordOriginalValue("Lineas", _lineas); _lineas = value; OnPropertyChanged("Lineas"); } } }
+        [DataMember] public TrackableCollection<RemitoLinea> Lineas
+        {
+            get { if (_lineas == null) { _lineas = new TrackableCollection<RemitoLinea>(); _lineas.CollectionChanged += FixupLineas; } return _lineas; }
+            set { if (!ReferenceEquals(_lineas, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_lineas != null) _lineas.CollectionChanged -= FixupLineas; _lineas = value; if (_lineas != null) _lineas.CollectionChanged += FixupLineas; OnNavigationPropertyChanged("Lineas"); } }
+        }
         private bool _recepcionado;
         [DataMember] public bool Recepcionado { get { return _recepcionado; } set { if (_recepcionado != value) { ChangeTracker.RecordOriginalValue("Recepcionado", _recepcionado); _recepcionado = value; OnPropertyChanged("Recepcionado"); } } }
         private double _totalArticulosEnviar;
@@ -71,8 +76,8 @@ namespace MileLio.Entities
         [DataMember] public decimal TotalIvaInc { get { return _totalIvaInc; } set { if (_totalIvaInc != value) { ChangeTracker.RecordOriginalValue("TotalIvaInc", _totalIvaInc); _totalIvaInc = value; OnPropertyChanged("TotalIvaInc"); } } }
         private int _tEstado;
         [DataMember] public int tEstado { get { return _tEstado; } set { if (_tEstado != value) { ChangeTracker.RecordOriginalValue("tEstado", _tEstado); _tEstado = value; OnPropertyChanged("tEstado"); } } }
-        private string _direccionDestino;
-        [DataMember] public string DireccionDestino { get { return _direccionDestino; } set { if (_direccionDestino != value) { ChangeTracker.RecordOriginalValue("DireccionDestino", _direccionDestino); _direccionDestino = value; OnPropertyChanged("DireccionDestino"); } } }
+        private Direccion _direccionDestino;
+        [DataMember] public Direccion DireccionDestino { get { return _direccionDestino; } set { if (!ReferenceEquals(_direccionDestino, value)) { var previousValue = _direccionDestino; _direccionDestino = value; if (!ChangeTracker.ManualPropertySet) { FixupDireccionDestino(previousValue); OnNavigationPropertyChanged("DireccionDestino"); } } } }
         private int _tEstadoRemito;
         [DataMember] public int tEstadoRemito { get { return _tEstadoRemito; } set { if (_tEstadoRemito != value) { ChangeTracker.RecordOriginalValue("tEstadoRemito", _tEstadoRemito); _tEstadoRemito = value; OnPropertyChanged("tEstadoRemito"); } } }
         private long? _iDClienteMayorista;
@@ -116,7 +121,25 @@ namespace MileLio.Entities
         public EstadoRemito EstadoRemito { get { return (EstadoRemito)tEstadoRemito; } set { tEstadoRemito = (int)value; } }
 
         #region ChangeTracking
-        protected override void ClearNavigationProperties() { base.ClearNavigationProperties(); Cartons.Clear(); Cliente = null; ClienteMayorista = null; ClienteRetail = null; DepositoDestino = null; DepositoOrigen = null; Factura = null; OrdenAnulacion = null; Pedido = null; Proveedor = null; ReservasMercaderia.Clear(); }
+        protected override void ClearNavigationProperties() { base.ClearNavigationProperties(); DireccionDestino = null; Lineas.Clear(); Cartons.Clear(); Cliente = null; ClienteMayorista = null; ClienteRetail = null; DepositoDestino = null; DepositoOrigen = null; Factura = null; OrdenAnulacion = null; Pedido = null; Proveedor = null; ReservasMercaderia.Clear(); }
+        private void FixupDireccionDestino(Direccion previousValue)
+        {
+            if (IsDeserializing) return;
+            if (DireccionDestino != null) { IDDireccionDestino = DireccionDestino.IDDireccion; }
+            else if (!ChangeTracker.ManualPropertySet) IDDireccionDestino = null;
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("DireccionDestino") && ReferenceEquals(ChangeTracker.OriginalValues["DireccionDestino"], DireccionDestino)) ChangeTracker.OriginalValues.Remove("DireccionDestino");
+                else ChangeTracker.RecordOriginalValue("DireccionDestino", previousValue);
+                if (DireccionDestino != null && !DireccionDestino.ChangeTracker.ChangeTrackingEnabled) DireccionDestino.StartTracking();
+            }
+        }
+        private void FixupLineas(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (IsDeserializing) return;
+            if (e.NewItems != null) foreach (RemitoLinea item in e.NewItems) { item.Remito = this; if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("Lineas", item); } }
+            if (e.OldItems != null) foreach (RemitoLinea item in e.OldItems) { if (ReferenceEquals(item.Remito, this)) item.Remito = null; if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("Lineas", item); }
+        }
         private void FixupCartons(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (IsDeserializing) return;
@@ -241,5 +264,43 @@ namespace MileLio.Entities
         #endregion
 
         public override void Validate() { base.Validate(); }
+
+        /// <summary>
+        /// Copies the note's values onto destino and reconciles its lines as Pedido.CopyTo does: a
+        /// new source line gets a new destination line, an existing one is matched by ID, then by
+        /// SKU; destination lines missing from the source are taken out. Returns the destination
+        /// lines to apply (created or updated), the lines taken out (to delete), and the delivery
+        /// address when it is a new one.
+        /// </summary>
+        public Tuple<List<RemitoLinea>, List<RemitoLinea>, Direccion> CopyTo(Remito destino)
+        {
+            if (destino == null) throw new ArgumentNullException("destino");
+            CopyScalars(this, destino);
+            var aplicar = new List<RemitoLinea>();
+            foreach (RemitoLinea linea in this.Lineas)
+            {
+                RemitoLinea hijo = linea.IsNewEntity() ? null
+                    : destino.Lineas.SingleOrDefault(x => x.ID == linea.ID) ?? destino.Lineas.FirstOrDefault(x => x.IDSKUEmpresa == linea.IDSKUEmpresa);
+                if (hijo == null) { hijo = new RemitoLinea(); destino.Lineas.Add(hijo); }
+                CopyScalars(linea, hijo);
+                hijo.IDRemito = destino.IDDocumento;
+                aplicar.Add(hijo);
+            }
+            var borrados = destino.Lineas.Where(x => x.ID != 0 && !this.Lineas.Select(y => y.ID).Contains(x.ID)).ToList();
+            borrados.ForEach(x => destino.Lineas.Remove(x));
+            destino.DireccionDestino = this.DireccionDestino;
+            return Tuple.Create(aplicar, borrados, DireccionDestino != null && DireccionDestino.IsNewEntity() ? DireccionDestino : null);
+        }
+        // Copies the saved (DataMember) values of simple type but the key; navigations and the tracker stay.
+        private static void CopyScalars(ISTEntity origen, ISTEntity destino)
+        {
+            foreach (var p in origen.GetType().GetProperties())
+            {
+                if (p.Name == origen.IDPropertyName) continue;
+                var t = Nullable.GetUnderlyingType(p.PropertyType) ?? p.PropertyType;
+                if (p.CanWrite && p.IsDefined(typeof(DataMemberAttribute), true) && (t.IsPrimitive || t.IsEnum || t == typeof(string) || t == typeof(decimal) || t == typeof(DateTime) || t == typeof(byte[])))
+                    p.SetValue(destino, p.GetValue(origen, null), null);
+            }
+        }
     }
 }
