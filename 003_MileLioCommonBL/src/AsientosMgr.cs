@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Data.Entity;
 
 namespace MileLio.Common.BL
 {

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Data.Entity.Core.Objects;
 using System.Diagnostics;
 using System.Linq;
+using System.Data.Entity;
 
 namespace MileLio.Common.BL
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
+using System.Data.Entity;
 using Brilania.PromocionesCommons;
 using Brilania.PromocionesCommons.Interfaces;
 using MileLio.Entities;

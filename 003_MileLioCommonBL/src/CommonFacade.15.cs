@@ -121,7 +121,7 @@ namespace MileLio.Common.BL
             }
             catch (Exception ex)
             {
-                throw ex.HandleException();
+                throw BLExceptionHandler.HandleException(ex);
             }
         }
 

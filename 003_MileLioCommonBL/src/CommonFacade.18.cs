@@ -4,6 +4,7 @@ using System.Linq;
 using System.Data.Common;
 using System.Data.Entity.Core.Objects.DataClasses;
 using System.Windows;
+using System.Data.Entity;
 
 using MileLio.Entities;
 using MileLio.Commons;

@@ -3,6 +3,7 @@ using System.Data;
 using System.Data.Entity.Core.Objects;
 using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
+using System.Data.Entity;
 
 using MileLio.Entities;
 

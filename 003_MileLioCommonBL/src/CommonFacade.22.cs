@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data.Common;
+using System.Data.Entity;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Utils;
 using MileLio.Common.BL.Utils;

@@ -9,6 +9,7 @@ using MileLio.Entities;
 using MileLio.Entities.Utils;
 using MileLio.Common.BL.Utils;
 using System.Data.Entity.Core.Objects.DataClasses;
+using System.Data.Entity;
 
 namespace MileLio.Common.BL
 {

@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Threading;
+using System.Data.Entity;
 namespace MileLio.Common.BL
 {
     public partial class CommonFacade

@@ -6,6 +6,7 @@ using System.Linq.Expressions;
 using MileLio.Common.BL.Utils;
 using MileLio.Entities;
 using System.Data;
+using System.Data.Entity;
 using MileLio.Commons;
 using MileLio.Commons.Utils;
 

@@ -8,6 +8,7 @@ using MileLio.Commons.Interfaces;
 using MileLio.Common.BL.Utils;
 using MileLio.Entities;
 using System.Data;
+using System.Data.Entity;
 using MileLio.Entities.Utils;
 using MileLio.Commons.Properties;
 

@@ -8,6 +8,7 @@ using MileLio.Entities;
 using System.Linq;
 using System.Data;
 using System.ComponentModel.DataAnnotations;
+using System.Data.Entity;
 using MileLio.Commons;
 using MileLio.Entities.Utils;
 

@@ -22,6 +22,7 @@ using System.Text;
 using System.Windows;
 using System.Xml;
 using System.Xml.Serialization;
+using System.Data.Entity;
 
 namespace MileLio.Common.BL
 {

@@ -4,6 +4,7 @@ using System.Data.Entity.SqlServer;
 using System.Drawing;
 using System.Linq;
 using System.Linq.Expressions;
+using System.Data.Entity;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Utils;
 using MileLio.Entities;

@@ -10,6 +10,7 @@ using MileLio.Entities.Utils;
 using System.Data;
 using System.Data.Entity.Core.EntityClient;
 using System.Data.Entity.Core.Objects;
+using System.Data.Entity;
 using MileLio.Common.BL.ParamObjects;
 using MileLio.Common.BL.Model;
 

@@ -10,6 +10,7 @@ using System.Data.Entity.SqlServer;
 using MileLio.Commons;
 using MileLio.Commons.Exceptions;
 using System.Security.Cryptography;
+using System.Data.Entity;
 using MileLio.Server.BL.Model;
 using MileLio.Server.BL.Model.ReportsDTO;
 using MileLio.Server.BL;

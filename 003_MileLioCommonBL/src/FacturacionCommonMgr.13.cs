@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Data.Entity;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
 using MileLio.Commons.Properties;

@@ -10,6 +10,7 @@ using MileLio.Entities.Utils;
 using System.Data;
 
 using System.IO;
+using System.Data.Entity;
 
 namespace MileLio.Common.BL
 {

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Entity.Core.Objects.DataClasses;
 using System.Linq;
+using System.Data.Entity;
 
 namespace MileLio.Common.BL
 {

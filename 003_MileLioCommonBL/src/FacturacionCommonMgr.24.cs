@@ -4,6 +4,7 @@ using System.Web;
 using System.Collections.Generic;
 using System.Data.Entity.Core.Objects;
 using System.Data.Entity.SqlServer;
+using System.Data.Entity;
 
 using MileLio.Commons.Utils;
 using MileLio.Commons.Exceptions;

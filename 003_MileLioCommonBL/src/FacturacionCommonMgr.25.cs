@@ -5,6 +5,7 @@ using System.Linq;
 using System.Data;
 using System.Data.Entity.Core.Objects;
 using System.Data.Entity.Core.Objects.DataClasses;
+using System.Data.Entity;
 using MileLio.Entities;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Utils;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Data.Entity;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Utils;
 using MileLio.Entities;

@@ -7,6 +7,7 @@ using MileLio.Commons.Utils;
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Exceptions;
 using System.Reflection;
+using System.Data.Entity;
 using MileLio.Commons.Properties;
 
 namespace MileLio.Common.BL

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Data.Entity;
 using MileLio.Entities;
 using MileLio.Commons.Utils;
 

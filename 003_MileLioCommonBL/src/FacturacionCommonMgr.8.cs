@@ -16,6 +16,7 @@ using MileLio.Entities;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Data.Entity;
 using MileLio.Common.Utils;
 
 #endregion Using Directives

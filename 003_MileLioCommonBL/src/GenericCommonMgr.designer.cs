@@ -8,6 +8,7 @@ using MileLio.Commons.Interfaces;
 using MileLio.Commons.Utils;
 using MileLio.Commons.Exceptions;
 using System.Reflection;
+using System.Data.Entity;
 
 namespace MileLio.Common.BL
 {

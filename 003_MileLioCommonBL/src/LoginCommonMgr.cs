@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Data.Entity;
 using MileLio.Entities;
 
 namespace MileLio.Common.BL

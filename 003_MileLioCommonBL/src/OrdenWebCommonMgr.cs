@@ -8,6 +8,7 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Web;
 using System.Web.Util;
+using System.Data.Entity;
 using MileLio.Common.BL.Utils;
 using MileLio.Common.BL;
 using MileLio.Commons.Exceptions;

@@ -11,6 +11,7 @@ using System.Data.Entity.Core.Objects;
 using System.Linq;
 using System.Web;
 using System.Web.UI.WebControls;
+using System.Data.Entity;
 
 namespace MileLio.Common.BL
 {

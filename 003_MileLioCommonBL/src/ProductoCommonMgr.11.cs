@@ -12,6 +12,7 @@ using MileLio.Commons.Exceptions;
 using MileLio.Entities.Utils;
 using MileLio.Commons.Utils;
 using System.Data;
+using System.Data.Entity;
 
 
 namespace MileLio.Common.BL

@@ -1,6 +1,7 @@
 using MileLio.Entities;
 using System.Collections.Generic;
 using System.Linq;
+using System.Data.Entity;
 
 namespace MileLio.Common.BL
 {

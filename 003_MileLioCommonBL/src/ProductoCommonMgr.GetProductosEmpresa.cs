@@ -9,6 +9,7 @@ using MileLio.Entities;
 using System.Data.Entity.Core.Objects.DataClasses;
 using System.Linq.Expressions;
 using System.Data.Entity.Core.Objects;
+using System.Data.Entity;
 
 namespace MileLio.Common.BL
 {

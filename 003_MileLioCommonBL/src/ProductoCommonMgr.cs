@@ -5,6 +5,7 @@ using MileLio.Commons.Utils;
 using MileLio.Commons.Exceptions;
 using MileLio.Entities;
 using System.Windows;
+using System.Data.Entity;
 
 namespace MileLio.Common.BL
 {

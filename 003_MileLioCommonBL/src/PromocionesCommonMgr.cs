@@ -5,6 +5,7 @@ using System.Linq;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
 using System.Data.Entity.Core.Objects;
+using System.Data.Entity;
 using MileLio.Commons.Exceptions;
 using MileLio.CommisionsEngine;
 using MileLio.ParserReglas;

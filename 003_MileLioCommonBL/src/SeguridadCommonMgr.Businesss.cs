@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using System.Data.Entity;
 using MileLio.Entities;
 using MileLio.Common.BL.Model;
 using MileLio.Commons.Utils;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
+using System.Data.Entity;
 using MileLio.Commons.Utils;
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Exceptions;

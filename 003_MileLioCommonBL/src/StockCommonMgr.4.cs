@@ -11,6 +11,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Data.Entity.SqlServer;
+using System.Data.Entity;
 
 namespace MileLio.Common.BL
 {

@@ -5,6 +5,7 @@ using System.Data.Entity.Core.Objects;
 using System.Data.Entity.SqlServer;
 using System.Data;
 using System.Linq;
+using System.Data.Entity;
 
 using MileLio.Entities;
 using MileLio.Commons;

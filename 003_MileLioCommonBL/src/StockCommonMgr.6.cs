@@ -10,6 +10,7 @@ using MileLio.Common.BL.Model;
 using System.Data.Entity.Core.Objects;
 using MileLio.Commons.Interfaces;
 using System.Data.Entity.SqlServer;
+using System.Data.Entity;
 
 namespace MileLio.Common.BL
 {

@@ -9,6 +9,7 @@ using MileLio.Commons;
 using System.Data.Entity.Core.Objects;
 using Microsoft.Extensions.Logging;
 using System.Diagnostics;
+using System.Data.Entity;
 
 namespace MileLio.Common.BL
 {

@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.Data.Entity.SqlServer;
 using System.Linq;
 using System.Linq.Expressions;
+using System.Data.Entity;
 
 namespace MileLio.Common.BL
 {

@@ -4,6 +4,7 @@ using MileLio.Commons.Properties;
 using MileLio.Commons.Utils;
 using System;
 using System.Data;
+using System.Data.Entity.Core;
 using System.Data.OleDb;
 using System.Data.SqlClient;
 

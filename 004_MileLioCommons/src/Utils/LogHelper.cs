@@ -44,7 +44,7 @@ namespace MileLio.Commons.Utils
         /// <summary>
         /// Logs the exception and returns the mail to support about it: body (the logged text) and subject.
         /// </summary>
-        public static Tuple<string, string> LogUnhandledException(Exception ex, string additionalInfo = null)
+        public static Tuple<string, string> LogUnhandledException(this Exception ex, string additionalInfo = null)
         {
             string texto = (additionalInfo == null ? "" : additionalInfo + Environment.NewLine) + ex;
             Write("Errors.log", texto);
