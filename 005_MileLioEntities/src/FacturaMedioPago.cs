@@ -22,7 +22,7 @@ namespace MileLio.Entities
     [KnownType(typeof(Vale))]
     [KnownType(typeof(CuponesConciliacion))]
     [KnownType(typeof(Factura))]
-    [KnownType(typeof(FacturacionCommonMgr))]
+    [KnownType(typeof(Factura))]
     public partial class FacturaMedioPago : ISTEntity, IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity, IFacturaMedioPago
     {
         // ID is the key read through ISTEntity; the Static* members are read by reflection on the root class.
@@ -73,7 +73,7 @@ namespace MileLio.Entities
         private long _iDCotizacion;
         [DataMember] public long IDCotizacion { get { return _iDCotizacion; } set { if (_iDCotizacion != value) { ChangeTracker.RecordOriginalValue("IDCotizacion", _iDCotizacion); if (!IsDeserializing && Cotizacion != null && Cotizacion.IDMonedaCotizacion != value) Cotizacion = null; _iDCotizacion = value; OnPropertyChanged("IDCotizacion"); } } }
         private long _iDFactura;
-        [DataMember] public long IDFactura { get { return _iDFactura; } set { if (_iDFactura != value) { ChangeTracker.RecordOriginalValue("IDFactura", _iDFactura); if (!IsDeserializing && Factura != null && Factura.IDFacturacionCommonMgr != value) Factura = null; _iDFactura = value; OnPropertyChanged("IDFactura"); } } }
+        [DataMember] public long IDFactura { get { return _iDFactura; } set { if (_iDFactura != value) { ChangeTracker.RecordOriginalValue("IDFactura", _iDFactura); if (!IsDeserializing && Factura != null && Factura.IDDocumento != value) Factura = null; _iDFactura = value; OnPropertyChanged("IDFactura"); } } }
         private long? _iDMoneda;
         [DataMember] public long? IDMoneda { get { return _iDMoneda; } set { if (_iDMoneda != value) { ChangeTracker.RecordOriginalValue("IDMoneda", _iDMoneda); if (!IsDeserializing && Moneda != null && Moneda.IDMoneda != value) Moneda = null; _iDMoneda = value; OnPropertyChanged("IDMoneda"); } } }
         private long? _iDTarjetaCreditoPromocion;
@@ -138,18 +138,20 @@ namespace MileLio.Entities
         [DataMember] public string TarjetaCreditoTextoReintegroImp { get { return _tarjetaCreditoTextoReintegroImp; } set { if (_tarjetaCreditoTextoReintegroImp != value) { ChangeTracker.RecordOriginalValue("TarjetaCreditoTextoReintegroImp", _tarjetaCreditoTextoReintegroImp); _tarjetaCreditoTextoReintegroImp = value; OnPropertyChanged("TarjetaCreditoTextoReintegroImp"); } } }
         private string _tarjetaCreditoTipoCuenta;
         [DataMember] public string TarjetaCreditoTipoCuenta { get { return _tarjetaCreditoTipoCuenta; } set { if (_tarjetaCreditoTipoCuenta != value) { ChangeTracker.RecordOriginalValue("TarjetaCreditoTipoCuenta", _tarjetaCreditoTipoCuenta); _tarjetaCreditoTipoCuenta = value; OnPropertyChanged("TarjetaCreditoTipoCuenta"); } } }
-        private string _tarjetaCreditoTipoTarjeta;
-        [DataMember] public string TarjetaCreditoTipoTarjeta { get { return _tarjetaCreditoTipoTarjeta; } set { if (_tarjetaCreditoTipoTarjeta != value) { ChangeTracker.RecordOriginalValue("TarjetaCreditoTipoTarjeta", _tarjetaCreditoTipoTarjeta); _tarjetaCreditoTipoTarjeta = value; OnPropertyChanged("TarjetaCreditoTipoTarjeta"); } } }
+        private int? _tTarjetaCreditoTipoTarjeta;
+        [DataMember] public int? tTarjetaCreditoTipoTarjeta { get { return _tTarjetaCreditoTipoTarjeta; } set { if (_tTarjetaCreditoTipoTarjeta != value) { ChangeTracker.RecordOriginalValue("tTarjetaCreditoTipoTarjeta", _tTarjetaCreditoTipoTarjeta); _tTarjetaCreditoTipoTarjeta = value; OnPropertyChanged("tTarjetaCreditoTipoTarjeta"); } } }
+        // A stored null maps to the enum value 0.
+        public TipoTarjeta TarjetaCreditoTipoTarjeta { get { return (TipoTarjeta)tTarjetaCreditoTipoTarjeta.GetValueOrDefault(); } set { tTarjetaCreditoTipoTarjeta = (int)value; } }
         private string _tarjetaCreditoTitular;
         [DataMember] public string TarjetaCreditoTitular { get { return _tarjetaCreditoTitular; } set { if (_tarjetaCreditoTitular != value) { ChangeTracker.RecordOriginalValue("TarjetaCreditoTitular", _tarjetaCreditoTitular); _tarjetaCreditoTitular = value; OnPropertyChanged("TarjetaCreditoTitular"); } } }
         private string _tarjetaCreditoVencimiento;
         [DataMember] public string TarjetaCreditoVencimiento { get { return _tarjetaCreditoVencimiento; } set { if (_tarjetaCreditoVencimiento != value) { ChangeTracker.RecordOriginalValue("TarjetaCreditoVencimiento", _tarjetaCreditoVencimiento); _tarjetaCreditoVencimiento = value; OnPropertyChanged("TarjetaCreditoVencimiento"); } } }
         private long? _tarjetaFidIDFidelizacionCliente;
         [DataMember] public long? TarjetaFidIDFidelizacionCliente { get { return _tarjetaFidIDFidelizacionCliente; } set { if (_tarjetaFidIDFidelizacionCliente != value) { ChangeTracker.RecordOriginalValue("TarjetaFidIDFidelizacionCliente", _tarjetaFidIDFidelizacionCliente); _tarjetaFidIDFidelizacionCliente = value; OnPropertyChanged("TarjetaFidIDFidelizacionCliente"); } } }
-        private string _valeIDDocumento;
-        [DataMember] public string ValeIDDocumento { get { return _valeIDDocumento; } set { if (_valeIDDocumento != value) { ChangeTracker.RecordOriginalValue("ValeIDDocumento", _valeIDDocumento); _valeIDDocumento = value; OnPropertyChanged("ValeIDDocumento"); } } }
-        private string _valeTemp;
-        [DataMember] public string ValeTemp { get { return _valeTemp; } set { if (_valeTemp != value) { ChangeTracker.RecordOriginalValue("ValeTemp", _valeTemp); _valeTemp = value; OnPropertyChanged("ValeTemp"); } } }
+        private long? _valeIDDocumento;
+        [DataMember] public long? ValeIDDocumento { get { return _valeIDDocumento; } set { if (_valeIDDocumento != value) { ChangeTracker.RecordOriginalValue("ValeIDDocumento", _valeIDDocumento); _valeIDDocumento = value; OnPropertyChanged("ValeIDDocumento"); } } }
+        private Vale _valeTemp;
+        [DataMember] public Vale ValeTemp { get { return _valeTemp; } set { if (_valeTemp != value) { ChangeTracker.RecordOriginalValue("ValeTemp", _valeTemp); _valeTemp = value; OnPropertyChanged("ValeTemp"); } } }
         private decimal _valorCotizacion;
         [DataMember] public decimal ValorCotizacion { get { return _valorCotizacion; } set { if (_valorCotizacion != value) { ChangeTracker.RecordOriginalValue("ValorCotizacion", _valorCotizacion); _valorCotizacion = value; OnPropertyChanged("ValorCotizacion"); } } }
         private bool _isVale;
@@ -226,8 +228,8 @@ namespace MileLio.Entities
         [DataMember] public CuponesConciliacion CuponesConciliacion { get { return _cuponesConciliacion; } set { if (!ReferenceEquals(_cuponesConciliacion, value)) { var previousValue = _cuponesConciliacion; _cuponesConciliacion = value; if (!ChangeTracker.ManualPropertySet) { FixupCuponesConciliacion(previousValue); OnNavigationPropertyChanged("CuponesConciliacion"); } } } }
         private Factura _docDevolucionIVAPromo;
         [DataMember] public Factura DocDevolucionIVAPromo { get { return _docDevolucionIVAPromo; } set { if (!ReferenceEquals(_docDevolucionIVAPromo, value)) { var previousValue = _docDevolucionIVAPromo; _docDevolucionIVAPromo = value; if (!ChangeTracker.ManualPropertySet) { FixupDocDevolucionIVAPromo(previousValue); OnNavigationPropertyChanged("DocDevolucionIVAPromo"); } } } }
-        private FacturacionCommonMgr _factura;
-        [DataMember] public FacturacionCommonMgr Factura { get { return _factura; } set { if (!ReferenceEquals(_factura, value)) { var previousValue = _factura; _factura = value; if (!ChangeTracker.ManualPropertySet) { FixupFactura(previousValue); OnNavigationPropertyChanged("Factura"); } } } }
+        private Factura _factura;
+        [DataMember] public Factura Factura { get { return _factura; } set { if (!ReferenceEquals(_factura, value)) { var previousValue = _factura; _factura = value; if (!ChangeTracker.ManualPropertySet) { FixupFactura(previousValue); OnNavigationPropertyChanged("Factura"); } } } }
         public TipoMPago TipoMPago { get { return (TipoMPago)tTipoMPago; } set { tTipoMPago = (int)value; } }
         // IFacturaMedioPago: names shown on printed documents.
         public string TipoMedioPagoDesc { get { return TipoMedioPago != null ? TipoMedioPago.Nombre : null; } }
@@ -397,10 +399,10 @@ namespace MileLio.Entities
                 if (DocDevolucionIVAPromo != null && !DocDevolucionIVAPromo.ChangeTracker.ChangeTrackingEnabled) DocDevolucionIVAPromo.StartTracking();
             }
         }
-        private void FixupFactura(FacturacionCommonMgr previousValue)
+        private void FixupFactura(Factura previousValue)
         {
             if (IsDeserializing) return;
-            if (Factura != null) { IDFactura = Factura.IDFacturacionCommonMgr; }
+            if (Factura != null) { IDFactura = Factura.IDDocumento; }
             if (ChangeTracker.ChangeTrackingEnabled)
             {
                 if (ChangeTracker.OriginalValues.ContainsKey("Factura") && ReferenceEquals(ChangeTracker.OriginalValues["Factura"], Factura)) ChangeTracker.OriginalValues.Remove("Factura");
@@ -415,5 +417,8 @@ namespace MileLio.Entities
         public override bool Equals(object o) { return this.IsEntityEqual(o); }
         // A stored entity hashes by its ID, a new one by reference.
         public override int GetHashCode() { return ID > 0 ? (int)ID : base.GetHashCode(); }
+
+        // Same rule as the receipt's payments: Online/Offline for the branch's own terminal, Voucher Manual/Externo otherwise.
+        public static string GetTipoVoucherTC(bool? autorizacionExterna, bool? autorizacionManual) { return ReciboMedioPago.GetTipoVoucherTC(autorizacionExterna, autorizacionManual); }
     }
 }

@@ -13,6 +13,7 @@ namespace MileLio.Entities
     [DataContract(IsReference = true)]
     [KnownType(typeof(AsuntoCliente))]
     [KnownType(typeof(Calidad))]
+    [KnownType(typeof(CodigoBarra))]
     [KnownType(typeof(CartonSKU))]
     [KnownType(typeof(SKUComponente))]
     [KnownType(typeof(Costo))]
@@ -53,10 +54,14 @@ namespace MileLio.Entities
         [DataMember] public long IDSKUEmpresa { get { return _iDSKUEmpresa; } set { if (_iDSKUEmpresa != value) { if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added) throw new InvalidOperationException("The property 'IDSKUEmpresa' is part of the object's key and cannot be changed. Changes to key properties can only be made when the object is not being tracked or is in the Added state."); _iDSKUEmpresa = value; OnPropertyChanged("IDSKUEmpresa"); } } }
         private bool _borrado;
         [DataMember] public bool Borrado { get { return _borrado; } set { if (_borrado != value) { ChangeTracker.RecordOriginalValue("Borrado", _borrado); _borrado = value; OnPropertyChanged("Borrado"); } } }
-        private string _codigoInterno;
-        [DataMember] public string CodigoInterno { get { return _codigoInterno; } set { if (_codigoInterno != value) { ChangeTracker.RecordOriginalValue("CodigoInterno", _codigoInterno); _codigoInterno = value; OnPropertyChanged("CodigoInterno"); } } }
-        private string _codigosBarras;
-        [DataMember] public string CodigosBarras { get { return _codigosBarras; } set { if (_codigosBarras != value) { ChangeTracker.RecordOriginalValue("CodigosBarras", _codigosBarras); _codigosBarras = value; OnPropertyChanged("CodigosBarras"); } } }
+        // The internal bar code is the one of CodigosBarras marked EsInterno.
+        public CodigoBarra CodigoInterno { get { return CodigosBarras.FirstOrDefault(x => x.EsInterno); } }
+        private TrackableCollection<CodigoBarra> _codigosBarras;
+        [DataMember] public TrackableCollection<CodigoBarra> CodigosBarras
+        {
+            get { if (_codigosBarras == null) { _codigosBarras = new TrackableCollection<CodigoBarra>(); _codigosBarras.CollectionChanged += FixupCodigosBarras; } return _codigosBarras; }
+            set { if (!ReferenceEquals(_codigosBarras, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_codigosBarras != null) _codigosBarras.CollectionChanged -= FixupCodigosBarras; _codigosBarras = value; if (_codigosBarras != null) _codigosBarras.CollectionChanged += FixupCodigosBarras; OnNavigationPropertyChanged("CodigosBarras"); } }
+        }
         private bool _esSaldo;
         [DataMember] public bool EsSaldo { get { return _esSaldo; } set { if (_esSaldo != value) { ChangeTracker.RecordOriginalValue("EsSaldo", _esSaldo); _esSaldo = value; OnPropertyChanged("EsSaldo"); } } }
         private long _iDCalidad;
@@ -89,8 +94,6 @@ namespace MileLio.Entities
         [DataMember] public DateTime? FechaModificacion { get { return _fechaModificacion; } set { if (_fechaModificacion != value) { ChangeTracker.RecordOriginalValue("FechaModificacion", _fechaModificacion); _fechaModificacion = value; OnPropertyChanged("FechaModificacion"); } } }
         private long _iDCosto;
         [DataMember] public long IDCosto { get { return _iDCosto; } set { if (_iDCosto != value) { ChangeTracker.RecordOriginalValue("IDCosto", _iDCosto); if (!IsDeserializing && Costo != null && Costo.IDCosto != value) Costo = null; _iDCosto = value; OnPropertyChanged("IDCosto"); } } }
-        private long? _iDRemitosLineas;
-        [DataMember] public long? IDRemitosLineas { get { return _iDRemitosLineas; } set { if (_iDRemitosLineas != value) { ChangeTracker.RecordOriginalValue("IDRemitosLineas", _iDRemitosLineas); if (!IsDeserializing && RemitosLineas != null && RemitosLineas.IDDocumento != value) RemitosLineas = null; _iDRemitosLineas = value; OnPropertyChanged("IDRemitosLineas"); } } }
         private TrackableCollection<AsuntoCliente> _asuntosCliente;
         [DataMember] public TrackableCollection<AsuntoCliente> AsuntosCliente
         {
@@ -225,8 +228,12 @@ namespace MileLio.Entities
             get { if (_inventarios == null) { _inventarios = new TrackableCollection<Inventario>(); _inventarios.CollectionChanged += FixupInventarios; } return _inventarios; }
             set { if (!ReferenceEquals(_inventarios, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_inventarios != null) _inventarios.CollectionChanged -= FixupInventarios; _inventarios = value; if (_inventarios != null) _inventarios.CollectionChanged += FixupInventarios; OnNavigationPropertyChanged("Inventarios"); } }
         }
-        private Remito _remitosLineas;
-        [DataMember] public Remito RemitosLineas { get { return _remitosLineas; } set { if (!ReferenceEquals(_remitosLineas, value)) { var previousValue = _remitosLineas; _remitosLineas = value; if (!ChangeTracker.ManualPropertySet) { FixupRemitosLineas(previousValue); OnNavigationPropertyChanged("RemitosLineas"); } } } }
+        private TrackableCollection<RemitoLinea> _remitosLineas;
+        [DataMember] public TrackableCollection<RemitoLinea> RemitosLineas
+        {
+            get { if (_remitosLineas == null) { _remitosLineas = new TrackableCollection<RemitoLinea>(); _remitosLineas.CollectionChanged += FixupRemitosLineas; } return _remitosLineas; }
+            set { if (!ReferenceEquals(_remitosLineas, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_remitosLineas != null) _remitosLineas.CollectionChanged -= FixupRemitosLineas; _remitosLineas = value; if (_remitosLineas != null) _remitosLineas.CollectionChanged += FixupRemitosLineas; OnNavigationPropertyChanged("RemitosLineas"); } }
+        }
         private TrackableCollection<Sucursal> _sucursales;
         [DataMember] public TrackableCollection<Sucursal> Sucursales
         {
@@ -257,7 +264,13 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() { AsuntosCliente.Clear(); Calidad = null; CartonsSKUs.Clear(); Componentes.Clear(); Costo = null; Empresa = null; FacturasLineas.Clear(); Fallas.Clear(); InsumosOrden.Clear(); Liquidaciones.Clear(); Lote = null; MovimientosStock.Clear(); Pedidos.Clear(); PreciosCompetencia.Clear(); PreciosProveedores.Clear(); PrestamosMercaderia.Clear(); ProductoEmpresa = null; Propiedades.Clear(); ReservasMercaderia.Clear(); ResumenesStockActual.Clear(); SKU = null; SKUsOrden.Clear(); StockCierres.Clear(); SurtidosLineas.Clear(); UnidadVentas = null; UnidadesFisicas.Clear(); Inventarios.Clear(); RemitosLineas = null; Sucursales.Clear(); }
+        protected virtual void ClearNavigationProperties() { CodigosBarras.Clear(); AsuntosCliente.Clear(); Calidad = null; CartonsSKUs.Clear(); Componentes.Clear(); Costo = null; Empresa = null; FacturasLineas.Clear(); Fallas.Clear(); InsumosOrden.Clear(); Liquidaciones.Clear(); Lote = null; MovimientosStock.Clear(); Pedidos.Clear(); PreciosCompetencia.Clear(); PreciosProveedores.Clear(); PrestamosMercaderia.Clear(); ProductoEmpresa = null; Propiedades.Clear(); ReservasMercaderia.Clear(); ResumenesStockActual.Clear(); SKU = null; SKUsOrden.Clear(); StockCierres.Clear(); SurtidosLineas.Clear(); UnidadVentas = null; UnidadesFisicas.Clear(); Inventarios.Clear(); RemitosLineas.Clear(); Sucursales.Clear(); }
+        private void FixupCodigosBarras(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (IsDeserializing) return;
+            if (e.NewItems != null) foreach (CodigoBarra item in e.NewItems) { if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("CodigosBarras", item); } }
+            if (e.OldItems != null) foreach (CodigoBarra item in e.OldItems) { if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("CodigosBarras", item); }
+        }
         private void FixupAsuntosCliente(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (IsDeserializing) return;
@@ -458,17 +471,11 @@ namespace MileLio.Entities
             if (e.NewItems != null) foreach (Inventario item in e.NewItems) { if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("Inventarios", item); } }
             if (e.OldItems != null) foreach (Inventario item in e.OldItems) { if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("Inventarios", item); }
         }
-        private void FixupRemitosLineas(Remito previousValue)
+        private void FixupRemitosLineas(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (IsDeserializing) return;
-            if (RemitosLineas != null) { IDRemitosLineas = RemitosLineas.IDDocumento; }
-            else if (!ChangeTracker.ManualPropertySet) IDRemitosLineas = null;
-            if (ChangeTracker.ChangeTrackingEnabled)
-            {
-                if (ChangeTracker.OriginalValues.ContainsKey("RemitosLineas") && ReferenceEquals(ChangeTracker.OriginalValues["RemitosLineas"], RemitosLineas)) ChangeTracker.OriginalValues.Remove("RemitosLineas");
-                else ChangeTracker.RecordOriginalValue("RemitosLineas", previousValue);
-                if (RemitosLineas != null && !RemitosLineas.ChangeTracker.ChangeTrackingEnabled) RemitosLineas.StartTracking();
-            }
+            if (e.NewItems != null) foreach (RemitoLinea item in e.NewItems) { if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("RemitosLineas", item); } }
+            if (e.OldItems != null) foreach (RemitoLinea item in e.OldItems) { if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("RemitosLineas", item); }
         }
         private void FixupSucursales(object sender, NotifyCollectionChangedEventArgs e)
         {
@@ -483,5 +490,23 @@ namespace MileLio.Entities
         public override bool Equals(object o) { return this.IsEntityEqual(o); }
         // A stored entity hashes by its ID, a new one by reference.
         public override int GetHashCode() { return ID > 0 ? (int)ID : base.GetHashCode(); }
+
+        // The SKU's value for the category, or the product's when the SKU has none.
+        public ValorCategoria GetValorCategoria(CategoriaProducto categoria) { return SKU.GetValorCategoria(categoria); }
+        // The quality, then the SKU name (values and size, SKU.GetNombre), then "Saldo" for a remnant.
+        public static string GetNombre(string calidad, IEnumerable<string> valoresSKU, string talle, bool esSaldo)
+        {
+            return ConNombreCalidadYSaldo(calidad, SKU.GetNombre(valoresSKU, talle), esSaldo);
+        }
+        // As GetNombre, with the product's values before the SKU's (SKU.GetFullNombre).
+        public static string GetFullNombre(string calidad, IEnumerable<string> valoresSKU, IEnumerable<string> valoresProducto, string talle, bool esSaldo)
+        {
+            return ConNombreCalidadYSaldo(calidad, SKU.GetFullNombre(valoresSKU, valoresProducto, talle), esSaldo);
+        }
+        private static string ConNombreCalidadYSaldo(string calidad, string nombre, bool esSaldo)
+        {
+            if (!string.IsNullOrWhiteSpace(calidad)) nombre = string.IsNullOrEmpty(nombre) ? calidad : calidad + ", " + nombre;
+            return esSaldo ? nombre + ", Saldo" : nombre;
+        }
     }
 }
