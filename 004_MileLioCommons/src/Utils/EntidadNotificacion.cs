@@ -5,6 +5,9 @@ namespace MileLio.Commons.Utils
     /// </summary>
     public enum EntidadNotificacion
     {
-        Remito = 0
+        Remito = 0,
+        Pedido = 1,
+        ArqueoCaja = 2,
+        Mensaje = 3
     }
 }

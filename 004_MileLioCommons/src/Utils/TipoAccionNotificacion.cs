@@ -1,9 +1,13 @@
 namespace MileLio.Commons.Utils
 {
     /// <summary>
-    /// Tipo de una acción de notificación. El código no nombra ningún valor.
+    /// Acción hecha sobre una notificación (NotificacionAccion.tTipoAccion).
     /// </summary>
     public enum TipoAccionNotificacion
     {
+        Tomar = 0,
+        Cerrar = 1,
+        Reabrir = 2,
+        CambioUsuarioAsignado = 3
     }
 }
