@@ -150,7 +150,7 @@ namespace MileLio.Common.BL
                                 var doc = documentos[mov.IDDocumento.Value];
                                 // Sale invoices and receipts mark the header as a sale; any other
                                 // document type does not.
-                                var isVenta = doc.tTipo == (int)DocumentoTipo.Type.FacturaVenta || doc.tTipo == (int)DocumentoTipo.Type.Recibo;
+                                var isVenta = doc.tTipo == (int)TipoDoc.FACTURA || doc.tTipo == (int)TipoDoc.RECIBO;
                                 cabezal = new AsientoContable(cierreCaja.ID, mov.IDDocumento.Value, mov.FechaHora, cierreCaja.Caja.Sucursal.Codigo, isVenta);
                             } else {
                                 cabezal = new AsientoContable(cierreCaja.ID, mov.FechaHora, cierreCaja.Caja.Sucursal.Codigo, TipoAsiento.MOVIMIENTOS);

@@ -45,7 +45,7 @@ namespace MileLio.Common.BL
             List<ArqueoCaja> cierres =
             Context.ArqueoCajaSet
              .Include(x => x.Valores[0].PlanPagos.TarjetaCredito)
-             .Where(x => x.tTipoArqueo == (Int32)ArqueoCaja.TipoArqueo.CIERRE && x.Caja.Sucursal.IDEmpresa == idEmpresa.ID &&
+             .Where(x => x.tTipoArqueo == (Int32)TipoArqueo.CIERRE_CAJA && x.Caja.Sucursal.IDEmpresa == idEmpresa.ID &&
                (x.FechaPasajeContabilidad == null || procesarPorFecha || forzarRegeneracion) )
              .AsQueryable()
              .AddIf(procesarPorFecha,
@@ -76,7 +76,7 @@ namespace MileLio.Common.BL
             List<ArqueoCaja> cierres =
             Context.ArqueoCajaSet
              .Include(x => x.Valores[0].PlanPagos.TarjetaCredito)
-             .Where(x => x.tTipoArqueo == (Int32)ArqueoCaja.TipoArqueo.CIERRE && x.IDArqueoCaja == idArqueo.ID)
+             .Where(x => x.tTipoArqueo == (Int32)TipoArqueo.CIERRE_CAJA && x.IDArqueoCaja == idArqueo.ID)
              .AsQueryable()
              .ToList();
 

@@ -150,7 +150,7 @@ namespace MileLio.Common.BL
             }
             finally
             {
-                this.DisposeIfNeededStatic(qHelper, ctx);
+                DisposeIfNeededStatic(qHelper, ctx);
             }
         }
         #endregion

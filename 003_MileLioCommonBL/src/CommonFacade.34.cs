@@ -1,6 +1,7 @@
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Utils;
 using MileLio.Common.BL.Utils;
+using MileLio.Common.BL.ParamObjects;
 using MileLio.Entities;
 using System;
 using System.Collections.Generic;

@@ -115,6 +115,12 @@ namespace MileLio.Common.BL
 
         public void DisposeIfNeeded(QueryHelper qHelper, MileLioEntities ctx)
         {
+            DisposeIfNeededStatic(qHelper, ctx);
+        }
+
+        /// <summary>Disposes the context unless it is the helper's shared one.</summary>
+        public static void DisposeIfNeededStatic(QueryHelper qHelper, MileLioEntities ctx)
+        {
             if (qHelper == null && ctx != null)
                 ctx.Dispose();
         }
@@ -161,6 +167,42 @@ namespace MileLio.Common.BL
             try
             {
                 return new GenericCommonMgr(ctx, CallerUser, Empresa, Sucursal).GetAllEmptyObject(propertiesAsIncludes, properties);
+            }
+            catch (Exception e)
+            {
+                throw BLExceptionHandler.HandleException(e);
+            }
+            finally
+            {
+                DisposeIfNeeded(qHelper, ctx);
+            }
+        }
+
+        public T GetObjectByID<T>(long id, QueryHelper qHelper = null, bool propertiesAsIncludes = true, params Expression<Func<T, object>>[] properties)
+            where T : class, ISTEntity
+        {
+            MileLioEntities ctx = GetContext(qHelper);
+            try
+            {
+                return new GenericCommonMgr(ctx, CallerUser, Empresa, Sucursal).GetObjectByID(id, propertiesAsIncludes, properties);
+            }
+            catch (Exception e)
+            {
+                throw BLExceptionHandler.HandleException(e);
+            }
+            finally
+            {
+                DisposeIfNeeded(qHelper, ctx);
+            }
+        }
+
+        public T GetEmptyObjectByID<T>(long id, QueryHelper qHelper = null, bool propertiesAsIncludes = true, params Expression<Func<T, object>>[] properties)
+            where T : class, ISTEntity
+        {
+            MileLioEntities ctx = GetContext(qHelper);
+            try
+            {
+                return new GenericCommonMgr(ctx, CallerUser, Empresa, Sucursal).GetEmptyObjectByID(id, propertiesAsIncludes, properties);
             }
             catch (Exception e)
             {

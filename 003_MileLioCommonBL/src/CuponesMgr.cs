@@ -1,4 +1,5 @@
 using DevExpress.XtraReports.UI;
+using MileLio.Reports;
 using MileLio.Common.BL.Model;
 using MileLio.Commons.Exceptions;
 using MileLio.Common.Utils;

@@ -218,7 +218,7 @@ namespace MileLio.Common.BL
 
             // This maps each opening session ID to the ID of the row found for it, which becomes
             // IDArqueoCierre. ToDictionary throws if two matching rows share an opening ID.
-            var asss = Context.EmptyArqueoCajaSet.Where(x => x.tTipoArqueo == (int)TipoArqueoCaja.Apertura && idsAperturas.Contains(x.IDAperturaCaja.Value))
+            var asss = Context.EmptyArqueoCajaSet.Where(x => x.tTipoArqueo == (int)TipoArqueo.APERTURA_CAJA && idsAperturas.Contains(x.IDAperturaCaja.Value))
                 .Select(x => new { IDApertura = x.IDAperturaCaja, IDCierre = x.IDArqueoCaja })
                 .ToDictionary(x => x.IDApertura);
 

@@ -144,7 +144,7 @@ namespace MileLio.Common.BL
             CreateMovimientosStock(movimientosStockAGuardar);
 
             //elimino las NOTIFICACIONES que hacen referencia al remito
-            List<Notificacion> notifications = Context.GetEmptyNotificacionSet().Where(x => x.IDEntidad == remito.ID && x.tEntidad == (int)NotificacionType.DocAntiguoSF).ToList();
+            List<Notificacion> notifications = Context.GetEmptyNotificacionSet().Where(x => x.IDEntidad == remito.ID && x.tEntidad == (int)EntidadNotificacion.Remito).ToList();
             notifications.ForEach(notif => Context.DeleteObject(notif));
 
             //Backup columns si el Cliente es Empleado

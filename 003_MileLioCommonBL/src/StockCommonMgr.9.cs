@@ -61,7 +61,7 @@ namespace MileLio.Common.BL
             var tipoDocPedidoInterno = Context.TipoDocumentoSet
                                         .Where(
                                             x => x.InternoSistema == true
-                                            && x.tTipo == (TipoDocumentoTransaccionType.PEDIDO_INTERNO)
+                                            && x.tTipo == ((int)TipoDoc.PEDIDO)
                                             && x.Codigo == Enums.TipoDocumento_PedidoInterno_Code)
                                         .First();
 

@@ -23,6 +23,16 @@ namespace MileLio.Common.BL
         public List<CierreCajaResumenVentaData> ResumenRecibos { get; set; }
         public List<MonedaCotizacion> Cotizaciones { get; set; }
         public List<CierreDeCajaValorArqueado> ValoresArqueados { get; set; }
+        public List<CierreCajaResumenTC> ResumenTC { get; set; }
+    }
+
+    /// <summary>Collected and handed-in amounts of one card in one currency.</summary>
+    public class CierreCajaResumenTC
+    {
+        public string Tarjeta { get; set; }
+        public string Moneda { get; set; }
+        public decimal Rendido { get; set; }
+        public decimal Resumen { get; set; }
     }
 
     /// <summary>First and last form of one form type used in the shift, and its documents.</summary>
