@@ -53,7 +53,7 @@ namespace MileLio.Branch.BL
             {
                 // Whether the invoice is a return is taken from its document type, so
                 // factura.TipoDocumento must be loaded.
-                return new FacturacionMgr(ctx, CallerUser, Sucursal, Pos).GetReturnFactura(factura, tarjetaFidelizacion, factura.TipoDocumento.EsDevolucion);
+                return new FacturacionMgr(ctx, CallerUser, Sucursal, Pos).GetReturnFactura(factura, tarjetaFidelizacion, factura.TipoDocumento.EsDevolucion, false);
             }
             catch (Exception ex)
             {
@@ -106,7 +106,7 @@ namespace MileLio.Branch.BL
             var ctx = GetContext(qHelper);
             try
             {
-                return new FacturacionCommonMgr(ctx, CallerUser, Empresa, Sucursal).GetPlanesYPromosHabilitadasSucursal(new EntityID<Sucursal>(Sucursal.ID));
+                return new FacturacionCommonMgr(ctx, CallerUser, Empresa, Sucursal).GetPlanesYPromosHabilitadasSucursal(new EntityID<Sucursal>(Sucursal.ID), false);
             }
             catch (Exception ex)
             {
@@ -582,7 +582,7 @@ namespace MileLio.Branch.BL
 
                 using (var ctx = CreateNewContext())
                 {
-                    new DocumentoCommonMgr(ctx, CallerUser, Empresa, Sucursal).CheckCanDeleteFacturaCFE(factura);
+                    new DocumentoCommonMgr(ctx, CallerUser, Empresa, Sucursal).CheckCanDeleteFacturaCFE(factura, false);
                 }
             }
             catch (Exception ex)

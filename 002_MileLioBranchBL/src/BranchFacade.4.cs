@@ -554,7 +554,7 @@ namespace MileLio.Branch.BL
             {
                 // The arguments are reordered for the manager: moneda and amount come before
                 // fechaDoc.
-                return new DocumentoMgr(context, CallerUser, Sucursal, Pos).CreateVale(idCliente, idMoneda, montoIVAInc, fechaDoc, idTipoDoc);
+                return new DocumentoMgr(context, CallerUser, Sucursal, Pos).CreateVale(idCliente, idMoneda, montoIVAInc, fechaDoc, idTipoDoc, null);
             }
             catch (Exception ex)
             {

@@ -33,7 +33,7 @@ namespace MileLio.Branch.BL{
         using (MileLioEntities ipEntities = CreateNewContext())
         {
           List<String> Errores = new List<string>();
-          List<long> remitosIds = remitos.Select(x => (long)x).ToList();
+          List<long> remitosIds = remitos.Select(x => x.ID).ToList();
 
           if (!UtilizarTerminoEsp)
           {
@@ -87,7 +87,7 @@ namespace MileLio.Branch.BL{
 
           if (imprimir && !fac.Suspendida)
           {
-            PrintFacturaPrivate(ipEntities, fac.ID, IDsHelper.GetEntityID<POS>(this.Pos), false);
+            PrintFacturaPrivate(ipEntities, fac.ID, IDsHelper.GetEntityID<POS>(this.Pos), false, null);
           }
         }
       }
@@ -359,7 +359,7 @@ namespace MileLio.Branch.BL{
         {
           // A layout without the type-name tag is loaded into a plain XtraReport from its XML.
           tRpt = new DevExpress.XtraReports.UI.XtraReport();
-          ReportsUtils.LoadLayoutFromXml(((ReporteLayout)selectedReport).Layout, tRpt);
+          ReportsUtils.LoadLayout(((ReporteLayout)selectedReport).Layout, tRpt);
         }
         return tRpt;
       }
@@ -368,6 +368,16 @@ namespace MileLio.Branch.BL{
       // and is treated as a programming error.
       throw new ErrorDeProgramacionException("No se puede convertir el tipo {0} a XtraReport".FormatString(selectedReport.GetType().Name));
     }
+
+    /// <summary>OMS settings of this branch: IDReporte is the layout id (row ID_REPORTE_FACTURA of Parametros_OMS), null when missing or not a number.</summary>
+    private ParametrosOMS GetParametrosOMS()
+    {
+      var dt = ExecuteSelectSQL("select Valor_Parametro from Parametros_OMS where Nombre_Parametro = 'ID_REPORTE_FACTURA'");
+      long id;
+      return new ParametrosOMS { IDReporte = dt.Rows.Count > 0 && long.TryParse(dt.Rows[0]["Valor_Parametro"].ToString(), out id) ? (object)id : null };
+    }
+
+    private class ParametrosOMS { public object IDReporte; }
   }
 
 }

@@ -84,7 +84,7 @@ namespace MileLio.Branch.BL
                     param.CustomParams.Add("descriptionMP", $"Compra {Empresa.Nombre} - {Sucursal.Nombre}");
                     param.CustomParams.Add("picture_urlMP", "");
 
-                    return new MercadoPago(param);
+                    return new Commons.Interfaces.MercadoPago(param);
                 }
 
                 // Both Santander variants read the same parameters and differ only in the class

@@ -41,7 +41,7 @@ namespace MileLio.Branch.BL
                     // Only invoices that are still suspended, belong to this branch and have a web
                     // order whose state is not Finalizada are kept. Invoices with no web order
                     // never appear in the result.
-                    ids = ctx.EmptyOrdenWebSet.Include(x => x.Factura).Where(x => idsfacturasSuspendidas.Contains(x.IDFactura)).Where(x => x.Factura.Suspendida && x.Factura.IDSucursal == this.Sucursal.IDSucursal && x.Estado != (int)OrdenWebEstado.FINALIZADA).Select(x => x.IDFactura).ToList();
+                    ids = ctx.EmptyOrdenWebSet.Include(x => x.Factura).Where(x => idsfacturasSuspendidas.Contains(x.IDFactura)).Where(x => x.Factura.Suspendida && x.Factura.IDSucursal == this.Sucursal.IDSucursal && x.tEstado != (int)OrdenWebEstado.FINALIZADA).Select(x => x.IDFactura).ToList();
                 }
                 return ids;
             }
@@ -65,7 +65,7 @@ namespace MileLio.Branch.BL
                 using (var ctx = CreateNewContext())
                 {
                     var mgr = new FacturacionMgr(ctx, CallerUser, Sucursal, Pos);
-                    return mgr.GetFacturasTemporales();
+                    return mgr.GetFacturasTemporales(soloDePosActual);
                 }
             }
             catch (Exception e)
@@ -83,7 +83,7 @@ namespace MileLio.Branch.BL
                     var facmgr = new FacturacionCommonMgr(ctx, CallerUser, Empresa, Sucursal);
                     // The summary is limited to the current company and, through sucursalID, to
                     // this branch.
-                    return facmgr.GetResumenVentas(new List<long> { Empresa.IDEmpresa }, fechaDesde, fechaHasta, convertToMonedaLocal, sucursalID: Sucursal.GetEntityID());
+                    return facmgr.GetResumenVentas(new List<long> { Empresa.IDEmpresa }, fechaDesde, fechaHasta, convertToMonedaLocal, sucursal: Sucursal.GetEntityID());
                 }
             }
             catch (Exception e)

@@ -25,7 +25,7 @@ namespace MileLio.Branch.BL
         {
             get
             {
-                return FacadeType.Branch;
+                return FacadeType.BranchFacade;
             }
         }
 

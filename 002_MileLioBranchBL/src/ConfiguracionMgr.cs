@@ -121,7 +121,7 @@ namespace MileLio.Branch.BL
                     var cbmgr = new MileLio.Common.BL.ConfiguracionCommonMgr(Context, this.CallerUser, Empresa, Sucursal);
                     // The shared context is used so the reindex keeps the changes already pending
                     // in it.
-                    cbmgr.ReIndex(forzado: force);
+                    cbmgr.ReIndex(showException: force);
 
                     // The date is stored only after the reindex completes, so a failed reindex is
                     // tried again on the next call.

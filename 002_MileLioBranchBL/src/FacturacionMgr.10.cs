@@ -65,7 +65,7 @@ namespace MileLio.Branch.BL
             // unknown ID does not reach the EntityNotFoundException path.
             var remito = Context.EmptyRemitoSet.Include(x => x.Empresa).Include(x => x.DireccionDestino).SingleOrDefault(x => x.IDDocumento == remitoID.ID);
 
-            remito.LoadPropertiesIfNull(
+            remito.LoadPropertiesIfNull(Context,
                 x => x.Pedido.VendedorMayorista.Empleado.User,
                 x => x.Cliente.CategoriaCliente,
                 x => x.Lineas);
@@ -83,7 +83,7 @@ namespace MileLio.Branch.BL
 
             if (remito.ClienteMayorista != null)
             {
-                remito.ClienteMayorista.LoadPropertiesIfNull(x => x.ListaPrecios, x => x.TerminoPagoDefault);
+                remito.ClienteMayorista.LoadPropertiesIfNull(Context, x => x.ListaPrecios, x => x.TerminoPagoDefault);
             }
 
             // The default term is looked up only when no payment method was given either.
@@ -104,7 +104,7 @@ namespace MileLio.Branch.BL
             #region Cargamos Objetos
 
             // Cargo todas las properties que necesito
-            remito.Lineas.LoadCollectionPropertiesIfNull(
+            Context.LoadCollectionPropertiesIfNull(remito.Lineas,
                 x => x.SKUEmpresa.CodigosBarras,
                 x => x.SKUEmpresa.ProductoEmpresa.Impuesto,
                 x => x.SKUEmpresa.ProductoEmpresa.Costo,
@@ -119,7 +119,7 @@ namespace MileLio.Branch.BL
             remito.StartTracking();
 
             if (remito.ClienteMayorista != null)
-                remito.ClienteMayorista.LoadPropertiesIfNull(x => x.Vendedor.User);
+                remito.ClienteMayorista.LoadPropertiesIfNull(Context, x => x.Vendedor.User);
 
             // The seller on the invoice is the order's wholesale seller, else the customer's
             // assigned seller, else the cashier making the call.

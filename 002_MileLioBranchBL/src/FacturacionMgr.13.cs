@@ -353,7 +353,7 @@ namespace MileLio.Branch.BL
             //Eliminamos los Movimientos de Caja de los MediosPagos originales
             foreach (var movimientoOriginal in original.MovimientosCaja.Where(x => x.IDFacturaMedioPago.HasValue).ToList())
             {
-                this.ExtornarMovimientoCaja(movimientoOriginal.GetEntityID(), "Modificación de Cobranza", extornarEnACIAsociado: true);
+                this.ExtornarMovimientoCaja(movimientoOriginal.GetEntityID(), "Modificación de Cobranza", esModificacionCobranza: true);
                 //Rompemos la relacion con el MedioPago para que no de problemas al eliminar
                 movimientoOriginal.IDFacturaMedioPago = null;
                 movimientoOriginal.FacturaMedioPago = null;

@@ -236,7 +236,7 @@ namespace MileLio.Branch.BL
             Guid idMovDivisor = Guid.NewGuid();
             // The source leaves with a negative amount and each item comes in with a positive
             // amount in its own currency, so the sum is zero after conversion.
-            var movOrigen = CreateMovimientoCaja(tipoMov.GetEntityID(), medioPago, moneda, planPagos, -monto, descripcion, null, true, fechaMovimiento, null, idMovDivisor, idsChequesACompensar: idsChequesACompensar);
+            var movOrigen = CreateMovimientoCaja(tipoMov.GetEntityID(), medioPago, moneda, planPagos, -monto, descripcion, null, true, fechaMovimiento, null, idMovDivisor, idsChequesADepositar: idsChequesACompensar);
             List<MovimientoCaja> res = new List<MovimientoCaja>() { movOrigen };
             foreach (var item in items)
             {

@@ -25,7 +25,7 @@ namespace MileLio.Branch.BL
             // count is out of order, so a new count is refused rather than built on the wrong
             // base.
             if (Context.EmptyArqueoCajaSet
-                .Where(x => (x.tTipoArqueo == TipoArqueo.APERTURA_CAJA || x.tTipoArqueo == TipoArqueo.CIERRE_CAJA) && x.Fecha > ahora && x.IDCaja == Pos.IDCajaAcumula).Any())
+                .Where(x => (x.tTipoArqueo == (int)TipoArqueo.APERTURA_CAJA || x.tTipoArqueo == (int)TipoArqueo.CIERRE_CAJA) && x.Fecha > ahora && x.IDCaja == Pos.IDCajaAcumula).Any())
             {
                 throw new BusinessException(Messages.ArqueoCaja_ExisteaperturaOCierreConFechaPosteriorAHoy, ExceptionType.WARNING);
             }

@@ -28,7 +28,7 @@ namespace MileLio.Branch.BL
 
         #region Métodos privados
 
-        internal ReturnFacturacion CreateFactura(Factura factura, Vale valeManual, EntityID<FidelizacionCliente> idTarjetaFidelizacion, decimal vueltoMonedaLocal, decimal vueltoMonedaUSD, bool isAnulacion, EntityID<Deposito> idDepositoFacturacion, decimal? ImporteEntrega, bool mantenerSucursal = false)
+        internal ReturnFacturacion CreateFactura(Factura factura, Vale valeManual, EntityID<FidelizacionCliente> idTarjetaFidelizacion, decimal vueltoMonedaLocal, decimal vueltoMonedaUSD, bool isAnulacion, EntityID<Deposito> idDepositoFacturacion = null, decimal? ImporteEntrega = null, bool mantenerSucursal = false)
         {
             #region Inicializo el depósito
 

@@ -55,7 +55,7 @@ namespace MileLio.Branch.BL
                 Puntos = puntosASumar,
                 IDEmpresa = this.Sucursal.IDEmpresa,
                 IDSucursal = this.Sucursal.IDSucursal,
-                tTipoMovimiento = esGeneracion ? TipoMovimientoFidelizacion.GENERACION : TipoMovimientoFidelizacion.USO
+                tTipoMovimiento = (int)(esGeneracion ? TipoMovimientoFidelizacion.GENERACION : TipoMovimientoFidelizacion.USO)
             };
 
             // The movement is registered with the invoice as its document, one per call, whatever

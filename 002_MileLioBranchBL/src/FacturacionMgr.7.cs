@@ -44,15 +44,15 @@ namespace MileLio.Branch.BL
                     EntityID<Moneda> idMonedaMPago = new EntityID<Moneda>(currentIDMoneda);
                     var mp = Context.EmptyTipoMedioPagoSet.Single(x => x.IDTipoMedioPago == fmp.IDTipoMedioPago);
                     if (mp.TipoMPago == TipoMPago.Efectivo || mp.TipoMPago == TipoMPago.EfectivoExt)
-                        currentAmount += new ProductoCommonMgr(Context, CallerUser, Empresa, Sucursal).ConvertPrecio(fmp.Monto, idMonedaMPago, IDsHelper.GetReferenceEntityID(factura, x => x.Moneda), byCotizacionCompra: false);
+                        currentAmount += new ProductoCommonMgr(Context, CallerUser, Empresa, Sucursal).ConvertPrecio(fmp.Monto, idMonedaMPago, IDsHelper.GetReferenceEntityID(factura, x => x.Moneda), invertirValoresCompraVentaAUtilizar: false);
 
-                    currentAmountIndependentOfVale += new ProductoCommonMgr(Context, CallerUser, Empresa, Sucursal).ConvertPrecio(fmp.Monto, idMonedaMPago, IDsHelper.GetReferenceEntityID(factura, x => x.Moneda), byCotizacionCompra: false);
+                    currentAmountIndependentOfVale += new ProductoCommonMgr(Context, CallerUser, Empresa, Sucursal).ConvertPrecio(fmp.Monto, idMonedaMPago, IDsHelper.GetReferenceEntityID(factura, x => x.Moneda), invertirValoresCompraVentaAUtilizar: false);
                 }
             }
 
             foreach (var terminoPago in factura.TerminosPago)
             {
-                currentAmountIndependentOfVale += new ProductoCommonMgr(Context, CallerUser, Empresa, Sucursal).ConvertPrecio(terminoPago.Monto, IDsHelper.GetReferenceEntityID(terminoPago, x => x.Moneda), IDsHelper.GetReferenceEntityID(factura, x => x.Moneda), byCotizacionCompra: false);
+                currentAmountIndependentOfVale += new ProductoCommonMgr(Context, CallerUser, Empresa, Sucursal).ConvertPrecio(terminoPago.Monto, IDsHelper.GetReferenceEntityID(terminoPago, x => x.Moneda), IDsHelper.GetReferenceEntityID(factura, x => x.Moneda), invertirValoresCompraVentaAUtilizar: false);
             }
 
             // Paid counts as enough when it reaches the total or falls short by under one cent, so

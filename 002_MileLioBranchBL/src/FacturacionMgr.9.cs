@@ -439,7 +439,7 @@ namespace MileLio.Branch.BL
             LogHelper.LogFacturacionMessage("Iniciando CreateFactura");
             // The credit note is created with stock movements applied, so goods re-enter the
             // warehouse found above. No instalment bonus or price adjustment is applied.
-            CreateFactura(nc, decBonificacionCuotas: 0, decAjustePrecioTotal: 0, blnAplicaMovsStock: true, oDeposito: new EntityID<Deposito>(IDDeposito));
+            CreateFactura(nc, null, null, 0, 0, true, new EntityID<Deposito>(IDDeposito), null);
 
             // Due dates are settled only when nothing has been paid yet. With a total of 500 and
             // 500 pending, every due date of both the invoice and the credit note is marked fully

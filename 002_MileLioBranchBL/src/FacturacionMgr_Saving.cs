@@ -274,8 +274,8 @@ namespace MileLio.Branch.BL
             {
                 // Groups with a positive cash movement sign are negated, e.g. 100 with Positivo
                 // adds -100 and 40 with any other sign adds 40.
-                var vtaML = vta.Total * (vta.Signo == Signo.POSITIVO ? -1 : 1);
-                totalVtas += productoMgr.ConvertPrecio(vtaML, vta.Moneda.ID(), this.Empresa.Moneda.ID(), false, sucursalIDOfrigen: this.Sucursal.ID);
+                var vtaML = vta.Total * (vta.Signo == (int)Signo.POSITIVO ? -1 : 1);
+                totalVtas += productoMgr.ConvertPrecio(vtaML, vta.Moneda.GetEntityID(), this.Empresa.Moneda.GetEntityID(), false, idSucursal: this.Sucursal.GetEntityID());
             }
 
             return totalVtas;

@@ -33,7 +33,7 @@ namespace MileLio.Server.BL
 				//Busco el real en BD
 				var target = (new GenericCommonMgr(CommonFacade.CreateEmptyContext(), CallerUser, Empresa, Sucursal)).GetObjectByID<TipoMovimientoCaja>(e.ID, true);
 
-				if (!target.CompareTwoEntitiesByGivenReadonlyPrimitiveFields(e, readonlyFields))
+				if (!STEntityExtensions.CompareTwoEntitiesByGivenReadonlyPrimitiveFields(target, e, readonlyFields))
 					throw new BusinessException(ResourceHelper.GetExceptionMsg("tipoMovimientoCajaUpdateFail"));
 			}
 
@@ -70,19 +70,19 @@ namespace MileLio.Server.BL
 			// Returns null when there is no company or it has no quotes gadget set.
 			if (Empresa != null)
 				if (Empresa.ImplGadgetCotizaciones != null)
-					return (new GadgetCommonMgr(Context, CallerUser, Empresa, Sucursal)).GetGadget(GadgetType.Undefined, Empresa.ImplGadgetCotizaciones.Value);
+					return (new GadgetCommonMgr(Context, CallerUser, Empresa, Sucursal)).GetGadget(GadgetType.Undefined, Empresa.ImplGadgetCotizaciones.Value, null);
 
 			return null;
 		}
 
 		internal Commons.Interfaces.IGadget GetGadget(long implGadget)
 		{
-			return (new GadgetCommonMgr(Context, CallerUser, Empresa, Sucursal)).GetGadget(GadgetType.Undefined, implGadget);
+			return (new GadgetCommonMgr(Context, CallerUser, Empresa, Sucursal)).GetGadget(GadgetType.Undefined, implGadget, null);
 		}
 
 		internal List<Commons.Interfaces.IGadget> GetAllAvailableGadgets()
 		{
-			return (new GadgetCommonMgr(Context, CallerUser, Empresa, Sucursal)).GetAllAvailableGadgets(GadgetType.Undefined);
+			return (new GadgetCommonMgr(Context, CallerUser, Empresa, Sucursal)).GetAllAvailableGadgets(GadgetType.Undefined, null);
 		}
 
 		internal List<Commons.Interfaces.IConcileableTC> GetDllsConciliacionTC()

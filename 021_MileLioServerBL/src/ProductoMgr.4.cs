@@ -276,7 +276,7 @@ namespace MileLio.Server.BL
             // stock anywhere is left entirely untouched.
             foreach (ProductoEmpresa pe in producto.ProductosEmpresa)
             {
-                if (stockCommMgr.GetConsultaStockProducto(pe.IDProductoEmpresa, true).Any(x => !x.AreAllZero()))
+                if (stockCommMgr.GetConsultaStockProducto(pe.IDProductoEmpresa, true, null).Any(x => !x.AreAllZero()))
                 {
                     throw new BusinessException(ResourceHelper.GetExceptionMsg("CannotDeleteProductoWithStock"));
                 }

@@ -49,12 +49,12 @@ namespace MileLio.Server.BL
 
                     //Facturas con Iva, consumidor final                    
                     var facturasExportarCF = ctx.EmptyFacturaSet
-                        .Where(f => f.TipoDocumento.tCondicionIVA != TipoCondicionIVA.CUMPLE
+                        .Where(f => f.TipoDocumento.tCondicionIVA != (int)Commons.Interfaces.CondicionIVA.RespInscripto
                         && f.TipoDocumento.EsDevolucion == false
                         && f.IDEmpresa == this.Empresa.IDEmpresa
                         && f.Suspendida == false
                         && f.FechaDocumento >= desde && f.FechaDocumento <= hasta
-                        && f.Sucursal.tTipoSucursal != TipoSucursal.EXCLUSIVO); // Excluimos las tiendas empleados porque no pertenecen a la caja del comercio; la relación es con el personal
+                        && f.Sucursal.tTipoSucursal != (int)TipoSucursal.EXCLUSIVO); // Excluimos las tiendas empleados porque no pertenecen a la caja del comercio; la relación es con el personal
 
                     // The grouping key is the calendar day, series, document type and currency, so
                     // each combination becomes one daily summary row.
@@ -86,13 +86,13 @@ namespace MileLio.Server.BL
                     //Facturas consumidor final para al ticket unitario
                     var facturasExportarCFTicketUnitario = ctx.EmptyFacturaSet
                         .Where(f =>
-                        (f.TipoDocumento.tCondicionIVA == TipoCondicionIVA.CUMPLE
+                        (f.TipoDocumento.tCondicionIVA == (int)Commons.Interfaces.CondicionIVA.RespInscripto
                         || f.TipoDocumento.EsDevolucion == true
                         || idsdocumentosBAReportarUnitario.Contains(f.IDDocumento))
                         && f.IDEmpresa == this.Empresa.IDEmpresa
                         && f.Suspendida == false
                         && f.FechaDocumento >= desde && f.FechaDocumento <= hasta
-                        && f.Sucursal.tTipoSucursal != TipoSucursal.EXCLUSIVO) // Excluimos las tiendas empleados porque no pertenecen a la caja del comercio; la relación es con el personal
+                        && f.Sucursal.tTipoSucursal != (int)TipoSucursal.EXCLUSIVO) // Excluimos las tiendas empleados porque no pertenecen a la caja del comercio; la relación es con el personal
                         .Select(f => new
                         {
                             f.FechaDocumento,

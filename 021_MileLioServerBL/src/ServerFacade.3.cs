@@ -6,6 +6,7 @@ using MileLio.Commons.Utils;
 using MileLio.Entities.Utils;
 using System.Data.Common;
 using System.Data;
+using System.Data.Entity.Core;
 using System.Data.SqlClient;
 using System.Diagnostics;
 using System.Xml.Serialization;
@@ -295,7 +296,7 @@ namespace MileLio.Server.BL
                         // sees the saved rows for producto.ID. It has a 10-second timeout. Any
                         // failure here is swallowed and never reaches the caller, so the product
                         // save stands even if this step fails.
-                        ctx.ExecuteStoreProcedure("UPDATE_Producto_Categorias_Table", commandTimeout: 10, parameters: new StoredProcedureParameter("ID_PRODUCTO", producto.ID, DbType.Int64));
+                        ctx.ExecuteStoreProcedure("UPDATE_Producto_Categorias_Table", commandTimeOut: 10, parameters: new StoredProcedureParameter("ID_PRODUCTO", producto.ID, DbType.Int64));
                     }
                     catch (Exception e)
                     {
@@ -319,7 +320,7 @@ namespace MileLio.Server.BL
                         {
                             // Passes DBNull as the product id rather than producto.ID, so the call
                             // is not scoped to this product by its parameter.
-                            ctx.ExecuteStoreProcedure("INSERT_CATEGORIAS_WEB", commandTimeout: 10, parameters: new StoredProcedureParameter("ID_PRODUCTO", DBNull.Value, DbType.Int64));
+                            ctx.ExecuteStoreProcedure("INSERT_CATEGORIAS_WEB", commandTimeOut: 10, parameters: new StoredProcedureParameter("ID_PRODUCTO", DBNull.Value, DbType.Int64));
                         }
                     }
                     catch (Exception e)
@@ -531,9 +532,9 @@ namespace MileLio.Server.BL
                     , idCalidad: idCalidad
                     , idUnidadGestion: producto.GetReferenceEntityID((Producto x) => x.UnidadGestion)
                     , idTemporada: idTemporada
-                    , codigoProducto: producto.CodigoInterno
-                    , colorSKU: colorSKU != null ? colorSKU.ToList() : null
-                    , colorProducto: colorProducto != null ? colorProducto.ToList() : null
+                    , codigoInternoProducto: producto.CodigoInterno
+                    , valoresCategoriaProducto: colorSKU != null ? colorSKU.ToList() : null
+                    , valoresCategoriaSKU: colorProducto != null ? colorProducto.ToList() : null
                     );
 
                 return codInterno;

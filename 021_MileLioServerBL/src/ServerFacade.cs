@@ -25,7 +25,7 @@ namespace MileLio.Server.BL
         {
             get
             {
-                return MileLio.Common.BL.FacadeType.SERVER;
+                return MileLio.Common.BL.FacadeType.ServerFacade;
             }
         }
 
@@ -162,7 +162,7 @@ namespace MileLio.Server.BL
                             // give "SRV01:Retail".
                             string serverName = ctx.GetSqlConnection().DataSource;
                             string DBName = ctx.GetSqlConnection().Database;
-                            AddAuiditLog(ctx: ctx, evento: "LOGIN", valor: CallerUser.NombreUsuario, entidad: serverName + ":" + DBName);
+                            AddAuiditLog(ctx, "LOGIN", CallerUser.NombreUsuario, serverName + ":" + DBName);
                             // Saves only the audit entry. Nothing else in this constructor changes
                             // the context.
                             ctx.SaveChanges();
@@ -192,7 +192,7 @@ namespace MileLio.Server.BL
             {
                 using (MileLioEntities ctx = CreateEmptyContext())
                 {
-                    string propertyValue = ctx.GetPropiedadSucursal("PROPIEDAD_SUCURSAL_APP_MANAGER_HABILITADA");
+                    string propertyValue = ctx.GetPropiedadSucursal("PROPIEDAD_SUCURSAL_APP_MANAGER_HABILITADA", null, null, false);
                     if (StringUtils.IsNullOrWhiteSpace(propertyValue))
                     {
                         return true;
@@ -219,7 +219,7 @@ namespace MileLio.Server.BL
             {
                 using (MileLioEntities ctx = CreateEmptyContext())
                 {
-                    string propertyValue = ctx.GetPropiedadSucursal("PROPIEDAD_SUCURSAL_CAN_UPDATE_MANAGER");
+                    string propertyValue = ctx.GetPropiedadSucursal("PROPIEDAD_SUCURSAL_CAN_UPDATE_MANAGER", null, null, false);
                     if (StringUtils.IsNullOrWhiteSpace(propertyValue))
                     {
                         return true;

@@ -43,7 +43,7 @@ namespace MileLio.Server.BL
                                          "CantViasImprimir", "CantLineasFormulario"
                                      };
 
-                if (!data.CompareTwoEntitiesByGivenEditablePrimitiveFields(e, propsAChequear))
+                if (!STEntityExtensions.CompareTwoEntitiesByGivenEditablePrimitiveFields(data, e, propsAChequear))
                 {
                     throw new BusinessException(ExceptionsMsgs.tipoMovimientoStockUpdateFail,
                                                 ExceptionType.ERROR);
@@ -52,7 +52,7 @@ namespace MileLio.Server.BL
 
             // Changing Signo is only allowed while no movement uses this type, because it would
             // flip the meaning of quantities already recorded. New entities skip the check.
-            if (!e.IsNewEntity() && !data.CompareTwoEntitiesByGivenEditablePrimitiveFields(e, new[] {"Signo"}))
+            if (!e.IsNewEntity() && !STEntityExtensions.CompareTwoEntitiesByGivenEditablePrimitiveFields(data, e, new[] {"Signo"}))
             {
                 // Compares against e.IDTipoMovimientoStock, while the stored copy was loaded by
                 // e.ID.

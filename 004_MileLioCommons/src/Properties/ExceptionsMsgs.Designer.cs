@@ -185,6 +185,14 @@ namespace MileLio.Commons.Properties {
             get { return ResourceManager.GetString("Facturacion_Fiscal_IVA_Negativo", resourceCulture); }
         }
 
+        public static string Facturacion_Manual_Existe_NumeroAnteriorYFechaPosterior {
+            get { return ResourceManager.GetString("Facturacion_Manual_Existe_NumeroAnteriorYFechaPosterior", resourceCulture); }
+        }
+
+        public static string Facturacion_Manual_Existe_NumeroPosteriorYFechaAnterior {
+            get { return ResourceManager.GetString("Facturacion_Manual_Existe_NumeroPosteriorYFechaAnterior", resourceCulture); }
+        }
+
         public static string Facturacion_SelectClienteFacturaCredito {
             get { return ResourceManager.GetString("Facturacion_SelectClienteFacturaCredito", resourceCulture); }
         }
