@@ -354,7 +354,7 @@ namespace MileLio.Common.BL {
                     // yields null when Sucursal or Empresa is null or does not implement
                     // ISTEntity.
                     ISTEntity istEntity = this.Sucursal as ISTEntity ?? this.Empresa as ISTEntity ?? this.GrupoComercial;
-                    compartir = !GetValorParametro(istEntity, ParametrosCodes.COMPARTIR_EMPLEADOS_EMPRESAS, true, null).GetBoolean();
+                    compartir = !GetValorParametro(istEntity, ParametrosCodes.COMPARTIR_EMPLEADOS_EMPRESAS, true).GetBoolean();
                 }
                 return manager.GetEmpleadosByFilter(codigoBarrasOrNumeroEmpleado, nombre, apellido, documentoIdentidad, user, idTipoEmpleado, esVendedorMayorista, zona, incluirFoto, soloHabilitados, compartir);
             } catch (Exception ex) {

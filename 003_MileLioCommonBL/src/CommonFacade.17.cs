@@ -272,7 +272,7 @@ namespace MileLio.Common.BL
 
                 var confMgrAux = new ConfiguracionCommonMgr(ctx, CallerUser, Empresa, Sucursal);
                 // GTIN codes are loaded by default when the parameter is not set.
-                bool GTIN_Habilitado = confMgrAux.GetValorParametro(Pos, ParametrosCodes.FE_PRODUCTOS_CODIGO_GTIN, defaultValue: true).GetBoolean();
+                bool GTIN_Habilitado = confMgrAux.GetValorParametro(Pos, ParametrosCodes.FE_PRODUCTOS_CODIGO_GTIN, recursivo: true).GetBoolean();
 
                 if (GTIN_Habilitado) {
                     new FacturacionCommonMgr(ctx, CallerUser, Empresa, Sucursal).CargarCodigosGTIN(factSel);

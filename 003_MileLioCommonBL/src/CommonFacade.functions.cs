@@ -195,7 +195,7 @@ namespace MileLio.Common.BL
         /// <param name="codParametro"></param>
         /// <param name="recursivo"></param>
         /// <returns></returns>
-        public ParametroInst GetValorParametro(ISTEntity entity, string codParametro, bool recursivo, QueryHelper qHelper = null)
+        public ParametroInst GetValorParametro(ISTEntity entity, string codParametro, bool recursivo = true, QueryHelper qHelper = null)
         {
             MileLioEntities ctx = GetContext(qHelper);
             try

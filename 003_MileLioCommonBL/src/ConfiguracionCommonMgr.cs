@@ -40,7 +40,7 @@ namespace MileLio.Common.BL
 
             return Context.EmptyEmpresaSet.Where(x => x.IDEmpresa == Empresa.ID).Select(x => x.Moneda).First();
         }
-        public ParametroInst GetValorParametro(ISTEntity e, string codParametro, bool recursivo)
+        public ParametroInst GetValorParametro(ISTEntity e, string codParametro, bool recursivo = true)
         {
             var paramInfo = Context.ParametroSet.Include(x => x.Instanciaciones).Where(p => p.Codigo == codParametro).FirstOrDefault();
             if (paramInfo == null)

@@ -7,7 +7,8 @@ namespace MileLio.Commons.Interfaces
     {
         double Cantidad { get; }
         string CodigoSKU { get; }
-        string CodigoGTIN { get; }
+        string CodigoGTIN { get; set; }
+        string CodigoProducto { get; }
         string CodigoImpuesto { get; }
         string NombreProducto { get; }
         string TextoLinea { get; }
@@ -17,9 +18,9 @@ namespace MileLio.Commons.Interfaces
         decimal PrecioUnitarioImpuestoInc { get; }
         decimal PrecioLineaImpuestoInc { get; }
         decimal ImporteLinea { get; }
-        decimal TotalLinea { get; }
+        decimal TotalLinea { get; set; }
         decimal TotalImpuesto { get; }
-        decimal Descuento { get; }
+        decimal Descuento { get; set; }
         double DescuentoPromoReglas { get; }
         decimal DescuentoUsuarioYPromoReglas { get; }
         bool IsVale { get; }

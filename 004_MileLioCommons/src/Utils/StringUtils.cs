@@ -44,7 +44,7 @@ namespace MileLio.Commons.Utils
         /// <param name="list"></param>
         /// <param name="separator"></param>
         /// <returns></returns>
-        public static string Flatten<T>(this IEnumerable<T> list, string separator)
+        public static string Flatten<T>(this IEnumerable<T> list, string separator = ",")
         {
             if (list == null)
             {
