@@ -178,5 +178,8 @@ namespace MileLio.Entities
         public override bool Equals(object o) { return this.IsEntityEqual(o); }
         // A stored entity hashes by its ID, a new one by reference.
         public override int GetHashCode() { return ID > 0 ? (int)ID : base.GetHashCode(); }
+
+        // Copies the coupon's values onto destino (its key stays).
+        public void CopyTo(CuponesConciliacion destino) { EntityCopy.CopyScalars(this, destino); }
     }
 }

@@ -637,5 +637,15 @@ namespace MileLio.Entities
         #endregion
 
         public override void Validate() { base.Validate(); }
+
+        // A new invoice with the same values. The related objects (client, document type, ...) are
+        // shared only when cloneWithNavigations; lines, payments and stock movements are never copied.
+        public Factura Clone(bool cloneWithNavigations = false)
+        {
+            var clon = new Factura();
+            EntityCopy.CopyScalars(this, clon);
+            if (cloneWithNavigations) EntityCopy.CopyReferences(this, clon);
+            return clon;
+        }
     }
 }

@@ -420,5 +420,15 @@ namespace MileLio.Entities
 
         // Same rule as the receipt's payments: Online/Offline for the branch's own terminal, Voucher Manual/Externo otherwise.
         public static string GetTipoVoucherTC(bool? autorizacionExterna, bool? autorizacionManual) { return ReciboMedioPago.GetTipoVoucherTC(autorizacionExterna, autorizacionManual); }
+
+        // A new payment with the same values and the same related objects; tracked from the start when trackable.
+        public FacturaMedioPago Clone(bool trackable = true)
+        {
+            var clon = new FacturaMedioPago();
+            EntityCopy.CopyScalars(this, clon);
+            EntityCopy.CopyReferences(this, clon);
+            if (trackable) clon.StartTracking();
+            return clon;
+        }
     }
 }

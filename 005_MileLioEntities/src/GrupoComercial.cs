@@ -22,6 +22,12 @@ namespace MileLio.Entities
 
         private long _iDGrupoComercial;
         [DataMember] public long IDGrupoComercial { get { return _iDGrupoComercial; } set { if (_iDGrupoComercial != value) { if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added) throw new InvalidOperationException("The property 'IDGrupoComercial' is part of the object's key and cannot be changed. Changes to key properties can only be made when the object is not being tracked or is in the Added state."); _iDGrupoComercial = value; OnPropertyChanged("IDGrupoComercial"); } } }
+        private TrackableCollection<Empresa> _empresas;
+        [DataMember] public TrackableCollection<Empresa> Empresas
+        {
+            get { if (_empresas == null) { _empresas = new TrackableCollection<Empresa>(); _empresas.CollectionChanged += FixupEmpresas; } return _empresas; }
+            set { if (!ReferenceEquals(_empresas, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_empresas != null) _empresas.CollectionChanged -= FixupEmpresas; _empresas = value; if (_empresas != null) _empresas.CollectionChanged += FixupEmpresas; OnNavigationPropertyChanged("Empresas"); } }
+        }
         private string _nombre;
         [DataMember] public string Nombre { get { return _nombre; } set { if (_nombre != value) { ChangeTracker.RecordOriginalValue("Nombre", _nombre); _nombre = value; OnPropertyChanged("Nombre"); } } }
         private long _usrCreacion;
@@ -54,7 +60,13 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() {  }
+        protected virtual void ClearNavigationProperties() { Empresas.Clear();  }
+        private void FixupEmpresas(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (IsDeserializing) return;
+            if (e.NewItems != null) foreach (Empresa item in e.NewItems) { if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("Empresas", item); } }
+            if (e.OldItems != null) foreach (Empresa item in e.OldItems) { if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("Empresas", item); }
+        }
         #endregion
 
         public void Validate() { }

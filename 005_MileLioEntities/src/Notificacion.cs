@@ -23,6 +23,16 @@ namespace MileLio.Entities
 
         private long _iDNotificacion;
         [DataMember] public long IDNotificacion { get { return _iDNotificacion; } set { if (_iDNotificacion != value) { if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added) throw new InvalidOperationException("The property 'IDNotificacion' is part of the object's key and cannot be changed. Changes to key properties can only be made when the object is not being tracked or is in the Added state."); _iDNotificacion = value; OnPropertyChanged("IDNotificacion"); } } }
+        private TrackableCollection<NotificacionAccion> _acciones;
+        [DataMember] public TrackableCollection<NotificacionAccion> Acciones
+        {
+            get { if (_acciones == null) { _acciones = new TrackableCollection<NotificacionAccion>(); _acciones.CollectionChanged += FixupAcciones; } return _acciones; }
+            set { if (!ReferenceEquals(_acciones, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_acciones != null) _acciones.CollectionChanged -= FixupAcciones; _acciones = value; if (_acciones != null) _acciones.CollectionChanged += FixupAcciones; OnNavigationPropertyChanged("Acciones"); } }
+        }
+        private string _mensaje;
+        [DataMember] public string Mensaje { get { return _mensaje; } set { if (_mensaje != value) { ChangeTracker.RecordOriginalValue("Mensaje", _mensaje); _mensaje = value; OnPropertyChanged("Mensaje"); } } }
+        private DateTime? _fechaLimite;
+        [DataMember] public DateTime? FechaLimite { get { return _fechaLimite; } set { if (_fechaLimite != value) { ChangeTracker.RecordOriginalValue("FechaLimite", _fechaLimite); _fechaLimite = value; OnPropertyChanged("FechaLimite"); } } }
         private long _iDEntidad;
         [DataMember] public long IDEntidad { get { return _iDEntidad; } set { if (_iDEntidad != value) { ChangeTracker.RecordOriginalValue("IDEntidad", _iDEntidad); _iDEntidad = value; OnPropertyChanged("IDEntidad"); } } }
         private int _tEntidad;
@@ -75,7 +85,13 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() { Area = null; }
+        protected virtual void ClearNavigationProperties() { Acciones.Clear(); Area = null; }
+        private void FixupAcciones(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (IsDeserializing) return;
+            if (e.NewItems != null) foreach (NotificacionAccion item in e.NewItems) { item.Notificacion = this; if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("Acciones", item); } }
+            if (e.OldItems != null) foreach (NotificacionAccion item in e.OldItems) { if (ReferenceEquals(item.Notificacion, this)) item.Notificacion = null; if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("Acciones", item); }
+        }
         private void FixupArea(Area previousValue)
         {
             if (IsDeserializing) return;

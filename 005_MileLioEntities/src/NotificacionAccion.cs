@@ -12,6 +12,7 @@ namespace MileLio.Entities
 {
     /// <summary>An action taken on a notification (listed through AccionNotificacionSelectionData).</summary>
     [DataContract(IsReference = true)]
+    [KnownType(typeof(Notificacion))]
     public partial class NotificacionAccion : ISTEntity, IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity
     {
         // ID is the key read through ISTEntity; the Static* members are read by reflection on the root class.
@@ -23,6 +24,10 @@ namespace MileLio.Entities
 
         private long _iDNotificacionAccion;
         [DataMember] public long IDNotificacionAccion { get { return _iDNotificacionAccion; } set { if (_iDNotificacionAccion != value) { if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added) throw new InvalidOperationException("The property 'IDNotificacionAccion' is part of the object's key and cannot be changed. Changes to key properties can only be made when the object is not being tracked or is in the Added state."); _iDNotificacionAccion = value; OnPropertyChanged("IDNotificacionAccion"); } } }
+        private int _tTipoAccion;
+        [DataMember] public int tTipoAccion { get { return _tTipoAccion; } set { if (_tTipoAccion != value) { ChangeTracker.RecordOriginalValue("tTipoAccion", _tTipoAccion); _tTipoAccion = value; OnPropertyChanged("tTipoAccion"); } } }
+        private string _comentarios;
+        [DataMember] public string Comentarios { get { return _comentarios; } set { if (_comentarios != value) { ChangeTracker.RecordOriginalValue("Comentarios", _comentarios); _comentarios = value; OnPropertyChanged("Comentarios"); } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;
@@ -31,6 +36,10 @@ namespace MileLio.Entities
         [DataMember] public long? UsrModificacion { get { return _usrModificacion; } set { if (_usrModificacion != value) { ChangeTracker.RecordOriginalValue("UsrModificacion", _usrModificacion); _usrModificacion = value; OnPropertyChanged("UsrModificacion"); } } }
         private DateTime? _fechaModificacion;
         [DataMember] public DateTime? FechaModificacion { get { return _fechaModificacion; } set { if (_fechaModificacion != value) { ChangeTracker.RecordOriginalValue("FechaModificacion", _fechaModificacion); _fechaModificacion = value; OnPropertyChanged("FechaModificacion"); } } }
+        private long _iDNotificacion;
+        [DataMember] public long IDNotificacion { get { return _iDNotificacion; } set { if (_iDNotificacion != value) { ChangeTracker.RecordOriginalValue("IDNotificacion", _iDNotificacion); if (!IsDeserializing && Notificacion != null && Notificacion.IDNotificacion != value) Notificacion = null; _iDNotificacion = value; OnPropertyChanged("IDNotificacion"); } } }
+        private Notificacion _notificacion;
+        [DataMember] public Notificacion Notificacion { get { return _notificacion; } set { if (!ReferenceEquals(_notificacion, value)) { var previousValue = _notificacion; _notificacion = value; if (!ChangeTracker.ManualPropertySet) { FixupNotificacion(previousValue); OnNavigationPropertyChanged("Notificacion"); } } } }
 
         #region ChangeTracking
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
@@ -53,7 +62,19 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() {  }
+        protected virtual void ClearNavigationProperties() { Notificacion = null; }
+        private void FixupNotificacion(Notificacion previousValue)
+        {
+            if (IsDeserializing) return;
+            if (previousValue != null && previousValue.Acciones.Contains(this)) previousValue.Acciones.Remove(this);
+            if (Notificacion != null) { if (!Notificacion.Acciones.Contains(this)) Notificacion.Acciones.Add(this); IDNotificacion = Notificacion.IDNotificacion; }
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("Notificacion") && ReferenceEquals(ChangeTracker.OriginalValues["Notificacion"], Notificacion)) ChangeTracker.OriginalValues.Remove("Notificacion");
+                else ChangeTracker.RecordOriginalValue("Notificacion", previousValue);
+                if (Notificacion != null && !Notificacion.ChangeTracker.ChangeTrackingEnabled) Notificacion.StartTracking();
+            }
+        }
         #endregion
 
         public void Validate() { }

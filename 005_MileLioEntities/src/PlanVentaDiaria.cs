@@ -22,6 +22,24 @@ namespace MileLio.Entities
 
         private long _iDPlanVentaDiaria;
         [DataMember] public long IDPlanVentaDiaria { get { return _iDPlanVentaDiaria; } set { if (_iDPlanVentaDiaria != value) { if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added) throw new InvalidOperationException("The property 'IDPlanVentaDiaria' is part of the object's key and cannot be changed. Changes to key properties can only be made when the object is not being tracked or is in the Added state."); _iDPlanVentaDiaria = value; OnPropertyChanged("IDPlanVentaDiaria"); } } }
+        private long? _iDValorCategoria1;
+        [DataMember] public long? IDValorCategoria1 { get { return _iDValorCategoria1; } set { if (_iDValorCategoria1 != value) { ChangeTracker.RecordOriginalValue("IDValorCategoria1", _iDValorCategoria1); _iDValorCategoria1 = value; OnPropertyChanged("IDValorCategoria1"); } } }
+        private long? _iDValorCategoria2;
+        [DataMember] public long? IDValorCategoria2 { get { return _iDValorCategoria2; } set { if (_iDValorCategoria2 != value) { ChangeTracker.RecordOriginalValue("IDValorCategoria2", _iDValorCategoria2); _iDValorCategoria2 = value; OnPropertyChanged("IDValorCategoria2"); } } }
+        private long? _iDValorCategoria3;
+        [DataMember] public long? IDValorCategoria3 { get { return _iDValorCategoria3; } set { if (_iDValorCategoria3 != value) { ChangeTracker.RecordOriginalValue("IDValorCategoria3", _iDValorCategoria3); _iDValorCategoria3 = value; OnPropertyChanged("IDValorCategoria3"); } } }
+        private long? _iDValorCategoria4;
+        [DataMember] public long? IDValorCategoria4 { get { return _iDValorCategoria4; } set { if (_iDValorCategoria4 != value) { ChangeTracker.RecordOriginalValue("IDValorCategoria4", _iDValorCategoria4); _iDValorCategoria4 = value; OnPropertyChanged("IDValorCategoria4"); } } }
+        private long? _iDValorCategoria5;
+        [DataMember] public long? IDValorCategoria5 { get { return _iDValorCategoria5; } set { if (_iDValorCategoria5 != value) { ChangeTracker.RecordOriginalValue("IDValorCategoria5", _iDValorCategoria5); _iDValorCategoria5 = value; OnPropertyChanged("IDValorCategoria5"); } } }
+        private long? _iDValorCategoria6;
+        [DataMember] public long? IDValorCategoria6 { get { return _iDValorCategoria6; } set { if (_iDValorCategoria6 != value) { ChangeTracker.RecordOriginalValue("IDValorCategoria6", _iDValorCategoria6); _iDValorCategoria6 = value; OnPropertyChanged("IDValorCategoria6"); } } }
+        private long? _iDValorCategoria7;
+        [DataMember] public long? IDValorCategoria7 { get { return _iDValorCategoria7; } set { if (_iDValorCategoria7 != value) { ChangeTracker.RecordOriginalValue("IDValorCategoria7", _iDValorCategoria7); _iDValorCategoria7 = value; OnPropertyChanged("IDValorCategoria7"); } } }
+        private long? _iDValorCategoria8;
+        [DataMember] public long? IDValorCategoria8 { get { return _iDValorCategoria8; } set { if (_iDValorCategoria8 != value) { ChangeTracker.RecordOriginalValue("IDValorCategoria8", _iDValorCategoria8); _iDValorCategoria8 = value; OnPropertyChanged("IDValorCategoria8"); } } }
+        private long? _iDValorCategoria9;
+        [DataMember] public long? IDValorCategoria9 { get { return _iDValorCategoria9; } set { if (_iDValorCategoria9 != value) { ChangeTracker.RecordOriginalValue("IDValorCategoria9", _iDValorCategoria9); _iDValorCategoria9 = value; OnPropertyChanged("IDValorCategoria9"); } } }
         private DateTime _fECHA;
         [DataMember] public DateTime FECHA { get { return _fECHA; } set { if (_fECHA != value) { ChangeTracker.RecordOriginalValue("FECHA", _fECHA); _fECHA = value; OnPropertyChanged("FECHA"); } } }
         private decimal _gANANCIA;
@@ -68,5 +86,20 @@ namespace MileLio.Entities
         public override bool Equals(object o) { return this.IsEntityEqual(o); }
         // A stored entity hashes by its ID, a new one by reference.
         public override int GetHashCode() { return ID > 0 ? (int)ID : base.GetHashCode(); }
+
+        // The value of category slot orden (1 to 9).
+        public long? GetIDValorCategoriaPorOrden(int orden)
+        {
+            return (long?)typeof(PlanVentaDiaria).GetProperty("IDValorCategoria" + CheckOrden(orden)).GetValue(this, null);
+        }
+        public void SetIDValorCategoriaPorOrden(int orden, long? idValorCategoria)
+        {
+            typeof(PlanVentaDiaria).GetProperty("IDValorCategoria" + CheckOrden(orden)).SetValue(this, idValorCategoria, null);
+        }
+        private static int CheckOrden(int orden)
+        {
+            if (orden < 1 || orden > 9) throw new ArgumentOutOfRangeException("orden", orden, "1 a 9");
+            return orden;
+        }
     }
 }

@@ -275,14 +275,14 @@ namespace MileLio.Entities
         public Tuple<List<RemitoLinea>, List<RemitoLinea>, Direccion> CopyTo(Remito destino)
         {
             if (destino == null) throw new ArgumentNullException("destino");
-            CopyScalars(this, destino);
+            EntityCopy.CopyScalars(this, destino);
             var aplicar = new List<RemitoLinea>();
             foreach (RemitoLinea linea in this.Lineas)
             {
                 RemitoLinea hijo = linea.IsNewEntity() ? null
                     : destino.Lineas.SingleOrDefault(x => x.ID == linea.ID) ?? destino.Lineas.FirstOrDefault(x => x.IDSKUEmpresa == linea.IDSKUEmpresa);
                 if (hijo == null) { hijo = new RemitoLinea(); destino.Lineas.Add(hijo); }
-                CopyScalars(linea, hijo);
+                EntityCopy.CopyScalars(linea, hijo);
                 hijo.IDRemito = destino.IDDocumento;
                 aplicar.Add(hijo);
             }
@@ -290,17 +290,6 @@ namespace MileLio.Entities
             borrados.ForEach(x => destino.Lineas.Remove(x));
             destino.DireccionDestino = this.DireccionDestino;
             return Tuple.Create(aplicar, borrados, DireccionDestino != null && DireccionDestino.IsNewEntity() ? DireccionDestino : null);
-        }
-        // Copies the saved (DataMember) values of simple type but the key; navigations and the tracker stay.
-        private static void CopyScalars(ISTEntity origen, ISTEntity destino)
-        {
-            foreach (var p in origen.GetType().GetProperties())
-            {
-                if (p.Name == origen.IDPropertyName) continue;
-                var t = Nullable.GetUnderlyingType(p.PropertyType) ?? p.PropertyType;
-                if (p.CanWrite && p.IsDefined(typeof(DataMemberAttribute), true) && (t.IsPrimitive || t.IsEnum || t == typeof(string) || t == typeof(decimal) || t == typeof(DateTime) || t == typeof(byte[])))
-                    p.SetValue(destino, p.GetValue(origen, null), null);
-            }
         }
     }
 }

@@ -23,18 +23,19 @@ namespace MileLio.Entities
 
         private long _iDReporteLayout;
         [DataMember] public long IDReporteLayout { get { return _iDReporteLayout; } set { if (_iDReporteLayout != value) { if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added) throw new InvalidOperationException("The property 'IDReporteLayout' is part of the object's key and cannot be changed. Changes to key properties can only be made when the object is not being tracked or is in the Added state."); _iDReporteLayout = value; OnPropertyChanged("IDReporteLayout"); } } }
-        private long _iDUsuario;
-        [DataMember] public long IDUsuario { get { return _iDUsuario; } set { if (_iDUsuario != value) { ChangeTracker.RecordOriginalValue("IDUsuario", _iDUsuario); if (!IsDeserializing && Usuario != null && Usuario.IDUsuario != value) Usuario = null; _iDUsuario = value; OnPropertyChanged("IDUsuario"); } } }
+        private long? _iDUsuario;
+        [DataMember] public long? IDUsuario { get { return _iDUsuario; } set { if (_iDUsuario != value) { ChangeTracker.RecordOriginalValue("IDUsuario", _iDUsuario); if (!IsDeserializing && Usuario != null && Usuario.IDUsuario != value) Usuario = null; _iDUsuario = value; OnPropertyChanged("IDUsuario"); } } }
         private string _layout;
         [DataMember] public string Layout { get { return _layout; } set { if (_layout != value) { ChangeTracker.RecordOriginalValue("Layout", _layout); _layout = value; OnPropertyChanged("Layout"); } } }
         private string _nombre;
         [DataMember] public string Nombre { get { return _nombre; } set { if (_nombre != value) { ChangeTracker.RecordOriginalValue("Nombre", _nombre); _nombre = value; OnPropertyChanged("Nombre"); } } }
-        private string _tipoReporte;
-        [DataMember] public string TipoReporte { get { return _tipoReporte; } set { if (_tipoReporte != value) { ChangeTracker.RecordOriginalValue("TipoReporte", _tipoReporte); _tipoReporte = value; OnPropertyChanged("TipoReporte"); } } }
+        private long _tTipo;
+        [DataMember] public long tTipo { get { return _tTipo; } set { if (_tTipo != value) { ChangeTracker.RecordOriginalValue("tTipo", _tTipo); _tTipo = value; OnPropertyChanged("tTipo"); } } }
+        public TipoReporte TipoReporte { get { return (TipoReporte)(int)tTipo; } set { tTipo = (int)value; } }
         private string _elemVerifAut;
         [DataMember] public string ElemVerifAut { get { return _elemVerifAut; } set { if (_elemVerifAut != value) { ChangeTracker.RecordOriginalValue("ElemVerifAut", _elemVerifAut); _elemVerifAut = value; OnPropertyChanged("ElemVerifAut"); } } }
-        private string _soloPublico;
-        [DataMember] public string SoloPublico { get { return _soloPublico; } set { if (_soloPublico != value) { ChangeTracker.RecordOriginalValue("SoloPublico", _soloPublico); _soloPublico = value; OnPropertyChanged("SoloPublico"); } } }
+        private bool? _soloPublico;
+        [DataMember] public bool? SoloPublico { get { return _soloPublico; } set { if (_soloPublico != value) { ChangeTracker.RecordOriginalValue("SoloPublico", _soloPublico); _soloPublico = value; OnPropertyChanged("SoloPublico"); } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;
@@ -86,5 +87,8 @@ namespace MileLio.Entities
         public override bool Equals(object o) { return this.IsEntityEqual(o); }
         // A stored entity hashes by its ID, a new one by reference.
         public override int GetHashCode() { return ID > 0 ? (int)ID : base.GetHashCode(); }
+
+        // Copies the layout's values onto destino (its key stays).
+        public void CopyTo(ReporteLayout destino) { EntityCopy.CopyScalars(this, destino); }
     }
 }
