@@ -17,6 +17,7 @@ namespace MileLio.Tests
             public double Cantidad { get; set; }
             public string CodigoSKU { get; set; }
             public string CodigoGTIN { get; set; }
+            public string CodigoProducto { get; set; }
             public string CodigoImpuesto { get; set; }
             public string NombreProducto { get; set; }
             public string TextoLinea { get; set; }
