@@ -322,5 +322,15 @@ namespace MileLio.Entities
         public override bool Equals(object o) { return this.IsEntityEqual(o); }
         // A stored entity hashes by its ID, a new one by reference.
         public override int GetHashCode() { return ID > 0 ? (int)ID : base.GetHashCode(); }
+
+        // Properties of the client read from outside systems (e.g. Facebook) when it is loaded; not saved.
+        private List<PropiedadExternaFactura> _propiedadesExternas;
+        private List<PropiedadExternaFactura> PropiedadesExternas { get { return _propiedadesExternas ?? (_propiedadesExternas = new List<PropiedadExternaFactura>()); } }
+        // A property counts as present when one of the same system and name is held.
+        public bool ContainsPropiedadExterna(PropiedadExternaFactura propiedad)
+        {
+            return PropiedadesExternas.Any(x => x.IDSistema == propiedad.IDSistema && x.Propiedad == propiedad.Propiedad);
+        }
+        public void AddPropiedadExterna(PropiedadExternaFactura propiedad) { PropiedadesExternas.Add(propiedad); }
     }
 }
