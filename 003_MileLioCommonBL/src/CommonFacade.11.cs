@@ -454,7 +454,7 @@ namespace MileLio.Common.BL {
                 ProductoCommonMgr manager = new ProductoCommonMgr(context, CallerUser, Empresa, Sucursal);
                 // This overload passes null for the retail client, the currency and the list
                 // override, and forwards only the SKU and branch.
-                return manager.GetPrecioSKUEmpresaForFacturacion(idSKUEmpresa, idClienteRetail:null, moneda: null, null, sucursalAConsultar);
+                return manager.GetPrecioSKUEmpresaForFacturacion(idSKUEmpresa, idCliente:null, moneda: null, null, sucursalAConsultar);
             } catch (Exception ex) {
                 throw BLExceptionHandler.HandleException(ex);
             }
@@ -469,7 +469,7 @@ namespace MileLio.Common.BL {
                 ProductoCommonMgr manager = new ProductoCommonMgr(context, CallerUser, Empresa, Sucursal);
                 // This overload passes null for the client, the currency and the list override for
                 // every SKU in the list.
-                return manager.GetPreciosSKUsEmpresaForSales(skusEmpresa, idClienteRetail: null, moneda: null, null
+                return manager.GetPreciosSKUsEmpresaForSales(skusEmpresa, idCliente: null, moneda: null, null
                     , sucursalAConsultar);
             } catch (Exception ex) {
                 throw BLExceptionHandler.HandleException(ex);

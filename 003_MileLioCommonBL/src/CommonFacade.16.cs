@@ -179,7 +179,7 @@ namespace MileLio.Common.BL
 					// Receipts are read with TipoConexion.Local whatever the connection used for
 					// the invoices.
 					var recibos = GetRecibosByFilter(
-						anuladoConRecibo: true, idCliente: IDsHelper.GetEntityID(cliente),
+						reciboID: null, idCliente: IDsHelper.GetEntityID(cliente),
 						idSucursal: sucursalId, tipoConexion: TipoConexion.Local);
 					foreach(var rec in recibos)
 					{

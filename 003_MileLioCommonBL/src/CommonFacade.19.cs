@@ -257,7 +257,7 @@ namespace MileLio.Common.BL
                             if (mapeoImpresora == null) throw new BusinessException(StringUtils.FormatString(Messages.BadPrinterConfiguration_MapeoNotFound, doc.TipoDocumento.Nombre), ExceptionType.ERROR);
                             List<PagoFacturaSelectionData> historico = null;
                             result = new FacturacionCommonMgr(context, this.CallerUser, Empresa, Sucursal)
-                                .GetRecibosByFilter(new List<long>() { doc.ID }, EsMultiEmpresa, null, default(DateTime?), default(DateTime?), default(DateTime?), default(DateTime?), null, false, null, null, null, false, null).First();
+                                .GetRecibosByFilter(new List<long>() { doc.ID }, EsMultiEmpresa).First();
                             result = new FacturacionCommonMgr(context, this.CallerUser, Empresa, Sucursal)
                                 .GetReciboForPrint(doc.ID.CreateEntityID<Recibo>(), EsMultiEmpresa, historico);
                             documentoCommonMgr.RealPrintDocument(result as ReciboSelectionData, doc.TipoDocumento, mapeoImpresora);

@@ -148,11 +148,11 @@ namespace MileLio.Common.BL
 
             var precio = new ProductoCommonMgr(Context, CallerUser, Empresa, Sucursal)
                 .GetPrecioSKUEmpresaForFacturacion(
-                    skuEmpresaId: sku.ID,
-                    clienteId: cliente?.ID,
-                    toCurrency: moneda,
-                    overrideLista: listaOverride,
-                    sucursal: sucursalFactura
+                    idSKUEmpresa: sku.ID,
+                    idCliente: cliente?.ID,
+                    moneda: moneda,
+                    listaOverride: listaOverride,
+                    sucursalAConsultar: sucursalFactura
                 );
 
             // The same resolved price is used as both the unit price and the list price.
