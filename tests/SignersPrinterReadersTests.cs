@@ -52,6 +52,7 @@ namespace MileLio.Tests
             public long Referencia { get; set; }
             public string TipoDocumentoNombre { get; set; }
             public bool TipoDocumentoEsDevolucion { get; set; }
+            public ModoTipoDocumento TipoDocumentoModo { get; set; }
             public CondicionIVA TipoDocumentoCondicionIVA { get; set; }
             public string NumRegImpositivo { get; set; }
             public string ClienteString { get; set; }

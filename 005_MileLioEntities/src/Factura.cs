@@ -327,6 +327,7 @@ namespace MileLio.Entities
         public long Referencia { get { return ID; } }
         public string TipoDocumentoNombre { get { return TipoDocumento != null ? TipoDocumento.Nombre : null; } }
         public bool TipoDocumentoEsDevolucion { get { return TipoDocumento != null && TipoDocumento.EsDevolucion; } }
+        public ModoTipoDocumento TipoDocumentoModo { get { return TipoDocumento != null ? TipoDocumento.Modo : default(ModoTipoDocumento); } }
         public CondicionIVA TipoDocumentoCondicionIVA { get { return TipoDocumento != null ? TipoDocumento.CondicionIVA : default(CondicionIVA); } }
         public string ClienteString { get { return !string.IsNullOrEmpty(EmpresaCliente) ? EmpresaCliente : (Cliente != null ? Cliente.ToString() : null); } }
         public string ClienteTipoDocIdentidad { get { return ClienteRetail != null && ClienteRetail.TipoDocIdentidad != null ? ClienteRetail.TipoDocIdentidad.Nombre : null; } }

@@ -2212,5 +2212,11 @@ namespace MileLio.Entities
         }
 
         #endregion
+
+        /// <summary>General document type the electronic signer sends (invoice or credit note).</summary>
+        public enum TipoDocumento { Factura = 1, NotaCredito = 2 }
+
+        /// <summary>Document type by receiver: 1 with a tax registration number, 3 without.</summary>
+        public enum SubTipoDocumento { eFactura = 1, eTicket = 3 }
     }
 }

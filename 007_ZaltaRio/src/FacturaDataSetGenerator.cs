@@ -102,7 +102,7 @@ namespace ZaltaRio
 
             // A tax number marks a RUT receiver only for domestic sales; exports fall through to
             // the document type or to type 4.
-            if (factura.NumRegImpositivo.NotNullOrWhiteSpace() && !isExportacion)
+            if (factura.NumRegImpositivo.IsNotNullOrWhiteSpace() && !isExportacion)
             {
                 FEcabezal.FERECTipoDocRecep = 2;
             }

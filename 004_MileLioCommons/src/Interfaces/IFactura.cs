@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using MileLio.Commons.Utils;
 
 namespace MileLio.Commons.Interfaces
 {
@@ -11,6 +12,7 @@ namespace MileLio.Commons.Interfaces
         long Referencia { get; }
         string TipoDocumentoNombre { get; }
         bool TipoDocumentoEsDevolucion { get; }
+        ModoTipoDocumento TipoDocumentoModo { get; }
         CondicionIVA TipoDocumentoCondicionIVA { get; }
         string NumRegImpositivo { get; }
         string ClienteString { get; }

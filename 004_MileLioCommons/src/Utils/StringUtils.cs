@@ -17,6 +17,11 @@ namespace MileLio.Commons.Utils
         {
             return string.IsNullOrWhiteSpace(str);
         }
+
+        public static bool IsNotNullOrWhiteSpace(this string str)
+        {
+            return !string.IsNullOrWhiteSpace(str);
+        }
 		
 		public static string RemoveAllWhiteSpace(this string str)
         {
