@@ -18,7 +18,7 @@ namespace MileLio.Commons.Utils
             return string.IsNullOrWhiteSpace(str);
         }
 
-		public static bool IsNotNullOrWhiteSpace(this string str)
+        public static bool IsNotNullOrWhiteSpace(this string str)
         {
             return !string.IsNullOrWhiteSpace(str);
         }
