@@ -2,9 +2,20 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Globalization;
+using System.Net;
+using System.Reflection;
+using System.Reflection.Emit;
+using System.Net.Sockets;
+using System.Text;
+using FacturacionElectronica_Facturante;
+using Newtonsoft.Json.Linq;
+using ZaltaRio;
+using FacturaSD = MileLio.Entities.FacturaSelectionData;
 using hfl.argentina;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Interfaces;
+using MileLio.Commons.Properties;
 using MileLio.Commons.Utils;
 using Xunit;
 
@@ -144,6 +155,149 @@ namespace MileLio.Tests
 
             TAPuntoICliente.TAPunto.TarjetaEnLector = 9999;
             Assert.False(reader.RequestData());
+        }
+        // A card sale of two units at 100 plus tax, as the branch hands it to the signers.
+        private static FacturaSD Venta(decimal tasa, string rut = null)
+        {
+            decimal total = 200 * (1 + tasa / 100);
+            return new FacturaSD
+            {
+                ID = 1234, FechaDocumento = new DateTime(2024, 3, 5, 10, 30, 0), TipoDocumentoModo = ModoTipoDocumento.CFE,
+                NroRegImpositivoSucursal = "210000000012", EmpresaNombre = "ACME", SucursalNombre = "CENTRO", POSNumero = 3,
+                NumRegImpositivo = rut, ClienteEmpresa = rut == null ? null : "CLIENTE SA", ClienteNroDocumento = "",
+                MonedaCodigo = "UYU", TotalFinalIVAIncl = total, TotalImpuestos = total - 200,
+                Lineas = new List<FacturaSD.FacturaLineaSelectionData> { new FacturaSD.FacturaLineaSelectionData { Cantidad = 2, CodigoSKU = "SKU1", TextoLinea = "CAMISA", PrecioUnitario = 100, Impuesto = tasa, TotalLinea = total } },
+                AllMediosPago = new List<FacturaSD.FacturaMedioPagoSelectionData> { new FacturaSD.FacturaMedioPagoSelectionData { TipoMedioPago = TipoMPago.TarjetaCredito, TarjetaNombre = "VISA", CuotasPlan = 3, Monto = total } }
+            };
+        }
+
+        // A Facturante service on 127.0.0.1 answering one request; what it got goes to recibido (path, Authorization, body).
+        private static EFacturaFacturante Facturante(string respuesta, List<string> recibido)
+        {
+            var libre = new TcpListener(IPAddress.Loopback, 0);
+            libre.Start();
+            var url = "http://127.0.0.1:" + ((IPEndPoint)libre.LocalEndpoint).Port + "/";
+            libre.Stop();
+            var http = new HttpListener();
+            http.Prefixes.Add(url);
+            http.Start();
+            http.BeginGetContext(ar =>
+            {
+                var ctx = http.EndGetContext(ar);
+                recibido.Add(ctx.Request.Url.AbsolutePath);
+                recibido.Add(ctx.Request.Headers["Authorization"]);
+                recibido.Add(new StreamReader(ctx.Request.InputStream).ReadToEnd());
+                var b = Encoding.UTF8.GetBytes(respuesta);
+                ctx.Response.OutputStream.Write(b, 0, b.Length);
+                ctx.Response.Close();
+            }, null);
+            var parametros = new Dictionary<string, object>
+            {
+                { ParametrosCodes.FE_USUARIO, "u" }, { ParametrosCodes.FE_CONTRASEÑA, "p" }, { ParametrosCodes.FE_PATH_FIRMADOR, url },
+                { ParametrosCodes.FE_TIMEOUT_PING, 100 }, { ParametrosCodes.FE_TIMEOUT_FACTURACION, 5000 }, { ParametrosCodes.FE_RECARGO_FACTURA_COMO_ITEM, false }
+            };
+            // No database here: a port nobody listens on.
+            return new EFacturaFacturante(parametros, "Data Source=127.0.0.1,1;Connect Timeout=2", new MileLio.Entities.POS { CAEPosID = 5, CAEAPosID = 6 });
+        }
+
+        private const string Firmado = "{\"response\":{\"documents\":[{\"state\":{\"id\":1},\"fiscalData\":{\"fiscalAuthorizationMode\":\"CAE\",\"fullNumber\":\"FA 0005-42\",\"nationalAuthorizationCode\":\"74123456789012\"},\"accessData\":{\"fiscalQrUrl\":\"https://qr/42\"}}]CONTINGENCIA}}";
+
+        [Fact]
+        public void Facturante_FirmarFacturaFacturante_posts_the_invoice_and_reads_the_signed_answer()
+        {
+            var recibido = new List<string>();
+            var respuesta = Facturante(Firmado.Replace("CONTINGENCIA", ""), recibido).FirmarFacturaFacturante("TK", Venta(21, "30-71234567-1"));
+
+            Assert.Equal("/ElectronicDocument/", recibido[0]);
+            Assert.Equal("Bearer TK", recibido[1]);
+            var pedido = JArray.Parse(recibido[2])[0];
+            Assert.Equal(1, (int)pedido["header"]["documentType"]);
+            Assert.Equal(1, (int)pedido["header"]["documentGeneralType"]);
+            Assert.Equal(5, (int)pedido["header"]["detail"]["pos"]);
+            Assert.Contains("Pago Tarjeta: $242.00 VISA 3 Cuota/s", (string)pedido["header"]["detail"]["comments"]);
+            Assert.Equal("30712345671", (string)pedido["header"]["receiver"]["documentNumber"]);
+            Assert.Equal("CLIENTE SA", (string)pedido["header"]["receiver"]["businessName"]);
+            var item = pedido["items"][0];
+            Assert.Equal(2, (int)item["quantity"]);
+            Assert.Equal(100, (double)item["price"]["unitprice"]);
+            Assert.Equal(7, (int)item["vat"]);
+            Assert.Equal("SKU1", (string)item["code"]["code"]);
+            var documento = respuesta.documents.Single();
+            Assert.Equal("0005", documento.fiscalData.Serie);
+            Assert.Equal("42", documento.fiscalData.Numero);
+            Assert.Equal("https://qr/42", documento.accessData.fiscalQrUrl);
+        }
+
+        [Fact]
+        public void Facturante_answer_with_contingency_numbers_is_not_taken_until_they_are_stored()
+        {
+            var contingencia = ",\"contingencyData\":{\"contingencyDetail\":[{\"posId\":6,\"contingencyPos\":{\"prefix\":\"0006\",\"currentPeriod\":{\"authorizationCode\":\"1\",\"validFrom\":\"2024-03-01\",\"validThru\":\"2024-03-15\"},\"lastNumbers\":[{\"generalType\":1,\"documentType\":3,\"lastNumber\":41}]}}]}";
+            var firmador = Facturante(Firmado.Replace("CONTINGENCIA", contingencia), new List<string>());
+
+            Assert.ThrowsAny<System.Data.Common.DbException>(() => firmador.FirmarFacturaFacturante("TK", Venta(21)));
+        }
+
+        // WPF does not run under Mono: the entities' label converters (FormaPago) need WPF's IValueConverter, given here in memory.
+        private static readonly Lazy<Assembly> Wpf = new Lazy<Assembly>(() =>
+        {
+            var ab = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("PresentationFramework, Version=4.0.0.0"), AssemblyBuilderAccess.Run);
+            var tb = ab.DefineDynamicModule("PresentationFramework").DefineType("System.Windows.Data.IValueConverter", TypeAttributes.Public | TypeAttributes.Interface | TypeAttributes.Abstract);
+            foreach (var nombre in new[] { "Convert", "ConvertBack" })
+                tb.DefineMethod(nombre, MethodAttributes.Public | MethodAttributes.Abstract | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.NewSlot, typeof(object), new[] { typeof(object), typeof(Type), typeof(object), typeof(CultureInfo) });
+            tb.CreateType();
+            return ab;
+        });
+
+        static SignersPrinterReadersTests()
+        {
+            AppDomain.CurrentDomain.AssemblyResolve += (s, e) => e.Name.StartsWith("PresentationFramework,") ? Wpf.Value : null;
+        }
+
+        // EfacturaDataSetGenerator is internal to the signer; IxdeNix.FirmarFactura calls it before writing to the eFactura database.
+        private static IxdeNix_DataSet DataSetEFactura(FacturaSD documento)
+        {
+            var generador = typeof(IxdeNix).Assembly.GetType("ZaltaRio.EfacturaDataSetGenerator");
+            return (IxdeNix_DataSet)generador.GetMethod("CreateDataSet").Invoke(null, new object[] { 7, "fe@acme.uy", (short)2, "", "", "", "210000000012", false, false, true, documento });
+        }
+
+        [Fact]
+        public void IxdeNix_fills_the_eFactura_rows_of_an_invoice()
+        {
+            var ds = DataSetEFactura(Venta(22));
+
+            var cabezal = ((IxdeNix_DataSet.FEFacturaRow)Assert.Single(ds.FEFactura.Rows));
+            Assert.Equal("R2B#1234", cabezal.FEFacturaIdUnico);
+            Assert.Equal(101, cabezal.FEIDDocTipoCFE);
+            Assert.Equal(210000000012m, cabezal.FEEMIRUCEmisor);
+            Assert.Equal(44m, cabezal.FETOTMntIVATasaBasica);
+            Assert.Equal(244m, cabezal.FETOTMntPagar);
+            Assert.Equal(1, cabezal.FETOTCantLinDet);
+            Assert.Contains("<FormaPago>VISA 3</FormaPago>", cabezal.FEAdenda);
+            Assert.Contains("<POS>3</POS>", cabezal.FEAdenda);
+            var linea = ((IxdeNix_DataSet.FEDetalleRow)Assert.Single(ds.FEDetalle.Rows));
+            Assert.Equal(3, linea.DETIndFact);
+            Assert.Equal("CAMISA", linea.DETNomItem);
+            Assert.Equal(2m, linea.DETCantidad);
+            Assert.Equal(122m, linea.DETPrecioUnitario);
+            Assert.Equal(244m, linea.DETMontoItem);
+            Assert.Equal("SKU1", ((IxdeNix_DataSet.FEDetalleDETCodItemsRow)Assert.Single(ds.FEDetalleDETCodItems.Rows)).DETCod);
+            Assert.Empty(ds.FEReferencia.Rows);
+        }
+
+        [Fact]
+        public void IxdeNix_credit_note_references_the_voided_invoice()
+        {
+            var nota = Venta(22);
+            nota.TipoDocumentoEsDevolucion = true;
+            nota.FacturaAnulacion = new FacturaSD { SerieInterna = "A", NumeroInterno = 77, FechaDocumento = new DateTime(2024, 3, 1), CFEData = new MileLio.Entities.CFEDataSelectionData { TipoCFE = 101 } };
+
+            var ds = DataSetEFactura(nota);
+
+            Assert.Equal(102, ((IxdeNix_DataSet.FEFacturaRow)Assert.Single(ds.FEFactura.Rows)).FEIDDocTipoCFE);
+            var referencia = ((IxdeNix_DataSet.FEReferenciaRow)Assert.Single(ds.FEReferencia.Rows));
+            Assert.Equal(101, referencia.REFTpoDocRef);
+            Assert.Equal("A", referencia.REFSerie);
+            Assert.Equal(77, referencia.REFNroCFERef);
         }
     }
 }
