@@ -1,5 +1,6 @@
 using MileLio.Commons;
 using MileLio.Commons.Utils;
+using MileLio.Commons.Interfaces;
 using MileLio.Entities;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,0 +1,77 @@
+using System;
+using System.Collections.Generic;
+using System.Data.Entity;
+using System.Linq;
+using MileLio.Commons.Utils;
+using MileLio.Entities;
+
+namespace MileLio.Common.BL
+{
+    public partial class FacturacionCommonMgr
+    {
+        /// <summary>
+        /// Invoices matching every filter given (null / empty / 0: not applied), newest first, as
+        /// selection data with their lines and payments. A multi-company installation only sees
+        /// the manager's company. lastNFacturas keeps the newest N; pageSize &gt; 0 pages the result
+        /// (pageNumber from 0).
+        /// </summary>
+        public List<FacturaSelectionData> GetFacturas(bool esInstalacionMultiEmpresa, TipoFactura? tipo = null, List<long> facturasID = null,
+            EntityID<ArqueoCaja> aperturaID = null, bool? suspendidas = null, TipoDocumento tipoDoc = null, Moneda moneda = null,
+            DateTime? fechaDesde = null, DateTime? fechaHasta = null, string serieInterna = null, long? numeroInterno = null,
+            string seriePreImpresa = null, long? numeroPreImpreso = null, POS pos = null, EntityID<Sucursal> idSucursal = null,
+            Cliente idCliente = null, EntityID<Usuario> idCajero = null, Caja caja = null, int lastNFacturas = 0,
+            TipoIncluirImagen incluirImagenProductos = TipoIncluirImagen.No, TipoIncluirImagen incluirImagenVendedores = TipoIncluirImagen.No,
+            EntityID<Usuario> idUsuarioVendedor = null, bool soloPendientesDePago = false, string numeroSerieLote = null,
+            long? idFacturaQueAnula = null, bool? intervenidaShopping = null, int pageNumber = 0, int pageSize = 0)
+        {
+            IQueryable<Factura> q = Context.FacturaSet
+                .Include(x => x.Formularios)
+                .Include(x => x.Vendedor.Empleado)
+                .Include(x => x.Cajero.Empleado)
+                .Include(x => x.POS.CajaAcumula)
+                .Include(x => x.Sucursal.Direccion)
+                .Include(x => x.ClienteRetail.TipoDocIdentidad)
+                .Include(x => x.Lineas.Select(l => l.SKUEmpresa.Calidad))
+                .Include(x => x.MediosPago.Select(m => m.TipoMedioPago))
+                .Include(x => x.MediosPago.Select(m => m.Moneda));
+
+            if (esInstalacionMultiEmpresa) { long id = Empresa.ID; q = q.Where(x => x.IDEmpresa == id); }
+            if (tipo.HasValue) { int t = (int)tipo.Value; q = q.Where(x => x.tTipoFactura == t); }
+            if (facturasID != null) q = q.Where(x => facturasID.Contains(x.IDDocumento));
+            if (aperturaID != null) { long id = aperturaID.ID; q = q.Where(x => x.IDArqueoApertura == id); }
+            if (suspendidas.HasValue) { bool s = suspendidas.Value; q = q.Where(x => x.Suspendida == s); }
+            if (tipoDoc != null) { long id = tipoDoc.ID; q = q.Where(x => x.IDTipoDocumento == id); }
+            if (moneda != null) { long id = moneda.ID; q = q.Where(x => x.IDMoneda == id); }
+            if (fechaDesde.HasValue) { var d = fechaDesde.Value; q = q.Where(x => x.FechaDocumento >= d); }
+            if (fechaHasta.HasValue) { var h = fechaHasta.Value; q = q.Where(x => x.FechaDocumento <= h); }
+            if (!string.IsNullOrEmpty(serieInterna)) q = q.Where(x => x.SerieInterna == serieInterna);
+            if (numeroInterno.HasValue) { long n = numeroInterno.Value; q = q.Where(x => x.NumeroInterno == n); }
+            if (!string.IsNullOrEmpty(seriePreImpresa)) q = q.Where(x => x.Formularios.Any(f => f.SeriePreImp == seriePreImpresa));
+            if (numeroPreImpreso.HasValue) { long n = numeroPreImpreso.Value; q = q.Where(x => x.Formularios.Any(f => f.NumeroPreImp == n)); }
+            if (pos != null) { long id = pos.ID; q = q.Where(x => x.IDPOS == id); }
+            if (idSucursal != null) { long id = idSucursal.ID; q = q.Where(x => x.IDSucursal == id); }
+            if (idCliente != null) { long id = idCliente.ID; q = q.Where(x => x.IDCliente == id); }
+            if (idCajero != null) { long id = idCajero.ID; q = q.Where(x => x.IDCajero == id); }
+            if (caja != null) { long id = caja.ID; q = q.Where(x => x.POS.IDCajaAcumula == id); }
+            if (idUsuarioVendedor != null) { long id = idUsuarioVendedor.ID; q = q.Where(x => x.IDVendedor == id); }
+            if (soloPendientesDePago) q = q.Where(x => x.ImportePendiente > 0);
+            if (!string.IsNullOrEmpty(numeroSerieLote)) { int lote = int.Parse(numeroSerieLote); q = q.Where(x => x.MediosPago.Any(m => m.TarjetaCreditoLote == lote)); }
+            if (idFacturaQueAnula.HasValue) { long id = idFacturaQueAnula.Value; q = q.Where(x => x.IDFacturaAnulacion == id); }
+            if (intervenidaShopping.HasValue)
+                q = intervenidaShopping.Value ? q.Where(x => x.IntervencionInterfaz != null && x.IntervencionInterfaz != "")
+                                              : q.Where(x => x.IntervencionInterfaz == null || x.IntervencionInterfaz == "");
+
+            q = q.OrderByDescending(x => x.FechaDocumento).ThenByDescending(x => x.IDDocumento);
+            if (lastNFacturas > 0) q = q.Take(lastNFacturas);
+            if (pageSize > 0) q = q.Skip(pageNumber * pageSize).Take(pageSize);
+
+            return q.ToList().Select(f => (FacturaSelectionData)new FacturaSelectionData().CreateSelectionDataFromEntity(f)).ToList();
+        }
+
+        /// <summary>The invoice with its lines, payments and the relations it prints; null when there is none.</summary>
+        public FacturaSelectionData GetFactura(EntityID<Factura> facturaID)
+        {
+            return GetFacturas(false, facturasID: new List<long> { facturaID.ID }).FirstOrDefault();
+        }
+    }
+}
