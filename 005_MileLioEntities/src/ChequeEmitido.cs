@@ -43,6 +43,26 @@ namespace MileLio.Entities
         [DataMember] public Proveedor Proveedor { get { return _proveedor; } set { if (!ReferenceEquals(_proveedor, value)) { var previousValue = _proveedor; _proveedor = value; if (!ChangeTracker.ManualPropertySet) { FixupProveedor(previousValue); OnNavigationPropertyChanged("Proveedor"); } } } }
         public EstadoChequeEmitido Estado { get { return (EstadoChequeEmitido)tEstado; } set { tEstado = (int)value; } }
 
+        private string _serie;
+        [DataMember] public string Serie { get { return _serie; } set { if (_serie != value) { ChangeTracker.RecordOriginalValue("Serie", _serie); _serie = value; OnPropertyChanged("Serie"); } } }
+        private long? _iDMoneda;
+        [DataMember] public long? IDMoneda { get { return _iDMoneda; } set { if (_iDMoneda != value) { ChangeTracker.RecordOriginalValue("IDMoneda", _iDMoneda); if (!IsDeserializing && Moneda != null && Moneda.IDMoneda != value) Moneda = null; _iDMoneda = value; OnPropertyChanged("IDMoneda"); } } }
+        private string _pagueseA;
+        [DataMember] public string PagueseA { get { return _pagueseA; } set { if (_pagueseA != value) { ChangeTracker.RecordOriginalValue("PagueseA", _pagueseA); _pagueseA = value; OnPropertyChanged("PagueseA"); } } }
+        private decimal _importe;
+        [DataMember] public decimal Importe { get { return _importe; } set { if (_importe != value) { ChangeTracker.RecordOriginalValue("Importe", _importe); _importe = value; OnPropertyChanged("Importe"); } } }
+        private DateTime _fechaEmision;
+        [DataMember] public DateTime FechaEmision { get { return _fechaEmision; } set { if (_fechaEmision != value) { ChangeTracker.RecordOriginalValue("FechaEmision", _fechaEmision); _fechaEmision = value; OnPropertyChanged("FechaEmision"); } } }
+        private DateTime? _fechaPagoDiferido;
+        [DataMember] public DateTime? FechaPagoDiferido { get { return _fechaPagoDiferido; } set { if (_fechaPagoDiferido != value) { ChangeTracker.RecordOriginalValue("FechaPagoDiferido", _fechaPagoDiferido); _fechaPagoDiferido = value; OnPropertyChanged("FechaPagoDiferido"); } } }
+        private DateTime? _fechaImpresion;
+        [DataMember] public DateTime? FechaImpresion { get { return _fechaImpresion; } set { if (_fechaImpresion != value) { ChangeTracker.RecordOriginalValue("FechaImpresion", _fechaImpresion); _fechaImpresion = value; OnPropertyChanged("FechaImpresion"); } } }
+        private bool _ingresoManual;
+        [DataMember] public bool IngresoManual { get { return _ingresoManual; } set { if (_ingresoManual != value) { ChangeTracker.RecordOriginalValue("IngresoManual", _ingresoManual); _ingresoManual = value; OnPropertyChanged("IngresoManual"); } } }
+        private Moneda _moneda;
+        [DataMember] public Moneda Moneda { get { return _moneda; } set { if (!ReferenceEquals(_moneda, value)) { var previousValue = _moneda; _moneda = value; if (!ChangeTracker.ManualPropertySet) { FixupMoneda(previousValue); OnNavigationPropertyChanged("Moneda"); } } } }
+        private Banco _banco;
+        [DataMember] public Banco Banco { get { return _banco; } set { if (!ReferenceEquals(_banco, value)) { var previousValue = _banco; _banco = value; if (!ChangeTracker.ManualPropertySet) { FixupBanco(previousValue); OnNavigationPropertyChanged("Banco"); } } } }
         #region ChangeTracking
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
         private event PropertyChangedEventHandler _propertyChanged;
@@ -64,7 +84,7 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() { Proveedor = null; }
+        protected virtual void ClearNavigationProperties() { Proveedor = null; Moneda = null; Banco = null; }
         private void FixupProveedor(Proveedor previousValue)
         {
             if (IsDeserializing) return;
@@ -75,6 +95,29 @@ namespace MileLio.Entities
                 if (ChangeTracker.OriginalValues.ContainsKey("Proveedor") && ReferenceEquals(ChangeTracker.OriginalValues["Proveedor"], Proveedor)) ChangeTracker.OriginalValues.Remove("Proveedor");
                 else ChangeTracker.RecordOriginalValue("Proveedor", previousValue);
                 if (Proveedor != null && !Proveedor.ChangeTracker.ChangeTrackingEnabled) Proveedor.StartTracking();
+            }
+        }
+        private void FixupMoneda(Moneda previousValue)
+        {
+            if (IsDeserializing) return;
+            if (Moneda != null) { IDMoneda = Moneda.IDMoneda; }
+            else if (!ChangeTracker.ManualPropertySet) IDMoneda = null;
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("Moneda") && ReferenceEquals(ChangeTracker.OriginalValues["Moneda"], Moneda)) ChangeTracker.OriginalValues.Remove("Moneda");
+                else ChangeTracker.RecordOriginalValue("Moneda", previousValue);
+                if (Moneda != null && !Moneda.ChangeTracker.ChangeTrackingEnabled) Moneda.StartTracking();
+            }
+        }
+        private void FixupBanco(Banco previousValue)
+        {
+            if (IsDeserializing) return;
+            if (Banco != null) { IDBanco = Banco.IDBanco; }
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("Banco") && ReferenceEquals(ChangeTracker.OriginalValues["Banco"], Banco)) ChangeTracker.OriginalValues.Remove("Banco");
+                else ChangeTracker.RecordOriginalValue("Banco", previousValue);
+                if (Banco != null && !Banco.ChangeTracker.ChangeTrackingEnabled) Banco.StartTracking();
             }
         }
         #endregion

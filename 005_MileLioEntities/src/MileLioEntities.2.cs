@@ -72,6 +72,7 @@ namespace MileLio.Entities
         /// </summary>
         private void HandleObjectMaterialized(object sender, ObjectMaterializedEventArgs e)
         {
+            ContextExtensions.Register(e.Entity, this);
             IObjectWithChangeTracker entityWithChangeTracker = e.Entity as IObjectWithChangeTracker;
             if (entityWithChangeTracker != null)
             {
