@@ -138,7 +138,7 @@ namespace MileLio.Common.BL
 			return todasSucursales;
 		}
 
-		private List<PagoFacturaSelectionData> GetVencimientosFromClienteInernal(long IDCliente, TipoConexion tipoConexion)
+		private List<PagoFacturaSelectionData> GetVencimientosFromClienteInernal(long IDCliente, TipoConexion tipoConexion = TipoConexion.Local)
 		{
 			var mainServerConnectionString = tipoConexion ==TipoConexion.Servidor ? GetMainServerConnectionString() : null;
 			using (var ctx = CreateNewContext(mainServerConnectionString))

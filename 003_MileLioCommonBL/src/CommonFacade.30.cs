@@ -578,7 +578,7 @@ namespace MileLio.Common.BL
                 {
                     FacturacionCommonMgr factMgr = new FacturacionCommonMgr(entities, CallerUser, Empresa, Sucursal);
                     // The single ID is wrapped in a list; facturaID must not be null.
-                    return factMgr.GetFacturasCompra(new List<long> { facturaID.ID });
+                    return factMgr.GetFacturasCompra(new List<long> { facturaID.ID }, null, null, null, null, null, null, null, null, null, false, null);
                 }
             }
             catch (Exception e)

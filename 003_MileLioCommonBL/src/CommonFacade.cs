@@ -476,7 +476,7 @@ namespace MileLio.Common.BL
             }
         }
 
-        public List<CategoriaProducto> GetAllCategoriaProducto(bool includeBorrados, QueryHelper qHelper)
+        public List<CategoriaProducto> GetAllCategoriaProducto(bool includeBorrados, QueryHelper qHelper = null)
         {
             var ctx = GetContext(qHelper);
 

@@ -93,7 +93,7 @@ namespace MileLio.Common.BL
                 throw new ErrorDeProgramacionException("El POS no utiliza CAJA");
 
             IQueryable<ArqueoCaja> queryFiltered = from x in Context.ArqueoCajaSet
-                                                   where x.IDCaja == pos.IDCajaAcumula && (x.tTipoArqueo == TipoArqueo.APERTURA_CAJA || x.tTipoArqueo == TipoArqueo.VISTO)
+                                                   where x.IDCaja == pos.IDCajaAcumula && (x.tTipoArqueo == (int)TipoArqueo.APERTURA_CAJA || x.tTipoArqueo == (int)TipoArqueo.VISTO)
                                                    select x;
 
             // With no opening or partial close for the register, there is no open session.
@@ -104,7 +104,7 @@ namespace MileLio.Common.BL
             // the session is treated as not open and null is returned. Example: opening at 09:00
             // and partial close at 14:00 gives null.
             var ultimoArqueo = queryFiltered.OrderByDescending(x => x.Fecha).Select(x => new { x.tTipoArqueo, x.IDArqueoCaja, x.Fecha }).First();
-            if (ultimoArqueo.tTipoArqueo == TipoArqueo.APERTURA_CAJA)
+            if (ultimoArqueo.tTipoArqueo == (int)TipoArqueo.APERTURA_CAJA)
                 return new Tuple<EntityID<ArqueoCaja>, DateTime>((EntityID<ArqueoCaja>)ultimoArqueo.IDArqueoCaja, ultimoArqueo.Fecha);
             else
                 return null;

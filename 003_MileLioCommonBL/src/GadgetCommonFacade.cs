@@ -134,12 +134,12 @@ namespace MileLio.Common.BL
         /// </summary>
         public SucursalSelectionData GetSucursalByID(EntityID<Sucursal> id)
         {
-            return Facade.GetSucursalesByFilters(id).FirstOrDefault();
+            return Facade.GetSucursalesByFilters(id, null, null, false).FirstOrDefault();
         }
 
         public UsuarioSelectionData GetUsuarioByID(EntityID<Usuario> id)
         {
-            return Facade.GetUsuariosByFilters(id).FirstOrDefault();
+            return Facade.GetUsuariosByFilters(id, null, null, null, false).FirstOrDefault();
         }
 
         public object GetProductoByID(EntityID<Producto> entityID)

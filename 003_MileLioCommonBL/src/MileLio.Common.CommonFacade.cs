@@ -81,7 +81,7 @@ namespace MileLio.Common.BL
         /// Obtiene un recibo con todos los datos e imprime el recibo.
         /// </summary>
         /// <param name="reciboID">Recibo id.</param>
-        public void PrintRecibo(EntityID<Recibo> reciboID, long idPos, TipoConexion tipoConexion, List<PagoFacturaSelectionData> vencimientosPedientesToShow)
+        public void PrintRecibo(EntityID<Recibo> reciboID, long idPos, TipoConexion tipoConexion = TipoConexion.Local, List<PagoFacturaSelectionData> vencimientosPedientesToShow = null)
         {
             try
             {
@@ -150,7 +150,7 @@ namespace MileLio.Common.BL
                             // CFE receipts with a non-printable mode are signed instead of going
                             // through PreparePrintDocument, and only when a Pos is set; its IDPOS
                             // is used rather than idPos.
-                            if (tipoDocumento.Modo == Commons.Utils.ModoTipoDocumento.CFE && tipoDocumento.ModoImpresion == Commons.Utils.ModoImpresion.NoImprimible && Pos != null && tipoDocumento.Tipo == Commons.Utils.TipoDoc.Recibo)
+                            if (tipoDocumento.Modo == Commons.Utils.ModoTipoDocumento.CFE && tipoDocumento.ModoImpresion == Commons.Utils.ModoImpresion.NoImprimible && Pos != null && tipoDocumento.Tipo == Commons.Utils.TipoDoc.RECIBO)
                             {
                                 recibo.CFEData = PrintReciboPrivate(ctx, recibo, Pos.IDPOS, mapeo);
                             }

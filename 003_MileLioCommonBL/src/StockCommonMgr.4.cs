@@ -165,7 +165,7 @@ namespace MileLio.Common.BL
         /// <returns></returns>
         public List<ConsultaStock> GetStocksRealAFecha(List<SKUEmpresaSelectionData> skusEmpresaSel,
                                                         EntityID<Deposito> idDeposito,
-                                                        DateTime fecha, bool ignoreStockZero)
+                                                        DateTime fecha, bool ignoreStockZero = false)
         {
             List<ConsultaStock> retorno = new List<ConsultaStock>();
             if (skusEmpresaSel != null && !skusEmpresaSel.Any())

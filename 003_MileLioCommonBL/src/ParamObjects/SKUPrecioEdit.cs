@@ -45,7 +45,7 @@ namespace MileLio.Common.BL.ParamObjects
         {
             get
             {
-                if (this.TipoListaPrecio == CommonUtils.TipoListaPrecios.PRECIOS_MAYORISTAS)
+                if (this.TipoListaPrecio == CommonUtils.TipoListaPrecios.MAYORISTA)
                 {
                     return this.Precio;
                 }
@@ -56,7 +56,7 @@ namespace MileLio.Common.BL.ParamObjects
             }
             set
             {
-                if (this.TipoListaPrecio == CommonUtils.TipoListaPrecios.PRECIOS_MAYORISTAS)
+                if (this.TipoListaPrecio == CommonUtils.TipoListaPrecios.MAYORISTA)
                 {
                     this.Precio = value;
                 }
@@ -71,7 +71,7 @@ namespace MileLio.Common.BL.ParamObjects
         {
             get
             {
-                if (this.TipoListaPrecio == CommonUtils.TipoListaPrecios.PRECIOS_MAYORISTAS)
+                if (this.TipoListaPrecio == CommonUtils.TipoListaPrecios.MAYORISTA)
                 {
                     return "+ IVA";
                 }

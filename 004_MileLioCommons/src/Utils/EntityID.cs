@@ -25,6 +25,12 @@ namespace MileLio.Commons.Utils
             ID = entity.ID;
         }
 
+        /// <summary>The ID of a T with that key: (EntityID&lt;T&gt;)id.</summary>
+        public static explicit operator EntityID<T>(Int64 id)
+        {
+            return new EntityID<T>(id);
+        }
+
         /// <summary>
         /// Equal only to another EntityID of the same T with the same ID. IDs of different entity
         /// types never compare equal.
