@@ -113,6 +113,10 @@ namespace MileLio.Common.BL
             return ctx;
         }
 
+        /// <summary>Category column lists of the SQL queries, built once (CommonFacade.24 and .25).</summary>
+        private static string _ValoresColumnsStringForConsultaSQL;
+        private static string _CodigosColumnsStringForConsultaSQL;
+
         public void DisposeIfNeeded(QueryHelper qHelper, MileLioEntities ctx)
         {
             DisposeIfNeededStatic(qHelper, ctx);

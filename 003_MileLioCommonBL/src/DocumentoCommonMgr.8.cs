@@ -210,10 +210,10 @@ namespace MileLio.Common.BL
                     // Both mappings are loaded into memory with ToList before the cast, because EF
                     // cannot cast to the interface in a query.
                     var mapeoEventualVtasContado = Context.EmptyMapeoCodigosSistemaSet
-                        .Where(x => x.SistemaExterno.Nombre == interfaz.CodeName && x.tEntidad == (int)EntidadMapeoCodigosSistemaCommon.EventualVtaContado).ToList().Cast<IMapeoCodigosSistema>().ToList();
+                        .Where(x => x.SistemaExterno.Nombre == interfaz.CodeName && x.tEntidad == (int)MapeCodigosSistemaTipoEntidad.EventualVtaContado).ToList().Cast<IMapeoCodigosSistema>().ToList();
 
                     var mapeoEventualVtasCtaCte = Context.EmptyMapeoCodigosSistemaSet
-                        .Where(x => x.SistemaExterno.Nombre == interfaz.CodeName && x.tEntidad == (int)EntidadMapeoCodigosSistemaCommon.EventualVtaCtaCte).ToList().Cast<IMapeoCodigosSistema>().ToList();
+                        .Where(x => x.SistemaExterno.Nombre == interfaz.CodeName && x.tEntidad == (int)MapeCodigosSistemaTipoEntidad.EventualVtaCtaCte).ToList().Cast<IMapeoCodigosSistema>().ToList();
 
                     return interfaz.ReportarAnulacionFormulario(anulacion.SerieOriginal, anulacion.NumeroOriginal, tipoDoc.CondicionIVA, tipoDoc.EsDevolucion, anulacion.Fecha, param
                         , mapeoEventualVtasContado, mapeoEventualVtasCtaCte, this.Context.Connection);

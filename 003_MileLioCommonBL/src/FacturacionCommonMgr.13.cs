@@ -266,8 +266,8 @@ namespace MileLio.Common.BL
                     // Code mappings for the external system are split in two: payment method
                     // mappings go in medios, and every other entity type goes in cods.
                     var entidades = Context.EmptyMapeoCodigosSistemaSet.Where(x => x.SistemaExterno.Nombre == i.CodeName).ToList();
-                    List<IMapeoCodigosSistema> cods = entidades.Where(x => x.tEntidad != (int)Entities.Enums.tEntidadesMapeoCodigos.MPago).Cast<IMapeoCodigosSistema>().ToList();
-                    List<IMapeoCodigosSistema> medios = entidades.Where(x => x.tEntidad == (int)Entities.Enums.tEntidadesMapeoCodigos.MPago).Cast<IMapeoCodigosSistema>().ToList();
+                    List<IMapeoCodigosSistema> cods = entidades.Where(x => x.tEntidad != (int)MapeCodigosSistemaTipoEntidad.TIPO_MEDIO_PAGO).Cast<IMapeoCodigosSistema>().ToList();
+                    List<IMapeoCodigosSistema> medios = entidades.Where(x => x.tEntidad == (int)MapeCodigosSistemaTipoEntidad.TIPO_MEDIO_PAGO).Cast<IMapeoCodigosSistema>().ToList();
                     string id = i.ReportarVenta(factura, isRollbackFactura, pq != null ? pq.GetString() : "", cods, medios, Context.Connection);
                     //actualizar la obsservació de la factura, dependiendo del caso.. Si obtengo un id, debo actualizar la intervención de interfaz en la factura
                     if (!string.IsNullOrWhiteSpace(id))

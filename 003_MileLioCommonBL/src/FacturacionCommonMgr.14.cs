@@ -45,8 +45,8 @@ namespace MileLio.Common.BL
                 ParametroInst parametroPars = new ConfiguracionCommonMgr(Context, CallerUser, Empresa, Sucursal).GetValorParametro(Sucursal, ParametrosCodes.EXEC_PROG_AFTER_CIERRE_CAJA_PARAMS, true);
                 // Both mappings are filtered by the interface's code name, so only codes for that
                 // external system are passed on.
-                List<IMapeoCodigosSistema> mapEntidades = Context.EmptyMapeoCodigosSistemaSet.Where(x => x.SistemaExterno.Nombre == interfaz.CodeName && x.tEntidad == (int)MileLio.Commons.Tipos.Mapeo.TipoEntidad.ENTIDAD).ToList().Cast<IMapeoCodigosSistema>().ToList();
-                List<IMapeoCodigosSistema> mapComps = Context.EmptyMapeoCodigosSistemaSet.Where(x => x.SistemaExterno.Nombre == interfaz.CodeName && x.tEntidad == (int)MileLio.Commons.Tipos.Mapeo.TipoEntidad.COMPLEJO).ToList().Cast<IMapeoCodigosSistema>().ToList();
+                List<IMapeoCodigosSistema> mapEntidades = Context.EmptyMapeoCodigosSistemaSet.Where(x => x.SistemaExterno.Nombre == interfaz.CodeName && x.tEntidad == (int)MapeCodigosSistemaTipoEntidad.ENTIDAD).ToList().Cast<IMapeoCodigosSistema>().ToList();
+                List<IMapeoCodigosSistema> mapComps = Context.EmptyMapeoCodigosSistemaSet.Where(x => x.SistemaExterno.Nombre == interfaz.CodeName && x.tEntidad == (int)MapeCodigosSistemaTipoEntidad.COMPLEJO).ToList().Cast<IMapeoCodigosSistema>().ToList();
 
                 // When a parameters value exists, only the closing itself is reported; otherwise
                 // the last 30 days of invoices are re-sent one by one.

@@ -37,11 +37,11 @@ namespace MileLio.Common.BL
             // type counts as a sales receipt.
             if (recibosDeCompra)
             {
-                q = q.Where(x => x.TipoDocumento.tTipo == (int)TipoDocumento.Types.ReciboDeCompra);
+                q = q.Where(x => x.TipoDocumento.tTipo == (int)TipoDoc.RECIBO_COMPRA);
             }
             else
             {
-                q = q.Where(x => x.TipoDocumento.tTipo != (int)TipoDocumento.Types.ReciboDeCompra);
+                q = q.Where(x => x.TipoDocumento.tTipo != (int)TipoDoc.RECIBO_COMPRA);
             }
 
            

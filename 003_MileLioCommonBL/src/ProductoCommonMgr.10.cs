@@ -25,7 +25,7 @@ namespace MileLio.Common.BL
             int maxInFilter = 1000;
             try
             {
-                var configuredMax = int.Parse(PropertiesManager.GetStaticApplicationProperty(PropertiesManager.PropertiesKeys.ContainsQueryMax.ToString()));
+                var configuredMax = int.Parse(PropertiesManager.GetStaticApplicationProperty(PropertiesManager.CONTAINS_QUERY_MAX));
                 if (configuredMax > 0) maxInFilter = configuredMax;
             }
             catch { }

@@ -34,7 +34,7 @@ namespace MileLio.Common.BL
             // Only authorized orders from this branch qualify. An order with no limit date is
             // always included. An order with no customer is included whatever its credit state,
             // and a suspended customer is included only when mostrarSuspendidosPorCredito is true.
-            var pedidosSkus = Context.EmptyPedidoSKUSet.Include(x => x.RemitoLineasAbastecidas).Where(pSku => pSku.Pedido.tEstado == (int)DocEnum.eEstado.Autorizado &&
+            var pedidosSkus = Context.EmptyPedidoSKUSet.Include(x => x.RemitoLineasAbastecidas).Where(pSku => pSku.Pedido.tEstado == (int)EstadoPedido.PENDIENTE &&
                                                                                                                                 pSku.Pedido.IDSucursalOrigen == Sucursal.ID &&
                                                                                                                                 (pSku.Pedido.Fechalimite == null || pSku.Pedido.Fechalimite >= fechaLimitePosteriorA) &&
                                                                                                                                 (pSku.Pedido.Cliente == null || mostrarSuspendidosPorCredito || pSku.Pedido.Cliente.Suspendido == false));
@@ -55,7 +55,7 @@ namespace MileLio.Common.BL
                                                            IDSKUEmpresa = x.IDSKUEmpresa, 
                                                            IDPedidoSKU = x.IDPedidoProducto,
                                                            CantidadPendienteSinReservada = x.CantidadPedida - x.CantidadNoAbastecer - x.CantidadAbastecida,
-                                                           CantidadEnRemitosNuevos = x.RemitoLineasAbastecidas.Where(rSku => rSku.Remito.tEstado == (int)DocEnum.eEstado.Pendiente).Sum(rSku => rSku.CantidadEnviar) ?? 0 
+                                                           CantidadEnRemitosNuevos = x.RemitoLineasAbastecidas.Where(rSku => rSku.Remito.tEstado == (int)EstadoRemito.NUEVO).Sum(rSku => rSku.CantidadEnviar) ?? 0 
                                                            }).ToList();
 
             // With only quality set, the SKU list comes from the orders themselves. Their distinct

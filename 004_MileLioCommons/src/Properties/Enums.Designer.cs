@@ -585,6 +585,18 @@ namespace MileLio.Commons.Properties {
             get { return ResourceManager.GetString("TipoDocumento_CierreZ_Code", resourceCulture); }
         }
 
+        public static string TipoDocumento_PedidoCliente_Code {
+            get { return ResourceManager.GetString("TipoDocumento_PedidoCliente_Code", resourceCulture); }
+        }
+
+        public static string TipoDocumento_PedidoConsignacion_Code {
+            get { return ResourceManager.GetString("TipoDocumento_PedidoConsignacion_Code", resourceCulture); }
+        }
+
+        public static string TipoDocumento_PedidoExterno_Code {
+            get { return ResourceManager.GetString("TipoDocumento_PedidoExterno_Code", resourceCulture); }
+        }
+
         public static string TipoDocumento_PedidoInterno_Code {
             get { return ResourceManager.GetString("TipoDocumento_PedidoInterno_Code", resourceCulture); }
         }

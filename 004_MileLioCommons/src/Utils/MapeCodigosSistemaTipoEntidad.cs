@@ -17,6 +17,12 @@ namespace MileLio.Commons.Utils
         MOVIMIENTO_CAJA = 7,
         MOVIMIENTO_STOCK = 8,
         DEPOSITO = 9,
-        BINBancoTC = 10
+        BINBancoTC = 10,
+        /// <summary>Cliente eventual de una venta contado / cuenta corriente (interfaces contables).</summary>
+        EventualVtaContado = 11,
+        EventualVtaCtaCte = 12,
+        /// <summary>Códigos de entidad y de comprobante de las interfaces tras el cierre de caja.</summary>
+        ENTIDAD = 13,
+        COMPLEJO = 14
     }
 }
