@@ -90,6 +90,8 @@ namespace MileLio.Entities
         private bool _estadistica_Reportes;
         [DataMember] public bool Estadistica_Reportes { get { return _estadistica_Reportes; } set { if (_estadistica_Reportes != value) { ChangeTracker.RecordOriginalValue("Estadistica_Reportes", _estadistica_Reportes); _estadistica_Reportes = value; OnPropertyChanged("Estadistica_Reportes"); } } }
 
+        private long _iD_Empresa;
+        [DataMember] public long ID_Empresa { get { return _iD_Empresa; } set { if (_iD_Empresa != value) { ChangeTracker.RecordOriginalValue("ID_Empresa", _iD_Empresa); _iD_Empresa = value; OnPropertyChanged("ID_Empresa"); } } }
         #region ChangeTracking
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
         private event PropertyChangedEventHandler _propertyChanged;

@@ -73,6 +73,18 @@ namespace MileLio.Entities
             }
         }
 
+        // Code of a special value (E_NC_INT_CREDITO_ABIERTO, ...), by which it is looked up.
+        private string _Codigo;
+        public string Codigo
+        {
+            get { return _Codigo; }
+            set
+            {
+                _Codigo = value;
+                NotifyPropertyChanged("Codigo");
+            }
+        }
+
         private string _Nombre;
         public string Nombre
         {

@@ -23,8 +23,8 @@ namespace MileLio.Entities
 
         private long _iDAutorizacion;
         [DataMember] public long IDAutorizacion { get { return _iDAutorizacion; } set { if (_iDAutorizacion != value) { if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added) throw new InvalidOperationException("The property 'IDAutorizacion' is part of the object's key and cannot be changed. Changes to key properties can only be made when the object is not being tracked or is in the Added state."); _iDAutorizacion = value; OnPropertyChanged("IDAutorizacion"); } } }
-        private string _entityTemp;
-        [DataMember] public string EntityTemp { get { return _entityTemp; } set { if (_entityTemp != value) { ChangeTracker.RecordOriginalValue("EntityTemp", _entityTemp); _entityTemp = value; OnPropertyChanged("EntityTemp"); } } }
+        // The entity the authorization is about, kept in memory until it is saved; SaveAutorizacion copies its ID to IDEntidad.
+        public ISTEntity EntityTemp { get; set; }
         private long _iDEntidad;
         [DataMember] public long IDEntidad { get { return _iDEntidad; } set { if (_iDEntidad != value) { ChangeTracker.RecordOriginalValue("IDEntidad", _iDEntidad); _iDEntidad = value; OnPropertyChanged("IDEntidad"); } } }
         private long _usrCreacion;
@@ -40,6 +40,12 @@ namespace MileLio.Entities
         private POS _pOS;
         [DataMember] public POS POS { get { return _pOS; } set { if (!ReferenceEquals(_pOS, value)) { var previousValue = _pOS; _pOS = value; if (!ChangeTracker.ManualPropertySet) { FixupPOS(previousValue); OnNavigationPropertyChanged("POS"); } } } }
 
+        private string _comentariosAuditoria;
+        [DataMember] public string ComentariosAuditoria { get { return _comentariosAuditoria; } set { if (_comentariosAuditoria != value) { ChangeTracker.RecordOriginalValue("ComentariosAuditoria", _comentariosAuditoria); _comentariosAuditoria = value; OnPropertyChanged("ComentariosAuditoria"); } } }
+        private int _estadoAuditoria;
+        [DataMember] public int EstadoAuditoria { get { return _estadoAuditoria; } set { if (_estadoAuditoria != value) { ChangeTracker.RecordOriginalValue("EstadoAuditoria", _estadoAuditoria); _estadoAuditoria = value; OnPropertyChanged("EstadoAuditoria"); } } }
+        private long? _iDUsuarioAuditoria;
+        [DataMember] public long? IDUsuarioAuditoria { get { return _iDUsuarioAuditoria; } set { if (_iDUsuarioAuditoria != value) { ChangeTracker.RecordOriginalValue("IDUsuarioAuditoria", _iDUsuarioAuditoria); _iDUsuarioAuditoria = value; OnPropertyChanged("IDUsuarioAuditoria"); } } }
         #region ChangeTracking
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
         private event PropertyChangedEventHandler _propertyChanged;

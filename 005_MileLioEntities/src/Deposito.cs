@@ -999,6 +999,11 @@ namespace MileLio.Entities
 
         #endregion
 
+        private long? _iDEmpleado;
+        [DataMember] public long? IDEmpleado { get { return _iDEmpleado; } set { if (_iDEmpleado != value) { ChangeTracker.RecordOriginalValue("IDEmpleado", _iDEmpleado); _iDEmpleado = value; OnPropertyChanged("IDEmpleado"); } } }
+        private int _tUso;
+        [DataMember] public int tUso { get { return _tUso; } set { if (_tUso != value) { ChangeTracker.RecordOriginalValue("tUso", _tUso); _tUso = value; OnPropertyChanged("tUso"); } } }
+        public DepositoUsoType Uso { get { return (DepositoUsoType)tUso; } set { tUso = (int)value; } }
         #region ChangeTracking
     
         /// <summary>

@@ -253,6 +253,10 @@ namespace MileLio.Entities
             set { if (!ReferenceEquals(_variablesNegocio, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_variablesNegocio != null) _variablesNegocio.CollectionChanged -= FixupVariablesNegocio; _variablesNegocio = value; if (_variablesNegocio != null) _variablesNegocio.CollectionChanged += FixupVariablesNegocio; OnNavigationPropertyChanged("VariablesNegocio"); } }
         }
 
+        private long? _iDDireccion;
+        [DataMember] public long? IDDireccion { get { return _iDDireccion; } set { if (_iDDireccion != value) { ChangeTracker.RecordOriginalValue("IDDireccion", _iDDireccion); if (!IsDeserializing && Direccion != null && Direccion.IDDireccion != value) Direccion = null; _iDDireccion = value; OnPropertyChanged("IDDireccion"); } } }
+        private Direccion _direccion;
+        [DataMember] public Direccion Direccion { get { return _direccion; } set { if (!ReferenceEquals(_direccion, value)) { var previousValue = _direccion; _direccion = value; if (!ChangeTracker.ManualPropertySet) { FixupDireccion(previousValue); OnNavigationPropertyChanged("Direccion"); } } } }
         #region ChangeTracking
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
         private event PropertyChangedEventHandler _propertyChanged;
@@ -274,7 +278,7 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() { Conf_Contable_Empresa_Gen.Clear(); Conf_Contable_Vale.Clear(); ConfiguracionContable = null; ConfiguracionesCodigosBarras.Clear(); ConfiguracionesContablesTarjetaCredito.Clear(); Cuenta_Contable.Clear(); Documentos.Clear(); GrupoComercial = null; GruposPromociones.Clear(); Imagen = null; ImpuestoIVA = null; ImpuestosEmpresa.Clear(); Liquidaciones.Clear(); ListaPrecioValuacionSaldos = null; Lista_Precio1.Clear(); Lista_Precio2.Clear(); MOVIMIENTO_FIDELIZACION.Clear(); Mailings.Clear(); Moneda = null; PlanesPagos.Clear(); ProductosEmpresa.Clear(); Proveedor.Clear(); SALDOS_CALCULADOS.Clear(); SistemasExternos.Clear(); Sucursales.Clear(); TarjetasFidelizacion.Clear(); TerminoPagoDefault = null; TerminosPagos.Clear(); TiposMedioPagoEmpresa.Clear(); TiposMovimientoCajaEmpresa.Clear(); ValoresIndice.Clear(); VariablesNegocio.Clear(); }
+        protected virtual void ClearNavigationProperties() { Conf_Contable_Empresa_Gen.Clear(); Conf_Contable_Vale.Clear(); ConfiguracionContable = null; ConfiguracionesCodigosBarras.Clear(); ConfiguracionesContablesTarjetaCredito.Clear(); Cuenta_Contable.Clear(); Documentos.Clear(); GrupoComercial = null; GruposPromociones.Clear(); Imagen = null; ImpuestoIVA = null; ImpuestosEmpresa.Clear(); Liquidaciones.Clear(); ListaPrecioValuacionSaldos = null; Lista_Precio1.Clear(); Lista_Precio2.Clear(); MOVIMIENTO_FIDELIZACION.Clear(); Mailings.Clear(); Moneda = null; PlanesPagos.Clear(); ProductosEmpresa.Clear(); Proveedor.Clear(); SALDOS_CALCULADOS.Clear(); SistemasExternos.Clear(); Sucursales.Clear(); TarjetasFidelizacion.Clear(); TerminoPagoDefault = null; TerminosPagos.Clear(); TiposMedioPagoEmpresa.Clear(); TiposMovimientoCajaEmpresa.Clear(); ValoresIndice.Clear(); VariablesNegocio.Clear(); Direccion = null; }
         private void FixupConf_Contable_Empresa_Gen(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (IsDeserializing) return;
@@ -509,6 +513,18 @@ namespace MileLio.Entities
             if (IsDeserializing) return;
             if (e.NewItems != null) foreach (VariableNegocio item in e.NewItems) { item.Empresa = this; if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("VariablesNegocio", item); } }
             if (e.OldItems != null) foreach (VariableNegocio item in e.OldItems) { if (ReferenceEquals(item.Empresa, this)) item.Empresa = null; if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("VariablesNegocio", item); }
+        }
+        private void FixupDireccion(Direccion previousValue)
+        {
+            if (IsDeserializing) return;
+            if (Direccion != null) { IDDireccion = Direccion.IDDireccion; }
+            else if (!ChangeTracker.ManualPropertySet) IDDireccion = null;
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("Direccion") && ReferenceEquals(ChangeTracker.OriginalValues["Direccion"], Direccion)) ChangeTracker.OriginalValues.Remove("Direccion");
+                else ChangeTracker.RecordOriginalValue("Direccion", previousValue);
+                if (Direccion != null && !Direccion.ChangeTracker.ChangeTrackingEnabled) Direccion.StartTracking();
+            }
         }
         #endregion
 

@@ -191,8 +191,6 @@ namespace MileLio.Entities
         [DataMember] public long? IDClienteRetail { get { return _iDClienteRetail; } set { if (_iDClienteRetail != value) { ChangeTracker.RecordOriginalValue("IDClienteRetail", _iDClienteRetail); if (!IsDeserializing && ClienteRetail != null && ClienteRetail.IDCliente != value) ClienteRetail = null; _iDClienteRetail = value; OnPropertyChanged("IDClienteRetail"); } } }
         private long _iDEnvioVenta;
         [DataMember] public long IDEnvioVenta { get { return _iDEnvioVenta; } set { if (_iDEnvioVenta != value) { ChangeTracker.RecordOriginalValue("IDEnvioVenta", _iDEnvioVenta); if (!IsDeserializing && EnvioVenta != null && EnvioVenta.IDEnvio != value) EnvioVenta = null; _iDEnvioVenta = value; OnPropertyChanged("IDEnvioVenta"); } } }
-        private long? _iDFacturasContraDocumento;
-        [DataMember] public long? IDFacturasContraDocumento { get { return _iDFacturasContraDocumento; } set { if (_iDFacturasContraDocumento != value) { ChangeTracker.RecordOriginalValue("IDFacturasContraDocumento", _iDFacturasContraDocumento); if (!IsDeserializing && FacturasContraDocumento != null && FacturasContraDocumento.IDDocumento != value) FacturasContraDocumento = null; _iDFacturasContraDocumento = value; OnPropertyChanged("IDFacturasContraDocumento"); } } }
         private long _iDRecalculoComision;
         [DataMember] public long IDRecalculoComision { get { return _iDRecalculoComision; } set { if (_iDRecalculoComision != value) { ChangeTracker.RecordOriginalValue("IDRecalculoComision", _iDRecalculoComision); if (!IsDeserializing && RecalculoComision != null && RecalculoComision.IDRecalculoComision != value) RecalculoComision = null; _iDRecalculoComision = value; OnPropertyChanged("IDRecalculoComision"); } } }
         private long _iDValeAutoGenerado;
@@ -219,8 +217,6 @@ namespace MileLio.Entities
         [DataMember] public EnvioVenta EnvioVenta { get { return _envioVenta; } set { if (!ReferenceEquals(_envioVenta, value)) { var previousValue = _envioVenta; _envioVenta = value; if (!ChangeTracker.ManualPropertySet) { FixupEnvioVenta(previousValue); OnNavigationPropertyChanged("EnvioVenta"); } } } }
         private Factura _facturaAnulacion;
         [DataMember] public Factura FacturaAnulacion { get { return _facturaAnulacion; } set { if (!ReferenceEquals(_facturaAnulacion, value)) { var previousValue = _facturaAnulacion; _facturaAnulacion = value; if (!ChangeTracker.ManualPropertySet) { FixupFacturaAnulacion(previousValue); OnNavigationPropertyChanged("FacturaAnulacion"); } } } }
-        private Factura _facturasContraDocumento;
-        [DataMember] public Factura FacturasContraDocumento { get { return _facturasContraDocumento; } set { if (!ReferenceEquals(_facturasContraDocumento, value)) { var previousValue = _facturasContraDocumento; _facturasContraDocumento = value; if (!ChangeTracker.ManualPropertySet) { FixupFacturasContraDocumento(previousValue); OnNavigationPropertyChanged("FacturasContraDocumento"); } } } }
         private FidelizacionCliente _fidelizacionCliente;
         [DataMember] public FidelizacionCliente FidelizacionCliente { get { return _fidelizacionCliente; } set { if (!ReferenceEquals(_fidelizacionCliente, value)) { var previousValue = _fidelizacionCliente; _fidelizacionCliente = value; if (!ChangeTracker.ManualPropertySet) { FixupFidelizacionCliente(previousValue); OnNavigationPropertyChanged("FidelizacionCliente"); } } } }
         private TrackableCollection<FacturaLinea> _lineas;
@@ -370,8 +366,14 @@ namespace MileLio.Entities
         public decimal Total { get { return TotalFinalIVAIncl; } }
         #endregion
 
+        private TrackableCollection<Factura> _facturasContraDocumento;
+        [DataMember] public TrackableCollection<Factura> FacturasContraDocumento
+        {
+            get { if (_facturasContraDocumento == null) { _facturasContraDocumento = new TrackableCollection<Factura>(); _facturasContraDocumento.CollectionChanged += FixupFacturasContraDocumento; } return _facturasContraDocumento; }
+            set { if (!ReferenceEquals(_facturasContraDocumento, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_facturasContraDocumento != null) _facturasContraDocumento.CollectionChanged -= FixupFacturasContraDocumento; _facturasContraDocumento = value; if (_facturasContraDocumento != null) _facturasContraDocumento.CollectionChanged += FixupFacturasContraDocumento; OnNavigationPropertyChanged("FacturasContraDocumento"); } }
+        }
         #region ChangeTracking
-        protected override void ClearNavigationProperties() { base.ClearNavigationProperties(); AsuntosCliente.Clear(); Cajero = null; Cliente = null; ClienteMayorista = null; ClienteRetail = null; EnvioVenta = null; FacturaAnulacion = null; FacturasContraDocumento = null; FidelizacionCliente = null; Lineas.Clear(); ListaPrecio = null; MOVIMIENTO_FIDELIZACION1.Clear(); MediosPago.Clear(); MovimientosFidelizacion.Clear(); Pedido = null; PromocionesAplicadas.Clear(); RecalculoComision = null; RecibosMedioPagoDevIVA.Clear(); Remitos.Clear(); TerminosPago.Clear(); TipoEmpleadoVendedor = null; ValeAutoGenerado = null; ValeVendido = null; Vencimientos.Clear(); Vendedor = null; CanalVenta = null; UsuarioDtoAuditado = null; }
+        protected override void ClearNavigationProperties() { base.ClearNavigationProperties(); AsuntosCliente.Clear(); Cajero = null; Cliente = null; ClienteMayorista = null; ClienteRetail = null; EnvioVenta = null; FacturaAnulacion = null; FidelizacionCliente = null; Lineas.Clear(); ListaPrecio = null; MOVIMIENTO_FIDELIZACION1.Clear(); MediosPago.Clear(); MovimientosFidelizacion.Clear(); Pedido = null; PromocionesAplicadas.Clear(); RecalculoComision = null; RecibosMedioPagoDevIVA.Clear(); Remitos.Clear(); TerminosPago.Clear(); TipoEmpleadoVendedor = null; ValeAutoGenerado = null; ValeVendido = null; Vencimientos.Clear(); Vendedor = null; CanalVenta = null; UsuarioDtoAuditado = null; FacturasContraDocumento.Clear(); }
         private void FixupAsuntosCliente(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (IsDeserializing) return;
@@ -447,18 +449,6 @@ namespace MileLio.Entities
                 if (ChangeTracker.OriginalValues.ContainsKey("FacturaAnulacion") && ReferenceEquals(ChangeTracker.OriginalValues["FacturaAnulacion"], FacturaAnulacion)) ChangeTracker.OriginalValues.Remove("FacturaAnulacion");
                 else ChangeTracker.RecordOriginalValue("FacturaAnulacion", previousValue);
                 if (FacturaAnulacion != null && !FacturaAnulacion.ChangeTracker.ChangeTrackingEnabled) FacturaAnulacion.StartTracking();
-            }
-        }
-        private void FixupFacturasContraDocumento(Factura previousValue)
-        {
-            if (IsDeserializing) return;
-            if (FacturasContraDocumento != null) { IDFacturasContraDocumento = FacturasContraDocumento.IDDocumento; }
-            else if (!ChangeTracker.ManualPropertySet) IDFacturasContraDocumento = null;
-            if (ChangeTracker.ChangeTrackingEnabled)
-            {
-                if (ChangeTracker.OriginalValues.ContainsKey("FacturasContraDocumento") && ReferenceEquals(ChangeTracker.OriginalValues["FacturasContraDocumento"], FacturasContraDocumento)) ChangeTracker.OriginalValues.Remove("FacturasContraDocumento");
-                else ChangeTracker.RecordOriginalValue("FacturasContraDocumento", previousValue);
-                if (FacturasContraDocumento != null && !FacturasContraDocumento.ChangeTracker.ChangeTrackingEnabled) FacturasContraDocumento.StartTracking();
             }
         }
         private void FixupFidelizacionCliente(FidelizacionCliente previousValue)
@@ -634,6 +624,12 @@ namespace MileLio.Entities
                 else ChangeTracker.RecordOriginalValue("UsuarioDtoAuditado", previousValue);
                 if (UsuarioDtoAuditado != null && !UsuarioDtoAuditado.ChangeTracker.ChangeTrackingEnabled) UsuarioDtoAuditado.StartTracking();
             }
+        }
+        private void FixupFacturasContraDocumento(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (IsDeserializing) return;
+            if (e.NewItems != null) foreach (Factura item in e.NewItems) { if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("FacturasContraDocumento", item); } }
+            if (e.OldItems != null) foreach (Factura item in e.OldItems) { if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("FacturasContraDocumento", item); }
         }
         #endregion
 

@@ -88,8 +88,10 @@ namespace MileLio.Entities
         }
         public string MonedaSimbolo { get { return Moneda != null ? Moneda.Simbolo : null; } }
 
+        private TerminoPago _termino_Pago;
+        [DataMember] public TerminoPago Termino_Pago { get { return _termino_Pago; } set { if (!ReferenceEquals(_termino_Pago, value)) { var previousValue = _termino_Pago; _termino_Pago = value; if (!ChangeTracker.ManualPropertySet) { FixupTermino_Pago(previousValue); OnNavigationPropertyChanged("Termino_Pago"); } } } }
         #region ChangeTracking
-        protected override void ClearNavigationProperties() { base.ClearNavigationProperties(); CostosUltimaCompra.Clear(); Lineas.Clear(); Orden = null; Proveedor = null; Vencimientos.Clear(); }
+        protected override void ClearNavigationProperties() { base.ClearNavigationProperties(); CostosUltimaCompra.Clear(); Lineas.Clear(); Orden = null; Proveedor = null; Vencimientos.Clear(); Termino_Pago = null; }
         private void FixupCostosUltimaCompra(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (IsDeserializing) return;
@@ -131,6 +133,17 @@ namespace MileLio.Entities
             if (IsDeserializing) return;
             if (e.NewItems != null) foreach (FacturaCompraVencimiento item in e.NewItems) { item.FacturaCompra = this; if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("Vencimientos", item); } }
             if (e.OldItems != null) foreach (FacturaCompraVencimiento item in e.OldItems) { if (ReferenceEquals(item.FacturaCompra, this)) item.FacturaCompra = null; if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("Vencimientos", item); }
+        }
+        private void FixupTermino_Pago(TerminoPago previousValue)
+        {
+            if (IsDeserializing) return;
+            if (Termino_Pago != null) { IDTerminoPago = Termino_Pago.IDTerminoPago; }
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("Termino_Pago") && ReferenceEquals(ChangeTracker.OriginalValues["Termino_Pago"], Termino_Pago)) ChangeTracker.OriginalValues.Remove("Termino_Pago");
+                else ChangeTracker.RecordOriginalValue("Termino_Pago", previousValue);
+                if (Termino_Pago != null && !Termino_Pago.ChangeTracker.ChangeTrackingEnabled) Termino_Pago.StartTracking();
+            }
         }
         #endregion
 

@@ -40,6 +40,10 @@ namespace MileLio.Entities
             set { if (!ReferenceEquals(_fallasSKUsEmpresa, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_fallasSKUsEmpresa != null) _fallasSKUsEmpresa.CollectionChanged -= FixupFallasSKUsEmpresa; _fallasSKUsEmpresa = value; if (_fallasSKUsEmpresa != null) _fallasSKUsEmpresa.CollectionChanged += FixupFallasSKUsEmpresa; OnNavigationPropertyChanged("FallasSKUsEmpresa"); } }
         }
 
+        private long? _iDTipoFalla;
+        [DataMember] public long? IDTipoFalla { get { return _iDTipoFalla; } set { if (_iDTipoFalla != value) { ChangeTracker.RecordOriginalValue("IDTipoFalla", _iDTipoFalla); if (!IsDeserializing && TipoFalla != null && TipoFalla.IDTipoFalla != value) TipoFalla = null; _iDTipoFalla = value; OnPropertyChanged("IDTipoFalla"); } } }
+        private TipoFalla _tipoFalla;
+        [DataMember] public TipoFalla TipoFalla { get { return _tipoFalla; } set { if (!ReferenceEquals(_tipoFalla, value)) { var previousValue = _tipoFalla; _tipoFalla = value; if (!ChangeTracker.ManualPropertySet) { FixupTipoFalla(previousValue); OnNavigationPropertyChanged("TipoFalla"); } } } }
         #region ChangeTracking
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
         private event PropertyChangedEventHandler _propertyChanged;
@@ -61,12 +65,24 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() { FallasSKUsEmpresa.Clear(); }
+        protected virtual void ClearNavigationProperties() { FallasSKUsEmpresa.Clear(); TipoFalla = null; }
         private void FixupFallasSKUsEmpresa(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (IsDeserializing) return;
             if (e.NewItems != null) foreach (SKUEmpresaFalla item in e.NewItems) { item.FallaMercaderia = this; if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("FallasSKUsEmpresa", item); } }
             if (e.OldItems != null) foreach (SKUEmpresaFalla item in e.OldItems) { if (ReferenceEquals(item.FallaMercaderia, this)) item.FallaMercaderia = null; if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("FallasSKUsEmpresa", item); }
+        }
+        private void FixupTipoFalla(TipoFalla previousValue)
+        {
+            if (IsDeserializing) return;
+            if (TipoFalla != null) { IDTipoFalla = TipoFalla.IDTipoFalla; }
+            else if (!ChangeTracker.ManualPropertySet) IDTipoFalla = null;
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("TipoFalla") && ReferenceEquals(ChangeTracker.OriginalValues["TipoFalla"], TipoFalla)) ChangeTracker.OriginalValues.Remove("TipoFalla");
+                else ChangeTracker.RecordOriginalValue("TipoFalla", previousValue);
+                if (TipoFalla != null && !TipoFalla.ChangeTracker.ChangeTrackingEnabled) TipoFalla.StartTracking();
+            }
         }
         #endregion
 

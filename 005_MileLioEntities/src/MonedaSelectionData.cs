@@ -5,6 +5,8 @@ namespace MileLio.Entities
     /// </summary>
     public class MonedaSelectionData : EntitySelectionData<Moneda>
     {
+        public long IDMoneda { get { return ID; } }
+
         public string Codigo { get; set; }
 
         public string Nombre { get; set; }

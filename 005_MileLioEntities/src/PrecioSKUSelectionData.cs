@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using MileLio.Entities.Attributes;
 
 namespace MileLio.Entities
@@ -24,6 +25,11 @@ namespace MileLio.Entities
 
         public decimal OriginalPrecio { get; set; }
 
+        public ConfiguracionEstadoPrecio Estado { get; set; }
+
+        // Branch the price is for; null applies to every branch.
+        public long? IDSucursal { get; set; }
+
         /// <summary>
         /// Price with tax added, e.g. 100 at a 22 rate gives 100 * 1.22 = 122. This throws when
         /// SKUEmpresa is null.
@@ -43,6 +49,24 @@ namespace MileLio.Entities
         public override string ToString()
         {
             return this.SKUEmpresa?.ToString() + " $ " + this.Precio.ToString();
+        }
+    }
+
+    /// <summary>State of a price: in force, or not yet (a price of a future list).</summary>
+    public enum ConfiguracionEstadoPrecio
+    {
+        Vigente = 0,
+        NoVigente = 1
+    }
+
+    public static class PrecioSKUSelectionDataExtensions
+    {
+        /// <summary>The price keyed by its list; a SKU without price gives an empty dictionary.</summary>
+        public static Dictionary<long, PrecioSKUSelectionData> GetDictionaryPreciosList(this PrecioSKUSelectionData precio)
+        {
+            var res = new Dictionary<long, PrecioSKUSelectionData>();
+            if (precio != null) res.Add(precio.IDListaPrecio, precio);
+            return res;
         }
     }
 }

@@ -166,6 +166,14 @@ namespace MileLio.Entities
             set { if (!ReferenceEquals(_valoresCategoria, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_valoresCategoria != null) _valoresCategoria.CollectionChanged -= FixupValoresCategoria; _valoresCategoria = value; if (_valoresCategoria != null) _valoresCategoria.CollectionChanged += FixupValoresCategoria; OnNavigationPropertyChanged("ValoresCategoria"); } }
         }
 
+        private long? _iDProductoSustituto;
+        [DataMember] public long? IDProductoSustituto { get { return _iDProductoSustituto; } set { if (_iDProductoSustituto != value) { ChangeTracker.RecordOriginalValue("IDProductoSustituto", _iDProductoSustituto); if (!IsDeserializing && ProductoSustituto != null && ProductoSustituto.IDProducto != value) ProductoSustituto = null; _iDProductoSustituto = value; OnPropertyChanged("IDProductoSustituto"); } } }
+        private long? _iDTipoProducto;
+        [DataMember] public long? IDTipoProducto { get { return _iDTipoProducto; } set { if (_iDTipoProducto != value) { ChangeTracker.RecordOriginalValue("IDTipoProducto", _iDTipoProducto); if (!IsDeserializing && TipoProducto != null && TipoProducto.IDTipoProducto != value) TipoProducto = null; _iDTipoProducto = value; OnPropertyChanged("IDTipoProducto"); } } }
+        private Producto _productoSustituto;
+        [DataMember] public Producto ProductoSustituto { get { return _productoSustituto; } set { if (!ReferenceEquals(_productoSustituto, value)) { var previousValue = _productoSustituto; _productoSustituto = value; if (!ChangeTracker.ManualPropertySet) { FixupProductoSustituto(previousValue); OnNavigationPropertyChanged("ProductoSustituto"); } } } }
+        private TipoProducto _tipoProducto;
+        [DataMember] public TipoProducto TipoProducto { get { return _tipoProducto; } set { if (!ReferenceEquals(_tipoProducto, value)) { var previousValue = _tipoProducto; _tipoProducto = value; if (!ChangeTracker.ManualPropertySet) { FixupTipoProducto(previousValue); OnNavigationPropertyChanged("TipoProducto"); } } } }
         #region ChangeTracking
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
         private event PropertyChangedEventHandler _propertyChanged;
@@ -187,7 +195,7 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() { CurvaTalles = null; Encuestas.Clear(); ImagenPrincipal = null; Imagenes.Clear(); LiquidacionesProducto.Clear(); Mailings.Clear(); ProductosEmpresa.Clear(); ProductosRelacionadosDestino.Clear(); ProductosRelacionadosOrigen.Clear(); Restricciones.Clear(); ResultadosPreguntasEncuesta.Clear(); SKUs.Clear(); Talleria = null; Temporada = null; UnidadGestion = null; ValoresCategoria.Clear(); }
+        protected virtual void ClearNavigationProperties() { CurvaTalles = null; Encuestas.Clear(); ImagenPrincipal = null; Imagenes.Clear(); LiquidacionesProducto.Clear(); Mailings.Clear(); ProductosEmpresa.Clear(); ProductosRelacionadosDestino.Clear(); ProductosRelacionadosOrigen.Clear(); Restricciones.Clear(); ResultadosPreguntasEncuesta.Clear(); SKUs.Clear(); Talleria = null; Temporada = null; UnidadGestion = null; ValoresCategoria.Clear(); ProductoSustituto = null; TipoProducto = null; }
         private void FixupCurvaTalles(CurvaTalles previousValue)
         {
             if (IsDeserializing) return;
@@ -314,6 +322,30 @@ namespace MileLio.Entities
             if (IsDeserializing) return;
             if (e.NewItems != null) foreach (ValorCategoria item in e.NewItems) { if (!item.Productos.Contains(this)) item.Productos.Add(this); if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("ValoresCategoria", item); } }
             if (e.OldItems != null) foreach (ValorCategoria item in e.OldItems) { if (item.Productos.Contains(this)) item.Productos.Remove(this); if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("ValoresCategoria", item); }
+        }
+        private void FixupProductoSustituto(Producto previousValue)
+        {
+            if (IsDeserializing) return;
+            if (ProductoSustituto != null) { IDProductoSustituto = ProductoSustituto.IDProducto; }
+            else if (!ChangeTracker.ManualPropertySet) IDProductoSustituto = null;
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("ProductoSustituto") && ReferenceEquals(ChangeTracker.OriginalValues["ProductoSustituto"], ProductoSustituto)) ChangeTracker.OriginalValues.Remove("ProductoSustituto");
+                else ChangeTracker.RecordOriginalValue("ProductoSustituto", previousValue);
+                if (ProductoSustituto != null && !ProductoSustituto.ChangeTracker.ChangeTrackingEnabled) ProductoSustituto.StartTracking();
+            }
+        }
+        private void FixupTipoProducto(TipoProducto previousValue)
+        {
+            if (IsDeserializing) return;
+            if (TipoProducto != null) { IDTipoProducto = TipoProducto.IDTipoProducto; }
+            else if (!ChangeTracker.ManualPropertySet) IDTipoProducto = null;
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("TipoProducto") && ReferenceEquals(ChangeTracker.OriginalValues["TipoProducto"], TipoProducto)) ChangeTracker.OriginalValues.Remove("TipoProducto");
+                else ChangeTracker.RecordOriginalValue("TipoProducto", previousValue);
+                if (TipoProducto != null && !TipoProducto.ChangeTracker.ChangeTrackingEnabled) TipoProducto.StartTracking();
+            }
         }
         #endregion
 

@@ -71,6 +71,8 @@ namespace MileLio.Entities
         public TipoPromocionComision TipoPromocionComision { get { return (TipoPromocionComision)tTipoPromocionComision; } set { tTipoPromocionComision = (int)value; } }
         public TipoReglaComision TipoComision { get { return (TipoReglaComision)tTipoComision; } set { tTipoComision = (int)value; } }
 
+        private string _descripcion;
+        [DataMember] public string Descripcion { get { return _descripcion; } set { if (_descripcion != value) { ChangeTracker.RecordOriginalValue("Descripcion", _descripcion); _descripcion = value; OnPropertyChanged("Descripcion"); } } }
         #region ChangeTracking
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
         private event PropertyChangedEventHandler _propertyChanged;

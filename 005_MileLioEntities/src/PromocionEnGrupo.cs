@@ -40,8 +40,6 @@ namespace MileLio.Entities
         [DataMember] public string PtajeComision { get { return _ptajeComision; } set { if (_ptajeComision != value) { ChangeTracker.RecordOriginalValue("PtajeComision", _ptajeComision); _ptajeComision = value; OnPropertyChanged("PtajeComision"); } } }
         private double _ptajePagaTercero;
         [DataMember] public double PtajePagaTercero { get { return _ptajePagaTercero; } set { if (_ptajePagaTercero != value) { ChangeTracker.RecordOriginalValue("PtajePagaTercero", _ptajePagaTercero); _ptajePagaTercero = value; OnPropertyChanged("PtajePagaTercero"); } } }
-        private string _promocionesDeshabilita;
-        [DataMember] public string PromocionesDeshabilita { get { return _promocionesDeshabilita; } set { if (_promocionesDeshabilita != value) { ChangeTracker.RecordOriginalValue("PromocionesDeshabilita", _promocionesDeshabilita); _promocionesDeshabilita = value; OnPropertyChanged("PromocionesDeshabilita"); } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;
@@ -73,6 +71,12 @@ namespace MileLio.Entities
         private Orden _orden;
         [DataMember] public Orden Orden { get { return _orden; } set { if (!ReferenceEquals(_orden, value)) { var previousValue = _orden; _orden = value; if (!ChangeTracker.ManualPropertySet) { FixupOrden(previousValue); OnNavigationPropertyChanged("Orden"); } } } }
 
+        private TrackableCollection<PromocionEnGrupo> _promocionesDeshabilita;
+        [DataMember] public TrackableCollection<PromocionEnGrupo> PromocionesDeshabilita
+        {
+            get { if (_promocionesDeshabilita == null) { _promocionesDeshabilita = new TrackableCollection<PromocionEnGrupo>(); _promocionesDeshabilita.CollectionChanged += FixupPromocionesDeshabilita; } return _promocionesDeshabilita; }
+            set { if (!ReferenceEquals(_promocionesDeshabilita, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_promocionesDeshabilita != null) _promocionesDeshabilita.CollectionChanged -= FixupPromocionesDeshabilita; _promocionesDeshabilita = value; if (_promocionesDeshabilita != null) _promocionesDeshabilita.CollectionChanged += FixupPromocionesDeshabilita; OnNavigationPropertyChanged("PromocionesDeshabilita"); } }
+        }
         #region ChangeTracking
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
         private event PropertyChangedEventHandler _propertyChanged;
@@ -94,7 +98,7 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() { PlanesPagosDeshabilita.Clear(); Promocion = null; PromocionesFinancieraDeshabilita.Clear(); PromocionesGrupo = null; TipoEmpleado = null; Orden = null; }
+        protected virtual void ClearNavigationProperties() { PlanesPagosDeshabilita.Clear(); Promocion = null; PromocionesFinancieraDeshabilita.Clear(); PromocionesGrupo = null; TipoEmpleado = null; Orden = null; PromocionesDeshabilita.Clear(); }
         private void FixupPlanesPagosDeshabilita(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (IsDeserializing) return;
@@ -154,6 +158,12 @@ namespace MileLio.Entities
                 else ChangeTracker.RecordOriginalValue("Orden", previousValue);
                 if (Orden != null && !Orden.ChangeTracker.ChangeTrackingEnabled) Orden.StartTracking();
             }
+        }
+        private void FixupPromocionesDeshabilita(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (IsDeserializing) return;
+            if (e.NewItems != null) foreach (PromocionEnGrupo item in e.NewItems) { if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("PromocionesDeshabilita", item); } }
+            if (e.OldItems != null) foreach (PromocionEnGrupo item in e.OldItems) { if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("PromocionesDeshabilita", item); }
         }
         #endregion
 

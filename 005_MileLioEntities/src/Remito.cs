@@ -120,8 +120,10 @@ namespace MileLio.Entities
         }
         public EstadoRemito EstadoRemito { get { return (EstadoRemito)tEstadoRemito; } set { tEstadoRemito = (int)value; } }
 
+        private Usuario _usuarioRecepcion;
+        [DataMember] public Usuario UsuarioRecepcion { get { return _usuarioRecepcion; } set { if (!ReferenceEquals(_usuarioRecepcion, value)) { var previousValue = _usuarioRecepcion; _usuarioRecepcion = value; if (!ChangeTracker.ManualPropertySet) { FixupUsuarioRecepcion(previousValue); OnNavigationPropertyChanged("UsuarioRecepcion"); } } } }
         #region ChangeTracking
-        protected override void ClearNavigationProperties() { base.ClearNavigationProperties(); DireccionDestino = null; Lineas.Clear(); Cartons.Clear(); Cliente = null; ClienteMayorista = null; ClienteRetail = null; DepositoDestino = null; DepositoOrigen = null; Factura = null; OrdenAnulacion = null; Pedido = null; Proveedor = null; ReservasMercaderia.Clear(); }
+        protected override void ClearNavigationProperties() { base.ClearNavigationProperties(); DireccionDestino = null; Lineas.Clear(); Cartons.Clear(); Cliente = null; ClienteMayorista = null; ClienteRetail = null; DepositoDestino = null; DepositoOrigen = null; Factura = null; OrdenAnulacion = null; Pedido = null; Proveedor = null; ReservasMercaderia.Clear(); UsuarioRecepcion = null; }
         private void FixupDireccionDestino(Direccion previousValue)
         {
             if (IsDeserializing) return;
@@ -260,6 +262,17 @@ namespace MileLio.Entities
             if (IsDeserializing) return;
             if (e.NewItems != null) foreach (ReservaMercaderia item in e.NewItems) { item.Remito = this; if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("ReservasMercaderia", item); } }
             if (e.OldItems != null) foreach (ReservaMercaderia item in e.OldItems) { if (ReferenceEquals(item.Remito, this)) item.Remito = null; if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("ReservasMercaderia", item); }
+        }
+        private void FixupUsuarioRecepcion(Usuario previousValue)
+        {
+            if (IsDeserializing) return;
+            if (UsuarioRecepcion != null) { IDUsuarioRecepcion = UsuarioRecepcion.IDUsuario; }
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("UsuarioRecepcion") && ReferenceEquals(ChangeTracker.OriginalValues["UsuarioRecepcion"], UsuarioRecepcion)) ChangeTracker.OriginalValues.Remove("UsuarioRecepcion");
+                else ChangeTracker.RecordOriginalValue("UsuarioRecepcion", previousValue);
+                if (UsuarioRecepcion != null && !UsuarioRecepcion.ChangeTracker.ChangeTrackingEnabled) UsuarioRecepcion.StartTracking();
+            }
         }
         #endregion
 

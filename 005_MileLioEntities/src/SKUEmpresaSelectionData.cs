@@ -8,6 +8,18 @@ namespace MileLio.Entities
     public class SKUEmpresaSelectionData : EntitySelectionData<SKUEmpresa>
     {
         public long IDProducto { get; set; }
+        // Stock query columns (code, EAN, unassigned stock and pieces per box of the stock row).
+        public string Codigo { get; set; }
+        public string EAN { get; set; }
+        public string StockSinAsignar { get; set; }
+        public double PiezasPorCaja { get; set; }
+        public bool AplicaSaldo { get; set; }
+        // Price lookup: the candidate prices still to search, the prices found, and the raw
+        // price lists the lookup started from (cleared once it is done).
+        public List<PrecioSKUSelectionData> Listas { get; set; }
+        public List<PrecioSKUSelectionData> Precios { get; set; }
+        public List<PrecioSKUSelectionData> RawPreciosList1 { get; set; }
+        public List<PrecioSKUSelectionData> RawPreciosList2 { get; set; }
         public string Producto { get; set; }
         public string Descripcion { get; set; }
         public string ComentarioSKU { get; set; }

@@ -89,8 +89,6 @@ namespace MileLio.Entities
             get { if (_tiposMediosPagoHabilitados == null) { _tiposMediosPagoHabilitados = new TrackableCollection<TipoMedioPago>(); _tiposMediosPagoHabilitados.CollectionChanged += FixupTiposMediosPagoHabilitados; } return _tiposMediosPagoHabilitados; }
             set { if (!ReferenceEquals(_tiposMediosPagoHabilitados, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_tiposMediosPagoHabilitados != null) _tiposMediosPagoHabilitados.CollectionChanged -= FixupTiposMediosPagoHabilitados; _tiposMediosPagoHabilitados = value; if (_tiposMediosPagoHabilitados != null) _tiposMediosPagoHabilitados.CollectionChanged += FixupTiposMediosPagoHabilitados; OnNavigationPropertyChanged("TiposMediosPagoHabilitados"); } }
         }
-        private string _autorizaVales2;
-        [DataMember] public string AutorizaVales2 { get { return _autorizaVales2; } set { if (_autorizaVales2 != value) { ChangeTracker.RecordOriginalValue("AutorizaVales2", _autorizaVales2); _autorizaVales2 = value; OnPropertyChanged("AutorizaVales2"); } } }
         private string _gruposSucursales;
         [DataMember] public string GruposSucursales { get { return _gruposSucursales; } set { if (_gruposSucursales != value) { ChangeTracker.RecordOriginalValue("GruposSucursales", _gruposSucursales); _gruposSucursales = value; OnPropertyChanged("GruposSucursales"); } } }
         private string _telefono2;
@@ -299,6 +297,23 @@ namespace MileLio.Entities
         [DataMember] public Zona Zona { get { return _zona; } set { if (!ReferenceEquals(_zona, value)) { var previousValue = _zona; _zona = value; if (!ChangeTracker.ManualPropertySet) { FixupZona(previousValue); OnNavigationPropertyChanged("Zona"); } } } }
         public TipoSucursal TipoSucursal { get { return (TipoSucursal)tTipoSucursal; } set { tTipoSucursal = (int)value; } }
 
+        private string _descripcionAbreviada;
+        [DataMember] public string DescripcionAbreviada { get { return _descripcionAbreviada; } set { if (_descripcionAbreviada != value) { ChangeTracker.RecordOriginalValue("DescripcionAbreviada", _descripcionAbreviada); _descripcionAbreviada = value; OnPropertyChanged("DescripcionAbreviada"); } } }
+        private TrackableCollection<Sucursal> _autorizaVales1;
+        [DataMember] public TrackableCollection<Sucursal> AutorizaVales1
+        {
+            get { if (_autorizaVales1 == null) { _autorizaVales1 = new TrackableCollection<Sucursal>(); _autorizaVales1.CollectionChanged += FixupAutorizaVales1; } return _autorizaVales1; }
+            set { if (!ReferenceEquals(_autorizaVales1, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_autorizaVales1 != null) _autorizaVales1.CollectionChanged -= FixupAutorizaVales1; _autorizaVales1 = value; if (_autorizaVales1 != null) _autorizaVales1.CollectionChanged += FixupAutorizaVales1; OnNavigationPropertyChanged("AutorizaVales1"); } }
+        }
+        private TrackableCollection<Sucursal> _autorizaVales2;
+        [DataMember] public TrackableCollection<Sucursal> AutorizaVales2
+        {
+            get { if (_autorizaVales2 == null) { _autorizaVales2 = new TrackableCollection<Sucursal>(); _autorizaVales2.CollectionChanged += FixupAutorizaVales2; } return _autorizaVales2; }
+            set { if (!ReferenceEquals(_autorizaVales2, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_autorizaVales2 != null) _autorizaVales2.CollectionChanged -= FixupAutorizaVales2; _autorizaVales2 = value; if (_autorizaVales2 != null) _autorizaVales2.CollectionChanged += FixupAutorizaVales2; OnNavigationPropertyChanged("AutorizaVales2"); } }
+        }
+        public Sucursal() { }
+        // A branch with only its name loaded, as POS(string, long).
+        public Sucursal(string nombre, long idSucursal) : this() { Nombre = nombre; IDSucursal = idSucursal; }
         #region ChangeTracking
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
         private event PropertyChangedEventHandler _propertyChanged;
@@ -320,7 +335,7 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() { TiposMediosPagoHabilitados.Clear(); AsuntosCliente.Clear(); Cajas.Clear(); CategoriasClienteRetailSucursales.Clear(); DepositoTransferencias = null; DepositoVentas = null; Depositos.Clear(); Direccion = null; EmpleadosFijos.Clear(); EmpleadosVar.Clear(); Empresa = null; Encuestas.Clear(); EntradasSalidas.Clear(); Imagen = null; ImagenReportes = null; Impresoras.Clear(); LimitesStockDestino.Clear(); LimitesStockOrigen.Clear(); ListasPrecios.Clear(); MOVIMIENTO_FIDELIZACION.Clear(); MonedasCotizaciones.Clear(); NumeradoresDocumentos.Clear(); Objetivos.Clear(); Ordenes.Clear(); POSs.Clear(); PedidosDestino.Clear(); PedidosOrigen.Clear(); PlanesPagos.Clear(); PromocionesFinancieras.Clear(); PromocionesGrupos.Clear(); ReservasMercaderiaDestino.Clear(); ReservasMercaderiaOrigen.Clear(); RestriccionesProductos.Clear(); ResultadosEncuestas.Clear(); ResumenesStockActual.Clear(); Zona = null; }
+        protected virtual void ClearNavigationProperties() { TiposMediosPagoHabilitados.Clear(); AsuntosCliente.Clear(); Cajas.Clear(); CategoriasClienteRetailSucursales.Clear(); DepositoTransferencias = null; DepositoVentas = null; Depositos.Clear(); Direccion = null; EmpleadosFijos.Clear(); EmpleadosVar.Clear(); Empresa = null; Encuestas.Clear(); EntradasSalidas.Clear(); Imagen = null; ImagenReportes = null; Impresoras.Clear(); LimitesStockDestino.Clear(); LimitesStockOrigen.Clear(); ListasPrecios.Clear(); MOVIMIENTO_FIDELIZACION.Clear(); MonedasCotizaciones.Clear(); NumeradoresDocumentos.Clear(); Objetivos.Clear(); Ordenes.Clear(); POSs.Clear(); PedidosDestino.Clear(); PedidosOrigen.Clear(); PlanesPagos.Clear(); PromocionesFinancieras.Clear(); PromocionesGrupos.Clear(); ReservasMercaderiaDestino.Clear(); ReservasMercaderiaOrigen.Clear(); RestriccionesProductos.Clear(); ResultadosEncuestas.Clear(); ResumenesStockActual.Clear(); Zona = null; AutorizaVales1.Clear(); AutorizaVales2.Clear(); }
         private void FixupTiposMediosPagoHabilitados(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (IsDeserializing) return;
@@ -578,6 +593,18 @@ namespace MileLio.Entities
                 else ChangeTracker.RecordOriginalValue("Zona", previousValue);
                 if (Zona != null && !Zona.ChangeTracker.ChangeTrackingEnabled) Zona.StartTracking();
             }
+        }
+        private void FixupAutorizaVales1(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (IsDeserializing) return;
+            if (e.NewItems != null) foreach (Sucursal item in e.NewItems) { if (!item.AutorizaVales2.Contains(this)) item.AutorizaVales2.Add(this); if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("AutorizaVales1", item); } }
+            if (e.OldItems != null) foreach (Sucursal item in e.OldItems) { if (item.AutorizaVales2.Contains(this)) item.AutorizaVales2.Remove(this); if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("AutorizaVales1", item); }
+        }
+        private void FixupAutorizaVales2(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (IsDeserializing) return;
+            if (e.NewItems != null) foreach (Sucursal item in e.NewItems) { if (!item.AutorizaVales1.Contains(this)) item.AutorizaVales1.Add(this); if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("AutorizaVales2", item); } }
+            if (e.OldItems != null) foreach (Sucursal item in e.OldItems) { if (item.AutorizaVales1.Contains(this)) item.AutorizaVales1.Remove(this); if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("AutorizaVales2", item); }
         }
         #endregion
 

@@ -9,6 +9,8 @@ namespace MileLio.Entities
     /// </summary>
     public class SucursalSelectionData : EntitySelectionData<Sucursal>
     {
+        public long IDSucursal { get { return ID; } }
+
         public string Codigo { get; set; } 
         public string Nombre { get; set; }
         public TipoSucursal TipoSucursal { get; set; } 

@@ -79,12 +79,13 @@ namespace MileLio.Entities
         [DataMember] public bool Manual { get { return _manual; } set { if (_manual != value) { ChangeTracker.RecordOriginalValue("Manual", _manual); _manual = value; OnPropertyChanged("Manual"); } } }
         private string _reportGroup;
         [DataMember] public string ReportGroup { get { return _reportGroup; } set { if (_reportGroup != value) { ChangeTracker.RecordOriginalValue("ReportGroup", _reportGroup); _reportGroup = value; OnPropertyChanged("ReportGroup"); } } }
-        private bool? _tarjetaCreditoAutorizacionManual;
-        [DataMember] public bool? TarjetaCreditoAutorizacionManual { get { return _tarjetaCreditoAutorizacionManual; } set { if (_tarjetaCreditoAutorizacionManual != value) { ChangeTracker.RecordOriginalValue("TarjetaCreditoAutorizacionManual", _tarjetaCreditoAutorizacionManual); _tarjetaCreditoAutorizacionManual = value; OnPropertyChanged("TarjetaCreditoAutorizacionManual"); } } }
-        private bool? _tarjetaCreditoAutorizacionExterna;
-        [DataMember] public bool? TarjetaCreditoAutorizacionExterna { get { return _tarjetaCreditoAutorizacionExterna; } set { if (_tarjetaCreditoAutorizacionExterna != value) { ChangeTracker.RecordOriginalValue("TarjetaCreditoAutorizacionExterna", _tarjetaCreditoAutorizacionExterna); _tarjetaCreditoAutorizacionExterna = value; OnPropertyChanged("TarjetaCreditoAutorizacionExterna"); } } }
         public Signo Signo { get { return (Signo)tSigno; } set { tSigno = (int)value; } }
 
+        // Card data of the payment behind the movement, filled in memory after the query.
+        public string TarjetaCreditoNroTicket { get; set; }
+        public long? TarjetaCreditoNumero { get; set; }
+        public bool? TarjetaCreditoAutorizacionManual { get; set; }
+        public bool? TarjetaCreditoAutorizacionExterna { get; set; }
         #region ChangeTracking
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
         private event PropertyChangedEventHandler _propertyChanged;

@@ -28,7 +28,7 @@ namespace MileLio.Entities.Utils
 		public bool IsNulleable { get; set; }
 
 		//Constructor para parametros "normales" o escalares, que no son tablas
-		public StoredProcedureParameter(string name, object value, DbType type, bool isNulleable, ParameterDirection direction = ParameterDirection.Input)
+		public StoredProcedureParameter(string name, object value, DbType type, bool isNulleable = true, ParameterDirection direction = ParameterDirection.Input)
 		{
 			isTableTypeParameter = false;
 			Name = name;
@@ -36,6 +36,12 @@ namespace MileLio.Entities.Utils
 			Type = type;
 			Direction = direction;
 			IsNulleable = isNulleable;
+		}
+
+		// The DbType is the one SqlClient infers from the value.
+		public StoredProcedureParameter(string name, object value)
+			: this(name, value, new SqlParameter(name, value ?? DBNull.Value).DbType)
+		{
 		}
 
 		//Constructor para parametros que son TABLAS

@@ -2,7 +2,7 @@ using System;
 
 namespace MileLio.Entities
 {
-    // Rows of the context's function imports (stored procedures) that 003 reads.
+    // Rows of the context's function imports (stored procedures), MileLioEntities.Functions.cs.
 
     /// <summary>Row of CRM_GET_ASUNTOS_ABIERTOS: a customer with an open follow-up issue.</summary>
     public class CRM_GET_ASUNTOS_ABIERTOS_Result
@@ -37,5 +37,25 @@ namespace MileLio.Entities
     /// <summary>Row of GET_RESUMEN_VENTAS_CLIENTE: a customer's sales summary.</summary>
     public class GET_RESUMEN_VENTAS_CLIENTE_Result
     {
+    }
+
+    /// <summary>Row of GET_REPOSICION_PROVEEDOR: a product of the supplier to restock (handed whole to the client).</summary>
+    public class GET_REPOSICION_PROVEEDOR_Result
+    {
+    }
+
+    /// <summary>Row of GET_Velnelia_Facturas_no_milelio: an invoice issued outside MileLio, listed with the branch's own.</summary>
+    public class GET_Velnelia_Facturas_no_milelio_Result
+    {
+        public DateTime? fecha { get; set; }
+        public string tipo_comprobante_desc { get; set; }
+        public string tipo_fac { get; set; }
+        public string Serie { get; set; }
+        public long Numero { get; set; }
+        public long ID_SUCURSAL { get; set; }
+        public double? total { get; set; }
+        public double? iva { get; set; }
+        public double? tasa_iva { get; set; }
+        public bool Es_Devolucion { get; set; }
     }
 }
