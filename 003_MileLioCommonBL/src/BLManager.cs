@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using MileLio.Entities;
 using MileLio.Commons.Exceptions;

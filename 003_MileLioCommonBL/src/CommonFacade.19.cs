@@ -353,7 +353,7 @@ namespace MileLio.Common.BL
             try
             {
                 DocumentoCommonMgr mgr = new DocumentoCommonMgr(context, CallerUser, Empresa, Sucursal);
-                return mgr.GetSiguienteNumeroPreimpreso(impresora, impresionEnRollo);
+                return mgr.GetSiguienteNumeroPreimpreso(impresora, impresionEnRollo, false);
             }
             catch (Exception ex)
             {

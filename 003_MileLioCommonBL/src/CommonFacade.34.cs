@@ -552,7 +552,7 @@ namespace MileLio.Common.BL
                     // SKUs without an image are left out, so callers must expect missing keys. A
                     // repeated SKU id in the result would make ToDictionary throw.
                     return new ProductoCommonMgr(ctx, this.CallerUser, this.Empresa, this.Sucursal).GetSKUsEmpresaByFilter(
-                        filterParam: new ProductoFilterParam(idsSKUsEmpresa: skusEmpresa)).Where(x => x.IDImagen.HasValue)
+                        null, null, false, filter: new ProductoFilterParam(idsSKUsEmpresa: skusEmpresa)).Where(x => x.IDImagen.HasValue)
                         .ToDictionary(x => x.ID, x => new Imagen() { IDImagen = x.IDImagen.Value, Thumbnail = x.Thumbnail, ImageURL = x.ImageURL });
 
                 }

@@ -43,8 +43,8 @@ namespace MileLio.Common.BL
                         Pedido pedidoToDespachar = GetEmptyObjectByID
                             <Pedido>(
                             pedidoUI.ID,
-                            includeRelatedObjects: true,
-                            includes: new Expression<Func<Pedido, object>>[]
+                            propertiesAsIncludes: true,
+                            properties: new Expression<Func<Pedido, object>>[]
                             {
                                 x => x.SucursalDestino, 
                                 x => x.SucursalOrigen,

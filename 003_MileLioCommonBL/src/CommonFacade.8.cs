@@ -187,7 +187,7 @@ namespace MileLio.Common.BL
             }
         }
 
-        public List<TResult> QuickFind<TData, TResult>(string searchText, int maxResultsCount, ObjectQuery<TData> objectQuery, Func<string, System.Linq.Expressions.Expression<Func<TData, bool>>> getFilter, System.Linq.Expressions.Expression<Func<TData, object>> getSelection, Func<object, TResult> mapResult, QueryHelper qHelper = null)
+        public List<TResult> QuickFind<TData, TResult>(string searchText, int maxResultsCount, ObjectQuery<TData> objectQuery, Func<string, System.Linq.Expressions.Expression<Func<TData, bool>>> getFilter, System.Linq.Expressions.Expression<Func<TData, object>> getSelection, Func<dynamic, TResult> mapResult, QueryHelper qHelper = null)
         where TData : class
         {
             // Null or empty text returns null, not an empty list, and no context is opened.

@@ -16,6 +16,7 @@ using MileLio.Common.BL.Model;
 using System.Data.SqlTypes;
 using Microsoft.Extensions.Logging;
 using System.Net.Http;
+using System.Data.Entity;
 using MileLio.Common.Utils;
 
 namespace MileLio.Common.BL

@@ -10,6 +10,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Entity.Infrastructure;
+using System.Data.Entity.Core;
 using System.Data.Entity.Core.Objects;
 using System.Data.SqlClient;
 using System.Diagnostics;

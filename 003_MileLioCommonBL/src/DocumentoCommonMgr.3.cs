@@ -7,6 +7,7 @@ using MileLio.Entities;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Data.Entity;
 
 namespace MileLio.Common.BL
 {

@@ -26,7 +26,7 @@ namespace MileLio.Common.BL
             // them, or "**" when no receipt is found.
             if (facturaRemove.ImportePendiente != facturaRemove.TotalFinalIvaIncl && facturaRemove.Vencimientos.Any())
             {
-                facturaRemove.Vencimientos.LoadCollectionPropertiesIfNull(Context, x => x.RECIBO_VENCIMIENTO_PAGO);
+                Context.LoadCollectionPropertiesIfNull(facturaRemove.Vencimientos, x => x.RECIBO_VENCIMIENTO_PAGO);
                 long idPrimerReciboAsociado = facturaRemove.Vencimientos.Where(x => x.RECIBO_VENCIMIENTO_PAGO.Any()).Select(x => x.RECIBO_VENCIMIENTO_PAGO.First().IDRecibo).FirstOrDefault();
                 Recibo recibo = Context.EmptyReciboSet.Where(x => x.IDDocumento == idPrimerReciboAsociado).FirstOrDefault();
                 throw new BusinessException(StringUtils.FormatString(Commons.Properties.Messages.RollbackFactura_BorrarFacturaPaga, recibo == null ? "**" : recibo.SerieYNroInterno), ExceptionType.WARNING);

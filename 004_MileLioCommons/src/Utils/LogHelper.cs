@@ -56,9 +56,14 @@ namespace MileLio.Commons.Utils
             Write("Business.log", (additionalInfo == null ? "" : additionalInfo + Environment.NewLine) + ex);
         }
 
-        public static void LogInterfaceException(Exception ex, string additionalInfo)
+        /// <summary>
+        /// Logs the interface error and returns the mail to support about it: body (the logged text) and subject.
+        /// </summary>
+        public static Tuple<string, string> LogInterfaceException(Exception ex, string additionalInfo)
         {
-            Write("Interfaces.log", (additionalInfo == null ? "" : additionalInfo + Environment.NewLine) + ex);
+            string texto = (additionalInfo == null ? "" : additionalInfo + Environment.NewLine) + ex;
+            Write("Interfaces.log", texto);
+            return Tuple.Create(texto, ex.Message);
         }
     }
 }
