@@ -7,6 +7,15 @@ namespace MileLio.Commons.Utils
 {
     public static class LinqExtensions
     {
+        /// <summary>Aplica los filtros sólo si se cumple la condición.</summary>
+        public static IQueryable<T> AddIf<T>(this IQueryable<T> source, bool condition, params Expression<Func<T, bool>>[] predicates)
+        {
+            if (condition)
+                foreach (var predicate in predicates)
+                    source = source.Where(predicate);
+            return source;
+        }
+
         /// <summary>Suma, dando 0 si no hay elementos (también en consultas a la base de datos).</summary>
         public static decimal SumIfAny<T>(this IEnumerable<T> source, Func<T, decimal> selector)
         {
