@@ -41,8 +41,8 @@ namespace MileLio.Entities
         [DataMember] public DateTime Fecha { get { return _fecha; } set { if (_fecha != value) { ChangeTracker.RecordOriginalValue("Fecha", _fecha); _fecha = value; OnPropertyChanged("Fecha"); } } }
         private DateTime? _fechaEntrega;
         [DataMember] public DateTime? FechaEntrega { get { return _fechaEntrega; } set { if (_fechaEntrega != value) { ChangeTracker.RecordOriginalValue("FechaEntrega", _fechaEntrega); _fechaEntrega = value; OnPropertyChanged("FechaEntrega"); } } }
-        private DateTime _fechaPasajeContabilidad;
-        [DataMember] public DateTime FechaPasajeContabilidad { get { return _fechaPasajeContabilidad; } set { if (_fechaPasajeContabilidad != value) { ChangeTracker.RecordOriginalValue("FechaPasajeContabilidad", _fechaPasajeContabilidad); _fechaPasajeContabilidad = value; OnPropertyChanged("FechaPasajeContabilidad"); } } }
+        private DateTime? _fechaPasajeContabilidad;
+        [DataMember] public DateTime? FechaPasajeContabilidad { get { return _fechaPasajeContabilidad; } set { if (_fechaPasajeContabilidad != value) { ChangeTracker.RecordOriginalValue("FechaPasajeContabilidad", _fechaPasajeContabilidad); _fechaPasajeContabilidad = value; OnPropertyChanged("FechaPasajeContabilidad"); } } }
         private long? _iDAperturaCaja;
         [DataMember] public long? IDAperturaCaja { get { return _iDAperturaCaja; } set { if (_iDAperturaCaja != value) { ChangeTracker.RecordOriginalValue("IDAperturaCaja", _iDAperturaCaja); if (!IsDeserializing && AperturaCaja != null && AperturaCaja.IDArqueoCaja != value) AperturaCaja = null; _iDAperturaCaja = value; OnPropertyChanged("IDAperturaCaja"); } } }
         private long _iDCaja;

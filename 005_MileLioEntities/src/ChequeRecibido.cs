@@ -39,14 +39,14 @@ namespace MileLio.Entities
         [DataMember] public string ChequeTitular { get { return _chequeTitular; } set { if (_chequeTitular != value) { ChangeTracker.RecordOriginalValue("ChequeTitular", _chequeTitular); _chequeTitular = value; OnPropertyChanged("ChequeTitular"); } } }
         private string _dato4;
         [DataMember] public string Dato4 { get { return _dato4; } set { if (_dato4 != value) { ChangeTracker.RecordOriginalValue("Dato4", _dato4); _dato4 = value; OnPropertyChanged("Dato4"); } } }
-        private DateTime _fechaDeposito;
-        [DataMember] public DateTime FechaDeposito { get { return _fechaDeposito; } set { if (_fechaDeposito != value) { ChangeTracker.RecordOriginalValue("FechaDeposito", _fechaDeposito); _fechaDeposito = value; OnPropertyChanged("FechaDeposito"); } } }
-        private long _iDFacturaCompra;
-        [DataMember] public long IDFacturaCompra { get { return _iDFacturaCompra; } set { if (_iDFacturaCompra != value) { ChangeTracker.RecordOriginalValue("IDFacturaCompra", _iDFacturaCompra); _iDFacturaCompra = value; OnPropertyChanged("IDFacturaCompra"); } } }
+        private DateTime? _fechaDeposito;
+        [DataMember] public DateTime? FechaDeposito { get { return _fechaDeposito; } set { if (_fechaDeposito != value) { ChangeTracker.RecordOriginalValue("FechaDeposito", _fechaDeposito); _fechaDeposito = value; OnPropertyChanged("FechaDeposito"); } } }
+        private long? _iDFacturaCompra;
+        [DataMember] public long? IDFacturaCompra { get { return _iDFacturaCompra; } set { if (_iDFacturaCompra != value) { ChangeTracker.RecordOriginalValue("IDFacturaCompra", _iDFacturaCompra); _iDFacturaCompra = value; OnPropertyChanged("IDFacturaCompra"); } } }
         private long? _iDFacturaMedioPago;
         [DataMember] public long? IDFacturaMedioPago { get { return _iDFacturaMedioPago; } set { if (_iDFacturaMedioPago != value) { ChangeTracker.RecordOriginalValue("IDFacturaMedioPago", _iDFacturaMedioPago); _iDFacturaMedioPago = value; OnPropertyChanged("IDFacturaMedioPago"); } } }
-        private long _iDMovimientoCaja;
-        [DataMember] public long IDMovimientoCaja { get { return _iDMovimientoCaja; } set { if (_iDMovimientoCaja != value) { ChangeTracker.RecordOriginalValue("IDMovimientoCaja", _iDMovimientoCaja); _iDMovimientoCaja = value; OnPropertyChanged("IDMovimientoCaja"); } } }
+        private long? _iDMovimientoCaja;
+        [DataMember] public long? IDMovimientoCaja { get { return _iDMovimientoCaja; } set { if (_iDMovimientoCaja != value) { ChangeTracker.RecordOriginalValue("IDMovimientoCaja", _iDMovimientoCaja); _iDMovimientoCaja = value; OnPropertyChanged("IDMovimientoCaja"); } } }
         private long? _iDReciboMedioPago;
         [DataMember] public long? IDReciboMedioPago { get { return _iDReciboMedioPago; } set { if (_iDReciboMedioPago != value) { ChangeTracker.RecordOriginalValue("IDReciboMedioPago", _iDReciboMedioPago); _iDReciboMedioPago = value; OnPropertyChanged("IDReciboMedioPago"); } } }
         private long _usrCreacion;

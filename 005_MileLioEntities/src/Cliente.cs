@@ -40,8 +40,6 @@ namespace MileLio.Entities
 
         private long _iDCliente;
         [DataMember] public long IDCliente { get { return _iDCliente; } set { if (_iDCliente != value) { if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added) throw new InvalidOperationException("The property 'IDCliente' is part of the object's key and cannot be changed. Changes to key properties can only be made when the object is not being tracked or is in the Added state."); _iDCliente = value; OnPropertyChanged("IDCliente"); } } }
-        private string _cuentasSistExterno;
-        [DataMember] public string CuentasSistExterno { get { return _cuentasSistExterno; } set { if (_cuentasSistExterno != value) { ChangeTracker.RecordOriginalValue("CuentasSistExterno", _cuentasSistExterno); _cuentasSistExterno = value; OnPropertyChanged("CuentasSistExterno"); } } }
         private string _email;
         [DataMember] public string Email { get { return _email; } set { if (_email != value) { ChangeTracker.RecordOriginalValue("Email", _email); _email = value; OnPropertyChanged("Email"); } } }
         private string _empresaCliente;
@@ -68,8 +66,8 @@ namespace MileLio.Entities
         [DataMember] public string Telefono1 { get { return _telefono1; } set { if (_telefono1 != value) { ChangeTracker.RecordOriginalValue("Telefono1", _telefono1); _telefono1 = value; OnPropertyChanged("Telefono1"); } } }
         private string _telefono2;
         [DataMember] public string Telefono2 { get { return _telefono2; } set { if (_telefono2 != value) { ChangeTracker.RecordOriginalValue("Telefono2", _telefono2); _telefono2 = value; OnPropertyChanged("Telefono2"); } } }
-        private string _categoriaClienteReal;
-        [DataMember] public string CategoriaClienteReal { get { return _categoriaClienteReal; } set { if (_categoriaClienteReal != value) { ChangeTracker.RecordOriginalValue("CategoriaClienteReal", _categoriaClienteReal); _categoriaClienteReal = value; OnPropertyChanged("CategoriaClienteReal"); } } }
+        // The category the customer actually has (rules read it as Factura.Cliente.CategoriaClienteReal).
+        public CategoriaClienteRetail CategoriaClienteReal { get { return CategoriaCliente; } }
         private double _categoriaClienteRetailDescuento;
         [DataMember] public double CategoriaClienteRetailDescuento { get { return _categoriaClienteRetailDescuento; } set { if (_categoriaClienteRetailDescuento != value) { ChangeTracker.RecordOriginalValue("CategoriaClienteRetailDescuento", _categoriaClienteRetailDescuento); _categoriaClienteRetailDescuento = value; OnPropertyChanged("CategoriaClienteRetailDescuento"); } } }
         private string _dato6;
@@ -174,6 +172,12 @@ namespace MileLio.Entities
         // The address printed for the client; each kind of client keeps it in its own place.
         public virtual Direccion GetDireccion() { return null; }
 
+        private TrackableCollection<CuentaCliente> _cuentasSistExterno;
+        [DataMember] public TrackableCollection<CuentaCliente> CuentasSistExterno
+        {
+            get { if (_cuentasSistExterno == null) { _cuentasSistExterno = new TrackableCollection<CuentaCliente>(); _cuentasSistExterno.CollectionChanged += FixupCuentasSistExterno; } return _cuentasSistExterno; }
+            set { if (!ReferenceEquals(_cuentasSistExterno, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_cuentasSistExterno != null) _cuentasSistExterno.CollectionChanged -= FixupCuentasSistExterno; _cuentasSistExterno = value; if (_cuentasSistExterno != null) _cuentasSistExterno.CollectionChanged += FixupCuentasSistExterno; OnNavigationPropertyChanged("CuentasSistExterno"); } }
+        }
         #region ChangeTracking
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
         private event PropertyChangedEventHandler _propertyChanged;
@@ -195,7 +199,7 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() { AsuntosCliente.Clear(); CUPON_PROMO.Clear(); DocumentoFormularioOtros.Clear(); MOVIMIENTO_FIDELIZACION.Clear(); Mailings.Clear(); Orden.Clear(); Pedidos.Clear(); PrestamosMercaderia.Clear(); Recibos.Clear(); ReservasMercaderia.Clear(); SALDOS_CALCULADOS.Clear(); Vales.Clear(); SucursalCreacion = null; Empresa = null; CategoriaClienteRetailListaPrecios = null; CategoriaCliente = null; }
+        protected virtual void ClearNavigationProperties() { AsuntosCliente.Clear(); CUPON_PROMO.Clear(); DocumentoFormularioOtros.Clear(); MOVIMIENTO_FIDELIZACION.Clear(); Mailings.Clear(); Orden.Clear(); Pedidos.Clear(); PrestamosMercaderia.Clear(); Recibos.Clear(); ReservasMercaderia.Clear(); SALDOS_CALCULADOS.Clear(); Vales.Clear(); SucursalCreacion = null; Empresa = null; CategoriaClienteRetailListaPrecios = null; CategoriaCliente = null; CuentasSistExterno.Clear(); }
         private void FixupAsuntosCliente(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (IsDeserializing) return;
@@ -314,6 +318,12 @@ namespace MileLio.Entities
                 else ChangeTracker.RecordOriginalValue("CategoriaCliente", previousValue);
                 if (CategoriaCliente != null && !CategoriaCliente.ChangeTracker.ChangeTrackingEnabled) CategoriaCliente.StartTracking();
             }
+        }
+        private void FixupCuentasSistExterno(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (IsDeserializing) return;
+            if (e.NewItems != null) foreach (CuentaCliente item in e.NewItems) { if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("CuentasSistExterno", item); } }
+            if (e.OldItems != null) foreach (CuentaCliente item in e.OldItems) { if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("CuentasSistExterno", item); }
         }
         #endregion
 

@@ -23,8 +23,8 @@ namespace MileLio.Entities
         [DataMember] public string Codigo { get { return _codigo; } set { if (_codigo != value) { ChangeTracker.RecordOriginalValue("Codigo", _codigo); _codigo = value; OnPropertyChanged("Codigo"); } } }
         private string _datosEnvio;
         [DataMember] public string DatosEnvio { get { return _datosEnvio; } set { if (_datosEnvio != value) { ChangeTracker.RecordOriginalValue("DatosEnvio", _datosEnvio); _datosEnvio = value; OnPropertyChanged("DatosEnvio"); } } }
-        private string _firstDireccionFacturacion;
-        [DataMember] public string FirstDireccionFacturacion { get { return _firstDireccionFacturacion; } set { if (_firstDireccionFacturacion != value) { ChangeTracker.RecordOriginalValue("FirstDireccionFacturacion", _firstDireccionFacturacion); _firstDireccionFacturacion = value; OnPropertyChanged("FirstDireccionFacturacion"); } } }
+        // First billing address of the company data, null if none.
+        public Direccion FirstDireccionFacturacion { get { if (DatosEmpresa == null) return null; var d = DatosEmpresa.Direcciones.FirstOrDefault(x => x.TipoDireccion == TipoDireccion.FACTURACION); return d != null ? d.Direccion : null; } }
         private long? _iDTipoDoc_RemitoDefault;
         [DataMember] public long? IDTipoDoc_RemitoDefault { get { return _iDTipoDoc_RemitoDefault; } set { if (_iDTipoDoc_RemitoDefault != value) { ChangeTracker.RecordOriginalValue("IDTipoDoc_RemitoDefault", _iDTipoDoc_RemitoDefault); _iDTipoDoc_RemitoDefault = value; OnPropertyChanged("IDTipoDoc_RemitoDefault"); } } }
         private string _nroClienteContabilidad;

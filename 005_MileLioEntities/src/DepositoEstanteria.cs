@@ -11,7 +11,6 @@ using MileLio.Commons.Exceptions.Validation;
 namespace MileLio.Entities
 {
     [DataContract(IsReference = true)]
-    [KnownType(typeof(Orden))]
     [KnownType(typeof(DepositoPasillo))]
     [KnownType(typeof(DepositoUbicacion))]
     public partial class DepositoEstanteria : ISTEntity, IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity
@@ -43,12 +42,8 @@ namespace MileLio.Entities
         [DataMember] public long? UsrModificacion { get { return _usrModificacion; } set { if (_usrModificacion != value) { ChangeTracker.RecordOriginalValue("UsrModificacion", _usrModificacion); _usrModificacion = value; OnPropertyChanged("UsrModificacion"); } } }
         private DateTime? _fechaModificacion;
         [DataMember] public DateTime? FechaModificacion { get { return _fechaModificacion; } set { if (_fechaModificacion != value) { ChangeTracker.RecordOriginalValue("FechaModificacion", _fechaModificacion); _fechaModificacion = value; OnPropertyChanged("FechaModificacion"); } } }
-        private long? _iDOrden;
-        [DataMember] public long? IDOrden { get { return _iDOrden; } set { if (_iDOrden != value) { ChangeTracker.RecordOriginalValue("IDOrden", _iDOrden); if (!IsDeserializing && Orden != null && Orden.IDOrden != value) Orden = null; _iDOrden = value; OnPropertyChanged("IDOrden"); } } }
         private long _iDPasillo;
         [DataMember] public long IDPasillo { get { return _iDPasillo; } set { if (_iDPasillo != value) { ChangeTracker.RecordOriginalValue("IDPasillo", _iDPasillo); if (!IsDeserializing && Pasillo != null && Pasillo.IDDepositoPasillo != value) Pasillo = null; _iDPasillo = value; OnPropertyChanged("IDPasillo"); } } }
-        private Orden _orden;
-        [DataMember] public Orden Orden { get { return _orden; } set { if (!ReferenceEquals(_orden, value)) { var previousValue = _orden; _orden = value; if (!ChangeTracker.ManualPropertySet) { FixupOrden(previousValue); OnNavigationPropertyChanged("Orden"); } } } }
         private DepositoPasillo _pasillo;
         [DataMember] public DepositoPasillo Pasillo { get { return _pasillo; } set { if (!ReferenceEquals(_pasillo, value)) { var previousValue = _pasillo; _pasillo = value; if (!ChangeTracker.ManualPropertySet) { FixupPasillo(previousValue); OnNavigationPropertyChanged("Pasillo"); } } } }
         private TrackableCollection<DepositoUbicacion> _ubicaciones;
@@ -59,6 +54,8 @@ namespace MileLio.Entities
         }
         public Lado Lado { get { return (Lado)tLado; } set { tLado = (int)value; } }
 
+        private int _orden;
+        [DataMember] public int Orden { get { return _orden; } set { if (_orden != value) { ChangeTracker.RecordOriginalValue("Orden", _orden); _orden = value; OnPropertyChanged("Orden"); } } }
         #region ChangeTracking
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
         private event PropertyChangedEventHandler _propertyChanged;
@@ -80,24 +77,12 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() { Estantes.Clear(); Orden = null; Pasillo = null; Ubicaciones.Clear(); }
+        protected virtual void ClearNavigationProperties() { Estantes.Clear(); Pasillo = null; Ubicaciones.Clear(); }
         private void FixupEstantes(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (IsDeserializing) return;
             if (e.NewItems != null) foreach (DepositoEstante item in e.NewItems) { if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("Estantes", item); } }
             if (e.OldItems != null) foreach (DepositoEstante item in e.OldItems) { if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("Estantes", item); }
-        }
-        private void FixupOrden(Orden previousValue)
-        {
-            if (IsDeserializing) return;
-            if (Orden != null) { IDOrden = Orden.IDOrden; }
-            else if (!ChangeTracker.ManualPropertySet) IDOrden = null;
-            if (ChangeTracker.ChangeTrackingEnabled)
-            {
-                if (ChangeTracker.OriginalValues.ContainsKey("Orden") && ReferenceEquals(ChangeTracker.OriginalValues["Orden"], Orden)) ChangeTracker.OriginalValues.Remove("Orden");
-                else ChangeTracker.RecordOriginalValue("Orden", previousValue);
-                if (Orden != null && !Orden.ChangeTracker.ChangeTrackingEnabled) Orden.StartTracking();
-            }
         }
         private void FixupPasillo(DepositoPasillo previousValue)
         {

@@ -26,8 +26,8 @@ namespace MileLio.Entities
         [DataMember] public long IDEmpleadoLimitesUG { get { return _iDEmpleadoLimitesUG; } set { if (_iDEmpleadoLimitesUG != value) { if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added) throw new InvalidOperationException("The property 'IDEmpleadoLimitesUG' is part of the object's key and cannot be changed. Changes to key properties can only be made when the object is not being tracked or is in the Added state."); _iDEmpleadoLimitesUG = value; OnPropertyChanged("IDEmpleadoLimitesUG"); } } }
         private long _iDUnidadGestion;
         [DataMember] public long IDUnidadGestion { get { return _iDUnidadGestion; } set { if (_iDUnidadGestion != value) { ChangeTracker.RecordOriginalValue("IDUnidadGestion", _iDUnidadGestion); if (!IsDeserializing && UnidadGestion != null && UnidadGestion.IDUnidadGestion != value) UnidadGestion = null; _iDUnidadGestion = value; OnPropertyChanged("IDUnidadGestion"); } } }
-        private string _unidadesRestantesMes;
-        [DataMember] public string UnidadesRestantesMes { get { return _unidadesRestantesMes; } set { if (_unidadesRestantesMes != value) { ChangeTracker.RecordOriginalValue("UnidadesRestantesMes", _unidadesRestantesMes); _unidadesRestantesMes = value; OnPropertyChanged("UnidadesRestantesMes"); } } }
+        private double _unidadesRestantesMes;
+        [DataMember] public double UnidadesRestantesMes { get { return _unidadesRestantesMes; } set { if (_unidadesRestantesMes != value) { ChangeTracker.RecordOriginalValue("UnidadesRestantesMes", _unidadesRestantesMes); _unidadesRestantesMes = value; OnPropertyChanged("UnidadesRestantesMes"); } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;

@@ -97,12 +97,12 @@ namespace MileLio.Entities
         [DataMember] public long? IDCliente { get { return _iDCliente; } set { if (_iDCliente != value) { ChangeTracker.RecordOriginalValue("IDCliente", _iDCliente); if (!IsDeserializing && Cliente != null && Cliente.IDCliente != value) Cliente = null; _iDCliente = value; OnPropertyChanged("IDCliente"); } } }
         private long? _iDFacturaAnulacion;
         [DataMember] public long? IDFacturaAnulacion { get { return _iDFacturaAnulacion; } set { if (_iDFacturaAnulacion != value) { ChangeTracker.RecordOriginalValue("IDFacturaAnulacion", _iDFacturaAnulacion); if (!IsDeserializing && FacturaAnulacion != null && FacturaAnulacion.IDDocumento != value) FacturaAnulacion = null; _iDFacturaAnulacion = value; OnPropertyChanged("IDFacturaAnulacion"); } } }
-        private long _iDFidelizacionCliente;
-        [DataMember] public long IDFidelizacionCliente { get { return _iDFidelizacionCliente; } set { if (_iDFidelizacionCliente != value) { ChangeTracker.RecordOriginalValue("IDFidelizacionCliente", _iDFidelizacionCliente); if (!IsDeserializing && FidelizacionCliente != null && FidelizacionCliente.IDFidelizacionCliente != value) FidelizacionCliente = null; _iDFidelizacionCliente = value; OnPropertyChanged("IDFidelizacionCliente"); } } }
+        private long? _iDFidelizacionCliente;
+        [DataMember] public long? IDFidelizacionCliente { get { return _iDFidelizacionCliente; } set { if (_iDFidelizacionCliente != value) { ChangeTracker.RecordOriginalValue("IDFidelizacionCliente", _iDFidelizacionCliente); if (!IsDeserializing && FidelizacionCliente != null && FidelizacionCliente.IDFidelizacionCliente != value) FidelizacionCliente = null; _iDFidelizacionCliente = value; OnPropertyChanged("IDFidelizacionCliente"); } } }
         private long? _iDListaPrecio;
         [DataMember] public long? IDListaPrecio { get { return _iDListaPrecio; } set { if (_iDListaPrecio != value) { ChangeTracker.RecordOriginalValue("IDListaPrecio", _iDListaPrecio); if (!IsDeserializing && ListaPrecio != null && ListaPrecio.IDListaPrecio != value) ListaPrecio = null; _iDListaPrecio = value; OnPropertyChanged("IDListaPrecio"); } } }
-        private long _iDPedido;
-        [DataMember] public long IDPedido { get { return _iDPedido; } set { if (_iDPedido != value) { ChangeTracker.RecordOriginalValue("IDPedido", _iDPedido); if (!IsDeserializing && Pedido != null && Pedido.IDDocumento != value) Pedido = null; _iDPedido = value; OnPropertyChanged("IDPedido"); } } }
+        private long? _iDPedido;
+        [DataMember] public long? IDPedido { get { return _iDPedido; } set { if (_iDPedido != value) { ChangeTracker.RecordOriginalValue("IDPedido", _iDPedido); if (!IsDeserializing && Pedido != null && Pedido.IDDocumento != value) Pedido = null; _iDPedido = value; OnPropertyChanged("IDPedido"); } } }
         private long _iDSucursalFactura;
         [DataMember] public long IDSucursalFactura { get { return _iDSucursalFactura; } set { if (_iDSucursalFactura != value) { ChangeTracker.RecordOriginalValue("IDSucursalFactura", _iDSucursalFactura); _iDSucursalFactura = value; OnPropertyChanged("IDSucursalFactura"); } } }
         private long _iDSucursalVenta;
@@ -125,14 +125,14 @@ namespace MileLio.Entities
         [DataMember] public string NroRegImpositivoSucursal { get { return _nroRegImpositivoSucursal; } set { if (_nroRegImpositivoSucursal != value) { ChangeTracker.RecordOriginalValue("NroRegImpositivoSucursal", _nroRegImpositivoSucursal); _nroRegImpositivoSucursal = value; OnPropertyChanged("NroRegImpositivoSucursal"); } } }
         private string _numRegImpositivo;
         [DataMember] public string NumRegImpositivo { get { return _numRegImpositivo; } set { if (_numRegImpositivo != value) { ChangeTracker.RecordOriginalValue("NumRegImpositivo", _numRegImpositivo); _numRegImpositivo = value; OnPropertyChanged("NumRegImpositivo"); } } }
-        private long _numeroFacturaAnulacion;
-        [DataMember] public long NumeroFacturaAnulacion { get { return _numeroFacturaAnulacion; } set { if (_numeroFacturaAnulacion != value) { ChangeTracker.RecordOriginalValue("NumeroFacturaAnulacion", _numeroFacturaAnulacion); _numeroFacturaAnulacion = value; OnPropertyChanged("NumeroFacturaAnulacion"); } } }
+        private long? _numeroFacturaAnulacion;
+        [DataMember] public long? NumeroFacturaAnulacion { get { return _numeroFacturaAnulacion; } set { if (_numeroFacturaAnulacion != value) { ChangeTracker.RecordOriginalValue("NumeroFacturaAnulacion", _numeroFacturaAnulacion); _numeroFacturaAnulacion = value; OnPropertyChanged("NumeroFacturaAnulacion"); } } }
         private string _observaciones;
         [DataMember] public string Observaciones { get { return _observaciones; } set { if (_observaciones != value) { ChangeTracker.RecordOriginalValue("Observaciones", _observaciones); _observaciones = value; OnPropertyChanged("Observaciones"); } } }
         private int _pOSNumero;
         [DataMember] public int POSNumero { get { return _pOSNumero; } set { if (_pOSNumero != value) { ChangeTracker.RecordOriginalValue("POSNumero", _pOSNumero); _pOSNumero = value; OnPropertyChanged("POSNumero"); } } }
-        private string _periodoFacturacion;
-        [DataMember] public string PeriodoFacturacion { get { return _periodoFacturacion; } set { if (_periodoFacturacion != value) { ChangeTracker.RecordOriginalValue("PeriodoFacturacion", _periodoFacturacion); _periodoFacturacion = value; OnPropertyChanged("PeriodoFacturacion"); } } }
+        private DateTime? _periodoFacturacion;
+        [DataMember] public DateTime? PeriodoFacturacion { get { return _periodoFacturacion; } set { if (_periodoFacturacion != value) { ChangeTracker.RecordOriginalValue("PeriodoFacturacion", _periodoFacturacion); _periodoFacturacion = value; OnPropertyChanged("PeriodoFacturacion"); } } }
         private decimal _recargo;
         [DataMember] public decimal Recargo { get { return _recargo; } set { if (_recargo != value) { ChangeTracker.RecordOriginalValue("Recargo", _recargo); _recargo = value; OnPropertyChanged("Recargo"); } } }
         private decimal _redondeo;

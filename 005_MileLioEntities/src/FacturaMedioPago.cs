@@ -84,8 +84,8 @@ namespace MileLio.Entities
         [DataMember] public bool IsValeViaConsulta { get { return _isValeViaConsulta; } set { if (_isValeViaConsulta != value) { ChangeTracker.RecordOriginalValue("IsValeViaConsulta", _isValeViaConsulta); _isValeViaConsulta = value; OnPropertyChanged("IsValeViaConsulta"); } } }
         private decimal _monto;
         [DataMember] public decimal Monto { get { return _monto; } set { if (_monto != value) { ChangeTracker.RecordOriginalValue("Monto", _monto); _monto = value; OnPropertyChanged("Monto"); } } }
-        private string _planPagosTemp;
-        [DataMember] public string PlanPagosTemp { get { return _planPagosTemp; } set { if (_planPagosTemp != value) { ChangeTracker.RecordOriginalValue("PlanPagosTemp", _planPagosTemp); _planPagosTemp = value; OnPropertyChanged("PlanPagosTemp"); } } }
+        // Plan chosen on screen before the payment is saved; CalculateFacturaTotals prefers it to TarjetaCreditoPlanPagos.
+        public PlanPagos PlanPagosTemp { get; set; }
         private string _tarjetaCreditoAutorizacion;
         [DataMember] public string TarjetaCreditoAutorizacion { get { return _tarjetaCreditoAutorizacion; } set { if (_tarjetaCreditoAutorizacion != value) { ChangeTracker.RecordOriginalValue("TarjetaCreditoAutorizacion", _tarjetaCreditoAutorizacion); _tarjetaCreditoAutorizacion = value; OnPropertyChanged("TarjetaCreditoAutorizacion"); } } }
         private bool? _tarjetaCreditoAutorizacionExterna;
@@ -116,8 +116,8 @@ namespace MileLio.Entities
         [DataMember] public int? TarjetaCreditoLote { get { return _tarjetaCreditoLote; } set { if (_tarjetaCreditoLote != value) { ChangeTracker.RecordOriginalValue("TarjetaCreditoLote", _tarjetaCreditoLote); _tarjetaCreditoLote = value; OnPropertyChanged("TarjetaCreditoLote"); } } }
         private decimal? _tarjetaCreditoMontoAbsInteresBanco;
         [DataMember] public decimal? TarjetaCreditoMontoAbsInteresBanco { get { return _tarjetaCreditoMontoAbsInteresBanco; } set { if (_tarjetaCreditoMontoAbsInteresBanco != value) { ChangeTracker.RecordOriginalValue("TarjetaCreditoMontoAbsInteresBanco", _tarjetaCreditoMontoAbsInteresBanco); _tarjetaCreditoMontoAbsInteresBanco = value; OnPropertyChanged("TarjetaCreditoMontoAbsInteresBanco"); } } }
-        private string _tarjetaCreditoMontoAbsInteresCliente;
-        [DataMember] public string TarjetaCreditoMontoAbsInteresCliente { get { return _tarjetaCreditoMontoAbsInteresCliente; } set { if (_tarjetaCreditoMontoAbsInteresCliente != value) { ChangeTracker.RecordOriginalValue("TarjetaCreditoMontoAbsInteresCliente", _tarjetaCreditoMontoAbsInteresCliente); _tarjetaCreditoMontoAbsInteresCliente = value; OnPropertyChanged("TarjetaCreditoMontoAbsInteresCliente"); } } }
+        private decimal _tarjetaCreditoMontoAbsInteresCliente;
+        [DataMember] public decimal TarjetaCreditoMontoAbsInteresCliente { get { return _tarjetaCreditoMontoAbsInteresCliente; } set { if (_tarjetaCreditoMontoAbsInteresCliente != value) { ChangeTracker.RecordOriginalValue("TarjetaCreditoMontoAbsInteresCliente", _tarjetaCreditoMontoAbsInteresCliente); _tarjetaCreditoMontoAbsInteresCliente = value; OnPropertyChanged("TarjetaCreditoMontoAbsInteresCliente"); } } }
         private decimal? _tarjetaCreditoMontoAbsInteresEmpresa;
         [DataMember] public decimal? TarjetaCreditoMontoAbsInteresEmpresa { get { return _tarjetaCreditoMontoAbsInteresEmpresa; } set { if (_tarjetaCreditoMontoAbsInteresEmpresa != value) { ChangeTracker.RecordOriginalValue("TarjetaCreditoMontoAbsInteresEmpresa", _tarjetaCreditoMontoAbsInteresEmpresa); _tarjetaCreditoMontoAbsInteresEmpresa = value; OnPropertyChanged("TarjetaCreditoMontoAbsInteresEmpresa"); } } }
         private decimal? _tarjetaCreditoMontoArancel;

@@ -12,7 +12,7 @@ namespace MileLio.Entities
 {
     [DataContract(IsReference = true)]
     [KnownType(typeof(SistemaExterno))]
-    public partial class MapeoCodigosSistema : ISTEntity, IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity
+    public partial class MapeoCodigosSistema : ISTEntity, IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity, IMapeoCodigosSistema
     {
         // ID is the key read through ISTEntity; the Static* members are read by reflection on the root class.
         public long ID { get { return _iDMapeoCodigosSistema; } }
@@ -27,8 +27,7 @@ namespace MileLio.Entities
         [DataMember] public string CodigoExterno { get { return _codigoExterno; } set { if (_codigoExterno != value) { ChangeTracker.RecordOriginalValue("CodigoExterno", _codigoExterno); _codigoExterno = value; OnPropertyChanged("CodigoExterno"); } } }
         private string _codigoMileLio;
         [DataMember] public string CodigoMileLio { get { return _codigoMileLio; } set { if (_codigoMileLio != value) { ChangeTracker.RecordOriginalValue("CodigoMileLio", _codigoMileLio); _codigoMileLio = value; OnPropertyChanged("CodigoMileLio"); } } }
-        private string _entidad;
-        [DataMember] public string Entidad { get { return _entidad; } set { if (_entidad != value) { ChangeTracker.RecordOriginalValue("Entidad", _entidad); _entidad = value; OnPropertyChanged("Entidad"); } } }
+        public MapeCodigosSistemaTipoEntidad Entidad { get { return (MapeCodigosSistemaTipoEntidad)tEntidad; } set { tEntidad = (int)value; } }
         private long? _iDSucursal;
         [DataMember] public long? IDSucursal { get { return _iDSucursal; } set { if (_iDSucursal != value) { ChangeTracker.RecordOriginalValue("IDSucursal", _iDSucursal); _iDSucursal = value; OnPropertyChanged("IDSucursal"); } } }
         private int _tEntidad;

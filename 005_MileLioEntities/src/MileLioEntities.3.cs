@@ -348,7 +348,7 @@ namespace MileLio.Entities
             ApplicationHelper.SetConfigDB(key, value, this.Connection);
         }
 
-        public string GetPropiedadSucursal(string key, long? idSucursal, long? idPos, bool recursivo)
+        public string GetPropiedadSucursal(string key, long? idSucursal, long? idPos, bool recursivo = true)
         {
             return ApplicationHelper.GetPropiedadSucursal(key, idSucursal, idPos, recursivo, this.Connection);
         }

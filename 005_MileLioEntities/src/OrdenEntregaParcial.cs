@@ -37,8 +37,8 @@ namespace MileLio.Entities
         [DataMember] public long NroDocProveedor { get { return _nroDocProveedor; } set { if (_nroDocProveedor != value) { ChangeTracker.RecordOriginalValue("NroDocProveedor", _nroDocProveedor); _nroDocProveedor = value; OnPropertyChanged("NroDocProveedor"); } } }
         private DateTime? _fechaDocProveedor;
         [DataMember] public DateTime? FechaDocProveedor { get { return _fechaDocProveedor; } set { if (_fechaDocProveedor != value) { ChangeTracker.RecordOriginalValue("FechaDocProveedor", _fechaDocProveedor); _fechaDocProveedor = value; OnPropertyChanged("FechaDocProveedor"); } } }
-        private long _iDFacturaCompraTerceros;
-        [DataMember] public long IDFacturaCompraTerceros { get { return _iDFacturaCompraTerceros; } set { if (_iDFacturaCompraTerceros != value) { ChangeTracker.RecordOriginalValue("IDFacturaCompraTerceros", _iDFacturaCompraTerceros); _iDFacturaCompraTerceros = value; OnPropertyChanged("IDFacturaCompraTerceros"); } } }
+        private long? _iDFacturaCompraTerceros;
+        [DataMember] public long? IDFacturaCompraTerceros { get { return _iDFacturaCompraTerceros; } set { if (_iDFacturaCompraTerceros != value) { ChangeTracker.RecordOriginalValue("IDFacturaCompraTerceros", _iDFacturaCompraTerceros); _iDFacturaCompraTerceros = value; OnPropertyChanged("IDFacturaCompraTerceros"); } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;
@@ -47,8 +47,8 @@ namespace MileLio.Entities
         [DataMember] public long? UsrModificacion { get { return _usrModificacion; } set { if (_usrModificacion != value) { ChangeTracker.RecordOriginalValue("UsrModificacion", _usrModificacion); _usrModificacion = value; OnPropertyChanged("UsrModificacion"); } } }
         private DateTime? _fechaModificacion;
         [DataMember] public DateTime? FechaModificacion { get { return _fechaModificacion; } set { if (_fechaModificacion != value) { ChangeTracker.RecordOriginalValue("FechaModificacion", _fechaModificacion); _fechaModificacion = value; OnPropertyChanged("FechaModificacion"); } } }
-        private long _iDDepositoUbicacionIngreso;
-        [DataMember] public long IDDepositoUbicacionIngreso { get { return _iDDepositoUbicacionIngreso; } set { if (_iDDepositoUbicacionIngreso != value) { ChangeTracker.RecordOriginalValue("IDDepositoUbicacionIngreso", _iDDepositoUbicacionIngreso); if (!IsDeserializing && DepositoUbicacionIngreso != null && DepositoUbicacionIngreso.IDDepositoUbicacion != value) DepositoUbicacionIngreso = null; _iDDepositoUbicacionIngreso = value; OnPropertyChanged("IDDepositoUbicacionIngreso"); } } }
+        private long? _iDDepositoUbicacionIngreso;
+        [DataMember] public long? IDDepositoUbicacionIngreso { get { return _iDDepositoUbicacionIngreso; } set { if (_iDDepositoUbicacionIngreso != value) { ChangeTracker.RecordOriginalValue("IDDepositoUbicacionIngreso", _iDDepositoUbicacionIngreso); if (!IsDeserializing && DepositoUbicacionIngreso != null && DepositoUbicacionIngreso.IDDepositoUbicacion != value) DepositoUbicacionIngreso = null; _iDDepositoUbicacionIngreso = value; OnPropertyChanged("IDDepositoUbicacionIngreso"); } } }
         private long _iDOrden;
         [DataMember] public long IDOrden { get { return _iDOrden; } set { if (_iDOrden != value) { ChangeTracker.RecordOriginalValue("IDOrden", _iDOrden); if (!IsDeserializing && Orden != null && Orden.IDOrden != value) Orden = null; _iDOrden = value; OnPropertyChanged("IDOrden"); } } }
         private long _iDProveedor;

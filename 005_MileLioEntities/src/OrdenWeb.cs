@@ -33,8 +33,8 @@ namespace MileLio.Entities
         [DataMember] public long IDFactura { get { return _iDFactura; } set { if (_iDFactura != value) { ChangeTracker.RecordOriginalValue("IDFactura", _iDFactura); if (!IsDeserializing && Factura != null && Factura.IDDocumento != value) Factura = null; _iDFactura = value; OnPropertyChanged("IDFactura"); } } }
         private long? _iDRemitoFinal;
         [DataMember] public long? IDRemitoFinal { get { return _iDRemitoFinal; } set { if (_iDRemitoFinal != value) { ChangeTracker.RecordOriginalValue("IDRemitoFinal", _iDRemitoFinal); _iDRemitoFinal = value; OnPropertyChanged("IDRemitoFinal"); } } }
-        private long _iDSucursalFacturacion;
-        [DataMember] public long IDSucursalFacturacion { get { return _iDSucursalFacturacion; } set { if (_iDSucursalFacturacion != value) { ChangeTracker.RecordOriginalValue("IDSucursalFacturacion", _iDSucursalFacturacion); if (!IsDeserializing && SucursalFacturacion != null && SucursalFacturacion.IDSucursal != value) SucursalFacturacion = null; _iDSucursalFacturacion = value; OnPropertyChanged("IDSucursalFacturacion"); } } }
+        private long? _iDSucursalFacturacion;
+        [DataMember] public long? IDSucursalFacturacion { get { return _iDSucursalFacturacion; } set { if (_iDSucursalFacturacion != value) { ChangeTracker.RecordOriginalValue("IDSucursalFacturacion", _iDSucursalFacturacion); if (!IsDeserializing && SucursalFacturacion != null && SucursalFacturacion.IDSucursal != value) SucursalFacturacion = null; _iDSucursalFacturacion = value; OnPropertyChanged("IDSucursalFacturacion"); } } }
         private long? _iDSucursalRetiro;
         [DataMember] public long? IDSucursalRetiro { get { return _iDSucursalRetiro; } set { if (_iDSucursalRetiro != value) { ChangeTracker.RecordOriginalValue("IDSucursalRetiro", _iDSucursalRetiro); if (!IsDeserializing && SucursalRetiro != null && SucursalRetiro.IDSucursal != value) SucursalRetiro = null; _iDSucursalRetiro = value; OnPropertyChanged("IDSucursalRetiro"); } } }
         private string _numeroTracking;

@@ -42,8 +42,8 @@ namespace MileLio.Entities
         [DataMember] public long? IDValorCategoria9 { get { return _iDValorCategoria9; } set { if (_iDValorCategoria9 != value) { ChangeTracker.RecordOriginalValue("IDValorCategoria9", _iDValorCategoria9); _iDValorCategoria9 = value; OnPropertyChanged("IDValorCategoria9"); } } }
         private DateTime _fECHA;
         [DataMember] public DateTime FECHA { get { return _fECHA; } set { if (_fECHA != value) { ChangeTracker.RecordOriginalValue("FECHA", _fECHA); _fECHA = value; OnPropertyChanged("FECHA"); } } }
-        private decimal _gANANCIA;
-        [DataMember] public decimal GANANCIA { get { return _gANANCIA; } set { if (_gANANCIA != value) { ChangeTracker.RecordOriginalValue("GANANCIA", _gANANCIA); _gANANCIA = value; OnPropertyChanged("GANANCIA"); } } }
+        private decimal? _gANANCIA;
+        [DataMember] public decimal? GANANCIA { get { return _gANANCIA; } set { if (_gANANCIA != value) { ChangeTracker.RecordOriginalValue("GANANCIA", _gANANCIA); _gANANCIA = value; OnPropertyChanged("GANANCIA"); } } }
         private long _iDSucursal;
         [DataMember] public long IDSucursal { get { return _iDSucursal; } set { if (_iDSucursal != value) { ChangeTracker.RecordOriginalValue("IDSucursal", _iDSucursal); _iDSucursal = value; OnPropertyChanged("IDSucursal"); } } }
         private decimal? _ventaIVAInc;

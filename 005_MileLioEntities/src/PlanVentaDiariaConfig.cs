@@ -12,7 +12,6 @@ namespace MileLio.Entities
 {
     [DataContract(IsReference = true)]
     [KnownType(typeof(CategoriaProducto))]
-    [KnownType(typeof(Orden))]
     public partial class PlanVentaDiariaConfig : ISTEntity, IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity
     {
         // ID is the key read through ISTEntity; the Static* members are read by reflection on the root class.
@@ -36,14 +35,12 @@ namespace MileLio.Entities
         [DataMember] public DateTime? FechaModificacion { get { return _fechaModificacion; } set { if (_fechaModificacion != value) { ChangeTracker.RecordOriginalValue("FechaModificacion", _fechaModificacion); _fechaModificacion = value; OnPropertyChanged("FechaModificacion"); } } }
         private long _iDCategoria_Producto;
         [DataMember] public long IDCategoria_Producto { get { return _iDCategoria_Producto; } set { if (_iDCategoria_Producto != value) { ChangeTracker.RecordOriginalValue("IDCategoria_Producto", _iDCategoria_Producto); if (!IsDeserializing && Categoria_Producto != null && Categoria_Producto.IDCategoriaProducto != value) Categoria_Producto = null; _iDCategoria_Producto = value; OnPropertyChanged("IDCategoria_Producto"); } } }
-        private long? _iDOrden;
-        [DataMember] public long? IDOrden { get { return _iDOrden; } set { if (_iDOrden != value) { ChangeTracker.RecordOriginalValue("IDOrden", _iDOrden); if (!IsDeserializing && Orden != null && Orden.IDOrden != value) Orden = null; _iDOrden = value; OnPropertyChanged("IDOrden"); } } }
         private CategoriaProducto _categoria_Producto;
         [DataMember] public CategoriaProducto Categoria_Producto { get { return _categoria_Producto; } set { if (!ReferenceEquals(_categoria_Producto, value)) { var previousValue = _categoria_Producto; _categoria_Producto = value; if (!ChangeTracker.ManualPropertySet) { FixupCategoria_Producto(previousValue); OnNavigationPropertyChanged("Categoria_Producto"); } } } }
-        private Orden _orden;
-        [DataMember] public Orden Orden { get { return _orden; } set { if (!ReferenceEquals(_orden, value)) { var previousValue = _orden; _orden = value; if (!ChangeTracker.ManualPropertySet) { FixupOrden(previousValue); OnNavigationPropertyChanged("Orden"); } } } }
         internal void HandleCascadeDelete(object sender, ObjectStateChangingEventArgs e) { if (e.NewState == ObjectState.Deleted) this.MarkAsDeleted(); }
 
+        private int _orden;
+        [DataMember] public int Orden { get { return _orden; } set { if (_orden != value) { ChangeTracker.RecordOriginalValue("Orden", _orden); _orden = value; OnPropertyChanged("Orden"); } } }
         #region ChangeTracking
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
         private event PropertyChangedEventHandler _propertyChanged;
@@ -65,7 +62,7 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() { Categoria_Producto = null; Orden = null; }
+        protected virtual void ClearNavigationProperties() { Categoria_Producto = null; }
         private void FixupCategoria_Producto(CategoriaProducto previousValue)
         {
             if (IsDeserializing) return;
@@ -76,18 +73,6 @@ namespace MileLio.Entities
                 if (ChangeTracker.OriginalValues.ContainsKey("Categoria_Producto") && ReferenceEquals(ChangeTracker.OriginalValues["Categoria_Producto"], Categoria_Producto)) ChangeTracker.OriginalValues.Remove("Categoria_Producto");
                 else ChangeTracker.RecordOriginalValue("Categoria_Producto", previousValue);
                 if (Categoria_Producto != null && !Categoria_Producto.ChangeTracker.ChangeTrackingEnabled) Categoria_Producto.StartTracking();
-            }
-        }
-        private void FixupOrden(Orden previousValue)
-        {
-            if (IsDeserializing) return;
-            if (Orden != null) { IDOrden = Orden.IDOrden; }
-            else if (!ChangeTracker.ManualPropertySet) IDOrden = null;
-            if (ChangeTracker.ChangeTrackingEnabled)
-            {
-                if (ChangeTracker.OriginalValues.ContainsKey("Orden") && ReferenceEquals(ChangeTracker.OriginalValues["Orden"], Orden)) ChangeTracker.OriginalValues.Remove("Orden");
-                else ChangeTracker.RecordOriginalValue("Orden", previousValue);
-                if (Orden != null && !Orden.ChangeTracker.ChangeTrackingEnabled) Orden.StartTracking();
             }
         }
         #endregion

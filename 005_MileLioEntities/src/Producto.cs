@@ -87,8 +87,8 @@ namespace MileLio.Entities
         [DataMember] public long? UsrModificacion { get { return _usrModificacion; } set { if (_usrModificacion != value) { ChangeTracker.RecordOriginalValue("UsrModificacion", _usrModificacion); _usrModificacion = value; OnPropertyChanged("UsrModificacion"); } } }
         private DateTime? _fechaModificacion;
         [DataMember] public DateTime? FechaModificacion { get { return _fechaModificacion; } set { if (_fechaModificacion != value) { ChangeTracker.RecordOriginalValue("FechaModificacion", _fechaModificacion); _fechaModificacion = value; OnPropertyChanged("FechaModificacion"); } } }
-        private long _iDCurvaTalles;
-        [DataMember] public long IDCurvaTalles { get { return _iDCurvaTalles; } set { if (_iDCurvaTalles != value) { ChangeTracker.RecordOriginalValue("IDCurvaTalles", _iDCurvaTalles); if (!IsDeserializing && CurvaTalles != null && CurvaTalles.IDCurvaTalles != value) CurvaTalles = null; _iDCurvaTalles = value; OnPropertyChanged("IDCurvaTalles"); } } }
+        private long? _iDCurvaTalles;
+        [DataMember] public long? IDCurvaTalles { get { return _iDCurvaTalles; } set { if (_iDCurvaTalles != value) { ChangeTracker.RecordOriginalValue("IDCurvaTalles", _iDCurvaTalles); if (!IsDeserializing && CurvaTalles != null && CurvaTalles.IDCurvaTalles != value) CurvaTalles = null; _iDCurvaTalles = value; OnPropertyChanged("IDCurvaTalles"); } } }
         private CurvaTalles _curvaTalles;
         [DataMember] public CurvaTalles CurvaTalles { get { return _curvaTalles; } set { if (!ReferenceEquals(_curvaTalles, value)) { var previousValue = _curvaTalles; _curvaTalles = value; if (!ChangeTracker.ManualPropertySet) { FixupCurvaTalles(previousValue); OnNavigationPropertyChanged("CurvaTalles"); } } } }
         private TrackableCollection<Encuesta> _encuestas;

@@ -52,8 +52,8 @@ namespace MileLio.Entities
         [DataMember] public long? IDDireccionDestino { get { return _iDDireccionDestino; } set { if (_iDDireccionDestino != value) { ChangeTracker.RecordOriginalValue("IDDireccionDestino", _iDDireccionDestino); if (!IsDeserializing && DireccionDestino != null && DireccionDestino.IDDireccion != value) DireccionDestino = null; _iDDireccionDestino = value; OnPropertyChanged("IDDireccionDestino"); } } }
         private long _iDFactura;
         [DataMember] public long IDFactura { get { return _iDFactura; } set { if (_iDFactura != value) { ChangeTracker.RecordOriginalValue("IDFactura", _iDFactura); if (!IsDeserializing && Factura != null && Factura.IDDocumento != value) Factura = null; _iDFactura = value; OnPropertyChanged("IDFactura"); } } }
-        private long _iDOrdenAnulacion;
-        [DataMember] public long IDOrdenAnulacion { get { return _iDOrdenAnulacion; } set { if (_iDOrdenAnulacion != value) { ChangeTracker.RecordOriginalValue("IDOrdenAnulacion", _iDOrdenAnulacion); if (!IsDeserializing && OrdenAnulacion != null && OrdenAnulacion.IDOrden != value) OrdenAnulacion = null; _iDOrdenAnulacion = value; OnPropertyChanged("IDOrdenAnulacion"); } } }
+        private long? _iDOrdenAnulacion;
+        [DataMember] public long? IDOrdenAnulacion { get { return _iDOrdenAnulacion; } set { if (_iDOrdenAnulacion != value) { ChangeTracker.RecordOriginalValue("IDOrdenAnulacion", _iDOrdenAnulacion); if (!IsDeserializing && OrdenAnulacion != null && OrdenAnulacion.IDOrden != value) OrdenAnulacion = null; _iDOrdenAnulacion = value; OnPropertyChanged("IDOrdenAnulacion"); } } }
         private long? _iDPedido;
         [DataMember] public long? IDPedido { get { return _iDPedido; } set { if (_iDPedido != value) { ChangeTracker.RecordOriginalValue("IDPedido", _iDPedido); if (!IsDeserializing && Pedido != null && Pedido.IDDocumento != value) Pedido = null; _iDPedido = value; OnPropertyChanged("IDPedido"); } } }
         private long? _iDUsuarioConfirmacion;

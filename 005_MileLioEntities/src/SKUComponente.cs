@@ -23,8 +23,8 @@ namespace MileLio.Entities
 
         private long _iDSKUComponente;
         [DataMember] public long IDSKUComponente { get { return _iDSKUComponente; } set { if (_iDSKUComponente != value) { if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added) throw new InvalidOperationException("The property 'IDSKUComponente' is part of the object's key and cannot be changed. Changes to key properties can only be made when the object is not being tracked or is in the Added state."); _iDSKUComponente = value; OnPropertyChanged("IDSKUComponente"); } } }
-        private decimal _cantidad;
-        [DataMember] public decimal Cantidad { get { return _cantidad; } set { if (_cantidad != value) { ChangeTracker.RecordOriginalValue("Cantidad", _cantidad); _cantidad = value; OnPropertyChanged("Cantidad"); } } }
+        private double _cantidad;
+        [DataMember] public double Cantidad { get { return _cantidad; } set { if (_cantidad != value) { ChangeTracker.RecordOriginalValue("Cantidad", _cantidad); _cantidad = value; OnPropertyChanged("Cantidad"); } } }
         private long _iDComponente;
         [DataMember] public long IDComponente { get { return _iDComponente; } set { if (_iDComponente != value) { ChangeTracker.RecordOriginalValue("IDComponente", _iDComponente); if (!IsDeserializing && Componente != null && Componente.IDSKUEmpresa != value) Componente = null; _iDComponente = value; OnPropertyChanged("IDComponente"); } } }
         private long _iDCompuesto;

@@ -23,8 +23,8 @@ namespace MileLio.Entities
 
         private long _iDSKUEmpresaUbicacion;
         [DataMember] public long IDSKUEmpresaUbicacion { get { return _iDSKUEmpresaUbicacion; } set { if (_iDSKUEmpresaUbicacion != value) { if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added) throw new InvalidOperationException("The property 'IDSKUEmpresaUbicacion' is part of the object's key and cannot be changed. Changes to key properties can only be made when the object is not being tracked or is in the Added state."); _iDSKUEmpresaUbicacion = value; OnPropertyChanged("IDSKUEmpresaUbicacion"); } } }
-        private decimal _cantidad;
-        [DataMember] public decimal Cantidad { get { return _cantidad; } set { if (_cantidad != value) { ChangeTracker.RecordOriginalValue("Cantidad", _cantidad); _cantidad = value; OnPropertyChanged("Cantidad"); } } }
+        private double _cantidad;
+        [DataMember] public double Cantidad { get { return _cantidad; } set { if (_cantidad != value) { ChangeTracker.RecordOriginalValue("Cantidad", _cantidad); _cantidad = value; OnPropertyChanged("Cantidad"); } } }
         private long _iDSKUEmpresa;
         [DataMember] public long IDSKUEmpresa { get { return _iDSKUEmpresa; } set { if (_iDSKUEmpresa != value) { ChangeTracker.RecordOriginalValue("IDSKUEmpresa", _iDSKUEmpresa); _iDSKUEmpresa = value; OnPropertyChanged("IDSKUEmpresa"); } } }
         private long _usrCreacion;

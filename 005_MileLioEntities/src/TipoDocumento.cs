@@ -81,18 +81,16 @@ namespace MileLio.Entities
         [DataMember] public bool RequiereFactura { get { return _requiereFactura; } set { if (_requiereFactura != value) { ChangeTracker.RecordOriginalValue("RequiereFactura", _requiereFactura); _requiereFactura = value; OnPropertyChanged("RequiereFactura"); } } }
         private string _textoVias;
         [DataMember] public string TextoVias { get { return _textoVias; } set { if (_textoVias != value) { ChangeTracker.RecordOriginalValue("TextoVias", _textoVias); _textoVias = value; OnPropertyChanged("TextoVias"); } } }
-        private string _tipoDocGeneracionVale;
-        [DataMember] public string TipoDocGeneracionVale { get { return _tipoDocGeneracionVale; } set { if (_tipoDocGeneracionVale != value) { ChangeTracker.RecordOriginalValue("TipoDocGeneracionVale", _tipoDocGeneracionVale); _tipoDocGeneracionVale = value; OnPropertyChanged("TipoDocGeneracionVale"); } } }
         private string _types;
         [DataMember] public string Types { get { return _types; } set { if (_types != value) { ChangeTracker.RecordOriginalValue("Types", _types); _types = value; OnPropertyChanged("Types"); } } }
         private int _tModo;
         [DataMember] public int tModo { get { return _tModo; } set { if (_tModo != value) { ChangeTracker.RecordOriginalValue("tModo", _tModo); _tModo = value; OnPropertyChanged("tModo"); } } }
-        private int? _tTipo;
-        [DataMember] public int? tTipo { get { return _tTipo; } set { if (_tTipo != value) { ChangeTracker.RecordOriginalValue("tTipo", _tTipo); _tTipo = value; OnPropertyChanged("tTipo"); } } }
+        private int _tTipo;
+        [DataMember] public int tTipo { get { return _tTipo; } set { if (_tTipo != value) { ChangeTracker.RecordOriginalValue("tTipo", _tTipo); _tTipo = value; OnPropertyChanged("tTipo"); } } }
         private bool _borrado;
         [DataMember] public bool Borrado { get { return _borrado; } set { if (_borrado != value) { ChangeTracker.RecordOriginalValue("Borrado", _borrado); _borrado = value; OnPropertyChanged("Borrado"); } } }
-        private string _diasVencimiento;
-        [DataMember] public string DiasVencimiento { get { return _diasVencimiento; } set { if (_diasVencimiento != value) { ChangeTracker.RecordOriginalValue("DiasVencimiento", _diasVencimiento); _diasVencimiento = value; OnPropertyChanged("DiasVencimiento"); } } }
+        private int _diasVencimiento;
+        [DataMember] public int DiasVencimiento { get { return _diasVencimiento; } set { if (_diasVencimiento != value) { ChangeTracker.RecordOriginalValue("DiasVencimiento", _diasVencimiento); _diasVencimiento = value; OnPropertyChanged("DiasVencimiento"); } } }
         private int _tCondicionIVA;
         [DataMember] public int tCondicionIVA { get { return _tCondicionIVA; } set { if (_tCondicionIVA != value) { ChangeTracker.RecordOriginalValue("tCondicionIVA", _tCondicionIVA); _tCondicionIVA = value; OnPropertyChanged("tCondicionIVA"); } } }
         private int _tModoImpresion;
@@ -170,6 +168,10 @@ namespace MileLio.Entities
         public ModoImpresion ModoImpresion { get { return (ModoImpresion)tModoImpresion; } set { tModoImpresion = (int)value; } }
         public TipoDoc Tipo { get { return (TipoDoc)tTipo; } set { tTipo = (int)value; } }
 
+        private long? _iDTipoDocGeneracionVale;
+        [DataMember] public long? IDTipoDocGeneracionVale { get { return _iDTipoDocGeneracionVale; } set { if (_iDTipoDocGeneracionVale != value) { ChangeTracker.RecordOriginalValue("IDTipoDocGeneracionVale", _iDTipoDocGeneracionVale); if (!IsDeserializing && TipoDocGeneracionVale != null && TipoDocGeneracionVale.IDTipoDocumento != value) TipoDocGeneracionVale = null; _iDTipoDocGeneracionVale = value; OnPropertyChanged("IDTipoDocGeneracionVale"); } } }
+        private TipoDocumento _tipoDocGeneracionVale;
+        [DataMember] public TipoDocumento TipoDocGeneracionVale { get { return _tipoDocGeneracionVale; } set { if (!ReferenceEquals(_tipoDocGeneracionVale, value)) { var previousValue = _tipoDocGeneracionVale; _tipoDocGeneracionVale = value; if (!ChangeTracker.ManualPropertySet) { FixupTipoDocGeneracionVale(previousValue); OnNavigationPropertyChanged("TipoDocGeneracionVale"); } } } }
         #region ChangeTracking
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
         private event PropertyChangedEventHandler _propertyChanged;
@@ -191,7 +193,7 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() { Conf_Contable_Vale.Clear(); DocumentoFormularioOtros.Clear(); Documentos.Clear(); ImagenMenu = null; Movimiento_Caja.Clear(); POSs.Clear(); RolesAutorizados.Clear(); SucursalesNumeradoresDocumentos.Clear(); TipoDocContraDoc = null; TipoMovimientoCaja = null; TipoMovimientoStockEntrada = null; TipoMovimientoStockSalida = null; TiposDocumentosUsuarios.Clear(); }
+        protected virtual void ClearNavigationProperties() { Conf_Contable_Vale.Clear(); DocumentoFormularioOtros.Clear(); Documentos.Clear(); ImagenMenu = null; Movimiento_Caja.Clear(); POSs.Clear(); RolesAutorizados.Clear(); SucursalesNumeradoresDocumentos.Clear(); TipoDocContraDoc = null; TipoMovimientoCaja = null; TipoMovimientoStockEntrada = null; TipoMovimientoStockSalida = null; TiposDocumentosUsuarios.Clear(); TipoDocGeneracionVale = null; }
         private void FixupConf_Contable_Vale(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (IsDeserializing) return;
@@ -301,6 +303,18 @@ namespace MileLio.Entities
             if (IsDeserializing) return;
             if (e.NewItems != null) foreach (ConfiguracionMenuPOS item in e.NewItems) { item.TipoDocumento = this; if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("TiposDocumentosUsuarios", item); } }
             if (e.OldItems != null) foreach (ConfiguracionMenuPOS item in e.OldItems) { if (ReferenceEquals(item.TipoDocumento, this)) item.TipoDocumento = null; if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("TiposDocumentosUsuarios", item); }
+        }
+        private void FixupTipoDocGeneracionVale(TipoDocumento previousValue)
+        {
+            if (IsDeserializing) return;
+            if (TipoDocGeneracionVale != null) { IDTipoDocGeneracionVale = TipoDocGeneracionVale.IDTipoDocumento; }
+            else if (!ChangeTracker.ManualPropertySet) IDTipoDocGeneracionVale = null;
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("TipoDocGeneracionVale") && ReferenceEquals(ChangeTracker.OriginalValues["TipoDocGeneracionVale"], TipoDocGeneracionVale)) ChangeTracker.OriginalValues.Remove("TipoDocGeneracionVale");
+                else ChangeTracker.RecordOriginalValue("TipoDocGeneracionVale", previousValue);
+                if (TipoDocGeneracionVale != null && !TipoDocGeneracionVale.ChangeTracker.ChangeTrackingEnabled) TipoDocGeneracionVale.StartTracking();
+            }
         }
         #endregion
 

@@ -19,6 +19,9 @@ namespace MileLio.Entities
     [KnownType(typeof(TipoMedioPago))]
     public class TipoMedioPago: IObjectWithChangeTracker, INotifyPropertyChanged, MileLio.Commons.Interfaces.ISTAuditableEntity, MileLio.Commons.Interfaces.ISTEntity
     {
+        // Code of the payment type of the customer current account.
+        public const string CTACTECLI_PAGO = "CTACTECLI_PAGO";
+
         #region Primitive Properties
     
         /// <summary>
