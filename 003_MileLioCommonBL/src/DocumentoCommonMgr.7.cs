@@ -106,11 +106,10 @@ namespace MileLio.Common.BL
 
                 foreach (var reporte in reportes)
                 {
-                    if (reportType.IsAssignableFrom(reporte))
+                    if (reportType.IsAssignableFrom(reporte) && !reporte.IsInterface && !reporte.IsAbstract)
                     {
-                        // This needs a public parameterless constructor; an abstract type or
-                        // interface that implements IReporteLayout has none, and the call then
-                        // throws.
+                        // This needs a public parameterless constructor. The interface itself
+                        // and abstract types live in the same assembly and are skipped.
                         var o = reporte.GetConstructor(new Type[] { }).Invoke(new object[] { }) as IReporteLayout;
                         if (o != null)
                         {
