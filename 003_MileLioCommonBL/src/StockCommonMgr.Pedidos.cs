@@ -23,7 +23,7 @@ namespace MileLio.Common.BL
                 .Include(x => x.TipoDocumento).Include(x => x.SucursalOrigen).Include(x => x.SucursalDestino)
                 .Include(x => x.Direccion).Include(x => x.Cliente);
             if (incluirLineas)
-                q = q.Include(x => x.SKUs.Select(s => s.SKUEmpresa.CodigoInterno))
+                q = q.Include(x => x.SKUs.Select(s => s.SKUEmpresa.CodigosBarras))
                      .Include(x => x.SKUs.Select(s => s.SKUEmpresa.Calidad))
                      .Include(x => x.SKUs.Select(s => s.SKUEmpresa.ProductoEmpresa.Producto))
                      .Include(x => x.SKUs.Select(s => s.SKUEmpresa.SKU.Talle));
