@@ -31,8 +31,8 @@ namespace MileLio.Entities
         [DataMember] public DateTime FechaHora { get { return _fechaHora; } set { if (_fechaHora != value) { ChangeTracker.RecordOriginalValue("FechaHora", _fechaHora); _fechaHora = value; OnPropertyChanged("FechaHora"); } } }
         private long? _iDArqueoApertura;
         [DataMember] public long? IDArqueoApertura { get { return _iDArqueoApertura; } set { if (_iDArqueoApertura != value) { ChangeTracker.RecordOriginalValue("IDArqueoApertura", _iDArqueoApertura); _iDArqueoApertura = value; OnPropertyChanged("IDArqueoApertura"); } } }
-        private long _iDFormulario;
-        [DataMember] public long IDFormulario { get { return _iDFormulario; } set { if (_iDFormulario != value) { ChangeTracker.RecordOriginalValue("IDFormulario", _iDFormulario); if (!IsDeserializing && Formulario != null && Formulario.IDImpresora != value) Formulario = null; _iDFormulario = value; OnPropertyChanged("IDFormulario"); } } }
+        private long? _iDFormulario;
+        [DataMember] public long? IDFormulario { get { return _iDFormulario; } set { if (_iDFormulario != value) { ChangeTracker.RecordOriginalValue("IDFormulario", _iDFormulario); if (!IsDeserializing && Formulario != null && Formulario.IDImpresora != value) Formulario = null; _iDFormulario = value; OnPropertyChanged("IDFormulario"); } } }
         private long _iDMotivoReimpresionDocumento;
         [DataMember] public long IDMotivoReimpresionDocumento { get { return _iDMotivoReimpresionDocumento; } set { if (_iDMotivoReimpresionDocumento != value) { ChangeTracker.RecordOriginalValue("IDMotivoReimpresionDocumento", _iDMotivoReimpresionDocumento); if (!IsDeserializing && MotivoReimpresionDocumento != null && MotivoReimpresionDocumento.IDMotivoReimpDoc != value) MotivoReimpresionDocumento = null; _iDMotivoReimpresionDocumento = value; OnPropertyChanged("IDMotivoReimpresionDocumento"); } } }
         private long _iDPOS;

@@ -39,12 +39,12 @@ namespace MileLio.Entities
         [DataMember] public int tEntidad { get { return _tEntidad; } set { if (_tEntidad != value) { ChangeTracker.RecordOriginalValue("tEntidad", _tEntidad); _tEntidad = value; OnPropertyChanged("tEntidad"); } } }
         private long _iDEmpresa;
         [DataMember] public long IDEmpresa { get { return _iDEmpresa; } set { if (_iDEmpresa != value) { ChangeTracker.RecordOriginalValue("IDEmpresa", _iDEmpresa); _iDEmpresa = value; OnPropertyChanged("IDEmpresa"); } } }
-        private long _iDSucursalDestino;
-        [DataMember] public long IDSucursalDestino { get { return _iDSucursalDestino; } set { if (_iDSucursalDestino != value) { ChangeTracker.RecordOriginalValue("IDSucursalDestino", _iDSucursalDestino); _iDSucursalDestino = value; OnPropertyChanged("IDSucursalDestino"); } } }
+        private long? _iDSucursalDestino;
+        [DataMember] public long? IDSucursalDestino { get { return _iDSucursalDestino; } set { if (_iDSucursalDestino != value) { ChangeTracker.RecordOriginalValue("IDSucursalDestino", _iDSucursalDestino); _iDSucursalDestino = value; OnPropertyChanged("IDSucursalDestino"); } } }
         private long _iDSucursalOrigen;
         [DataMember] public long IDSucursalOrigen { get { return _iDSucursalOrigen; } set { if (_iDSucursalOrigen != value) { ChangeTracker.RecordOriginalValue("IDSucursalOrigen", _iDSucursalOrigen); _iDSucursalOrigen = value; OnPropertyChanged("IDSucursalOrigen"); } } }
-        private long _iDUsuarioAsignado;
-        [DataMember] public long IDUsuarioAsignado { get { return _iDUsuarioAsignado; } set { if (_iDUsuarioAsignado != value) { ChangeTracker.RecordOriginalValue("IDUsuarioAsignado", _iDUsuarioAsignado); _iDUsuarioAsignado = value; OnPropertyChanged("IDUsuarioAsignado"); } } }
+        private long? _iDUsuarioAsignado;
+        [DataMember] public long? IDUsuarioAsignado { get { return _iDUsuarioAsignado; } set { if (_iDUsuarioAsignado != value) { ChangeTracker.RecordOriginalValue("IDUsuarioAsignado", _iDUsuarioAsignado); _iDUsuarioAsignado = value; OnPropertyChanged("IDUsuarioAsignado"); } } }
         private string _titulo;
         [DataMember] public string Titulo { get { return _titulo; } set { if (_titulo != value) { ChangeTracker.RecordOriginalValue("Titulo", _titulo); _titulo = value; OnPropertyChanged("Titulo"); } } }
         private int? _tEstadoNotificacion;
@@ -59,8 +59,8 @@ namespace MileLio.Entities
         [DataMember] public long? UsrModificacion { get { return _usrModificacion; } set { if (_usrModificacion != value) { ChangeTracker.RecordOriginalValue("UsrModificacion", _usrModificacion); _usrModificacion = value; OnPropertyChanged("UsrModificacion"); } } }
         private DateTime? _fechaModificacion;
         [DataMember] public DateTime? FechaModificacion { get { return _fechaModificacion; } set { if (_fechaModificacion != value) { ChangeTracker.RecordOriginalValue("FechaModificacion", _fechaModificacion); _fechaModificacion = value; OnPropertyChanged("FechaModificacion"); } } }
-        private long _iDArea;
-        [DataMember] public long IDArea { get { return _iDArea; } set { if (_iDArea != value) { ChangeTracker.RecordOriginalValue("IDArea", _iDArea); if (!IsDeserializing && Area != null && Area.IDArea != value) Area = null; _iDArea = value; OnPropertyChanged("IDArea"); } } }
+        private long? _iDArea;
+        [DataMember] public long? IDArea { get { return _iDArea; } set { if (_iDArea != value) { ChangeTracker.RecordOriginalValue("IDArea", _iDArea); if (!IsDeserializing && Area != null && Area.IDArea != value) Area = null; _iDArea = value; OnPropertyChanged("IDArea"); } } }
         private Area _area;
         [DataMember] public Area Area { get { return _area; } set { if (!ReferenceEquals(_area, value)) { var previousValue = _area; _area = value; if (!ChangeTracker.ManualPropertySet) { FixupArea(previousValue); OnNavigationPropertyChanged("Area"); } } } }
 

@@ -41,10 +41,10 @@ namespace MileLio.Entities
         [DataMember] public string NumeroTracking { get { return _numeroTracking; } set { if (_numeroTracking != value) { ChangeTracker.RecordOriginalValue("NumeroTracking", _numeroTracking); _numeroTracking = value; OnPropertyChanged("NumeroTracking"); } } }
         private string _observacion;
         [DataMember] public string Observacion { get { return _observacion; } set { if (_observacion != value) { ChangeTracker.RecordOriginalValue("Observacion", _observacion); _observacion = value; OnPropertyChanged("Observacion"); } } }
-        private int _tEstado;
-        [DataMember] public int tEstado { get { return _tEstado; } set { if (_tEstado != value) { ChangeTracker.RecordOriginalValue("tEstado", _tEstado); _tEstado = value; OnPropertyChanged("tEstado"); } } }
-        private int _tTipoPickup;
-        [DataMember] public int tTipoPickup { get { return _tTipoPickup; } set { if (_tTipoPickup != value) { ChangeTracker.RecordOriginalValue("tTipoPickup", _tTipoPickup); _tTipoPickup = value; OnPropertyChanged("tTipoPickup"); } } }
+        private int _estado;
+        [DataMember] public int Estado { get { return _estado; } set { if (_estado != value) { ChangeTracker.RecordOriginalValue("Estado", _estado); _estado = value; OnPropertyChanged("Estado"); } } }
+        private int _tipoPickup;
+        [DataMember] public int TipoPickup { get { return _tipoPickup; } set { if (_tipoPickup != value) { ChangeTracker.RecordOriginalValue("TipoPickup", _tipoPickup); _tipoPickup = value; OnPropertyChanged("TipoPickup"); } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;
@@ -65,8 +65,6 @@ namespace MileLio.Entities
         [DataMember] public Sucursal SucursalFacturacion { get { return _sucursalFacturacion; } set { if (!ReferenceEquals(_sucursalFacturacion, value)) { var previousValue = _sucursalFacturacion; _sucursalFacturacion = value; if (!ChangeTracker.ManualPropertySet) { FixupSucursalFacturacion(previousValue); OnNavigationPropertyChanged("SucursalFacturacion"); } } } }
         private Sucursal _sucursalRetiro;
         [DataMember] public Sucursal SucursalRetiro { get { return _sucursalRetiro; } set { if (!ReferenceEquals(_sucursalRetiro, value)) { var previousValue = _sucursalRetiro; _sucursalRetiro = value; if (!ChangeTracker.ManualPropertySet) { FixupSucursalRetiro(previousValue); OnNavigationPropertyChanged("SucursalRetiro"); } } } }
-        public OrdenWebEstado Estado { get { return (OrdenWebEstado)tEstado; } set { tEstado = (int)value; } }
-        public OrdenWebTipoPickup TipoPickup { get { return (OrdenWebTipoPickup)tTipoPickup; } set { tTipoPickup = (int)value; } }
 
         #region ChangeTracking
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }

@@ -27,10 +27,10 @@ namespace MileLio.Entities
 
         private long _iDRemitoLinea;
         [DataMember] public long IDRemitoLinea { get { return _iDRemitoLinea; } set { if (_iDRemitoLinea != value) { if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added) throw new InvalidOperationException("The property 'IDRemitoLinea' is part of the object's key and cannot be changed. Changes to key properties can only be made when the object is not being tracked or is in the Added state."); _iDRemitoLinea = value; OnPropertyChanged("IDRemitoLinea"); } } }
-        private decimal _cantidadEnviada;
-        [DataMember] public decimal CantidadEnviada { get { return _cantidadEnviada; } set { if (_cantidadEnviada != value) { ChangeTracker.RecordOriginalValue("CantidadEnviada", _cantidadEnviada); _cantidadEnviada = value; OnPropertyChanged("CantidadEnviada"); } } }
-        private int _cantidadEnviar;
-        [DataMember] public int CantidadEnviar { get { return _cantidadEnviar; } set { if (_cantidadEnviar != value) { ChangeTracker.RecordOriginalValue("CantidadEnviar", _cantidadEnviar); _cantidadEnviar = value; OnPropertyChanged("CantidadEnviar"); } } }
+        private double _cantidadEnviada;
+        [DataMember] public double CantidadEnviada { get { return _cantidadEnviada; } set { if (_cantidadEnviada != value) { ChangeTracker.RecordOriginalValue("CantidadEnviada", _cantidadEnviada); _cantidadEnviada = value; OnPropertyChanged("CantidadEnviada"); } } }
+        private double _cantidadEnviar;
+        [DataMember] public double CantidadEnviar { get { return _cantidadEnviar; } set { if (_cantidadEnviar != value) { ChangeTracker.RecordOriginalValue("CantidadEnviar", _cantidadEnviar); _cantidadEnviar = value; OnPropertyChanged("CantidadEnviar"); } } }
         private double _cantidadNoEncontrada;
         [DataMember] public double CantidadNoEncontrada { get { return _cantidadNoEncontrada; } set { if (_cantidadNoEncontrada != value) { ChangeTracker.RecordOriginalValue("CantidadNoEncontrada", _cantidadNoEncontrada); _cantidadNoEncontrada = value; OnPropertyChanged("CantidadNoEncontrada"); } } }
         private double _cantidadRecibida;
@@ -57,8 +57,8 @@ namespace MileLio.Entities
         [DataMember] public decimal Impuestos { get { return _impuestos; } set { if (_impuestos != value) { ChangeTracker.RecordOriginalValue("Impuestos", _impuestos); _impuestos = value; OnPropertyChanged("Impuestos"); } } }
         private bool _precioManual;
         [DataMember] public bool PrecioManual { get { return _precioManual; } set { if (_precioManual != value) { ChangeTracker.RecordOriginalValue("PrecioManual", _precioManual); _precioManual = value; OnPropertyChanged("PrecioManual"); } } }
-        private int _precioUnitario;
-        [DataMember] public int PrecioUnitario { get { return _precioUnitario; } set { if (_precioUnitario != value) { ChangeTracker.RecordOriginalValue("PrecioUnitario", _precioUnitario); _precioUnitario = value; OnPropertyChanged("PrecioUnitario"); } } }
+        private decimal _precioUnitario;
+        [DataMember] public decimal PrecioUnitario { get { return _precioUnitario; } set { if (_precioUnitario != value) { ChangeTracker.RecordOriginalValue("PrecioUnitario", _precioUnitario); _precioUnitario = value; OnPropertyChanged("PrecioUnitario"); } } }
         private decimal _precioUnitarioLista;
         [DataMember] public decimal PrecioUnitarioLista { get { return _precioUnitarioLista; } set { if (_precioUnitarioLista != value) { ChangeTracker.RecordOriginalValue("PrecioUnitarioLista", _precioUnitarioLista); _precioUnitarioLista = value; OnPropertyChanged("PrecioUnitarioLista"); } } }
         private string _remitoLineaUnidadFisica;
