@@ -33,8 +33,8 @@ namespace MileLio.Entities
         [DataMember] public DateTime FechaEstimadaEntrega { get { return _fechaEstimadaEntrega; } set { if (_fechaEstimadaEntrega != value) { ChangeTracker.RecordOriginalValue("FechaEstimadaEntrega", _fechaEstimadaEntrega); _fechaEstimadaEntrega = value; OnPropertyChanged("FechaEstimadaEntrega"); } } }
         private DateTime _fechaRecepcionReal;
         [DataMember] public DateTime FechaRecepcionReal { get { return _fechaRecepcionReal; } set { if (_fechaRecepcionReal != value) { ChangeTracker.RecordOriginalValue("FechaRecepcionReal", _fechaRecepcionReal); _fechaRecepcionReal = value; OnPropertyChanged("FechaRecepcionReal"); } } }
-        private long _nroDocProveedor;
-        [DataMember] public long NroDocProveedor { get { return _nroDocProveedor; } set { if (_nroDocProveedor != value) { ChangeTracker.RecordOriginalValue("NroDocProveedor", _nroDocProveedor); _nroDocProveedor = value; OnPropertyChanged("NroDocProveedor"); } } }
+        private string _nroDocProveedor;
+        [DataMember] public string NroDocProveedor { get { return _nroDocProveedor; } set { if (_nroDocProveedor != value) { ChangeTracker.RecordOriginalValue("NroDocProveedor", _nroDocProveedor); _nroDocProveedor = value; OnPropertyChanged("NroDocProveedor"); } } }
         private DateTime? _fechaDocProveedor;
         [DataMember] public DateTime? FechaDocProveedor { get { return _fechaDocProveedor; } set { if (_fechaDocProveedor != value) { ChangeTracker.RecordOriginalValue("FechaDocProveedor", _fechaDocProveedor); _fechaDocProveedor = value; OnPropertyChanged("FechaDocProveedor"); } } }
         private long? _iDFacturaCompraTerceros;

@@ -122,8 +122,10 @@ namespace MileLio.Entities
 
         private Usuario _usuarioRecepcion;
         [DataMember] public Usuario UsuarioRecepcion { get { return _usuarioRecepcion; } set { if (!ReferenceEquals(_usuarioRecepcion, value)) { var previousValue = _usuarioRecepcion; _usuarioRecepcion = value; if (!ChangeTracker.ManualPropertySet) { FixupUsuarioRecepcion(previousValue); OnNavigationPropertyChanged("UsuarioRecepcion"); } } } }
+        private Usuario _usuarioSalida;
+        [DataMember] public Usuario UsuarioSalida { get { return _usuarioSalida; } set { if (!ReferenceEquals(_usuarioSalida, value)) { var previousValue = _usuarioSalida; _usuarioSalida = value; if (!ChangeTracker.ManualPropertySet) { FixupUsuarioSalida(previousValue); OnNavigationPropertyChanged("UsuarioSalida"); } } } }
         #region ChangeTracking
-        protected override void ClearNavigationProperties() { base.ClearNavigationProperties(); DireccionDestino = null; Lineas.Clear(); Cartons.Clear(); Cliente = null; ClienteMayorista = null; ClienteRetail = null; DepositoDestino = null; DepositoOrigen = null; Factura = null; OrdenAnulacion = null; Pedido = null; Proveedor = null; ReservasMercaderia.Clear(); UsuarioRecepcion = null; }
+        protected override void ClearNavigationProperties() { base.ClearNavigationProperties(); DireccionDestino = null; Lineas.Clear(); Cartons.Clear(); Cliente = null; ClienteMayorista = null; ClienteRetail = null; DepositoDestino = null; DepositoOrigen = null; Factura = null; OrdenAnulacion = null; Pedido = null; Proveedor = null; ReservasMercaderia.Clear(); UsuarioRecepcion = null; UsuarioSalida = null; }
         private void FixupDireccionDestino(Direccion previousValue)
         {
             if (IsDeserializing) return;
@@ -272,6 +274,18 @@ namespace MileLio.Entities
                 if (ChangeTracker.OriginalValues.ContainsKey("UsuarioRecepcion") && ReferenceEquals(ChangeTracker.OriginalValues["UsuarioRecepcion"], UsuarioRecepcion)) ChangeTracker.OriginalValues.Remove("UsuarioRecepcion");
                 else ChangeTracker.RecordOriginalValue("UsuarioRecepcion", previousValue);
                 if (UsuarioRecepcion != null && !UsuarioRecepcion.ChangeTracker.ChangeTrackingEnabled) UsuarioRecepcion.StartTracking();
+            }
+        }
+        private void FixupUsuarioSalida(Usuario previousValue)
+        {
+            if (IsDeserializing) return;
+            if (UsuarioSalida != null) { IDUsuarioSalida = UsuarioSalida.IDUsuario; }
+            else if (!ChangeTracker.ManualPropertySet) IDUsuarioSalida = null;
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("UsuarioSalida") && ReferenceEquals(ChangeTracker.OriginalValues["UsuarioSalida"], UsuarioSalida)) ChangeTracker.OriginalValues.Remove("UsuarioSalida");
+                else ChangeTracker.RecordOriginalValue("UsuarioSalida", previousValue);
+                if (UsuarioSalida != null && !UsuarioSalida.ChangeTracker.ChangeTrackingEnabled) UsuarioSalida.StartTracking();
             }
         }
         #endregion

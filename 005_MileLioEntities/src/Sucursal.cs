@@ -89,14 +89,12 @@ namespace MileLio.Entities
             get { if (_tiposMediosPagoHabilitados == null) { _tiposMediosPagoHabilitados = new TrackableCollection<TipoMedioPago>(); _tiposMediosPagoHabilitados.CollectionChanged += FixupTiposMediosPagoHabilitados; } return _tiposMediosPagoHabilitados; }
             set { if (!ReferenceEquals(_tiposMediosPagoHabilitados, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_tiposMediosPagoHabilitados != null) _tiposMediosPagoHabilitados.CollectionChanged -= FixupTiposMediosPagoHabilitados; _tiposMediosPagoHabilitados = value; if (_tiposMediosPagoHabilitados != null) _tiposMediosPagoHabilitados.CollectionChanged += FixupTiposMediosPagoHabilitados; OnNavigationPropertyChanged("TiposMediosPagoHabilitados"); } }
         }
-        private string _gruposSucursales;
-        [DataMember] public string GruposSucursales { get { return _gruposSucursales; } set { if (_gruposSucursales != value) { ChangeTracker.RecordOriginalValue("GruposSucursales", _gruposSucursales); _gruposSucursales = value; OnPropertyChanged("GruposSucursales"); } } }
         private string _telefono2;
         [DataMember] public string Telefono2 { get { return _telefono2; } set { if (_telefono2 != value) { ChangeTracker.RecordOriginalValue("Telefono2", _telefono2); _telefono2 = value; OnPropertyChanged("Telefono2"); } } }
-        private string _ubicacionLatitud;
-        [DataMember] public string UbicacionLatitud { get { return _ubicacionLatitud; } set { if (_ubicacionLatitud != value) { ChangeTracker.RecordOriginalValue("UbicacionLatitud", _ubicacionLatitud); _ubicacionLatitud = value; OnPropertyChanged("UbicacionLatitud"); } } }
-        private string _ubicacionLongitud;
-        [DataMember] public string UbicacionLongitud { get { return _ubicacionLongitud; } set { if (_ubicacionLongitud != value) { ChangeTracker.RecordOriginalValue("UbicacionLongitud", _ubicacionLongitud); _ubicacionLongitud = value; OnPropertyChanged("UbicacionLongitud"); } } }
+        private decimal? _ubicacionLatitud;
+        [DataMember] public decimal? UbicacionLatitud { get { return _ubicacionLatitud; } set { if (_ubicacionLatitud != value) { ChangeTracker.RecordOriginalValue("UbicacionLatitud", _ubicacionLatitud); _ubicacionLatitud = value; OnPropertyChanged("UbicacionLatitud"); } } }
+        private decimal? _ubicacionLongitud;
+        [DataMember] public decimal? UbicacionLongitud { get { return _ubicacionLongitud; } set { if (_ubicacionLongitud != value) { ChangeTracker.RecordOriginalValue("UbicacionLongitud", _ubicacionLongitud); _ubicacionLongitud = value; OnPropertyChanged("UbicacionLongitud"); } } }
         private int _tTipoSucursal;
         [DataMember] public int tTipoSucursal { get { return _tTipoSucursal; } set { if (_tTipoSucursal != value) { ChangeTracker.RecordOriginalValue("tTipoSucursal", _tTipoSucursal); _tTipoSucursal = value; OnPropertyChanged("tTipoSucursal"); } } }
         private long _usrCreacion;
@@ -314,6 +312,12 @@ namespace MileLio.Entities
         public Sucursal() { }
         // A branch with only its name loaded, as POS(string, long).
         public Sucursal(string nombre, long idSucursal) : this() { Nombre = nombre; IDSucursal = idSucursal; }
+        private TrackableCollection<GrupoSucursales> _gruposSucursales;
+        [DataMember] public TrackableCollection<GrupoSucursales> GruposSucursales
+        {
+            get { if (_gruposSucursales == null) { _gruposSucursales = new TrackableCollection<GrupoSucursales>(); _gruposSucursales.CollectionChanged += FixupGruposSucursales; } return _gruposSucursales; }
+            set { if (!ReferenceEquals(_gruposSucursales, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_gruposSucursales != null) _gruposSucursales.CollectionChanged -= FixupGruposSucursales; _gruposSucursales = value; if (_gruposSucursales != null) _gruposSucursales.CollectionChanged += FixupGruposSucursales; OnNavigationPropertyChanged("GruposSucursales"); } }
+        }
         #region ChangeTracking
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
         private event PropertyChangedEventHandler _propertyChanged;
@@ -335,7 +339,7 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() { TiposMediosPagoHabilitados.Clear(); AsuntosCliente.Clear(); Cajas.Clear(); CategoriasClienteRetailSucursales.Clear(); DepositoTransferencias = null; DepositoVentas = null; Depositos.Clear(); Direccion = null; EmpleadosFijos.Clear(); EmpleadosVar.Clear(); Empresa = null; Encuestas.Clear(); EntradasSalidas.Clear(); Imagen = null; ImagenReportes = null; Impresoras.Clear(); LimitesStockDestino.Clear(); LimitesStockOrigen.Clear(); ListasPrecios.Clear(); MOVIMIENTO_FIDELIZACION.Clear(); MonedasCotizaciones.Clear(); NumeradoresDocumentos.Clear(); Objetivos.Clear(); Ordenes.Clear(); POSs.Clear(); PedidosDestino.Clear(); PedidosOrigen.Clear(); PlanesPagos.Clear(); PromocionesFinancieras.Clear(); PromocionesGrupos.Clear(); ReservasMercaderiaDestino.Clear(); ReservasMercaderiaOrigen.Clear(); RestriccionesProductos.Clear(); ResultadosEncuestas.Clear(); ResumenesStockActual.Clear(); Zona = null; AutorizaVales1.Clear(); AutorizaVales2.Clear(); }
+        protected virtual void ClearNavigationProperties() { TiposMediosPagoHabilitados.Clear(); AsuntosCliente.Clear(); Cajas.Clear(); CategoriasClienteRetailSucursales.Clear(); DepositoTransferencias = null; DepositoVentas = null; Depositos.Clear(); Direccion = null; EmpleadosFijos.Clear(); EmpleadosVar.Clear(); Empresa = null; Encuestas.Clear(); EntradasSalidas.Clear(); Imagen = null; ImagenReportes = null; Impresoras.Clear(); LimitesStockDestino.Clear(); LimitesStockOrigen.Clear(); ListasPrecios.Clear(); MOVIMIENTO_FIDELIZACION.Clear(); MonedasCotizaciones.Clear(); NumeradoresDocumentos.Clear(); Objetivos.Clear(); Ordenes.Clear(); POSs.Clear(); PedidosDestino.Clear(); PedidosOrigen.Clear(); PlanesPagos.Clear(); PromocionesFinancieras.Clear(); PromocionesGrupos.Clear(); ReservasMercaderiaDestino.Clear(); ReservasMercaderiaOrigen.Clear(); RestriccionesProductos.Clear(); ResultadosEncuestas.Clear(); ResumenesStockActual.Clear(); Zona = null; AutorizaVales1.Clear(); AutorizaVales2.Clear(); GruposSucursales.Clear(); }
         private void FixupTiposMediosPagoHabilitados(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (IsDeserializing) return;
@@ -605,6 +609,12 @@ namespace MileLio.Entities
             if (IsDeserializing) return;
             if (e.NewItems != null) foreach (Sucursal item in e.NewItems) { if (!item.AutorizaVales1.Contains(this)) item.AutorizaVales1.Add(this); if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("AutorizaVales2", item); } }
             if (e.OldItems != null) foreach (Sucursal item in e.OldItems) { if (item.AutorizaVales1.Contains(this)) item.AutorizaVales1.Remove(this); if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("AutorizaVales2", item); }
+        }
+        private void FixupGruposSucursales(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (IsDeserializing) return;
+            if (e.NewItems != null) foreach (GrupoSucursales item in e.NewItems) { if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("GruposSucursales", item); } }
+            if (e.OldItems != null) foreach (GrupoSucursales item in e.OldItems) { if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("GruposSucursales", item); }
         }
         #endregion
 
