@@ -45,7 +45,7 @@ namespace MileLio.Common.BL
               throw new EntityNotFoundException(typeof(Vale), idVale);
             }
 
-            this.LoadDocumentoPropertiesForImpresion(ctx, vale);
+            this.LoadDocumentoPropertiesForImpresion<Vale>(ctx, vale);
 
             vale.IsValeVendido = vale.FacturasVendido.Any();
             vale.IsValeAutoGenerado = !vale.IsValeVendido;
@@ -265,7 +265,7 @@ namespace MileLio.Common.BL
           // Single throws when the order does not exist, so the caller gets an exception, not
           // null.
           pedido = ctx.EmptyPedidoSet.Single(x => x.IDDocumento == idPedido);
-          this.LoadDocumentoPropertiesForImpresion(ctx, pedido);
+          this.LoadDocumentoPropertiesForImpresion<Pedido>(ctx, pedido);
 
           //Cargo los codigos de barra externas
           var skus = pedido.SKUs.Select(x => x.IDSKUEmpresa).Distinct().ToList();
@@ -336,7 +336,7 @@ namespace MileLio.Common.BL
               throw new EntityNotFoundException(typeof(Pedido), idPos.ID);
             }
 
-            this.LoadDocumentoPropertiesForImpresion(ctx, pedido);
+            this.LoadDocumentoPropertiesForImpresion<Pedido>(ctx, pedido);
 
             //Cargo el stock de los SKUSs
             StockCommonMgr stockMgr = new StockCommonMgr(ctx, CallerUser, Empresa, Sucursal);

@@ -220,7 +220,7 @@ namespace MileLio.Common.BL
         /// Loads related data for printing; only Vale and Pedido have extra loading, any other T
         /// gets just reimpressions and forms.
         /// </summary>
-        private void LoadDocumentoPropertiesForImpresion<T>(MileLioEntities ctx, T documento) where T : Documento
+        private void LoadDocumentoPropertiesForImpresion<T>(MileLioEntities ctx, Documento documento)
         {
              // The result is unused; the query only pulls all Empresa rows into the context so
              // navigation properties to them resolve.

@@ -28,7 +28,7 @@ namespace MileLio.Common.BL
             return GetAllPermisosUsuario(CallerUser.ID);
         }
 
-        public bool UsuarioTienePermiso(string nombrePermiso, ISTEntity entidad, bool recursivoEnEstructuraEmpresa, bool recursivoEnUnidadDeGestion, UnidadGestion unidadGestion = null)
+        public bool UsuarioTienePermiso(string nombrePermiso, ISTEntity entidad, bool recursivoEnEstructuraEmpresa = true, bool recursivoEnUnidadDeGestion = false, UnidadGestion unidadGestion = null)
         {
             return UsuarioTienePermiso(nombrePermiso, entidad, recursivoEnEstructuraEmpresa, recursivoEnUnidadDeGestion, CallerUser.ID, unidadGestion);
         }

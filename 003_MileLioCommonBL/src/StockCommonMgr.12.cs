@@ -44,7 +44,7 @@ namespace MileLio.Common.BL
             {
                 // The company filter applies even when searching by ID, so an order of another
                 // company is never returned.
-                query = query.Where(x => x.SucursalRecepcion.IDEmpresa == base.Empresa.ID);
+                query = query.Where(x => x.SucursalRecepcion.IDEmpresa == Empresa.ID);
             }
 
             if (ordenID != null)

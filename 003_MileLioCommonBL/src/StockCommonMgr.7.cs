@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data.Entity.Core.Objects;
+using System.Data.Entity;
 using System.Linq.Expressions;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
