@@ -50,7 +50,7 @@ namespace MileLio.Entities
         private long _iDUsuarioAuditoria;
         [DataMember] public long IDUsuarioAuditoria { get { return _iDUsuarioAuditoria; } set { if (_iDUsuarioAuditoria != value) { ChangeTracker.RecordOriginalValue("IDUsuarioAuditoria", _iDUsuarioAuditoria); _iDUsuarioAuditoria = value; OnPropertyChanged("IDUsuarioAuditoria"); } } }
         private long _iDUsuarioResponsable;
-        [DataMember] public long IDUsuarioResponsable { get { return _iDUsuarioResponsable; } set { if (_iDUsuarioResponsable != value) { ChangeTracker.RecordOriginalValue("IDUsuarioResponsable", _iDUsuarioResponsable); _iDUsuarioResponsable = value; OnPropertyChanged("IDUsuarioResponsable"); } } }
+        [DataMember] public long IDUsuarioResponsable { get { return _iDUsuarioResponsable; } set { if (_iDUsuarioResponsable != value) { ChangeTracker.RecordOriginalValue("IDUsuarioResponsable", _iDUsuarioResponsable); if (!IsDeserializing && Usuario != null && Usuario.IDUsuario != value) Usuario = null; _iDUsuarioResponsable = value; OnPropertyChanged("IDUsuarioResponsable"); } } }
         private decimal _montoDiferencia;
         [DataMember] public decimal MontoDiferencia { get { return _montoDiferencia; } set { if (_montoDiferencia != value) { ChangeTracker.RecordOriginalValue("MontoDiferencia", _montoDiferencia); _montoDiferencia = value; OnPropertyChanged("MontoDiferencia"); } } }
         private long _numeroInterno;
@@ -100,6 +100,8 @@ namespace MileLio.Entities
         public EstadoAuditoria EstadoAuditoria { get { return (EstadoAuditoria)tEstadoAuditoria; } set { tEstadoAuditoria = (int)value; } }
         public TipoArqueo TipoArqueo { get { return (TipoArqueo)tTipoArqueo; } set { tTipoArqueo = (int)value; } }
 
+        private Usuario _usuario;
+        [DataMember] public Usuario Usuario { get { return _usuario; } set { if (!ReferenceEquals(_usuario, value)) { var previousValue = _usuario; _usuario = value; if (!ChangeTracker.ManualPropertySet) { FixupUsuario(previousValue); OnNavigationPropertyChanged("Usuario"); } } } }
         #region ChangeTracking
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
         private event PropertyChangedEventHandler _propertyChanged;
@@ -121,7 +123,7 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() { AperturaCaja = null; Caja = null; DocumentoFormularioOtros.Clear(); MovimientosApertura.Clear(); Recibos.Clear(); Valores.Clear(); }
+        protected virtual void ClearNavigationProperties() { AperturaCaja = null; Caja = null; DocumentoFormularioOtros.Clear(); MovimientosApertura.Clear(); Recibos.Clear(); Valores.Clear(); Usuario = null; }
         private void FixupAperturaCaja(ArqueoCaja previousValue)
         {
             if (IsDeserializing) return;
@@ -169,6 +171,17 @@ namespace MileLio.Entities
             if (IsDeserializing) return;
             if (e.NewItems != null) foreach (ArqueoValorCaja item in e.NewItems) { item.ArqueoCaja = this; if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("Valores", item); } }
             if (e.OldItems != null) foreach (ArqueoValorCaja item in e.OldItems) { if (ReferenceEquals(item.ArqueoCaja, this)) item.ArqueoCaja = null; if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("Valores", item); }
+        }
+        private void FixupUsuario(Usuario previousValue)
+        {
+            if (IsDeserializing) return;
+            if (Usuario != null) { IDUsuarioResponsable = Usuario.IDUsuario; }
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("Usuario") && ReferenceEquals(ChangeTracker.OriginalValues["Usuario"], Usuario)) ChangeTracker.OriginalValues.Remove("Usuario");
+                else ChangeTracker.RecordOriginalValue("Usuario", previousValue);
+                if (Usuario != null && !Usuario.ChangeTracker.ChangeTrackingEnabled) Usuario.StartTracking();
+            }
         }
         #endregion
 

@@ -75,10 +75,12 @@ namespace MileLio.Entities
         [DataMember] public string Descripcion { get { return _descripcion; } set { if (_descripcion != value) { ChangeTracker.RecordOriginalValue("Descripcion", _descripcion); _descripcion = value; OnPropertyChanged("Descripcion"); } } }
         private string _temporadaString;
         [DataMember] public string TemporadaString { get { return _temporadaString; } set { if (_temporadaString != value) { ChangeTracker.RecordOriginalValue("TemporadaString", _temporadaString); _temporadaString = value; OnPropertyChanged("TemporadaString"); } } }
-        private string _unidadStockDefecto;
-        [DataMember] public string UnidadStockDefecto { get { return _unidadStockDefecto; } set { if (_unidadStockDefecto != value) { ChangeTracker.RecordOriginalValue("UnidadStockDefecto", _unidadStockDefecto); _unidadStockDefecto = value; OnPropertyChanged("UnidadStockDefecto"); } } }
-        private string _unidadVtaDefecto;
-        [DataMember] public string UnidadVtaDefecto { get { return _unidadVtaDefecto; } set { if (_unidadVtaDefecto != value) { ChangeTracker.RecordOriginalValue("UnidadVtaDefecto", _unidadVtaDefecto); _unidadVtaDefecto = value; OnPropertyChanged("UnidadVtaDefecto"); } } }
+        private long _iDUnidadMedida;
+        [DataMember] public long IDUnidadMedida { get { return _iDUnidadMedida; } set { if (_iDUnidadMedida != value) { ChangeTracker.RecordOriginalValue("IDUnidadMedida", _iDUnidadMedida); if (!IsDeserializing && UnidadMedida != null && UnidadMedida.IDUnidad != value) UnidadMedida = null; _iDUnidadMedida = value; OnPropertyChanged("IDUnidadMedida"); } } }
+        private long _iDUnidadStockDefecto;
+        [DataMember] public long IDUnidadStockDefecto { get { return _iDUnidadStockDefecto; } set { if (_iDUnidadStockDefecto != value) { ChangeTracker.RecordOriginalValue("IDUnidadStockDefecto", _iDUnidadStockDefecto); if (!IsDeserializing && UnidadStockDefecto != null && UnidadStockDefecto.IDUnidad != value) UnidadStockDefecto = null; _iDUnidadStockDefecto = value; OnPropertyChanged("IDUnidadStockDefecto"); } } }
+        private long _iDUnidadVtaDefecto;
+        [DataMember] public long IDUnidadVtaDefecto { get { return _iDUnidadVtaDefecto; } set { if (_iDUnidadVtaDefecto != value) { ChangeTracker.RecordOriginalValue("IDUnidadVtaDefecto", _iDUnidadVtaDefecto); if (!IsDeserializing && UnidadVtaDefecto != null && UnidadVtaDefecto.IDUnidad != value) UnidadVtaDefecto = null; _iDUnidadVtaDefecto = value; OnPropertyChanged("IDUnidadVtaDefecto"); } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;
@@ -174,6 +176,12 @@ namespace MileLio.Entities
         [DataMember] public Producto ProductoSustituto { get { return _productoSustituto; } set { if (!ReferenceEquals(_productoSustituto, value)) { var previousValue = _productoSustituto; _productoSustituto = value; if (!ChangeTracker.ManualPropertySet) { FixupProductoSustituto(previousValue); OnNavigationPropertyChanged("ProductoSustituto"); } } } }
         private TipoProducto _tipoProducto;
         [DataMember] public TipoProducto TipoProducto { get { return _tipoProducto; } set { if (!ReferenceEquals(_tipoProducto, value)) { var previousValue = _tipoProducto; _tipoProducto = value; if (!ChangeTracker.ManualPropertySet) { FixupTipoProducto(previousValue); OnNavigationPropertyChanged("TipoProducto"); } } } }
+        private Unidad _unidadMedida;
+        [DataMember] public Unidad UnidadMedida { get { return _unidadMedida; } set { if (!ReferenceEquals(_unidadMedida, value)) { var previousValue = _unidadMedida; _unidadMedida = value; if (!ChangeTracker.ManualPropertySet) { FixupUnidadMedida(previousValue); OnNavigationPropertyChanged("UnidadMedida"); } } } }
+        private Unidad _unidadStockDefecto;
+        [DataMember] public Unidad UnidadStockDefecto { get { return _unidadStockDefecto; } set { if (!ReferenceEquals(_unidadStockDefecto, value)) { var previousValue = _unidadStockDefecto; _unidadStockDefecto = value; if (!ChangeTracker.ManualPropertySet) { FixupUnidadStockDefecto(previousValue); OnNavigationPropertyChanged("UnidadStockDefecto"); } } } }
+        private Unidad _unidadVtaDefecto;
+        [DataMember] public Unidad UnidadVtaDefecto { get { return _unidadVtaDefecto; } set { if (!ReferenceEquals(_unidadVtaDefecto, value)) { var previousValue = _unidadVtaDefecto; _unidadVtaDefecto = value; if (!ChangeTracker.ManualPropertySet) { FixupUnidadVtaDefecto(previousValue); OnNavigationPropertyChanged("UnidadVtaDefecto"); } } } }
         #region ChangeTracking
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
         private event PropertyChangedEventHandler _propertyChanged;
@@ -195,7 +203,7 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() { CurvaTalles = null; Encuestas.Clear(); ImagenPrincipal = null; Imagenes.Clear(); LiquidacionesProducto.Clear(); Mailings.Clear(); ProductosEmpresa.Clear(); ProductosRelacionadosDestino.Clear(); ProductosRelacionadosOrigen.Clear(); Restricciones.Clear(); ResultadosPreguntasEncuesta.Clear(); SKUs.Clear(); Talleria = null; Temporada = null; UnidadGestion = null; ValoresCategoria.Clear(); ProductoSustituto = null; TipoProducto = null; }
+        protected virtual void ClearNavigationProperties() { CurvaTalles = null; Encuestas.Clear(); ImagenPrincipal = null; Imagenes.Clear(); LiquidacionesProducto.Clear(); Mailings.Clear(); ProductosEmpresa.Clear(); ProductosRelacionadosDestino.Clear(); ProductosRelacionadosOrigen.Clear(); Restricciones.Clear(); ResultadosPreguntasEncuesta.Clear(); SKUs.Clear(); Talleria = null; Temporada = null; UnidadGestion = null; ValoresCategoria.Clear(); ProductoSustituto = null; TipoProducto = null; UnidadMedida = null; UnidadStockDefecto = null; UnidadVtaDefecto = null; }
         private void FixupCurvaTalles(CurvaTalles previousValue)
         {
             if (IsDeserializing) return;
@@ -345,6 +353,39 @@ namespace MileLio.Entities
                 if (ChangeTracker.OriginalValues.ContainsKey("TipoProducto") && ReferenceEquals(ChangeTracker.OriginalValues["TipoProducto"], TipoProducto)) ChangeTracker.OriginalValues.Remove("TipoProducto");
                 else ChangeTracker.RecordOriginalValue("TipoProducto", previousValue);
                 if (TipoProducto != null && !TipoProducto.ChangeTracker.ChangeTrackingEnabled) TipoProducto.StartTracking();
+            }
+        }
+        private void FixupUnidadMedida(Unidad previousValue)
+        {
+            if (IsDeserializing) return;
+            if (UnidadMedida != null) { IDUnidadMedida = UnidadMedida.IDUnidad; }
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("UnidadMedida") && ReferenceEquals(ChangeTracker.OriginalValues["UnidadMedida"], UnidadMedida)) ChangeTracker.OriginalValues.Remove("UnidadMedida");
+                else ChangeTracker.RecordOriginalValue("UnidadMedida", previousValue);
+                if (UnidadMedida != null && !UnidadMedida.ChangeTracker.ChangeTrackingEnabled) UnidadMedida.StartTracking();
+            }
+        }
+        private void FixupUnidadStockDefecto(Unidad previousValue)
+        {
+            if (IsDeserializing) return;
+            if (UnidadStockDefecto != null) { IDUnidadStockDefecto = UnidadStockDefecto.IDUnidad; }
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("UnidadStockDefecto") && ReferenceEquals(ChangeTracker.OriginalValues["UnidadStockDefecto"], UnidadStockDefecto)) ChangeTracker.OriginalValues.Remove("UnidadStockDefecto");
+                else ChangeTracker.RecordOriginalValue("UnidadStockDefecto", previousValue);
+                if (UnidadStockDefecto != null && !UnidadStockDefecto.ChangeTracker.ChangeTrackingEnabled) UnidadStockDefecto.StartTracking();
+            }
+        }
+        private void FixupUnidadVtaDefecto(Unidad previousValue)
+        {
+            if (IsDeserializing) return;
+            if (UnidadVtaDefecto != null) { IDUnidadVtaDefecto = UnidadVtaDefecto.IDUnidad; }
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("UnidadVtaDefecto") && ReferenceEquals(ChangeTracker.OriginalValues["UnidadVtaDefecto"], UnidadVtaDefecto)) ChangeTracker.OriginalValues.Remove("UnidadVtaDefecto");
+                else ChangeTracker.RecordOriginalValue("UnidadVtaDefecto", previousValue);
+                if (UnidadVtaDefecto != null && !UnidadVtaDefecto.ChangeTracker.ChangeTrackingEnabled) UnidadVtaDefecto.StartTracking();
             }
         }
         #endregion

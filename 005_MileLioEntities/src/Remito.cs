@@ -57,7 +57,7 @@ namespace MileLio.Entities
         private long? _iDPedido;
         [DataMember] public long? IDPedido { get { return _iDPedido; } set { if (_iDPedido != value) { ChangeTracker.RecordOriginalValue("IDPedido", _iDPedido); if (!IsDeserializing && Pedido != null && Pedido.IDDocumento != value) Pedido = null; _iDPedido = value; OnPropertyChanged("IDPedido"); } } }
         private long? _iDUsuarioConfirmacion;
-        [DataMember] public long? IDUsuarioConfirmacion { get { return _iDUsuarioConfirmacion; } set { if (_iDUsuarioConfirmacion != value) { ChangeTracker.RecordOriginalValue("IDUsuarioConfirmacion", _iDUsuarioConfirmacion); _iDUsuarioConfirmacion = value; OnPropertyChanged("IDUsuarioConfirmacion"); } } }
+        [DataMember] public long? IDUsuarioConfirmacion { get { return _iDUsuarioConfirmacion; } set { if (_iDUsuarioConfirmacion != value) { ChangeTracker.RecordOriginalValue("IDUsuarioConfirmacion", _iDUsuarioConfirmacion); if (!IsDeserializing && UsuarioConfirmacion != null && UsuarioConfirmacion.IDUsuario != value) UsuarioConfirmacion = null; _iDUsuarioConfirmacion = value; OnPropertyChanged("IDUsuarioConfirmacion"); } } }
         private long _iDUsuarioRecepcion;
         [DataMember] public long IDUsuarioRecepcion { get { return _iDUsuarioRecepcion; } set { if (_iDUsuarioRecepcion != value) { ChangeTracker.RecordOriginalValue("IDUsuarioRecepcion", _iDUsuarioRecepcion); _iDUsuarioRecepcion = value; OnPropertyChanged("IDUsuarioRecepcion"); } } }
         private long? _iDUsuarioSalida;
@@ -124,8 +124,10 @@ namespace MileLio.Entities
         [DataMember] public Usuario UsuarioRecepcion { get { return _usuarioRecepcion; } set { if (!ReferenceEquals(_usuarioRecepcion, value)) { var previousValue = _usuarioRecepcion; _usuarioRecepcion = value; if (!ChangeTracker.ManualPropertySet) { FixupUsuarioRecepcion(previousValue); OnNavigationPropertyChanged("UsuarioRecepcion"); } } } }
         private Usuario _usuarioSalida;
         [DataMember] public Usuario UsuarioSalida { get { return _usuarioSalida; } set { if (!ReferenceEquals(_usuarioSalida, value)) { var previousValue = _usuarioSalida; _usuarioSalida = value; if (!ChangeTracker.ManualPropertySet) { FixupUsuarioSalida(previousValue); OnNavigationPropertyChanged("UsuarioSalida"); } } } }
+        private Usuario _usuarioConfirmacion;
+        [DataMember] public Usuario UsuarioConfirmacion { get { return _usuarioConfirmacion; } set { if (!ReferenceEquals(_usuarioConfirmacion, value)) { var previousValue = _usuarioConfirmacion; _usuarioConfirmacion = value; if (!ChangeTracker.ManualPropertySet) { FixupUsuarioConfirmacion(previousValue); OnNavigationPropertyChanged("UsuarioConfirmacion"); } } } }
         #region ChangeTracking
-        protected override void ClearNavigationProperties() { base.ClearNavigationProperties(); DireccionDestino = null; Lineas.Clear(); Cartons.Clear(); Cliente = null; ClienteMayorista = null; ClienteRetail = null; DepositoDestino = null; DepositoOrigen = null; Factura = null; OrdenAnulacion = null; Pedido = null; Proveedor = null; ReservasMercaderia.Clear(); UsuarioRecepcion = null; UsuarioSalida = null; }
+        protected override void ClearNavigationProperties() { base.ClearNavigationProperties(); DireccionDestino = null; Lineas.Clear(); Cartons.Clear(); Cliente = null; ClienteMayorista = null; ClienteRetail = null; DepositoDestino = null; DepositoOrigen = null; Factura = null; OrdenAnulacion = null; Pedido = null; Proveedor = null; ReservasMercaderia.Clear(); UsuarioRecepcion = null; UsuarioSalida = null; UsuarioConfirmacion = null; }
         private void FixupDireccionDestino(Direccion previousValue)
         {
             if (IsDeserializing) return;
@@ -286,6 +288,18 @@ namespace MileLio.Entities
                 if (ChangeTracker.OriginalValues.ContainsKey("UsuarioSalida") && ReferenceEquals(ChangeTracker.OriginalValues["UsuarioSalida"], UsuarioSalida)) ChangeTracker.OriginalValues.Remove("UsuarioSalida");
                 else ChangeTracker.RecordOriginalValue("UsuarioSalida", previousValue);
                 if (UsuarioSalida != null && !UsuarioSalida.ChangeTracker.ChangeTrackingEnabled) UsuarioSalida.StartTracking();
+            }
+        }
+        private void FixupUsuarioConfirmacion(Usuario previousValue)
+        {
+            if (IsDeserializing) return;
+            if (UsuarioConfirmacion != null) { IDUsuarioConfirmacion = UsuarioConfirmacion.IDUsuario; }
+            else if (!ChangeTracker.ManualPropertySet) IDUsuarioConfirmacion = null;
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("UsuarioConfirmacion") && ReferenceEquals(ChangeTracker.OriginalValues["UsuarioConfirmacion"], UsuarioConfirmacion)) ChangeTracker.OriginalValues.Remove("UsuarioConfirmacion");
+                else ChangeTracker.RecordOriginalValue("UsuarioConfirmacion", previousValue);
+                if (UsuarioConfirmacion != null && !UsuarioConfirmacion.ChangeTracker.ChangeTrackingEnabled) UsuarioConfirmacion.StartTracking();
             }
         }
         #endregion

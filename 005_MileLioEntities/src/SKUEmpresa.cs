@@ -75,11 +75,9 @@ namespace MileLio.Entities
         private long _iDSKU;
         [DataMember] public long IDSKU { get { return _iDSKU; } set { if (_iDSKU != value) { ChangeTracker.RecordOriginalValue("IDSKU", _iDSKU); if (!IsDeserializing && SKU != null && SKU.IDSKU != value) SKU = null; _iDSKU = value; OnPropertyChanged("IDSKU"); } } }
         private long _iDUnidadStock;
-        [DataMember] public long IDUnidadStock { get { return _iDUnidadStock; } set { if (_iDUnidadStock != value) { ChangeTracker.RecordOriginalValue("IDUnidadStock", _iDUnidadStock); _iDUnidadStock = value; OnPropertyChanged("IDUnidadStock"); } } }
+        [DataMember] public long IDUnidadStock { get { return _iDUnidadStock; } set { if (_iDUnidadStock != value) { ChangeTracker.RecordOriginalValue("IDUnidadStock", _iDUnidadStock); if (!IsDeserializing && UnidadStock != null && UnidadStock.IDUnidad != value) UnidadStock = null; _iDUnidadStock = value; OnPropertyChanged("IDUnidadStock"); } } }
         private long _iDUnidadVentas;
         [DataMember] public long IDUnidadVentas { get { return _iDUnidadVentas; } set { if (_iDUnidadVentas != value) { ChangeTracker.RecordOriginalValue("IDUnidadVentas", _iDUnidadVentas); if (!IsDeserializing && UnidadVentas != null && UnidadVentas.IDUnidad != value) UnidadVentas = null; _iDUnidadVentas = value; OnPropertyChanged("IDUnidadVentas"); } } }
-        private string _unidadStock;
-        [DataMember] public string UnidadStock { get { return _unidadStock; } set { if (_unidadStock != value) { ChangeTracker.RecordOriginalValue("UnidadStock", _unidadStock); _unidadStock = value; OnPropertyChanged("UnidadStock"); } } }
         private string _entregasParciales;
         [DataMember] public string EntregasParciales { get { return _entregasParciales; } set { if (_entregasParciales != value) { ChangeTracker.RecordOriginalValue("EntregasParciales", _entregasParciales); _entregasParciales = value; OnPropertyChanged("EntregasParciales"); } } }
         private int _tEstadoSKU;
@@ -234,15 +232,23 @@ namespace MileLio.Entities
             get { if (_remitosLineas == null) { _remitosLineas = new TrackableCollection<RemitoLinea>(); _remitosLineas.CollectionChanged += FixupRemitosLineas; } return _remitosLineas; }
             set { if (!ReferenceEquals(_remitosLineas, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_remitosLineas != null) _remitosLineas.CollectionChanged -= FixupRemitosLineas; _remitosLineas = value; if (_remitosLineas != null) _remitosLineas.CollectionChanged += FixupRemitosLineas; OnNavigationPropertyChanged("RemitosLineas"); } }
         }
-        private TrackableCollection<Sucursal> _sucursales;
-        [DataMember] public TrackableCollection<Sucursal> Sucursales
+        private TrackableCollection<SKUSucursal> _sucursales;
+        [DataMember] public TrackableCollection<SKUSucursal> Sucursales
         {
-            get { if (_sucursales == null) { _sucursales = new TrackableCollection<Sucursal>(); _sucursales.CollectionChanged += FixupSucursales; } return _sucursales; }
+            get { if (_sucursales == null) { _sucursales = new TrackableCollection<SKUSucursal>(); _sucursales.CollectionChanged += FixupSucursales; } return _sucursales; }
             set { if (!ReferenceEquals(_sucursales, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_sucursales != null) _sucursales.CollectionChanged -= FixupSucursales; _sucursales = value; if (_sucursales != null) _sucursales.CollectionChanged += FixupSucursales; OnNavigationPropertyChanged("Sucursales"); } }
         }
         internal void HandleCascadeDelete(object sender, ObjectStateChangingEventArgs e) { if (e.NewState == ObjectState.Deleted) this.MarkAsDeleted(); }
         public EstadoSKU EstadoSKU { get { return (EstadoSKU)tEstadoSKU; } set { tEstadoSKU = (int)value; } }
 
+        private TrackableCollection<PrecioSKU> _precios;
+        [DataMember] public TrackableCollection<PrecioSKU> Precios
+        {
+            get { if (_precios == null) { _precios = new TrackableCollection<PrecioSKU>(); _precios.CollectionChanged += FixupPrecios; } return _precios; }
+            set { if (!ReferenceEquals(_precios, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_precios != null) _precios.CollectionChanged -= FixupPrecios; _precios = value; if (_precios != null) _precios.CollectionChanged += FixupPrecios; OnNavigationPropertyChanged("Precios"); } }
+        }
+        private Unidad _unidadStock;
+        [DataMember] public Unidad UnidadStock { get { return _unidadStock; } set { if (!ReferenceEquals(_unidadStock, value)) { var previousValue = _unidadStock; _unidadStock = value; if (!ChangeTracker.ManualPropertySet) { FixupUnidadStock(previousValue); OnNavigationPropertyChanged("UnidadStock"); } } } }
         #region ChangeTracking
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
         private event PropertyChangedEventHandler _propertyChanged;
@@ -264,7 +270,7 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() { CodigosBarras.Clear(); AsuntosCliente.Clear(); Calidad = null; CartonsSKUs.Clear(); Componentes.Clear(); Costo = null; Empresa = null; FacturasLineas.Clear(); Fallas.Clear(); InsumosOrden.Clear(); Liquidaciones.Clear(); Lote = null; MovimientosStock.Clear(); Pedidos.Clear(); PreciosCompetencia.Clear(); PreciosProveedores.Clear(); PrestamosMercaderia.Clear(); ProductoEmpresa = null; Propiedades.Clear(); ReservasMercaderia.Clear(); ResumenesStockActual.Clear(); SKU = null; SKUsOrden.Clear(); StockCierres.Clear(); SurtidosLineas.Clear(); UnidadVentas = null; UnidadesFisicas.Clear(); Inventarios.Clear(); RemitosLineas.Clear(); Sucursales.Clear(); }
+        protected virtual void ClearNavigationProperties() { CodigosBarras.Clear(); AsuntosCliente.Clear(); Calidad = null; CartonsSKUs.Clear(); Componentes.Clear(); Costo = null; Empresa = null; FacturasLineas.Clear(); Fallas.Clear(); InsumosOrden.Clear(); Liquidaciones.Clear(); Lote = null; MovimientosStock.Clear(); Pedidos.Clear(); PreciosCompetencia.Clear(); PreciosProveedores.Clear(); PrestamosMercaderia.Clear(); ProductoEmpresa = null; Propiedades.Clear(); ReservasMercaderia.Clear(); ResumenesStockActual.Clear(); SKU = null; SKUsOrden.Clear(); StockCierres.Clear(); SurtidosLineas.Clear(); UnidadVentas = null; UnidadesFisicas.Clear(); Inventarios.Clear(); RemitosLineas.Clear(); Sucursales.Clear(); Precios.Clear(); UnidadStock = null; }
         private void FixupCodigosBarras(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (IsDeserializing) return;
@@ -480,8 +486,25 @@ namespace MileLio.Entities
         private void FixupSucursales(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (IsDeserializing) return;
-            if (e.NewItems != null) foreach (Sucursal item in e.NewItems) { if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("Sucursales", item); } }
-            if (e.OldItems != null) foreach (Sucursal item in e.OldItems) { if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("Sucursales", item); }
+            if (e.NewItems != null) foreach (SKUSucursal item in e.NewItems) { if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("Sucursales", item); } }
+            if (e.OldItems != null) foreach (SKUSucursal item in e.OldItems) { if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("Sucursales", item); }
+        }
+        private void FixupPrecios(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (IsDeserializing) return;
+            if (e.NewItems != null) foreach (PrecioSKU item in e.NewItems) { if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("Precios", item); } }
+            if (e.OldItems != null) foreach (PrecioSKU item in e.OldItems) { if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("Precios", item); }
+        }
+        private void FixupUnidadStock(Unidad previousValue)
+        {
+            if (IsDeserializing) return;
+            if (UnidadStock != null) { IDUnidadStock = UnidadStock.IDUnidad; }
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("UnidadStock") && ReferenceEquals(ChangeTracker.OriginalValues["UnidadStock"], UnidadStock)) ChangeTracker.OriginalValues.Remove("UnidadStock");
+                else ChangeTracker.RecordOriginalValue("UnidadStock", previousValue);
+                if (UnidadStock != null && !UnidadStock.ChangeTracker.ChangeTrackingEnabled) UnidadStock.StartTracking();
+            }
         }
         #endregion
 

@@ -25,7 +25,7 @@ namespace MileLio.Entities
         private long _iDSKUEmpresa;
         [DataMember] public long IDSKUEmpresa { get { return _iDSKUEmpresa; } set { if (_iDSKUEmpresa != value) { ChangeTracker.RecordOriginalValue("IDSKUEmpresa", _iDSKUEmpresa); _iDSKUEmpresa = value; OnPropertyChanged("IDSKUEmpresa"); } } }
         private long _iDSucursal;
-        [DataMember] public long IDSucursal { get { return _iDSucursal; } set { if (_iDSucursal != value) { ChangeTracker.RecordOriginalValue("IDSucursal", _iDSucursal); _iDSucursal = value; OnPropertyChanged("IDSucursal"); } } }
+        [DataMember] public long IDSucursal { get { return _iDSucursal; } set { if (_iDSucursal != value) { ChangeTracker.RecordOriginalValue("IDSucursal", _iDSucursal); if (!IsDeserializing && Sucursal != null && Sucursal.IDSucursal != value) Sucursal = null; _iDSucursal = value; OnPropertyChanged("IDSucursal"); } } }
         private double _puntoPedido;
         [DataMember] public double PuntoPedido { get { return _puntoPedido; } set { if (_puntoPedido != value) { ChangeTracker.RecordOriginalValue("PuntoPedido", _puntoPedido); _puntoPedido = value; OnPropertyChanged("PuntoPedido"); } } }
         private double _stockMaximo;
@@ -41,6 +41,8 @@ namespace MileLio.Entities
         private DateTime? _fechaModificacion;
         [DataMember] public DateTime? FechaModificacion { get { return _fechaModificacion; } set { if (_fechaModificacion != value) { ChangeTracker.RecordOriginalValue("FechaModificacion", _fechaModificacion); _fechaModificacion = value; OnPropertyChanged("FechaModificacion"); } } }
 
+        private Sucursal _sucursal;
+        [DataMember] public Sucursal Sucursal { get { return _sucursal; } set { if (!ReferenceEquals(_sucursal, value)) { var previousValue = _sucursal; _sucursal = value; if (!ChangeTracker.ManualPropertySet) { FixupSucursal(previousValue); OnNavigationPropertyChanged("Sucursal"); } } } }
         #region ChangeTracking
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
         private event PropertyChangedEventHandler _propertyChanged;
@@ -62,7 +64,18 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() {  }
+        protected virtual void ClearNavigationProperties() { Sucursal = null; }
+        private void FixupSucursal(Sucursal previousValue)
+        {
+            if (IsDeserializing) return;
+            if (Sucursal != null) { IDSucursal = Sucursal.IDSucursal; }
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("Sucursal") && ReferenceEquals(ChangeTracker.OriginalValues["Sucursal"], Sucursal)) ChangeTracker.OriginalValues.Remove("Sucursal");
+                else ChangeTracker.RecordOriginalValue("Sucursal", previousValue);
+                if (Sucursal != null && !Sucursal.ChangeTracker.ChangeTrackingEnabled) Sucursal.StartTracking();
+            }
+        }
         #endregion
 
         public void Validate() { }

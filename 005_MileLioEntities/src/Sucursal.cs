@@ -318,6 +318,12 @@ namespace MileLio.Entities
             get { if (_gruposSucursales == null) { _gruposSucursales = new TrackableCollection<GrupoSucursales>(); _gruposSucursales.CollectionChanged += FixupGruposSucursales; } return _gruposSucursales; }
             set { if (!ReferenceEquals(_gruposSucursales, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_gruposSucursales != null) _gruposSucursales.CollectionChanged -= FixupGruposSucursales; _gruposSucursales = value; if (_gruposSucursales != null) _gruposSucursales.CollectionChanged += FixupGruposSucursales; OnNavigationPropertyChanged("GruposSucursales"); } }
         }
+        private TrackableCollection<SucursalDatos> _datos;
+        [DataMember] public TrackableCollection<SucursalDatos> Datos
+        {
+            get { if (_datos == null) { _datos = new TrackableCollection<SucursalDatos>(); _datos.CollectionChanged += FixupDatos; } return _datos; }
+            set { if (!ReferenceEquals(_datos, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_datos != null) _datos.CollectionChanged -= FixupDatos; _datos = value; if (_datos != null) _datos.CollectionChanged += FixupDatos; OnNavigationPropertyChanged("Datos"); } }
+        }
         #region ChangeTracking
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
         private event PropertyChangedEventHandler _propertyChanged;
@@ -339,7 +345,7 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() { TiposMediosPagoHabilitados.Clear(); AsuntosCliente.Clear(); Cajas.Clear(); CategoriasClienteRetailSucursales.Clear(); DepositoTransferencias = null; DepositoVentas = null; Depositos.Clear(); Direccion = null; EmpleadosFijos.Clear(); EmpleadosVar.Clear(); Empresa = null; Encuestas.Clear(); EntradasSalidas.Clear(); Imagen = null; ImagenReportes = null; Impresoras.Clear(); LimitesStockDestino.Clear(); LimitesStockOrigen.Clear(); ListasPrecios.Clear(); MOVIMIENTO_FIDELIZACION.Clear(); MonedasCotizaciones.Clear(); NumeradoresDocumentos.Clear(); Objetivos.Clear(); Ordenes.Clear(); POSs.Clear(); PedidosDestino.Clear(); PedidosOrigen.Clear(); PlanesPagos.Clear(); PromocionesFinancieras.Clear(); PromocionesGrupos.Clear(); ReservasMercaderiaDestino.Clear(); ReservasMercaderiaOrigen.Clear(); RestriccionesProductos.Clear(); ResultadosEncuestas.Clear(); ResumenesStockActual.Clear(); Zona = null; AutorizaVales1.Clear(); AutorizaVales2.Clear(); GruposSucursales.Clear(); }
+        protected virtual void ClearNavigationProperties() { TiposMediosPagoHabilitados.Clear(); AsuntosCliente.Clear(); Cajas.Clear(); CategoriasClienteRetailSucursales.Clear(); DepositoTransferencias = null; DepositoVentas = null; Depositos.Clear(); Direccion = null; EmpleadosFijos.Clear(); EmpleadosVar.Clear(); Empresa = null; Encuestas.Clear(); EntradasSalidas.Clear(); Imagen = null; ImagenReportes = null; Impresoras.Clear(); LimitesStockDestino.Clear(); LimitesStockOrigen.Clear(); ListasPrecios.Clear(); MOVIMIENTO_FIDELIZACION.Clear(); MonedasCotizaciones.Clear(); NumeradoresDocumentos.Clear(); Objetivos.Clear(); Ordenes.Clear(); POSs.Clear(); PedidosDestino.Clear(); PedidosOrigen.Clear(); PlanesPagos.Clear(); PromocionesFinancieras.Clear(); PromocionesGrupos.Clear(); ReservasMercaderiaDestino.Clear(); ReservasMercaderiaOrigen.Clear(); RestriccionesProductos.Clear(); ResultadosEncuestas.Clear(); ResumenesStockActual.Clear(); Zona = null; AutorizaVales1.Clear(); AutorizaVales2.Clear(); GruposSucursales.Clear(); Datos.Clear(); }
         private void FixupTiposMediosPagoHabilitados(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (IsDeserializing) return;
@@ -615,6 +621,12 @@ namespace MileLio.Entities
             if (IsDeserializing) return;
             if (e.NewItems != null) foreach (GrupoSucursales item in e.NewItems) { if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("GruposSucursales", item); } }
             if (e.OldItems != null) foreach (GrupoSucursales item in e.OldItems) { if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("GruposSucursales", item); }
+        }
+        private void FixupDatos(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (IsDeserializing) return;
+            if (e.NewItems != null) foreach (SucursalDatos item in e.NewItems) { item.Sucursal = this; if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("Datos", item); } }
+            if (e.OldItems != null) foreach (SucursalDatos item in e.OldItems) { if (ReferenceEquals(item.Sucursal, this)) item.Sucursal = null; if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("Datos", item); }
         }
         #endregion
 
