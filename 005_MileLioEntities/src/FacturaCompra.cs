@@ -7,6 +7,7 @@ using System.Runtime.Serialization;
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Utils;
 using MileLio.Commons.Exceptions.Validation;
+using MileLio.Entities.PresentationModelDefinitions;
 
 namespace MileLio.Entities
 {
@@ -16,7 +17,7 @@ namespace MileLio.Entities
     [KnownType(typeof(Orden))]
     [KnownType(typeof(Proveedor))]
     [KnownType(typeof(FacturaCompraVencimiento))]
-    public partial class FacturaCompra : Documento
+    public partial class FacturaCompra : Documento, IFactura
     {
         private TrackableCollection<ChequeRecibido> _cheque_Recibido;
         [DataMember] public TrackableCollection<ChequeRecibido> Cheque_Recibido { get { return _cheque_Recibido; } set { if (_cheque_Recibido != value) { ChangeTracker.RecordOriginalValue("Cheque_Recibido", _cheque_Recibido); _cheque_Recibido = value; OnPropertyChanged("Cheque_Recibido"); } } }
@@ -38,14 +39,8 @@ namespace MileLio.Entities
         [DataMember] public long? IDProveedor { get { return _iDProveedor; } set { if (_iDProveedor != value) { ChangeTracker.RecordOriginalValue("IDProveedor", _iDProveedor); if (!IsDeserializing && Proveedor != null && Proveedor.IDProveedor != value) Proveedor = null; _iDProveedor = value; OnPropertyChanged("IDProveedor"); } } }
         private long _iDTerminoPago;
         [DataMember] public long IDTerminoPago { get { return _iDTerminoPago; } set { if (_iDTerminoPago != value) { ChangeTracker.RecordOriginalValue("IDTerminoPago", _iDTerminoPago); _iDTerminoPago = value; OnPropertyChanged("IDTerminoPago"); } } }
-        private string _iFacturaMediosPagoSinVales;
-        [DataMember] public string IFacturaMediosPagoSinVales { get { return _iFacturaMediosPagoSinVales; } set { if (_iFacturaMediosPagoSinVales != value) { ChangeTracker.RecordOriginalValue("IFacturaMediosPagoSinVales", _iFacturaMediosPagoSinVales); _iFacturaMediosPagoSinVales = value; OnPropertyChanged("IFacturaMediosPagoSinVales"); } } }
         private decimal? _importePendiente;
         [DataMember] public decimal? ImportePendiente { get { return _importePendiente; } set { if (_importePendiente != value) { ChangeTracker.RecordOriginalValue("ImportePendiente", _importePendiente); _importePendiente = value; OnPropertyChanged("ImportePendiente"); } } }
-        private string _lineasReales;
-        [DataMember] public string LineasReales { get { return _lineasReales; } set { if (_lineasReales != value) { ChangeTracker.RecordOriginalValue("LineasReales", _lineasReales); _lineasReales = value; OnPropertyChanged("LineasReales"); } } }
-        private string _mediosPago;
-        [DataMember] public string MediosPago { get { return _mediosPago; } set { if (_mediosPago != value) { ChangeTracker.RecordOriginalValue("MediosPago", _mediosPago); _mediosPago = value; OnPropertyChanged("MediosPago"); } } }
         private decimal _monto;
         [DataMember] public decimal Monto { get { return _monto; } set { if (_monto != value) { ChangeTracker.RecordOriginalValue("Monto", _monto); _monto = value; OnPropertyChanged("Monto"); } } }
         private string _observaciones;
@@ -60,8 +55,6 @@ namespace MileLio.Entities
         [DataMember] public decimal TotalImpuestos { get { return _totalImpuestos; } set { if (_totalImpuestos != value) { ChangeTracker.RecordOriginalValue("TotalImpuestos", _totalImpuestos); _totalImpuestos = value; OnPropertyChanged("TotalImpuestos"); } } }
         private decimal _valorCotizacion;
         [DataMember] public decimal ValorCotizacion { get { return _valorCotizacion; } set { if (_valorCotizacion != value) { ChangeTracker.RecordOriginalValue("ValorCotizacion", _valorCotizacion); _valorCotizacion = value; OnPropertyChanged("ValorCotizacion"); } } }
-        private decimal _totalFinalIVAIncl;
-        [DataMember] public decimal TotalFinalIVAIncl { get { return _totalFinalIVAIncl; } set { if (_totalFinalIVAIncl != value) { ChangeTracker.RecordOriginalValue("TotalFinalIVAIncl", _totalFinalIVAIncl); _totalFinalIVAIncl = value; OnPropertyChanged("TotalFinalIVAIncl"); } } }
         private long _iDOrden;
         [DataMember] public long IDOrden { get { return _iDOrden; } set { if (_iDOrden != value) { ChangeTracker.RecordOriginalValue("IDOrden", _iDOrden); if (!IsDeserializing && Orden != null && Orden.IDOrden != value) Orden = null; _iDOrden = value; OnPropertyChanged("IDOrden"); } } }
         private TrackableCollection<Costo> _costosUltimaCompra;
@@ -88,10 +81,82 @@ namespace MileLio.Entities
         }
         public string MonedaSimbolo { get { return Moneda != null ? Moneda.Simbolo : null; } }
 
+        #region IFactura
+        // The supplier stands where a sale has the customer; a purchase has no seller, surcharge, rounding or card interest.
+        public long Referencia { get { return ID; } }
+        public string TipoDocumentoNombre { get { return TipoDocumento != null ? TipoDocumento.Nombre : null; } }
+        public bool TipoDocumentoEsDevolucion { get { return TipoDocumento != null && TipoDocumento.EsDevolucion; } }
+        public ModoTipoDocumento TipoDocumentoModo { get { return TipoDocumento != null ? TipoDocumento.Modo : default(ModoTipoDocumento); } }
+        public CondicionIVA TipoDocumentoCondicionIVA { get { return TipoDocumento != null ? TipoDocumento.CondicionIVA : default(CondicionIVA); } }
+        public string NumRegImpositivo { get { return EmisorNumRegImpositivo; } }
+        public string ClienteString { get { return !string.IsNullOrEmpty(EmisorEmpresa) ? EmisorEmpresa : (Proveedor != null ? Proveedor.ToString() : null); } }
+        public string ClienteNroDocumento { get { return EmisorNumRegImpositivo; } }
+        public string ClienteTipoDocIdentidad { get { return null; } }
+        public string Direccion { get { return EmisorDireccion; } }
+        public string Mensaje { get { return Observaciones; } }
+        public string NroFacturaAnulacion { get { return null; } }
+        public string VendedorNombreUsuario { get { return null; } }
+        public long VendedorNumero { get { return 0; } }
+        public double ImpuestoEmpresaTasa { get { return ImpuestoIVA != null ? ImpuestoIVA.Tasa : 0; } }
+        public double DescuentoTotalPorcentaje { get { decimal bruto = TotalFinalIvaIncl + TotalDescuentos; return bruto == 0 ? 0 : (double)(TotalDescuentos * 100 / bruto); } }
+        public double DescuentoTotalPorcentajeSinConsiderarVales { get { return DescuentoTotalPorcentaje; } }
+        public decimal Recargo { get { return 0; } }
+        public decimal Redondeo { get { return 0; } }
+        public decimal TotalFinalIVAIncl { get { return TotalFinalIvaIncl; } }
+        public List<IFacturaLinea> LineasReales { get { return Lineas.Cast<IFacturaLinea>().ToList(); } }
+        public List<IFacturaMedioPago> IFacturaMediosPagoSinVales { get { return MediosPago.Where(x => x.TipoMPago != TipoMPago.Vale).Cast<IFacturaMedioPago>().ToList(); } }
+        public decimal GetTotalInteresesPlanesPago() { return 0; }
+        #endregion
+
+        /// <summary>
+        /// The purchase invoice that the screen fills in the shape of a sale: header, totals, lines, payments and
+        /// instalments are copied, and the supplier, its discounts and cost ratio come from the parameters (the typed
+        /// name, tax number and address when no supplier is chosen). trackable starts change tracking on the result.
+        /// </summary>
+        public static FacturaCompra CreateFromFacturaVenta(Factura factura, FacturaCompraParams p, bool trackable)
+        {
+            var fc = new FacturaCompra
+            {
+                FechaDocumento = factura.FechaDocumento, IDTipoDocumento = factura.IDTipoDocumento, IDEmpresa = factura.IDEmpresa, IDSucursal = factura.IDSucursal,
+                IDPOS = factura.IDPOS, IDMoneda = factura.IDMoneda, IDImpuestoIVA = factura.IDImpuestoIVA, SerieInterna = factura.SerieInterna, NumeroInterno = factura.NumeroInterno,
+                FechaVencimiento = factura.FechaVencimiento, ValorCotizacion = factura.ValorCotizacion, Observaciones = factura.Observaciones, Monto = factura.Monto,
+                TotalImpuestos = factura.TotalImpuestos, TotalDescuentos = factura.TotalDescuentos, TotalFinalIvaIncl = factura.TotalFinalIVAIncl, ImportePendiente = factura.ImportePendiente,
+                Descuento1 = p.Descuento1, Descuento2 = p.Descuento2, RatioCostoPlaza = p.RatioCostoPlaza, IDProveedor = p.IDProveedor,
+                EmisorEmpresa = p.ProveedorActual != null ? p.ProveedorActual.ToString() : p.NombreEmpresaProveedorManual,
+                EmisorNumRegImpositivo = p.ProveedorActual != null ? p.ProveedorActual.NumRegImpositivo : p.RUTProveedorManual,
+                EmisorDireccion = p.DireccionProveedorManual
+            };
+            var termino = factura.TerminosPago.FirstOrDefault();
+            if (termino != null) fc.IDTerminoPago = termino.IDTerminoPago;
+            foreach (var l in factura.Lineas)
+                fc.Lineas.Add(new FacturaCompraLinea
+                {
+                    IDSKUEmpresa = l.IDSKUEmpresa, IDSKUProductoTMP = l.SKUEmpresa != null ? l.SKUEmpresa.IDProductoEmpresa : 0, Cantidad = l.Cantidad, PrecioUnitario = l.PrecioUnitario,
+                    PrecioUnitarioLista = l.PrecioUnitarioLista, Impuesto = l.Impuesto, TotalLinea = l.TotalLinea, TextoLinea = l.TextoLinea, Comentario = l.Comentario,
+                    TextoLote = l.TextoLote, CodigoEscaneado = l.CodigoEscaneado, IDUnidadVenta = l.IDUnidadVenta, PrecioManual = l.PrecioManual
+                });
+            foreach (var m in factura.MediosPago)
+                fc.MediosPago.Add(new FacturaCompraMedioPago
+                {
+                    IDTipoMedioPago = m.IDTipoMedioPago ?? 0, TipoMedioPago = m.TipoMedioPago, TipoMPago = m.TipoMPago, Descripcion = m.Descripcion, IDMoneda = m.IDMoneda,
+                    Moneda = m.Moneda, Monto = m.Monto, ValorCotizacion = m.ValorCotizacion, ChequeIDBanco = m.IDChequeBanco != 0 ? m.IDChequeBanco : (long?)null, ChequeNumero = m.ChequeNumero
+                });
+            foreach (var v in factura.Vencimientos)
+                fc.Vencimientos.Add(new FacturaCompraVencimiento { Cuota = v.Cuota, TotalCuotas = v.TotalCuotas, Monto = v.Monto, FechaVencimiento = v.FechaVencimiento, IDSucursalImputacion = factura.IDSucursal });
+            if (trackable) fc.StartTracking();
+            return fc;
+        }
+
         private TerminoPago _termino_Pago;
         [DataMember] public TerminoPago Termino_Pago { get { return _termino_Pago; } set { if (!ReferenceEquals(_termino_Pago, value)) { var previousValue = _termino_Pago; _termino_Pago = value; if (!ChangeTracker.ManualPropertySet) { FixupTermino_Pago(previousValue); OnNavigationPropertyChanged("Termino_Pago"); } } } }
+        private TrackableCollection<FacturaCompraMedioPago> _mediosPago;
+        [DataMember] public TrackableCollection<FacturaCompraMedioPago> MediosPago
+        {
+            get { if (_mediosPago == null) { _mediosPago = new TrackableCollection<FacturaCompraMedioPago>(); _mediosPago.CollectionChanged += FixupMediosPago; } return _mediosPago; }
+            set { if (!ReferenceEquals(_mediosPago, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_mediosPago != null) _mediosPago.CollectionChanged -= FixupMediosPago; _mediosPago = value; if (_mediosPago != null) _mediosPago.CollectionChanged += FixupMediosPago; OnNavigationPropertyChanged("MediosPago"); } }
+        }
         #region ChangeTracking
-        protected override void ClearNavigationProperties() { base.ClearNavigationProperties(); CostosUltimaCompra.Clear(); Lineas.Clear(); Orden = null; Proveedor = null; Vencimientos.Clear(); Termino_Pago = null; }
+        protected override void ClearNavigationProperties() { base.ClearNavigationProperties(); CostosUltimaCompra.Clear(); Lineas.Clear(); Orden = null; Proveedor = null; Vencimientos.Clear(); Termino_Pago = null; MediosPago.Clear(); }
         private void FixupCostosUltimaCompra(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (IsDeserializing) return;
@@ -144,6 +209,12 @@ namespace MileLio.Entities
                 else ChangeTracker.RecordOriginalValue("Termino_Pago", previousValue);
                 if (Termino_Pago != null && !Termino_Pago.ChangeTracker.ChangeTrackingEnabled) Termino_Pago.StartTracking();
             }
+        }
+        private void FixupMediosPago(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (IsDeserializing) return;
+            if (e.NewItems != null) foreach (FacturaCompraMedioPago item in e.NewItems) { if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("MediosPago", item); } }
+            if (e.OldItems != null) foreach (FacturaCompraMedioPago item in e.OldItems) { if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("MediosPago", item); }
         }
         #endregion
 

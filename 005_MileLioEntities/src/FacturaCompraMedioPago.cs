@@ -12,7 +12,8 @@ namespace MileLio.Entities
 {
     [DataContract(IsReference = true)]
     [KnownType(typeof(Moneda))]
-    public partial class FacturaCompraMedioPago : ISTEntity, IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity
+    [KnownType(typeof(TipoMedioPago))]
+    public partial class FacturaCompraMedioPago : ISTEntity, IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity, IFacturaMedioPago
     {
         // ID is the key read through ISTEntity; the Static* members are read by reflection on the root class.
         public long ID { get { return _iDFacturaCompraMedioPago; } }
@@ -26,7 +27,7 @@ namespace MileLio.Entities
         private long _iDFacturaCompra;
         [DataMember] public long IDFacturaCompra { get { return _iDFacturaCompra; } set { if (_iDFacturaCompra != value) { ChangeTracker.RecordOriginalValue("IDFacturaCompra", _iDFacturaCompra); _iDFacturaCompra = value; OnPropertyChanged("IDFacturaCompra"); } } }
         private long _iDTipoMedioPago;
-        [DataMember] public long IDTipoMedioPago { get { return _iDTipoMedioPago; } set { if (_iDTipoMedioPago != value) { ChangeTracker.RecordOriginalValue("IDTipoMedioPago", _iDTipoMedioPago); _iDTipoMedioPago = value; OnPropertyChanged("IDTipoMedioPago"); } } }
+        [DataMember] public long IDTipoMedioPago { get { return _iDTipoMedioPago; } set { if (_iDTipoMedioPago != value) { ChangeTracker.RecordOriginalValue("IDTipoMedioPago", _iDTipoMedioPago); if (!IsDeserializing && TipoMedioPago != null && TipoMedioPago.IDTipoMedioPago != value) TipoMedioPago = null; _iDTipoMedioPago = value; OnPropertyChanged("IDTipoMedioPago"); } } }
         private decimal _monto;
         [DataMember] public decimal Monto { get { return _monto; } set { if (_monto != value) { ChangeTracker.RecordOriginalValue("Monto", _monto); _monto = value; OnPropertyChanged("Monto"); } } }
         private decimal _valorCotizacion;
@@ -41,9 +42,22 @@ namespace MileLio.Entities
         [DataMember] public DateTime? FechaModificacion { get { return _fechaModificacion; } set { if (_fechaModificacion != value) { ChangeTracker.RecordOriginalValue("FechaModificacion", _fechaModificacion); _fechaModificacion = value; OnPropertyChanged("FechaModificacion"); } } }
         private long? _iDMoneda;
         [DataMember] public long? IDMoneda { get { return _iDMoneda; } set { if (_iDMoneda != value) { ChangeTracker.RecordOriginalValue("IDMoneda", _iDMoneda); if (!IsDeserializing && Moneda != null && Moneda.IDMoneda != value) Moneda = null; _iDMoneda = value; OnPropertyChanged("IDMoneda"); } } }
+        private long? _chequeIDBanco;
+        [DataMember] public long? ChequeIDBanco { get { return _chequeIDBanco; } set { if (_chequeIDBanco != value) { ChangeTracker.RecordOriginalValue("ChequeIDBanco", _chequeIDBanco); _chequeIDBanco = value; OnPropertyChanged("ChequeIDBanco"); } } }
+        private string _chequeNumero;
+        [DataMember] public string ChequeNumero { get { return _chequeNumero; } set { if (_chequeNumero != value) { ChangeTracker.RecordOriginalValue("ChequeNumero", _chequeNumero); _chequeNumero = value; OnPropertyChanged("ChequeNumero"); } } }
+        private string _descripcion;
+        [DataMember] public string Descripcion { get { return _descripcion; } set { if (_descripcion != value) { ChangeTracker.RecordOriginalValue("Descripcion", _descripcion); _descripcion = value; OnPropertyChanged("Descripcion"); } } }
+        private int _tTipoMPago;
+        [DataMember] public int tTipoMPago { get { return _tTipoMPago; } set { if (_tTipoMPago != value) { ChangeTracker.RecordOriginalValue("tTipoMPago", _tTipoMPago); _tTipoMPago = value; OnPropertyChanged("tTipoMPago"); } } }
+        public TipoMPago TipoMPago { get { return (TipoMPago)tTipoMPago; } set { tTipoMPago = (int)value; } }
+        public string TipoMedioPagoDesc { get { return TipoMedioPago != null ? TipoMedioPago.Nombre : null; } }
+        public string MonedaSimbolo { get { return Moneda != null ? Moneda.Simbolo : null; } }
         private Moneda _moneda;
         [DataMember] public Moneda Moneda { get { return _moneda; } set { if (!ReferenceEquals(_moneda, value)) { var previousValue = _moneda; _moneda = value; if (!ChangeTracker.ManualPropertySet) { FixupMoneda(previousValue); OnNavigationPropertyChanged("Moneda"); } } } }
 
+        private TipoMedioPago _tipoMedioPago;
+        [DataMember] public TipoMedioPago TipoMedioPago { get { return _tipoMedioPago; } set { if (!ReferenceEquals(_tipoMedioPago, value)) { var previousValue = _tipoMedioPago; _tipoMedioPago = value; if (!ChangeTracker.ManualPropertySet) { FixupTipoMedioPago(previousValue); OnNavigationPropertyChanged("TipoMedioPago"); } } } }
         #region ChangeTracking
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
         private event PropertyChangedEventHandler _propertyChanged;
@@ -65,7 +79,7 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() { Moneda = null; }
+        protected virtual void ClearNavigationProperties() { Moneda = null; TipoMedioPago = null; }
         private void FixupMoneda(Moneda previousValue)
         {
             if (IsDeserializing) return;
@@ -76,6 +90,17 @@ namespace MileLio.Entities
                 if (ChangeTracker.OriginalValues.ContainsKey("Moneda") && ReferenceEquals(ChangeTracker.OriginalValues["Moneda"], Moneda)) ChangeTracker.OriginalValues.Remove("Moneda");
                 else ChangeTracker.RecordOriginalValue("Moneda", previousValue);
                 if (Moneda != null && !Moneda.ChangeTracker.ChangeTrackingEnabled) Moneda.StartTracking();
+            }
+        }
+        private void FixupTipoMedioPago(TipoMedioPago previousValue)
+        {
+            if (IsDeserializing) return;
+            if (TipoMedioPago != null) { IDTipoMedioPago = TipoMedioPago.IDTipoMedioPago; }
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("TipoMedioPago") && ReferenceEquals(ChangeTracker.OriginalValues["TipoMedioPago"], TipoMedioPago)) ChangeTracker.OriginalValues.Remove("TipoMedioPago");
+                else ChangeTracker.RecordOriginalValue("TipoMedioPago", previousValue);
+                if (TipoMedioPago != null && !TipoMedioPago.ChangeTracker.ChangeTrackingEnabled) TipoMedioPago.StartTracking();
             }
         }
         #endregion

@@ -12,7 +12,7 @@ namespace MileLio.Entities
     using MileLio.Commons.Properties;
     using MileLio.Commons.Interfaces;
 
-    public class FacturaSelectionData : DocumentoSelectionData<Factura>, IFacturaSelectionData
+    public class FacturaSelectionData : DocumentoSelectionData<Factura>, IFacturaSelectionData, IFactura
     {
         const int CIFRAS_REDONDEO = 2;
 

@@ -7,13 +7,14 @@ using System.Runtime.Serialization;
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Utils;
 using MileLio.Commons.Exceptions.Validation;
+using Brilania.PromocionesCommons.Interfaces;
 
 namespace MileLio.Entities
 {
     [DataContract(IsReference = true)]
     [KnownType(typeof(Empresa))]
     [KnownType(typeof(PromocionAplicada))]
-    public partial class Promocion : ISTEntity, IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity
+    public partial class Promocion : ISTEntity, IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity, IPromoRule
     {
         // ID is the key read through ISTEntity; the Static* members are read by reflection on the root class.
         public long ID { get { return _iDPromocion; } }
@@ -69,6 +70,10 @@ namespace MileLio.Entities
             set { if (!ReferenceEquals(_promocionesEnGrupo, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_promocionesEnGrupo != null) _promocionesEnGrupo.CollectionChanged -= FixupPromocionesEnGrupo; _promocionesEnGrupo = value; if (_promocionesEnGrupo != null) _promocionesEnGrupo.CollectionChanged += FixupPromocionesEnGrupo; OnNavigationPropertyChanged("PromocionesEnGrupo"); } }
         }
         public TipoPromocionComision TipoPromocionComision { get { return (TipoPromocionComision)tTipoPromocionComision; } set { tTipoPromocionComision = (int)value; } }
+        // The rules engine reads the condition, the FOREACH text and the action of the promotion.
+        string IPromoRule.ConditionText { get { return TextoCondicion; } }
+        string IPromoRule.ForEachText { get { return TextoCADA; } }
+        string IPromoRule.ActionText { get { return TextoAccion; } }
         public TipoReglaComision TipoComision { get { return (TipoReglaComision)tTipoComision; } set { tTipoComision = (int)value; } }
 
         private string _descripcion;

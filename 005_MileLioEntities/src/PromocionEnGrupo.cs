@@ -7,6 +7,7 @@ using System.Runtime.Serialization;
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Utils;
 using MileLio.Commons.Exceptions.Validation;
+using Brilania.PromocionesCommons.Interfaces;
 
 namespace MileLio.Entities
 {
@@ -17,7 +18,7 @@ namespace MileLio.Entities
     [KnownType(typeof(PromocionesGrupo))]
     [KnownType(typeof(TipoEmpleado))]
     [KnownType(typeof(Orden))]
-    public partial class PromocionEnGrupo : ISTEntity, IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity
+    public partial class PromocionEnGrupo : ISTEntity, IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity, IComsRule
     {
         // ID is the key read through ISTEntity; the Static* members are read by reflection on the root class.
         public long ID { get { return _iDPromocionEnGrupo; } }
@@ -77,6 +78,10 @@ namespace MileLio.Entities
             get { if (_promocionesDeshabilita == null) { _promocionesDeshabilita = new TrackableCollection<PromocionEnGrupo>(); _promocionesDeshabilita.CollectionChanged += FixupPromocionesDeshabilita; } return _promocionesDeshabilita; }
             set { if (!ReferenceEquals(_promocionesDeshabilita, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_promocionesDeshabilita != null) _promocionesDeshabilita.CollectionChanged -= FixupPromocionesDeshabilita; _promocionesDeshabilita = value; if (_promocionesDeshabilita != null) _promocionesDeshabilita.CollectionChanged += FixupPromocionesDeshabilita; OnNavigationPropertyChanged("PromocionesDeshabilita"); } }
         }
+        // As a commission rule the group entry pays its own commission under its promotion's name and condition.
+        decimal IComsRule.Comision { get { return (decimal)Comision; } }
+        string IComsRule.Nombre { get { return Promocion != null ? Promocion.Nombre : null; } }
+        string IComsRule.TextoRegla { get { return Promocion != null ? Promocion.TextoCondicion : null; } }
         #region ChangeTracking
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
         private event PropertyChangedEventHandler _propertyChanged;
