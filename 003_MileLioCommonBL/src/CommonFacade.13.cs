@@ -337,7 +337,7 @@ namespace MileLio.Common.BL
                 // Only the nullable type id column is projected, so FirstOrDefault yields null
                 // both for a missing row and for a row whose type is unset; both cases reach the
                 // return of null below.
-                var tipoDoc = ctx.EmptyDocumentoSet.Where(x => x.IDDocumento == doc.ID).Select(x => x.IDTipoDocumento).FirstOrDefault();
+                var tipoDoc = ctx.EmptyDocumentoSet.Where(x => x.IDDocumento == doc.ID).Select(x => (long?)x.IDTipoDocumento).FirstOrDefault();
                 if (tipoDoc != null)
                 {
                     return new EntityID<TipoDocumento>(tipoDoc.Value);

@@ -968,7 +968,7 @@ namespace MileLio.Common.BL
                                             });
             // Joins each name to its row with the latest ValidoDesde, giving one row per variable
             // unless two rows share that date.
-            var queryVariables = Context.EmptyVariableNegocioSet.Join(queryVariableDistintas, val => new { val.Nombre, val.ValidoDesde }, var => new { var.Nombre, var.MaxDate }, (val, var) => new VariableNegocioSelectionData()
+            var queryVariables = Context.EmptyVariableNegocioSet.Join(queryVariableDistintas, val => new { val.Nombre, val.ValidoDesde }, var => new { var.Nombre, ValidoDesde = var.MaxDate }, (val, var) => new VariableNegocioSelectionData()
             {
                 ID = val.IDVariableNegocio,
                 IDEmpresa = val.IDEmpresa,

@@ -317,7 +317,7 @@ namespace MileLio.Common.BL
                 // The image is only requested when exactly one note was asked for by id, keeping
                 // list searches light.
                 var skusempresas = mgProducto.GetSKUsEmpresaByFilter(
-                    filtroProductoParams: new ProductoFilterParam
+                    filter: new ProductoFilterParam
                     {
                         IdsSKUsEmpresa = idsSkusEmpresa,
                         IncluirImagen = (remitosID?.Count == 1),

@@ -51,7 +51,7 @@ namespace MileLio.Common.BL
         }
 
 
-        public void AnularFormulario(DateTime fecha, string seriePreImpresa, long numeroPreImpresoDesde, long numeroImpresoHasta, EntityID<MotivoReimpresionDocumento> motivoID, EntityID<FormularioNumerador> formularioID, EntityID<POS> posID, string comentarios, EntityID<ArqueoCaja> aperturaCaja, bool useGivenApertura, bool llamarInterfazShopping)
+        public void AnularFormulario(DateTime fecha, string seriePreImpresa, long numeroPreImpresoDesde, long numeroImpresoHasta, EntityID<MotivoReimpresionDocumento> motivoID, EntityID<FormularioNumerador> formularioID, EntityID<POS> posID, string comentarios, EntityID<ArqueoCaja> aperturaCaja, bool useGivenApertura, bool llamarInterfazShopping = true)
         {
             // Both ends are inclusive, so a single form is voided with equal desde and hasta.
             if (numeroImpresoHasta < numeroPreImpresoDesde)

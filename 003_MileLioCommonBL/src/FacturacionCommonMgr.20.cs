@@ -23,7 +23,7 @@ namespace MileLio.Common.BL
                 .Where(x => x.ImportePendiente != default(decimal) && x.IDCliente == idCliente.ID
                     && x.Suspendida == false && (x.IDEmpresa == Empresa.ID))
                 .Sum(f => f.ImportePendiente * f.ValorCotizacion *
-                    (f.Documento.TipoDocumento.EsDevolucion ? -1 : 1)) ?? 0m;
+                    (f.TipoDocumento.EsDevolucion ? -1 : 1)) ?? 0m;
 
             var pendRecs = Context.EmptyReciboSet
                 .Where(x => x.MontoPendienteAsignar != 0 && x.IDCliente == idCliente.ID

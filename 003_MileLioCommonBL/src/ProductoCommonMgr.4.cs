@@ -26,8 +26,10 @@ namespace MileLio.Common.BL
         /// stock, company stock and thumbnail data in place on the same list. A null
         /// calidadesFiltrar is treated as no quality filter.
         /// </summary>
-        public List<SKUEmpresaSelectionData> GetSKUsEmpresaByFilter(List<Calidad> calidadesFiltrar, List<UnidadGestion> allUnidadesGestionFiltradas, bool conCategoriasDeProductos, bool conPrecio = false, ProductoFilterParam filter = null, EntityID<ListaPrecio> listaPrecio = null, bool conStockPorSucursal = false, EntityID<Sucursal> sucursalStock = null, bool conStockPorEmpresa = false)
+        public List<SKUEmpresaSelectionData> GetSKUsEmpresaByFilter(List<Calidad> calidadesFiltrar = null, List<UnidadGestion> allUnidadesGestionFiltradas = null, bool conCategoriasDeProductos = false, bool conPrecio = false, ProductoFilterParam filter = null, EntityID<ListaPrecio> listaPrecio = null, bool conStockPorSucursal = false, EntityID<Sucursal> sucursalStock = null, bool conStockPorEmpresa = false, bool onlyActives = false)
         {
+            if (onlyActives && filter != null)
+                filter.IncluirInactivos = false;
             if (calidadesFiltrar == null)
                 calidadesFiltrar = new List<Calidad>();
             List<SKUEmpresaSelectionData> skusEmpresa = null;

@@ -55,7 +55,7 @@ namespace MileLio.Common.BL
                                                            IDSKUEmpresa = x.IDSKUEmpresa, 
                                                            IDPedidoSKU = x.IDPedidoProducto,
                                                            CantidadPendienteSinReservada = x.CantidadPedida - x.CantidadNoAbastecer - x.CantidadAbastecida,
-                                                           CantidadEnRemitosNuevos = x.RemitoLineasAbastecidas.Where(rSku => rSku.Remito.tEstado == (int)EstadoRemito.NUEVO).Sum(rSku => rSku.CantidadEnviar) ?? 0 
+                                                           CantidadEnRemitosNuevos = x.RemitoLineasAbastecidas.Where(rSku => rSku.Remito.tEstado == (int)EstadoRemito.NUEVO).Sum(rSku => (double?)rSku.CantidadEnviar) ?? 0 
                                                            }).ToList();
 
             // With only quality set, the SKU list comes from the orders themselves. Their distinct
@@ -100,7 +100,7 @@ namespace MileLio.Common.BL
             #endregion
 
             var consultaStock = GetConsultaStockSKUsEmpresa(auxItems.Select(x => x.SKUEmpresa).Distinct().ToList(), new List<long> { Sucursal.ID }, 
-                                                                showZeroesStock: true, showExistencias: true, fechaStock: fechaStock);
+                                                                fechaStock: fechaStock);
 
             var allEstructuraUnidadGestion = Context.EstructuraUnidadGestionSet.ToList();
 

@@ -195,7 +195,7 @@ namespace MileLio.Common.BL
             var paramProd = new ProductoFilterParam(lista);
 
             // One product query for all orders; every line must find its product here.
-            productosIndex = pmgr.GetSKUsEmpresaByFilter(paramProd: paramProd).ToDictionary(x => x.ID);
+            productosIndex = pmgr.GetSKUsEmpresaByFilter(filter: paramProd).ToDictionary(x => x.ID);
 
             foreach (var o in ret)
             {

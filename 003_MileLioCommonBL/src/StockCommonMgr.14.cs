@@ -183,8 +183,8 @@ namespace MileLio.Common.BL
             {
                 var skuEmpresa = this.Context.SKUEmpresaSet.SingleOrDefault(x => x.IDSKUEmpresa == mov.Key);
 
-                CreateMovimientosStock(skuEmpresa, IDsHelper.GetEntityID(tipoMovimientoNegtivo), idUbicacionOrigen, (decimal)Math.Abs(mov.Value), null, fechaOperacion, observaciones, esMovimientoEspecial: false, esMovimientoDePickingREpl: true);
-                CreateMovimientosStock(skuEmpresa, IDsHelper.GetEntityID(tipoMovimientoPositivo), idUbicacionDestino, (decimal)Math.Abs(mov.Value), null, fechaOperacion, observaciones, esMovimientoEspecial: false, esMovimientoDePickingREpl: true);
+                CreateMovimientosStock(skuEmpresa, IDsHelper.GetEntityID(tipoMovimientoNegtivo), idUbicacionOrigen, (decimal)Math.Abs(mov.Value), null, fechaOperacion, observaciones, esMovimientoDePickingREpl: true);
+                CreateMovimientosStock(skuEmpresa, IDsHelper.GetEntityID(tipoMovimientoPositivo), idUbicacionDestino, (decimal)Math.Abs(mov.Value), null, fechaOperacion, observaciones, esMovimientoDePickingREpl: true);
 
             }
         }

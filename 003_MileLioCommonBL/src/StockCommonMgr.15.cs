@@ -196,7 +196,6 @@ namespace MileLio.Common.BL
             var lStock = GetConsultaStockSKUsEmpresa(
                 skus: lSKUsEmpresa,
                 idsSucursales: new List<long> { idSucursalOrigen },
-                incluirLotesPorTracking: false,
                 incluirOtrosDepositos: false,
                 reservados: false
             );

@@ -96,7 +96,7 @@ namespace MileLio.Common.BL
         /// <param name="calcularStockTeorico"></param>
         /// <param name="idSucursalStock">id de la Sucursal a consultar stock (dejar en null si no se especifica)</param>
         /// <returns></returns>
-        public List<ConsultaStock> GetConsultaStockProducto(long idProductoEmpresa, bool calcularStockTeorico, EntityID<Sucursal> idSucursalStock)
+        public List<ConsultaStock> GetConsultaStockProducto(long idProductoEmpresa, bool calcularStockTeorico = true, EntityID<Sucursal> idSucursalStock = null)
         {
             var producto = new GenericCommonMgr(Context, CallerUser, Empresa, Sucursal).GetObjectByID<ProductoEmpresa>(idProductoEmpresa, true);
             List<ConsultaStock> retorno = new List<ConsultaStock>();
@@ -385,7 +385,7 @@ namespace MileLio.Common.BL
         /// </summary>
         /// <param name="pedidoId"></param>
         /// <returns></returns>
-        public Remito CrearRemitoDePedido(EntityID<Pedido> pedidoId, EntityID<TipoDocumento> tipoDoc, EntityID<Deposito> depositoOrigen, bool createLineas = true)
+        public Remito CrearRemitoDePedido(EntityID<Pedido> pedidoId, EntityID<TipoDocumento> tipoDoc, EntityID<Deposito> depositoOrigen, bool createLineas = true, bool confirm = false)
         {
             if (pedidoId == null) { throw new ArgumentNullException("pedidoId"); }
             if (tipoDoc == null) { throw new ArgumentNullException("tipoDoc"); }
@@ -470,7 +470,8 @@ namespace MileLio.Common.BL
                 }
             }
 
-            // The delivery note is returned without being added to the context or saved.
+            // Unless confirm, the delivery note is returned without being added to the context or saved.
+            if (confirm) ConfirmarRemito(nuevo);
             return nuevo;
         }
     }

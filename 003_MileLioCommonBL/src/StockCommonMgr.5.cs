@@ -93,7 +93,7 @@ namespace MileLio.Common.BL
                             {
                                 // Each category entry must carry an IDCategoria; .Value throws on
                                 // null.
-                                var valcat = s.GetValorCategoria(new EntityID<CategoriaProducto>(col.IDCategoria.Value));
+                                var valcat = s.SKU.GetValorCategoria(new EntityID<CategoriaProducto>(col.IDCategoria.Value));
                                 if (valcat == null || valcat.IDValorCategoria != col.IDValor)
                                 {
                                     match = false;
@@ -173,7 +173,8 @@ namespace MileLio.Common.BL
         /// Las relaciones anidadas del remito siempre son creadas.
         /// </summary>
         /// <param name="remito"></param>
-        public void ConfirmarRemito(Remito remito, bool enviarNotificacion = true)
+        /// <param name="controlarSincronizacion">passed by the facade (false on the main server connection); the remito holds no synchronization state to check.</param>
+        public void ConfirmarRemito(Remito remito, bool enviarNotificacion = true, bool controlarSincronizacion = true)
         {
             // The stored state is read as well as the in-memory one, so a remito already confirmed
             // in the database is rejected even when the loaded copy still says Creado.

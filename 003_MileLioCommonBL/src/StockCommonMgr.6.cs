@@ -81,7 +81,7 @@ namespace MileLio.Common.BL
                 {
                     var movimiento = new MovimientoStock
                     {
-                        Cantidad = remitoLinea.CantidadRecibida,
+                        Cantidad = (decimal)remitoLinea.CantidadRecibida,
                         IDSKUEmpresa = remitoLinea.IDSKUEmpresa,
                         IDTipoMovimiento = remito.TipoDocumento.IDTipoMovimientoStockEntrada.Value,
                         IDDocumento = remito.ID,
@@ -191,7 +191,7 @@ namespace MileLio.Common.BL
             // calls this. releaseStock is passed as true.
             CreateMovimientosStock(new MovimientoStock
             {
-                Cantidad = linea.CantidadEnviada - linea.CantidadRecibida,
+                Cantidad = (decimal)(linea.CantidadEnviada - linea.CantidadRecibida),
                 IDSKUEmpresa = linea.IDSKUEmpresa,
                 IDTipoMovimiento = movAjustePositivo.ID,
                 IDDocumento = remito.ID,
@@ -373,7 +373,7 @@ namespace MileLio.Common.BL
                                 // loop.
                                 movimientosStock.Add(new MovimientoStock
                                 {
-                                    Cantidad = linea.CantidadEnviada - linea.CantidadRecibida,
+                                    Cantidad = (decimal)(linea.CantidadEnviada - linea.CantidadRecibida),
                                     IDSKUEmpresa = linea.IDSKUEmpresa,
                                     IDTipoMovimiento = movimientoStockAjusteNegativo.ID,
                                     IDDocumento = remito.ID,
@@ -438,7 +438,7 @@ namespace MileLio.Common.BL
                             {
                                 movimientosStock.Add(new MovimientoStock
                                 {
-                                    Cantidad = linea.CantidadRecibida - linea.CantidadEnviada,
+                                    Cantidad = (decimal)(linea.CantidadRecibida - linea.CantidadEnviada),
                                     IDSKUEmpresa = linea.SKUEmpresa.ID,
                                     IDTipoMovimiento = movimientoStockAjustePositivo.ID,
                                     IDDocumento = remito.ID,

@@ -51,10 +51,7 @@ namespace MileLio.Common.BL
             var diccionarioSKU = new ProductoCommonMgr(this.Context, this.CallerUser, this.Empresa, this.Sucursal)
                                         .GetSKUsEmpresaByFilter(
                                                 onlyActives: true,
-                                                withAuxData: false,
-                                                filter: parametrosFiltroProd,
-                                                listProps: null,
-                                                withAuxDatosReposicion: false)
+                                                filter: parametrosFiltroProd)
                                         .ToDictionary(x => x.ID);
 
             // First throws if no system internal-order document type exists.

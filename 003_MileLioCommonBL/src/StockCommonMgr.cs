@@ -40,7 +40,7 @@ namespace MileLio.Common.BL
 
             if (!fecha.HasValue) fecha = DateTime.Now.AddYears(20);
 
-            ObjectQuery<StockCierre> query = Context.StockCierreSet;
+            IQueryable<StockCierre> query = Context.StockCierreSet;
             if (includeSKUs)
             {
                 query = query.Include(x => x.SKUs);
@@ -166,7 +166,7 @@ namespace MileLio.Common.BL
         }
 
         public void CreateMovimientosStock(SKUEmpresa skuEmpresa, EntityID<TipoMovimientoStock> idTipoMovimientoStock, EntityID<DepositoUbicacion> idUbicacion, decimal cantidad,
-            OrdenEntregaParcial ordenEntregaParcial, DateTime fechaMovimiento, string observaciones, bool setEntregaReference = true, bool insertProcessId = false)
+            OrdenEntregaParcial ordenEntregaParcial, DateTime fechaMovimiento, string observaciones, bool setEntregaReference = true, bool insertProcessId = false, bool esMovimientoDePickingREpl = false)
         {
             if (idTipoMovimientoStock == null)
                 throw new ArgumentNullException("idTipoMovimientoStock");
@@ -212,7 +212,7 @@ namespace MileLio.Common.BL
         /// Validates and stores a single movement; with checkFechaCierreStock false the caller must
         /// have already checked the close and inventory dates, as the list overload does.
         /// </summary>
-        public void CreateMovimientosStock(MovimientoStock movimiento, bool checkFechaCierreStock = true)
+        public void CreateMovimientosStock(MovimientoStock movimiento, bool checkFechaCierreStock = true, bool releaseStock = false)
         {
             // Location and movement type are required, and are checked by their reference IDs so
             // either a loaded entity or a bare ID is accepted.
@@ -317,7 +317,7 @@ namespace MileLio.Common.BL
                 {
                     var movComp = new MovimientoStock
                     {
-                        Cantidad = movimiento.Cantidad * componente.Cantidad,
+                        Cantidad = movimiento.Cantidad * (decimal)componente.Cantidad,
                         SKUEmpresa = componente.Componente,
                         IDSKUEmpresa = componente.IDComponente,
                         Documento = movimiento.Documento,

@@ -43,7 +43,7 @@ namespace MileLio.Common.BL
         public List<SucursalSelectionData> SearchSucursales(EntityID<Sucursal> id, string codigo, string nombre, TipoSucursal? tipo, GrupoSucursales grupo, bool incluirImagen, bool incluirBorrados)
         {
             long idGrupo = grupo.IdOrMenos1IfNull();
-            var q = Context._EmptySucursalSet.FilterEmpresa(Empresa);
+            IQueryable<Sucursal> q = Context._EmptySucursalSet.FilterEmpresa(Empresa);
             if (id != null)
             {
                 // When an id is given, every other filter is ignored, including the one for

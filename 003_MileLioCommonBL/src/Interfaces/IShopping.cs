@@ -22,7 +22,7 @@ namespace MileLio.Common.BL
             List<IMapeoCodigosSistema> complejos, DbConnection connection);
 
         /// <summary>Reports a voided form; returns the external system's answer.</summary>
-        string ReportarAnulacionFormulario(string serie, long numero, string condicionIVA, bool esDevolucion, DateTime fecha,
+        string ReportarAnulacionFormulario(string serie, long numero, CondicionIVA condicionIVA, bool esDevolucion, DateTime fecha,
             string parametros, List<IMapeoCodigosSistema> eventualVtaContado, List<IMapeoCodigosSistema> eventualVtaCtaCte,
             DbConnection connection);
     }

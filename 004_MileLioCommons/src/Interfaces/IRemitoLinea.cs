@@ -5,6 +5,7 @@ namespace MileLio.Commons.Interfaces
     /// </summary>
     public interface IRemitoLinea
     {
+        long IDSKUEmpresa { get; }
         double Cantidad { get; }
         string CodigoSKU { get; }
         string CodigoProducto { get; }
