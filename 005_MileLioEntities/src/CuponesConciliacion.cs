@@ -11,9 +11,7 @@ using MileLio.Commons.Exceptions.Validation;
 namespace MileLio.Entities
 {
     [DataContract(IsReference = true)]
-    [KnownType(typeof(Autorizacion))]
     [KnownType(typeof(ReciboMedioPago))]
-    [KnownType(typeof(Sucursal))]
     [KnownType(typeof(TarjetaCredito))]
     [KnownType(typeof(Moneda))]
     public partial class CuponesConciliacion : ISTEntity, IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity
@@ -51,16 +49,20 @@ namespace MileLio.Entities
         [DataMember] public string TarjetaBin { get { return _tarjetaBin; } set { if (_tarjetaBin != value) { ChangeTracker.RecordOriginalValue("TarjetaBin", _tarjetaBin); _tarjetaBin = value; OnPropertyChanged("TarjetaBin"); } } }
         private string _tarjetaCodigo;
         [DataMember] public string TarjetaCodigo { get { return _tarjetaCodigo; } set { if (_tarjetaCodigo != value) { ChangeTracker.RecordOriginalValue("TarjetaCodigo", _tarjetaCodigo); _tarjetaCodigo = value; OnPropertyChanged("TarjetaCodigo"); } } }
-        private string _tipoCupon;
-        [DataMember] public string TipoCupon { get { return _tipoCupon; } set { if (_tipoCupon != value) { ChangeTracker.RecordOriginalValue("TipoCupon", _tipoCupon); _tipoCupon = value; OnPropertyChanged("TipoCupon"); } } }
+        private int _tTipoCupon;
+        [DataMember] public int tTipoCupon { get { return _tTipoCupon; } set { if (_tTipoCupon != value) { ChangeTracker.RecordOriginalValue("tTipoCupon", _tTipoCupon); _tTipoCupon = value; OnPropertyChanged("tTipoCupon"); } } }
+        private string _autorizacion;
+        [DataMember] public string Autorizacion { get { return _autorizacion; } set { if (_autorizacion != value) { ChangeTracker.RecordOriginalValue("Autorizacion", _autorizacion); _autorizacion = value; OnPropertyChanged("Autorizacion"); } } }
+        private string _sucursal;
+        [DataMember] public string Sucursal { get { return _sucursal; } set { if (_sucursal != value) { ChangeTracker.RecordOriginalValue("Sucursal", _sucursal); _sucursal = value; OnPropertyChanged("Sucursal"); } } }
         private string _archivoImportacion;
         [DataMember] public string ArchivoImportacion { get { return _archivoImportacion; } set { if (_archivoImportacion != value) { ChangeTracker.RecordOriginalValue("ArchivoImportacion", _archivoImportacion); _archivoImportacion = value; OnPropertyChanged("ArchivoImportacion"); } } }
         private string _comentarios;
         [DataMember] public string Comentarios { get { return _comentarios; } set { if (_comentarios != value) { ChangeTracker.RecordOriginalValue("Comentarios", _comentarios); _comentarios = value; OnPropertyChanged("Comentarios"); } } }
         private long? _iDFacturaOReciboMP;
         [DataMember] public long? IDFacturaOReciboMP { get { return _iDFacturaOReciboMP; } set { if (_iDFacturaOReciboMP != value) { ChangeTracker.RecordOriginalValue("IDFacturaOReciboMP", _iDFacturaOReciboMP); _iDFacturaOReciboMP = value; OnPropertyChanged("IDFacturaOReciboMP"); } } }
-        private long _iDUsuarioConciliacion;
-        [DataMember] public long IDUsuarioConciliacion { get { return _iDUsuarioConciliacion; } set { if (_iDUsuarioConciliacion != value) { ChangeTracker.RecordOriginalValue("IDUsuarioConciliacion", _iDUsuarioConciliacion); _iDUsuarioConciliacion = value; OnPropertyChanged("IDUsuarioConciliacion"); } } }
+        private long? _iDUsuarioConciliacion;
+        [DataMember] public long? IDUsuarioConciliacion { get { return _iDUsuarioConciliacion; } set { if (_iDUsuarioConciliacion != value) { ChangeTracker.RecordOriginalValue("IDUsuarioConciliacion", _iDUsuarioConciliacion); _iDUsuarioConciliacion = value; OnPropertyChanged("IDUsuarioConciliacion"); } } }
         private int _tTipoConciliacion;
         [DataMember] public int tTipoConciliacion { get { return _tTipoConciliacion; } set { if (_tTipoConciliacion != value) { ChangeTracker.RecordOriginalValue("tTipoConciliacion", _tTipoConciliacion); _tTipoConciliacion = value; OnPropertyChanged("tTipoConciliacion"); } } }
         private long _usrCreacion;
@@ -71,20 +73,13 @@ namespace MileLio.Entities
         [DataMember] public long? UsrModificacion { get { return _usrModificacion; } set { if (_usrModificacion != value) { ChangeTracker.RecordOriginalValue("UsrModificacion", _usrModificacion); _usrModificacion = value; OnPropertyChanged("UsrModificacion"); } } }
         private DateTime? _fechaModificacion;
         [DataMember] public DateTime? FechaModificacion { get { return _fechaModificacion; } set { if (_fechaModificacion != value) { ChangeTracker.RecordOriginalValue("FechaModificacion", _fechaModificacion); _fechaModificacion = value; OnPropertyChanged("FechaModificacion"); } } }
-        private long? _iDAutorizacion;
-        [DataMember] public long? IDAutorizacion { get { return _iDAutorizacion; } set { if (_iDAutorizacion != value) { ChangeTracker.RecordOriginalValue("IDAutorizacion", _iDAutorizacion); if (!IsDeserializing && Autorizacion != null && Autorizacion.IDAutorizacion != value) Autorizacion = null; _iDAutorizacion = value; OnPropertyChanged("IDAutorizacion"); } } }
-        private long? _iDSucursal;
-        [DataMember] public long? IDSucursal { get { return _iDSucursal; } set { if (_iDSucursal != value) { ChangeTracker.RecordOriginalValue("IDSucursal", _iDSucursal); if (!IsDeserializing && Sucursal != null && Sucursal.IDSucursal != value) Sucursal = null; _iDSucursal = value; OnPropertyChanged("IDSucursal"); } } }
-        private Autorizacion _autorizacion;
-        [DataMember] public Autorizacion Autorizacion { get { return _autorizacion; } set { if (!ReferenceEquals(_autorizacion, value)) { var previousValue = _autorizacion; _autorizacion = value; if (!ChangeTracker.ManualPropertySet) { FixupAutorizacion(previousValue); OnNavigationPropertyChanged("Autorizacion"); } } } }
         private ReciboMedioPago _reciboMedioPago;
         [DataMember] public ReciboMedioPago ReciboMedioPago { get { return _reciboMedioPago; } set { if (!ReferenceEquals(_reciboMedioPago, value)) { var previousValue = _reciboMedioPago; _reciboMedioPago = value; if (!ChangeTracker.ManualPropertySet) { FixupReciboMedioPago(previousValue); OnNavigationPropertyChanged("ReciboMedioPago"); } } } }
-        private Sucursal _sucursal;
-        [DataMember] public Sucursal Sucursal { get { return _sucursal; } set { if (!ReferenceEquals(_sucursal, value)) { var previousValue = _sucursal; _sucursal = value; if (!ChangeTracker.ManualPropertySet) { FixupSucursal(previousValue); OnNavigationPropertyChanged("Sucursal"); } } } }
         private TarjetaCredito _tarjetaCredito;
         [DataMember] public TarjetaCredito TarjetaCredito { get { return _tarjetaCredito; } set { if (!ReferenceEquals(_tarjetaCredito, value)) { var previousValue = _tarjetaCredito; _tarjetaCredito = value; if (!ChangeTracker.ManualPropertySet) { FixupTarjetaCredito(previousValue); OnNavigationPropertyChanged("TarjetaCredito"); } } } }
         private Moneda _moneda;
         [DataMember] public Moneda Moneda { get { return _moneda; } set { if (!ReferenceEquals(_moneda, value)) { var previousValue = _moneda; _moneda = value; if (!ChangeTracker.ManualPropertySet) { FixupMoneda(previousValue); OnNavigationPropertyChanged("Moneda"); } } } }
+        public TipoCuponCredito TipoCupon { get { return (TipoCuponCredito)tTipoCupon; } set { tTipoCupon = (int)value; } }
         public TipoConciliacion TipoConciliacion { get { return (TipoConciliacion)tTipoConciliacion; } set { tTipoConciliacion = (int)value; } }
 
         #region ChangeTracking
@@ -108,19 +103,7 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() { Autorizacion = null; ReciboMedioPago = null; Sucursal = null; TarjetaCredito = null; Moneda = null; }
-        private void FixupAutorizacion(Autorizacion previousValue)
-        {
-            if (IsDeserializing) return;
-            if (Autorizacion != null) { IDAutorizacion = Autorizacion.IDAutorizacion; }
-            else if (!ChangeTracker.ManualPropertySet) IDAutorizacion = null;
-            if (ChangeTracker.ChangeTrackingEnabled)
-            {
-                if (ChangeTracker.OriginalValues.ContainsKey("Autorizacion") && ReferenceEquals(ChangeTracker.OriginalValues["Autorizacion"], Autorizacion)) ChangeTracker.OriginalValues.Remove("Autorizacion");
-                else ChangeTracker.RecordOriginalValue("Autorizacion", previousValue);
-                if (Autorizacion != null && !Autorizacion.ChangeTracker.ChangeTrackingEnabled) Autorizacion.StartTracking();
-            }
-        }
+        protected virtual void ClearNavigationProperties() { ReciboMedioPago = null; TarjetaCredito = null; Moneda = null; }
         private void FixupReciboMedioPago(ReciboMedioPago previousValue)
         {
             if (IsDeserializing) return;
@@ -132,18 +115,6 @@ namespace MileLio.Entities
                 if (ChangeTracker.OriginalValues.ContainsKey("ReciboMedioPago") && ReferenceEquals(ChangeTracker.OriginalValues["ReciboMedioPago"], ReciboMedioPago)) ChangeTracker.OriginalValues.Remove("ReciboMedioPago");
                 else ChangeTracker.RecordOriginalValue("ReciboMedioPago", previousValue);
                 if (ReciboMedioPago != null && !ReciboMedioPago.ChangeTracker.ChangeTrackingEnabled) ReciboMedioPago.StartTracking();
-            }
-        }
-        private void FixupSucursal(Sucursal previousValue)
-        {
-            if (IsDeserializing) return;
-            if (Sucursal != null) { IDSucursal = Sucursal.IDSucursal; }
-            else if (!ChangeTracker.ManualPropertySet) IDSucursal = null;
-            if (ChangeTracker.ChangeTrackingEnabled)
-            {
-                if (ChangeTracker.OriginalValues.ContainsKey("Sucursal") && ReferenceEquals(ChangeTracker.OriginalValues["Sucursal"], Sucursal)) ChangeTracker.OriginalValues.Remove("Sucursal");
-                else ChangeTracker.RecordOriginalValue("Sucursal", previousValue);
-                if (Sucursal != null && !Sucursal.ChangeTracker.ChangeTrackingEnabled) Sucursal.StartTracking();
             }
         }
         private void FixupTarjetaCredito(TarjetaCredito previousValue)

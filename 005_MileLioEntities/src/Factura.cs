@@ -372,8 +372,16 @@ namespace MileLio.Entities
             get { if (_facturasContraDocumento == null) { _facturasContraDocumento = new TrackableCollection<Factura>(); _facturasContraDocumento.CollectionChanged += FixupFacturasContraDocumento; } return _facturasContraDocumento; }
             set { if (!ReferenceEquals(_facturasContraDocumento, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_facturasContraDocumento != null) _facturasContraDocumento.CollectionChanged -= FixupFacturasContraDocumento; _facturasContraDocumento = value; if (_facturasContraDocumento != null) _facturasContraDocumento.CollectionChanged += FixupFacturasContraDocumento; OnNavigationPropertyChanged("FacturasContraDocumento"); } }
         }
+        private TrackableCollection<FacturaMedioPagoDevuelveIVA> _mediosPagoDevuelveIVA;
+        [DataMember] public TrackableCollection<FacturaMedioPagoDevuelveIVA> MediosPagoDevuelveIVA
+        {
+            get { if (_mediosPagoDevuelveIVA == null) { _mediosPagoDevuelveIVA = new TrackableCollection<FacturaMedioPagoDevuelveIVA>(); _mediosPagoDevuelveIVA.CollectionChanged += FixupMediosPagoDevuelveIVA; } return _mediosPagoDevuelveIVA; }
+            set { if (!ReferenceEquals(_mediosPagoDevuelveIVA, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_mediosPagoDevuelveIVA != null) _mediosPagoDevuelveIVA.CollectionChanged -= FixupMediosPagoDevuelveIVA; _mediosPagoDevuelveIVA = value; if (_mediosPagoDevuelveIVA != null) _mediosPagoDevuelveIVA.CollectionChanged += FixupMediosPagoDevuelveIVA; OnNavigationPropertyChanged("MediosPagoDevuelveIVA"); } }
+        }
+        private ComandaVista _comandaVista;
+        [DataMember] public ComandaVista ComandaVista { get { return _comandaVista; } set { if (!ReferenceEquals(_comandaVista, value)) { var previousValue = _comandaVista; _comandaVista = value; if (!ChangeTracker.ManualPropertySet) { FixupComandaVista(previousValue); OnNavigationPropertyChanged("ComandaVista"); } } } }
         #region ChangeTracking
-        protected override void ClearNavigationProperties() { base.ClearNavigationProperties(); AsuntosCliente.Clear(); Cajero = null; Cliente = null; ClienteMayorista = null; ClienteRetail = null; EnvioVenta = null; FacturaAnulacion = null; FidelizacionCliente = null; Lineas.Clear(); ListaPrecio = null; MOVIMIENTO_FIDELIZACION1.Clear(); MediosPago.Clear(); MovimientosFidelizacion.Clear(); Pedido = null; PromocionesAplicadas.Clear(); RecalculoComision = null; RecibosMedioPagoDevIVA.Clear(); Remitos.Clear(); TerminosPago.Clear(); TipoEmpleadoVendedor = null; ValeAutoGenerado = null; ValeVendido = null; Vencimientos.Clear(); Vendedor = null; CanalVenta = null; UsuarioDtoAuditado = null; FacturasContraDocumento.Clear(); }
+        protected override void ClearNavigationProperties() { base.ClearNavigationProperties(); AsuntosCliente.Clear(); Cajero = null; Cliente = null; ClienteMayorista = null; ClienteRetail = null; EnvioVenta = null; FacturaAnulacion = null; FidelizacionCliente = null; Lineas.Clear(); ListaPrecio = null; MOVIMIENTO_FIDELIZACION1.Clear(); MediosPago.Clear(); MovimientosFidelizacion.Clear(); Pedido = null; PromocionesAplicadas.Clear(); RecalculoComision = null; RecibosMedioPagoDevIVA.Clear(); Remitos.Clear(); TerminosPago.Clear(); TipoEmpleadoVendedor = null; ValeAutoGenerado = null; ValeVendido = null; Vencimientos.Clear(); Vendedor = null; CanalVenta = null; UsuarioDtoAuditado = null; FacturasContraDocumento.Clear(); MediosPagoDevuelveIVA.Clear(); ComandaVista = null; }
         private void FixupAsuntosCliente(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (IsDeserializing) return;
@@ -630,6 +638,22 @@ namespace MileLio.Entities
             if (IsDeserializing) return;
             if (e.NewItems != null) foreach (Factura item in e.NewItems) { if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("FacturasContraDocumento", item); } }
             if (e.OldItems != null) foreach (Factura item in e.OldItems) { if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("FacturasContraDocumento", item); }
+        }
+        private void FixupMediosPagoDevuelveIVA(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (IsDeserializing) return;
+            if (e.NewItems != null) foreach (FacturaMedioPagoDevuelveIVA item in e.NewItems) { item.Factura = this; if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("MediosPagoDevuelveIVA", item); } }
+            if (e.OldItems != null) foreach (FacturaMedioPagoDevuelveIVA item in e.OldItems) { if (ReferenceEquals(item.Factura, this)) item.Factura = null; if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("MediosPagoDevuelveIVA", item); }
+        }
+        private void FixupComandaVista(ComandaVista previousValue)
+        {
+            if (IsDeserializing) return;
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("ComandaVista") && ReferenceEquals(ChangeTracker.OriginalValues["ComandaVista"], ComandaVista)) ChangeTracker.OriginalValues.Remove("ComandaVista");
+                else ChangeTracker.RecordOriginalValue("ComandaVista", previousValue);
+                if (ComandaVista != null && !ComandaVista.ChangeTracker.ChangeTrackingEnabled) ComandaVista.StartTracking();
+            }
         }
         #endregion
 

@@ -190,8 +190,6 @@ namespace MileLio.Entities
         [DataMember] public long IDTarjetaFidFidelizacionCliente { get { return _iDTarjetaFidFidelizacionCliente; } set { if (_iDTarjetaFidFidelizacionCliente != value) { ChangeTracker.RecordOriginalValue("IDTarjetaFidFidelizacionCliente", _iDTarjetaFidFidelizacionCliente); if (!IsDeserializing && TarjetaFidFidelizacionCliente != null && TarjetaFidFidelizacionCliente.IDFidelizacionCliente != value) TarjetaFidFidelizacionCliente = null; _iDTarjetaFidFidelizacionCliente = value; OnPropertyChanged("IDTarjetaFidFidelizacionCliente"); } } }
         private long _iDVale;
         [DataMember] public long IDVale { get { return _iDVale; } set { if (_iDVale != value) { ChangeTracker.RecordOriginalValue("IDVale", _iDVale); if (!IsDeserializing && Vale != null && Vale.IDDocumento != value) Vale = null; _iDVale = value; OnPropertyChanged("IDVale"); } } }
-        private long? _iDCuponesConciliacion;
-        [DataMember] public long? IDCuponesConciliacion { get { return _iDCuponesConciliacion; } set { if (_iDCuponesConciliacion != value) { ChangeTracker.RecordOriginalValue("IDCuponesConciliacion", _iDCuponesConciliacion); if (!IsDeserializing && CuponesConciliacion != null && CuponesConciliacion.IDCuponesConciliacion != value) CuponesConciliacion = null; _iDCuponesConciliacion = value; OnPropertyChanged("IDCuponesConciliacion"); } } }
         private long? _iDDocDevolucionIVAPromo;
         [DataMember] public long? IDDocDevolucionIVAPromo { get { return _iDDocDevolucionIVAPromo; } set { if (_iDDocDevolucionIVAPromo != value) { ChangeTracker.RecordOriginalValue("IDDocDevolucionIVAPromo", _iDDocDevolucionIVAPromo); if (!IsDeserializing && DocDevolucionIVAPromo != null && DocDevolucionIVAPromo.IDDocumento != value) DocDevolucionIVAPromo = null; _iDDocDevolucionIVAPromo = value; OnPropertyChanged("IDDocDevolucionIVAPromo"); } } }
         private Banco _chequeBanco;
@@ -224,8 +222,6 @@ namespace MileLio.Entities
             get { if (_valesUso == null) { _valesUso = new TrackableCollection<Vale>(); _valesUso.CollectionChanged += FixupValesUso; } return _valesUso; }
             set { if (!ReferenceEquals(_valesUso, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_valesUso != null) _valesUso.CollectionChanged -= FixupValesUso; _valesUso = value; if (_valesUso != null) _valesUso.CollectionChanged += FixupValesUso; OnNavigationPropertyChanged("ValesUso"); } }
         }
-        private CuponesConciliacion _cuponesConciliacion;
-        [DataMember] public CuponesConciliacion CuponesConciliacion { get { return _cuponesConciliacion; } set { if (!ReferenceEquals(_cuponesConciliacion, value)) { var previousValue = _cuponesConciliacion; _cuponesConciliacion = value; if (!ChangeTracker.ManualPropertySet) { FixupCuponesConciliacion(previousValue); OnNavigationPropertyChanged("CuponesConciliacion"); } } } }
         private Factura _docDevolucionIVAPromo;
         [DataMember] public Factura DocDevolucionIVAPromo { get { return _docDevolucionIVAPromo; } set { if (!ReferenceEquals(_docDevolucionIVAPromo, value)) { var previousValue = _docDevolucionIVAPromo; _docDevolucionIVAPromo = value; if (!ChangeTracker.ManualPropertySet) { FixupDocDevolucionIVAPromo(previousValue); OnNavigationPropertyChanged("DocDevolucionIVAPromo"); } } } }
         private Factura _factura;
@@ -235,6 +231,12 @@ namespace MileLio.Entities
         public string TipoMedioPagoDesc { get { return TipoMedioPago != null ? TipoMedioPago.Nombre : null; } }
         public string MonedaSimbolo { get { return Moneda != null ? Moneda.Simbolo : null; } }
 
+        private TrackableCollection<CuponesConciliacion> _cuponesConciliacion;
+        [DataMember] public TrackableCollection<CuponesConciliacion> CuponesConciliacion
+        {
+            get { if (_cuponesConciliacion == null) { _cuponesConciliacion = new TrackableCollection<CuponesConciliacion>(); _cuponesConciliacion.CollectionChanged += FixupCuponesConciliacion; } return _cuponesConciliacion; }
+            set { if (!ReferenceEquals(_cuponesConciliacion, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_cuponesConciliacion != null) _cuponesConciliacion.CollectionChanged -= FixupCuponesConciliacion; _cuponesConciliacion = value; if (_cuponesConciliacion != null) _cuponesConciliacion.CollectionChanged += FixupCuponesConciliacion; OnNavigationPropertyChanged("CuponesConciliacion"); } }
+        }
         #region ChangeTracking
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
         private event PropertyChangedEventHandler _propertyChanged;
@@ -256,7 +258,7 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() { ChequeBanco = null; Cotizacion = null; Moneda = null; MovimientoCaja.Clear(); TarjetaCreditoBanco = null; TarjetaCreditoPlanPagos = null; TarjetaCreditoPromocionFinanciera = null; TarjetaFidFidelizacionCliente = null; TipoMedioPago = null; Vale = null; ValesUso.Clear(); CuponesConciliacion = null; DocDevolucionIVAPromo = null; Factura = null; }
+        protected virtual void ClearNavigationProperties() { ChequeBanco = null; Cotizacion = null; Moneda = null; MovimientoCaja.Clear(); TarjetaCreditoBanco = null; TarjetaCreditoPlanPagos = null; TarjetaCreditoPromocionFinanciera = null; TarjetaFidFidelizacionCliente = null; TipoMedioPago = null; Vale = null; ValesUso.Clear(); DocDevolucionIVAPromo = null; Factura = null; CuponesConciliacion.Clear(); }
         private void FixupChequeBanco(Banco previousValue)
         {
             if (IsDeserializing) return;
@@ -375,18 +377,6 @@ namespace MileLio.Entities
             if (e.NewItems != null) foreach (Vale item in e.NewItems) { item.FacturaMedioPagoUso = this; if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("ValesUso", item); } }
             if (e.OldItems != null) foreach (Vale item in e.OldItems) { if (ReferenceEquals(item.FacturaMedioPagoUso, this)) item.FacturaMedioPagoUso = null; if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("ValesUso", item); }
         }
-        private void FixupCuponesConciliacion(CuponesConciliacion previousValue)
-        {
-            if (IsDeserializing) return;
-            if (CuponesConciliacion != null) { IDCuponesConciliacion = CuponesConciliacion.IDCuponesConciliacion; }
-            else if (!ChangeTracker.ManualPropertySet) IDCuponesConciliacion = null;
-            if (ChangeTracker.ChangeTrackingEnabled)
-            {
-                if (ChangeTracker.OriginalValues.ContainsKey("CuponesConciliacion") && ReferenceEquals(ChangeTracker.OriginalValues["CuponesConciliacion"], CuponesConciliacion)) ChangeTracker.OriginalValues.Remove("CuponesConciliacion");
-                else ChangeTracker.RecordOriginalValue("CuponesConciliacion", previousValue);
-                if (CuponesConciliacion != null && !CuponesConciliacion.ChangeTracker.ChangeTrackingEnabled) CuponesConciliacion.StartTracking();
-            }
-        }
         private void FixupDocDevolucionIVAPromo(Factura previousValue)
         {
             if (IsDeserializing) return;
@@ -409,6 +399,12 @@ namespace MileLio.Entities
                 else ChangeTracker.RecordOriginalValue("Factura", previousValue);
                 if (Factura != null && !Factura.ChangeTracker.ChangeTrackingEnabled) Factura.StartTracking();
             }
+        }
+        private void FixupCuponesConciliacion(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (IsDeserializing) return;
+            if (e.NewItems != null) foreach (CuponesConciliacion item in e.NewItems) { if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("CuponesConciliacion", item); } }
+            if (e.OldItems != null) foreach (CuponesConciliacion item in e.OldItems) { if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("CuponesConciliacion", item); }
         }
         #endregion
 

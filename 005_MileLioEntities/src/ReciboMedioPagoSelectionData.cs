@@ -2,6 +2,7 @@ using MileLio.Commons.Interfaces;
 using MileLio.Commons.Utils;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace MileLio.Entities {
     /// <summary>
@@ -226,6 +227,47 @@ namespace MileLio.Entities {
         
         public long? TerminoPagoIDTerminoPago { get; set; }        
 
+        public FacturaCompraSelectionData() { }
+
+        /// <summary>
+        /// One invoice of the purchase invoice search, from its group of view rows: the group key holds the header, whose
+        /// values go to the properties of the same name (IDDocumento is the ID); each row carries one line and/or one
+        /// payment, repeated as the view joins them, so both lists are made distinct by ID.
+        /// </summary>
+        public FacturaCompraSelectionData(object grupo)
+        {
+            var key = grupo.GetType().GetInterfaces().First(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IGrouping<,>)).GetProperty("Key").GetValue(grupo, null);
+            foreach (var kp in key.GetType().GetProperties())
+            {
+                var p = GetType().GetProperty(kp.Name);
+                var v = kp.GetValue(key, null);
+                if (p != null && p.CanWrite && v != null && (Nullable.GetUnderlyingType(p.PropertyType) ?? p.PropertyType) == (Nullable.GetUnderlyingType(kp.PropertyType) ?? kp.PropertyType))
+                    p.SetValue(this, v, null);
+            }
+            ID = (long)Valor(key, "IDDocumento");
+            ProveedorNombre = (string)Valor(key, "ProveeorNombre");
+            Descuento2 = (double)Valor(key, "Descuento2");
+            var fecha = (DateTime)Valor(key, "FechaDocumento");
+            var filas = ((System.Collections.IEnumerable)grupo).Cast<object>().ToList();
+            _Lineas = filas.Where(x => Valor(x, "LineaID") != null).GroupBy(x => (long)Valor(x, "LineaID")).Select(g => g.First()).Select(x => new FacturaLineaSelectionData
+            {
+                ID = (long)Valor(x, "LineaID"), IDFactura = ID, Cantidad = (double?)Valor(x, "LineaCantidad") ?? 0, CalidadSKU = (string)Valor(x, "LineaCalidadNombre"),
+                CodigoSKU = (string)Valor(x, "LineaCodigoInteno"), NombreProducto = (string)Valor(x, "LineaProductoNombre"), CodigoInternoProducto = (string)Valor(x, "LineaProductoCodigoInterno"),
+                Talle = (string)Valor(x, "LineaTalle"), TotalLinea = (decimal?)Valor(x, "LineaTotal") ?? 0, TextoLinea = (string)Valor(x, "LineaTexto"), TextoLote = (string)Valor(x, "LineaTextoLote"),
+                Comentario = (string)Valor(x, "LineaComentario"), PrecioUnitario = (decimal?)Valor(x, "LineaPrecioUnitario") ?? 0, Descuento = (decimal)((double?)Valor(x, "LineaDescuento1") ?? 0),
+                Descuento3 = (double?)Valor(x, "LineaDescuento3") ?? 0, CambiarPrecio = (bool?)Valor(x, "LineaCambiarPrecio") ?? false,
+                CambiarDescripcion = (bool?)Valor(x, "LineaCambiarDescripcion") ?? false, Impuesto = (decimal)((double?)Valor(x, "LineaImpuesto") ?? 0), IDSKUEmpresa = (long?)Valor(x, "LineaIDSKUEmpresa")
+            }).ToList();
+            _AllMediosPago = filas.Where(x => Valor(x, "MedioPagoID") != null).GroupBy(x => (long)Valor(x, "MedioPagoID")).Select(g => g.First()).Select(x => new FacturaMedioPagoSelectionData
+            {
+                ID = (long)Valor(x, "MedioPagoID"), IDFactura = ID, TipoMedioPago = (TipoMPago)((int?)Valor(x, "MedioPagoTipo") ?? 0), TipoMedioPagoDesc = (string)Valor(x, "MedioPagoTipoNombre"),
+                Monto = (decimal?)Valor(x, "MedioPagoMonto") ?? 0, Detalle = (string)Valor(x, "MedioPagoDescripcion"), NroTarjetaCredito = (string)Valor(x, "MedioPagoTCNroTarjetaCredito"),
+                TitularTarjeta = (string)Valor(x, "MedioPagoTCTitularTarjeta"), TarjetaNombre = (string)Valor(x, "MedioPagoTCNombreTarjeta"), TarjetaCreditoCodigo = (string)Valor(x, "MedioPagoTCCodigoTarjeta"),
+                TarjetaCreditoEsDebito = (bool?)Valor(x, "MedioPagoTCEsDebito") ?? false, ValorCotizacion = (decimal?)Valor(x, "MedioPagoValorCotizacion") ?? 1, FechaCreacion = fecha
+            }).ToList();
+        }
+        // A column the query does not select reads as empty.
+        private static object Valor(object fila, string propiedad) { var p = fila.GetType().GetProperty(propiedad); return p == null ? null : p.GetValue(fila, null); }
     }
 
     /// <summary>

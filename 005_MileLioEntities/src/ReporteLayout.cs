@@ -12,7 +12,7 @@ namespace MileLio.Entities
 {
     [DataContract(IsReference = true)]
     [KnownType(typeof(Usuario))]
-    public partial class ReporteLayout : ISTEntity, IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity
+    public partial class ReporteLayout : ISTEntity, IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity, IReporteLayout
     {
         // ID is the key read through ISTEntity; the Static* members are read by reflection on the root class.
         public long ID { get { return _iDReporteLayout; } }
@@ -32,8 +32,8 @@ namespace MileLio.Entities
         private long _tTipo;
         [DataMember] public long tTipo { get { return _tTipo; } set { if (_tTipo != value) { ChangeTracker.RecordOriginalValue("tTipo", _tTipo); _tTipo = value; OnPropertyChanged("tTipo"); } } }
         public TipoReporte TipoReporte { get { return (TipoReporte)(int)tTipo; } set { tTipo = (int)value; } }
-        private string _elemVerifAut;
-        [DataMember] public string ElemVerifAut { get { return _elemVerifAut; } set { if (_elemVerifAut != value) { ChangeTracker.RecordOriginalValue("ElemVerifAut", _elemVerifAut); _elemVerifAut = value; OnPropertyChanged("ElemVerifAut"); } } }
+        private bool? _elemVerifAut;
+        [DataMember] public bool? ElemVerifAut { get { return _elemVerifAut; } set { if (_elemVerifAut != value) { ChangeTracker.RecordOriginalValue("ElemVerifAut", _elemVerifAut); _elemVerifAut = value; OnPropertyChanged("ElemVerifAut"); } } }
         private bool? _soloPublico;
         [DataMember] public bool? SoloPublico { get { return _soloPublico; } set { if (_soloPublico != value) { ChangeTracker.RecordOriginalValue("SoloPublico", _soloPublico); _soloPublico = value; OnPropertyChanged("SoloPublico"); } } }
         private long _usrCreacion;
@@ -89,6 +89,10 @@ namespace MileLio.Entities
         public override int GetHashCode() { return ID > 0 ? (int)ID : base.GetHashCode(); }
 
         // Copies the layout's values onto destino (its key stays).
+        // True when the layout comes from the database rather than from a built-in report class.
+        [DataMember] public bool DesdeBD { get; set; }
+        // The stored layout as a report of the list: it is marked as coming from the database.
+        public IReporteLayout GetReporteLayout() { DesdeBD = true; return this; }
         public void CopyTo(ReporteLayout destino) { EntityCopy.CopyScalars(this, destino); }
     }
 }

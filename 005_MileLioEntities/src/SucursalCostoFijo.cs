@@ -10,6 +10,7 @@ using MileLio.Commons.Exceptions.Validation;
 
 namespace MileLio.Entities
 {
+    // A fixed cost of the branch data.
     [DataContract(IsReference = true)]
     public partial class SucursalCostoFijo : ISTEntity, IObjectWithChangeTracker, INotifyPropertyChanged
     {

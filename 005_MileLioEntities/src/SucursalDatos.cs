@@ -10,6 +10,7 @@ using MileLio.Commons.Exceptions.Validation;
 
 namespace MileLio.Entities
 {
+    // Per-branch data (person in charge and fixed costs) of a Sucursal.
     [DataContract(IsReference = true)]
     public partial class SucursalDatos : ISTEntity, IObjectWithChangeTracker, INotifyPropertyChanged
     {

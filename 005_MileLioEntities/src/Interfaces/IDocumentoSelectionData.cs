@@ -10,10 +10,10 @@ namespace MileLio.Commons.Interfaces
     public interface IDocumentoSelectionData
     {
         long ID { get; }
-        string SerieInterna { get; }
-        long NumeroInterno { get; }
+        string SerieInterna { get; set; }
+        long NumeroInterno { get; set; }
         DateTime FechaDocumento { get; }
-        DateTime? FechaImpresion { get; }
+        DateTime? FechaImpresion { get; set; }
         string TipoDocumentoNombre { get; }
         ModoTipoDocumento TipoDocumentoModo { get; }
         bool TipoDocumentoEsDevolucion { get; }
@@ -22,8 +22,8 @@ namespace MileLio.Commons.Interfaces
         string SucursalNombre { get; }
         string SucursalDireccion { get; }
         string NroRegImpositivoSucursal { get; }
-        string SeriePreImpresaFormVia1 { get; }
-        long? NumeroPreImpresoFormVia1 { get; }
+        string SeriePreImpresaFormVia1 { get; set; }
+        long? NumeroPreImpresoFormVia1 { get; set; }
         string ClienteRUT { get; }
         int CantLineas { get; }
     }
