@@ -181,8 +181,8 @@ namespace MileLio.Entities
         [DataMember] public int tTipoFactura { get { return _tTipoFactura; } set { if (_tTipoFactura != value) { ChangeTracker.RecordOriginalValue("tTipoFactura", _tTipoFactura); _tTipoFactura = value; OnPropertyChanged("tTipoFactura"); } } }
         private string _direccion;
         [DataMember] public string Direccion { get { return _direccion; } set { if (_direccion != value) { ChangeTracker.RecordOriginalValue("Direccion", _direccion); _direccion = value; OnPropertyChanged("Direccion"); } } }
-        private string _cantArticulos;
-        [DataMember] public string CantArticulos { get { return _cantArticulos; } set { if (_cantArticulos != value) { ChangeTracker.RecordOriginalValue("CantArticulos", _cantArticulos); _cantArticulos = value; OnPropertyChanged("CantArticulos"); } } }
+        private int? _cantArticulos;
+        [DataMember] public int? CantArticulos { get { return _cantArticulos; } set { if (_cantArticulos != value) { ChangeTracker.RecordOriginalValue("CantArticulos", _cantArticulos); _cantArticulos = value; OnPropertyChanged("CantArticulos"); } } }
         private bool _serie;
         [DataMember] public bool Serie { get { return _serie; } set { if (_serie != value) { ChangeTracker.RecordOriginalValue("Serie", _serie); _serie = value; OnPropertyChanged("Serie"); } } }
         private long? _iDClienteMayorista;

@@ -26,8 +26,8 @@ namespace MileLio.Entities
         [DataMember] public long IDOrdenEntregaParcialSKU { get { return _iDOrdenEntregaParcialSKU; } set { if (_iDOrdenEntregaParcialSKU != value) { if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added) throw new InvalidOperationException("The property 'IDOrdenEntregaParcialSKU' is part of the object's key and cannot be changed. Changes to key properties can only be made when the object is not being tracked or is in the Added state."); _iDOrdenEntregaParcialSKU = value; OnPropertyChanged("IDOrdenEntregaParcialSKU"); } } }
         private double _cantEntregada;
         [DataMember] public double CantEntregada { get { return _cantEntregada; } set { if (_cantEntregada != value) { ChangeTracker.RecordOriginalValue("CantEntregada", _cantEntregada); _cantEntregada = value; OnPropertyChanged("CantEntregada"); } } }
-        private string _cantEstimada;
-        [DataMember] public string CantEstimada { get { return _cantEstimada; } set { if (_cantEstimada != value) { ChangeTracker.RecordOriginalValue("CantEstimada", _cantEstimada); _cantEstimada = value; OnPropertyChanged("CantEstimada"); } } }
+        private double _cantEstimada;
+        [DataMember] public double CantEstimada { get { return _cantEstimada; } set { if (_cantEstimada != value) { ChangeTracker.RecordOriginalValue("CantEstimada", _cantEstimada); _cantEstimada = value; OnPropertyChanged("CantEstimada"); } } }
         private long _iDEntregaParcial;
         [DataMember] public long IDEntregaParcial { get { return _iDEntregaParcial; } set { if (_iDEntregaParcial != value) { ChangeTracker.RecordOriginalValue("IDEntregaParcial", _iDEntregaParcial); _iDEntregaParcial = value; OnPropertyChanged("IDEntregaParcial"); } } }
         private long _iDSKUEmpresa;

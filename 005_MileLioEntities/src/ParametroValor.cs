@@ -25,8 +25,8 @@ namespace MileLio.Entities
         [DataMember] public long IDParametroValor { get { return _iDParametroValor; } set { if (_iDParametroValor != value) { if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added) throw new InvalidOperationException("The property 'IDParametroValor' is part of the object's key and cannot be changed. Changes to key properties can only be made when the object is not being tracked or is in the Added state."); _iDParametroValor = value; OnPropertyChanged("IDParametroValor"); } } }
         private string _codigo;
         [DataMember] public string Codigo { get { return _codigo; } set { if (_codigo != value) { ChangeTracker.RecordOriginalValue("Codigo", _codigo); _codigo = value; OnPropertyChanged("Codigo"); } } }
-        private decimal _valor;
-        [DataMember] public decimal Valor { get { return _valor; } set { if (_valor != value) { ChangeTracker.RecordOriginalValue("Valor", _valor); _valor = value; OnPropertyChanged("Valor"); } } }
+        private string _valor;
+        [DataMember] public string Valor { get { return _valor; } set { if (_valor != value) { ChangeTracker.RecordOriginalValue("Valor", _valor); _valor = value; OnPropertyChanged("Valor"); } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;

@@ -203,8 +203,8 @@ namespace MileLio.Entities
                 return ValoresProdcutoTupla.Where(x => x.IDValor != null).Distinct(new TuplaCategoriaComparer()).Select(x => x.Valor);
             }
         }
-        public IEnumerable<TuplaCategoriaValor> ValoresSKUTupla { get; set; }
-        public IEnumerable<TuplaCategoriaValor> ValoresProdcutoTupla { get; set; }
+        public List<TuplaCategoriaValor> ValoresSKUTupla { get; set; }
+        public List<TuplaCategoriaValor> ValoresProdcutoTupla { get; set; }
 
         public string Nombre
         {
@@ -327,14 +327,14 @@ namespace MileLio.Entities
                     IDValor = p.IDValorCategoria,
                     Valor = p.Valor,
                     IDCategoria = p.IDCategoria
-                }),
+                }).ToList(),
 
                 ValoresProdcutoTupla = producto.ValoresCategoria.Select(p => new TuplaCategoriaValor
                 {
                     IDValor = p.IDValorCategoria,
                     Valor = p.Valor,
                     IDCategoria = p.IDCategoria
-                })
+                }).ToList()
             };
         }
         #endregion

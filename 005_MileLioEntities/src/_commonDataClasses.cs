@@ -714,7 +714,7 @@ namespace MileLio.Entities
 
         [Hidden]
         [Browsable(false)]
-        public bool EsInternoSistema => this.IDInternoSYVAZO != null;
+        public bool EsInternoSistema => this.IDInternoR2B != null;
 
         public DateTime FechaCreacion { get; set; }
 
@@ -727,7 +727,7 @@ namespace MileLio.Entities
         public IEnumerable<ConsultaSQLViewSelectionData> Views { get; set; }
 
         [Browsable(false)]
-        public int? IDInternoSYVAZO { get; set; }
+        public int? IDInternoR2B { get; set; }
     }
 
     public class ConsultaSQLViewSelectionData : EntitySelectionData<ConsultaSQLView>
