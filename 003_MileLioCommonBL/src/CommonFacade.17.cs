@@ -353,7 +353,7 @@ namespace MileLio.Common.BL
                 documento.FechaImpresion = retFirma.Hora_Firmado.Value; 
             }            
 
-            return new CFEDataSelectionData().CreateSelectionDataFromEntity(cfeData);
+            return (CFEDataSelectionData)new CFEDataSelectionData().CreateSelectionDataFromEntity(cfeData);
 
         }
 

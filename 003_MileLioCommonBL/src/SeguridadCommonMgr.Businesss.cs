@@ -12,7 +12,7 @@ using MileLio.Commons.Interfaces;
 
 namespace MileLio.Common.BL
 {
-    public class SeguridadCommonMgr : BLManager
+    public partial class SeguridadCommonMgr : BLManager
     {
         [DebuggerStepThrough]
         public SeguridadCommonMgr(MileLioEntities context, Usuario callerUser, Empresa empresa, Sucursal sucursal)

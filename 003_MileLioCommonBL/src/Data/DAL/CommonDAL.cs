@@ -318,5 +318,37 @@ namespace MileLio.Data.DAL
         }
 
         #endregion
+
+        #region Grupos de productos
+
+        public List<GrupoProductoSelectionData> GetGruposProductos(MileLioEntities ctx, EntityID<GrupoProductoBase> idGrupoProductoBase)
+        {
+            return GetGruposProductos(ctx, DateTime.MinValue, DateTime.MaxValue, idGrupoProductoBase);
+        }
+
+        /// <summary>Groups of the base (of any base when null) valid at some time between the dates (open-ended when FechaHasta is null).</summary>
+        public List<GrupoProductoSelectionData> GetGruposProductos(MileLioEntities ctx, DateTime desde, DateTime hasta, EntityID<GrupoProductoBase> idGrupoProductoBase)
+        {
+            var q = ctx.CreateObjectSet<GrupoProducto>().Where(x => x.FechaDesde <= hasta && (x.FechaHasta == null || x.FechaHasta >= desde));
+            if (idGrupoProductoBase != null) { long id = idGrupoProductoBase.ID; q = q.Where(x => x.IDGrupoProductoBase == id); }
+            return q.OrderBy(x => x.FechaDesde).Select(x => new GrupoProductoSelectionData
+            {
+                ID = x.IDGrupoProducto,
+                IDGrupoProductoBase = x.IDGrupoProductoBase,
+                Nombre = x.Nombre,
+                FechaDesde = x.FechaDesde,
+                FechaHasta = x.FechaHasta
+            }).ToList();
+        }
+
+        /// <summary>Groups holding the SKU, with their base; every group when no SKU is given.</summary>
+        public List<GrupoProducto> GetGroupProductsByIDSKUEmpresa(MileLioEntities ctx, long? idSKUEmpresa)
+        {
+            var q = ctx.CreateObjectSet<GrupoProducto>().Include("GrupoProductoBase").AsQueryable();
+            if (idSKUEmpresa.HasValue) { long id = idSKUEmpresa.Value; q = q.Where(x => x.SKUsEmpresa.Any(s => s.IDSKUEmpresa == id)); }
+            return q.ToList();
+        }
+
+        #endregion
     }
 }
