@@ -311,6 +311,12 @@ namespace MileLio.Entities {
             }
         }
 
+        // The list that takes this one's place when it stops being current.
+        private long? _iDListaPrecioFutura;
+        [DataMember] public long? IDListaPrecioFutura { get { return _iDListaPrecioFutura; } set { if (_iDListaPrecioFutura != value) { ChangeTracker.RecordOriginalValue("IDListaPrecioFutura", _iDListaPrecioFutura); if (!IsDeserializing && ListaPrecioFutura != null && ListaPrecioFutura.IDListaPrecio != value) ListaPrecioFutura = null; _iDListaPrecioFutura = value; OnPropertyChanged("IDListaPrecioFutura"); } } }
+        private ListaPrecio _listaPrecioFutura;
+        [DataMember] public ListaPrecio ListaPrecioFutura { get { return _listaPrecioFutura; } set { if (!ReferenceEquals(_listaPrecioFutura, value)) { var previousValue = _listaPrecioFutura; _listaPrecioFutura = value; if (!ChangeTracker.ManualPropertySet) { FixupListaPrecioFutura(previousValue); OnNavigationPropertyChanged("ListaPrecioFutura"); } } } }
+
         [DataMember]
         public long IDMoneda
         {
@@ -1230,6 +1236,7 @@ namespace MileLio.Entities {
             Empresas1.Clear();
             CategoriasClienteRetailSucursales.Clear();
             ClientesMayoristas.Clear();
+            ListaPrecioFutura = null;
         }
     
         #endregion
@@ -1285,6 +1292,19 @@ namespace MileLio.Entities {
             }
         }
     
+        private void FixupListaPrecioFutura(ListaPrecio previousValue)
+        {
+            if (IsDeserializing) return;
+            if (ListaPrecioFutura != null) { IDListaPrecioFutura = ListaPrecioFutura.IDListaPrecio; }
+            else if (!ChangeTracker.ManualPropertySet) IDListaPrecioFutura = null;
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("ListaPrecioFutura") && ReferenceEquals(ChangeTracker.OriginalValues["ListaPrecioFutura"], ListaPrecioFutura)) ChangeTracker.OriginalValues.Remove("ListaPrecioFutura");
+                else ChangeTracker.RecordOriginalValue("ListaPrecioFutura", previousValue);
+                if (ListaPrecioFutura != null && !ListaPrecioFutura.ChangeTracker.ChangeTrackingEnabled) ListaPrecioFutura.StartTracking();
+            }
+        }
+
         private void FixupListaBase(ListaPrecioBase previousValue, bool skipKeys = false)
         {
             if (IsDeserializing)

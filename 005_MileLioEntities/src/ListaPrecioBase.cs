@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Linq;
 using System.ComponentModel;
 using System.Runtime.Serialization;
 using MileLio.Commons.Exceptions.Validation;
@@ -319,6 +320,15 @@ namespace MileLio.Entities
 
     #endregion
     
+            /// <summary>
+            /// The base entries of this base's list and of its ancestors (ListaPrecio.SecuenciaPadres): the chain a price
+            /// is looked up along, nearest first.
+            /// </summary>
+            public IEnumerable<ListaPrecioBase> ListasRelacionadas
+            {
+                get { return ListaPrecio == null ? new ListaPrecioBase[0] : ListaPrecio.SecuenciaPadres.Where(x => x.ListaBase != null).Select(x => x.ListaBase); }
+            }
+
     #region ChangeTracking
     
         protected virtual void OnPropertyChanged(String propertyName)

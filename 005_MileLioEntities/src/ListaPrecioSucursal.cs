@@ -62,6 +62,9 @@ namespace MileLio.Entities
         #endregion
 
         #region Properties
+        // The base entry the list is built on (its ListaBase), whose list is the parent list; null for a list with no base.
+        public ListaPrecioBase Parent { get { return ListaPrecio != null ? ListaPrecio.ListaBase : null; } }
+
         public bool Vigente
         {
             get
