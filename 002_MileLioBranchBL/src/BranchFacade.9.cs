@@ -41,7 +41,7 @@ namespace MileLio.Branch.BL
                     // Only invoices that are still suspended, belong to this branch and have a web
                     // order whose state is not Finalizada are kept. Invoices with no web order
                     // never appear in the result.
-                    ids = ctx.EmptyOrdenWebSet.Include(x => x.Factura).Where(x => idsfacturasSuspendidas.Contains(x.IDFactura)).Where(x => x.Factura.Suspendida && x.Factura.IDSucursal == this.Sucursal.IDSucursal && x.tEstado != (int)OrdenWebEstado.FINALIZADA).Select(x => x.IDFactura).ToList();
+                    ids = ctx.EmptyOrdenWebSet.Include(x => x.Factura).Where(x => idsfacturasSuspendidas.Contains(x.IDFactura)).Where(x => x.Factura.Suspendida && x.Factura.IDSucursal == this.Sucursal.IDSucursal && x.Estado != (int)OrdenWebEstado.FINALIZADA).Select(x => x.IDFactura).ToList();
                 }
                 return ids;
             }

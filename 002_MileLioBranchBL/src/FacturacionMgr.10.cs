@@ -203,7 +203,7 @@ namespace MileLio.Branch.BL
                     DescuentoPromoReglas = (double)rLinea.Descuento2,
                     EsSaldo = rLinea.SKUEmpresa.EsSaldo,
                     IDImpuestoIVA = tipoDocFactura.CalculaImpuestos ? (long?)rLinea.SKUEmpresa.ProductoEmpresa.IDImpuesto : null,
-                    Impuesto = tipoDocFactura.CalculaImpuestos ? rLinea.SKUEmpresa.ProductoEmpresa.Impuesto.Tasa : 0,
+                    Impuesto = tipoDocFactura.CalculaImpuestos ? (decimal)rLinea.SKUEmpresa.ProductoEmpresa.Impuesto.Tasa : 0,
                     IDSKUEmpresa = rLinea.IDSKUEmpresa,
                     SKUEmpresa = rLinea.SKUEmpresa,
                     IDUnidadVenta = rLinea.SKUEmpresa.IDUnidadVentas,

@@ -204,7 +204,7 @@ namespace MileLio.Server.BL
                             // The exempt amount is the total of lines at rate 0, converted with
                             // the document's exchange rate; it is zero when there are no such
                             // lines.
-                            documentValues[9] = doc.LineasImpuestos.Where(x => x.Impuesto == 0).Select(x => x.TotalLineas).FirstOrDefault().GetValueOrDefault() * doc.ValorCotizacion; //Importe operaciones exentas
+                            documentValues[9] = doc.LineasImpuestos.Where(x => x.Impuesto == 0).Select(x => x.TotalLineas).FirstOrDefault() * doc.ValorCotizacion; //Importe operaciones exentas
                             documentValues[10] = 0;
                             documentValues[11] = 0;
                             documentValues[12] = 0;
