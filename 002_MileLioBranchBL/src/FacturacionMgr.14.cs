@@ -229,7 +229,7 @@ namespace MileLio.Branch.BL
                         IDCaja = Pos.IDCajaAcumula.Value,
                         IDMoneda = medioPago.ReferenceID((x) => x.Moneda),
                         Monto = medioPago.Monto,
-                        Documento = factNueva.Documento,
+                        Documento = factNueva,
                         IDTipoMedioPago = medioPago.IDTipoMedioPago,
                         FechaHora = DateTime.Now,
                         Extornado = false,
