@@ -226,7 +226,7 @@ namespace MileLio.Branch.BL
                         // Lists suspended sales whose order already has a transaction ID, joined
                         // with HTML line breaks.
                         if (x.ComandaVista != null && x.ComandaVista.WSTransID != null)
-                            borradasConfirmadas += "</br>" + "FacturaSerie: " + x.SerieNumero + " - " + "IDTransaccion: " + x.ComandaVista.WSTransID.Value;
+                            borradasConfirmadas += "</br>" + "FacturaSerie: " + x.SerieYNroInterno + " - " + "IDTransaccion: " + x.ComandaVista.WSTransID.Value;
                     });
 
                 // These notes go to the DTO comments after the entity already copied them, so they
