@@ -27,6 +27,17 @@ namespace MileLio.Entities
         public ISTEntity EntityTemp { get; set; }
         private long _iDEntidad;
         [DataMember] public long IDEntidad { get { return _iDEntidad; } set { if (_iDEntidad != value) { ChangeTracker.RecordOriginalValue("IDEntidad", _iDEntidad); _iDEntidad = value; OnPropertyChanged("IDEntidad"); } } }
+        // The entity type the authorization is bound to ("Factura", "FacturaLinea"), the user who authorized the action and the one logged in at the POS, and the texts shown and typed.
+        private string _entityName;
+        [DataMember] public string EntityName { get { return _entityName; } set { if (_entityName != value) { ChangeTracker.RecordOriginalValue("EntityName", _entityName); _entityName = value; OnPropertyChanged("EntityName"); } } }
+        private long _iDUsuarioAutorizaAccion;
+        [DataMember] public long IDUsuarioAutorizaAccion { get { return _iDUsuarioAutorizaAccion; } set { if (_iDUsuarioAutorizaAccion != value) { ChangeTracker.RecordOriginalValue("IDUsuarioAutorizaAccion", _iDUsuarioAutorizaAccion); _iDUsuarioAutorizaAccion = value; OnPropertyChanged("IDUsuarioAutorizaAccion"); } } }
+        private long _iDUsuarioAutorizaSistema;
+        [DataMember] public long IDUsuarioAutorizaSistema { get { return _iDUsuarioAutorizaSistema; } set { if (_iDUsuarioAutorizaSistema != value) { ChangeTracker.RecordOriginalValue("IDUsuarioAutorizaSistema", _iDUsuarioAutorizaSistema); _iDUsuarioAutorizaSistema = value; OnPropertyChanged("IDUsuarioAutorizaSistema"); } } }
+        private string _textoAutorizacion;
+        [DataMember] public string TextoAutorizacion { get { return _textoAutorizacion; } set { if (_textoAutorizacion != value) { ChangeTracker.RecordOriginalValue("TextoAutorizacion", _textoAutorizacion); _textoAutorizacion = value; OnPropertyChanged("TextoAutorizacion"); } } }
+        private string _textoAutorizacionUsuario;
+        [DataMember] public string TextoAutorizacionUsuario { get { return _textoAutorizacionUsuario; } set { if (_textoAutorizacionUsuario != value) { ChangeTracker.RecordOriginalValue("TextoAutorizacionUsuario", _textoAutorizacionUsuario); _textoAutorizacionUsuario = value; OnPropertyChanged("TextoAutorizacionUsuario"); } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;
