@@ -3,6 +3,7 @@ namespace MileLio.Entities {
     using System.ComponentModel;
     using System.Runtime.Serialization;
     using System.Collections.Generic;
+    using System.Linq;
     using MileLio.Commons.Interfaces;
     using MileLio.Commons.Utils;
     using MileLio.Commons.Exceptions.Validation;
@@ -1966,6 +1967,24 @@ namespace MileLio.Entities {
             Activa = true;
         }
         
+
+        /// <summary>
+        /// The list's SKU prices (PreciosSKUs) as selection rows. A list price holds for every branch (no IDSucursal); it is
+        /// in force while the list is assigned to a branch in force, or has no branch assignment yet, and not in force
+        /// otherwise (a future list).
+        /// </summary>
+        public IEnumerable<PrecioSKUSelectionData> Precios
+        {
+            get
+            {
+                var estado = !Sucursales.Any() || Sucursales.Any(x => x.Vigente) ? ConfiguracionEstadoPrecio.Vigente : ConfiguracionEstadoPrecio.NoVigente;
+                return PreciosSKUs.Select(p => new PrecioSKUSelectionData
+                {
+                    ID = p.IDPrecioSKU, IDListaPrecio = IDListaPrecio, IDSKUEmpresa = p.IDSKUEmpresa, Precio = p.Precio, OriginalPrecio = p.Precio,
+                    Porcentaje = p.Porcentaje, OriginalPorcentaje = p.Porcentaje, Estado = estado
+                });
+            }
+        }
 
         // Listas de precios de todos los ancestros
         public List<ListaPrecio> SecuenciaPadres
