@@ -194,7 +194,7 @@ namespace MileLio.Common.BL
                     for (int ordenLista = 1; (listaUsada == null && ordenLista <= listasPrecioSucursales.Count); ordenLista++)
                     {
                         //Busco la ListaPrecio que cumple con el orden
-                        var rowListaPrecioSucursal = listasPrecioSucursales.FirstOrDefault(x => x.Orden == ordenLista);
+                        var rowListaPrecioSucursal = listasPrecioSucursales.FirstOrDefault(x => x.Ordenbusqueda == ordenLista);
                         if (rowListaPrecioSucursal != null)
                         {
                             listaUsada = rowListaPrecioSucursal.ListaPrecio;
