@@ -64,6 +64,16 @@ namespace MileLio.Common.BL
             return olst.ToList();
         }
 
+        /// <summary>The card's financial promotions of the company; without incluirHistoricas only those not yet expired.</summary>
+        public List<PromocionFinanciera> GetPromocionesFinancierasTarjeta(EntityID<TarjetaCredito> tarjeta, bool incluirHistoricas)
+        {
+            DateTime hoy = DateTime.Today;
+            return Context.PromocionFinancieraSet.Include(x => x.PlanPagos.TarjetaCredito).Include(x => x.Sucursales)
+                .Where(p => p.PlanPagos.IDTarjetaCredito == tarjeta.ID && p.PlanPagos.IDEmpresa == Empresa.ID
+                    && (incluirHistoricas || p.VigenciaHasta == null || p.VigenciaHasta >= hoy))
+                .ToList();
+        }
+
         /// <summary>
         /// Devuelve los planes y promos para la sucursal y los clasifica por tarjeta y banco.
         /// </summary>

@@ -73,5 +73,11 @@ namespace MileLio.Common.BL
         {
             return GetFacturas(false, facturasID: new List<long> { facturaID.ID }).FirstOrDefault();
         }
+
+        /// <summary>The branch's suspended invoices of that document type and currency, to resume one.</summary>
+        public List<FacturaSelectionData> GetFacturasForReaundacion(TipoDocumento tipoDocumento, Moneda moneda)
+        {
+            return GetFacturas(true, suspendidas: true, tipoDoc: tipoDocumento, moneda: moneda, idSucursal: Sucursal.GetEntityID());
+        }
     }
 }
