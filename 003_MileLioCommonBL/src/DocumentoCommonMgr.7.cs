@@ -106,10 +106,11 @@ namespace MileLio.Common.BL
 
                 foreach (var reporte in reportes)
                 {
-                    if (reportType.IsAssignableFrom(reporte) && !reporte.IsInterface && !reporte.IsAbstract)
+                    if (reportType.IsAssignableFrom(reporte) && !reporte.IsInterface && !reporte.IsAbstract && typeof(DevExpress.XtraReports.UI.XtraReport).IsAssignableFrom(reporte))
                     {
-                        // This needs a public parameterless constructor. The interface itself
-                        // and abstract types live in the same assembly and are skipped.
+                        // This needs a public parameterless constructor. The interface, abstract
+                        // types and the stored ReporteLayout entity live in the same assembly and
+                        // are skipped: only report classes are built-in reports.
                         var o = reporte.GetConstructor(new Type[] { }).Invoke(new object[] { }) as IReporteLayout;
                         if (o != null)
                         {
