@@ -15,7 +15,7 @@ namespace MileLio.Common.BL
     /// Base for business-logic managers: holds the data context and the acting user, company and
     /// branch. A manager can never be built without a user.
     /// </summary>
-    public abstract class BLManager
+    public abstract partial class BLManager
     {
         public Usuario CallerUser { get; set; }
         protected const string EntityNotExist = "entityNotExists";

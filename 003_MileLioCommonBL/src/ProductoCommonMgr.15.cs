@@ -32,7 +32,7 @@ namespace MileLio.Common.BL
 
             parameters.Add(new KeyValuePair<string, string>("ID_SKU_EMPRESA", idSkuEmpresa.ID.ToString()));
             // Both null and zero leave ID_Calidad out, so the call then carries only the item id.
-            if (idCalidad != null && idCalidad != 0)
+            if (idCalidad != null && idCalidad.ID != 0)
             {
                 parameters.Add(new KeyValuePair<string, string>("ID_Calidad", idCalidad.ID.ToString()));
             }
