@@ -318,7 +318,7 @@ namespace MileLio.Branch.BL{
       // paired with this assembly name to form an assembly-qualified type name for Type.GetType.
       string startTypeName = "<TypeName>";
       string endTypeName = "</TypeName>";
-      string milelioNameSpace = "Milelio.Reports";
+      string milelioNameSpace = "MileLio";
 
       XtraReport tRpt = null;
 
