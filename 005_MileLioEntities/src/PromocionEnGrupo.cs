@@ -17,7 +17,6 @@ namespace MileLio.Entities
     [KnownType(typeof(PromocionFinanciera))]
     [KnownType(typeof(PromocionesGrupo))]
     [KnownType(typeof(TipoEmpleado))]
-    [KnownType(typeof(Orden))]
     public partial class PromocionEnGrupo : ISTEntity, IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity, IComsRule
     {
         // ID is the key read through ISTEntity; the Static* members are read by reflection on the root class.
@@ -49,8 +48,8 @@ namespace MileLio.Entities
         [DataMember] public long? UsrModificacion { get { return _usrModificacion; } set { if (_usrModificacion != value) { ChangeTracker.RecordOriginalValue("UsrModificacion", _usrModificacion); _usrModificacion = value; OnPropertyChanged("UsrModificacion"); } } }
         private DateTime? _fechaModificacion;
         [DataMember] public DateTime? FechaModificacion { get { return _fechaModificacion; } set { if (_fechaModificacion != value) { ChangeTracker.RecordOriginalValue("FechaModificacion", _fechaModificacion); _fechaModificacion = value; OnPropertyChanged("FechaModificacion"); } } }
-        private long? _iDOrden;
-        [DataMember] public long? IDOrden { get { return _iDOrden; } set { if (_iDOrden != value) { ChangeTracker.RecordOriginalValue("IDOrden", _iDOrden); if (!IsDeserializing && Orden != null && Orden.IDOrden != value) Orden = null; _iDOrden = value; OnPropertyChanged("IDOrden"); } } }
+        private int _orden;
+        [DataMember] public int Orden { get { return _orden; } set { if (_orden != value) { ChangeTracker.RecordOriginalValue("Orden", _orden); _orden = value; OnPropertyChanged("Orden"); } } }
         private TrackableCollection<PlanPagos> _planesPagosDeshabilita;
         [DataMember] public TrackableCollection<PlanPagos> PlanesPagosDeshabilita
         {
@@ -69,8 +68,6 @@ namespace MileLio.Entities
         [DataMember] public PromocionesGrupo PromocionesGrupo { get { return _promocionesGrupo; } set { if (!ReferenceEquals(_promocionesGrupo, value)) { var previousValue = _promocionesGrupo; _promocionesGrupo = value; if (!ChangeTracker.ManualPropertySet) { FixupPromocionesGrupo(previousValue); OnNavigationPropertyChanged("PromocionesGrupo"); } } } }
         private TipoEmpleado _tipoEmpleado;
         [DataMember] public TipoEmpleado TipoEmpleado { get { return _tipoEmpleado; } set { if (!ReferenceEquals(_tipoEmpleado, value)) { var previousValue = _tipoEmpleado; _tipoEmpleado = value; if (!ChangeTracker.ManualPropertySet) { FixupTipoEmpleado(previousValue); OnNavigationPropertyChanged("TipoEmpleado"); } } } }
-        private Orden _orden;
-        [DataMember] public Orden Orden { get { return _orden; } set { if (!ReferenceEquals(_orden, value)) { var previousValue = _orden; _orden = value; if (!ChangeTracker.ManualPropertySet) { FixupOrden(previousValue); OnNavigationPropertyChanged("Orden"); } } } }
 
         private TrackableCollection<PromocionEnGrupo> _promocionesDeshabilita;
         [DataMember] public TrackableCollection<PromocionEnGrupo> PromocionesDeshabilita
@@ -103,7 +100,7 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() { PlanesPagosDeshabilita.Clear(); Promocion = null; PromocionesFinancieraDeshabilita.Clear(); PromocionesGrupo = null; TipoEmpleado = null; Orden = null; PromocionesDeshabilita.Clear(); }
+        protected virtual void ClearNavigationProperties() { PlanesPagosDeshabilita.Clear(); Promocion = null; PromocionesFinancieraDeshabilita.Clear(); PromocionesGrupo = null; TipoEmpleado = null; PromocionesDeshabilita.Clear(); }
         private void FixupPlanesPagosDeshabilita(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (IsDeserializing) return;
@@ -150,18 +147,6 @@ namespace MileLio.Entities
                 if (ChangeTracker.OriginalValues.ContainsKey("TipoEmpleado") && ReferenceEquals(ChangeTracker.OriginalValues["TipoEmpleado"], TipoEmpleado)) ChangeTracker.OriginalValues.Remove("TipoEmpleado");
                 else ChangeTracker.RecordOriginalValue("TipoEmpleado", previousValue);
                 if (TipoEmpleado != null && !TipoEmpleado.ChangeTracker.ChangeTrackingEnabled) TipoEmpleado.StartTracking();
-            }
-        }
-        private void FixupOrden(Orden previousValue)
-        {
-            if (IsDeserializing) return;
-            if (Orden != null) { IDOrden = Orden.IDOrden; }
-            else if (!ChangeTracker.ManualPropertySet) IDOrden = null;
-            if (ChangeTracker.ChangeTrackingEnabled)
-            {
-                if (ChangeTracker.OriginalValues.ContainsKey("Orden") && ReferenceEquals(ChangeTracker.OriginalValues["Orden"], Orden)) ChangeTracker.OriginalValues.Remove("Orden");
-                else ChangeTracker.RecordOriginalValue("Orden", previousValue);
-                if (Orden != null && !Orden.ChangeTracker.ChangeTrackingEnabled) Orden.StartTracking();
             }
         }
         private void FixupPromocionesDeshabilita(object sender, NotifyCollectionChangedEventArgs e)
