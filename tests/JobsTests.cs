@@ -1,7 +1,9 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using MileLio.Common.BL;
 using MileLio.CommisionsEngine;
+using MileLio.Commons.Utils;
 using MileLio.Entities;
 using Xunit;
 
@@ -53,6 +55,23 @@ namespace MileLio.Tests
                 Factura(5), new List<PromocionEnGrupo> { alta, normal }, null);
 
             Assert.Same(normal, regla);
+        }
+
+        // Under Mono here, the Windows path the code checks names a file in the working directory.
+        const string ArchivoConexion = @"C:\MileLio_Connection_Config.txt";
+
+        [Fact]
+        public void ConnectionFileSettingsBuildTheEntityConnectionString()
+        {
+            WpfInMemory.Hook();
+            File.WriteAllLines(ArchivoConexion, new[] { "# MileLio", "USE_CONNECTION_FILE=true", "SERVER= localhost ", "DATABASE=MileLio", "INTEGRATED_SECURITY=false", "USERNAME=sa", "PASSWORD=clave" });
+            try
+            {
+                var cs = PropertiesManager.GetConnectionString();
+                Assert.StartsWith("metadata=res://*/EFModel.csdl|res://*/EFModel.ssdl|res://*/EFModel.msl;provider=System.Data.SqlClient;", cs);
+                Assert.Contains("Data Source=localhost;Initial Catalog=MileLio;Integrated Security=False;User id=sa;Password=clave;", cs);
+            }
+            finally { File.Delete(ArchivoConexion); }
         }
     }
 }

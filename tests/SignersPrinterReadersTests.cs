@@ -237,20 +237,9 @@ namespace MileLio.Tests
             Assert.ThrowsAny<System.Data.Common.DbException>(() => firmador.FirmarFacturaFacturante("TK", Venta(21)));
         }
 
-        // WPF does not run under Mono: the entities' label converters (FormaPago) need WPF's IValueConverter, given here in memory.
-        private static readonly Lazy<Assembly> Wpf = new Lazy<Assembly>(() =>
-        {
-            var ab = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("PresentationFramework, Version=4.0.0.0"), AssemblyBuilderAccess.Run);
-            var tb = ab.DefineDynamicModule("PresentationFramework").DefineType("System.Windows.Data.IValueConverter", TypeAttributes.Public | TypeAttributes.Interface | TypeAttributes.Abstract);
-            foreach (var nombre in new[] { "Convert", "ConvertBack" })
-                tb.DefineMethod(nombre, MethodAttributes.Public | MethodAttributes.Abstract | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.NewSlot, typeof(object), new[] { typeof(object), typeof(Type), typeof(object), typeof(CultureInfo) });
-            tb.CreateType();
-            return ab;
-        });
-
         static SignersPrinterReadersTests()
         {
-            AppDomain.CurrentDomain.AssemblyResolve += (s, e) => e.Name.StartsWith("PresentationFramework,") ? Wpf.Value : null;
+            WpfInMemory.Hook();
         }
 
         // EfacturaDataSetGenerator is internal to the signer; IxdeNix.FirmarFactura calls it before writing to the eFactura database.
