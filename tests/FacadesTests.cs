@@ -1,5 +1,7 @@
 using System.Runtime.Serialization;
 using MileLio.Branch.BL;
+using MileLio.Commons.CreditValidations;
+using MileLio.Commons.Exceptions;
 using MileLio.Commons.Properties;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
@@ -21,6 +23,28 @@ namespace MileLio.Tests
 
             var e = Record.Exception(() => facade.GetCreditValidatorBehaviour(ruta, validador));
             Assert.Contains("en lugar de VALIDADOR_TX_CREDITO", e.Message);
+        }
+        [Fact]
+        public void CreditValidatorParameterSelectsTheValidatorBehaviour()
+        {
+            WpfInMemory.Hook();
+            var facade = (BranchFacade)FormatterServices.GetUninitializedObject(typeof(BranchFacade));
+            var ruta = Param(ParametrosCodes.RUTA_ARCH_CONECION_VAL_TC, TipoParametro.Texto);
+            ruta.ValorPrimitivo = "COM1;9600";
+            CreditValidatorBehaviour Comportamiento(string codigo)
+            {
+                var validador = Param(ParametrosCodes.VALIDADOR_TX_CREDITO, TipoParametro.LOV);
+                validador.Valor = new ParametroValor { Codigo = codigo };
+                return facade.GetCreditValidatorBehaviour(validador, ruta);
+            }
+
+            var torterel = Comportamiento(ParametrosValues.VALIDADOR_TX_CREDITO_Torterel);
+            Assert.False(torterel.HasOwnGUI);
+            Assert.False(torterel.AllowReprintAnyTransaction);
+            var transAct = Comportamiento(ParametrosValues.VALIDADOR_TX_CREDITO_TransAct);
+            Assert.True(transAct.HasOwnGUI);
+            Assert.False(transAct.AutomaticSelfPrintTransactions);
+            Assert.Throws<BusinessException>(() => Comportamiento(ParametrosValues.VALIDADOR_TX_CREDITO_NONE));
         }
     }
 }
