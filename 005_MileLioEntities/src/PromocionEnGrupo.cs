@@ -36,8 +36,8 @@ namespace MileLio.Entities
         [DataMember] public long IDPromocionesGrupo { get { return _iDPromocionesGrupo; } set { if (_iDPromocionesGrupo != value) { ChangeTracker.RecordOriginalValue("IDPromocionesGrupo", _iDPromocionesGrupo); if (!IsDeserializing && PromocionesGrupo != null && PromocionesGrupo.IDPromocionesGrupo != value) PromocionesGrupo = null; _iDPromocionesGrupo = value; OnPropertyChanged("IDPromocionesGrupo"); } } }
         private long? _iDTipoEmpleado;
         [DataMember] public long? IDTipoEmpleado { get { return _iDTipoEmpleado; } set { if (_iDTipoEmpleado != value) { ChangeTracker.RecordOriginalValue("IDTipoEmpleado", _iDTipoEmpleado); if (!IsDeserializing && TipoEmpleado != null && TipoEmpleado.IDTipoEmpleado != value) TipoEmpleado = null; _iDTipoEmpleado = value; OnPropertyChanged("IDTipoEmpleado"); } } }
-        private string _ptajeComision;
-        [DataMember] public string PtajeComision { get { return _ptajeComision; } set { if (_ptajeComision != value) { ChangeTracker.RecordOriginalValue("PtajeComision", _ptajeComision); _ptajeComision = value; OnPropertyChanged("PtajeComision"); } } }
+        private decimal _ptajeComision;
+        [DataMember] public decimal PtajeComision { get { return _ptajeComision; } set { if (_ptajeComision != value) { ChangeTracker.RecordOriginalValue("PtajeComision", _ptajeComision); _ptajeComision = value; OnPropertyChanged("PtajeComision"); } } }
         private double _ptajePagaTercero;
         [DataMember] public double PtajePagaTercero { get { return _ptajePagaTercero; } set { if (_ptajePagaTercero != value) { ChangeTracker.RecordOriginalValue("PtajePagaTercero", _ptajePagaTercero); _ptajePagaTercero = value; OnPropertyChanged("PtajePagaTercero"); } } }
         private long _usrCreacion;
