@@ -4,6 +4,10 @@ using System.Reflection;
 using System.Reflection.Emit;
 using Xunit;
 
+// Mono builds the in-memory assembly below while other test classes are being compiled by its JIT;
+// run the test classes one after another so that never overlaps.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace MileLio.Tests
 {
     // WPF does not run under Mono: the few PresentationFramework types the tested code names
