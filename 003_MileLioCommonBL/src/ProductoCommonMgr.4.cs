@@ -65,7 +65,7 @@ namespace MileLio.Common.BL
                 // Add throws on a repeated SKU ID, so the stock query is expected to return one
                 // row per SKU.
                 foreach (var cs in conStocks)
-                    conStocksD.Add(cs.SKUEmpresaData.ID, cs.CantDeposito);
+                    conStocksD.Add(cs.SKUEmpresaData.ID, cs.CantDeposito.GetValueOrDefault());
 
                 foreach (var sEmpresa in skusEmpresa)
                 {

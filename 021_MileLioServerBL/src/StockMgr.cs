@@ -539,7 +539,7 @@ namespace MileLio.Server.BL
                 var s = new SKUEmpresaDisponible()
                             {
                                 SKUEmpresa = sArti.SKUEmpresaData,
-                                StockActual = sArti.CantDeposito
+                                StockActual = sArti.CantDeposito.GetValueOrDefault()
                             };
 
                 // Slot 0 of Disponible holds today's figures; later slots are keyed by calendar
@@ -578,7 +578,7 @@ namespace MileLio.Server.BL
                     // figures exist for every result.
                     if (s == null)
                     {
-                        s = new SKUEmpresaDisponible() { SKUEmpresa = sArti.SKUEmpresaData, StockActual = sArti.CantDeposito };
+                        s = new SKUEmpresaDisponible() { SKUEmpresa = sArti.SKUEmpresaData, StockActual = sArti.CantDeposito.GetValueOrDefault() };
                         res.Add(sArti.IDSkuEmpresa, s);
                     }
 

@@ -61,7 +61,11 @@ namespace MileLio.Common.BL.Model
         public long IDSucursal { get; set; }
         public long IDDeposito { get; set; }
 
-        public double CantDeposito { get; set; }
+        /// <summary>
+        /// Starts at 0; the branch stock query (StockCommonMgr.ConsultarStockSKUSucursales) may set
+        /// it to null for a deposit whose stock was not read.
+        /// </summary>
+        public double? CantDeposito { get; set; } = 0;
         public double CantReservada { get; set; }
         public double CantPedida { get; set; }
         public double CantEnOrdenWeb { get; set; }
@@ -69,11 +73,15 @@ namespace MileLio.Common.BL.Model
         public double CantEnTransitoRecibir { get; set; }
         public double CantEnTransitoEnviada { get; set; }
         public double CantEnAuditoria { get; set; }
+        public double CantPendienteRecepcion { get; set; }
+        public double CantOriginalAlternativa { get; set; }
+        public double CantDepositoUnidadBulto { get; set; }
+        public double CantDepositoUnidadUnidad { get; set; }
 
         /// <summary>
         /// Computed as deposit minus reserved plus ordered, for example 10 - 3 + 5 = 12.
         /// </summary>
-        public double CantDisponibleTeorica { get { return CantDeposito - CantReservada + CantPedida; } }
+        public double CantDisponibleTeorica { get { return CantDeposito.GetValueOrDefault() - CantReservada + CantPedida; } }
 
         public double CantidadAMover { get; set; }
         public override string ToString()
@@ -100,7 +108,7 @@ namespace MileLio.Common.BL.Model
         /// </summary>
         public void SetZeroIfMinValue()
         {
-            if (Math.Abs(CantDeposito) < 0.01)
+            if (Math.Abs(CantDeposito.GetValueOrDefault()) < 0.01)
                 CantDeposito = 0;
 
             if (Math.Abs(CantReservada) < 0.01)

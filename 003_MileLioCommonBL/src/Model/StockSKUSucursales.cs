@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using MileLio.Entities;
 using MileLio.Commons;
 
@@ -117,7 +118,7 @@ namespace MileLio.Common.BL.Model
         {
             // Passes CantEnTransitoEnviada as the transit figure; CantEnTransitoRecibir is not
             // used.
-            SetStockSucursal(consulta.Sucursal, consulta.CantDeposito, consulta.CantEnTransitoEnviada, consulta.CantReservada, consulta.CantEnAuditoria);
+            SetStockSucursal(consulta.Sucursal, consulta.CantDeposito.GetValueOrDefault(), consulta.CantEnTransitoEnviada, consulta.CantReservada, consulta.CantEnAuditoria);
         }
 
         public void AddVentaSucursal(long idSucursal, double unidadesVenta)
@@ -164,6 +165,62 @@ namespace MileLio.Common.BL.Model
             return (double)sucStock;
         }
         #endregion
+
+        /// <summary>What a dispatch-note quantity is added up for (ReservarStockOrigenProductosPorSucursal).</summary>
+        public enum TipoAcumulacion
+        {
+            ESTADISTICA
+        }
+
+        /// <summary>The stock of one branch, as GetStockSucursal(codigoSucursal, idSkuEmpresa) returns it.</summary>
+        public class StockSucursal
+        {
+            public Sucursal Sucursal { get; set; }
+            public double Cantidad { get; set; }
+        }
+
+        /// <summary>
+        /// Deposit stock of the branch with that Codigo (0 when no branch with it was set). This
+        /// object holds one SKU, the one idSkuEmpresa names.
+        /// </summary>
+        public StockSucursal GetStockSucursal(string codigoSucursal, long idSkuEmpresa)
+        {
+            var sucursal = _sucursales.FirstOrDefault(x => x.Codigo == codigoSucursal);
+            return new StockSucursal { Sucursal = sucursal, Cantidad = sucursal == null ? 0 : GetStockSucursal(sucursal.IDSucursal) };
+        }
+
+        /// <summary>Adds a quantity that dispatch notes hold at the origin branch to its reserved stock and the total.</summary>
+        public void IncrementRemitoReservadoSaldoOrigen(long idSucursal, double cantidad)
+        {
+            stockSursalesReservado[idSucursal] = GetStockReservadoSucursal(idSucursal) + cantidad;
+            _stockTotalReservado += cantidad;
+        }
+
+        /// <summary>Takes a quantity sent on a dispatch note off the branch's deposit stock and the total.</summary>
+        public void DecrementSaldoRemito(long idSucursal, double cantidad)
+        {
+            stockSursalesDeposito[idSucursal] = GetStockSucursal(idSucursal) - cantidad;
+            _stockTotal -= cantidad;
+        }
+
+        /// <summary>Whole boxes in the quantity less cantidadDescontar; 0 when the SKU has no pieces per box.</summary>
+        public static double CalcularMultiploBulto(long idSucursal, long idEmpleado, double piezasPorCaja, double cantidad, double cantidadDescontar)
+        {
+            return piezasPorCaja > 0 ? Math.Floor((cantidad - cantidadDescontar) / piezasPorCaja) : 0;
+        }
+
+        /// <summary>The pieces left over after the whole boxes, as a fraction of a box.</summary>
+        public static double CalcularResiduoBulto(long idSucursal, long idEmpleado, double piezasPorCaja, double cantidad, double cantidadDescontar)
+        {
+            if (piezasPorCaja <= 0) return 0;
+            return (cantidad - cantidadDescontar) / piezasPorCaja - CalcularMultiploBulto(idSucursal, idEmpleado, piezasPorCaja, cantidad, cantidadDescontar);
+        }
+
+        /// <summary>The pieces that fill whole boxes.</summary>
+        public static double CalcularBultoUnidad(long idSucursal, long idEmpleado, double piezasPorCaja, double cantidad, double cantidadDescontar)
+        {
+            return CalcularMultiploBulto(idSucursal, idEmpleado, piezasPorCaja, cantidad, cantidadDescontar) * piezasPorCaja;
+        }
 
         /// <summary>
         /// Stays true until some branch reports non-zero deposit or transit stock, or non-zero
