@@ -1,6 +1,7 @@
 using System;
 using System.Data.Entity.Core;
 using MileLio.Common.BL;
+using MileLio.Common.BL.Model;
 using MileLio.Common.BL.Utils;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Utils;
@@ -67,6 +68,23 @@ namespace MileLio.Tests
             var inner = new BusinessException("Sin stock", ExceptionType.WARNING);
             Assert.Same(inner, BLExceptionHandler.HandleException(new Exception("wrap", inner)));
             Assert.IsType<ConcurrencyException>(BLExceptionHandler.HandleException(new OptimisticConcurrencyException("changed")));
+        }
+
+        [Fact]
+        public void StockFiguresAddUpFromZeroAndSnapLeftovers()
+        {
+            var cs = new ConsultaStock { Sucursal = Sucursal, CantReservada = 3, CantPedida = 5 };
+            cs.CantDeposito += 10;
+            Assert.Equal(12, cs.CantDisponibleTeorica);
+
+            var stock = new StockSKUSucursales(7);
+            stock.SetStockSucursal(cs);
+            Assert.Equal(10, stock.StockTotal);
+            Assert.Equal(3, stock.StockTotalReservado);
+
+            var resto = new ConsultaStock { CantDeposito = 0.004, CantReservada = -0.002 };
+            resto.SetZeroIfMinValue();
+            Assert.True(resto.AreAllZero());
         }
     }
 }

@@ -8,7 +8,7 @@ namespace MileLio.Common.BL
     /// <summary>
     /// Stock queries of the branch stock lookup (StockCommonMgr.16), run on a context over the
     /// configured connection (CommonFacade.ConnectionString). idEmpleado is the logged-in employee:
-    /// deposits kept by another employee are left out.
+    /// the dispatch-note queries leave out deposits kept by another employee.
     /// </summary>
     public class SQLDao
     {
