@@ -18,6 +18,9 @@ namespace MileLio.Stubs
 
         readonly HttpListener listener = new HttpListener();
 
+        /// <summary>How many CheckLicence requests were answered (all refused).</summary>
+        public int Refusals;
+
         /// <summary>Listens on the given prefix, e.g. http://127.0.0.1:18081/.</summary>
         public LicenceServer(string prefix)
         {
@@ -51,6 +54,7 @@ namespace MileLio.Stubs
                     (string)call.Element(Tempuri + "codigoEmpresa"), (string)call.Element(Tempuri + "codigoSucursal"),
                     (string)call.Element(Tempuri + "nombrePC"), (string)call.Element(Tempuri + "nombreAplicacion"));
                 body = new XElement(Tempuri + "CheckLicenceResponse", new XElement(Tempuri + "CheckLicenceResult", false));
+                Interlocked.Increment(ref Refusals);
             }
             else
             {

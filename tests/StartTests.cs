@@ -1,0 +1,75 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using MileLio.Branch.BL;
+using MileLio.Common.BL;
+using MileLio.Common.Utils;
+using MileLio.Commons.Properties;
+using MileLio.Commons.Utils;
+using MileLio.Entities;
+using MileLio.Server.BL;
+using MileLio.Stubs;
+using Xunit;
+
+namespace MileLio.Tests
+{
+    // The start: the licence check, the branch's server time from the main server, a support mail.
+    // The stand-ins run in-process on the addresses of tests/App.config.
+    public class StartTests
+    {
+        [Fact]
+        public void LicenceCheckIsRefusedByTheLicenceServer()
+        {
+            using (var servidor = new LicenceServer("http://127.0.0.1:18081/"))
+            {
+                Assert.False(CommonFacade.IsLicenceValid("MileLio"));
+                // The refusal is the server's answer, not a failure to reach it.
+                Assert.Equal(1, servidor.Refusals);
+            }
+        }
+
+        [Fact]
+        public void SupportMailReachesTheMailServer()
+        {
+            using (var smtp = new SmtpServer(2525))
+            {
+                MailUtils.SendMailToSupport("Detalle del error", "INFO: prueba", false);
+
+                var mail = Assert.Single(smtp.Messages);
+                Assert.Equal("milelio@localhost", mail.From);
+                Assert.Equal(new[] { "soporte@localhost" }, mail.To);
+                Assert.Contains("Subject: INFO: prueba", mail.Data);
+                Assert.Contains("Detalle del error", mail.Data);
+            }
+        }
+
+        // Needs the database (database/ through stubs/SqlServer) with its start rows: a user, a POS
+        // and its branch, and the parameter WS_URL.
+        [Fact]
+        public void BranchGetsTheMainServerTimeThroughMilelioWS()
+        {
+            const string url = "http://127.0.0.1:18082/MileLioWS.asmx";
+            using (new MilelioWSServer("http://127.0.0.1:18082/"))
+            {
+                long idUsuario, idSucursal, idEmpresa, idPOS, idParametro;
+                using (var ctx = CommonFacade.CreateEmptyContext())
+                {
+                    var pos = ctx.EmptyPOSSet.Include("Sucursal").First();
+                    idPOS = pos.IDPOS;
+                    idSucursal = pos.IDSucursal;
+                    idEmpresa = pos.Sucursal.IDEmpresa;
+                    idUsuario = ctx.EmptyUsuarioSet.Select(x => x.IDUsuario).First();
+                    idParametro = ctx.ParametroSet.Where(x => x.Codigo == ParametrosCodes.WS_URL).Select(x => x.IDParametro).First();
+                }
+
+                // The branch's WS_URL points at the main server's stand-in.
+                var wsUrl = new ParametroInst { IDParametro = idParametro, Entidad = Entidad.Sucursal, IDEntidadSistema = idSucursal, ValorPrimitivo = url };
+                new ServerFacade(idUsuario, idEmpresa, idSucursal).SaveParametroInstList(new List<ParametroInst> { wsUrl }, new List<ParametroInst>());
+
+                var antes = DateTime.Now;
+                var hora = new BranchFacade(new EntityID<Usuario>(idUsuario), new EntityID<Sucursal>(idSucursal), new EntityID<POS>(idPOS), false).GetServerTime(15);
+                Assert.InRange(hora, antes, DateTime.Now);
+            }
+        }
+    }
+}
