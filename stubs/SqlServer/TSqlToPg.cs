@@ -286,6 +286,7 @@ namespace Tds
             {
                 int d = 0, i = m.Index + m.Length - 1;
                 for (; i < sql.Length; i++) { if (sql[i] == '(') d++; else if (sql[i] == ')' && --d == 0) break; }
+                if (Regex.IsMatch(sql.Substring(Math.Min(i + 1, sql.Length)), @"^\s*OVER\b", RegexOptions.IgnoreCase)) continue; // window COUNT stays bigint
                 sql = sql.Substring(0, m.Index) + "CAST(" + sql.Substring(m.Index, i + 1 - m.Index) + " AS int)" + sql.Substring(i + 1);
             }
             return sql;

@@ -13,6 +13,8 @@ CREATE OPERATOR public.= (LEFTARG = integer, RIGHTARG = boolean, FUNCTION = publ
 CREATE OPERATOR public.<> (LEFTARG = boolean, RIGHTARG = integer, FUNCTION = public.mssql_bool_ne_int);
 CREATE OPERATOR public.<> (LEFTARG = integer, RIGHTARG = boolean, FUNCTION = public.mssql_int_ne_bool);
 CREATE OPERATOR public.+ (LEFTARG = text, RIGHTARG = text, FUNCTION = public.mssql_text_add);
+-- bit columns take 0 and 1 in INSERT and UPDATE (EDITABLE_USUARIO ... 0): integer to boolean applies on assignment
+UPDATE pg_catalog.pg_cast SET castcontext = 'a' WHERE castsource = 'integer'::regtype AND casttarget = 'boolean'::regtype;
 -- SQL Server builtins EF's SqlGenerator emits (date units are quoted by the translator: DATEPART(year,x) -> DATEPART('year',x))
 CREATE OR REPLACE FUNCTION public.len(text) RETURNS int LANGUAGE sql IMMUTABLE AS $$ SELECT length(rtrim($1, ' ')) $$;
 CREATE OR REPLACE FUNCTION public.charindex(text, text) RETURNS int LANGUAGE sql IMMUTABLE AS $$ SELECT strpos($2, $1) $$;
