@@ -54,6 +54,8 @@ CREATE OR REPLACE FUNCTION public.isnumeric(text) RETURNS int LANGUAGE sql IMMUT
 -- SERVERPROPERTY: EF asks for the engine edition first
 CREATE OR REPLACE FUNCTION public.serverproperty(text) RETURNS text LANGUAGE sql IMMUTABLE AS $$
   SELECT CASE lower($1) WHEN 'engineedition' THEN '3' WHEN 'productversion' THEN '11.0.3128.0' WHEN 'edition' THEN 'Enterprise Edition' ELSE NULL END $$;
+-- tinyint: a byte property's column is declared tinyint; the stand-in sends it as tinyint, which the client reads as a byte
+DO $$ BEGIN IF to_regtype('public.tinyint') IS NULL THEN CREATE DOMAIN public.tinyint AS smallint CHECK (VALUE BETWEEN 0 AND 255); END IF; END $$;
 -- the user-defined table type Filter_ID (StoredProcedureParameter.CreateIDsTableParameter); the stand-in reads a
 -- table-valued parameter's columns from the PostgreSQL type of the same name
 DO $$ BEGIN IF to_regtype('public.filter_id') IS NULL THEN CREATE TYPE public.filter_id AS (id bigint); END IF; END $$;
