@@ -116,7 +116,12 @@ namespace Tds
                 var (type, status, d, sid) = ReadMessage();
                 Program.Log($"<- type {type} status {status} len {d.Length} sid {sid}");
                 var w = new W();
-                if ((status & 0x08) != 0 || (status & 0x10) != 0) { if (tx != null) { tx.Rollback(); tx = null; } nest = 0; if (curDb != loginDb) SwitchDb(loginDb); w.B(0xE3).U16(3).B(18).B(0).B(0); } // reset connection (the client goes back to its login database by itself)
+                if ((status & 0x18) != 0) // reset connection (0x10: keeping the transaction); the client goes back to its login database by itself
+                {
+                    if ((status & 0x08) != 0 && tx != null) { tx.Rollback(); tx = null; nest = 0; }
+                    if (curDb != loginDb && tx == null) SwitchDb(loginDb);
+                    w.B(0xE3).U16(3).B(18).B(0).B(0);
+                }
                 try
                 {
                     switch (type)
