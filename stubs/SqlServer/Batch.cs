@@ -51,6 +51,8 @@ namespace Tds
                 if (p.Rows != null) b.Tvp[n] = TvpFrom(n, p, b.Ps);
                 else { b.Ps.Add(p); if (p.Value is string) b.Text.Add(n); }
             }
+            var efp = Regex.Match(t, @"^DECLARE @p int\s+(?=UPDATE\b)", RegexOptions.IgnoreCase);
+            if (efp.Success) t = t.Substring(efp.Length);
             var ts = TSqlToPg.Lex(t, b.Names);
             if (Regex.IsMatch(t, @"^(INSERT|UPDATE)\b.*@@ROWCOUNT\s*>\s*0\s+AND", RegexOptions.IgnoreCase | RegexOptions.Singleline))
             {

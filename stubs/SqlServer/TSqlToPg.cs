@@ -276,7 +276,10 @@ namespace Tds
                 bool Txt(int x) => x >= 0 && x < ts.Count && (ts[x].K == K.Str || (ts[x].K == K.Param && textParams != null && textParams.Contains(ts[x].S.Substring(1))));
                 if (Txt(a) || Txt(b)) ts[i] = new T(K.Punct, "||");
             }
-            return FixCount(string.Concat(ts));
+            var sql = string.Concat(ts);
+            // EF's update of a base table when only a derived type changed: SET @p = 0 -> SET key = key (a rowversion trigger still renews)
+            sql = Regex.Replace(sql, @"\bSET\s+@p\s*=\s*0(\s+WHERE\s+\(*)(""[^""]+""|\w+)", "SET $2 = $2$1$2", RegexOptions.IgnoreCase);
+            return FixCount(sql);
         }
 
         static string FixCount(string sql)
@@ -292,7 +295,7 @@ namespace Tds
             return sql;
         }
 
-        // EF's INSERT/UPDATE followed by SELECT ... WHERE @@ROWCOUNT > 0 AND key = scope_identity()|@p -> ... RETURNING
+        // EF's [DECLARE @p int] INSERT/UPDATE followed by SELECT ... WHERE @@ROWCOUNT > 0 AND key = scope_identity()|@p -> ... RETURNING
         public static string EfReturning(string sql)
         {
             var m = Regex.Match(sql, @"^(?<dml>(INSERT|UPDATE)\b.*?)\s*SELECT\s+(?<cols>.*?)\s+FROM\s+\S+(\s+AS\s+(?<al>""\w+""))?\s+WHERE\s+@@ROWCOUNT\s*>\s*0\s+AND\s+.*$",
