@@ -216,7 +216,7 @@ namespace Tds
             var txAt = tx; if (txAt != null) txAt.Save("stmt");
             try
             {
-                var sets = new List<(List<Col> cols, List<object[]> rows, List<(uint, short)> src)>();
+                var sets = new List<(List<Col> cols, List<object[]> rows)>();
                 using (var cmd = Command(sql, b))
                 using (var rd = cmd.ExecuteReader())
                 {
@@ -225,18 +225,17 @@ namespace Tds
                     {
                         if (rd.FieldCount == 0) continue;
                         var schema = rd.GetColumnSchema();
-                        var cols = Enumerable.Range(0, rd.FieldCount).Select(i => new Col { Name = ColName(rd.GetName(i), b), Clr = rd.GetFieldType(i), PgType = rd.GetDataTypeName(i), Scale = schema[i].NumericScale ?? -1 }).ToList();
+                        var cols = Enumerable.Range(0, rd.FieldCount).Select(i => Col.Of(ColName(rd.GetName(i), b), rd, schema, i)).ToList();
                         var list = new List<object[]>();
                         while (rd.Read()) { var v = new object[rd.FieldCount]; rd.GetValues(v); list.Add(v); }
                         if (first == null) first = list.Select(v => cols.Select((c, i) => (rd.GetName(i), v[i])).GroupBy(x => x.Item1).ToDictionary(x => x.Key, x => x.First().Item2 is DBNull ? null : x.First().Item2)).ToList();
                         rows = list.Count;
                         if (cols.Count == 1 && cols[0].PgType == "void") continue; // a procedure that returns nothing
-                        sets.Add((cols, list, schema.Select(c => (c.TableOID, (short)(c.ColumnAttributeNumber ?? 0))).ToList()));
+                        sets.Add((cols, list));
                     } while (rd.NextResult());
                     rd.Close();
                     foreach (var set in sets)
                     {
-                        for (int i = 0; i < set.cols.Count; i++) if (set.cols[i].PgType == "smallint" && IsTinyint(set.src[i])) set.cols[i].Clr = typeof(byte);
                         if (sendResults) SendRows(w, set.cols, set.rows, done);
                     }
                     var dml = rd.Statements.Where(x => x.StatementType == StatementType.Insert || x.StatementType == StatementType.Update || x.StatementType == StatementType.Delete).ToList();
@@ -262,20 +261,6 @@ namespace Tds
                 if (!(state.StartsWith("23") || state.StartsWith("22") || state == "P0001")) b.Stop = true;
             }
             return first;
-        }
-
-        // a table column of the domain tinyint (helpers.sql) goes to the client as tinyint, for byte properties
-        readonly Dictionary<(uint, short), bool> tinyint = new Dictionary<(uint, short), bool>();
-        bool IsTinyint((uint table, short col) c)
-        {
-            if (c.table == 0) return false;
-            if (!tinyint.TryGetValue(c, out var r))
-                using (var cmd = new NpgsqlCommand("SELECT t.typname = 'tinyint' FROM pg_attribute a JOIN pg_type t ON t.oid = a.atttypid WHERE a.attrelid = @t AND a.attnum = @n", pg, tx))
-                {
-                    cmd.Parameters.AddWithValue("t", NpgsqlDbType.Oid, c.table); cmd.Parameters.AddWithValue("n", c.col);
-                    tinyint[c] = r = cmd.ExecuteScalar() is bool x && x;
-                }
-            return r;
         }
 
         static string ColName(string pgName, Batch b) => pgName == "?column?" ? "" : b.Names.TryGetValue(pgName, out var o) ? o : pgName;

@@ -24,6 +24,8 @@ namespace Tds
         public static void Main(string[] args)
         {
             int port = args.Length > 0 ? int.Parse(args[0]) : 1433;
+            // the type tinyint of helpers.sql is smallint's storage: read it with smallint's handler
+            NpgsqlConnection.GlobalTypeMapper.AddMapping(new Npgsql.TypeMapping.NpgsqlTypeMappingBuilder { PgTypeName = "tinyint", TypeHandlerFactory = new TinyintHandlerFactory() }.Build());
             var l = new TcpListener(IPAddress.Loopback, port); l.Start();
             Console.WriteLine("listening on " + port);
             while (true)
@@ -32,6 +34,11 @@ namespace Tds
                 new Thread(() => { try { new Conn(c).Run(); } catch (Exception e) { Console.WriteLine("conn ended: " + e.GetType().Name + ": " + e.Message); } finally { c.Close(); } }) { IsBackground = true }.Start();
             }
         }
+    }
+
+    sealed class TinyintHandlerFactory : Npgsql.TypeHandling.NpgsqlTypeHandlerFactory<short>
+    {
+        public override Npgsql.TypeHandling.NpgsqlTypeHandler<short> Create(Npgsql.PostgresTypes.PostgresType pgType, NpgsqlConnection conn) => new Npgsql.TypeHandlers.NumericHandlers.Int16Handler(pgType);
     }
 
     sealed class P
@@ -331,7 +338,7 @@ namespace Tds
             SendRows(w, new List<Col> { new Col { Name = "", Clr = typeof(int) } }, new List<object[]> { new object[] { tx != null ? 1 : 0 } }, 0xFD);
             List<Col> cols;
             using (var cmd = new NpgsqlCommand("SELECT * FROM " + table + " LIMIT 0", pg, tx)) using (var rd = cmd.ExecuteReader())
-            { var sc = rd.GetColumnSchema(); cols = Enumerable.Range(0, rd.FieldCount).Select(i => new Col { Name = rd.GetName(i), Clr = rd.GetFieldType(i), PgType = rd.GetDataTypeName(i), Scale = sc[i].NumericScale ?? -1 }).ToList(); }
+            { var sc = rd.GetColumnSchema(); cols = Enumerable.Range(0, rd.FieldCount).Select(i => Col.Of(rd.GetName(i), rd, sc, i)).ToList(); }
             SendRows(w, cols, new List<object[]>(), 0xFD);
             var cc = new[] { "colid", "name", "tds_collation", "collation_name" }.Select((n, i) => new Col { Name = n, Clr = i == 0 ? typeof(int) : i == 2 ? typeof(byte[]) : typeof(string) }).ToList();
             SendRows(w, cc, cols.Select((c, i) => new object[] { i + 1, c.Name, null, null }).ToList(), 0xFD);
@@ -377,6 +384,11 @@ namespace Tds
     sealed class Col
     {
         public string Name, PgType; public Type Clr; public int Scale;
+        public static Col Of(string name, NpgsqlDataReader rd, System.Collections.ObjectModel.ReadOnlyCollection<Npgsql.Schema.NpgsqlDbColumn> sc, int i)
+        {
+            var t = rd.GetDataTypeName(i); if (t == "public.tinyint") t = "tinyint";
+            return new Col { Name = name, Clr = t == "tinyint" ? typeof(byte) : rd.GetFieldType(i), PgType = t, Scale = sc[i].NumericScale ?? -1 };
+        }
         public static Col FromParam(P p)
         {
             var c = new Col { Name = p.Name };

@@ -151,7 +151,7 @@ namespace Tds
         // ---------------- rewriting ----------------
         static readonly Dictionary<string, string> TypeMap = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
         {
-            ["bit"] = "boolean", ["tinyint"] = "smallint", ["nvarchar"] = "text", ["varchar"] = "text", ["nchar"] = "text", ["char"] = "text",
+            ["bit"] = "boolean", ["nvarchar"] = "text", ["varchar"] = "text", ["nchar"] = "text", ["char"] = "text",
             ["ntext"] = "text", ["datetime"] = "timestamp", ["datetime2"] = "timestamp", ["smalldatetime"] = "timestamp",
             ["datetimeoffset"] = "timestamptz", ["uniqueidentifier"] = "uuid", ["varbinary"] = "bytea", ["binary"] = "bytea",
             ["image"] = "bytea", ["float"] = "double precision", ["money"] = "numeric(19,4)", ["rowversion"] = "bytea",

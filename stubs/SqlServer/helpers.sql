@@ -54,8 +54,29 @@ CREATE OR REPLACE FUNCTION public.isnumeric(text) RETURNS int LANGUAGE sql IMMUT
 -- SERVERPROPERTY: EF asks for the engine edition first
 CREATE OR REPLACE FUNCTION public.serverproperty(text) RETURNS text LANGUAGE sql IMMUTABLE AS $$
   SELECT CASE lower($1) WHEN 'engineedition' THEN '3' WHEN 'productversion' THEN '11.0.3128.0' WHEN 'edition' THEN 'Enterprise Edition' ELSE NULL END $$;
--- tinyint: a byte property's column is declared tinyint; the stand-in sends it as tinyint, which the client reads as a byte
-DO $$ BEGIN IF to_regtype('public.tinyint') IS NULL THEN CREATE DOMAIN public.tinyint AS smallint CHECK (VALUE BETWEEN 0 AND 255); END IF; END $$;
+-- tinyint (a byte property's column): smallint's storage under its own type name, so that the stand-in can send it
+-- as TDS tinyint, which the client reads as a byte, also through CASE and UNION ALL; ordering and indexes use smallint's
+DO $$ BEGIN
+IF to_regtype('public.tinyint') IS NULL THEN
+  CREATE TYPE public.tinyint;
+  CREATE FUNCTION public.tinyint_in(cstring) RETURNS public.tinyint LANGUAGE internal IMMUTABLE STRICT AS 'int2in';
+  CREATE FUNCTION public.tinyint_out(public.tinyint) RETURNS cstring LANGUAGE internal IMMUTABLE STRICT AS 'int2out';
+  CREATE FUNCTION public.tinyint_recv(internal) RETURNS public.tinyint LANGUAGE internal IMMUTABLE STRICT AS 'int2recv';
+  CREATE FUNCTION public.tinyint_send(public.tinyint) RETURNS bytea LANGUAGE internal IMMUTABLE STRICT AS 'int2send';
+  CREATE TYPE public.tinyint (INPUT = public.tinyint_in, OUTPUT = public.tinyint_out, RECEIVE = public.tinyint_recv, SEND = public.tinyint_send, LIKE = smallint, CATEGORY = 'N');
+  CREATE CAST (public.tinyint AS smallint) WITHOUT FUNCTION AS IMPLICIT;
+  CREATE CAST (smallint AS public.tinyint) WITHOUT FUNCTION AS ASSIGNMENT;
+  CREATE FUNCTION public.tinyint(integer) RETURNS public.tinyint LANGUAGE sql IMMUTABLE STRICT AS 'SELECT $1::smallint::public.tinyint';
+  CREATE CAST (integer AS public.tinyint) WITH FUNCTION public.tinyint(integer) AS ASSIGNMENT;
+  CREATE FUNCTION public.tinyint_int(public.tinyint) RETURNS integer LANGUAGE sql IMMUTABLE STRICT AS 'SELECT $1::smallint::integer';
+  CREATE CAST (public.tinyint AS integer) WITH FUNCTION public.tinyint_int(public.tinyint);
+  CREATE FUNCTION public.tinyint_bigint(public.tinyint) RETURNS bigint LANGUAGE sql IMMUTABLE STRICT AS 'SELECT $1::smallint::bigint';
+  CREATE CAST (public.tinyint AS bigint) WITH FUNCTION public.tinyint_bigint(public.tinyint);
+  CREATE FUNCTION public.tinyint_numeric(public.tinyint) RETURNS numeric LANGUAGE sql IMMUTABLE STRICT AS 'SELECT $1::smallint::numeric';
+  CREATE CAST (public.tinyint AS numeric) WITH FUNCTION public.tinyint_numeric(public.tinyint);
+  CREATE FUNCTION public.tinyint_float8(public.tinyint) RETURNS double precision LANGUAGE sql IMMUTABLE STRICT AS 'SELECT $1::smallint::double precision';
+  CREATE CAST (public.tinyint AS double precision) WITH FUNCTION public.tinyint_float8(public.tinyint);
+END IF; END $$;
 -- the user-defined table type Filter_ID (StoredProcedureParameter.CreateIDsTableParameter); the stand-in reads a
 -- table-valued parameter's columns from the PostgreSQL type of the same name
 DO $$ BEGIN IF to_regtype('public.filter_id') IS NULL THEN CREATE TYPE public.filter_id AS (id bigint); END IF; END $$;
