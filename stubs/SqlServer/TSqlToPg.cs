@@ -238,6 +238,26 @@ namespace Tds
                 int rmEnd = Next(ts, c);
                 ts.RemoveRange(j, rmEnd - j);
             }
+            // 2b. ORDER BY: SQL Server puts NULLs first when ascending, last when descending
+            for (int i = 0; i < ts.Count; i++)
+            {
+                if (!W(ts[i], "order") || Next(ts, i) >= ts.Count || !W(ts[Next(ts, i)], "by")) continue;
+                int d = 0, x = Next(ts, i) + 1;
+                void Item(int at)
+                {
+                    int last = Prev(ts, at);
+                    if (W(ts[last], "desc")) ts.Insert(last + 1, new T(K.Word, " NULLS LAST"));
+                    else ts.Insert(last + 1, new T(K.Word, " NULLS FIRST"));
+                }
+                for (; x < ts.Count; x++)
+                {
+                    if (ts[x].S == "(") d++;
+                    else if (ts[x].S == ")") { if (d == 0) break; d--; }
+                    else if (d == 0 && ts[x].S == ",") { Item(x); x++; }
+                    else if (d == 0 && (ts[x].S == ";" || W(ts[x], "offset", "limit", "fetch", "for", "union", "except", "intersect") || ts[x].S.StartsWith(" LIMIT"))) break;
+                }
+                Item(x);
+            }
             // 3. CROSS APPLY / OUTER APPLY
             for (int i = 0; i < ts.Count; i++)
             {
