@@ -48,6 +48,7 @@ CREATE OR REPLACE FUNCTION public.mssql_to_char(text, int) RETURNS text LANGUAGE
 CREATE OR REPLACE FUNCTION public.mssql_to_datetime(text, int) RETURNS timestamp LANGUAGE sql IMMUTABLE AS $$
   SELECT CASE $2 WHEN 102 THEN to_timestamp($1, 'YYYY.MM.DD') WHEN 103 THEN to_timestamp($1, 'DD/MM/YYYY') WHEN 105 THEN to_timestamp($1, 'DD-MM-YYYY')
     WHEN 112 THEN to_timestamp($1, 'YYYYMMDD') ELSE $1::timestamptz END::timestamp $$;
+CREATE OR REPLACE FUNCTION public.replicate(text, int) RETURNS text LANGUAGE sql IMMUTABLE AS $$ SELECT repeat($1, $2) $$;
 -- ISNUMERIC: 1 when the text reads as a number
 CREATE OR REPLACE FUNCTION public.isnumeric(text) RETURNS int LANGUAGE sql IMMUTABLE AS $$
   SELECT CASE WHEN $1 ~ '^\s*[-+]?(\d+\.?\d*|\.\d+)([eE][-+]?\d+)?\s*$' THEN 1 ELSE 0 END $$;
