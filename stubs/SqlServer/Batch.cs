@@ -224,7 +224,7 @@ namespace Tds
                     do
                     {
                         if (rd.FieldCount == 0) continue;
-                        var schema = rd.GetColumnSchema();
+                        var schema = Enumerable.Range(0, rd.FieldCount).Any(i => rd.GetFieldType(i) == typeof(decimal)) ? rd.GetColumnSchema() : null; // the declared scale of numeric columns
                         var cols = Enumerable.Range(0, rd.FieldCount).Select(i => Col.Of(ColName(rd.GetName(i), b), rd, schema, i)).ToList();
                         var list = new List<object[]>();
                         while (rd.Read()) { var v = new object[rd.FieldCount]; rd.GetValues(v); list.Add(v); }

@@ -387,7 +387,7 @@ namespace Tds
         public static Col Of(string name, NpgsqlDataReader rd, System.Collections.ObjectModel.ReadOnlyCollection<Npgsql.Schema.NpgsqlDbColumn> sc, int i)
         {
             var t = rd.GetDataTypeName(i); if (t == "public.tinyint") t = "tinyint";
-            return new Col { Name = name, Clr = t == "tinyint" ? typeof(byte) : rd.GetFieldType(i), PgType = t, Scale = sc[i].NumericScale ?? -1 };
+            return new Col { Name = name, Clr = t == "tinyint" ? typeof(byte) : rd.GetFieldType(i), PgType = t, Scale = sc?[i].NumericScale ?? -1 };
         }
         public static Col FromParam(P p)
         {
