@@ -31,7 +31,7 @@ namespace Tds
             while (true)
             {
                 var c = l.AcceptTcpClient(); c.NoDelay = true;
-                new Thread(() => { try { new Conn(c).Run(); } catch (Exception e) { Console.WriteLine("conn ended: " + e.GetType().Name + ": " + e.Message); } finally { c.Close(); } }) { IsBackground = true }.Start();
+                new Thread(() => { try { new Conn(c).Run(); } catch (EndOfStreamException) { } catch (Exception e) { Console.WriteLine("conn ended: " + e.GetType().Name + ": " + e.Message); } finally { c.Close(); } }) { IsBackground = true }.Start();
             }
         }
     }
@@ -117,6 +117,11 @@ namespace Tds
         }
 
         public void Run()
+        {
+            try { Loop(); } finally { pg?.Close(); } // an open transaction is rolled back
+        }
+
+        void Loop()
         {
             while (true)
             {
