@@ -6,14 +6,34 @@ namespace ModelGenerator
 {
     static partial class Program
     {
-        // Store names that the code's raw SQL spells otherwise than the naming rule (tables by type
-        // name, columns by "Type.Property").
+        // Store names that the code's raw SQL spells otherwise than the naming rule: tables by type
+        // (or many-to-many association) name, columns by "Type.Property".
         static readonly Dictionary<string, string> TableOverrides = new Dictionary<string, string>
         {
+            // ProductoCommonMgr.4: Producto_Valores_Asignados(ID_PRODUCTO, id_valor_categoria), SKU_Valores_Asignados(ID_SKU, ...).
+            { "Producto_ValoresCategoria", "Producto_Valores_Asignados" },
+            { "SKU_Valores", "SKU_Valores_Asignados" },
+            // FacturacionMgr.12: Transactional.FacturaVencimiento (below).
+            { "FacturaVencimiento", "FacturaVencimiento" },
         };
         static readonly Dictionary<string, string> ColumnOverrides = new Dictionary<string, string>
         {
+            // BranchFacade.7 and EFacturaFacturante: Documento.ID_Sucursal_Emision, the branch that issued it.
+            { "Documento.IDSucursal", "ID_Sucursal_Emision" },
+            // ProductoCommonMgr.4: valor_categoria val ... val.ID_CATEGORIA_PRODUCTO.
+            { "ValorCategoria.IDCategoria", "ID_Categoria_Producto" },
         };
+        // Tables in another schema. FacturacionMgr.12 reads "select * from Transactional.FacturaVencimiento
+        // WHERE IDFacturaVencimiento IN (...)" into FacturaVencimiento by ExecuteStoreQuery, which matches
+        // columns to property names: its columns are named as the properties.
+        static readonly Dictionary<string, string> SchemaOverrides = new Dictionary<string, string>
+        {
+            { "FacturaVencimiento", "Transactional" },
+        };
+        static readonly HashSet<string> PropertyNamedColumns = new HashSet<string> { "FacturaVencimiento" };
+
+        static readonly Dictionary<string, string> TableSchema = new Dictionary<string, string>();
+        static string SchemaOf(string table) => TableSchema.TryGetValue(table, out var s) ? s : "dbo";
 
         static string TableOf(Ent e) => e.Table;
 
@@ -27,9 +47,10 @@ namespace ModelGenerator
                 Ent r = e.Root;
                 if (e.Base == null && e.StoreObjectOnly) e.Table = e.SetName;
                 else if (!TableOverrides.TryGetValue(e.Name, out e.Table)) e.Table = Naming.Store(e.Name);
+                if (SchemaOverrides.TryGetValue(e.Name, out var schema)) TableSchema[e.Table] = schema;
                 foreach (Prop p in e.Props)
                     if (!ColumnOverrides.TryGetValue(e.Name + "." + p.Name, out p.Column))
-                        p.Column = Naming.Store(p.Name);
+                        p.Column = PropertyNamedColumns.Contains(e.Name) ? p.Name : Naming.Store(p.Name);
             }
             // Two properties that the rule gives one column name: the later one gets a "1".
             foreach (Ent e in Ents.Values)

@@ -153,7 +153,7 @@ namespace ModelGenerator
             foreach (var t in StoreTables())
             {
                 container.Add(new XElement(Ssdl + "EntitySet", new XAttribute("Name", t.Item1), new XAttribute("EntityType", "Self." + t.Item1),
-                    new XAttribute(StoreNs + "Type", views.Contains(t.Item1) && t.Item1.StartsWith("V") ? "Views" : "Tables"), new XAttribute("Schema", "dbo")));
+                    new XAttribute(StoreNs + "Type", views.Contains(t.Item1) && t.Item1.StartsWith("V") ? "Views" : "Tables"), new XAttribute("Schema", SchemaOf(t.Item1))));
                 var x = new XElement(Ssdl + "EntityType", new XAttribute("Name", t.Item1),
                     new XElement(Ssdl + "Key", t.Item3.Select(k => new XElement(Ssdl + "PropertyRef", new XAttribute("Name", k)))));
                 foreach (var c in t.Item2)
@@ -229,7 +229,16 @@ namespace ModelGenerator
             "primary references returning select session_user some symmetric table then to trailing true union unique user using variadic when where window with " +
             "authorization binary collation concurrently cross current_schema freeze full ilike inner is isnull join left like natural notnull outer overlaps right similar tablesample verbose").Split(' '));
 
+        static string Q(string table) => SchemaOf(table) + "." + Pg(table);
+
         static string Pg(string name) => PgReserved.Contains(name.ToLowerInvariant()) ? "\"" + name.ToLowerInvariant() + "\"" : name;
+
+        static string StableHash(string s)
+        {
+            uint h = 2166136261;
+            foreach (char c in s) { h ^= c; h *= 16777619; }
+            return (h % 100000000).ToString("D8");
+        }
 
         const string BlockStart = "-- <generated: entity tables>";
         const string BlockEnd = "-- </generated: entity tables>";
@@ -240,11 +249,13 @@ namespace ModelGenerator
             sb.AppendLine(BlockStart);
             sb.AppendLine("-- Written by database/model/generator from the entity classes of 005; do not edit by hand.");
             var views = new HashSet<string>(Ents.Values.Where(e => e.Base == null && e.StoreObjectOnly).Select(e => e.Table));
+            foreach (string schema in TableSchema.Values.Distinct().OrderBy(x => x))
+                sb.AppendLine("CREATE SCHEMA IF NOT EXISTS " + schema + ";");
             var tables = StoreTables().Where(t => !views.Contains(t.Item1)).ToList();
             foreach (var t in tables)
             {
                 sb.AppendLine();
-                sb.AppendLine("CREATE TABLE dbo." + Pg(t.Item1) + " (");
+                sb.AppendLine("CREATE TABLE " + Q(t.Item1) + " (");
                 var lines = new List<string>();
                 foreach (var c in t.Item2)
                 {
@@ -259,16 +270,16 @@ namespace ModelGenerator
                 sb.AppendLine(string.Join(",\n", lines));
                 sb.AppendLine(");");
                 if (t.Item2.Any(c => c.Item2.RowVersion))
-                    sb.AppendLine("CREATE TRIGGER " + t.Item1 + "_rowversion BEFORE INSERT OR UPDATE ON dbo." + Pg(t.Item1) + " FOR EACH ROW EXECUTE FUNCTION dbo.set_rowversion();");
+                    sb.AppendLine("CREATE TRIGGER " + t.Item1 + "_rowversion BEFORE INSERT OR UPDATE ON " + Q(t.Item1) + " FOR EACH ROW EXECUTE FUNCTION dbo.set_rowversion();");
             }
             sb.AppendLine();
             var names = new HashSet<string>(tables.Select(t => t.Item1));
             foreach (var fk in StoreForeignKeys())
             {
                 if (!names.Contains(fk.Item2) || !names.Contains(fk.Item4)) continue;
-                string n = fk.Item1.Length > 63 ? fk.Item1.Substring(0, 54) + "_" + ((uint)fk.Item1.GetHashCode() % 100000000).ToString("D8") : fk.Item1;
-                sb.AppendLine("ALTER TABLE dbo." + Pg(fk.Item2) + " ADD CONSTRAINT " + n + " FOREIGN KEY (" + string.Join(", ", fk.Item3.Select(Pg)) + ") REFERENCES dbo." +
-                    Pg(fk.Item4) + " (" + string.Join(", ", fk.Item5.Select(Pg)) + ") DEFERRABLE INITIALLY IMMEDIATE;");
+                string n = fk.Item1.Length > 63 ? fk.Item1.Substring(0, 54) + "_" + StableHash(fk.Item1) : fk.Item1;
+                sb.AppendLine("ALTER TABLE " + Q(fk.Item2) + " ADD CONSTRAINT " + n + " FOREIGN KEY (" + string.Join(", ", fk.Item3.Select(Pg)) + ") REFERENCES " +
+                    Q(fk.Item4) + " (" + string.Join(", ", fk.Item5.Select(Pg)) + ") DEFERRABLE INITIALLY IMMEDIATE;");
             }
             sb.AppendLine(BlockEnd);
 
