@@ -13,6 +13,34 @@ namespace ModelGenerator
         /// collection where the collection's fix-up sets item.N = this (or N's fix-up adds this
         /// to it); collections on both sides that add each other are many-to-many.
         /// </summary>
+        /// <summary>The FK scalars of reference n of e: setter checks, then fix-up assignments.</summary>
+        static List<Tuple<Prop, Prop>> FindFk(Ent e, Nav n, string fix)
+        {
+            var result = new List<Tuple<Prop, Prop>>();
+            var pairs = new Dictionary<string, string>(); // principal key -> FK property
+            foreach (Ent c in e.Chain)
+                foreach (Prop p in c.Props)
+                {
+                    string ptext = Src.Property(c.Name, p.Name) ?? "";
+                    foreach (Match m in Regex.Matches(ptext, @"(?:this\.)?(\w+)\s*!=\s*null\s*&&\s*(?:this\.)?(\w+)\.(\w+)\s*!=\s*value"))
+                        if (m.Groups[1].Value == n.Name && m.Groups[2].Value == n.Name && !pairs.ContainsKey(m.Groups[3].Value))
+                            pairs[m.Groups[3].Value] = p.Name;
+                }
+            foreach (Match m in Regex.Matches(fix, @"(?<![\w.])(?:this\.)?(\w+)\s*=\s*(?:this\.)?" + n.Name + @"\.(\w+)\s*;"))
+                if (e.FindProp(m.Groups[1].Value) != null && !pairs.ContainsKey(m.Groups[2].Value))
+                    pairs[m.Groups[2].Value] = m.Groups[1].Value;
+            var key = n.Target.Key;
+            if (pairs.Count > 0)
+            {
+                if (key.All(k => pairs.ContainsKey(k.Name)))
+                    foreach (Prop k in key)
+                        result.Add(Tuple.Create(k, e.FindProp(pairs[k.Name])));
+                else
+                    Notes.Add($"FK of {e.Name}.{n.Name} pairs {string.Join(",", pairs.Select(p => p.Value + "=" + p.Key))}, not the key of {n.Target.Name}: independent association");
+            }
+            return result;
+        }
+
         static void BuildAssociations()
         {
             foreach (Ent e in Ents.Values)
@@ -32,28 +60,7 @@ namespace ModelGenerator
                     n.Assoc = a;
                     string fix = Src.Method(e.Name, n.FixupMethod) ?? "";
 
-                    // The FK scalars: setter checks, then fix-up assignments.
-                    var pairs = new Dictionary<string, string>(); // principal key -> FK property
-                    foreach (Ent c in e.Chain)
-                        foreach (Prop p in c.Props)
-                        {
-                            string ptext = Src.Property(c.Name, p.Name) ?? "";
-                            foreach (Match m in Regex.Matches(ptext, @"(?:this\.)?(\w+)\s*!=\s*null\s*&&\s*(?:this\.)?(\w+)\.(\w+)\s*!=\s*value"))
-                                if (m.Groups[1].Value == n.Name && m.Groups[2].Value == n.Name && !pairs.ContainsKey(m.Groups[3].Value))
-                                    pairs[m.Groups[3].Value] = p.Name;
-                        }
-                    foreach (Match m in Regex.Matches(fix, @"(?<![\w.])(?:this\.)?(\w+)\s*=\s*(?:this\.)?" + n.Name + @"\.(\w+)\s*;"))
-                        if (e.FindProp(m.Groups[1].Value) != null && !pairs.ContainsKey(m.Groups[2].Value))
-                            pairs[m.Groups[2].Value] = m.Groups[1].Value;
-                    var key = n.Target.Key;
-                    if (pairs.Count > 0)
-                    {
-                        if (key.All(k => pairs.ContainsKey(k.Name)))
-                            foreach (Prop k in key)
-                                a.Fk.Add(Tuple.Create(k, e.FindProp(pairs[k.Name])));
-                        else
-                            Notes.Add($"FK of {e.Name}.{n.Name} pairs {string.Join(",", pairs.Select(p => p.Value + "=" + p.Key))}, not the key of {n.Target.Name}: independent association");
-                    }
+                    a.Fk.AddRange(FindFk(e, n, fix));
 
                     // The inverse as N's fix-up names it.
                     string inv = null;
@@ -88,6 +95,23 @@ namespace ModelGenerator
                             a.N1 = c;
                             c.Assoc = a;
                             a.E1 = c.Owner;
+                            // One to one whose FK is on the other side: that side is the dependent.
+                            if (!c.IsColl && a.Fk.Count == 0)
+                            {
+                                var other = FindFk(c.Owner, c, Src.Method(c.Owner.Name, c.FixupMethod) ?? "");
+                                if (other.Count > 0 && !other.All(f => f.Item2.IsKey))
+                                {
+                                    // EF pairs one to one only over the dependent's key: two one-sided references.
+                                    Notes.Add($"one-to-one {e.Name}.{n.Name} / {c.Owner.Name}.{c.Name}: FK {string.Join(",", other.Select(f => f.Item2.Name))} is not the key of {c.Owner.Name}, so each reference gets its own association");
+                                    a.N1 = null; c.Assoc = null; a.E1 = n.Target;
+                                }
+                                else if (other.Count > 0)
+                                {
+                                    a.E1 = e; a.N1 = n; a.E2 = c.Owner; a.N2 = c;
+                                    a.Fk.AddRange(other);
+                                    Notes.Add($"one-to-one {e.Name}.{n.Name} / {c.Owner.Name}.{c.Name}: FK {string.Join(",", other.Select(f => f.Item2.Name))} of {c.Owner.Name}");
+                                }
+                            }
                         }
                     }
 
@@ -99,11 +123,8 @@ namespace ModelGenerator
                         a.M2 = "0..1";
                         if (a.Fk.Count > 0 && !a.Fk.All(f => f.Item2.IsKey))
                         {
-                            Notes.Add($"one-to-one {e.Name}.{n.Name} / {a.N1.Owner.Name}.{a.N1.Name} with an FK that is not the key: the inverse is left one-sided");
-                            a.N1.Assoc = null;
-                            a.N1 = null;
-                            a.E1 = n.Target;
-                            a.M2 = "*";
+                            Notes.Add($"one-to-one {a.N2.Owner.Name}.{a.N2.Name} / {a.N1.Owner.Name}.{a.N1.Name}: FK is not the key, so each reference gets its own association");
+                            a.N1.Assoc = null; a.N1 = null; a.E1 = n.Target; a.M2 = "*";
                         }
                     }
                     else

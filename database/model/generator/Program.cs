@@ -24,7 +24,7 @@ namespace ModelGenerator
 
         static int Main(string[] args)
         {
-            Root = Path.GetFullPath(args.Length > 0 ? args[0] : ".");
+            Root = Path.GetFullPath(args.Length > 0 && !args[0].StartsWith("--") ? args[0] : ".");
             if (!File.Exists(Path.Combine(Root, "MileLio.csproj")))
             {
                 Console.Error.WriteLine("Run from the repository root, or give it as the argument.");
@@ -53,8 +53,26 @@ namespace ModelGenerator
 
             foreach (string n in Notes)
                 Console.WriteLine(n);
+            if (args.Contains("--list"))
+                List();
             Console.WriteLine($"{Ents.Count} entity types, {Ents.Values.Count(e => e.Base == null)} sets, {Assocs.Count} associations, {Functions.Count} functions.");
             return 0;
+        }
+
+        /// <summary>The procedures and the store objects that the model maps and milelio.sql must hold.</summary>
+        static void List()
+        {
+            Console.WriteLine("## Function imports");
+            foreach (Function f in Functions)
+            {
+                Console.WriteLine($"- {f.Name}({string.Join(", ", f.Params.Select(p => p.Name + " " + SqlServerType(p.Clr) + (p.Mode != "In" ? " " + p.Mode.ToUpper() : "")))})"
+                    + (f.Result != null ? " -> " + f.Result.Name + "(" + string.Join(", ", f.ResultProps.Select(p => p.Name + " " + SqlServerType(Nullable.GetUnderlyingType(p.PropertyType) ?? p.PropertyType))) + ")" : "")
+                    + "; called from " + string.Join(", ", f.Callers.Distinct()));
+            }
+            Console.WriteLine("## Store objects mapped but not created here");
+            foreach (Ent e in Ents.Values.Where(x => x.Base == null && x.StoreObjectOnly).OrderBy(x => x.Table))
+                Console.WriteLine($"- {e.Table} (type {e.Name}, key {string.Join(", ", e.Key.Select(k => k.Column))}): " +
+                    string.Join(", ", TableProps(e).Select(p => p.Column + " " + PgType(p) + (p.Nullable ? "" : " NOT NULL"))));
         }
 
         static Type[] AsmTypes()
@@ -171,9 +189,11 @@ namespace ModelGenerator
             typeof(float), typeof(string), typeof(byte[]), typeof(DateTime), typeof(Guid), typeof(TimeSpan), typeof(DateTimeOffset)
         };
 
-        // [DataMember] read/write scalars that are computed from other members (left out of the model).
+        // [DataMember] read/write scalars that are computed or kept by the client only (left out of the model).
         static readonly HashSet<string> Computed = new HashSet<string>
         {
+            // An untracked auto-property that DocumentoCommonMgr.7 sets on layouts read from the database.
+            "ReporteLayout.DesdeBD",
         };
 
         static void ReadProperties(Ent e)
@@ -197,7 +217,7 @@ namespace ModelGenerator
                     continue;
                 if (Computed.Contains(e.Name + "." + p.Name))
                 {
-                    Notes.Add($"left out as computed: {e.Name}.{p.Name}");
+                    Notes.Add($"left out (computed or client-only): {e.Name}.{p.Name}");
                     continue;
                 }
                 string text = Src.Property(e.Name, p.Name);
@@ -205,6 +225,8 @@ namespace ModelGenerator
                     Notes.Add($"check: {e.Name}.{p.Name} has a getter that is not a plain field read");
                 if (text == null)
                     Notes.Add($"check: no source found for {e.Name}.{p.Name}");
+                else if (!text.Contains("OnPropertyChanged") && !text.Contains("RecordOriginalValue"))
+                    Notes.Add($"check: {e.Name}.{p.Name} is not change-tracked");
                 e.Props.Add(new Prop { Owner = e, Name = p.Name, Clr = t, Nullable = nullable, RowVersion = p.Name == "RowVersion" && t == typeof(byte[]) });
             }
         }
