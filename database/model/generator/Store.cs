@@ -35,16 +35,10 @@ namespace ModelGenerator
         static readonly Dictionary<string, string> TableSchema = new Dictionary<string, string>();
         static string SchemaOf(string table) => TableSchema.TryGetValue(table, out var s) ? s : "dbo";
 
-        static string TableOf(Ent e) => e.Table;
-
-        /// <summary>The store table holding the column of p (the table of the type declaring it).</summary>
-        static Ent TableEnt(Prop p) => p.Owner;
-
         static void StoreNames()
         {
             foreach (Ent e in Ents.Values)
             {
-                Ent r = e.Root;
                 if (e.Base == null && e.StoreObjectOnly) e.Table = e.SetName;
                 else if (!TableOverrides.TryGetValue(e.Name, out e.Table)) e.Table = Naming.Store(e.Name);
                 if (SchemaOverrides.TryGetValue(e.Name, out var schema)) TableSchema[e.Table] = schema;
