@@ -866,3 +866,186 @@ SELECT cab.*, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, 
   FROM cab
  WHERE NOT EXISTS (SELECT 1 FROM factura_compra_linea l WHERE l.id_factura_compra = cab.id_documento)
    AND NOT EXISTS (SELECT 1 FROM factura_compra_medio_pago mp WHERE mp.id_factura_compra = cab.id_documento);
+
+-- Table functions
+
+-- invoiced lines of the period (open ends when NULL); returns with negative quantity and amount
+CREATE FUNCTION vw_ventas_articulos(desde timestamp, hasta timestamp)
+RETURNS TABLE (id_documento bigint, fecha_documento timestamp, id_sku_empresa bigint, id_sucursal_factura bigint, id_moneda bigint,
+               cantidad double precision, importe_articulos double precision) LANGUAGE sql STABLE AS $$
+  SELECT d.id_documento, d.fecha_documento, fl.id_sku_empresa, f.id_sucursal_factura, d.id_moneda,
+         CASE WHEN td.es_devolucion THEN -fl.cantidad ELSE fl.cantidad END,
+         (CASE WHEN td.es_devolucion THEN -fl.total_linea ELSE fl.total_linea END)::double precision
+    FROM dbo.factura f
+    JOIN dbo.documento d ON d.id_documento = f.id_documento
+    JOIN dbo.tipo_documento td ON td.id_tipo_documento = d.id_tipo_documento
+    JOIN dbo.factura_linea fl ON fl.id_facura = f.id_documento
+   WHERE NOT f.suspendida AND NOT d.borrado
+     AND (desde IS NULL OR d.fecha_documento >= desde) AND (hasta IS NULL OR d.fecha_documento <= hasta) $$;
+
+-- units sold per SKU, branch, currency and clearance flag in the period, with the average unit cost,
+-- tax and price and the last sale
+CREATE FUNCTION vw_ventas_articulos_historico(desde timestamp, hasta timestamp)
+RETURNS TABLE (id_sku_empresa bigint, id_sucursal_factura bigint, id_moneda bigint, es_saldo boolean, cantidad double precision,
+               costo_sku numeric, impuesto numeric, precio_unitario numeric, ultima_venta timestamp) LANGUAGE sql STABLE AS $$
+  SELECT fl.id_sku_empresa, f.id_sucursal_factura, d.id_moneda, fl.es_saldo,
+         sum(CASE WHEN td.es_devolucion THEN -fl.cantidad ELSE fl.cantidad END),
+         round(coalesce(sum(coalesce(fl.costo_sku, 0) * fl.cantidad::numeric) / nullif(sum(fl.cantidad::numeric), 0), 0), 4),
+         round(coalesce(sum(fl.impuesto * fl.cantidad::numeric) / nullif(sum(fl.cantidad::numeric), 0), 0), 4),
+         round(coalesce(sum(fl.precio_unitario * fl.cantidad::numeric) / nullif(sum(fl.cantidad::numeric), 0), 0), 4),
+         max(d.fecha_documento)
+    FROM dbo.factura f
+    JOIN dbo.documento d ON d.id_documento = f.id_documento
+    JOIN dbo.tipo_documento td ON td.id_tipo_documento = d.id_tipo_documento
+    JOIN dbo.factura_linea fl ON fl.id_facura = f.id_documento
+   WHERE NOT f.suspendida AND NOT d.borrado
+     AND (desde IS NULL OR d.fecha_documento >= desde) AND (hasta IS NULL OR d.fecha_documento <= hasta)
+   GROUP BY fl.id_sku_empresa, f.id_sucursal_factura, d.id_moneda, fl.es_saldo $$;
+
+-- stock of each SKU in each warehouse at a date (movements up to it) and in transit to it (dispatch
+-- notes sent, not yet received); optionally of one warehouse and/or one SKU
+CREATE FUNCTION get_stock_depositos_a_fecha(fecha timestamp, id_deposito bigint, id_sku_empresa bigint)
+RETURNS TABLE (id_sku_empresa bigint, id_deposito bigint, stock_deposito numeric, stock_transito numeric) LANGUAGE sql STABLE AS $$
+  SELECT x.id_sku_empresa, x.id_deposito, sum(x.stock), sum(x.transito)
+    FROM (SELECT m.id_sku_empresa, u.id_deposito, dbo.movimiento_stock_signo(m.id_tipo_movimiento, m.cantidad) stock, 0::numeric transito
+            FROM dbo.movimiento_stock m JOIN dbo.deposito_ubicacion u ON u.id_deposito_ubicacion = m.id_ubicacion
+           WHERE m.fecha <= $1
+          UNION ALL
+          SELECT rl.id_sku_empresa, r.id_deposito_destino, 0, rl.cantidad_enviada::numeric
+            FROM dbo.remito r JOIN dbo.documento d ON d.id_documento = r.id_documento
+            JOIN dbo.remito_linea rl ON rl.id_remito = r.id_documento
+           WHERE r.t_estado_remito = 3 AND NOT r.recepcionado AND r.id_deposito_destino IS NOT NULL
+             AND coalesce(r.fecha_enviar, d.fecha_documento) <= $1) x
+   WHERE ($2 IS NULL OR x.id_deposito = $2) AND ($3 IS NULL OR x.id_sku_empresa = $3)
+   GROUP BY x.id_sku_empresa, x.id_deposito $$;
+
+-- the same per branch
+CREATE FUNCTION get_stock_sku_sucursales_a_fecha(fecha timestamp)
+RETURNS TABLE (id_sku_empresa bigint, id_sucursal bigint, stock_deposito numeric, stock_transito numeric) LANGUAGE sql STABLE AS $$
+  SELECT s.id_sku_empresa, dep.id_sucursal, sum(s.stock_deposito), sum(s.stock_transito)
+    FROM dbo.get_stock_depositos_a_fecha($1, NULL, NULL) s JOIN dbo.deposito dep ON dep.id_deposito = s.id_deposito
+   GROUP BY s.id_sku_empresa, dep.id_sucursal $$;
+
+-- packs (SKUs made of components) that can be made up in each warehouse from the components' stock
+CREATE FUNCTION get_stock_packs_depositos_a_fecha(fecha timestamp, id_deposito bigint, id_sku_empresa bigint)
+RETURNS TABLE (id_sku_empresa bigint, id_deposito bigint, stock_deposito numeric) LANGUAGE sql STABLE AS $$
+  SELECT c.id_compuesto, dep.id_deposito, min(floor(coalesce(s.stock_deposito, 0) / nullif(c.cantidad, 0)::numeric))
+    FROM dbo.sku_componente c
+    CROSS JOIN dbo.deposito dep
+    LEFT JOIN dbo.get_stock_depositos_a_fecha($1, $2, NULL) s ON s.id_sku_empresa = c.id_componente AND s.id_deposito = dep.id_deposito
+   WHERE ($2 IS NULL OR dep.id_deposito = $2) AND ($3 IS NULL OR c.id_compuesto = $3)
+   GROUP BY c.id_compuesto, dep.id_deposito $$;
+
+-- 1 when the branch is open now by its schedule: each weekday is full (true), partial (false) or closed
+-- (NULL); only the time of day of the opening and closing hours counts
+CREATE FUNCTION get_sucursal_abierta_ahora(horario_completo_apertura timestamp, horario_completo_cierre timestamp,
+  horario_parcial_apertura timestamp, horario_parcial_cierre timestamp, tipo_horario_domingo boolean, tipo_horario_lunes boolean,
+  tipo_horario_martes boolean, tipo_horario_miercoles boolean, tipo_horario_jueves boolean, tipo_horario_viernes boolean,
+  tipo_horario_sabado boolean) RETURNS integer LANGUAGE plpgsql STABLE AS $$
+DECLARE v_tipo boolean; v_ahora time := localtime;
+BEGIN
+  v_tipo := (ARRAY[tipo_horario_domingo, tipo_horario_lunes, tipo_horario_martes, tipo_horario_miercoles, tipo_horario_jueves,
+                   tipo_horario_viernes, tipo_horario_sabado])[extract(dow FROM localtimestamp)::integer + 1];
+  IF v_tipo IS NULL THEN RETURN 0; END IF;
+  IF v_tipo THEN
+    RETURN CASE WHEN v_ahora BETWEEN horario_completo_apertura::time AND horario_completo_cierre::time THEN 1 ELSE 0 END;
+  END IF;
+  RETURN CASE WHEN v_ahora BETWEEN horario_parcial_apertura::time AND horario_parcial_cierre::time THEN 1 ELSE 0 END;
+END $$;
+
+-- Function imports of the model (columns named after the result classes' properties)
+
+-- a customer's last invoice
+CREATE FUNCTION ultima_factura_cliente(p_id_cliente bigint)
+RETURNS TABLE (id_documento bigint, fecha_documento timestamp, total numeric) LANGUAGE sql STABLE AS $$
+  SELECT d.id_documento, d.fecha_documento, f.total_final_iva_incl FROM dbo.factura f JOIN dbo.documento d ON d.id_documento = f.id_documento
+   WHERE f.id_cliente = p_id_cliente AND NOT f.suspendida AND NOT d.borrado ORDER BY d.fecha_documento DESC, d.id_documento DESC LIMIT 1 $$;
+
+-- customers with a follow-up issue still open (Pendiente) that is due by the date, of one seller or all;
+-- one row per issue with its last event. No table keeps a call frequency: LLamarCadaXDias is NULL.
+CREATE FUNCTION crm_get_asuntos_abiertos(fecha timestamp, id_vendedor bigint)
+RETURNS TABLE (id_cliente bigint, numero_registro_impositivo text, nombre text, apellido text, cliente_empresa text, telefono1 text,
+               telefono2 text, llamarcadaxdias integer, fecha_evento timestamp, condiciones_facturacion text, tipo_evento text,
+               ultima_factura_fecha timestamp, ultima_factura_total numeric, ultima_factura_id_documento bigint, id_vendedor bigint,
+               ultimo_evento_descripcion text, notas text, ultimo_evento_comentarios text, ultimo_evento_vigencia timestamp,
+               ultimo_evento_id_asunto_cliente bigint) LANGUAGE sql STABLE AS $$
+  SELECT c.id_cliente, c.numero_registro_impositivo, c.nombre, cr.apellido, c.empresa_cliente, c.telefono1, c.telefono2, NULL::integer,
+         ev.fecha, c.condiciones_facturacion, ta.nombre, uf.fecha_documento, uf.total, uf.id_documento, a.id_usuario_responsable,
+         a.descripcion, c.notas, coalesce(ev.respuesta, a.comentarios), a.vigencia, a.id_asunto_cliente
+    FROM dbo.asunto_cliente a
+    JOIN dbo.cliente c ON c.id_cliente = a.id_cliente
+    LEFT JOIN dbo.cliente_retail cr ON cr.id_cliente = c.id_cliente
+    LEFT JOIN dbo.tipo_asunto_cliente ta ON ta.id_tipo_asunto_cliente = a.id_tipo_asunto_cliente
+    LEFT JOIN LATERAL (SELECT e.fecha, e.respuesta FROM dbo.asunto_cliente_evento e WHERE e.id_asunto_cliente = a.id_asunto_cliente
+                        ORDER BY e.fecha DESC NULLS LAST, e.id_asunto_cliente_evento DESC LIMIT 1) ev ON true
+    LEFT JOIN LATERAL dbo.ultima_factura_cliente(c.id_cliente) uf ON true
+   WHERE a.t_estado = 0 AND (a.vigencia IS NULL OR $1 IS NULL OR a.vigencia <= $1)
+     AND ($2 IS NULL OR a.id_usuario_responsable = $2)
+   ORDER BY a.vigencia NULLS FIRST, c.id_cliente $$;
+
+-- balance of a customer (or of every customer) at a date, per currency: invoices of credit types minus
+-- what was paid of them
+CREATE FUNCTION get_saldos_cliente(id_cliente bigint, fecha timestamp)
+RETURNS TABLE (id_cliente bigint, nombre text, apellido text, id_moneda bigint, moneda text, total_facturado numeric,
+               total_pagado numeric, saldo numeric) LANGUAGE sql STABLE AS $$
+  SELECT c.id_cliente, c.nombre, cr.apellido, d.id_moneda, m.simbolo,
+         sum(CASE WHEN td.es_devolucion THEN -f.total_final_iva_incl ELSE f.total_final_iva_incl END),
+         sum(CASE WHEN td.es_devolucion THEN -1 ELSE 1 END * (f.total_final_iva_incl - coalesce(f.importe_pendiente, f.total_final_iva_incl))),
+         sum(CASE WHEN td.es_devolucion THEN -1 ELSE 1 END * coalesce(f.importe_pendiente, f.total_final_iva_incl))
+    FROM dbo.factura f
+    JOIN dbo.documento d ON d.id_documento = f.id_documento
+    JOIN dbo.tipo_documento td ON td.id_tipo_documento = d.id_tipo_documento
+    JOIN dbo.cliente c ON c.id_cliente = f.id_cliente
+    LEFT JOIN dbo.cliente_retail cr ON cr.id_cliente = c.id_cliente
+    LEFT JOIN dbo.moneda m ON m.id_moneda = d.id_moneda
+   WHERE td.es_credito AND NOT f.suspendida AND NOT d.borrado
+     AND ($1 IS NULL OR f.id_cliente = $1) AND ($2 IS NULL OR d.fecha_documento <= $2)
+   GROUP BY c.id_cliente, c.nombre, cr.apellido, d.id_moneda, m.simbolo $$;
+
+-- what a customer bought in the period, per currency
+CREATE FUNCTION get_resumen_ventas_cliente(id_cliente bigint, desde timestamp, hasta timestamp)
+RETURNS TABLE (id_cliente bigint, id_moneda bigint, moneda text, cantidad_facturas bigint, unidades double precision,
+               total_sin_iva numeric, total_iva_incl numeric, primera_factura timestamp, ultima_factura timestamp) LANGUAGE sql STABLE AS $$
+  SELECT f.id_cliente, d.id_moneda, m.simbolo, count(*),
+         sum(CASE WHEN td.es_devolucion THEN -1 ELSE 1 END * (SELECT coalesce(sum(fl.cantidad), 0) FROM dbo.factura_linea fl WHERE fl.id_facura = f.id_documento)),
+         sum(CASE WHEN td.es_devolucion THEN -f.total_final_sin_iva ELSE f.total_final_sin_iva END),
+         sum(CASE WHEN td.es_devolucion THEN -f.total_final_iva_incl ELSE f.total_final_iva_incl END),
+         min(d.fecha_documento), max(d.fecha_documento)
+    FROM dbo.factura f
+    JOIN dbo.documento d ON d.id_documento = f.id_documento
+    JOIN dbo.tipo_documento td ON td.id_tipo_documento = d.id_tipo_documento
+    LEFT JOIN dbo.moneda m ON m.id_moneda = d.id_moneda
+   WHERE f.id_cliente = $1 AND NOT f.suspendida AND NOT d.borrado
+     AND ($2 IS NULL OR d.fecha_documento >= $2) AND ($3 IS NULL OR d.fecha_documento <= $3)
+   GROUP BY f.id_cliente, d.id_moneda, m.simbolo $$;
+
+-- the supplier's products of the company sold since a date, with the stock at hand and on order, and
+-- what to reorder to cover those sales
+CREATE FUNCTION get_reposicion_proveedor(venta_desde timestamp, id_empresa bigint, id_proveedor bigint)
+RETURNS TABLE (id_proveedor bigint, id_sku_empresa bigint, codigo_interno text, nombre_producto text, codigo_barras text,
+               unidades_vendidas double precision, stock_actual double precision, stock_pedido double precision,
+               cantidad_reponer double precision) LANGUAGE sql STABLE AS $$
+  SELECT pe.id_proveedor, se.id_sku_empresa, p.codigo_interno, p.nombre,
+         (SELECT cb.codigo_barras FROM dbo.codigo_barra cb WHERE cb.id_sku_empresa = se.id_sku_empresa ORDER BY NOT cb.es_interno, cb.id_codigo_barra LIMIT 1),
+         coalesce(v.unidades, 0), coalesce(st.cantidad, 0), coalesce(oc.pendiente, 0),
+         greatest(coalesce(v.unidades, 0) - coalesce(st.cantidad, 0) - coalesce(oc.pendiente, 0), 0)
+    FROM dbo.sku_empresa se
+    JOIN dbo.producto_empresa pe ON pe.id_producto_empresa = se.id_producto_empresa
+    JOIN dbo.sku s ON s.id_sku = se.id_sku
+    JOIN dbo.producto p ON p.id_producto = s.id_producto
+    LEFT JOIN (SELECT va.id_sku_empresa, sum(va.cantidad) unidades FROM dbo.vw_ventas_articulos($1, NULL) va GROUP BY va.id_sku_empresa) v
+      ON v.id_sku_empresa = se.id_sku_empresa
+    LEFT JOIN (SELECT r.id_sku_empresa, sum(r.cant_actual) cantidad FROM dbo.resumen_stock_actual r GROUP BY r.id_sku_empresa) st
+      ON st.id_sku_empresa = se.id_sku_empresa
+    LEFT JOIN (SELECT o.id_sku_empresa, sum(o.cant_pendiente) pendiente FROM dbo.orden_sku_cantidades o WHERE NOT o.orden_finalizada
+                GROUP BY o.id_sku_empresa) oc ON oc.id_sku_empresa = se.id_sku_empresa
+   WHERE se.id_empresa = $2 AND NOT se.borrado AND pe.id_proveedor IS NOT NULL AND ($3 IS NULL OR pe.id_proveedor = $3)
+     AND coalesce(v.unidades, 0) > 0
+   ORDER BY p.codigo_interno $$;
+
+-- invoices issued outside MileLio (by the Velnelia system) in the period: no table of this database
+-- holds them, so the list is empty
+CREATE FUNCTION get_velnelia_facturas_no_milelio(desde timestamp, hasta timestamp, id_sucursal bigint)
+RETURNS TABLE (fecha timestamp, tipo_comprobante_desc text, tipo_fac text, serie text, numero bigint, id_sucursal bigint,
+               total double precision, iva double precision, tasa_iva double precision, es_devolucion boolean)
+LANGUAGE sql STABLE AS $$ SELECT NULL::timestamp, NULL, NULL, NULL, NULL::bigint, NULL::bigint, NULL::float8, NULL::float8, NULL::float8, NULL::boolean WHERE false $$;
