@@ -1049,3 +1049,126 @@ CREATE FUNCTION get_velnelia_facturas_no_milelio(desde timestamp, hasta timestam
 RETURNS TABLE (fecha timestamp, tipo_comprobante_desc text, tipo_fac text, serie text, numero bigint, id_sucursal bigint,
                total double precision, iva double precision, tasa_iva double precision, es_devolucion boolean)
 LANGUAGE sql STABLE AS $$ SELECT NULL::timestamp, NULL, NULL, NULL, NULL::bigint, NULL::bigint, NULL::float8, NULL::float8, NULL::float8, NULL::boolean WHERE false $$;
+
+-- purchase invoices by type, series, number, supplier and dates (0, '' and NULL do not filter): the lines
+-- and/or the payment methods when asked for, otherwise one row per invoice
+CREATE FUNCTION selectfacturascompra(idtipodocumento bigint, serieinterna text, numerointerno text, idproveedor bigint,
+  fechainicio timestamp, fechafin timestamp, condetalledocumento boolean, condetallemonedas boolean)
+RETURNS TABLE (facturaid bigint, facturaidarqueoapertura bigint, facturaversionapp text, facturadireccion text, facturaidproveedor bigint,
+  proveeornombre text, proveedorcodigo text, emisorempresa text, facturafechadocumento timestamp, facturafechaimpresion timestamp,
+  facturaidmoneda bigint, facturaserieinterna text, facturanumerointerno bigint, sucursalnombre text, tipodocumentoid bigint,
+  facturadescuento1 double precision, facturadescuento2 double precision, facturadescuento3 double precision,
+  facturadescuentototalporcentaje double precision, facturamonto numeric, facturatotalimpuestos numeric, facturatotaldescuentosivainc numeric,
+  facturatotalfinalivaincl numeric, facturaimportependiente numeric, facturatotalnetosiniva numeric, facturaredondeo numeric,
+  facturarecargo numeric, facturaultimareimpresion timestamp, facturaobservaciones text, empresanombre text,
+  sucursalnroregistroimpositivo text, usuariocajeronumero bigint, usuariocajeronombre text, usuariocajeroapellido text,
+  cajaacumulanombre text, facturaidcajaacumula bigint, sucursaltelefono1 text, sucursaltelefono2 text, configuracionposvalidaciontc text,
+  facturaanulacionserieinterna text, facturaanulacionnumerointerno bigint, facturavalorcotizacion numeric, facturaordencompracliente text,
+  configuracionposnumero integer, empresanroregistroimpositivo text, terminopagoidterminopago bigint, terminopagoterminopagocodigo text,
+  terminopagoterminopagonombre text, terminopagoidmoneda bigint, fechadocumento timestamp,
+  lineaid bigint, lineacantidad double precision, lineacalidadnombre text, lineacodigointeno text, lineaproductonombre text,
+  lineaproductocodigointerno text, lineatalle text, lineatotal numeric, lineatexto text, lineatextolote text, lineacomentario text,
+  lineapreciounitario numeric, lineadescuento1 double precision, lineadescuento2 double precision, lineadescuento3 double precision,
+  lineacambiarprecio boolean, lineacambiardescripcion boolean, lineaimpuesto numeric, lineaidskuempresa bigint,
+  mediopagoid bigint, mediopagotipo integer, mediopagotiponombre text, mediopagoidmoneda bigint, mediopagomonto numeric,
+  mediopagodescripcion text, mediopagotcnrotarjetacredito text, mediopagotctitulartarjeta text, mediopagotccodigotarjeta text,
+  mediopagotcesdebito integer, mediopagotcnombretarjeta text, mediopagovalorcotizacion numeric) LANGUAGE sql STABLE AS $$
+  WITH v AS (
+    SELECT * FROM dbo.vwfacturascompra v
+     WHERE (coalesce($1, 0) = 0 OR v.id_tipo_documento = $1) AND (coalesce($2, '') = '' OR v.serie_interna = $2)
+       AND (coalesce($3, '') = '' OR v.numero_interno::text = $3) AND (coalesce($4, 0) = 0 OR v.id_proveedor = $4)
+       AND ($5 IS NULL OR v.fecha_documento >= $5) AND ($6 IS NULL OR v.fecha_documento <= $6)),
+  filas AS (
+    SELECT v.* FROM v
+     WHERE ($7 AND v.id_factura_linea IS NOT NULL) OR ($8 AND v.medio_pago_id IS NOT NULL)
+    UNION ALL
+    SELECT DISTINCT ON (v.id_documento) v.* FROM v WHERE NOT coalesce($7, false) AND NOT coalesce($8, false))
+  SELECT f.id_documento, f.id_arqueo_apertura, f.version_app, f.emisor_direccion, f.id_proveedor, f.proveedor_nombre, f.proveedor_codigo,
+         f.emisor_empresa, f.fecha_documento, f.fecha_impresion, f.id_moneda, f.serie_interna, f.numero_interno, f.sucursal_nombre,
+         f.id_tipo_documento, f.descuento1, f.descuento2, f.descuento3, f.descuento_total_porcentaje, f.monto, f.total_impuestos,
+         f.total_descuentos_iva_inc, f.total_final_iva_inc, f.importe_pendiente, f.total_final_iva_inc - f.total_impuestos, f.redondeo,
+         f.recargo, f.ultima_reimpresion, f.observaciones, f.empresa_nombre, f.nro_reg_impositivo_sucursal, f.cajero_numero,
+         f.cajero_nombre, f.cajero_apellido, f.caja_acumula_nombre, f.id_caja_acumula, f.sucursal_telefono1, f.sucursal_telefono2,
+         f.sucursal_codigo_validacion_tc, f.factura_anulacion_serie_interna, f.factura_anulacion_numero_interno, f.valor_cotizacion,
+         f.orden_compra_cliente, f.pos_numero::integer, f.empresa_nro_registro_impositivo, f.termino_pago_id_termino_pago,
+         f.termino_pago_termino_pago_codigo, f.termino_pago_termino_pago_nombre, f.id_moneda, f.fecha_documento,
+         f.id_factura_linea, f.linea_cantidad, f.linea_sku_empresa_calidad_nombre, f.linea_sku_empersa_codigo_barras, f.linea_producto_nombre,
+         f.linea_producto_codigo_interno, concat_ws(' ', f.liena_talle_valor1, f.liena_talle_valor2, f.liena_talle_valor3), f.total_linea,
+         f.texto_linea, f.linea_texto_lote, f.linea_comentario, f.linea_precio_unitario, f.linea_descuento1, f.linea_descuento2,
+         f.linea_descuento3, f.linea_cambiar_precio, f.linea_cambiar_descripcion, f.linea_impuesto::numeric, f.linea_sku_empresa,
+         f.medio_pago_id, f.t_medio_pago_tipo, f.medio_pago_tipo_nombre, f.medio_pago_id_moneda, f.medio_pago_monto, f.medio_pago_descripcion,
+         f.medio_pago_tc_nro_tarjeta_credito, f.medio_pago_tc_titular_tarjeta, f.medio_pago_tc_codigo_tarjeta, f.medio_pago_tc_es_debito::integer,
+         f.medio_pago_tc_nombre_tarjeta, f.medio_pago_valor_cotizacion
+    FROM filas f ORDER BY f.fecha_documento, f.id_documento, f.id_factura_linea NULLS LAST, f.medio_pago_id $$;
+
+-- Bulk import (ServerFacade.8): staged rows of a process, results in __Load_Productos_Log
+
+CREATE FUNCTION log_carga_productos(p_process_id bigint, p_tipo text, p_codigo text, p_mensaje text) RETURNS void LANGUAGE sql AS $$
+  INSERT INTO dbo.__load_productos_log (process_id, tipo, codigo_producto, mensaje) VALUES ($1, $2, $3, $4) $$;
+
+-- prices of the six lists and the cost of one company SKU from a staged row
+CREATE FUNCTION importar_precios_sku(p_id_sku_empresa bigint, p_precios numeric[], p_listas bigint[], p_costo numeric, p_id_moneda_costo bigint,
+  p_precios_iva_inc boolean, p_ignorar_actualizaciones boolean, p_procesar_ceros boolean, p_usuario bigint) RETURNS integer LANGUAGE plpgsql AS $$
+DECLARE i integer; v_precio numeric; v_tasa double precision; v_cambios integer := 0;
+BEGIN
+  SELECT coalesce(imp.tasa, 0) INTO v_tasa FROM dbo.sku_empresa se JOIN dbo.producto_empresa pe ON pe.id_producto_empresa = se.id_producto_empresa
+    LEFT JOIN dbo.impuesto imp ON imp.id_impuesto = pe.id_impuesto WHERE se.id_sku_empresa = p_id_sku_empresa;
+  FOR i IN 1 .. 6 LOOP
+    CONTINUE WHEN p_listas[i] IS NULL OR p_precios[i] IS NULL OR (p_precios[i] = 0 AND NOT coalesce(p_procesar_ceros, false));
+    v_precio := CASE WHEN p_precios_iva_inc THEN p_precios[i] ELSE round(p_precios[i] * (1 + v_tasa / 100)::numeric, 4) END;
+    IF EXISTS (SELECT 1 FROM dbo.precio_sku ps WHERE ps.id_lista_precio = p_listas[i] AND ps.id_sku_empresa = p_id_sku_empresa) THEN
+      CONTINUE WHEN coalesce(p_ignorar_actualizaciones, false);
+      UPDATE dbo.precio_sku ps SET precio = v_precio, usr_modificacion = p_usuario, fecha_modificacion = localtimestamp
+       WHERE ps.id_lista_precio = p_listas[i] AND ps.id_sku_empresa = p_id_sku_empresa;
+    ELSE
+      INSERT INTO dbo.precio_sku (id_lista_precio, id_sku_empresa, porcentaje, precio, usr_creacion, fecha_creacion)
+      VALUES (p_listas[i], p_id_sku_empresa, 0, v_precio, coalesce(p_usuario, 0), localtimestamp);
+    END IF;
+    v_cambios := v_cambios + 1;
+  END LOOP;
+  IF p_costo IS NOT NULL AND (p_costo <> 0 OR coalesce(p_procesar_ceros, false)) THEN
+    UPDATE dbo.costo c SET costo_valor = p_costo, id_moneda = coalesce(p_id_moneda_costo, c.id_moneda), usr_modificacion = p_usuario,
+           fecha_modificacion = localtimestamp
+      FROM dbo.sku_empresa se WHERE se.id_sku_empresa = p_id_sku_empresa AND c.id_costo = se.id_costo;
+    v_cambios := v_cambios + 1;
+  END IF;
+  RETURN v_cambios;
+END $$;
+
+-- prices and costs of existing items: by product code and quality, or (TIPO_COD_PRODUCTOS false) by the
+-- SKU's internal barcode; without APLICAR_ACTUALIZACION the rows are only checked
+CREATE FUNCTION update_precios(process_id bigint, id_empresa bigint, precios_iva_inc boolean, aplicar_actualizacion boolean,
+  ignorar_actualizaciones_precio boolean, procesar_precios_costos_ceros boolean, id_usuario_ejecucion bigint,
+  id_lista_precios_1 bigint, id_lista_precios_2 bigint, id_lista_precios_3 bigint, id_lista_precios_4 bigint,
+  id_lista_precios_5 bigint, id_lista_precios_6 bigint, tipo_cod_productos boolean) RETURNS void LANGUAGE plpgsql AS $$
+DECLARE e record; v_sku bigint; v_skus integer; v_cambios integer;
+  v_listas bigint[] := ARRAY[id_lista_precios_1, id_lista_precios_2, id_lista_precios_3, id_lista_precios_4, id_lista_precios_5, id_lista_precios_6];
+BEGIN
+  FOR e IN SELECT * FROM dbo.__update_precios_productos_entry x WHERE x.process_id = update_precios.process_id ORDER BY x.codigo_producto LOOP
+    v_skus := 0; v_cambios := 0;
+    FOR v_sku IN
+      SELECT se.id_sku_empresa FROM dbo.sku_empresa se JOIN dbo.sku s ON s.id_sku = se.id_sku JOIN dbo.producto p ON p.id_producto = s.id_producto
+        LEFT JOIN dbo.calidad c ON c.id_calidad = se.id_calidad
+       WHERE coalesce(tipo_cod_productos, true) AND se.id_empresa = update_precios.id_empresa AND NOT se.borrado
+         AND p.codigo_interno = e.codigo_producto AND (coalesce(e.codigo_calidad, '') = '' OR c.codigo = e.codigo_calidad)
+      UNION
+      SELECT cb.id_sku_empresa FROM dbo.codigo_barra cb JOIN dbo.sku_empresa se ON se.id_sku_empresa = cb.id_sku_empresa
+       WHERE NOT coalesce(tipo_cod_productos, true) AND se.id_empresa = update_precios.id_empresa AND NOT se.borrado
+         AND cb.es_interno AND cb.codigo_barras = e.codigo_producto
+    LOOP
+      v_skus := v_skus + 1;
+      IF aplicar_actualizacion THEN
+        v_cambios := v_cambios + dbo.importar_precios_sku(v_sku,
+          ARRAY[e.precio_lista_1, e.precio_lista_2, e.precio_lista_3, e.precio_lista_4, e.precio_lista_5, e.precio_lista_6], v_listas,
+          e.precio_costo, e.id_moneda_costo, precios_iva_inc, ignorar_actualizaciones_precio, procesar_precios_costos_ceros, id_usuario_ejecucion);
+      END IF;
+    END LOOP;
+    IF v_skus = 0 THEN
+      PERFORM dbo.log_carga_productos(process_id, 'ERROR', e.codigo_producto, 'No existe el artículo ' || coalesce(e.codigo_producto, '')
+        || coalesce(' calidad ' || nullif(e.codigo_calidad, ''), ''));
+    ELSE
+      PERFORM dbo.log_carga_productos(process_id, 'OK', e.codigo_producto,
+        CASE WHEN aplicar_actualizacion THEN v_skus || ' SKU, ' || v_cambios || ' precios/costos actualizados' ELSE v_skus || ' SKU a actualizar' END);
+    END IF;
+  END LOOP;
+END $$;
