@@ -352,7 +352,7 @@ BEGIN
   END IF;
   SELECT * INTO t FROM dbo.tipo_documento WHERE tipo_documento.id_tipo_documento = d.id_tipo_documento;
   IF coalesce(d.numero_interno, 0) = 0 THEN
-    SELECT n.return_serie, n.return_numero INTO v_serie, v_numero FROM dbo.takenextnumerodocumento(d.id_tipo_documento, d.id_sucursal, false) n;
+    SELECT n.return_serie, n.return_numero INTO v_serie, v_numero FROM dbo.takenextnumerodocumento(d.id_tipo_documento, d.id_sucursal_emision, false) n;
     UPDATE dbo.documento SET serie_interna = v_serie, numero_interno = v_numero WHERE documento.id_documento = d.id_documento;
   END IF;
   UPDATE dbo.documento SET fecha_impresion = prepareforprint.fecha_impresion, fecha_documento = prepareforprint.fecha_documento,
@@ -587,7 +587,7 @@ END $$;
 CREATE FUNCTION oms_insertar_orden_web_factura(idfactura bigint, tipopickup text) RETURNS void LANGUAGE plpgsql AS $$
 BEGIN
   INSERT INTO dbo.orden_web (id_factura, facturado, estado, tipo_pickup, numero_tracking, id_sucursal_facturacion, usr_creacion, fecha_creacion)
-  SELECT f.id_documento, true, 0, tipopickup::integer, d.dato5, d.id_sucursal, d.usr_creacion, localtimestamp
+  SELECT f.id_documento, true, 0, tipopickup::integer, d.dato5, d.id_sucursal_emision, d.usr_creacion, localtimestamp
     FROM dbo.factura f JOIN dbo.documento d ON d.id_documento = f.id_documento
    WHERE f.id_documento = idfactura;
   IF NOT FOUND THEN RAISE EXCEPTION 'No existe la factura %', idfactura; END IF;
@@ -812,7 +812,7 @@ CREATE VIEW vwfacturascompra AS
 WITH cab AS (
   SELECT d.id_documento, fc.id_arqueo_apertura, d.version_app, fc.emisor_empresa, fc.emisor_num_reg_impositivo, fc.emisor_direccion,
          fc.id_proveedor, prov.nombre AS proveedor_nombre, prov.codigo AS proveedor_codigo, d.fecha_documento, d.fecha_impresion,
-         d.id_moneda, d.serie_interna, d.numero_interno, d.id_sucursal, s.nombre AS sucursal_nombre, d.id_tipo_documento,
+         d.id_moneda, d.serie_interna, d.numero_interno, d.id_sucursal_emision AS id_sucursal, s.nombre AS sucursal_nombre, d.id_tipo_documento,
          fc.descuento1::double precision AS descuento1, fc.descuento2::double precision AS descuento2, 0::double precision AS descuento3,
          ((1 - (1 - fc.descuento1 / 100) * (1 - fc.descuento2 / 100)) * 100)::double precision AS descuento_total_porcentaje,
          fc.monto, fc.total_impuestos, fc.total_descuentos AS total_descuentos_iva_inc, fc.total_final_iva_incl AS total_final_iva_inc,
@@ -826,7 +826,7 @@ WITH cab AS (
          tp.nombre AS termino_pago_termino_pago_nombre
     FROM factura_compra fc
     JOIN documento d ON d.id_documento = fc.id_documento
-    JOIN sucursal s ON s.id_sucursal = d.id_sucursal
+    JOIN sucursal s ON s.id_sucursal = d.id_sucursal_emision
     JOIN empresa e ON e.id_empresa = d.id_empresa
     LEFT JOIN proveedor prov ON prov.id_proveedor = fc.id_proveedor
     LEFT JOIN usuario u ON u.id_usuario = d.usr_creacion
@@ -1172,3 +1172,120 @@ BEGIN
     END IF;
   END LOOP;
 END $$;
+
+-- Rows the code needs to start: the security functions it checks at sign-in, and the definition (code
+-- and type: 0 text, 1 integer, 2 decimal, 4 boolean, 5 list of values, 6 entity id) of every parameter
+-- it reads, with the values of the list parameters (the codes of ParametrosValues). The parameters'
+-- values are set per company, branch or POS.
+INSERT INTO funcion_agrupador (nombre) VALUES ('Seguridad');
+INSERT INTO funcion (nombre, en_rol, id_funcion_agrupador, usr_creacion, fecha_creacion)
+SELECT f.nombre, true, a.id_funcion_agrupador, 0, localtimestamp
+  FROM (VALUES ('LOGIN_SALES'), ('LOGIN_MANAGER')) f (nombre) CROSS JOIN funcion_agrupador a WHERE a.nombre = 'Seguridad';
+
+INSERT INTO parametro (codigo, t_tipo_parametro, usr_creacion, fecha_creacion)
+SELECT p.codigo, p.tipo, 0, localtimestamp FROM (VALUES
+  ('ART_FACTURAR_POR_MORA', 0),
+  ('CALROFEN_ASSERTION', 0),
+  ('CALROFEN_CAJA', 0),
+  ('CALROFEN_CLIENTID', 0),
+  ('CALROFEN_URL', 0),
+  ('CALROFEN_URL_B2C', 0),
+  ('COMPANY_SUPPORT_MAIL', 0),
+  ('CUPON_CAMBIO_MAIL_TEXTO_CUPON', 0),
+  ('DEV_PROMO_TARJETA_CODBARRAS', 0),
+  ('DIR_DLLS_EXTENSION', 0),
+  ('EXEC_PROG_AFTER_CIERRE_CAJA_PARAMS', 0),
+  ('EXEC_PROG_AFTER_FACTURA_PARAMS', 0),
+  ('FACTURA_FOOTER', 0),
+  ('FE_CONNECTION_STRING', 0),
+  ('FE_CONTRASEÑA', 0),
+  ('FE_MAIL_EMISOR', 0),
+  ('FE_PATH_FIRMADOR', 0),
+  ('FE_PATH_INS_FIRMADOR', 0),
+  ('FE_USUARIO', 0),
+  ('MERCADOPAGO_IDCAJA', 0),
+  ('MERCADOPAGO_TOKEN', 0),
+  ('PASSWORD_SINCRONIZACION', 0),
+  ('PRODUCT_DATA_EXPORT_SQL_QUERY', 0),
+  ('RUTA_ARCH_CONECION_VAL_TC', 0),
+  ('SERVER_SWITCH_FINANCIERO', 0),
+  ('SKUFILTER_CALIDADES', 0),
+  ('SKUFILTER_UNIDADES_GESTION', 0),
+  ('TICKET_CAMBIO_FOOTER', 0),
+  ('TICKET_CAMBIO_HEADER', 0),
+  ('TXT_LIN_FACTURA', 0),
+  ('USUARIO_SINCRONIZACION', 0),
+  ('WS_URL', 0),
+  ('WS_USUARIO', 0),
+  ('CUPON_CAMBIO_MAIL_VIGENCIA', 1),
+  ('DIAS_ACEPT_VALE_VENC', 1),
+  ('DIAS_VENCIMIENTO_GENERAR_PUNTOS', 1),
+  ('DIAS_VENCIMIENTO_USAR_PUNTOS', 1),
+  ('FE_CAES_A_PEDIR_ERemito', 1),
+  ('FE_CAES_A_PEDIR_NCEfactura', 1),
+  ('FE_CAES_A_PEDIR_NCeTicket', 1),
+  ('FE_CAES_A_PEDIR_eFActura', 1),
+  ('FE_CAES_A_PEDIR_eTicket', 1),
+  ('FE_COD_SUCURSAL_DGI', 1),
+  ('FE_ID_EMPRESA', 1),
+  ('FE_TIMEOUT_FACTURACION', 1),
+  ('FE_TIMEOUT_PING', 1),
+  ('CUPON_CAMBIO_MAIL_DTO', 2),
+  ('CUPON_CAMBIO_MAIL_IMPORTE', 2),
+  ('DEV_PROMO_TARJETA_IMPORTE_MAXIMO_FACTURA', 2),
+  ('REDONDEO_WHEN_ZERO', 2),
+  ('TASA_MORA_MONEDA_EXTRANJERA', 2),
+  ('TASA_MORA_MONEDA_LOCAL', 2),
+  ('COMPARTIR_CLIENTES_EMPRESAS', 4),
+  ('COMPARTIR_EMPLEADOS_EMPRESAS', 4),
+  ('CONTROL_FECHA_DOCUMENTO_MANUAL', 4),
+  ('FE_ENVIAR_DGI_LINEAS_RESUMIDAS', 4),
+  ('FE_PRODUCTOS_CODIGO_GTIN', 4),
+  ('FE_RECARGO_FACTURA_COMO_ITEM', 4),
+  ('GENERAR_NC_ITEMS_NEGATIVOS_CFE', 4),
+  ('EXEC_PROG_AFTER_CIERRE_CAJA', 5),
+  ('EXEC_PROG_AFTER_FACTURA', 5),
+  ('FE_FIRMADOR_CFE', 5),
+  ('TRANSF_SALDO_CIERRE_CAJA', 5),
+  ('VALIDADOR_TX_CREDITO', 5),
+  ('CUPON_CAMBIO_MAIL_REPORTE', 6),
+  ('DEV_PROMO_TARJETA_MEDIO_PAGO', 6),
+  ('DEV_PROMO_TARJETA_TIPO_DOC', 6),
+  ('DEV_PROMO_TARJETA_VENDEDOR', 6)) p (codigo, tipo);
+
+INSERT INTO parametro_valor (id_parametro, codigo, valor, usr_creacion, fecha_creacion)
+SELECT p.id_parametro, v.codigo, v.codigo, 0, localtimestamp FROM (VALUES
+  ('EXEC_PROG_AFTER_CIERRE_CAJA', 'Irsa'),
+  ('EXEC_PROG_AFTER_CIERRE_CAJA', 'Lecueder'),
+  ('EXEC_PROG_AFTER_CIERRE_CAJA', 'NONE'),
+  ('EXEC_PROG_AFTER_CIERRE_CAJA', 'PuntaCarretasShopping'),
+  ('EXEC_PROG_AFTER_CIERRE_CAJA', 'PuntaShoppingPlus'),
+  ('EXEC_PROG_AFTER_CIERRE_CAJA', 'SUFAPSA'),
+  ('EXEC_PROG_AFTER_FACTURA', 'CostaUrbanaWEB'),
+  ('EXEC_PROG_AFTER_FACTURA', 'Irsa'),
+  ('EXEC_PROG_AFTER_FACTURA', 'LasPiedrasWEB'),
+  ('EXEC_PROG_AFTER_FACTURA', 'Lecueder'),
+  ('EXEC_PROG_AFTER_FACTURA', 'NONE'),
+  ('EXEC_PROG_AFTER_FACTURA', 'PuntaCarretasShopping'),
+  ('EXEC_PROG_AFTER_FACTURA', 'PuntaCarretasShoppingWEB'),
+  ('EXEC_PROG_AFTER_FACTURA', 'PuntaShoppingPlus'),
+  ('EXEC_PROG_AFTER_FACTURA', 'RECOLETA'),
+  ('EXEC_PROG_AFTER_FACTURA', 'SUFAPSA'),
+  ('EXEC_PROG_AFTER_FACTURA', 'TALINK'),
+  ('FE_FIRMADOR_CFE', 'ARGENTINA_FACTURANTE'),
+  ('FE_FIRMADOR_CFE', 'NINGUNO'),
+  ('FE_FIRMADOR_CFE', 'URUGUAY_RZ'),
+  ('TRANSF_SALDO_CIERRE_CAJA', 'Solo_Fondo_Fijo'),
+  ('TRANSF_SALDO_CIERRE_CAJA', 'Todo_Efectivo'),
+  ('TRANSF_SALDO_CIERRE_CAJA', 'Transfiere'),
+  ('VALIDADOR_TX_CREDITO', 'GEOITD'),
+  ('VALIDADOR_TX_CREDITO', 'GEOITD_SIN_LECTURA'),
+  ('VALIDADOR_TX_CREDITO', 'LAPOS_INGENICO'),
+  ('VALIDADOR_TX_CREDITO', 'LAPOS_VERIFONE'),
+  ('VALIDADOR_TX_CREDITO', 'NONE'),
+  ('VALIDADOR_TX_CREDITO', 'PosNet'),
+  ('VALIDADOR_TX_CREDITO', 'Resonance'),
+  ('VALIDADOR_TX_CREDITO', 'Torterel'),
+  ('VALIDADOR_TX_CREDITO', 'TransAct'),
+  ('VALIDADOR_TX_CREDITO', 'TransActT4API'),
+  ('VALIDADOR_TX_CREDITO', 'TransActT4WS')) v (parametro, codigo) JOIN parametro p ON p.codigo = v.parametro;
