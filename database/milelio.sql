@@ -7,6 +7,9 @@ SET search_path = dbo, public;
 CREATE SEQUENCE dbo.rowversion_seq;
 CREATE FUNCTION dbo.set_rowversion() RETURNS trigger LANGUAGE plpgsql AS $$
 BEGIN NEW.row_version := int8send(nextval('dbo.rowversion_seq')); RETURN NEW; END $$;
+-- the same for a table whose columns carry the property names (Transactional.FacturaVencimiento)
+CREATE FUNCTION dbo.set_rowversion_prop() RETURNS trigger LANGUAGE plpgsql AS $$
+BEGIN NEW.rowversion := int8send(nextval('dbo.rowversion_seq')); RETURN NEW; END $$;
 
 -- <generated: entity tables>
 -- </generated: entity tables>
