@@ -1292,3 +1292,111 @@ SELECT p.id_parametro, v.codigo, v.codigo, 0, localtimestamp FROM (VALUES
   ('VALIDADOR_TX_CREDITO', 'TransAct'),
   ('VALIDADOR_TX_CREDITO', 'TransActT4API'),
   ('VALIDADOR_TX_CREDITO', 'TransActT4WS')) v (parametro, codigo) JOIN parametro p ON p.codigo = v.parametro;
+
+-- products from staged rows: an existing product gets the row's data (unless IGNORAR_PRODUCTOS_EXISTENTES),
+-- its category values (a missing value is created with CREAR_VALORES_CATEGORIAS, else the value coded
+-- COD_VAL_CAT_NO_ENCONTRADO is used), a new size/quality becomes a SKU like the product's others (unless
+-- BLOQUEAR_SKUS_INEXISTENTES), and prices and cost as in UPDATE_PRECIOS. A product that does not exist
+-- is reported: a new product needs its image, size chart and units, which the row does not carry.
+CREATE FUNCTION load_productos(process_id bigint, id_empresa bigint, precios_iva_inc boolean, bloquear_skus_inexistentes boolean,
+  aplicar_actualizacion boolean, cod_val_cat_no_encontrado text, ignorar_actualizaciones_precio boolean, ignorar_productos_existentes boolean,
+  procesar_precios_costos_ceros boolean, id_usuario_ejecucion bigint, crear_valores_categorias boolean,
+  id_lista_precios_1 bigint, id_lista_precios_2 bigint, id_lista_precios_3 bigint, id_lista_precios_4 bigint,
+  id_lista_precios_5 bigint, id_lista_precios_6 bigint) RETURNS void LANGUAGE plpgsql AS $$
+DECLARE
+  e record; c record; j jsonb; v_prod dbo.producto%ROWTYPE; v_pe bigint; v_sku bigint; v_se bigint; v_talle bigint; v_calidad bigint;
+  v_modelo dbo.sku_empresa%ROWTYPE; v_valor bigint; v_cambios integer; v_msg text;
+  v_listas bigint[] := ARRAY[id_lista_precios_1, id_lista_precios_2, id_lista_precios_3, id_lista_precios_4, id_lista_precios_5, id_lista_precios_6];
+BEGIN
+  FOR e IN SELECT * FROM dbo.__load_productos_entry x WHERE x.process_id = load_productos.process_id ORDER BY x.codigo_producto LOOP
+    j := to_jsonb(e);
+    SELECT * INTO v_prod FROM dbo.producto p WHERE p.codigo_interno = e.codigo_producto;
+    IF NOT FOUND THEN
+      PERFORM dbo.log_carga_productos(process_id, 'ERROR', e.codigo_producto, 'No existe el producto ' || coalesce(e.codigo_producto, '') || ': se crea desde el Manager');
+      CONTINUE;
+    END IF;
+    SELECT pe.id_producto_empresa INTO v_pe FROM dbo.producto_empresa pe WHERE pe.id_producto = v_prod.id_producto AND pe.id_empresa = load_productos.id_empresa;
+    SELECT t.id_talle INTO v_talle FROM dbo.talle t WHERE t.codigo = e.codigo_talle;
+    SELECT q.id_calidad INTO v_calidad FROM dbo.calidad q WHERE q.codigo = e.codigo_calidad;
+    v_msg := '';
+    IF NOT aplicar_actualizacion THEN
+      PERFORM dbo.log_carga_productos(process_id, 'OK', e.codigo_producto, 'Producto a actualizar');
+      CONTINUE;
+    END IF;
+    IF NOT coalesce(ignorar_productos_existentes, false) THEN
+      UPDATE dbo.producto p SET nombre = coalesce(nullif(e.nombre, ''), p.nombre), descripcion = coalesce(nullif(e.descripcion, ''), p.descripcion),
+             codigo_origen = coalesce(nullif(e.codigo_origen, ''), p.codigo_origen),
+             id_temporada = coalesce((SELECT t.id_temporada FROM dbo.temporada t WHERE t.codigo = e.codigo_temporada), p.id_temporada),
+             usr_modificacion = id_usuario_ejecucion, fecha_modificacion = localtimestamp
+       WHERE p.id_producto = v_prod.id_producto;
+      UPDATE dbo.producto_empresa pe SET importado = coalesce(e.es_importado, pe.importado), tag_on = coalesce(e.es_tag_on, pe.tag_on),
+             es_saldo = coalesce(e.es_saldo, pe.es_saldo), costo_nivel_producto = coalesce(e.costo_nivel_producto, pe.costo_nivel_producto),
+             saldo_nivel_producto = coalesce(e.saldo_nivel_producto, pe.saldo_nivel_producto),
+             fecha_inicio_venta = coalesce(e.fecha_inicio_venta, pe.fecha_inicio_venta),
+             id_proveedor = coalesce((SELECT pr.id_proveedor FROM dbo.proveedor pr WHERE pr.codigo = e.codigo_proveedor), pe.id_proveedor),
+             id_impuesto = coalesce((SELECT i.id_impuesto FROM dbo.impuesto i WHERE i.codigo = e.codigo_impuesto_iva), pe.id_impuesto),
+             usr_modificacion = id_usuario_ejecucion, fecha_modificacion = localtimestamp
+       WHERE pe.id_producto_empresa = v_pe;
+      -- category values: ID_CAT_n / COD_CAT_n / NOM_CAT_n of each category n
+      FOR c IN SELECT cp.id_categoria_producto id FROM dbo.categoria_producto cp WHERE NOT cp.borrado LOOP
+        CONTINUE WHEN coalesce(j ->> ('cod_cat_' || c.id), j ->> ('id_cat_' || c.id)) IS NULL;
+        SELECT vc.id_valor_categoria INTO v_valor FROM dbo.valor_categoria vc
+         WHERE vc.id_categoria_producto = c.id AND NOT vc.borrado
+           AND (vc.id_valor_categoria = (j ->> ('id_cat_' || c.id))::bigint OR vc.codigo = j ->> ('cod_cat_' || c.id))
+         ORDER BY (vc.id_valor_categoria = (j ->> ('id_cat_' || c.id))::bigint) DESC NULLS LAST LIMIT 1;
+        IF v_valor IS NULL AND crear_valores_categorias AND j ->> ('cod_cat_' || c.id) IS NOT NULL THEN
+          INSERT INTO dbo.valor_categoria (codigo, valor, id_categoria_producto, borrado, usr_creacion, fecha_creacion)
+          VALUES (j ->> ('cod_cat_' || c.id), coalesce(j ->> ('nom_cat_' || c.id), j ->> ('cod_cat_' || c.id)), c.id, false,
+                  coalesce(id_usuario_ejecucion, 0), localtimestamp)
+          RETURNING id_valor_categoria INTO v_valor;
+        ELSIF v_valor IS NULL THEN
+          SELECT vc.id_valor_categoria INTO v_valor FROM dbo.valor_categoria vc
+           WHERE vc.id_categoria_producto = c.id AND vc.codigo = cod_val_cat_no_encontrado AND NOT vc.borrado LIMIT 1;
+          v_msg := v_msg || ' Valor de categoría ' || c.id || ' no encontrado.';
+        END IF;
+        CONTINUE WHEN v_valor IS NULL;
+        DELETE FROM dbo.producto_valores_asignados a USING dbo.valor_categoria vc
+         WHERE a.id_producto = v_prod.id_producto AND vc.id_valor_categoria = a.id_valor_categoria AND vc.id_categoria_producto = c.id;
+        INSERT INTO dbo.producto_valores_asignados (id_producto, id_valor_categoria) VALUES (v_prod.id_producto, v_valor);
+      END LOOP;
+      PERFORM dbo.update_producto_categorias_table(v_prod.id_producto);
+    END IF;
+    -- the SKU of the row's size and quality
+    SELECT s.id_sku INTO v_sku FROM dbo.sku s WHERE s.id_producto = v_prod.id_producto AND s.id_talle IS NOT DISTINCT FROM v_talle AND NOT s.borrado;
+    SELECT se.id_sku_empresa INTO v_se FROM dbo.sku_empresa se
+     WHERE se.id_sku = v_sku AND se.id_empresa = load_productos.id_empresa AND se.id_calidad = coalesce(v_calidad, se.id_calidad) AND NOT se.borrado;
+    IF v_se IS NULL THEN
+      SELECT se.* INTO v_modelo FROM dbo.sku_empresa se WHERE se.id_producto_empresa = v_pe AND NOT se.borrado ORDER BY se.id_sku_empresa LIMIT 1;
+      IF coalesce(bloquear_skus_inexistentes, false) OR v_modelo.id_sku_empresa IS NULL OR v_calidad IS NULL THEN
+        PERFORM dbo.log_carga_productos(process_id, 'ERROR', e.codigo_producto, 'No existe el SKU talle ' || coalesce(e.codigo_talle, '')
+          || ' calidad ' || coalesce(e.codigo_calidad, ''));
+        CONTINUE;
+      END IF;
+      IF v_sku IS NULL THEN
+        INSERT INTO dbo.sku (id_producto, id_talle, contabiliza_stock, borrado, comentarios, usr_creacion, fecha_creacion)
+        VALUES (v_prod.id_producto, v_talle, true, false, e.comentarios_sku, coalesce(id_usuario_ejecucion, 0), localtimestamp) RETURNING id_sku INTO v_sku;
+      END IF;
+      INSERT INTO dbo.costo (costo_valor, costo_financiero, id_moneda, id_empresa, usr_creacion, fecha_creacion)
+      SELECT 0, 0, c0.id_moneda, load_productos.id_empresa, coalesce(id_usuario_ejecucion, 0), localtimestamp FROM dbo.costo c0 WHERE c0.id_costo = v_modelo.id_costo
+      RETURNING id_costo INTO v_modelo.id_costo;
+      INSERT INTO dbo.sku_empresa (id_sku, id_producto_empresa, id_empresa, id_calidad, id_lote, id_unidad_stock, id_unidad_ventas, id_costo,
+                                   es_saldo, borrado, t_estado_sku, usr_creacion, fecha_creacion)
+      VALUES (v_sku, v_pe, load_productos.id_empresa, v_calidad, v_modelo.id_lote, v_modelo.id_unidad_stock, v_modelo.id_unidad_ventas,
+              v_modelo.id_costo, coalesce(e.es_saldo, false), false, CASE WHEN e.bloqueado THEN 1 ELSE 0 END, coalesce(id_usuario_ejecucion, 0), localtimestamp)
+      RETURNING id_sku_empresa INTO v_se;
+      IF coalesce(e.codigo_interno_sku, '') <> '' THEN
+        INSERT INTO dbo.codigo_barra (codigo_barras, es_interno, id_sku_empresa, usr_creacion, fecha_creacion)
+        VALUES (e.codigo_interno_sku, true, v_se, coalesce(id_usuario_ejecucion, 0), localtimestamp);
+      END IF;
+      v_msg := v_msg || ' SKU creado.';
+    END IF;
+    IF coalesce(e.codigobarras_adic_sku, '') <> '' AND NOT EXISTS (SELECT 1 FROM dbo.codigo_barra cb WHERE cb.codigo_barras = e.codigobarras_adic_sku) THEN
+      INSERT INTO dbo.codigo_barra (codigo_barras, es_interno, id_sku_empresa, usr_creacion, fecha_creacion)
+      VALUES (e.codigobarras_adic_sku, false, v_se, coalesce(id_usuario_ejecucion, 0), localtimestamp);
+    END IF;
+    v_cambios := dbo.importar_precios_sku(v_se,
+      ARRAY[e.precio_lista_1, e.precio_lista_2, e.precio_lista_3, e.precio_lista_4, e.precio_lista_5, e.precio_lista_6], v_listas,
+      e.precio_costo, e.id_moneda_costo, precios_iva_inc, ignorar_actualizaciones_precio, procesar_precios_costos_ceros, id_usuario_ejecucion);
+    PERFORM dbo.log_carga_productos(process_id, 'OK', e.codigo_producto, 'Actualizado, ' || v_cambios || ' precios/costos.' || v_msg);
+  END LOOP;
+END $$;
