@@ -1400,3 +1400,7 @@ BEGIN
     PERFORM dbo.log_carga_productos(process_id, 'OK', e.codigo_producto, 'Actualizado, ' || v_cambios || ' precios/costos.' || v_msg);
   END LOOP;
 END $$;
+
+-- the category tables exist from the start (the branch rebuilds them daily, CreateCategoriasTables)
+SELECT create_producto_categorias_table();
+SELECT create_sku_categorias_table();
