@@ -14,6 +14,9 @@ BEGIN NEW.rowversion := int8send(nextval('dbo.rowversion_seq')); RETURN NEW; END
 -- <generated: entity tables>
 -- </generated: entity tables>
 
+-- table type of the ID lists the code passes as table-valued parameters (StoredProcedureParameter.CreateIDsTableParameter)
+CREATE TYPE filter_id AS (id bigint);
+
 -- Tables that the code's own SQL names and that are no entity
 
 CREATE TABLE config_db (
@@ -1402,5 +1405,4 @@ BEGIN
 END $$;
 
 -- the category tables exist from the start (the branch rebuilds them daily, CreateCategoriasTables)
-SELECT create_producto_categorias_table();
-SELECT create_sku_categorias_table();
+DO $$ BEGIN PERFORM create_producto_categorias_table(); PERFORM create_sku_categorias_table(); END $$;
