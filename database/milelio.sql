@@ -98,7 +98,7 @@ CREATE TABLE categorias_web_atributos (
   PRIMARY KEY (web, atributo, tipo_categoria));
 
 -- bulk product import and price update (ServerFacade.8); ID_CAT_n/COD_CAT_n/NOM_CAT_n per category
--- id are added by dbo.load_productos_columnas() for the categories that exist
+-- id are added by the trigger on categoria_producto below (ServerFacade.8 fills one set per category)
 CREATE TABLE __load_productos_entry (
   process_id bigint NOT NULL,
   row_date timestamp NOT NULL,
