@@ -134,7 +134,7 @@ namespace ModelGenerator
                 foreach (PropertyInfo p in t.GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
                 {
                     Type target = NavTarget(p, out _);
-                    if (target != null && p.IsDefined(typeof(DataMemberAttribute), false) && p.CanWrite && p.GetSetMethod() != null)
+                    if (target != null && p.IsDefined(typeof(DataMemberAttribute), false) && p.CanWrite && p.GetSetMethod(true) != null)
                         add(target);
                 }
             }
@@ -200,7 +200,7 @@ namespace ModelGenerator
         {
             foreach (PropertyInfo p in e.Clr.GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly).OrderBy(x => x.MetadataToken))
             {
-                if (!p.IsDefined(typeof(DataMemberAttribute), false) || !p.CanRead || !p.CanWrite || p.GetSetMethod() == null || p.GetIndexParameters().Length > 0)
+                if (!p.IsDefined(typeof(DataMemberAttribute), false) || !p.CanRead || !p.CanWrite || p.GetSetMethod(true) == null || p.GetIndexParameters().Length > 0)
                     continue;
                 Type nav = NavTarget(p, out bool isColl);
                 if (nav != null)
