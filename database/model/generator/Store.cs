@@ -22,6 +22,8 @@ namespace ModelGenerator
             { "Documento.IDSucursal", "ID_Sucursal_Emision" },
             // ProductoCommonMgr.4: valor_categoria val ... val.ID_CATEGORIA_PRODUCTO.
             { "ValorCategoria.IDCategoria", "ID_Categoria_Producto" },
+            // EFacturaFacturante: UPDATE CFE_DATA SET Estado=@Estado.
+            { "CFEData.tEstado", "Estado" },
         };
         // Tables in another schema. FacturacionMgr.12 reads "select * from Transactional.FacturaVencimiento
         // WHERE IDFacturaVencimiento IN (...)" into FacturaVencimiento by ExecuteStoreQuery, which matches

@@ -269,8 +269,9 @@ namespace ModelGenerator
                 lines.Add("    CONSTRAINT PK_" + t.Item1 + " PRIMARY KEY (" + string.Join(", ", t.Item3.Select(Pg)) + ")");
                 sb.AppendLine(string.Join(",\n", lines));
                 sb.AppendLine(");");
-                if (t.Item2.Any(c => c.Item2.RowVersion))
-                    sb.AppendLine("CREATE TRIGGER " + t.Item1 + "_rowversion BEFORE INSERT OR UPDATE ON " + Q(t.Item1) + " FOR EACH ROW EXECUTE FUNCTION dbo.set_rowversion();");
+                var rowVersion = t.Item2.FirstOrDefault(c => c.Item2.RowVersion);
+                if (rowVersion != null)
+                    sb.AppendLine("CREATE TRIGGER " + t.Item1 + "_rowversion BEFORE INSERT OR UPDATE ON " + Q(t.Item1) + " FOR EACH ROW EXECUTE FUNCTION dbo.set_rowversion" + (rowVersion.Item1 == "RowVersion" ? "_prop" : "") + "();");
             }
             sb.AppendLine();
             var names = new HashSet<string>(tables.Select(t => t.Item1));
