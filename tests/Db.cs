@@ -115,8 +115,10 @@ namespace MileLio.Tests
                 setup = new ServerFacade(ctx, usuarioSetup, null, null);
             o.Grupo = setup.GrupoComercial;
 
-            o.Moneda = new Moneda { Codigo = Code("M"), Nombre = "Moneda " + Tag, Simbolo = "$" };
-            setup.SaveMoneda(o.Moneda);
+            // One local currency for every run, so the rates a test needs stay few.
+            o.Moneda = setup.GetAllEmptyObject<Moneda>().FirstOrDefault(x => x.Codigo == "UYU");
+            if (o.Moneda == null)
+                setup.SaveMoneda(o.Moneda = new Moneda { Codigo = "UYU", Nombre = "Peso uruguayo", Simbolo = "$" });
 
             o.Empresa = new Empresa
             {

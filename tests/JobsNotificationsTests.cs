@@ -1,0 +1,72 @@
+using System;
+using System.Linq;
+using MileLio.Common.BL;
+using MileLio.Common.BL.Model;
+using MileLio.Commons.Exceptions;
+using MileLio.Commons.Utils;
+using MileLio.Entities;
+using Xunit;
+
+namespace MileLio.Tests
+{
+    // Job 45: notifications, supervisor authorisations and discount audit.
+    public class JobsNotificationsTests
+    {
+        [Fact]
+        public void MessageToTheBranchStaysInItsInboxUntilClosed()
+        {
+            var cajero = Db.SignInBranch(Db.NewUsuario(Db.RolAdmin).NombreUsuario);
+            var antes = cajero.CountNewNotifications();
+            var titulo = Db.Code("Aviso");
+
+            Db.Server.CreateNotificacionMensaje(TipoDestinatarioMensaje.Sucursal, titulo, "Cierre temprano", Db.Empresa.ID, Db.Sucursal.ID, Db.Sucursal.ID, null, null, DateTime.Today.AddDays(1));
+
+            Assert.Equal(antes + 1, cajero.CountNewNotifications());
+            var n = cajero.GetNotificacionesInbox(NotificationFilterType.TODAY, null, null, false).Single(x => x.Titulo == titulo);
+            Assert.Equal("Cierre temprano", n.Mensaje);
+            var cerrada = cajero.CerrarNotificacion(n.ID, "visto");
+            Assert.Equal(EstadoNotificacion.Cerrada, cerrada.EstadoNotificacion);
+            Assert.Equal(antes, cajero.CountNewNotifications());
+            Assert.DoesNotContain(cajero.GetNotificacionesInbox(NotificationFilterType.ALL, null, null, false), x => x.ID == n.ID);
+            Assert.Contains(cajero.GetNotificacionesInbox(NotificationFilterType.ALL, null, null, true), x => x.ID == n.ID);
+        }
+
+        [Fact]
+        public void MessageToAUserReachesOnlyHimAndOneWithoutAddresseeIsRefused()
+        {
+            var ana = Db.SignInBranch(Db.NewUsuario(Db.RolAdmin).NombreUsuario);
+            var otro = Db.SignInBranch(Db.NewUsuario(Db.RolAdmin).NombreUsuario);
+            var titulo = Db.Code("Para Ana");
+
+            Db.Server.CreateNotificacionMensaje(TipoDestinatarioMensaje.Usuario, titulo, "Hola", Db.Empresa.ID, Db.Sucursal.ID, null, ana.CallerUser.ID, null, null);
+
+            Assert.Contains(ana.GetNotificacionesInbox(NotificationFilterType.ALL, null, null, false), x => x.Titulo == titulo);
+            Assert.DoesNotContain(otro.GetNotificacionesInbox(NotificationFilterType.ALL, null, null, false), x => x.Titulo == titulo);
+            Assert.Throws<BusinessException>(() =>
+                Db.Server.CreateNotificacionMensaje(TipoDestinatarioMensaje.Usuario, titulo, "Hola", Db.Empresa.ID, Db.Sucursal.ID, Db.Sucursal.ID, null, null, null));
+        }
+
+        [Fact]
+        public void SupervisorAuthorisationIsRecordedAndAudited()
+        {
+            var supervisor = Db.NewUsuario(Db.RolAdmin);
+            var texto = Db.Code("Descuento 20% autorizado ");
+            var f = Db.Branch;
+
+            f.SaveAutorizacion(new Autorizacion
+            {
+                EntityTemp = f.Pos, EntityName = typeof(POS).Name, IDPOS = f.Pos.ID, IDUsuarioAutorizaAccion = supervisor.ID,
+                IDUsuarioAutorizaSistema = f.CallerUser.ID, TextoAutorizacion = texto, TextoAutorizacionUsuario = "cliente frecuente",
+            });
+            var a = f.GetAutorizaciones(DateTime.Today, DateTime.Today, supervisor.ID, null, null).Single();
+            Assert.Equal(texto, a.TextoAutorizacion);
+            Assert.Equal(supervisor.NombreUsuario, a.UsuarioAutorizaAccion);
+
+            var auditada = (EstadoAuditoriaAutorizacion)1;
+            Db.Server.AuditarAutorizacion(new EntityID<Autorizacion>(a.ID), auditada, "correcto");
+            a = Db.Server.GetAutorizaciones(DateTime.Today, DateTime.Today, supervisor.ID, null, auditada).Single();
+            Assert.Equal("correcto", a.ComentariosAuditoria);
+            Assert.Equal(Db.Admin.NombreUsuario, a.NombreUsuarioAuditoria);
+        }
+    }
+}
