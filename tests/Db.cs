@@ -108,7 +108,8 @@ namespace MileLio.Tests
         {
             Guard();
             var o = new Org();
-            // The first rows (group, security functions, identity document types) come from database/.
+            // The first rows (group, security functions, identity document types, parameters, a company
+            // with its price list) come from database/.
             var usuarioSetup = new Usuario { NombreUsuario = "setup" };
             ServerFacade setup;
             using (var ctx = CommonFacade.CreateEmptyContext())
@@ -124,6 +125,8 @@ namespace MileLio.Tests
             {
                 Nombre = "Empresa " + Tag, RazonSocial = "Empresa " + Tag + " SA", NroRegImpositivo = Code("R"),
                 IDGrupoComercial = o.Grupo.ID, IDMoneda = o.Moneda.ID, IDMonedaLocal = o.Moneda.ID, IDPais = 1,
+                // A company needs a price list and a price list its company: the first list is a seed row.
+                IDListaPrecioValuacionSaldos = setup.GetAllEmptyObject<ListaPrecio>().First().ID,
                 Imagen = new Imagen { Nombre = "logo" + Tag },
                 TerminoPagoDefault = new TerminoPago { Codigo = Code("C"), Nombre = "Contado", CantidadVencimientos = 1 },
             };

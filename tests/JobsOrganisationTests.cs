@@ -21,6 +21,7 @@ namespace MileLio.Tests
             {
                 Nombre = Db.Code("E"), RazonSocial = "Otra SA", IDGrupoComercial = Db.Grupo.ID, IDMoneda = Db.Moneda.ID, IDMonedaLocal = Db.Moneda.ID,
                 IDPais = Db.Empresa.IDPais, IDImagen = Db.Empresa.IDImagen, IDTerminoPagoDefault = Db.Empresa.IDTerminoPagoDefault,
+                IDListaPrecioValuacionSaldos = Db.Empresa.IDListaPrecioValuacionSaldos,
             };
             f.SaveEmpresa(empresa);
             var caja = new Caja { NombreCaja = Db.Code("Caja") };
@@ -129,11 +130,12 @@ namespace MileLio.Tests
                 IDTipoDocIdentidad = (long)TipoDocIdentidad.DNI, IDCategoriaCliente = Db.Categoria.ID,
             });
             var usuario = Db.Code("ana");
+            var numero = (int)(long.Parse(doc.Substring(1)) % 1000000000);
 
-            Db.Server.ConvertirCliAEmp(new ClienteFinalRetailSelectionData { ID = id }, 4321, Db.TipoEmpleado.ID, usuario, Db.Clave);
+            Db.Server.ConvertirCliAEmp(new ClienteFinalRetailSelectionData { ID = id }, numero, Db.TipoEmpleado.ID, usuario, Db.Clave);
 
             var emp = Db.Server.GetEmpleadoByID(id);
-            Assert.Equal(4321, emp.NumeroEmpleado);
+            Assert.Equal(numero, emp.NumeroEmpleado);
             Assert.True(emp.EmpleadoHabilitado);
             Db.Permiso(new Usuario { IDUsuario = emp.User.ID }, Db.RolAdmin, Db.Sucursal);
             Assert.Equal(emp.User.ID, Db.SignInBranch(usuario).CallerUser.ID);
