@@ -274,6 +274,8 @@ namespace MileLio.Commons.Utils
             string body = selector.Body.ToString();
             body = body.Replace("get_Item(0).", "");
             body = body.Replace("Convert(", "").Replace(")", "");
+            // Mono writes a boxing conversion as "Convert(x.Numero, Object)": the type after the comma goes.
+            if (body.Contains(", ")) body = body.Substring(0, body.IndexOf(", "));
             int index;
             if (useFirstIndexOf)
             {
