@@ -78,7 +78,7 @@ namespace MileLio.Tests
             var e = new Empleado
             {
                 Nombre = "Emp " + codigo, Apellido = codigo, DocumentoIdentidad = codigo, IDEmpresa = o.Empresa.ID,
-                IDTipoDocIdentidad = (long)TipoDocIdentidad.DNI, IDCategoriaCliente = o.Categoria.ID, TipoEmpleado = o.TipoEmpleado,
+                IDTipoDocIdentidad = (long)TipoDocIdentidad.DNI, IDCategoriaCliente = o.Categoria.ID, IDTipoEmpleado = o.TipoEmpleado.ID,
                 NumeroEmpleado = long.Parse(codigo.Substring(1)), EmpleadoHabilitado = true, FechaInicioTrabajo = DateTime.Today,
                 User = new Usuario { NombreUsuario = codigo, Password = Clave, CodigoBarras = codigo },
             };
@@ -99,9 +99,11 @@ namespace MileLio.Tests
 
         static void Guard()
         {
+            var cs = System.Configuration.ConfigurationManager.ConnectionStrings["MileLioEntities"].ConnectionString;
+            var servidor = new System.Data.SqlClient.SqlConnectionStringBuilder(new System.Data.Entity.Core.EntityClient.EntityConnectionStringBuilder(cs).ProviderConnectionString).DataSource.Split(',');
             using (var c = new TcpClient())
-                if (!c.ConnectAsync("127.0.0.1", 1433).Wait(2000))
-                    throw new InvalidOperationException("The SQL Server stand-in is not listening on 127.0.0.1:1433: start it with `bash stubs/SqlServer/start.sh`.");
+                if (!c.ConnectAsync(servidor[0], servidor.Length > 1 ? int.Parse(servidor[1]) : 1433).Wait(2000))
+                    throw new InvalidOperationException("The SQL Server stand-in is not listening on " + string.Join(":", servidor) + ": start it with `bash stubs/SqlServer/start.sh`.");
         }
 
         static Org Crear()
@@ -127,12 +129,12 @@ namespace MileLio.Tests
                 IDGrupoComercial = o.Grupo.ID, IDMoneda = o.Moneda.ID, IDMonedaLocal = o.Moneda.ID, IDPais = 1,
                 // A company needs a price list and a price list its company: the first list is a seed row.
                 IDListaPrecioValuacionSaldos = setup.GetAllEmptyObject<ListaPrecio>().First().ID,
-                Imagen = new Imagen { Nombre = "logo" + Tag },
-                TerminoPagoDefault = new TerminoPago { Codigo = Code("C"), Nombre = "Contado", CantidadVencimientos = 1 },
+                Imagen = new Imagen { Nombre = "logo" + Tag, Img = new byte[] { 0x89, 0x50, 0x4E, 0x47 } },
+                TerminoPagoDefault = new TerminoPago { Codigo = Code("C"), Nombre = "Contado " + Tag, CantidadVencimientos = 1 },
             };
             setup.SaveEmpresa(o.Empresa);
 
-            var imagen = new Imagen { Nombre = "suc" + Tag };
+            var imagen = new Imagen { Nombre = "suc" + Tag, Img = new byte[] { 0x89, 0x50, 0x4E, 0x47 } };
             o.Caja = new Caja { NombreCaja = "Caja " + Tag };
             o.Sucursal = new Sucursal
             {
@@ -143,6 +145,9 @@ namespace MileLio.Tests
             o.Sucursal.Cajas.Add(o.Caja);
             setup.SaveSucursal(o.Sucursal);
 
+            // The deposit goes to the branch as read back, as the client does.
+            o.Sucursal = setup.GetObjectByID<Sucursal>(o.Sucursal.ID);
+            o.Sucursal.StartTracking();
             o.Deposito = new Deposito { Codigo = Code("D"), Nombre = "Deposito " + Tag, Sucursal = o.Sucursal };
             setup.SaveDeposito(o.Deposito);
 

@@ -18,16 +18,14 @@ namespace MileLio.Tests
         static EntityID<Sucursal> IdSucursal => new EntityID<Sucursal>(Db.Sucursal.ID);
         static EntityID<POS> IdPos => new EntityID<POS>(Db.Pos.ID);
 
-        static Funcion Funcion(string nombre) =>
-            Db.Server.GetAllFuncionAgrupadorRoot().SelectMany(Funciones).First(x => x.Nombre == nombre);
-
         static IEnumerable<Funcion> Funciones(FuncionAgrupador a) => a.Funciones.Concat(a.FuncionesAgrupadoresHijos.SelectMany(Funciones));
 
         static Rol NuevoRol(params string[] funciones)
         {
             var rol = new Rol { Nombre = Db.Code("R") };
+            var todas = Db.Server.GetAllFuncionAgrupadorRoot().SelectMany(Funciones).ToList();
             foreach (var f in funciones)
-                rol.Funciones.Add(Funcion(f));
+                rol.Funciones.Add(todas.First(x => x.Nombre == f));
             Db.Server.SaveRol(rol);
             return rol;
         }
