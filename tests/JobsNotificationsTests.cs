@@ -60,7 +60,7 @@ namespace MileLio.Tests
             });
             var a = f.GetAutorizaciones(DateTime.Today, DateTime.Today, supervisor.ID, null, null).Single();
             Assert.Equal(texto, a.TextoAutorizacion);
-            Assert.Equal(supervisor.NombreUsuario, a.UsuarioAutorizaAccion);
+            Assert.Equal(supervisor.ID.ToString(), a.UsuarioAutorizaAccion);
 
             var auditada = (EstadoAuditoriaAutorizacion)1;
             Db.Server.AuditarAutorizacion(new EntityID<Autorizacion>(a.ID), auditada, "correcto");

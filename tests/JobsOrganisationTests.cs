@@ -32,6 +32,7 @@ namespace MileLio.Tests
             };
             sucursal.Cajas.Add(caja);
             f.SaveSucursal(sucursal);
+            sucursal.StartTracking();
             var deposito = new Deposito { Codigo = Db.Code("D"), Nombre = "Central", Sucursal = sucursal };
             f.SaveDeposito(deposito);
             var tipoDoc = new TipoDocumento { Codigo = Db.Code("T"), Nombre = "Ticket", Prefijo = "T", CantViasImprimir = 1, EsContado = true };

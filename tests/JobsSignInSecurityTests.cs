@@ -101,7 +101,7 @@ namespace MileLio.Tests
         public void UserGivenARoleAtABranchMayUseItsFunctionsThereAndChangeHisPassword()
         {
             var rol = NuevoRol(FuncionesSeguridadCodes.LOGIN_SALES);
-            var u = Db.NewUsuario();
+            var u = Db.Server.GetObjectByID<Usuario>(Db.NewUsuario().ID);
             u.StartTracking();
             u.CodigoBarras = Db.Code("B");
             Db.Server.SaveUsuario(u);
