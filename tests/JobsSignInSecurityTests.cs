@@ -101,16 +101,13 @@ namespace MileLio.Tests
         public void UserGivenARoleAtABranchMayUseItsFunctionsThereAndChangeHisPassword()
         {
             var rol = NuevoRol(FuncionesSeguridadCodes.LOGIN_SALES);
-            var u = Db.Server.GetObjectByID<Usuario>(Db.NewUsuario().ID);
-            u.StartTracking();
-            u.CodigoBarras = Db.Code("B");
-            Db.Server.SaveUsuario(u);
+            var u = Db.NewUsuario();
             Db.Server.SavePermisosSeguridad(new List<long>(), new List<PermisoSeguridad>
             {
                 new PermisoSeguridad { IDUsuario = u.ID, IDRol = rol.ID, Entidad = Entidad.Sucursal, IDEntidad = Db.Sucursal.ID }
             });
 
-            var branch = Db.SignInBranch(u.CodigoBarras);
+            var branch = Db.SignInBranch(u.NombreUsuario);
             var permisos = branch.GetAllPermisosUsuario();
             Assert.Equal(new[] { FuncionesSeguridadCodes.LOGIN_SALES }, permisos.Select(x => x.NombreFuncion));
             Assert.Equal(Entidad.Sucursal, permisos[0].Entidad);
@@ -120,7 +117,15 @@ namespace MileLio.Tests
             branch.CambiarClaveUsr(Db.Clave, "Nueva9");
             Assert.Throws<BusinessException>(() => Db.SignInBranch(u.NombreUsuario));
             // The new password is stored as the MD5 of its upper case, which is what a client then sends.
-            Assert.Equal(u.ID, Db.SignInBranch(u.NombreUsuario, "NUEVA9".EncryptMD5(true)).CallerUser.ID);
+            var clave = "NUEVA9".EncryptMD5(true);
+            Assert.Equal(u.ID, Db.SignInBranch(u.NombreUsuario, clave).CallerUser.ID);
+
+            // The user, as read back, gets a barcode to sign in with.
+            u = Db.Server.GetObjectByID<Usuario>(u.ID);
+            u.StartTracking();
+            u.CodigoBarras = Db.Code("B");
+            Db.Server.SaveUsuario(u);
+            Assert.Equal(u.ID, Db.SignInBranch(u.CodigoBarras, clave).CallerUser.ID);
         }
 
         [Fact]
