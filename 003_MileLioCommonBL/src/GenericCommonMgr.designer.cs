@@ -236,7 +236,7 @@ namespace MileLio.Common.BL
 
         public Empleado GetEmpleadoByID(long id)
         {
-            return Context.EmpleadoSet.Include(x=>x.Empresa).Include(x=>x.TipoDocIdentidad).Include(x=>x.CategoriaCliente).Include(x=>x.Direcciones).Include(x=>x.EMPLEADO_LIMITES_UG.Select(l=>l.UnidadGestion)).Include(x=>x.EMPLEADO_LIMITES_UG.Select(l=>l.Empleado)).Where(x=>x.IDCliente == id).FirstOrDefault();
+            return Context.EmpleadoSet.Include(x=>x.Empresa).Include(x=>x.TipoDocIdentidad).Include(x=>x.CategoriaCliente).Include(x=>x.Direcciones).Include(x=>x.EMPLEADO_LIMITES_UG[0].UnidadGestion).Include(x=>x.EMPLEADO_LIMITES_UG[0].Empleado).Where(x=>x.IDCliente == id).FirstOrDefault();
         }
 
         public void RealDeleteEntity(ISTEntity obj)

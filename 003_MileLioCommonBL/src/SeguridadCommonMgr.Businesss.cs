@@ -124,7 +124,7 @@ namespace MileLio.Common.BL
 
         public bool UsuarioTienePermiso(string nombrePermiso, ISTEntity entidadFisica, bool recursivoEnEstructuraEmpresa, bool recursivoEnUnidadDeGestion, long idUsuario, UnidadGestion unidadGestion = null)
         {
-            var usuario = Context.EmptyUsuarioSet.Include(x => x.PermisosSeguridad.Select(p => p.Rol.Funciones)).Single(x => x.IDUsuario == idUsuario);
+            var usuario = Context.EmptyUsuarioSet.Include(x => x.PermisosSeguridad[0].Rol.Funciones).Single(x => x.IDUsuario == idUsuario);
 
             var idFunc = Context.FuncionSet.Where(x => x.Nombre == nombrePermiso).Select(x => x.IDFuncion).FirstOrDefault();
             if (idFunc == 0)
@@ -153,7 +153,7 @@ namespace MileLio.Common.BL
 
         public List<PermisoFuncionUsuario> GetAllPermisosUsuario(long idUsuario)
         {
-            var usuario = this.Context.EmptyUsuarioSet.Include(x => x.PermisosSeguridad.Select(p => p.Rol.Funciones)).Single(x => x.IDUsuario == idUsuario);
+            var usuario = this.Context.EmptyUsuarioSet.Include(x => x.PermisosSeguridad[0].Rol.Funciones).Single(x => x.IDUsuario == idUsuario);
 
             var permisosUsuario = usuario.PermisosSeguridad
                                     .SelectMany(p => p.Rol.Funciones, (p, func) => new

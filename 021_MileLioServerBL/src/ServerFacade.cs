@@ -324,9 +324,9 @@ namespace MileLio.Server.BL
             {
                 if (loadPOS)
                 {
-                    // The Include paths load companies, their branches and, when loadPOS
+                    // The indexed Include paths load companies, their branches and, when loadPOS
                     // is true, each branch's POS list.
-                    var grupoComercial = ctx.GrupoComercialSet.Include(x => x.Empresas.Select(e => e.Sucursales.Select(s => s.POSs))).Select(e => e);
+                    var grupoComercial = ctx.GrupoComercialSet.Include(x => x.Empresas[0].Sucursales[0].POSs).Select(e => e);
                     if (grupoComercial.Count() == 0)
                     {
                         throw new BusinessException("Error de Implementación: Se debe definir el Grupo Comercial", ExceptionType.ERROR);
@@ -335,7 +335,7 @@ namespace MileLio.Server.BL
                 }
                 else
                 {
-                    var grupoComercial = ctx.GrupoComercialSet.Include(x => x.Empresas.Select(e => e.Sucursales)).Select(e => e);
+                    var grupoComercial = ctx.GrupoComercialSet.Include(x => x.Empresas[0].Sucursales[0]).Select(e => e);
                     if (grupoComercial.Count() == 0)
                     {
                         throw new BusinessException("Error de Implementación: Se debe definir el Grupo Comercial", ExceptionType.ERROR);
