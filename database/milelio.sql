@@ -559,7 +559,6 @@ CREATE TABLE dbo.Empleado (
     ID_Tipo_Empleado bigint NOT NULL,
     Fecha_Inicio_Trabajo timestamp,
     Fecha_Ultimo_Cambio_Puesto timestamp,
-    ID_User bigint,
     ID_Vendedor bigint,
     CONSTRAINT PK_Empleado PRIMARY KEY (ID_Cliente)
 );
@@ -1324,8 +1323,8 @@ CREATE TABLE dbo.Factura (
     Empresa_Cliente text,
     Empresa_Nombre text,
     Expo_Clausula_Venta text,
-    Expo_Modo_Venta smallint,
-    Expo_Via_Transporte smallint,
+    Expo_Modo_Venta tinyint,
+    Expo_Via_Transporte tinyint,
     Extornada boolean NOT NULL,
     Factor_Puntos_Generados_Promociones double precision NOT NULL,
     Fecha_Vencimiento timestamp NOT NULL,
@@ -4593,8 +4592,8 @@ CREATE TABLE dbo.Usuario (
     Fecha_Creacion timestamp NOT NULL,
     Usr_Modificacion bigint,
     Fecha_Modificacion timestamp,
-    ID_Empleado bigint NOT NULL,
     ID_Foto bigint,
+    ID_Empleado bigint,
     CONSTRAINT PK_Usuario PRIMARY KEY (ID_Usuario)
 );
 
@@ -5013,7 +5012,7 @@ ALTER TABLE dbo.Documento_Formulario_Otros ADD CONSTRAINT FK_DocumentoFormulario
 ALTER TABLE dbo.Documento_Formulario_Otros ADD CONSTRAINT FK_DocumentoFormularioOtros_TipoDocumento FOREIGN KEY (ID_Tipo_Documento) REFERENCES dbo.Tipo_Documento (ID_Tipo_Documento) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Documento_Formulario_Otros ADD CONSTRAINT FK_DocumentoFormularioOtros_POS FOREIGN KEY (ID_Pos) REFERENCES dbo.POS (ID_POS) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Empleado ADD CONSTRAINT FK_Empleado_TipoEmpleado FOREIGN KEY (ID_Tipo_Empleado) REFERENCES dbo.Tipo_Empleado (ID_Tipo_Empleado) DEFERRABLE INITIALLY IMMEDIATE;
-ALTER TABLE dbo.Empleado ADD CONSTRAINT FK_Empleado_User FOREIGN KEY (ID_User) REFERENCES dbo.Usuario (ID_Usuario) DEFERRABLE INITIALLY IMMEDIATE;
+ALTER TABLE dbo.Usuario ADD CONSTRAINT FK_Usuario_Empleado FOREIGN KEY (ID_Empleado) REFERENCES dbo.Empleado (ID_Cliente) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Empleado ADD CONSTRAINT FK_Empleado_Vendedor FOREIGN KEY (ID_Vendedor) REFERENCES dbo.Vendedor_Mayorista (ID_Vendedor_Mayorista) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Empleado_Limites_UG ADD CONSTRAINT FK_EmpleadoLimitesUG_Empleado FOREIGN KEY (ID_Empleado) REFERENCES dbo.Empleado (ID_Cliente) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Empleado_Limites_UG ADD CONSTRAINT FK_EmpleadoLimitesUG_UnidadGestion FOREIGN KEY (ID_Unidad_Gestion) REFERENCES dbo.Unidad_Gestion (ID_Unidad_Gestion) DEFERRABLE INITIALLY IMMEDIATE;
@@ -5414,7 +5413,6 @@ ALTER TABLE dbo.Unidad_Gestion ADD CONSTRAINT FK_UnidadGestion_TipoProductoDefau
 ALTER TABLE dbo.Unidad_Gestion ADD CONSTRAINT FK_UnidadGestion_UnidadMedidaDefault FOREIGN KEY (ID_Unidad_Medida_Default) REFERENCES dbo.Unidad (ID_Unidad) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Unidad_Gestion ADD CONSTRAINT FK_UnidadGestion_UnidadGestionPadre FOREIGN KEY (ID_Unidad_Gestion_Padre) REFERENCES dbo.Unidad_Gestion (ID_Unidad_Gestion) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Unidad_Gestion ADD CONSTRAINT FK_UnidadGestion_ImpuestoDefault FOREIGN KEY (ID_Impuesto_Default) REFERENCES dbo.Impuesto (ID_Impuesto) DEFERRABLE INITIALLY IMMEDIATE;
-ALTER TABLE dbo.Usuario ADD CONSTRAINT FK_Usuario_Empleado FOREIGN KEY (ID_Empleado) REFERENCES dbo.Empleado (ID_Cliente) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Usuario ADD CONSTRAINT FK_Usuario_Foto FOREIGN KEY (ID_Foto) REFERENCES dbo.Imagen (ID_Imagen) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Vale ADD CONSTRAINT FK_Vale_Cliente FOREIGN KEY (ID_Cliente) REFERENCES dbo.Cliente (ID_Cliente) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Vale ADD CONSTRAINT FK_Vale_UsuarioCancelacion FOREIGN KEY (ID_Usuario_Cancelacion) REFERENCES dbo.Usuario (ID_Usuario) DEFERRABLE INITIALLY IMMEDIATE;
@@ -6663,6 +6661,24 @@ END $$;
 -- and type: 0 text, 1 integer, 2 decimal, 4 boolean, 5 list of values, 6 entity id) of every parameter
 -- it reads, with the values of the list parameters (the codes of ParametrosValues). The parameters'
 -- values are set per company, branch or POS.
+-- The commercial group every facade reads first, the identity document type 1 (TipoDocIdentidad.DNI), and
+-- the first company with its price list: each requires the other, so only a seed can start them.
+INSERT INTO grupo_comercial (nombre, usr_creacion, fecha_creacion) VALUES ('Grupo', 0, localtimestamp);
+INSERT INTO tipo_documento_identidad (id_tipo_documento_identidad, nombre, usr_creacion, fecha_creacion) VALUES (1, 'DNI', 0, localtimestamp);
+BEGIN;
+SET CONSTRAINTS ALL DEFERRED;
+INSERT INTO imagen (nombre, t_formato, usr_creacion, fecha_creacion, active_for_replication) VALUES ('Logo', 0, 0, localtimestamp, true);
+INSERT INTO termino_pago (codigo, nombre, cantidad_vencimientos, dias_vencimiento_factura, ptaje_pago_contado, usr_creacion, fecha_creacion)
+  VALUES ('CONTADO', 'Contado', 1, 0, 0, 0, localtimestamp);
+INSERT INTO moneda (codigo, nombre, simbolo, t_tipo_redondeo, usr_creacion, fecha_creacion) VALUES ('UYU', 'Peso uruguayo', '$', 0, 0, localtimestamp);
+INSERT INTO temporada (codigo, nombre, activo, usr_creacion, fecha_creacion) VALUES ('T', 'Temporada', true, 0, localtimestamp);
+INSERT INTO empresa (nombre, razon_social, id_pais, id_configuracion_contable, id_grupo_comercial, id_imagen, id_lista_precio_valuacion_saldos,
+    id_moneda, id_moneda_local, id_termino_pago_default, usr_creacion, fecha_creacion)
+  VALUES ('Empresa', 'Empresa', 1, 0, 1, 1, 1, 1, 1, 1, 0, localtimestamp);
+INSERT INTO lista_precio (nombre, id_empresa, id_moneda, id_temporada, t_estado, t_tipo_lista, t_tipo_redondeo, borrado, active_for_replication, activa, usr_creacion, fecha_creacion)
+  VALUES ('Lista', 1, 1, 1, 0, 0, 0, false, true, true, 0, localtimestamp);
+COMMIT;
+
 INSERT INTO funcion_agrupador (nombre) VALUES ('Seguridad');
 INSERT INTO funcion (nombre, en_rol, id_funcion_agrupador, usr_creacion, fecha_creacion)
 SELECT f.nombre, true, a.id_funcion_agrupador, 0, localtimestamp

@@ -101,9 +101,11 @@ namespace ModelGenerator
                                 var other = FindFk(c.Owner, c, Src.Method(c.Owner.Name, c.FixupMethod) ?? "");
                                 if (other.Count > 0 && !other.All(f => f.Item2.IsKey))
                                 {
-                                    // EF pairs one to one only over the dependent's key: two one-sided references.
-                                    Notes.Add($"one-to-one {e.Name}.{n.Name} / {c.Owner.Name}.{c.Name}: FK {string.Join(",", other.Select(f => f.Item2.Name))} is not the key of {c.Owner.Name}, so each reference gets its own association");
-                                    a.N1 = null; c.Assoc = null; a.E1 = n.Target;
+                                    // EF pairs one to one over FK scalars only when they are the dependent's key: one
+                                    // independent association over the FK's column; the entities' fix-up keeps the scalar.
+                                    Notes.Add($"one-to-one {e.Name}.{n.Name} / {c.Owner.Name}.{c.Name}: FK {string.Join(",", other.Select(f => f.Item2.Name))} is not the key of {c.Owner.Name}, so the association is independent over its column and the scalar is not mapped");
+                                    a.E1 = e; a.N1 = n; a.E2 = c.Owner; a.N2 = c;
+                                    foreach (var f in other) c.Owner.Props.Remove(f.Item2);
                                 }
                                 else if (other.Count > 0)
                                 {

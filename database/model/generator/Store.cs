@@ -164,7 +164,7 @@ namespace ModelGenerator
             switch (Type.GetTypeCode(t))
             {
                 case TypeCode.Boolean: return "boolean";
-                case TypeCode.Byte: return "smallint";
+                case TypeCode.Byte: return "tinyint";
                 case TypeCode.Int16: return "smallint";
                 case TypeCode.Int32: return "integer";
                 case TypeCode.Int64: return "bigint";
