@@ -6673,6 +6673,10 @@ INSERT INTO termino_pago (codigo, nombre, cantidad_vencimientos, dias_vencimient
   VALUES ('CONTADO', 'Contado', 1, 0, 0, 0, localtimestamp);
 INSERT INTO moneda (codigo, nombre, simbolo, t_tipo_redondeo, usr_creacion, fecha_creacion) VALUES ('UYU', 'Peso uruguayo', '$', 0, 0, localtimestamp);
 INSERT INTO temporada (codigo, nombre, activo, usr_creacion, fecha_creacion) VALUES ('T', 'Temporada', true, 0, localtimestamp);
+-- the size of the SKU of a product without sizes (ProductoMgr.SaveProducto: IDTalle -1) and the first quality
+-- (ProductoMgr.GetCalidadPrimeraID: the lowest Orden), which every new company SKU takes
+INSERT INTO talle (id_talle, codigo, valor1, orden, borrado, usr_creacion, fecha_creacion) VALUES (-1, '', '', 0, false, 0, localtimestamp);
+INSERT INTO calidad (codigo, nombre, orden, borrado, usr_creacion, fecha_creacion) VALUES ('1', 'Primera', 1, false, 0, localtimestamp);
 INSERT INTO empresa (nombre, razon_social, id_pais, id_configuracion_contable, id_grupo_comercial, id_imagen, id_lista_precio_valuacion_saldos,
     id_moneda, id_moneda_local, id_termino_pago_default, usr_creacion, fecha_creacion)
   VALUES ('Empresa', 'Empresa', 1, 0, 1, 1, 1, 1, 1, 1, 0, localtimestamp);
