@@ -261,7 +261,7 @@ namespace MileLio.Server.BL
         {
             if(idProducto==null){ throw new ArgumentNullException("idProducto"); }
 
-            Producto producto = Context.ProductoSet.Where(x => x.IDProducto == idProducto.ID).FirstOrDefault();
+            Producto producto = Context.ProductoSet.Include(x => x.ProductosEmpresa).Include(x => x.SKUs[0].SKUsEmpresa).Where(x => x.IDProducto == idProducto.ID).FirstOrDefault();
 
             if(producto==null)
             {

@@ -1,0 +1,262 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using MileLio.Common.BL;
+using MileLio.Common.BL.ParamObjects;
+using MileLio.Commons.Exceptions;
+using MileLio.Commons.Properties;
+using MileLio.Commons.Utils;
+using MileLio.Entities;
+using MileLio.Server.BL;
+using MileLio.Server.BL.ParamObjects;
+using MileLio.Stubs;
+using Xunit;
+
+namespace MileLio.Tests
+{
+    // Jobs 23-27: the product catalogue, categories, imports from files, price lists and images, on the
+    // organisation of Db, through the facades.
+    public class JobsCatalogoTests
+    {
+        /// <summary>
+        /// The catalogue's masters, made once per run through the facades, and products made as the product
+        /// editor saves them: the company's item and internal barcode come from SaveProducto.
+        /// </summary>
+        public static class Catalogo
+        {
+            public class Maestros
+            {
+                public Calidad Calidad;
+                public Impuesto Iva;
+                public Unidad Unidad;
+                public UnidadGestion UnidadGestion;
+                public TalleriaProducto Talleria;
+                public Temporada Temporada;
+                public ListaPrecio Lista;
+            }
+
+            static readonly Lazy<Maestros> maestros = new Lazy<Maestros>(Crear);
+            public static Maestros M => maestros.Value;
+
+            static Maestros Crear()
+            {
+                var f = Db.Server;
+                var m = new Maestros();
+                m.Calidad = f.GetAllEmptyObject<Calidad>().OrderBy(x => x.Orden).First();
+                m.Iva = new Impuesto { Codigo = Db.Code("I"), Nombre = "IVA " + Db.Tag, Tasa = 22, Tipo = "IVA" };
+                f.SaveImpuesto(m.Iva);
+                m.Unidad = new Unidad { Codigo = Db.Code("U"), Nombre = "Unidad " + Db.Tag };
+                f.SaveUnidad(m.Unidad);
+                var tipo = new TipoProducto { Nombre = "Tipo " + Db.Tag };
+                f.SaveTipoProducto(tipo);
+                m.UnidadGestion = new UnidadGestion
+                {
+                    Codigo = Db.Code("G"), Nombre = "UG " + Db.Tag, Nivel = 1, LargoMaxCodProd = 20, LargoMaxTalle = 5, LargoMaxCalidad = 5,
+                    LargoMaxCodTemporada = 5, IDUnidadMedidaDefault = m.Unidad.ID, IDImpuestoDefault = m.Iva.ID, IDTipoProductoDefault = tipo.ID,
+                };
+                f.SaveUnidadGestion(m.UnidadGestion);
+                // The internal barcode of the company's items of that unit: the product code, then the size code.
+                var config = f.GetOrCreateConfiguracionCodBarras(Db.Empresa.GetEntityID(), m.UnidadGestion.GetEntityID());
+                config.Items.Add(new ConfiguracionCodBarrasItem { Posicion = 1, Digitos = 20, DigitosDesde = 1, TipoItemCodigo = TipoItemCodigo.CodigoProducto, TipoRelleno = ConfigCodBarraTipoRelleno.NO_RELLENAR, CaracterRelleno = "0" });
+                config.Items.Add(new ConfiguracionCodBarrasItem { Posicion = 2, Digitos = 5, DigitosDesde = 1, TipoItemCodigo = TipoItemCodigo.Talle, TipoRelleno = ConfigCodBarraTipoRelleno.NO_RELLENAR, CaracterRelleno = "0" });
+                f.SaveConfiguracionCodBarras(config);
+                m.Talleria = new TalleriaProducto { Nombre = "Talleria " + Db.Tag };
+                f.SaveTalleriaProducto(m.Talleria);
+                m.Temporada = new Temporada { Codigo = Db.Code("T"), Nombre = "Temporada " + Db.Tag, Activo = true };
+                f.SaveTemporada(m.Temporada);
+                m.Lista = NuevaLista("Lista", m.Temporada);
+                return m;
+            }
+
+            /// <summary>A price list of Db.Empresa in Db.Moneda, valid in Db.Sucursal, with absolute prices.</summary>
+            public static ListaPrecio NuevaLista(string nombre, ListaPrecio listaBase = null) => NuevaLista(nombre, M.Temporada, listaBase);
+
+            static ListaPrecio NuevaLista(string nombre, Temporada temporada, ListaPrecio listaBase = null)
+            {
+                var l = new ListaPrecio
+                {
+                    Nombre = Db.Code(nombre), IDEmpresa = Db.Empresa.ID, IDMoneda = Db.Moneda.ID, IDTemporada = temporada.ID, Activa = true,
+                    TipoListaPrecios = TipoListaPrecios.PUBLICO, EstadoListaPrecios = EstadoListaPrecios.Abierta,
+                    TipoPreciosLista = listaBase == null ? TipoPreciosLista.COMUN : TipoPreciosLista.PORCENTAJE,
+                };
+                if (listaBase != null)
+                    l.ListaBase = new ListaPrecioBase { IDListaPrecio = listaBase.ID };
+                l.Sucursales.Add(new ListaPrecioSucursal { IDSucursal = Db.Sucursal.ID, Ordenbusqueda = 1, VigenciaDesde = DateTime.Today.AddDays(-1) });
+                Db.Server.SaveListaPrecios(l, new List<PrecioSKUObject>(), new List<long>());
+                return l;
+            }
+
+            /// <summary>
+            /// A product of Db.Empresa as the editor hands it over: its SKUs (one without size when none are
+            /// given), each with the company's item of the first quality and the internal barcode the server
+            /// generates for it.
+            /// </summary>
+            public static Producto NuevoProducto(string codigo = null, params SKU[] skus)
+            {
+                var m = M;
+                codigo = codigo ?? Db.Code("P");
+                var p = new Producto
+                {
+                    CodigoInterno = codigo, Nombre = "Producto " + codigo, Descripcion = codigo, IDUnidadGestion = m.UnidadGestion.ID,
+                    // The editor's own copy of the saved management unit, as loaded for the product.
+                    UnidadGestion = new UnidadGestion { IDUnidadGestion = m.UnidadGestion.ID, LargoMaxCodProd = m.UnidadGestion.LargoMaxCodProd }.MarkAsUnchanged(),
+                    IDTalleria = m.Talleria.ID, IDUnidadMedida = m.Unidad.ID, IDUnidadStockDefecto = m.Unidad.ID, IDUnidadVtaDefecto = m.Unidad.ID,
+                    ContabilizaStockDefecto = true, IDTemporada = m.Temporada.ID, TemporadaANivelProducto = true, RequiereTalle = skus.Any(),
+                    ImagenPrincipal = new Imagen { Nombre = codigo, Img = new byte[] { 1 } },
+                };
+                var pe = new ProductoEmpresa { IDEmpresa = Db.Empresa.ID, IDImpuesto = m.Iva.ID, HabilitadoVenta = true, Activo = true };
+                p.ProductosEmpresa.Add(pe);
+                if (!skus.Any())
+                    skus = new[] { new SKU { IDTalle = -1, ContabilizaStock = true, IDTemporada = m.Temporada.ID } };
+                foreach (var s in skus)
+                {
+                    p.SKUs.Add(s);
+                    var skue = new SKUEmpresa { ProductoEmpresa = pe, IDEmpresa = Db.Empresa.ID, IDCalidad = m.Calidad.ID, IDUnidadStock = m.Unidad.ID, IDUnidadVentas = m.Unidad.ID };
+                    skue.CodigosBarras.Add(new CodigoBarra { CodigoBarras = Db.Server.GenerateCodigoInternoSKU(s, m.Calidad.GetEntityID()), EsInterno = true });
+                    s.SKUsEmpresa.Add(skue);
+                }
+                return p;
+            }
+
+            /// <summary>A saved product of one SKU without sizes; returns its company item (with its barcodes).</summary>
+            public static SKUEmpresa NuevoSku(decimal? precio = null)
+            {
+                var p = NuevoProducto();
+                Db.Server.SaveProducto(p);
+                var skue = Db.Server.GetSKUEmpresaByCodigoBarras(p.CodigoInterno, null, null, false);
+                if (precio.HasValue)
+                    Db.Server.SaveEdicionPrecios(new List<SKUPrecioEdit> { new SKUPrecioEdit { IDListaPrecio = M.Lista.ID, IDSKUEmpresa = skue.ID, Precio = precio.Value } });
+                return skue;
+            }
+        }
+
+        /// <summary>Sets parameters at Db.Sucursal.</summary>
+        static void Parametros(Dictionary<string, string> valores)
+        {
+            var insts = new List<ParametroInst>();
+            using (var ctx = CommonFacade.CreateEmptyContext())
+                foreach (var v in valores)
+                    insts.Add(new ParametroInst
+                    {
+                        IDParametro = ctx.ParametroSet.Where(x => x.Codigo == v.Key).Select(x => x.IDParametro).First(),
+                        Entidad = Entidad.Sucursal, IDEntidadSistema = Db.Sucursal.ID, ValorPrimitivo = v.Value,
+                    });
+            Db.Server.SaveParametroInstList(insts, new List<ParametroInst>());
+        }
+
+        // Job 23
+        [Fact]
+        public void ProductWithoutSizesIsSavedWithItsSkuAndBarcodeFoundAndDeleted()
+        {
+            var f = Db.Server;
+            var p = Catalogo.NuevoProducto();
+            f.SaveProducto(p);
+
+            // One SKU without size, with the company's item of the first quality and the internal barcode.
+            var edit = f.GetProductoForEdit(p.GetEntityID());
+            var sku = edit.SKUs.Single();
+            Assert.Equal(-1, sku.IDTalle);
+            var skue = sku.SKUsEmpresa.Single();
+            Assert.Equal(Catalogo.M.Calidad.ID, skue.IDCalidad);
+            Assert.Equal(p.CodigoInterno.ToUpper(), skue.CodigosBarras.Single(x => x.EsInterno).CodigoBarras);
+
+            // A second (EAN) barcode finds the same item.
+            var ean = "779" + Db.Tag;
+            var codigo = new SKUEmpresaCodigo { IDSKUEmpresa = skue.ID, IDProducto = p.ID };
+            codigo.CodigosBarra.Add(new SKUEmpresaCodigoCodigoBarras { CodigoBarras = ean, IsModified = true });
+            f.SaveCodigosBarra(new List<SKUEmpresaCodigo> { codigo });
+            Assert.Equal(skue.ID, f.GetSKUEmpresaByCodigoBarras(ean, null, null, false).ID);
+
+            var rapido = f.QuickFindProductos(p.CodigoInterno, Db.Sucursal.GetEntityID(), 10);
+            Assert.Equal(p.Nombre, rapido.Single().Nombre);
+            var filtro = f.GetSKUsEmpresaByFilter(new ProductoFilterParam { CodigosInternoProducto = new List<string> { p.CodigoInterno } }, null, null, false);
+            Assert.Equal(skue.ID, filtro.Single().ID);
+
+            f.DeleteProducto(p.GetEntityID());
+            Assert.Empty(f.QuickFindProductos(p.CodigoInterno, Db.Sucursal.GetEntityID(), 10));
+            Assert.True(f.GetProductoForEdit(p.GetEntityID()).Borrado);
+        }
+
+        [Fact]
+        public void SizedProductTakesTheSkusOfItsSizeCombinationsEachWithItsBarcode()
+        {
+            var f = Db.Server;
+            var talles = new[] { "S", "M" }.Select(t => new Talle { Codigo = t + Db.Tag.Substring(6), Valor1 = t, Orden = 1 }).ToList();
+            var talleria = new TalleriaProducto { Nombre = Db.Code("Talleria") };
+            talles.ForEach(t => talleria.Talles.Add(t));
+            f.SaveTalleriaProducto(talleria);
+
+            var skus = f.GenerateSKUsFromCombinations(2, 1, talles.Cast<MileLio.Commons.Interfaces.ISTEntity>().ToList(), true, Catalogo.M.Temporada.GetEntityID(), true);
+            Assert.Equal(2, skus.Count);
+            var p = Catalogo.NuevoProducto(null, skus.ToArray());
+            p.IDTalleria = talleria.ID;
+            f.SaveProducto(p);
+
+            var items = f.GetProductoForEdit(p.GetEntityID()).SKUs.Select(s => s.SKUsEmpresa.Single()).ToList();
+            Assert.Equal(talles.Select(t => (p.CodigoInterno + t.Codigo).ToUpper()).OrderBy(x => x),
+                items.Select(x => x.CodigosBarras.Single().CodigoBarras).OrderBy(x => x));
+
+            // A SKU without barcodes is refused; with a comment it is kept.
+            var skue = f.GetSKUEmpresaByCodigoBarras(items[0].CodigosBarras.Single().CodigoBarras, null, null, false);
+            skue.StartTracking();
+            skue.SKU.Comentarios = "Comentario " + Db.Tag;
+            f.SaveSKUEmpresa(skue, null);
+            Assert.Equal("Comentario " + Db.Tag, f.GetProductoForEdit(p.GetEntityID()).SKUs.Single(x => x.IDSKU == skue.IDSKU).Comentarios);
+            var sinCodigo = new SKUEmpresa { IDSKU = skue.IDSKU, SKU = skue.SKU };
+            var e = Assert.Throws<BusinessException>(() => f.SaveSKUEmpresa(sinCodigo, null));
+            Assert.Equal(MileLio.Commons.Properties.ExceptionsMsgs.SaveSKU_CodigosBarraEmpty, e.Message);
+        }
+
+        [Fact]
+        public void ProductThatRequiresSizesRefusesASkuWithoutSize()
+        {
+            var p = Catalogo.NuevoProducto(null, new SKU { ContabilizaStock = true });
+            var e = Assert.Throws<BusinessException>(() => Db.Server.SaveProducto(p));
+            Assert.Equal(ResourceHelper.GetExceptionMsg("Producto_SKUSinTalle", p.CodigoInterno), e.Message);
+        }
+
+        // Job 26
+        [Fact]
+        public void ListInheritingItsPricesIsFlattenedIntoANewListAndDeactivated()
+        {
+            var f = Db.Server;
+            var skue = Catalogo.NuevoSku(100m);
+            var hija = Catalogo.NuevaLista("Hija", Catalogo.M.Lista);
+            var sel = new List<SKUEmpresaSelectionData> { new SKUEmpresaSelectionData { ID = skue.ID } };
+            var heredado = f.GetPreciosSKU(sel, new List<EntityID<ListaPrecio>> { hija.GetEntityID() }).Single();
+            Assert.True(heredado.EsHeredado);
+            Assert.Equal(100m, heredado.Precio);
+
+            var plana = Catalogo.NuevaLista("Plana");
+            f.AplanarListaPreciosExcecute(hija.ID, plana.ID, true);
+            Assert.Equal(100m, f.GetPreciosSKU(sel, new List<EntityID<ListaPrecio>> { plana.GetEntityID() }).Single().Precio);
+
+            // A price edit of the base list reaches the child, not the flattened list.
+            f.SaveEdicionPrecios(new List<SKUPrecioEdit> { new SKUPrecioEdit { IDListaPrecio = Catalogo.M.Lista.ID, IDSKUEmpresa = skue.ID, IDPrecioSKU = heredado.IDPrecioSKU, Precio = 120m } });
+            Assert.Equal(120m, f.GetPreciosSKU(sel, new List<EntityID<ListaPrecio>> { hija.GetEntityID() }).Single().Precio);
+            Assert.Equal(100m, f.GetPreciosSKU(sel, new List<EntityID<ListaPrecio>> { plana.GetEntityID() }).Single().Precio);
+
+            // The POS sets a price on the main server through MilelioWS (the branch's WS_URL and WS_USUARIO).
+            using (new MilelioWSServer("http://127.0.0.1:18086/"))
+            {
+                Parametros(new Dictionary<string, string> { { ParametrosCodes.WS_URL, "http://127.0.0.1:18086/MileLioWS.asmx" }, { ParametrosCodes.WS_USUARIO, Db.Admin.NombreUsuario } });
+                Assert.True(Db.Branch.UpdatePrecioWS(skue.IDProductoEmpresa, plana.ID, skue.IDCalidad, 130m));
+            }
+            Assert.Equal(130m, f.GetPreciosSKU(sel, new List<EntityID<ListaPrecio>> { plana.GetEntityID() }).Single().Precio);
+
+            f.ActivarListaDePrecios(plana.GetEntityID(), false);
+            Assert.False(f.GetObjectByID<ListaPrecio>(plana.ID).Activa);
+        }
+
+        [Fact]
+        public void FirstLevelListCannotBeByPercentage()
+        {
+            var l = new ListaPrecio
+            {
+                Nombre = Db.Code("Pct"), IDEmpresa = Db.Empresa.ID, IDMoneda = Db.Moneda.ID, IDTemporada = Catalogo.M.Temporada.ID,
+                TipoListaPrecios = TipoListaPrecios.PUBLICO, TipoPreciosLista = TipoPreciosLista.PORCENTAJE,
+            };
+            Assert.Throws<BusinessException>(() => Db.Server.SaveListaPrecios(l, new List<PrecioSKUObject>(), new List<long>()));
+        }
+    }
+}
