@@ -6600,7 +6600,7 @@ BEGIN
     LEFT JOIN dbo.impuesto imp ON imp.id_impuesto = pe.id_impuesto WHERE se.id_sku_empresa = p_id_sku_empresa;
   FOR i IN 1 .. 6 LOOP
     CONTINUE WHEN p_listas[i] IS NULL OR p_precios[i] IS NULL OR (p_precios[i] = 0 AND NOT coalesce(p_procesar_ceros, false));
-    v_precio := CASE WHEN p_precios_iva_inc THEN p_precios[i] ELSE round(p_precios[i] * (1 + v_tasa / 100)::numeric, 4) END;
+    v_precio := CASE WHEN p_precios_iva_inc THEN round(p_precios[i] / (1 + v_tasa / 100)::numeric, 4) ELSE p_precios[i] END;
     IF EXISTS (SELECT 1 FROM dbo.precio_sku ps WHERE ps.id_lista_precio = p_listas[i] AND ps.id_sku_empresa = p_id_sku_empresa) THEN
       CONTINUE WHEN coalesce(p_ignorar_actualizaciones, false);
       UPDATE dbo.precio_sku ps SET precio = v_precio, usr_modificacion = p_usuario, fecha_modificacion = localtimestamp

@@ -248,6 +248,36 @@ namespace MileLio.Tests
             Assert.False(f.GetObjectByID<ListaPrecio>(plana.ID).Activa);
         }
 
+        // Job 25
+        [Fact]
+        public void PriceFileUpdatesTheListAndTheLogReportsTheUnknownProduct()
+        {
+            var f = Db.Server;
+            var p = Catalogo.NuevoProducto();
+            f.SaveProducto(p);
+            var skue = p.SKUs.Single().SKUsEmpresa.Single();
+            var formato = new DataImportFormat { Name = Db.Code("Precios"), Type = DataImportType.PreciosProductos, Fields = "ProductoCodigo,CodigoCalidad,PrecioLista1", FieldSeparator = ";" };
+            f.SaveDataImportFormat(formato);
+            Assert.Contains(f.GetAllDataImportFormats(DataImportType.PreciosProductos), x => x.ID == formato.ID);
+
+            var archivo = System.IO.Path.GetTempFileName();
+            var desconocido = Db.Code("NOEXISTE");
+            System.IO.File.WriteAllLines(archivo, new[] { "Codigo;Calidad;Lista 1", p.CodigoInterno + ";" + Catalogo.M.Calidad.Codigo + ";150.5", desconocido + ";;99" });
+            var lineas = f.ParseDataFile(archivo, formato, true).Cast<ImportProductoSelectionData>().ToList();
+            System.IO.File.Delete(archivo);
+            Assert.Equal(2, lineas.Count);
+
+            var proceso = f.GetImportProductosLastProcessID() + 1;
+            f.UpdatePrecios_CopyToEntryTable(lineas, proceso);
+            f.UpdatePreciosExcecute(proceso, Db.Empresa.ID, false, true, false, true, false, Catalogo.M.Lista.ID, null, null, null, null, null);
+
+            var sel = new List<SKUEmpresaSelectionData> { new SKUEmpresaSelectionData { ID = skue.ID } };
+            Assert.Equal(150.5m, f.GetPreciosSKU(sel, new List<EntityID<ListaPrecio>> { Catalogo.M.Lista.GetEntityID() }).Single().Precio);
+            var log = f.GetImportProductosLog(proceso).Rows.Cast<System.Data.DataRow>().ToList();
+            Assert.Equal(2, log.Count);
+            Assert.Contains(log, r => r.ItemArray.Contains("ERROR") && r.ItemArray.Contains(desconocido));
+        }
+
         [Fact]
         public void FirstLevelListCannotBeByPercentage()
         {
