@@ -215,6 +215,50 @@ namespace MileLio.Tests
             Assert.Equal(ResourceHelper.GetExceptionMsg("Producto_SKUSinTalle", p.CodigoInterno), e.Message);
         }
 
+        // Job 24
+        [Fact]
+        public void CategoryValuesArePaddedMergedAndTheProductIsCategorisedForAWebShop()
+        {
+            var f = Db.Server;
+            var cat = new CategoriaProducto { Codigo = Db.Code("C"), Nombre = Db.Code("Color"), CantidadDigitos = 3 };
+            cat.Valores.Add(new ValorCategoria { Codigo = "7", Valor = "Rojo" });
+            f.SaveCategoria(cat);
+            var rojo = cat.Valores.Single();
+            Assert.Equal("007", rojo.Codigo);
+            var azul = f.AddValorToCategoria(cat.GetEntityID(), "008", "Azul", null, null);
+
+            // A management unit whose products take a colour.
+            var ug = new UnidadGestion
+            {
+                Codigo = Db.Code("G"), Nombre = Db.Code("UG"), Nivel = 1, LargoMaxCodProd = 20, LargoMaxTalle = 5, LargoMaxCalidad = 5, LargoMaxCodTemporada = 5,
+                IDUnidadMedidaDefault = Catalogo.M.Unidad.ID, IDImpuestoDefault = Catalogo.M.Iva.ID, IDTipoProductoDefault = Catalogo.M.UnidadGestion.IDTipoProductoDefault,
+            };
+            f.SaveUnidadGestion(ug);
+            var estructura = new EstructuraUnidadGestion { IDUnidadGestion = ug.ID, IDCategoria = cat.ID, OrdenDespliegue = 1, Requerido = true };
+            f.SaveEstructuraUnidadGestion(estructura);
+            Assert.True(estructura.ID > 0);
+
+            // The blue product turns red when blue is merged into red.
+            var p = Catalogo.NuevoProducto();
+            p.HabilitadoCanalesWeb = true;
+            p.ValoresCategoria.Add(new ValorCategoria { IDValorCategoria = azul.ID, IDCategoria = cat.ID }.MarkAsUnchanged());
+            f.SaveProducto(p);
+            f.UnificarValroresCategorias(rojo.ID, azul.ID);
+            Assert.Equal(rojo.ID, f.GetProductoForEdit(p.GetEntityID()).ValoresCategoria.Single().ID);
+
+            // A new web shop's attribute; the product's row in it written, a second product's bulk-copied.
+            var q = Catalogo.NuevoProducto();
+            q.HabilitadoCanalesWeb = true;
+            f.SaveProducto(q);
+            var web = Db.Code("WEB");
+            f.SaveCategoriasWebAtributos(web, "VAL_CAT_1", "Color", "TEXTO", null, false);
+            Assert.Equal("Color", f.GetCategoriasWeb(web).Single().Item2);
+            Assert.True(f.SaveCategoriasProductosWeb(p.ID.ToString(), web, true, "Web " + p.Nombre, 1, 2, 3, null, "Rojo", "", "", "", "", "", "", "", "", ""));
+            f.MassiveImportProductWeb(new List<CategoriaWebProductoDTO> { new CategoriaWebProductoDTO { ID_PRODUCTO = q.ID, WEB = web, VAL_CAT_1 = "Azul", HABILITADO = true, NOMBRE_PRODUCTO = "Web " + q.Nombre } });
+            // The bulk copy appends: the product's row is there, so a second copy is refused.
+            Assert.ThrowsAny<Exception>(() => f.MassiveImportProductWeb(new List<CategoriaWebProductoDTO> { new CategoriaWebProductoDTO { ID_PRODUCTO = q.ID, WEB = web } }));
+        }
+
         // Job 26
         [Fact]
         public void ListInheritingItsPricesIsFlattenedIntoANewListAndDeactivated()

@@ -16,6 +16,8 @@ CREATE OPERATOR public.+ (LEFTARG = text, RIGHTARG = text, FUNCTION = public.mss
 -- bit columns take 0 and 1 in INSERT and UPDATE (EDITABLE_USUARIO ... 0): integer to boolean applies on assignment
 UPDATE pg_catalog.pg_cast SET castcontext = 'a' WHERE castsource = 'integer'::regtype AND casttarget = 'boolean'::regtype;
 -- SQL Server builtins EF's SqlGenerator emits (date units are quoted by the translator: DATEPART(year,x) -> DATEPART('year',x))
+-- ISNULL inside CONVERT(type, ISNULL(x, 0)) reaches PostgreSQL as written (the CONVERT is rewritten first)
+CREATE OR REPLACE FUNCTION public.isnull(anycompatible, anycompatible) RETURNS anycompatible LANGUAGE sql IMMUTABLE AS $$ SELECT coalesce($1, $2) $$;
 CREATE OR REPLACE FUNCTION public.len(text) RETURNS int LANGUAGE sql IMMUTABLE AS $$ SELECT length(rtrim($1, ' ')) $$;
 CREATE OR REPLACE FUNCTION public.charindex(text, text) RETURNS int LANGUAGE sql IMMUTABLE AS $$ SELECT strpos($2, $1) $$;
 CREATE OR REPLACE FUNCTION public.sysdatetime() RETURNS timestamp LANGUAGE sql STABLE AS $$ SELECT localtimestamp $$;
