@@ -322,6 +322,30 @@ namespace MileLio.Tests
             Assert.Contains(log, r => r.ItemArray.Contains("ERROR") && r.ItemArray.Contains(desconocido));
         }
 
+        // Job 27
+        [Fact]
+        public void ImageNamedAfterAProductIsAttachedToItAndAFileIsKeptUntilDeleted()
+        {
+            var f = Db.Server;
+            var p = Catalogo.NuevoProducto();
+            f.SaveProducto(p);
+            var img = new ImagenSelectionData { Nombre = p.CodigoInterno + "_2.jpg", Descripcion = "Foto", Img = new byte[] { 1, 2, 3 }, Thumbnail = new byte[] { 9 } };
+            f.SaveImagen(img);
+            Assert.Equal(new byte[] { 9 }, f.GetThumbnailImages(new List<long> { img.ID })[img.ID]);
+            Assert.True(string.IsNullOrEmpty(f.CheckDeleteImagen(new EntityID<Imagen>(img.ID))));
+
+            // Linked by its name to the product, the image can no longer be deleted.
+            f.AsociarImagenesProductos();
+            Assert.False(string.IsNullOrEmpty(f.CheckDeleteImagen(new EntityID<Imagen>(img.ID))));
+
+            var archivo = new Archivo { Nombre = Db.Code("doc") + ".pdf", Descripcion = "Contrato" };
+            var id = f.AddFile(archivo);
+            var leido = f.GetFile(id);
+            Assert.Equal("Contrato", leido.Descripcion);
+            f.DeleteFile(leido);
+            Assert.Null(f.GetFile(id));
+        }
+
         [Fact]
         public void FirstLevelListCannotBeByPercentage()
         {
