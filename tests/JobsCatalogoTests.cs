@@ -185,6 +185,8 @@ namespace MileLio.Tests
             var talleria = new TalleriaProducto { Nombre = Db.Code("Talleria") };
             talles.ForEach(t => talleria.Talles.Add(t));
             f.SaveTalleriaProducto(talleria);
+            // The sizes as the editor reads them back (the save accepts the size set only).
+            talles.ForEach(t => t.MarkAsUnchanged());
 
             var skus = f.GenerateSKUsFromCombinations(2, 1, talles.Cast<MileLio.Commons.Interfaces.ISTEntity>().ToList(), true, Catalogo.M.Temporada.GetEntityID(), true);
             Assert.Equal(2, skus.Count);
@@ -320,6 +322,44 @@ namespace MileLio.Tests
             var log = f.GetImportProductosLog(proceso).Rows.Cast<System.Data.DataRow>().ToList();
             Assert.Equal(2, log.Count);
             Assert.Contains(log, r => r.ItemArray.Contains("ERROR") && r.ItemArray.Contains(desconocido));
+        }
+
+        [Fact]
+        public void ProductFileRenamesAndPricesTheProductAndTheLogReportsTheUnknownOne()
+        {
+            var f = Db.Server;
+            var talle = new Talle { Codigo = "U" + Db.Tag.Substring(6), Valor1 = "U", Orden = 1 };
+            var talleria = new TalleriaProducto { Nombre = Db.Code("Talleria") };
+            talleria.Talles.Add(talle);
+            f.SaveTalleriaProducto(talleria);
+            var p = Catalogo.NuevoProducto(null, new SKU { Talle = talle.MarkAsUnchanged(), ContabilizaStock = true });
+            p.IDTalleria = talleria.ID;
+            f.SaveProducto(p);
+            var skue = p.SKUs.Single().SKUsEmpresa.Single();
+            var formato = new DataImportFormat { Name = Db.Code("Productos"), Type = DataImportType.Producto, Fields = "ProductoCodigo,NombrePorducto,CodigoInternoSKU,CodigoTalle,CodigoCalidad,IndicadorSaldo,Temporalidad,PrecioLista1", FieldSeparator = ";" };
+            f.SaveDataImportFormat(formato);
+
+            var archivo = System.IO.Path.GetTempFileName();
+            var desconocido = Db.Code("NOEXISTE");
+            System.IO.File.WriteAllLines(archivo, new[]
+            {
+                "Codigo;Nombre;SKU;Talle;Calidad;Saldo;Temporalidad;Lista 1",
+                p.CodigoInterno + ";Nombre nuevo;" + skue.CodigosBarras.Single().CodigoBarras + ";" + talle.Codigo + ";" + Catalogo.M.Calidad.Codigo + ";N;0;80",
+                desconocido + ";Otro;" + desconocido + ";" + talle.Codigo + ";" + Catalogo.M.Calidad.Codigo + ";N;0;10",
+            });
+            var lineas = f.ParseDataFile(archivo, formato, true).Cast<ImportProductoSelectionData>().ToList();
+            System.IO.File.Delete(archivo);
+
+            var proceso = f.GetImportProductosLastProcessID() + 1;
+            f.ImportProductos_CopyToEntryTable(lineas, proceso);
+            f.ImporProductosExcecute(proceso, Db.Empresa.ID, false, false, true, "", false, false, false, false, Catalogo.M.Lista.ID, null, null, null, null, null);
+
+            Assert.Equal("Nombre nuevo", f.GetProductoForEdit(p.GetEntityID()).Nombre);
+            var sel = new List<SKUEmpresaSelectionData> { new SKUEmpresaSelectionData { ID = skue.ID } };
+            Assert.Equal(80m, f.GetPreciosSKU(sel, new List<EntityID<ListaPrecio>> { Catalogo.M.Lista.GetEntityID() }).Single().Precio);
+            var log = f.GetImportProductosLog(proceso).Rows.Cast<System.Data.DataRow>().ToList();
+            Assert.Contains(log, r => r.ItemArray.Contains("ERROR") && r.ItemArray.Contains(desconocido));
+            Assert.DoesNotContain(log, r => r.ItemArray.Contains("ERROR") && r.ItemArray.Contains(p.CodigoInterno));
         }
 
         // Job 27

@@ -46,8 +46,10 @@ namespace MileLio.Entities
         public DataImportFormatType GetImportData(List<CategoriaProducto> categorias)
         {
         string name = Type.ToString();
-        System.Type t = typeof(DataImportFormatType).Assembly.GetTypes().FirstOrDefault(x => x.IsSubclassOf(typeof(DataImportFormatType)) && !x.IsAbstract
-            && (x.Name == name + "DataImportFormatType" || x.Name == name + "DataImportFormat" || x.Name == name + "ImportFormatType"));
+        // Looked up by name: the assembly's other types need WPF, which may not load.
+        System.Type t = new[] { "DataImportFormatType", "DataImportFormat", "ImportFormatType" }
+            .Select(x => typeof(DataImportFormatType).Assembly.GetType(typeof(DataImportFormatType).Namespace + "." + name + x))
+            .FirstOrDefault(x => x != null && x.IsSubclassOf(typeof(DataImportFormatType)) && !x.IsAbstract);
         if (t == null) throw new BusinessException(string.Format("El formato de importación '{0}' no tiene lector para el tipo {1}.", Name, name));
         DataImportFormatType reader = (DataImportFormatType)Activator.CreateInstance(t, categorias);
         reader.DataImportType = Type;
