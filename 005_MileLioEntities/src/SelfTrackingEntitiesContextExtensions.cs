@@ -173,9 +173,9 @@ namespace MileLio.Entities
         }
 
         /// <summary>
-        /// Relationships without a foreign key property (many to many) are saved by state: those
-        /// logged as added stay Added, those logged as removed become Deleted, and the rest
-        /// between stored entities are Unchanged.
+        /// Relationships without a foreign key property are saved by state: those logged as added
+        /// stay Added, those logged as removed become Deleted, and the rest between stored entities
+        /// are Unchanged.
         /// </summary>
         private static void ApplyRelationshipChanges(ObjectContext context, IObjectWithChangeTracker entity)
         {
@@ -185,8 +185,18 @@ namespace MileLio.Entities
             ObjectChangeTracker tracker = entity.ChangeTracker;
             foreach (NavigationProperty navigation in NavigationProperties(context, entity.GetType()))
             {
-                if (navigation.ToEndMember.RelationshipMultiplicity != RelationshipMultiplicity.Many || IsForeignKey(navigation))
+                if (IsForeignKey(navigation))
                     continue;
+                if (navigation.ToEndMember.RelationshipMultiplicity != RelationshipMultiplicity.Many)
+                {
+                    // A reference without a foreign key, between stored entities and not changed, is Unchanged.
+                    object value = entity.GetType().GetProperty(navigation.Name).GetValue(entity, null);
+                    ObjectStateEntry other;
+                    if (value != null && entry.State != EntityState.Added && !tracker.OriginalValues.ContainsKey(navigation.Name)
+                        && context.ObjectStateManager.TryGetObjectStateEntry(value, out other) && other.State != EntityState.Added && other.State != EntityState.Deleted)
+                        context.ObjectStateManager.ChangeRelationshipState(entity, value, navigation.Name, EntityState.Unchanged);
+                    continue;
+                }
                 ObjectList added;
                 tracker.ObjectsAddedToCollectionProperties.TryGetValue(navigation.Name, out added);
                 IEnumerable items = (IEnumerable)entity.GetType().GetProperty(navigation.Name).GetValue(entity, null) ?? new object[0];
