@@ -47,6 +47,8 @@ namespace MileLio.Tests
             Assert.Equal(Db.Pos.Descripcion, pos.Descripcion);
             Assert.True(BranchFacade.CanStartUpApp(IdSucursal, IdPos));
             Assert.True(ServerFacade.CanStartUpApp());
+            Assert.Contains(BranchFacade.GetSucursalesForConfiguracion(null).Single(x => x.ID == Db.Sucursal.ID).POSs, x => x.ID == Db.Pos.ID);
+            Assert.Contains(ServerFacade.GetCompleteGrupoComercial(true).Empresas.SelectMany(x => x.Sucursales).SelectMany(x => x.POSs), x => x.ID == Db.Pos.ID);
 
             var branch = new BranchFacade(u.NombreUsuario, Db.Clave, IdSucursal, IdPos);
             Assert.Equal(u.ID, branch.CallerUser.ID);
