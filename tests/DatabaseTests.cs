@@ -2,7 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Data.Entity.Core.Objects;
 using System.Linq;
+using System.Data.SqlClient;
 using MileLio.Common.BL;
+using MileLio.Common.BL.Utils;
+using MileLio.Commons.Exceptions;
+using MileLio.Commons.Utils;
 using MileLio.Entities;
 using Xunit;
 
@@ -30,6 +34,49 @@ namespace MileLio.Tests
                     }
                 }
             Assert.True(fallidos.Count == 0, string.Join("\n", fallidos));
+        }
+    
+
+        [Fact]
+        public void StoredProcedureTakesTheBranchsNextDocumentNumberThroughItsFunctionImport()
+        {
+            using (var ctx = CommonFacade.CreateEmptyContext())
+            {
+                var mgr = new DocumentoCommonMgr(ctx, Db.Admin, Db.Empresa, Db.Sucursal);
+                var tipo = new EntityID<TipoDocumento>(Db.TipoDocumento.ID);
+                var sucursal = new EntityID<Sucursal>(Db.Sucursal.ID);
+                var primero = mgr.GetNextNumeroTipoDocumento(tipo, sucursal);
+                var segundo = mgr.GetNextNumeroTipoDocumento(tipo, sucursal);
+                Assert.Equal(primero.Numero + 1, segundo.Numero);
+                Assert.Equal(primero.Serie, segundo.Serie);
+            }
+        }
+
+        [Fact]
+        public void DuplicateKeyReachesTheHandlerAsAUniqueKeyError()
+        {
+            var archivo = new Archivo { Nombre = Db.Code("A") };
+            var tipo = new TipoEntidad { NombreEntidad = "Sucursal" };
+            using (var ctx = CommonFacade.CreateEmptyContext())
+            {
+                ctx.CallerUser = Db.Admin;
+                ctx.ApplyChanges(archivo);
+                ctx.ApplyChanges(tipo);
+                ctx.SaveChanges();
+            }
+            Action adjuntar = () =>
+            {
+                using (var ctx = CommonFacade.CreateEmptyContext())
+                {
+                    ctx.ApplyChanges(new EntidadArchivoAdjunto { IDArchivo = archivo.IDArchivo, IDEntidad = Db.Sucursal.ID, IDTipoEntidad = tipo.IDTipoEntidad });
+                    ctx.SaveChanges();
+                }
+            };
+            adjuntar();
+            var error = Record.Exception(adjuntar);
+
+            var manejado = Assert.IsType<BusinessException>(BLExceptionHandler.HandleException(error));
+            Assert.Equal(2627, Assert.IsType<SqlException>(manejado.InnerException).Number);
         }
     }
 }
