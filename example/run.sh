@@ -1,11 +1,10 @@
 #!/usr/bin/env bash
 # Builds and starts the example with what it needs: PostgreSQL, the SQL Server stand-in
-# (stubs/SqlServer/start.sh, when there) and the licence server stand-in, stopped at the end.
+# (stubs/SqlServer/start.sh) and the licence server stand-in, stopped at the end.
 set -euo pipefail
 cd "$(dirname "$0")/.."
 
-pg_ctlcluster 15 main status >/dev/null 2>&1 || pg_ctlcluster 15 main start
-if [ -f stubs/SqlServer/start.sh ]; then bash stubs/SqlServer/start.sh; fi
+bash stubs/SqlServer/start.sh
 
 dotnet build example/Example.csproj -v q -nologo
 dotnet build stubs/LicenceServer/LicenceServer.csproj -v q -nologo
