@@ -43,31 +43,23 @@ namespace MileLio.Tests
             }
         }
 
-        // Needs the database (database/ through stubs/SqlServer) with its start rows: a user, a POS
-        // and its branch, and the parameter WS_URL.
+        // The fixture's branch, whose WS_URL parameter points at the main server's stand-in.
         [Fact]
         public void BranchGetsTheMainServerTimeThroughMilelioWS()
         {
             const string url = "http://127.0.0.1:18082/MileLioWS.asmx";
             using (new MilelioWSServer("http://127.0.0.1:18082/"))
             {
-                long idUsuario, idSucursal, idEmpresa, idPOS, idParametro;
+                long idParametro;
                 using (var ctx = CommonFacade.CreateEmptyContext())
-                {
-                    var pos = ctx.EmptyPOSSet.Include("Sucursal").First();
-                    idPOS = pos.IDPOS;
-                    idSucursal = pos.IDSucursal;
-                    idEmpresa = pos.Sucursal.IDEmpresa;
-                    idUsuario = ctx.EmptyUsuarioSet.Select(x => x.IDUsuario).First();
                     idParametro = ctx.ParametroSet.Where(x => x.Codigo == ParametrosCodes.WS_URL).Select(x => x.IDParametro).First();
-                }
 
                 // The branch's WS_URL points at the main server's stand-in.
-                var wsUrl = new ParametroInst { IDParametro = idParametro, Entidad = Entidad.Sucursal, IDEntidadSistema = idSucursal, ValorPrimitivo = url };
-                new ServerFacade(idUsuario, idEmpresa, idSucursal).SaveParametroInstList(new List<ParametroInst> { wsUrl }, new List<ParametroInst>());
+                var wsUrl = new ParametroInst { IDParametro = idParametro, Entidad = Entidad.Sucursal, IDEntidadSistema = Db.Sucursal.ID, ValorPrimitivo = url };
+                Db.Server.SaveParametroInstList(new List<ParametroInst> { wsUrl }, new List<ParametroInst>());
 
                 var antes = DateTime.Now;
-                var hora = new BranchFacade(new EntityID<Usuario>(idUsuario), new EntityID<Sucursal>(idSucursal), new EntityID<POS>(idPOS), false).GetServerTime(15);
+                var hora = Db.Branch.GetServerTime(15);
                 Assert.InRange(hora, antes, DateTime.Now);
             }
         }
