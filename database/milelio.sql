@@ -5635,6 +5635,9 @@ CREATE TABLE __load_productos_log (
   mensaje text);
 
 -- merge replication status and sync alerts (job 19)
+-- the sync control counts replicated invoices on Factura's own replication flag (BranchFacade.8)
+ALTER TABLE dbo.Factura ADD COLUMN ACTIVE_FOR_REPLICATION boolean NOT NULL DEFAULT true;
+
 CREATE TABLE sysmergesubscriptions (
   subscriber_server text NOT NULL,
   db_name text NOT NULL,

@@ -148,7 +148,7 @@ namespace Tds
                 case "sp_spaceused": foreach (var q in SpaceUsed) RunSql(q, b, w, "SELECT", true); return;
                 case "sp_updatestats": RunSql("ANALYZE", b, w, "EXECUTE", true); return;
                 case "sp_msforeachtable":
-                    RunSql(rest.IndexOf("DBREINDEX", StringComparison.OrdinalIgnoreCase) >= 0 ? "REINDEX SCHEMA dbo" : "ANALYZE", b, w, "EXECUTE", true); return;
+                    RunSql(rest.IndexOf("DBREINDEX", StringComparison.OrdinalIgnoreCase) >= 0 ? ReindexTables : "ANALYZE", b, w, "EXECUTE", true); return;
             }
             var args = new List<string>(); var cur = new List<T>(); int d = 0;
             void Flush()
@@ -162,6 +162,10 @@ namespace Tds
             Flush();
             RunSql("SELECT * FROM " + name + "(" + string.Join(", ", args) + ")", b, w, "EXECUTE", true);
         }
+
+        // DBCC DBREINDEX on every user table, table by table (REINDEX SCHEMA cannot run in the transaction EF opens)
+        const string ReindexTables = "DO $$DECLARE t regclass; BEGIN FOR t IN SELECT c.oid FROM pg_class c JOIN pg_namespace n ON n.oid = c.relnamespace " +
+            "WHERE c.relkind = 'r' AND n.nspname NOT IN ('pg_catalog', 'information_schema') AND n.nspname NOT LIKE 'pg_toast%' LOOP EXECUTE 'REINDEX TABLE ' || t; END LOOP; END$$";
 
         // sp_spaceused: database size, then reserved / data / index_size / unused of the user tables
         static readonly string[] SpaceUsed =

@@ -1,6 +1,7 @@
 #!/bin/bash
 # Starts the SQL Server stand-in: PostgreSQL 15 (installed if missing) with the databases milelio and efactura,
-# then the stand-in on 127.0.0.1:1433 in the background. `start.sh stop` stops the stand-in.
+# then the stand-in on 127.0.0.1:1433 in the background. `start.sh stop` stops the stand-in; `start.sh keep`
+# (re)starts it on the databases as they are, without recreating them.
 # Settings: PORT (1433), PGUSER/PGPASSWORD (postgres/postgres).
 set -e
 here=$(cd "$(dirname "$0")" && pwd); root=$(cd "$here/../.." && pwd)
@@ -25,7 +26,7 @@ as_pg "psql -qc \"ALTER USER postgres PASSWORD 'postgres'\""
 # the databases: stand-in helpers, then the project's scripts
 export PGHOST=127.0.0.1 PGUSER=${PGUSER:-postgres} PGPASSWORD=${PGPASSWORD:-postgres} PGOPTIONS='-c client_min_messages=warning'
 stop
-for db in milelio efactura; do
+[ "$1" = keep ] || for db in milelio efactura; do
   psql -q -d postgres -c "DROP DATABASE IF EXISTS $db WITH (FORCE)" -c "CREATE DATABASE $db"
   psql -q -v ON_ERROR_STOP=1 -d $db -f "$here/helpers.sql"
   if [ -f "$root/database/$db.sql" ]; then psql -q -v ON_ERROR_STOP=1 -d $db -f "$root/database/$db.sql" >/dev/null; fi
