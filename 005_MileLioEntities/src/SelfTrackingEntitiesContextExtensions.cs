@@ -91,6 +91,10 @@ namespace MileLio.Entities
                 if (!context.ObjectStateManager.TryGetObjectStateEntry(item, out entry))
                     continue;
                 ObjectState state = item.ChangeTracker.State;
+                // An entity this context has already inserted (applied again before the caller
+                // accepts its changes) keeps its stored state.
+                if (state == ObjectState.Added && entry.State != EntityState.Added && !entry.EntityKey.IsTemporary)
+                    continue;
                 if (state == ObjectState.Added)
                 {
                     if (entry.State != EntityState.Added)
