@@ -22,6 +22,14 @@ namespace MileLio.Entities
 
         private long _iDAdelantoSueldo;
         [DataMember] public long IDAdelantoSueldo { get { return _iDAdelantoSueldo; } set { if (_iDAdelantoSueldo != value) { if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added) throw new InvalidOperationException("The property 'IDAdelantoSueldo' is part of the object's key and cannot be changed. Changes to key properties can only be made when the object is not being tracked or is in the Added state."); _iDAdelantoSueldo = value; OnPropertyChanged("IDAdelantoSueldo"); } } }
+        private long _iDSucursalEmision;
+        [DataMember] public long IDSucursalEmision { get { return _iDSucursalEmision; } set { if (_iDSucursalEmision != value) { ChangeTracker.RecordOriginalValue("IDSucursalEmision", _iDSucursalEmision); if (!IsDeserializing && SucursalEmision != null && SucursalEmision.IDSucursal != value) SucursalEmision = null; _iDSucursalEmision = value; OnPropertyChanged("IDSucursalEmision"); } } }
+        private Sucursal _sucursalEmision;
+        [DataMember] public Sucursal SucursalEmision { get { return _sucursalEmision; } set { if (!ReferenceEquals(_sucursalEmision, value)) { var previousValue = _sucursalEmision; _sucursalEmision = value; if (!ChangeTracker.ManualPropertySet) { FixupSucursalEmision(previousValue); OnNavigationPropertyChanged("SucursalEmision"); } } } }
+        private long _iDUsuario;
+        [DataMember] public long IDUsuario { get { return _iDUsuario; } set { if (_iDUsuario != value) { ChangeTracker.RecordOriginalValue("IDUsuario", _iDUsuario); if (!IsDeserializing && Usuario != null && Usuario.IDUsuario != value) Usuario = null; _iDUsuario = value; OnPropertyChanged("IDUsuario"); } } }
+        private Usuario _usuario;
+        [DataMember] public Usuario Usuario { get { return _usuario; } set { if (!ReferenceEquals(_usuario, value)) { var previousValue = _usuario; _usuario = value; if (!ChangeTracker.ManualPropertySet) { FixupUsuario(previousValue); OnNavigationPropertyChanged("Usuario"); } } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;
@@ -52,7 +60,29 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() {  }
+        protected virtual void ClearNavigationProperties() { SucursalEmision = null; Usuario = null; }
+        private void FixupSucursalEmision(Sucursal previousValue)
+        {
+            if (IsDeserializing) return;
+            if (SucursalEmision != null) { IDSucursalEmision = SucursalEmision.IDSucursal; }
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("SucursalEmision") && ReferenceEquals(ChangeTracker.OriginalValues["SucursalEmision"], SucursalEmision)) ChangeTracker.OriginalValues.Remove("SucursalEmision");
+                else ChangeTracker.RecordOriginalValue("SucursalEmision", previousValue);
+                if (SucursalEmision != null && !SucursalEmision.ChangeTracker.ChangeTrackingEnabled) SucursalEmision.StartTracking();
+            }
+        }
+        private void FixupUsuario(Usuario previousValue)
+        {
+            if (IsDeserializing) return;
+            if (Usuario != null) { IDUsuario = Usuario.IDUsuario; }
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("Usuario") && ReferenceEquals(ChangeTracker.OriginalValues["Usuario"], Usuario)) ChangeTracker.OriginalValues.Remove("Usuario");
+                else ChangeTracker.RecordOriginalValue("Usuario", previousValue);
+                if (Usuario != null && !Usuario.ChangeTracker.ChangeTrackingEnabled) Usuario.StartTracking();
+            }
+        }
         #endregion
 
         public void Validate() { }

@@ -47,8 +47,10 @@ namespace MileLio.Entities
         [DataMember] public long? IDAperturaCaja { get { return _iDAperturaCaja; } set { if (_iDAperturaCaja != value) { ChangeTracker.RecordOriginalValue("IDAperturaCaja", _iDAperturaCaja); if (!IsDeserializing && AperturaCaja != null && AperturaCaja.IDArqueoCaja != value) AperturaCaja = null; _iDAperturaCaja = value; OnPropertyChanged("IDAperturaCaja"); } } }
         private long _iDCaja;
         [DataMember] public long IDCaja { get { return _iDCaja; } set { if (_iDCaja != value) { ChangeTracker.RecordOriginalValue("IDCaja", _iDCaja); if (!IsDeserializing && Caja != null && Caja.IDCaja != value) Caja = null; _iDCaja = value; OnPropertyChanged("IDCaja"); } } }
-        private long _iDUsuarioAuditoria;
-        [DataMember] public long IDUsuarioAuditoria { get { return _iDUsuarioAuditoria; } set { if (_iDUsuarioAuditoria != value) { ChangeTracker.RecordOriginalValue("IDUsuarioAuditoria", _iDUsuarioAuditoria); _iDUsuarioAuditoria = value; OnPropertyChanged("IDUsuarioAuditoria"); } } }
+        private long? _iDUsuarioAuditoria;
+        [DataMember] public long? IDUsuarioAuditoria { get { return _iDUsuarioAuditoria; } set { if (_iDUsuarioAuditoria != value) { ChangeTracker.RecordOriginalValue("IDUsuarioAuditoria", _iDUsuarioAuditoria); if (!IsDeserializing && UsuarioAuditoria != null && UsuarioAuditoria.IDUsuario != value) UsuarioAuditoria = null; _iDUsuarioAuditoria = value; OnPropertyChanged("IDUsuarioAuditoria"); } } }
+        private Usuario _usuarioAuditoria;
+        [DataMember] public Usuario UsuarioAuditoria { get { return _usuarioAuditoria; } set { if (!ReferenceEquals(_usuarioAuditoria, value)) { var previousValue = _usuarioAuditoria; _usuarioAuditoria = value; if (!ChangeTracker.ManualPropertySet) { FixupUsuarioAuditoria(previousValue); OnNavigationPropertyChanged("UsuarioAuditoria"); } } } }
         private long _iDUsuarioResponsable;
         [DataMember] public long IDUsuarioResponsable { get { return _iDUsuarioResponsable; } set { if (_iDUsuarioResponsable != value) { ChangeTracker.RecordOriginalValue("IDUsuarioResponsable", _iDUsuarioResponsable); if (!IsDeserializing && Usuario != null && Usuario.IDUsuario != value) Usuario = null; _iDUsuarioResponsable = value; OnPropertyChanged("IDUsuarioResponsable"); } } }
         private decimal _montoDiferencia;
@@ -123,7 +125,7 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() { AperturaCaja = null; Caja = null; DocumentoFormularioOtros.Clear(); MovimientosApertura.Clear(); Recibos.Clear(); Valores.Clear(); Usuario = null; }
+        protected virtual void ClearNavigationProperties() { AperturaCaja = null; Caja = null; DocumentoFormularioOtros.Clear(); MovimientosApertura.Clear(); Recibos.Clear(); Valores.Clear(); Usuario = null; UsuarioAuditoria = null; }
         private void FixupAperturaCaja(ArqueoCaja previousValue)
         {
             if (IsDeserializing) return;
@@ -181,6 +183,18 @@ namespace MileLio.Entities
                 if (ChangeTracker.OriginalValues.ContainsKey("Usuario") && ReferenceEquals(ChangeTracker.OriginalValues["Usuario"], Usuario)) ChangeTracker.OriginalValues.Remove("Usuario");
                 else ChangeTracker.RecordOriginalValue("Usuario", previousValue);
                 if (Usuario != null && !Usuario.ChangeTracker.ChangeTrackingEnabled) Usuario.StartTracking();
+            }
+        }
+        private void FixupUsuarioAuditoria(Usuario previousValue)
+        {
+            if (IsDeserializing) return;
+            if (UsuarioAuditoria != null) { IDUsuarioAuditoria = UsuarioAuditoria.IDUsuario; }
+            else if (!ChangeTracker.ManualPropertySet) IDUsuarioAuditoria = null;
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("UsuarioAuditoria") && ReferenceEquals(ChangeTracker.OriginalValues["UsuarioAuditoria"], UsuarioAuditoria)) ChangeTracker.OriginalValues.Remove("UsuarioAuditoria");
+                else ChangeTracker.RecordOriginalValue("UsuarioAuditoria", previousValue);
+                if (UsuarioAuditoria != null && !UsuarioAuditoria.ChangeTracker.ChangeTrackingEnabled) UsuarioAuditoria.StartTracking();
             }
         }
         #endregion

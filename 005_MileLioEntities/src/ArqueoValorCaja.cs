@@ -16,6 +16,7 @@ namespace MileLio.Entities
     [KnownType(typeof(TipoMovimientoCaja))]
     [KnownType(typeof(Moneda))]
     [KnownType(typeof(TipoMedioPago))]
+    [KnownType(typeof(TipoDocumento))]
     public partial class ArqueoValorCaja : ISTEntity, IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity
     {
         // ID is the key read through ISTEntity; the Static* members are read by reflection on the root class.
@@ -32,7 +33,9 @@ namespace MileLio.Entities
         private long? _iDPlanPagos;
         [DataMember] public long? IDPlanPagos { get { return _iDPlanPagos; } set { if (_iDPlanPagos != value) { ChangeTracker.RecordOriginalValue("IDPlanPagos", _iDPlanPagos); if (!IsDeserializing && PlanPagos != null && PlanPagos.IDPlanPagos != value) PlanPagos = null; _iDPlanPagos = value; OnPropertyChanged("IDPlanPagos"); } } }
         private long? _iDTipoDocVale;
-        [DataMember] public long? IDTipoDocVale { get { return _iDTipoDocVale; } set { if (_iDTipoDocVale != value) { ChangeTracker.RecordOriginalValue("IDTipoDocVale", _iDTipoDocVale); _iDTipoDocVale = value; OnPropertyChanged("IDTipoDocVale"); } } }
+        [DataMember] public long? IDTipoDocVale { get { return _iDTipoDocVale; } set { if (_iDTipoDocVale != value) { ChangeTracker.RecordOriginalValue("IDTipoDocVale", _iDTipoDocVale); if (!IsDeserializing && TipoDocVale != null && TipoDocVale.IDTipoDocumento != value) TipoDocVale = null; _iDTipoDocVale = value; OnPropertyChanged("IDTipoDocVale"); } } }
+        private TipoDocumento _tipoDocVale;
+        [DataMember] public TipoDocumento TipoDocVale { get { return _tipoDocVale; } set { if (!ReferenceEquals(_tipoDocVale, value)) { var previousValue = _tipoDocVale; _tipoDocVale = value; if (!ChangeTracker.ManualPropertySet) { FixupTipoDocVale(previousValue); OnNavigationPropertyChanged("TipoDocVale"); } } } }
         private long? _iDTipoMedioPago;
         [DataMember] public long? IDTipoMedioPago { get { return _iDTipoMedioPago; } set { if (_iDTipoMedioPago != value) { ChangeTracker.RecordOriginalValue("IDTipoMedioPago", _iDTipoMedioPago); if (!IsDeserializing && TipoMedioPago != null && TipoMedioPago.IDTipoMedioPago != value) TipoMedioPago = null; _iDTipoMedioPago = value; OnPropertyChanged("IDTipoMedioPago"); } } }
         private long? _iDTipoMovCajaManual;
@@ -98,7 +101,7 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() { ArqueoCaja = null; PlanPagos = null; TipoMovCajaManual = null; Moneda = null; TipoMedioPago = null; }
+        protected virtual void ClearNavigationProperties() { ArqueoCaja = null; PlanPagos = null; TipoMovCajaManual = null; Moneda = null; TipoMedioPago = null; TipoDocVale = null; }
         private void FixupArqueoCaja(ArqueoCaja previousValue)
         {
             if (IsDeserializing) return;
@@ -157,6 +160,18 @@ namespace MileLio.Entities
                 if (ChangeTracker.OriginalValues.ContainsKey("TipoMedioPago") && ReferenceEquals(ChangeTracker.OriginalValues["TipoMedioPago"], TipoMedioPago)) ChangeTracker.OriginalValues.Remove("TipoMedioPago");
                 else ChangeTracker.RecordOriginalValue("TipoMedioPago", previousValue);
                 if (TipoMedioPago != null && !TipoMedioPago.ChangeTracker.ChangeTrackingEnabled) TipoMedioPago.StartTracking();
+            }
+        }
+        private void FixupTipoDocVale(TipoDocumento previousValue)
+        {
+            if (IsDeserializing) return;
+            if (TipoDocVale != null) { IDTipoDocVale = TipoDocVale.IDTipoDocumento; }
+            else if (!ChangeTracker.ManualPropertySet) IDTipoDocVale = null;
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("TipoDocVale") && ReferenceEquals(ChangeTracker.OriginalValues["TipoDocVale"], TipoDocVale)) ChangeTracker.OriginalValues.Remove("TipoDocVale");
+                else ChangeTracker.RecordOriginalValue("TipoDocVale", previousValue);
+                if (TipoDocVale != null && !TipoDocVale.ChangeTracker.ChangeTrackingEnabled) TipoDocVale.StartTracking();
             }
         }
         #endregion

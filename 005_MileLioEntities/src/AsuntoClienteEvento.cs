@@ -12,6 +12,7 @@ namespace MileLio.Entities
 {
     [DataContract(IsReference = true)]
     [KnownType(typeof(AsuntoCliente))]
+    [KnownType(typeof(Usuario))]
     public partial class AsuntoClienteEvento : ISTEntity, IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity
     {
         // ID is the key read through ISTEntity; the Static* members are read by reflection on the root class.
@@ -28,7 +29,9 @@ namespace MileLio.Entities
         private DateTime? _fecha;
         [DataMember] public DateTime? Fecha { get { return _fecha; } set { if (_fecha != value) { ChangeTracker.RecordOriginalValue("Fecha", _fecha); _fecha = value; OnPropertyChanged("Fecha"); } } }
         private long _iDUsuario;
-        [DataMember] public long IDUsuario { get { return _iDUsuario; } set { if (_iDUsuario != value) { ChangeTracker.RecordOriginalValue("IDUsuario", _iDUsuario); _iDUsuario = value; OnPropertyChanged("IDUsuario"); } } }
+        [DataMember] public long IDUsuario { get { return _iDUsuario; } set { if (_iDUsuario != value) { ChangeTracker.RecordOriginalValue("IDUsuario", _iDUsuario); if (!IsDeserializing && Usuario != null && Usuario.IDUsuario != value) Usuario = null; _iDUsuario = value; OnPropertyChanged("IDUsuario"); } } }
+        private Usuario _usuario;
+        [DataMember] public Usuario Usuario { get { return _usuario; } set { if (!ReferenceEquals(_usuario, value)) { var previousValue = _usuario; _usuario = value; if (!ChangeTracker.ManualPropertySet) { FixupUsuario(previousValue); OnNavigationPropertyChanged("Usuario"); } } } }
         private string _respuesta;
         [DataMember] public string Respuesta { get { return _respuesta; } set { if (_respuesta != value) { ChangeTracker.RecordOriginalValue("Respuesta", _respuesta); _respuesta = value; OnPropertyChanged("Respuesta"); } } }
         private int _tEstadoAsuntoCliente;
@@ -68,7 +71,7 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() { AsuntoCliente = null; }
+        protected virtual void ClearNavigationProperties() { AsuntoCliente = null; Usuario = null; }
         private void FixupAsuntoCliente(AsuntoCliente previousValue)
         {
             if (IsDeserializing) return;
@@ -79,6 +82,17 @@ namespace MileLio.Entities
                 if (ChangeTracker.OriginalValues.ContainsKey("AsuntoCliente") && ReferenceEquals(ChangeTracker.OriginalValues["AsuntoCliente"], AsuntoCliente)) ChangeTracker.OriginalValues.Remove("AsuntoCliente");
                 else ChangeTracker.RecordOriginalValue("AsuntoCliente", previousValue);
                 if (AsuntoCliente != null && !AsuntoCliente.ChangeTracker.ChangeTrackingEnabled) AsuntoCliente.StartTracking();
+            }
+        }
+        private void FixupUsuario(Usuario previousValue)
+        {
+            if (IsDeserializing) return;
+            if (Usuario != null) { IDUsuario = Usuario.IDUsuario; }
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("Usuario") && ReferenceEquals(ChangeTracker.OriginalValues["Usuario"], Usuario)) ChangeTracker.OriginalValues.Remove("Usuario");
+                else ChangeTracker.RecordOriginalValue("Usuario", previousValue);
+                if (Usuario != null && !Usuario.ChangeTracker.ChangeTrackingEnabled) Usuario.StartTracking();
             }
         }
         #endregion

@@ -14,6 +14,7 @@ namespace MileLio.Entities
     [KnownType(typeof(IdentificacionTarjetaBanco))]
     [KnownType(typeof(PromocionFinanciera))]
     [KnownType(typeof(ReciboMedioPago))]
+    [KnownType(typeof(Pais))]
     public partial class Banco : ISTEntity, IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity
     {
         // ID is the key read through ISTEntity; the Static* members are read by reflection on the root class.
@@ -28,7 +29,9 @@ namespace MileLio.Entities
         private bool _borrado;
         [DataMember] public bool Borrado { get { return _borrado; } set { if (_borrado != value) { ChangeTracker.RecordOriginalValue("Borrado", _borrado); _borrado = value; OnPropertyChanged("Borrado"); } } }
         private long _iDPais;
-        [DataMember] public long IDPais { get { return _iDPais; } set { if (_iDPais != value) { ChangeTracker.RecordOriginalValue("IDPais", _iDPais); _iDPais = value; OnPropertyChanged("IDPais"); } } }
+        [DataMember] public long IDPais { get { return _iDPais; } set { if (_iDPais != value) { ChangeTracker.RecordOriginalValue("IDPais", _iDPais); if (!IsDeserializing && Pais != null && Pais.IDPais != value) Pais = null; _iDPais = value; OnPropertyChanged("IDPais"); } } }
+        private Pais _pais;
+        [DataMember] public Pais Pais { get { return _pais; } set { if (!ReferenceEquals(_pais, value)) { var previousValue = _pais; _pais = value; if (!ChangeTracker.ManualPropertySet) { FixupPais(previousValue); OnNavigationPropertyChanged("Pais"); } } } }
         private string _nombre;
         [DataMember] public string Nombre { get { return _nombre; } set { if (_nombre != value) { ChangeTracker.RecordOriginalValue("Nombre", _nombre); _nombre = value; OnPropertyChanged("Nombre"); } } }
         private string _codigo;
@@ -87,7 +90,7 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() { IdentificacionesTarjetaBanco.Clear(); PromocionesFinancieras.Clear(); Recibo_Medio_Pago.Clear(); Recibo_Medio_Pago1.Clear(); }
+        protected virtual void ClearNavigationProperties() { IdentificacionesTarjetaBanco.Clear(); PromocionesFinancieras.Clear(); Recibo_Medio_Pago.Clear(); Recibo_Medio_Pago1.Clear(); Pais = null; }
         private void FixupIdentificacionesTarjetaBanco(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (IsDeserializing) return;
@@ -111,6 +114,17 @@ namespace MileLio.Entities
             if (IsDeserializing) return;
             if (e.NewItems != null) foreach (ReciboMedioPago item in e.NewItems) { item.ChequeBanco = this; if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("Recibo_Medio_Pago1", item); } }
             if (e.OldItems != null) foreach (ReciboMedioPago item in e.OldItems) { if (ReferenceEquals(item.ChequeBanco, this)) item.ChequeBanco = null; if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("Recibo_Medio_Pago1", item); }
+        }
+        private void FixupPais(Pais previousValue)
+        {
+            if (IsDeserializing) return;
+            if (Pais != null) { IDPais = Pais.IDPais; }
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("Pais") && ReferenceEquals(ChangeTracker.OriginalValues["Pais"], Pais)) ChangeTracker.OriginalValues.Remove("Pais");
+                else ChangeTracker.RecordOriginalValue("Pais", previousValue);
+                if (Pais != null && !Pais.ChangeTracker.ChangeTrackingEnabled) Pais.StartTracking();
+            }
         }
         #endregion
 

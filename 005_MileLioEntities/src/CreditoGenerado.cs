@@ -22,6 +22,8 @@ namespace MileLio.Entities
 
         private long _iDCreditoGenerado;
         [DataMember] public long IDCreditoGenerado { get { return _iDCreditoGenerado; } set { if (_iDCreditoGenerado != value) { if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added) throw new InvalidOperationException("The property 'IDCreditoGenerado' is part of the object's key and cannot be changed. Changes to key properties can only be made when the object is not being tracked or is in the Added state."); _iDCreditoGenerado = value; OnPropertyChanged("IDCreditoGenerado"); } } }
+        private bool _borrado;
+        [DataMember] public bool Borrado { get { return _borrado; } set { if (_borrado != value) { ChangeTracker.RecordOriginalValue("Borrado", _borrado); _borrado = value; OnPropertyChanged("Borrado"); } } }
         private long _usrCreacion;
         [DataMember] public long UsrCreacion { get { return _usrCreacion; } set { if (_usrCreacion != value) { ChangeTracker.RecordOriginalValue("UsrCreacion", _usrCreacion); _usrCreacion = value; OnPropertyChanged("UsrCreacion"); } } }
         private DateTime _fechaCreacion;
