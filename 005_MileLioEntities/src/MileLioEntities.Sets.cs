@@ -427,7 +427,7 @@ namespace MileLio.Entities
             {
                 if ((_cuponesConciliacionSet == null))
                 {
-                    _cuponesConciliacionSet = CreateObjectSet<CuponesConciliacion>("CuponesConciliacionSet").Include("Autorizacion").Include("ReciboMedioPago").Include("Sucursal").Include("TarjetaCredito").Include("Moneda");
+                    _cuponesConciliacionSet = CreateObjectSet<CuponesConciliacion>("CuponesConciliacionSet").Include("ReciboMedioPago").Include("TarjetaCredito").Include("Moneda");
                 }
                 return _cuponesConciliacionSet;
             }
@@ -1747,7 +1747,7 @@ namespace MileLio.Entities
             {
                 if ((_planVentaDiariaConfigSet == null))
                 {
-                    _planVentaDiariaConfigSet = CreateObjectSet<PlanVentaDiariaConfig>("PlanVentaDiariaConfigSet").Include("Categoria_Producto").Include("Orden");
+                    _planVentaDiariaConfigSet = CreateObjectSet<PlanVentaDiariaConfig>("PlanVentaDiariaConfigSet").Include("Categoria_Producto");
                 }
                 return _planVentaDiariaConfigSet;
             }
