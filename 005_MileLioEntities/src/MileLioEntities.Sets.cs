@@ -799,7 +799,7 @@ namespace MileLio.Entities
             {
                 if ((_facturaSet == null))
                 {
-                    _facturaSet = CreateObjectSet<Documento>("DocumentoSet").OfType<Factura>().Include("Cajero").Include("Cliente").Include("ClienteMayorista").Include("ClienteRetail").Include("EnvioVenta").Include("FacturaAnulacion").Include("FidelizacionCliente").Include("ListaPrecio").Include("Pedido").Include("RecalculoComision").Include("TipoEmpleadoVendedor").Include("ValeAutoGenerado").Include("ValeVendido").Include("Vendedor").Include("CanalVenta").Include("UsuarioDtoAuditado").Include("Empresa").Include("ImpuestoIVA").Include("Moneda").Include("POS").Include("ProximaHoja").Include("Sucursal").Include("TipoDocumento").Include("CFEData").Include("DatosSecundarios");
+                    _facturaSet = CreateObjectSet<Documento>("DocumentoSet").OfType<Factura>().Include("Cajero").Include("Cliente").Include("ClienteMayorista").Include("ClienteRetail").Include("FacturaAnulacion").Include("ValeAutoGenerado").Include("ValeVendido").Include("Vendedor").Include("Empresa").Include("Moneda").Include("POS").Include("Sucursal").Include("TipoDocumento");
                     _facturaSet = _facturaSet.Where("it.Borrado = false");
                 }
                 return _facturaSet;
