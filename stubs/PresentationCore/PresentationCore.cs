@@ -14,6 +14,8 @@ namespace System.Windows.Media
         public byte B { get; set; }
 
         public static Color FromRgb(byte r, byte g, byte b) { return new Color { A = 255, R = r, G = g, B = b }; }
+
+        public bool Equals(Color color) { return A == color.A && R == color.R && G == color.G && B == color.B; }
     }
 
     public static class Colors
