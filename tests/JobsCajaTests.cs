@@ -1,0 +1,268 @@
+using System;
+using System.CodeDom.Compiler;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using MileLio.Branch.BL;
+using MileLio.Common.BL;
+using MileLio.Commons.Interfaces;
+using MileLio.Commons.Properties;
+using MileLio.Commons.Utils;
+using MileLio.Entities;
+using Xunit;
+
+namespace MileLio.Tests
+{
+    // Till, cash count, receivables and post-sale hooks on the stand-in, on the shared organisation of Db.
+    // Each test opens its own POS and till, so the state of one till never reaches another test.
+    public class JobsCajaTests
+    {
+        static readonly Lazy<TipoMedioPago> efectivo = new Lazy<TipoMedioPago>(() =>
+        {
+            var e = new TipoMedioPago { Codigo = Db.Code("EF"), Nombre = "Efectivo " + Db.Tag, TipoMPago = TipoMPago.Efectivo, SolicitarEnArqueo = true, HabilitadoCobranza = true };
+            e.TiposMediosPagoEmpresa.Add(new TipoMedioPagoEmpresa { IDEmpresa = Db.Empresa.ID, IDMoneda = Db.Moneda.ID, RemesaAutomatica = true });
+            Db.Server.SaveTipoMedioPago(e);
+            return e;
+        });
+
+        static EntityID<TipoMedioPago> Efectivo => new EntityID<TipoMedioPago>(efectivo.Value.ID);
+        static EntityID<Moneda> Moneda => new EntityID<Moneda>(Db.Moneda.ID);
+
+        static TipoMovimientoCaja TipoMov(string nombre, Signo signo)
+        {
+            var t = new TipoMovimientoCaja { Codigo = Db.Code("MC"), Nombre = nombre + " " + Db.Tag, Signo = signo, HabilitadoMovimientoManual = true };
+            Db.Server.SaveTipoMovimientoCaja(t);
+            return t;
+        }
+
+        // A new POS with its own till in Db.Sucursal, and a branch facade on it (no sign-in).
+        static BranchFacade NuevaCaja()
+        {
+            var pos = new POS
+            {
+                Numero = 2, Descripcion = Db.Code("POS"), IDSucursal = Db.Sucursal.ID,
+                CajaAcumula = new Caja { NombreCaja = Db.Code("Caja"), IDSucursal = Db.Sucursal.ID },
+                IDMonedaFacturacionDefault = Db.Moneda.ID, IDTipoDocumentoFacturacionDefault = Db.TipoDocumento.ID, PuedeCerrarVta = true,
+            };
+            Db.Server.SavePOS(pos);
+            return new BranchFacade(new EntityID<Usuario>(Db.Admin.ID), new EntityID<Sucursal>(Db.Sucursal.ID), new EntityID<POS>(pos.ID));
+        }
+
+        static ArqueoCaja Abrir(BranchFacade b, EstadoAuditoria estado = EstadoAuditoria.NoAuditado)
+        {
+            var apertura = b.CreateNewArqueoCaja(TipoArqueo.APERTURA_CAJA);
+            apertura.EstadoAuditoria = estado;
+            return b.SaveArqueoCaja(apertura, false);
+        }
+
+        static List<VW_Movimientos_Caja> Movimientos(BranchFacade b, long idApertura) =>
+            b.GetMovimientosCajaByFilter(null, null, null, null, null, null, null, new EntityID<ArqueoCaja>(idApertura), false);
+
+        // The internal Cierre Z document type of the organisation's company, made once.
+        static readonly Lazy<TipoDocumento> cierreZ = new Lazy<TipoDocumento>(() =>
+        {
+            var t = new TipoDocumento { Codigo = Enums.TipoDocumento_CierreZ_Code, Nombre = "Cierre Z " + Db.Tag, Prefijo = "Z", InternoSistema = true, CantViasImprimir = 1 };
+            Db.Server.SaveTipoDocumento(t);
+            return t;
+        });
+
+        [Fact]
+        public void ManualMovementTransferToAnotherTillAndItsReversal()
+        {
+            var a = NuevaCaja();
+            var b = NuevaCaja();
+            var aperturaA = Abrir(a);
+            var aperturaB = Abrir(b);
+            var retiro = TipoMov("Retiro", Signo.NEGATIVO);
+
+            var mov = a.CreateMovimientoCajaManual(retiro.GetEntityID(), Efectivo, Moneda, null, 100, "Pago flete", "45");
+            Assert.Equal(aperturaA.ID, mov.IDArqueoApertura);
+            Assert.Equal(1, mov.Cotizacion);
+
+            var cajaB = new EntityID<Caja>(b.Pos.IDCajaAcumula.Value);
+            var transf = a.TransferenciaEntreCajas(Efectivo, Moneda, cajaB, 40, "cambio");
+            Assert.Equal(-40, transf[0].Monto);
+            Assert.Equal(40, transf[1].Monto);
+            Assert.Equal(aperturaB.ID, transf[1].IDArqueoApertura);
+            Assert.Equal(transf[0].BatchID, transf[1].BatchID);
+
+            a.ExtornarMovimientoCaja(mov.GetEntityID());
+            var movsA = Movimientos(a, aperturaA.ID).Where(x => x.ID_Tipo_Movimiento_Caja == retiro.ID).ToList();
+            Assert.Equal(new[] { -100m, 100m }, movsA.Select(x => x.Monto).OrderBy(x => x));
+            Assert.Contains(Movimientos(b, aperturaB.ID), x => x.Monto == 40 && x.ID_Caja == cajaB.ID);
+
+            // A movement is reversed once only.
+            Assert.ThrowsAny<Exception>(() => a.ExtornarMovimientoCaja(mov.GetEntityID()));
+        }
+
+        [Fact]
+        public void IssuedChequeIsFoundByNumberAndBank()
+        {
+            var banco = new Banco { Nombre = Db.Code("Banco"), IDPais = Db.Empresa.IDPais };
+            Db.Server.SaveBanco(banco);
+            var proveedor = new Proveedor { Codigo = Db.Code("P"), Nombre = "Proveedor " + Db.Tag, RazonSocial = "Proveedor " + Db.Tag, IDEmpresa = Db.Empresa.ID };
+            Db.Server.SaveProveedor(proveedor);
+            var numero = long.Parse(Db.Code("9").Substring(1));
+
+            Assert.False(Db.Branch.CheckCheque(numero.ToString(), banco.ID));
+            Db.Server.SaveChequesEmitidos(new List<ChequeEmitidoSelectionData> { new ChequeEmitidoSelectionData
+            {
+                Serie = "A", Numero = numero, IDBanco = banco.ID, IDMoneda = Db.Moneda.ID, IDProveedor = proveedor.ID, PagueseA = proveedor.Nombre,
+                Importe = 250, FechaEmision = DateTime.Today, Estado = EstadoChequeEmitido.CARTERA,
+            } });
+            Assert.True(Db.Branch.CheckCheque(numero.ToString(), banco.ID));
+        }
+
+        [Fact]
+        public void ClosingCountsTheDifferenceNumbersTheZAndLeavesTheTillClosed()
+        {
+            var b = NuevaCaja();
+            var z = cierreZ.Value;
+            Assert.False(b.IsCajaDelPOSAbierta());
+            var apertura = Abrir(b);
+            Assert.True(b.IsCajaDelPOSAbierta());
+            Assert.Equal(apertura.ID, b.GetAperturaCajaActual().Item1.ID);
+
+            b.CreateMovimientoCajaManual(TipoMov("Ingreso", Signo.POSITIVO).GetEntityID(), Efectivo, Moneda, null, 300, "Fondo", "1");
+            var cierre = b.CreateNewArqueoCaja(TipoArqueo.CIERRE_CAJA);
+            var valor = cierre.Valores.Single(x => x.TipoValorArqueo == TipoValorArqueo.MEDIO && x.TipoMedioPago.ID == efectivo.Value.ID);
+            Assert.Equal(300, valor.MontoTeorico);
+            valor.MontoReal = 290;
+
+            var guardado = b.SaveArqueoCaja(cierre, false);
+            Assert.Equal(-10, guardado.MontoDiferencia);
+            Assert.True(guardado.NumeroInterno > 0);
+            Assert.False(b.IsCajaDelPOSAbierta());
+
+            var caja = new Caja { IDCaja = b.Pos.IDCajaAcumula.Value };
+            var lista = b.GetArqueosCaja(null, null, caja, DateTime.Today, DateTime.Today.AddDays(1), null, TipoArqueo.CIERRE_CAJA);
+            Assert.Equal(guardado.ID, lista.Single().ID);
+            Assert.NotNull(b.CreateCierreCajaReport(guardado.GetEntityID()));
+
+            // The next opening starts from what was counted at the close.
+            var nueva = b.CreateNewArqueoCaja(TipoArqueo.APERTURA_CAJA);
+            Assert.Equal(290, nueva.Valores.Single(x => x.TipoMedioPago.ID == efectivo.Value.ID).MontoTeorico);
+            b.AddValoresUltimoArqueoToNewArqueo(nueva);
+            Assert.Equal(290, nueva.Valores.Single(x => x.TipoMedioPago.ID == efectivo.Value.ID).MontoReal);
+        }
+
+        [Fact]
+        public void TillStateAndAuditRules()
+        {
+            var b = NuevaCaja();
+            Assert.ThrowsAny<Exception>(() => b.CreateNewArqueoCaja(TipoArqueo.CIERRE_CAJA));
+            Assert.ThrowsAny<Exception>(() => b.CreateMovimientoCajaManual(TipoMov("Retiro", Signo.NEGATIVO).GetEntityID(), Efectivo, Moneda, null, 5, "x", null));
+
+            var apertura = Abrir(b, EstadoAuditoria.Pendiente);
+            Assert.ThrowsAny<Exception>(() => Abrir(b));
+
+            // Approved only from pending; rejected only from observed.
+            Db.Server.AuditarArqueoCaja(apertura.GetEntityID(), EstadoAuditoria.Aprobada, "ok");
+            Assert.ThrowsAny<Exception>(() => Db.Server.AuditarArqueoCaja(apertura.GetEntityID(), EstadoAuditoria.Rechazada, "no"));
+            var auditado = Db.Server.GetArqueosCaja(apertura.GetEntityID(), null, null, DateTime.Today, DateTime.Today.AddDays(1), null, null).Single();
+            Assert.Equal(EstadoAuditoria.Aprobada, auditado.EstadoAuditoria);
+        }
+        static long NuevoCliente()
+        {
+            var codigo = Db.Code("1");
+            var c = new ClienteFinalRetail
+            {
+                Nombre = "Cliente " + codigo, Apellido = codigo, DocumentoIdentidad = codigo, IDEmpresa = Db.Empresa.ID,
+                IDTipoDocIdentidad = (long)TipoDocIdentidad.DNI, IDCategoriaCliente = Db.Categoria.ID,
+            };
+            return Db.Server.SaveClienteFinalRetail(c);
+        }
+
+        [Fact]
+        public void ReceiptOnAccountEntersTheTillAndTheCustomerBalance()
+        {
+            var b = NuevaCaja();
+            var apertura = Abrir(b);
+            var idCliente = NuevoCliente();
+            var tipoRecibo = new TipoDocumento
+            {
+                Codigo = Db.Code("R"), Nombre = "Recibo " + Db.Tag, Prefijo = "R", Tipo = TipoDoc.RECIBO, CantViasImprimir = 1,
+                IDTipoMovimientoCaja = TipoMov("Cobranza", Signo.POSITIVO).ID,
+            };
+            Db.Server.SaveTipoDocumento(tipoRecibo);
+
+            var recibo = new Recibo
+            {
+                TipoDocumento = tipoRecibo, IDMoneda = Db.Moneda.ID, IDUsuarioCobrador = Db.Admin.ID, IDCliente = idCliente,
+                FechaDocumento = DateTime.Now, MontoPendienteAsignar = 500,
+            };
+            var pago = new ReciboMedioPago { IDTipoMedioPago = efectivo.Value.ID, TipoMedioPago = efectivo.Value, IDMoneda = Db.Moneda.ID, Monto = 500, ValorCotizacion = 1 };
+            b.SaveRecibo(recibo, b.Pos.GetEntityID(), new List<ReciboMedioPago> { pago }, TipoConexion.Local);
+
+            var leido = b.GetRecibosByFilter(null, new EntityID<Cliente>(idCliente)).Single();
+            Assert.Equal(500, leido.MontoPendienteAsignar);
+            Assert.Equal(apertura.ID, leido.IDArqueoApertura);
+            Assert.Contains(Movimientos(b, apertura.ID), x => x.ID_Tipo_Movimiento_Caja == tipoRecibo.IDTipoMovimientoCaja && x.Monto == 500);
+            Assert.NotEmpty(Db.Server.GetSaldosCliente(new EntityID<Cliente>(idCliente), null));
+
+            // With no open till a receipt is refused.
+            var cerrada = NuevaCaja();
+            var otro = new Recibo { TipoDocumento = tipoRecibo, IDMoneda = Db.Moneda.ID, IDUsuarioCobrador = Db.Admin.ID, IDCliente = idCliente, FechaDocumento = DateTime.Now, MontoPendienteAsignar = 5 };
+            Assert.ThrowsAny<Exception>(() => cerrada.SaveRecibo(otro, cerrada.Pos.GetEntityID(), new List<ReciboMedioPago>(), TipoConexion.Local));
+        }
+
+        // The shopping-mall interface is a plug-in DLL the deployment puts in the extension folder; the
+        // test compiles a small one there. It answers to the code "Irsa" and leaves what it got in the
+        // AppDomain's data.
+        const string PlugIn = @"
+using System; using System.Collections.Generic; using System.Data.Common;
+using MileLio.Commons.Interfaces; using MileLio.Entities;
+public class ShoppingDePrueba : MileLio.Common.BL.IShopping
+{
+    public string CodeName { get { return ""Irsa""; } }
+    public string ReportarVenta(FacturaSelectionData f, bool rollback, string parametros, List<IMapeoCodigosSistema> c, List<IMapeoCodigosSistema> m, DbConnection cn)
+    { AppDomain.CurrentDomain.SetData(""shopping.venta"", f.ID); return ""V"" + f.ID; }
+    public void ReportarCierreCaja(ArqueoCaja cierre, string parametros, List<IMapeoCodigosSistema> e, List<IMapeoCodigosSistema> c, DbConnection cn)
+    { AppDomain.CurrentDomain.SetData(""shopping.cierre"", cierre.ID + ""|"" + parametros); }
+    public string ReportarAnulacionFormulario(string serie, long numero, CondicionIVA condicion, bool devolucion, DateTime fecha, string parametros,
+        List<IMapeoCodigosSistema> a, List<IMapeoCodigosSistema> b, DbConnection cn)
+    { return serie + numero; }
+}";
+
+        // The folder the code scans: the parameter's path, a backslash and the application's subfolder
+        // (Manager when appSettings has no ApplicationID). Under Mono the backslashes are part of the name.
+        static string CarpetaExtensiones()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "milelio-ext-" + Db.Tag);
+            var carpeta = dir + "\\Manager\\";
+            Directory.CreateDirectory(carpeta);
+            var opciones = new CompilerParameters { OutputAssembly = Path.Combine(carpeta, "ShoppingDePrueba.dll") };
+            opciones.ReferencedAssemblies.AddRange(new[] { "System.dll", "System.Data.dll", typeof(IShopping).Assembly.Location });
+            var res = CodeDomProvider.CreateProvider("CSharp").CompileAssemblyFromSource(opciones, PlugIn);
+            Assert.False(res.Errors.HasErrors, string.Join("; ", res.Errors.Cast<CompilerError>().Select(x => x.ErrorText)));
+            return dir;
+        }
+
+        static void Parametro(string codigo, ISTEntity nivel, string valor)
+        {
+            var param = Db.Server.GetParametros(null, codigo).Single();
+            var inst = new ParametroInst(ConfiguracionCommonMgr.EstructuraToEntidad(nivel), nivel.ID, param);
+            inst.ValorGenerico = param.TipoParametro == TipoParametro.LOV ? param.ValoresPosibles.Single(x => x.Codigo == valor) : (object)valor;
+            Db.Server.SaveParametroInstList(new List<ParametroInst> { inst }, new List<ParametroInst>());
+        }
+
+        [Fact]
+        public void TillClosingIsReportedToTheShoppingPlugIn()
+        {
+            var b = NuevaCaja();
+            var z = cierreZ.Value;
+            Abrir(b);
+            // No interface configured yet: nothing is reported and the caller goes on.
+            Assert.Null(b.GetInterfazShopping(null));
+            var cierre = b.SaveArqueoCaja(b.CreateNewArqueoCaja(TipoArqueo.CIERRE_CAJA), false);
+
+            Parametro(ParametrosCodes.DIR_DLLS_EXTENSION, Db.Sucursal, CarpetaExtensiones());
+            Parametro(ParametrosCodes.EXEC_PROG_AFTER_CIERRE_CAJA, Db.Sucursal, "Irsa");
+            Parametro(ParametrosCodes.EXEC_PROG_AFTER_CIERRE_CAJA_PARAMS, Db.Sucursal, "local=12");
+
+            Assert.Equal("Irsa", b.GetInterfazShopping("Irsa").CodeName);
+            b.ExecuteAfterCierreCaja(cierre.GetEntityID());
+            Assert.Equal(cierre.ID + "|local=12", AppDomain.CurrentDomain.GetData("shopping.cierre"));
+        }
+    }
+}
