@@ -137,6 +137,8 @@ namespace MileLio.Tests
             var caja = new Caja { IDCaja = b.Pos.IDCajaAcumula.Value };
             var lista = b.GetArqueosCaja(null, null, caja, DateTime.Today, DateTime.Today.AddDays(1), null, TipoArqueo.CIERRE_CAJA);
             Assert.Equal(guardado.ID, lista.Single().ID);
+            // The closing report names the voucher payment type, so one must exist.
+            Db.Server.SaveTipoMedioPago(new TipoMedioPago { Codigo = Db.Code("VA"), Nombre = "Vale " + Db.Tag, TipoMPago = TipoMPago.Vale });
             Assert.NotNull(b.CreateCierreCajaReport(guardado.GetEntityID()));
 
             // The next opening starts from what was counted at the close.
