@@ -208,12 +208,14 @@ namespace MileLio.Tests
             Assert.ThrowsAny<Exception>(() => cerrada.SaveRecibo(otro, cerrada.Pos.GetEntityID(), new List<ReciboMedioPago>(), TipoConexion.Local));
         }
 
-        // The shopping-mall interface is a plug-in DLL the deployment puts in the extension folder; the
-        // test compiles a small one there. It answers to the code "Irsa" and leaves what it got in the
-        // AppDomain's data.
-        const string PlugIn = @"
-using System; using System.Collections.Generic; using System.Data.Common;
-using MileLio.Commons.Interfaces; using MileLio.Entities;
+        // The shopping-mall interface and the acquirers' coupon readers are plug-in DLLs that the
+        // deployment puts in the extension folder; the test compiles a small one of each there, in one DLL
+        // (the code keeps the types it found once it has more than one). The shopping one answers to the
+        // code "Irsa" and leaves what it got in the AppDomain's data; the reader reads "cupones.txt" of
+        // the folder it is given, one coupon a line: card;currency;amount;authorisation.
+        const string PlugIns = @"
+using System; using System.Collections; using System.Collections.Generic; using System.Data.Common; using System.IO; using System.Linq;
+using MileLio.Commons.Interfaces; using MileLio.Commons.Utils; using MileLio.Entities;
 public class ShoppingDePrueba : MileLio.Common.BL.IShopping
 {
     public string CodeName { get { return ""Irsa""; } }
@@ -224,21 +226,33 @@ public class ShoppingDePrueba : MileLio.Common.BL.IShopping
     public string ReportarAnulacionFormulario(string serie, long numero, CondicionIVA condicion, bool devolucion, DateTime fecha, string parametros,
         List<IMapeoCodigosSistema> a, List<IMapeoCodigosSistema> b, DbConnection cn)
     { return serie + numero; }
+}
+public class ConciliacionDePrueba : IConcileableTC
+{
+    public IEnumerable LeerConciliacion(string dir)
+    {
+        return File.ReadAllLines(Path.Combine(dir, ""cupones.txt"")).Select(l => l.Split(';')).Select(c => new CuponesConciliacion
+        {
+            TarjetaCodigo = c[0], MonedaCodigo = c[1], Monto = decimal.Parse(c[2], System.Globalization.CultureInfo.InvariantCulture), Autorizacion = c[3],
+            Fecha = DateTime.Today, ArchivoImportacion = ""cupones.txt"", TipoConciliacion = TipoConciliacion.CONCILIACION_1,
+        }).ToList();
+    }
 }";
 
-        // The folder the code scans: the parameter's path, a backslash and the application's subfolder
-        // (Manager when appSettings has no ApplicationID). Under Mono the backslashes are part of the name.
-        static string CarpetaExtensiones()
+        // The folder the code scans is the parameter's path, a backslash and the application's subfolder
+        // (Manager when appSettings has no ApplicationID); under Mono the backslashes are part of the name.
+        static readonly Lazy<string> carpetaExtensiones = new Lazy<string>(() =>
         {
             var dir = Path.Combine(Path.GetTempPath(), "milelio-ext-" + Db.Tag);
             var carpeta = dir + "\\Manager\\";
             Directory.CreateDirectory(carpeta);
-            var opciones = new CompilerParameters { OutputAssembly = Path.Combine(carpeta, "ShoppingDePrueba.dll") };
-            opciones.ReferencedAssemblies.AddRange(new[] { "System.dll", "System.Data.dll", typeof(IShopping).Assembly.Location });
-            var res = CodeDomProvider.CreateProvider("CSharp").CompileAssemblyFromSource(opciones, PlugIn);
+            var opciones = new CompilerParameters { OutputAssembly = Path.Combine(carpeta, "PlugInsDePrueba.dll") };
+            opciones.ReferencedAssemblies.AddRange(new[] { "System.dll", "System.Core.dll", "System.Data.dll", typeof(IShopping).Assembly.Location });
+            var res = CodeDomProvider.CreateProvider("CSharp").CompileAssemblyFromSource(opciones, PlugIns);
             Assert.False(res.Errors.HasErrors, string.Join("; ", res.Errors.Cast<CompilerError>().Select(x => x.ErrorText)));
+            Parametro(ParametrosCodes.DIR_DLLS_EXTENSION, Db.Sucursal, dir);
             return dir;
-        }
+        });
 
         static void Parametro(string codigo, ISTEntity nivel, string valor)
         {
@@ -254,17 +268,45 @@ public class ShoppingDePrueba : MileLio.Common.BL.IShopping
             var b = NuevaCaja();
             var z = cierreZ.Value;
             Abrir(b);
-            // No interface configured yet: nothing is reported and the caller goes on.
-            Assert.Null(b.GetInterfazShopping(null));
             var cierre = b.SaveArqueoCaja(b.CreateNewArqueoCaja(TipoArqueo.CIERRE_CAJA), false);
+            // No interface configured yet: nothing is reported and the caller goes on.
+            b.ExecuteAfterCierreCaja(cierre.GetEntityID());
+            Assert.Null(AppDomain.CurrentDomain.GetData("shopping.cierre"));
 
-            Parametro(ParametrosCodes.DIR_DLLS_EXTENSION, Db.Sucursal, CarpetaExtensiones());
+            Assert.NotNull(carpetaExtensiones.Value);
             Parametro(ParametrosCodes.EXEC_PROG_AFTER_CIERRE_CAJA, Db.Sucursal, "Irsa");
             Parametro(ParametrosCodes.EXEC_PROG_AFTER_CIERRE_CAJA_PARAMS, Db.Sucursal, "local=12");
 
             Assert.Equal("Irsa", b.GetInterfazShopping("Irsa").CodeName);
             b.ExecuteAfterCierreCaja(cierre.GetEntityID());
             Assert.Equal(cierre.ID + "|local=12", AppDomain.CurrentDomain.GetData("shopping.cierre"));
+        }
+
+        [Fact]
+        public void CardCouponsReadByThePlugInAreReconciledAndTheFileDropped()
+        {
+            var dir = carpetaExtensiones.Value;
+            var tarjeta = new TarjetaCredito { Codigo = Db.Code("TC"), Nombre = "Tarjeta " + Db.Tag };
+            Db.Server.SaveTarjetaCreditoList(new List<TarjetaCredito> { tarjeta }, new List<TarjetaCredito>());
+            File.WriteAllLines(Path.Combine(dir, "cupones.txt"), new[] { tarjeta.Codigo + ";" + Db.Moneda.Codigo + ";150.50;A1", tarjeta.Codigo + ";" + Db.Moneda.Codigo + ";80;A2" });
+
+            var formato = Db.Server.GetDllsConciliacionTC().Single(x => x.GetType().Name == "ConciliacionDePrueba");
+            Assert.Equal(2, Db.Server.LeerArchivosConciliacion(tarjeta, formato, dir));
+
+            Func<List<CuponesConciliacion>> leidos = () => Db.Server.GetCuponesConciliacion(new List<TipoConciliacion> { TipoConciliacion.CONCILIACION_1 },
+                DateTime.Today, DateTime.Today, Db.Moneda, new List<TarjetaCredito> { tarjeta }, null, null).Item1;
+            var cupones = leidos();
+            Assert.Equal(new[] { "A1", "A2" }, cupones.Select(x => x.Autorizacion).OrderBy(x => x));
+            Assert.Equal(150.50m, cupones.Single(x => x.Autorizacion == "A1").Monto);
+
+            var a1 = cupones.Single(x => x.Autorizacion == "A1");
+            a1.Comentarios = "revisado";
+            Db.Server.SaveConciliacion(new List<CuponesConciliacion> { a1 }, new List<CuponesConciliacion>());
+            Assert.Equal("revisado", leidos().Single(x => x.Autorizacion == "A1").Comentarios);
+
+            // The import is dropped by its file name as stored (name and import time).
+            Assert.Equal(2, Db.Server.EliminarArchivoConciliacion(a1.ArchivoImportacion));
+            Assert.Empty(leidos());
         }
     }
 }
