@@ -308,5 +308,32 @@ public class ConciliacionDePrueba : IConcileableTC
             Assert.Equal(2, Db.Server.EliminarArchivoConciliacion(a1.ArchivoImportacion));
             Assert.Empty(leidos());
         }
+
+        [Fact]
+        public void CardPlanAndItsPromotionAreOfferedAtTheBranch()
+        {
+            var iva = new Impuesto { Codigo = Db.Code("IVA"), Nombre = "IVA intereses " + Db.Tag, Tasa = 22, Tipo = "IVA" };
+            Db.Server.SaveImpuesto(iva);
+            var tarjeta = new TarjetaCredito { Codigo = Db.Code("TC"), Nombre = "Tarjeta " + Db.Tag };
+            var plan = new PlanPagos { Nombre = "3 cuotas " + Db.Tag, Cuotas = 3, IDEmpresa = Db.Empresa.ID, IDImpuestoIvaInteres = iva.ID };
+            tarjeta.PlanesPagos.Add(plan);
+            Db.Server.SaveTarjetaCreditoList(new List<TarjetaCredito> { tarjeta }, new List<TarjetaCredito>());
+            Db.Server.SaveSucursalPlanPagos(Db.Sucursal, null, new List<PlanPagos> { plan });
+
+            var dias = Enum.GetValues(typeof(DayOfWeek)).Cast<DayOfWeek>().ToList();
+            var ids = Db.Server.CreatePromocionesFinancieras(new List<EntityID<PlanPagos>> { plan.GetEntityID() }, "Promo " + Db.Tag, null, null, null, 30, null, 10, null,
+                dias, DateTime.Today, DateTime.Today.AddDays(30), null, null, null);
+            // The promotion reaches a branch when the client ties it to one.
+            var promo = Db.Server.GetPromocionesFinancierasTarjeta(tarjeta.GetEntityID(), false, null).Single();
+            Assert.Equal(ids.Single().ID, promo.ID);
+            promo.StartTracking();
+            promo.Sucursales.Add(Db.Sucursal);
+            Db.Server.SavePromocionesFinancieras(tarjeta, new List<PromocionFinanciera> { promo });
+
+            var ofrecidos = Db.Server.GetPlanesYPromosHabilitadasSucursal(new EntityID<Sucursal>(Db.Sucursal.ID), false, null)
+                .Where(x => x.Item1.ID == tarjeta.ID && x.Item2 == null).Single().Item3;
+            Assert.Contains(ofrecidos, x => x is PlanPagos p && p.ID == plan.ID);
+            Assert.Contains(ofrecidos, x => x is PromocionFinanciera p && p.ID == promo.ID && p.DescuentoEnFactura == 10);
+        }
     }
 }
