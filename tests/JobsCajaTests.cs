@@ -9,6 +9,7 @@ using MileLio.Commons.Interfaces;
 using MileLio.Commons.Properties;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
+using MileLio.Entities.PresentationModelDefinitions;
 using Xunit;
 
 namespace MileLio.Tests
@@ -334,6 +335,35 @@ public class ConciliacionDePrueba : IConcileableTC
                 .Where(x => x.Item1.ID == tarjeta.ID && x.Item2 == null).Single().Item3;
             Assert.Contains(ofrecidos, x => x is PlanPagos p && p.ID == plan.ID);
             Assert.Contains(ofrecidos, x => x is PromocionFinanciera p && p.ID == promo.ID && p.DescuentoEnFactura == 10);
+        }
+
+        [Fact]
+        public void PurchaseInvoicePaidFromTheTillAndItsDeletion()
+        {
+            var b = NuevaCaja();
+            var apertura = Abrir(b);
+            var proveedor = new Proveedor { Codigo = Db.Code("P"), Nombre = "Proveedor " + Db.Tag, RazonSocial = "Proveedor " + Db.Tag, IDEmpresa = Db.Empresa.ID };
+            Db.Server.SaveProveedor(proveedor);
+            var pagoCompra = TipoMov("Pago compra", Signo.NEGATIVO);
+            var tipo = new TipoDocumento { Codigo = Db.Code("FC"), Nombre = "Compra " + Db.Tag, Prefijo = "C", Tipo = TipoDoc.FACTURA_COMPRA, CantViasImprimir = 1, IDTipoMovimientoCaja = pagoCompra.ID };
+            Db.Server.SaveTipoDocumento(tipo);
+
+            var f = new Factura
+            {
+                TipoDocumento = tipo, IDTipoDocumento = tipo.ID, IDEmpresa = Db.Empresa.ID, IDSucursal = Db.Sucursal.ID, IDMoneda = Db.Moneda.ID, ValorCotizacion = 1,
+                FechaDocumento = DateTime.Now, SerieInterna = "C", NumeroInterno = long.Parse(Db.Code("7").Substring(1)), Monto = 1000, TotalFinalIVAIncl = 1000,
+            };
+            f.MediosPago.Add(new FacturaMedioPago { IDTipoMedioPago = efectivo.Value.ID, TipoMedioPago = efectivo.Value, IDMoneda = Db.Moneda.ID, Monto = 1000, ValorCotizacion = 1 });
+            b.SaveFacturaCompra(f, new FacturaCompraParams { ProveedorActual = proveedor });
+
+            var compra = b.GetFacturasCompra(null, apertura.GetEntityID()).Single();
+            Assert.Equal(proveedor.ID, compra.IDProveedor);
+            Assert.Equal(1000, Movimientos(b, apertura.ID).Where(x => x.ID_Tipo_Movimiento_Caja == pagoCompra.ID).Sum(x => x.Monto));
+
+            // Deleting it reverses its till movement.
+            b.EliminarFacturaCompra(new EntityID<FacturaCompra>(compra.ID), false);
+            Assert.Empty(b.GetFacturasCompra(null, apertura.GetEntityID()));
+            Assert.Equal(0, Movimientos(b, apertura.ID).Where(x => x.ID_Tipo_Movimiento_Caja == pagoCompra.ID).Sum(x => x.Monto));
         }
     }
 }
