@@ -70,7 +70,7 @@ namespace MileLio.Branch.BL
                 // amount (MontoTeorico).
                 arqueoBase.Valores.Where(x => arqueo.TipoArqueo != TipoArqueo.APERTURA_CAJA || x.TipoValorArqueo == TipoValorArqueo.MEDIO).ToList().ForEach(valorBase =>
                     arqueo.Valores.Add(
-                        new ArqueoValorCajaDTO { TipoMedioPago = valorBase.TipoMedioPago, Moneda = valorBase.Moneda, MontoTeorico = valorBase.MontoReal, TipoValorArqueo = valorBase.TipoValorArqueo, Nombre = valorBase.Nombre, IDTipoDocVale = valorBase.IDTipoDocVale, IDPlanPagos = valorBase.IDPlanPagos, Local = true }));
+                        new ArqueoValorCajaDTO { ArqueoCaja = arqueo, TipoMedioPago = valorBase.TipoMedioPago, Moneda = valorBase.Moneda, MontoTeorico = valorBase.MontoReal, TipoValorArqueo = valorBase.TipoValorArqueo, Nombre = valorBase.Nombre, IDTipoDocVale = valorBase.IDTipoDocVale, IDPlanPagos = valorBase.IDPlanPagos, Local = true }));
             }
 
             List<VW_Movimientos_Caja> movs;
