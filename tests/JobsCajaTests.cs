@@ -365,5 +365,42 @@ public class ConciliacionDePrueba : IConcileableTC
             Assert.Empty(b.GetFacturasCompra(null, apertura.GetEntityID()));
             Assert.Equal(0, Movimientos(b, apertura.ID).Where(x => x.ID_Tipo_Movimiento_Caja == pagoCompra.ID).Sum(x => x.Monto));
         }
+
+        [Fact]
+        public void CurrencyCompensationAndRemittanceOfWhatTheOpeningCarried()
+        {
+            var b = NuevaCaja();
+            var externo = new TipoMedioPago { Codigo = Db.Code("EX"), Nombre = "Vales externos " + Db.Tag, TipoMPago = TipoMPago.Externo, SolicitarEnArqueo = true };
+            externo.TiposMediosPagoEmpresa.Add(new TipoMedioPagoEmpresa { IDEmpresa = Db.Empresa.ID, IDMoneda = Db.Moneda.ID, RemesaAutomatica = true });
+            Db.Server.SaveTipoMedioPago(externo);
+            // Cash stays in the till at the close; remittances are made by hand.
+            Parametro(ParametrosCodes.TRANSF_SALDO_CIERRE_CAJA, Db.Sucursal, ParametrosValues.TRANSF_SALDO_CIERRE_CAJA_Transfiere);
+
+            Assert.NotNull(cierreZ.Value);
+            // Day one: 70 in external vouchers is counted at the close and carried into the next opening.
+            Abrir(b);
+            b.CreateMovimientoCajaManual(TipoMov("Ingreso", Signo.POSITIVO).GetEntityID(), externo.GetEntityID(), Moneda, null, 70, "Vales", "2");
+            var cierre = b.CreateNewArqueoCaja(TipoArqueo.CIERRE_CAJA);
+            cierre.Valores.ToList().ForEach(x => x.MontoReal = x.MontoTeorico);
+            b.SaveArqueoCaja(cierre, false);
+            var apertura = b.CreateNewArqueoCaja(TipoArqueo.APERTURA_CAJA);
+            apertura.Valores.ToList().ForEach(x => x.MontoReal = x.MontoTeorico);
+            var abierta = b.SaveArqueoCaja(apertura, false);
+
+            var moneda2 = new Moneda { Codigo = Db.Code("M"), Nombre = "Dolar " + Db.Tag, Simbolo = "U$" };
+            Db.Server.SaveMoneda(moneda2);
+            var comp = b.CompensarMoneda(Efectivo, moneda2.GetEntityID(), Moneda, null, 10, "cambio", "3", 40);
+            Assert.Equal(new[] { -10m, 400m }, comp.Select(x => x.Monto));
+            Assert.Equal(40, comp[0].Cotizacion);
+            Assert.Equal(comp[0].BatchID, comp[1].BatchID);
+
+            // Only the vouchers go: the cash is kept in the till.
+            var valores = b.GetValoresParaRemesa();
+            var vales = valores.Single();
+            Assert.Equal(externo.ID, vales.TipoMedioPago.ID);
+            Assert.Equal(70, vales.MontoReal);
+            b.CreateMovimientosCajaRemesa(valores, "envio");
+            Assert.Contains(Movimientos(b, abierta.ID), x => x.Tipo_Mov_Caja_Codigo == "REMESA" && x.ID_Tipo_Medio_Pago == externo.ID && x.Monto == 70);
+        }
     }
 }
