@@ -255,12 +255,13 @@ public class ConciliacionDePrueba : IConcileableTC
             return dir;
         });
 
-        static void Parametro(string codigo, ISTEntity nivel, string valor)
+        static ParametroInst Parametro(string codigo, ISTEntity nivel, string valor)
         {
             var param = Db.Server.GetParametros(null, codigo).Single();
             var inst = new ParametroInst(ConfiguracionCommonMgr.EstructuraToEntidad(nivel), nivel.ID, param);
             inst.ValorGenerico = param.TipoParametro == TipoParametro.LOV ? param.ValoresPosibles.Single(x => x.Codigo == valor) : (object)valor;
             Db.Server.SaveParametroInstList(new List<ParametroInst> { inst }, new List<ParametroInst>());
+            return inst;
         }
 
         [Fact]
@@ -275,12 +276,22 @@ public class ConciliacionDePrueba : IConcileableTC
             Assert.Null(AppDomain.CurrentDomain.GetData("shopping.cierre"));
 
             Assert.NotNull(carpetaExtensiones.Value);
-            Parametro(ParametrosCodes.EXEC_PROG_AFTER_CIERRE_CAJA, Db.Sucursal, "Irsa");
-            Parametro(ParametrosCodes.EXEC_PROG_AFTER_CIERRE_CAJA_PARAMS, Db.Sucursal, "local=12");
-
-            Assert.Equal("Irsa", b.GetInterfazShopping("Irsa").CodeName);
-            b.ExecuteAfterCierreCaja(cierre.GetEntityID());
-            Assert.Equal(cierre.ID + "|local=12", AppDomain.CurrentDomain.GetData("shopping.cierre"));
+            // Set on the shared branch for this test only, so other tests' closings are not reported.
+            var hook = new List<ParametroInst>
+            {
+                Parametro(ParametrosCodes.EXEC_PROG_AFTER_CIERRE_CAJA, Db.Sucursal, "Irsa"),
+                Parametro(ParametrosCodes.EXEC_PROG_AFTER_CIERRE_CAJA_PARAMS, Db.Sucursal, "local=12"),
+            };
+            try
+            {
+                Assert.Equal("Irsa", b.GetInterfazShopping("Irsa").CodeName);
+                b.ExecuteAfterCierreCaja(cierre.GetEntityID());
+                Assert.Equal(cierre.ID + "|local=12", AppDomain.CurrentDomain.GetData("shopping.cierre"));
+            }
+            finally
+            {
+                Db.Server.SaveParametroInstList(new List<ParametroInst>(), hook);
+            }
         }
 
         [Fact]
