@@ -203,6 +203,15 @@ namespace MileLio.Tests
             Assert.Contains(Movimientos(b, apertura.ID), x => x.ID_Tipo_Movimiento_Caja == tipoRecibo.IDTipoMovimientoCaja && x.Monto == 500);
             Assert.NotEmpty(Db.Server.GetSaldosCliente(new EntityID<Cliente>(idCliente), null));
 
+            // Several receipts are saved in one transaction: one without amount or document undoes the other.
+            Func<decimal, Tuple<Recibo, List<ReciboMedioPago>>> nuevo = monto => Tuple.Create(
+                new Recibo { TipoDocumento = tipoRecibo, IDMoneda = Db.Moneda.ID, IDUsuarioCobrador = Db.Admin.ID, IDCliente = idCliente, FechaDocumento = DateTime.Now, MontoPendienteAsignar = monto },
+                new List<ReciboMedioPago> { new ReciboMedioPago { IDTipoMedioPago = efectivo.Value.ID, TipoMedioPago = efectivo.Value, IDMoneda = Db.Moneda.ID, Monto = monto, ValorCotizacion = 1 } });
+            Assert.ThrowsAny<Exception>(() => b.SaveRecibos(new List<Tuple<Recibo, List<ReciboMedioPago>>> { nuevo(20), nuevo(0) }, b.Pos.GetEntityID(), TipoConexion.Local));
+            Assert.Single(b.GetRecibosByFilter(null, new EntityID<Cliente>(idCliente)));
+            b.SaveRecibos(new List<Tuple<Recibo, List<ReciboMedioPago>>> { nuevo(20), nuevo(30) }, b.Pos.GetEntityID(), TipoConexion.Local);
+            Assert.Equal(550, b.GetRecibosByFilter(null, new EntityID<Cliente>(idCliente)).Sum(x => x.MontoPendienteAsignar));
+
             // With no open till a receipt is refused.
             var cerrada = NuevaCaja();
             var otro = new Recibo { TipoDocumento = tipoRecibo, IDMoneda = Db.Moneda.ID, IDUsuarioCobrador = Db.Admin.ID, IDCliente = idCliente, FechaDocumento = DateTime.Now, MontoPendienteAsignar = 5 };
