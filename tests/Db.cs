@@ -108,20 +108,25 @@ namespace MileLio.Tests
         {
             Guard();
             var o = new Org();
-            // The first rows (group, security functions, identity document types) come from database/.
+            // The first rows (group, security functions, identity document types, parameters, a company
+            // with its price list) come from database/.
             var usuarioSetup = new Usuario { NombreUsuario = "setup" };
             ServerFacade setup;
             using (var ctx = CommonFacade.CreateEmptyContext())
                 setup = new ServerFacade(ctx, usuarioSetup, null, null);
             o.Grupo = setup.GrupoComercial;
 
-            o.Moneda = new Moneda { Codigo = Code("M"), Nombre = "Moneda " + Tag, Simbolo = "$" };
-            setup.SaveMoneda(o.Moneda);
+            // One local currency for every run, so the rates a test needs stay few.
+            o.Moneda = setup.GetAllEmptyObject<Moneda>().FirstOrDefault(x => x.Codigo == "UYU");
+            if (o.Moneda == null)
+                setup.SaveMoneda(o.Moneda = new Moneda { Codigo = "UYU", Nombre = "Peso uruguayo", Simbolo = "$" });
 
             o.Empresa = new Empresa
             {
                 Nombre = "Empresa " + Tag, RazonSocial = "Empresa " + Tag + " SA", NroRegImpositivo = Code("R"),
                 IDGrupoComercial = o.Grupo.ID, IDMoneda = o.Moneda.ID, IDMonedaLocal = o.Moneda.ID, IDPais = 1,
+                // A company needs a price list and a price list its company: the first list is a seed row.
+                IDListaPrecioValuacionSaldos = setup.GetAllEmptyObject<ListaPrecio>().First().ID,
                 Imagen = new Imagen { Nombre = "logo" + Tag },
                 TerminoPagoDefault = new TerminoPago { Codigo = Code("C"), Nombre = "Contado", CantidadVencimientos = 1 },
             };
