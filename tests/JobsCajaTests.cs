@@ -36,12 +36,15 @@ namespace MileLio.Tests
             return t;
         }
 
-        // A new POS with its own till in Db.Sucursal, and a branch facade on it (no sign-in).
+        static int numeroPos = 100;
+
+        // A new POS with its own till in Db.Sucursal (POS numbers are unique in a branch), and a branch
+        // facade on it (no sign-in).
         static BranchFacade NuevaCaja()
         {
             var pos = new POS
             {
-                Numero = 2, Descripcion = Db.Code("POS"), IDSucursal = Db.Sucursal.ID,
+                Numero = System.Threading.Interlocked.Increment(ref numeroPos), Descripcion = Db.Code("POS"), IDSucursal = Db.Sucursal.ID,
                 CajaAcumula = new Caja { NombreCaja = Db.Code("Caja"), IDSucursal = Db.Sucursal.ID },
                 IDMonedaFacturacionDefault = Db.Moneda.ID, IDTipoDocumentoFacturacionDefault = Db.TipoDocumento.ID, PuedeCerrarVta = true,
             };
