@@ -215,6 +215,24 @@ namespace MileLio.Tests
             b.SaveRecibos(new List<Tuple<Recibo, List<ReciboMedioPago>>> { nuevo(20), nuevo(30) }, b.Pos.GetEntityID(), TipoConexion.Local);
             Assert.Equal(550, b.GetRecibosByFilter(null, new EntityID<Cliente>(idCliente)).Sum(x => x.MontoPendienteAsignar));
 
+            // A cheque received on a receipt is kept among the cheques received, by number and bank.
+            var cheque = new TipoMedioPago { Codigo = Db.Code("CH"), Nombre = "Cheque " + Db.Tag, TipoMPago = TipoMPago.Cheque, SolicitarEnArqueo = true, HabilitadoCobranza = true };
+            Db.Server.SaveTipoMedioPago(cheque);
+            var banco = new Banco { Nombre = Db.Code("Banco"), IDPais = Db.Empresa.IDPais };
+            Db.Server.SaveBanco(banco);
+            var numero = Db.Code("8").Substring(1);
+            var conCheque = nuevo(120);
+            conCheque.Item2[0] = new ReciboMedioPago
+            {
+                IDTipoMedioPago = cheque.ID, TipoMedioPago = cheque, IDMoneda = Db.Moneda.ID, Monto = 120, ValorCotizacion = 1,
+                IDChequeBanco = banco.ID, ChequeNumero = numero, ChequeSerie = "B", ChequeFecha = DateTime.Today.AddDays(30), ChequeTitular = "Titular",
+            };
+            b.SaveRecibo(conCheque.Item1, b.Pos.GetEntityID(), conCheque.Item2, TipoConexion.Local);
+            var recibidos = b.GetChequesRecibidos(DateTime.Today, DateTime.Today.AddDays(1), new EntityID<Caja>(b.Pos.IDCajaAcumula.Value), null, new EntityID<Cliente>(idCliente));
+            Assert.Equal(numero, recibidos.Single().ChequeNumero);
+            Assert.Equal(120, recibidos.Single().VentaSinSigno);
+            Assert.True(b.CheckCheque(numero, banco.ID));
+
             // With no open till a receipt is refused.
             var cerrada = NuevaCaja();
             var otro = new Recibo { TipoDocumento = tipoRecibo, IDMoneda = Db.Moneda.ID, IDUsuarioCobrador = Db.Admin.ID, IDCliente = idCliente, FechaDocumento = DateTime.Now, MontoPendienteAsignar = 5 };
