@@ -6792,6 +6792,18 @@ SELECT p.id_parametro, v.codigo, v.codigo, 0, localtimestamp FROM (VALUES
   ('VALIDADOR_TX_CREDITO', 'TransActT4API'),
   ('VALIDADOR_TX_CREDITO', 'TransActT4WS')) v (parametro, codigo) JOIN parametro p ON p.codigo = v.parametro;
 
+-- the till movement types the code books by itself (interno_sistema, looked up by code): count differences,
+-- currency and payment-method compensations and transfers carry their sign in the amount; a remittance takes
+-- money out of the till
+INSERT INTO tipo_movimiento_caja (codigo, nombre, t_signo, interno_sistema, requiere_descripcion, borrado, habilitado_movimiento_manual,
+    es_deposito, requiere_autorizacion, usr_creacion, fecha_creacion)
+SELECT t.codigo, t.nombre, t.signo, true, false, false, false, false, false, 0, localtimestamp FROM (VALUES
+  ('DIF_CAJA', 'Diferencia de caja', 0),
+  ('COMP_MONEDA', 'Compensación de moneda', 0),
+  ('COMP_MEDIO_PAGO', 'Compensación de medio de pago', 0),
+  ('TRANSFER_CAJA', 'Transferencia entre cajas', 0),
+  ('REMESA', 'Remesa', 1)) t (codigo, nombre, signo);
+
 -- products from staged rows: an existing product gets the row's data (unless IGNORAR_PRODUCTOS_EXISTENTES),
 -- its category values (a missing value is created with CREAR_VALORES_CATEGORIAS, else the value coded
 -- COD_VAL_CAT_NO_ENCONTRADO is used), a new size/quality becomes a SKU like the product's others (unless

@@ -104,8 +104,7 @@ namespace MileLio.Tests
         {
             var banco = new Banco { Nombre = Db.Code("Banco"), IDPais = Db.Empresa.IDPais };
             Db.Server.SaveBanco(banco);
-            var proveedor = new Proveedor { Codigo = Db.Code("P"), Nombre = "Proveedor " + Db.Tag, RazonSocial = "Proveedor " + Db.Tag, IDEmpresa = Db.Empresa.ID };
-            Db.Server.SaveProveedor(proveedor);
+            var proveedor = NuevoProveedor();
             var numero = long.Parse(Db.Code("9").Substring(1));
 
             Assert.False(Db.Branch.CheckCheque(numero.ToString(), banco.ID));
@@ -168,6 +167,17 @@ namespace MileLio.Tests
             var auditado = Db.Server.GetArqueosCaja(apertura.GetEntityID(), null, null, DateTime.Today, DateTime.Today.AddDays(1), null, null).Single();
             Assert.Equal(EstadoAuditoria.Aprobada, auditado.EstadoAuditoria);
         }
+        static Proveedor NuevoProveedor()
+        {
+            var p = new Proveedor
+            {
+                Codigo = Db.Code("P"), Nombre = "Proveedor " + Db.Tag, RazonSocial = "Proveedor " + Db.Tag, IDEmpresa = Db.Empresa.ID,
+                DatosEmpresa = new DatosEmpresa { Contacto = new DatosEmpresaContacto { Nombre = "Contacto " + Db.Tag } },
+            };
+            Db.Server.SaveProveedor(p);
+            return p;
+        }
+
         static long NuevoCliente()
         {
             var codigo = Db.Code("1");
@@ -327,8 +337,9 @@ public class ConciliacionDePrueba : IConcileableTC
         [Fact]
         public void CardCouponsReadByThePlugInAreReconciledAndTheFileDropped()
         {
-            var dir = carpetaExtensiones.Value;
-            var tarjeta = new TarjetaCredito { Codigo = Db.Code("TC"), Nombre = "Tarjeta " + Db.Tag };
+            Assert.NotNull(carpetaExtensiones.Value);
+            var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Db.Code("milelio-cupones-"))).FullName;
+            var tarjeta = new TarjetaCredito { Codigo = Db.Code("TC"), Nombre = Db.Code("Tarjeta "), Financiera = new Financiera() };
             Db.Server.SaveTarjetaCreditoList(new List<TarjetaCredito> { tarjeta }, new List<TarjetaCredito>());
             File.WriteAllLines(Path.Combine(dir, "cupones.txt"), new[] { tarjeta.Codigo + ";" + Db.Moneda.Codigo + ";150.50;A1", tarjeta.Codigo + ";" + Db.Moneda.Codigo + ";80;A2" });
 
@@ -356,7 +367,7 @@ public class ConciliacionDePrueba : IConcileableTC
         {
             var iva = new Impuesto { Codigo = Db.Code("IVA"), Nombre = "IVA intereses " + Db.Tag, Tasa = 22, Tipo = "IVA" };
             Db.Server.SaveImpuesto(iva);
-            var tarjeta = new TarjetaCredito { Codigo = Db.Code("TC"), Nombre = "Tarjeta " + Db.Tag };
+            var tarjeta = new TarjetaCredito { Codigo = Db.Code("TC"), Nombre = Db.Code("Tarjeta "), Financiera = new Financiera() };
             var plan = new PlanPagos { Nombre = "3 cuotas " + Db.Tag, Cuotas = 3, IDEmpresa = Db.Empresa.ID, IDImpuestoIvaInteres = iva.ID };
             tarjeta.PlanesPagos.Add(plan);
             Db.Server.SaveTarjetaCreditoList(new List<TarjetaCredito> { tarjeta }, new List<TarjetaCredito>());
@@ -364,7 +375,7 @@ public class ConciliacionDePrueba : IConcileableTC
 
             var dias = Enum.GetValues(typeof(DayOfWeek)).Cast<DayOfWeek>().ToList();
             var ids = Db.Server.CreatePromocionesFinancieras(new List<EntityID<PlanPagos>> { plan.GetEntityID() }, "Promo " + Db.Tag, null, null, null, 30, null, 10, null,
-                dias, DateTime.Today, DateTime.Today.AddDays(30), null, null, null);
+                dias, DateTime.Now.AddMinutes(1), DateTime.Today.AddDays(30), null, null, null);
             // The promotion reaches a branch when the client ties it to one.
             var promo = Db.Server.GetPromocionesFinancierasTarjeta(tarjeta.GetEntityID(), false, null).Single();
             Assert.Equal(ids.Single().ID, promo.ID);
@@ -372,7 +383,8 @@ public class ConciliacionDePrueba : IConcileableTC
             promo.Sucursales.Add(Db.Sucursal);
             Db.Server.SavePromocionesFinancieras(tarjeta, new List<PromocionFinanciera> { promo });
 
-            var ofrecidos = Db.Server.GetPlanesYPromosHabilitadasSucursal(new EntityID<Sucursal>(Db.Sucursal.ID), false, null)
+            // A promotion starts after it is made, so it is offered among those about to start.
+            var ofrecidos = Db.Server.GetPlanesYPromosHabilitadasSucursal(new EntityID<Sucursal>(Db.Sucursal.ID), true, null)
                 .Where(x => x.Item1.ID == tarjeta.ID && x.Item2 == null).Single().Item3;
             Assert.Contains(ofrecidos, x => x is PlanPagos p && p.ID == plan.ID);
             Assert.Contains(ofrecidos, x => x is PromocionFinanciera p && p.ID == promo.ID && p.DescuentoEnFactura == 10);
@@ -383,8 +395,7 @@ public class ConciliacionDePrueba : IConcileableTC
         {
             var b = NuevaCaja();
             var apertura = Abrir(b);
-            var proveedor = new Proveedor { Codigo = Db.Code("P"), Nombre = "Proveedor " + Db.Tag, RazonSocial = "Proveedor " + Db.Tag, IDEmpresa = Db.Empresa.ID };
-            Db.Server.SaveProveedor(proveedor);
+            var proveedor = NuevoProveedor();
             var pagoCompra = TipoMov("Pago compra", Signo.NEGATIVO);
             var tipo = new TipoDocumento { Codigo = Db.Code("FC"), Nombre = "Compra " + Db.Tag, Prefijo = "C", Tipo = TipoDoc.FACTURA_COMPRA, CantViasImprimir = 1, IDTipoMovimientoCaja = pagoCompra.ID };
             Db.Server.SaveTipoDocumento(tipo);
