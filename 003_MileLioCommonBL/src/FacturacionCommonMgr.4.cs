@@ -93,16 +93,15 @@ namespace MileLio.Common.BL
                 throw new ErrorDeProgramacionException("El POS no utiliza CAJA");
 
             IQueryable<ArqueoCaja> queryFiltered = from x in Context.ArqueoCajaSet
-                                                   where x.IDCaja == pos.IDCajaAcumula && (x.tTipoArqueo == (int)TipoArqueo.APERTURA_CAJA || x.tTipoArqueo == (int)TipoArqueo.VISTO)
+                                                   where x.IDCaja == pos.IDCajaAcumula && (x.tTipoArqueo == (int)TipoArqueo.APERTURA_CAJA || x.tTipoArqueo == (int)TipoArqueo.CIERRE_CAJA)
                                                    select x;
 
-            // With no opening or partial close for the register, there is no open session.
+            // With no opening or closing for the register, there is no open session.
             if (!queryFiltered.Any())
                 return null;
 
-            // Only the latest opening or partial close counts. If a partial close is the latest,
-            // the session is treated as not open and null is returned. Example: opening at 09:00
-            // and partial close at 14:00 gives null.
+            // Only the latest opening or closing counts. If a closing is the latest, the session is
+            // not open and null is returned. Example: opening at 09:00 and closing at 14:00 gives null.
             var ultimoArqueo = queryFiltered.OrderByDescending(x => x.Fecha).Select(x => new { x.tTipoArqueo, x.IDArqueoCaja, x.Fecha }).First();
             if (ultimoArqueo.tTipoArqueo == (int)TipoArqueo.APERTURA_CAJA)
                 return new Tuple<EntityID<ArqueoCaja>, DateTime>((EntityID<ArqueoCaja>)ultimoArqueo.IDArqueoCaja, ultimoArqueo.Fecha);
