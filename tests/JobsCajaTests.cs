@@ -31,7 +31,7 @@ namespace MileLio.Tests
 
         static TipoMovimientoCaja TipoMov(string nombre, Signo signo)
         {
-            var t = new TipoMovimientoCaja { Codigo = Db.Code("MC"), Nombre = nombre + " " + Db.Tag, Signo = signo, HabilitadoMovimientoManual = true };
+            var t = new TipoMovimientoCaja { Codigo = Db.Code("MC"), Nombre = Db.Code(nombre + " "), Signo = signo, HabilitadoMovimientoManual = true };
             Db.Server.SaveTipoMovimientoCaja(t);
             return t;
         }
@@ -171,7 +171,7 @@ namespace MileLio.Tests
         {
             var p = new Proveedor
             {
-                Codigo = Db.Code("P"), Nombre = "Proveedor " + Db.Tag, RazonSocial = "Proveedor " + Db.Tag, IDEmpresa = Db.Empresa.ID,
+                Codigo = Db.Code("P"), Nombre = Db.Code("Proveedor "), RazonSocial = "Proveedor " + Db.Tag, IDEmpresa = Db.Empresa.ID,
                 DatosEmpresa = new DatosEmpresa { Contacto = new DatosEmpresaContacto { Nombre = "Contacto " + Db.Tag } },
             };
             Db.Server.SaveProveedor(p);
@@ -298,8 +298,12 @@ public class ConciliacionDePrueba : IConcileableTC
         static ParametroInst Parametro(string codigo, ISTEntity nivel, string valor)
         {
             var param = Db.Server.GetParametros(null, codigo).Single();
-            var inst = new ParametroInst(ConfiguracionCommonMgr.EstructuraToEntidad(nivel), nivel.ID, param);
-            inst.ValorGenerico = param.TipoParametro == TipoParametro.LOV ? param.ValoresPosibles.Single(x => x.Codigo == valor) : (object)valor;
+            var inst = new ParametroInst { IDParametro = param.ID, Entidad = ConfiguracionCommonMgr.EstructuraToEntidad(nivel), IDEntidadSistema = nivel.ID };
+            if (param.TipoParametro == TipoParametro.LOV)
+                inst.IDValor = Db.Server.GetAllObject<Parametro>(null, true, x => x.ValoresPosibles).Single(x => x.ID == param.ID)
+                    .ValoresPosibles.Single(x => x.Codigo == valor).ID;
+            else
+                inst.ValorPrimitivo = valor;
             Db.Server.SaveParametroInstList(new List<ParametroInst> { inst }, new List<ParametroInst>());
             return inst;
         }
