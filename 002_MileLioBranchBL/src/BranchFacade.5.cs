@@ -39,6 +39,7 @@ namespace MileLio.Branch.BL
 						arqueoCaja = mgr.SaveArqueoCaja(arqueo, deleteFacturasSuspendidas);
 
 						ctx.SaveChanges();
+						arqueoCaja.AcceptChanges();
 
 						var mgrNotificationBL = new NotificacionesCommonMgr(ctx, CallerUser, Empresa, Sucursal);
 						Notificacion notificacion = mgrNotificationBL.CreateNotificacionAperturaCierreCajaConDiferencias(arqueoCaja);
