@@ -140,7 +140,10 @@ namespace MileLio.Tests
             var caja = new Caja { IDCaja = b.Pos.IDCajaAcumula.Value };
             var lista = b.GetArqueosCaja(null, null, caja, DateTime.Today, DateTime.Today.AddDays(1), null, TipoArqueo.CIERRE_CAJA);
             Assert.Equal(guardado.ID, lista.Single().ID);
-            // The closing report names the voucher payment type, so one must exist.
+            // The closing report lists the branch's rate of every currency of the database, and names the
+            // voucher payment type, so both must exist.
+            foreach (var m in Db.Server.GetAllEmptyObject<Moneda>().Where(x => x.ID != Db.Moneda.ID))
+                Db.Server.SaveMonedaCotizacion(m.GetEntityID(), DateTime.Today, 1, 1, new EntityID<Sucursal>(Db.Sucursal.ID), null);
             Db.Server.SaveTipoMedioPago(new TipoMedioPago { Codigo = Db.Code("VA"), Nombre = "Vale " + Db.Tag, TipoMPago = TipoMPago.Vale });
             Assert.NotNull(b.CreateCierreCajaReport(guardado.GetEntityID()));
 
