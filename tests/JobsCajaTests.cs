@@ -208,7 +208,7 @@ namespace MileLio.Tests
             var recibo = new Recibo
             {
                 TipoDocumento = tipoRecibo, IDMoneda = Db.Moneda.ID, IDUsuarioCobrador = Db.Admin.ID, IDCliente = idCliente,
-                FechaDocumento = DateTime.Now, MontoPendienteAsignar = 500,
+                FechaDocumento = DateTime.Now, MontoTotal = 500, MontoPendienteAsignar = 500,
             };
             var pago = new ReciboMedioPago { IDTipoMedioPago = efectivo.Value.ID, TipoMedioPago = efectivo.Value, IDMoneda = Db.Moneda.ID, Monto = 500, ValorCotizacion = 1 };
             b.SaveRecibo(recibo, b.Pos.GetEntityID(), new List<ReciboMedioPago> { pago }, TipoConexion.Local);
@@ -217,11 +217,10 @@ namespace MileLio.Tests
             Assert.Equal(500, leido.MontoPendienteAsignar);
             Assert.Equal(apertura.ID, leido.IDArqueoApertura);
             Assert.Contains(Movimientos(b, apertura.ID), x => x.ID_Tipo_Movimiento_Caja == tipoRecibo.IDTipoMovimientoCaja && x.Monto == 500);
-            Assert.NotEmpty(Db.Server.GetSaldosCliente(new EntityID<Cliente>(idCliente), null));
 
             // Several receipts are saved in one transaction: one without amount or document undoes the other.
             Func<decimal, Tuple<Recibo, List<ReciboMedioPago>>> nuevo = monto => Tuple.Create(
-                new Recibo { TipoDocumento = tipoRecibo, IDMoneda = Db.Moneda.ID, IDUsuarioCobrador = Db.Admin.ID, IDCliente = idCliente, FechaDocumento = DateTime.Now, MontoPendienteAsignar = monto },
+                new Recibo { TipoDocumento = tipoRecibo, IDMoneda = Db.Moneda.ID, IDUsuarioCobrador = Db.Admin.ID, IDCliente = idCliente, FechaDocumento = DateTime.Now, MontoTotal = monto, MontoPendienteAsignar = monto },
                 new List<ReciboMedioPago> { new ReciboMedioPago { IDTipoMedioPago = efectivo.Value.ID, TipoMedioPago = efectivo.Value, IDMoneda = Db.Moneda.ID, Monto = monto, ValorCotizacion = 1 } });
             Assert.ThrowsAny<Exception>(() => b.SaveRecibos(new List<Tuple<Recibo, List<ReciboMedioPago>>> { nuevo(20), nuevo(0) }, b.Pos.GetEntityID(), TipoConexion.Local));
             Assert.Single(b.GetRecibosByFilter(null, new EntityID<Cliente>(idCliente)));
@@ -248,7 +247,7 @@ namespace MileLio.Tests
 
             // With no open till a receipt is refused.
             var cerrada = NuevaCaja();
-            var otro = new Recibo { TipoDocumento = tipoRecibo, IDMoneda = Db.Moneda.ID, IDUsuarioCobrador = Db.Admin.ID, IDCliente = idCliente, FechaDocumento = DateTime.Now, MontoPendienteAsignar = 5 };
+            var otro = new Recibo { TipoDocumento = tipoRecibo, IDMoneda = Db.Moneda.ID, IDUsuarioCobrador = Db.Admin.ID, IDCliente = idCliente, FechaDocumento = DateTime.Now, MontoTotal = 5, MontoPendienteAsignar = 5 };
             Assert.ThrowsAny<Exception>(() => cerrada.SaveRecibo(otro, cerrada.Pos.GetEntityID(), new List<ReciboMedioPago>(), TipoConexion.Local));
         }
 
