@@ -39,7 +39,6 @@ namespace MileLio.Branch.BL
 						arqueoCaja = mgr.SaveArqueoCaja(arqueo, deleteFacturasSuspendidas);
 
 						ctx.SaveChanges();
-						arqueoCaja.AcceptChanges();
 
 						var mgrNotificationBL = new NotificacionesCommonMgr(ctx, CallerUser, Empresa, Sucursal);
 						Notificacion notificacion = mgrNotificationBL.CreateNotificacionAperturaCierreCajaConDiferencias(arqueoCaja);
