@@ -1,0 +1,464 @@
+using System;
+using System.CodeDom.Compiler;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using MileLio.Branch.BL;
+using MileLio.Common.BL;
+using MileLio.Commons.Interfaces;
+using MileLio.Commons.Properties;
+using MileLio.Commons.Utils;
+using MileLio.Entities;
+using MileLio.Entities.PresentationModelDefinitions;
+using Xunit;
+
+namespace MileLio.Tests
+{
+    // Till, cash count, receivables and post-sale hooks on the stand-in, on the shared organisation of Db.
+    // Each test opens its own POS and till, so the state of one till never reaches another test.
+    public class JobsCajaTests
+    {
+        static readonly Lazy<TipoMedioPago> efectivo = new Lazy<TipoMedioPago>(() =>
+        {
+            var e = new TipoMedioPago { Codigo = Db.Code("EF"), Nombre = "Efectivo " + Db.Tag, TipoMPago = TipoMPago.Efectivo, SolicitarEnArqueo = true, HabilitadoCobranza = true };
+            e.TiposMediosPagoEmpresa.Add(new TipoMedioPagoEmpresa { IDEmpresa = Db.Empresa.ID, IDMoneda = Db.Moneda.ID, RemesaAutomatica = true });
+            Db.Server.SaveTipoMedioPago(e);
+            return e;
+        });
+
+        static EntityID<TipoMedioPago> Efectivo => new EntityID<TipoMedioPago>(efectivo.Value.ID);
+        static EntityID<Moneda> Moneda => new EntityID<Moneda>(Db.Moneda.ID);
+
+        static TipoMovimientoCaja TipoMov(string nombre, Signo signo)
+        {
+            var t = new TipoMovimientoCaja { Codigo = Db.Code("MC"), Nombre = Db.Code(nombre + " "), Signo = signo, HabilitadoMovimientoManual = true };
+            Db.Server.SaveTipoMovimientoCaja(t);
+            return t;
+        }
+
+        static int numeroPos = 100;
+
+        // A new POS with its own till in Db.Sucursal (POS numbers are unique in a branch), and a branch
+        // facade on it (no sign-in).
+        static BranchFacade NuevaCaja()
+        {
+            var pos = new POS
+            {
+                Numero = System.Threading.Interlocked.Increment(ref numeroPos), Descripcion = Db.Code("POS"), IDSucursal = Db.Sucursal.ID,
+                CajaAcumula = new Caja { NombreCaja = Db.Code("Caja"), IDSucursal = Db.Sucursal.ID },
+                IDMonedaFacturacionDefault = Db.Moneda.ID, IDTipoDocumentoFacturacionDefault = Db.TipoDocumento.ID, PuedeCerrarVta = true,
+            };
+            Db.Server.SavePOS(pos);
+            return new BranchFacade(new EntityID<Usuario>(Db.Admin.ID), new EntityID<Sucursal>(Db.Sucursal.ID), new EntityID<POS>(pos.ID));
+        }
+
+        static ArqueoCaja Abrir(BranchFacade b, EstadoAuditoria estado = EstadoAuditoria.NoAuditado)
+        {
+            var apertura = b.CreateNewArqueoCaja(TipoArqueo.APERTURA_CAJA);
+            apertura.EstadoAuditoria = estado;
+            return b.SaveArqueoCaja(apertura, false);
+        }
+
+        static List<VW_Movimientos_Caja> Movimientos(BranchFacade b, long idApertura) =>
+            b.GetMovimientosCajaByFilter(null, null, null, null, null, null, null, new EntityID<ArqueoCaja>(idApertura), false);
+
+        // The internal Cierre Z document type of the organisation's company, made once.
+        static readonly Lazy<TipoDocumento> cierreZ = new Lazy<TipoDocumento>(() =>
+        {
+            var t = new TipoDocumento { Codigo = Enums.TipoDocumento_CierreZ_Code, Nombre = "Cierre Z " + Db.Tag, Prefijo = "Z", InternoSistema = true, CantViasImprimir = 1 };
+            Db.Server.SaveTipoDocumento(t);
+            return t;
+        });
+
+        [Fact]
+        public void ManualMovementTransferToAnotherTillAndItsReversal()
+        {
+            var a = NuevaCaja();
+            var b = NuevaCaja();
+            var aperturaA = Abrir(a);
+            var aperturaB = Abrir(b);
+            var retiro = TipoMov("Retiro", Signo.NEGATIVO);
+
+            var mov = a.CreateMovimientoCajaManual(retiro.GetEntityID(), Efectivo, Moneda, null, 100, "Pago flete", "45");
+            Assert.Equal(aperturaA.ID, mov.IDArqueoApertura);
+            Assert.Equal(1, mov.Cotizacion);
+
+            var cajaB = new EntityID<Caja>(b.Pos.IDCajaAcumula.Value);
+            var transf = a.TransferenciaEntreCajas(Efectivo, Moneda, cajaB, 40, "cambio");
+            Assert.Equal(-40, transf[0].Monto);
+            Assert.Equal(40, transf[1].Monto);
+            Assert.Equal(aperturaB.ID, transf[1].IDArqueoApertura);
+            Assert.Equal(transf[0].BatchID, transf[1].BatchID);
+
+            a.ExtornarMovimientoCaja(mov.GetEntityID());
+            var movsA = Movimientos(a, aperturaA.ID).Where(x => x.ID_Tipo_Movimiento_Caja == retiro.ID).ToList();
+            Assert.Equal(new[] { -100m, 100m }, movsA.Select(x => x.Monto).OrderBy(x => x));
+            Assert.Contains(Movimientos(b, aperturaB.ID), x => x.Monto == 40 && x.ID_Caja == cajaB.ID);
+
+            // A movement is reversed once only.
+            Assert.ThrowsAny<Exception>(() => a.ExtornarMovimientoCaja(mov.GetEntityID()));
+        }
+
+        [Fact]
+        public void IssuedChequeIsFoundByNumberAndBank()
+        {
+            var banco = new Banco { Nombre = Db.Code("Banco"), IDPais = Db.Empresa.IDPais };
+            Db.Server.SaveBanco(banco);
+            var proveedor = NuevoProveedor();
+            var numero = long.Parse(Db.Code("9").Substring(1));
+
+            Assert.False(Db.Branch.CheckCheque(numero.ToString(), banco.ID));
+            Db.Server.SaveChequesEmitidos(new List<ChequeEmitidoSelectionData> { new ChequeEmitidoSelectionData
+            {
+                Serie = "A", Numero = numero, IDBanco = banco.ID, IDMoneda = Db.Moneda.ID, IDProveedor = proveedor.ID, PagueseA = proveedor.Nombre,
+                Importe = 250, FechaEmision = DateTime.Today, Estado = EstadoChequeEmitido.CARTERA,
+            } });
+            Assert.True(Db.Branch.CheckCheque(numero.ToString(), banco.ID));
+        }
+
+        [Fact]
+        public void ClosingCountsTheDifferenceNumbersTheZAndLeavesTheTillClosed()
+        {
+            var b = NuevaCaja();
+            var z = cierreZ.Value;
+            Assert.False(b.IsCajaDelPOSAbierta());
+            var apertura = Abrir(b);
+            Assert.True(b.IsCajaDelPOSAbierta());
+            Assert.Equal(apertura.ID, b.GetAperturaCajaActual().Item1.ID);
+
+            b.CreateMovimientoCajaManual(TipoMov("Ingreso", Signo.POSITIVO).GetEntityID(), Efectivo, Moneda, null, 300, "Fondo", "1");
+            var cierre = b.CreateNewArqueoCaja(TipoArqueo.CIERRE_CAJA);
+            var valor = cierre.Valores.Single(x => x.TipoValorArqueo == TipoValorArqueo.MEDIO && x.TipoMedioPago.ID == efectivo.Value.ID);
+            Assert.Equal(300, valor.MontoTeorico);
+            valor.MontoReal = 290;
+
+            var guardado = b.SaveArqueoCaja(cierre, false);
+            Assert.Equal(-10, guardado.MontoDiferencia);
+            Assert.True(guardado.NumeroInterno > 0);
+            Assert.False(b.IsCajaDelPOSAbierta());
+
+            var caja = new Caja { IDCaja = b.Pos.IDCajaAcumula.Value };
+            var lista = b.GetArqueosCaja(null, null, caja, DateTime.Today, DateTime.Today.AddDays(1), null, TipoArqueo.CIERRE_CAJA);
+            Assert.Equal(guardado.ID, lista.Single().ID);
+            // The closing report lists the branch's rate of every currency of the database, and names the
+            // voucher payment type, so both must exist.
+            foreach (var m in Db.Server.GetAllEmptyObject<Moneda>().Where(x => x.ID != Db.Moneda.ID))
+                Db.Server.SaveMonedaCotizacion(m.GetEntityID(), DateTime.Today, 1, 1, new EntityID<Sucursal>(Db.Sucursal.ID), null);
+            Db.Server.SaveTipoMedioPago(new TipoMedioPago { Codigo = Db.Code("VA"), Nombre = "Vale " + Db.Tag, TipoMPago = TipoMPago.Vale });
+            Assert.NotNull(b.CreateCierreCajaReport(guardado.GetEntityID()));
+
+            // The next opening starts from what was counted at the close.
+            var nueva = b.CreateNewArqueoCaja(TipoArqueo.APERTURA_CAJA);
+            Assert.Equal(290, nueva.Valores.Single(x => x.TipoMedioPago.ID == efectivo.Value.ID).MontoTeorico);
+            b.AddValoresUltimoArqueoToNewArqueo(nueva);
+            Assert.Equal(290, nueva.Valores.Single(x => x.TipoMedioPago.ID == efectivo.Value.ID).MontoReal);
+        }
+
+        [Fact]
+        public void TillStateAndAuditRules()
+        {
+            var b = NuevaCaja();
+            Assert.ThrowsAny<Exception>(() => b.CreateNewArqueoCaja(TipoArqueo.CIERRE_CAJA));
+            Assert.ThrowsAny<Exception>(() => b.CreateMovimientoCajaManual(TipoMov("Retiro", Signo.NEGATIVO).GetEntityID(), Efectivo, Moneda, null, 5, "x", null));
+
+            var apertura = Abrir(b, EstadoAuditoria.Pendiente);
+            Assert.ThrowsAny<Exception>(() => Abrir(b));
+
+            // Approved only from pending; rejected only from observed.
+            Db.Server.AuditarArqueoCaja(apertura.GetEntityID(), EstadoAuditoria.Aprobada, "ok");
+            Assert.ThrowsAny<Exception>(() => Db.Server.AuditarArqueoCaja(apertura.GetEntityID(), EstadoAuditoria.Rechazada, "no"));
+            var auditado = Db.Server.GetArqueosCaja(apertura.GetEntityID(), null, null, DateTime.Today, DateTime.Today.AddDays(1), null, null).Single();
+            Assert.Equal(EstadoAuditoria.Aprobada, auditado.EstadoAuditoria);
+        }
+        static Proveedor NuevoProveedor()
+        {
+            var p = new Proveedor
+            {
+                Codigo = Db.Code("P"), Nombre = Db.Code("Proveedor "), RazonSocial = "Proveedor " + Db.Tag, IDEmpresa = Db.Empresa.ID,
+                DatosEmpresa = new DatosEmpresa { Contacto = new DatosEmpresaContacto { Nombre = "Contacto " + Db.Tag } },
+            };
+            Db.Server.SaveProveedor(p);
+            return p;
+        }
+
+        static long NuevoCliente()
+        {
+            var codigo = Db.Code("1");
+            var c = new ClienteFinalRetail
+            {
+                Nombre = "Cliente " + codigo, Apellido = codigo, DocumentoIdentidad = codigo, IDEmpresa = Db.Empresa.ID,
+                IDTipoDocIdentidad = (long)TipoDocIdentidad.DNI, IDCategoriaCliente = Db.Categoria.ID,
+            };
+            return Db.Server.SaveClienteFinalRetail(c);
+        }
+
+        [Fact]
+        public void ReceiptOnAccountEntersTheTillAndTheCustomerBalance()
+        {
+            var b = NuevaCaja();
+            var apertura = Abrir(b);
+            var idCliente = NuevoCliente();
+            var tipoRecibo = new TipoDocumento
+            {
+                Codigo = Db.Code("R"), Nombre = "Recibo " + Db.Tag, Prefijo = "R", Tipo = TipoDoc.RECIBO, CantViasImprimir = 1,
+                IDTipoMovimientoCaja = TipoMov("Cobranza", Signo.POSITIVO).ID,
+            };
+            Db.Server.SaveTipoDocumento(tipoRecibo);
+
+            var recibo = new Recibo
+            {
+                TipoDocumento = tipoRecibo, IDMoneda = Db.Moneda.ID, IDUsuarioCobrador = Db.Admin.ID, IDCliente = idCliente,
+                FechaDocumento = DateTime.Now, MontoTotal = 500, MontoPendienteAsignar = 500,
+            };
+            var pago = new ReciboMedioPago { IDTipoMedioPago = efectivo.Value.ID, TipoMedioPago = efectivo.Value, IDMoneda = Db.Moneda.ID, Monto = 500, ValorCotizacion = 1 };
+            b.SaveRecibo(recibo, b.Pos.GetEntityID(), new List<ReciboMedioPago> { pago }, TipoConexion.Local);
+
+            var leido = b.GetRecibosByFilter(null, new EntityID<Cliente>(idCliente)).Single();
+            Assert.Equal(500, leido.MontoPendienteAsignar);
+            Assert.Equal(apertura.ID, leido.IDArqueoApertura);
+            Assert.Contains(Movimientos(b, apertura.ID), x => x.ID_Tipo_Movimiento_Caja == tipoRecibo.IDTipoMovimientoCaja && x.Monto == 500);
+
+            // Several receipts are saved in one transaction: one without amount or document undoes the other.
+            Func<decimal, Tuple<Recibo, List<ReciboMedioPago>>> nuevo = monto => Tuple.Create(
+                new Recibo { TipoDocumento = tipoRecibo, IDMoneda = Db.Moneda.ID, IDUsuarioCobrador = Db.Admin.ID, IDCliente = idCliente, FechaDocumento = DateTime.Now, MontoTotal = monto, MontoPendienteAsignar = monto },
+                new List<ReciboMedioPago> { new ReciboMedioPago { IDTipoMedioPago = efectivo.Value.ID, TipoMedioPago = efectivo.Value, IDMoneda = Db.Moneda.ID, Monto = monto, ValorCotizacion = 1 } });
+            Assert.ThrowsAny<Exception>(() => b.SaveRecibos(new List<Tuple<Recibo, List<ReciboMedioPago>>> { nuevo(20), nuevo(0) }, b.Pos.GetEntityID(), TipoConexion.Local));
+            Assert.Single(b.GetRecibosByFilter(null, new EntityID<Cliente>(idCliente)));
+            b.SaveRecibos(new List<Tuple<Recibo, List<ReciboMedioPago>>> { nuevo(20), nuevo(30) }, b.Pos.GetEntityID(), TipoConexion.Local);
+            Assert.Equal(550, b.GetRecibosByFilter(null, new EntityID<Cliente>(idCliente)).Sum(x => x.MontoPendienteAsignar));
+
+            // A cheque received on a receipt is kept among the cheques received, by number and bank.
+            var cheque = new TipoMedioPago { Codigo = Db.Code("CH"), Nombre = "Cheque " + Db.Tag, TipoMPago = TipoMPago.Cheque, SolicitarEnArqueo = true, HabilitadoCobranza = true };
+            Db.Server.SaveTipoMedioPago(cheque);
+            var banco = new Banco { Nombre = Db.Code("Banco"), IDPais = Db.Empresa.IDPais };
+            Db.Server.SaveBanco(banco);
+            var numero = Db.Code("8").Substring(1);
+            var conCheque = nuevo(120);
+            conCheque.Item2[0] = new ReciboMedioPago
+            {
+                IDTipoMedioPago = cheque.ID, TipoMedioPago = cheque, IDMoneda = Db.Moneda.ID, Monto = 120, ValorCotizacion = 1,
+                IDChequeBanco = banco.ID, ChequeNumero = numero, ChequeSerie = "B", ChequeFecha = DateTime.Today.AddDays(30), ChequeTitular = "Titular",
+            };
+            b.SaveRecibo(conCheque.Item1, b.Pos.GetEntityID(), conCheque.Item2, TipoConexion.Local);
+            var recibidos = b.GetChequesRecibidos(DateTime.Today, DateTime.Today.AddDays(1), new EntityID<Caja>(b.Pos.IDCajaAcumula.Value), null, new EntityID<Cliente>(idCliente));
+            Assert.Equal(numero, recibidos.Single().ChequeNumero);
+            Assert.Equal(120, recibidos.Single().VentaSinSigno);
+            Assert.True(b.CheckCheque(numero, banco.ID));
+
+            // With no open till a receipt is refused.
+            var cerrada = NuevaCaja();
+            var otro = new Recibo { TipoDocumento = tipoRecibo, IDMoneda = Db.Moneda.ID, IDUsuarioCobrador = Db.Admin.ID, IDCliente = idCliente, FechaDocumento = DateTime.Now, MontoTotal = 5, MontoPendienteAsignar = 5 };
+            Assert.ThrowsAny<Exception>(() => cerrada.SaveRecibo(otro, cerrada.Pos.GetEntityID(), new List<ReciboMedioPago>(), TipoConexion.Local));
+        }
+
+        // The shopping-mall interface and the acquirers' coupon readers are plug-in DLLs that the
+        // deployment puts in the extension folder; the test compiles a small one of each there, in one DLL
+        // (the code keeps the types it found once it has more than one). The shopping one answers to the
+        // code "Irsa" and leaves what it got in the AppDomain's data; the reader reads "cupones.txt" of
+        // the folder it is given, one coupon a line: card;currency;amount;authorisation.
+        const string PlugIns = @"
+using System; using System.Collections; using System.Collections.Generic; using System.Data.Common; using System.IO; using System.Linq;
+using MileLio.Commons.Interfaces; using MileLio.Commons.Utils; using MileLio.Entities;
+public class ShoppingDePrueba : MileLio.Common.BL.IShopping
+{
+    public string CodeName { get { return ""Irsa""; } }
+    public string ReportarVenta(FacturaSelectionData f, bool rollback, string parametros, List<IMapeoCodigosSistema> c, List<IMapeoCodigosSistema> m, DbConnection cn)
+    { AppDomain.CurrentDomain.SetData(""shopping.venta"", f.ID); return ""V"" + f.ID; }
+    public void ReportarCierreCaja(ArqueoCaja cierre, string parametros, List<IMapeoCodigosSistema> e, List<IMapeoCodigosSistema> c, DbConnection cn)
+    { AppDomain.CurrentDomain.SetData(""shopping.cierre"", cierre.ID + ""|"" + parametros); }
+    public string ReportarAnulacionFormulario(string serie, long numero, CondicionIVA condicion, bool devolucion, DateTime fecha, string parametros,
+        List<IMapeoCodigosSistema> a, List<IMapeoCodigosSistema> b, DbConnection cn)
+    { return serie + numero; }
+}
+public class ConciliacionDePrueba : IConcileableTC
+{
+    public IEnumerable LeerConciliacion(string dir)
+    {
+        return File.ReadAllLines(Path.Combine(dir, ""cupones.txt"")).Select(l => l.Split(';')).Select(c => new CuponesConciliacion
+        {
+            TarjetaCodigo = c[0], MonedaCodigo = c[1], Monto = decimal.Parse(c[2], System.Globalization.CultureInfo.InvariantCulture), Autorizacion = c[3],
+            Fecha = DateTime.Today, ArchivoImportacion = ""cupones.txt"", TipoConciliacion = TipoConciliacion.CONCILIACION_1,
+        }).ToList();
+    }
+}";
+
+        // The folder the code scans is the parameter's path, a backslash and the application's subfolder
+        // (Manager when appSettings has no ApplicationID); under Mono the backslashes are part of the name.
+        static readonly Lazy<string> carpetaExtensiones = new Lazy<string>(() =>
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "milelio-ext-" + Db.Tag);
+            var carpeta = dir + "\\Manager\\";
+            Directory.CreateDirectory(carpeta);
+            var opciones = new CompilerParameters { OutputAssembly = Path.Combine(carpeta, "PlugInsDePrueba.dll") };
+            opciones.ReferencedAssemblies.AddRange(new[] { "System.dll", "System.Core.dll", "System.Data.dll", typeof(IShopping).Assembly.Location });
+            var res = CodeDomProvider.CreateProvider("CSharp").CompileAssemblyFromSource(opciones, PlugIns);
+            Assert.False(res.Errors.HasErrors, string.Join("; ", res.Errors.Cast<CompilerError>().Select(x => x.ErrorText)));
+            Parametro(ParametrosCodes.DIR_DLLS_EXTENSION, Db.Sucursal, dir);
+            return dir;
+        });
+
+        static ParametroInst Parametro(string codigo, ISTEntity nivel, string valor)
+        {
+            var param = Db.Server.GetParametros(null, codigo).Single();
+            var inst = new ParametroInst { IDParametro = param.ID, Entidad = ConfiguracionCommonMgr.EstructuraToEntidad(nivel), IDEntidadSistema = nivel.ID };
+            if (param.TipoParametro == TipoParametro.LOV)
+                inst.IDValor = Db.Server.GetAllObject<Parametro>(null, true, x => x.ValoresPosibles).Single(x => x.ID == param.ID)
+                    .ValoresPosibles.Single(x => x.Codigo == valor).ID;
+            else
+                inst.ValorPrimitivo = valor;
+            Db.Server.SaveParametroInstList(new List<ParametroInst> { inst }, new List<ParametroInst>());
+            return inst;
+        }
+
+        [Fact]
+        public void TillClosingIsReportedToTheShoppingPlugIn()
+        {
+            var b = NuevaCaja();
+            var z = cierreZ.Value;
+            Abrir(b);
+            var cierre = b.SaveArqueoCaja(b.CreateNewArqueoCaja(TipoArqueo.CIERRE_CAJA), false);
+            // No interface configured yet: nothing is reported and the caller goes on.
+            b.ExecuteAfterCierreCaja(cierre.GetEntityID());
+            Assert.Null(AppDomain.CurrentDomain.GetData("shopping.cierre"));
+
+            Assert.NotNull(carpetaExtensiones.Value);
+            // Set on the shared branch for this test only, so other tests' closings are not reported.
+            var hook = new List<ParametroInst>
+            {
+                Parametro(ParametrosCodes.EXEC_PROG_AFTER_CIERRE_CAJA, Db.Sucursal, "Irsa"),
+                Parametro(ParametrosCodes.EXEC_PROG_AFTER_CIERRE_CAJA_PARAMS, Db.Sucursal, "local=12"),
+            };
+            try
+            {
+                Assert.Equal("Irsa", b.GetInterfazShopping("Irsa").CodeName);
+                b.ExecuteAfterCierreCaja(cierre.GetEntityID());
+                Assert.Equal(cierre.ID + "|local=12", AppDomain.CurrentDomain.GetData("shopping.cierre"));
+            }
+            finally
+            {
+                Db.Server.SaveParametroInstList(new List<ParametroInst>(), hook);
+            }
+        }
+
+        [Fact]
+        public void CardCouponsReadByThePlugInAreReconciledAndTheFileDropped()
+        {
+            Assert.NotNull(carpetaExtensiones.Value);
+            var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Db.Code("milelio-cupones-"))).FullName;
+            var tarjeta = new TarjetaCredito { Codigo = Db.Code("TC"), Nombre = Db.Code("Tarjeta "), Financiera = new Financiera() };
+            Db.Server.SaveTarjetaCreditoList(new List<TarjetaCredito> { tarjeta }, new List<TarjetaCredito>());
+            File.WriteAllLines(Path.Combine(dir, "cupones.txt"), new[] { tarjeta.Codigo + ";" + Db.Moneda.Codigo + ";150.50;A1", tarjeta.Codigo + ";" + Db.Moneda.Codigo + ";80;A2" });
+
+            var formato = Db.Server.GetDllsConciliacionTC().Single(x => x.GetType().Name == "ConciliacionDePrueba");
+            Assert.Equal(2, Db.Server.LeerArchivosConciliacion(tarjeta, formato, dir));
+
+            Func<List<CuponesConciliacion>> leidos = () => Db.Server.GetCuponesConciliacion(new List<TipoConciliacion> { TipoConciliacion.CONCILIACION_1 },
+                DateTime.Today, DateTime.Today, Db.Moneda, new List<TarjetaCredito> { tarjeta }, null, null).Item1;
+            var cupones = leidos();
+            Assert.Equal(new[] { "A1", "A2" }, cupones.Select(x => x.Autorizacion).OrderBy(x => x));
+            Assert.Equal(150.50m, cupones.Single(x => x.Autorizacion == "A1").Monto);
+
+            var a1 = cupones.Single(x => x.Autorizacion == "A1");
+            a1.Comentarios = "revisado";
+            Db.Server.SaveConciliacion(new List<CuponesConciliacion> { a1 }, new List<CuponesConciliacion>());
+            Assert.Equal("revisado", leidos().Single(x => x.Autorizacion == "A1").Comentarios);
+
+            // The import is dropped by its file name as stored (name and import time).
+            Assert.Equal(2, Db.Server.EliminarArchivoConciliacion(a1.ArchivoImportacion));
+            Assert.Empty(leidos());
+        }
+
+        [Fact]
+        public void CardPlanAndItsPromotionAreOfferedAtTheBranch()
+        {
+            var iva = new Impuesto { Codigo = Db.Code("IVA"), Nombre = "IVA intereses " + Db.Tag, Tasa = 22, Tipo = "IVA" };
+            Db.Server.SaveImpuesto(iva);
+            var tarjeta = new TarjetaCredito { Codigo = Db.Code("TC"), Nombre = Db.Code("Tarjeta "), Financiera = new Financiera() };
+            var plan = new PlanPagos { Nombre = "3 cuotas " + Db.Tag, Cuotas = 3, IDEmpresa = Db.Empresa.ID, IDImpuestoIvaInteres = iva.ID };
+            tarjeta.PlanesPagos.Add(plan);
+            Db.Server.SaveTarjetaCreditoList(new List<TarjetaCredito> { tarjeta }, new List<TarjetaCredito>());
+            Db.Server.SaveSucursalPlanPagos(Db.Sucursal, null, new List<PlanPagos> { plan });
+
+            var dias = Enum.GetValues(typeof(DayOfWeek)).Cast<DayOfWeek>().ToList();
+            var ids = Db.Server.CreatePromocionesFinancieras(new List<EntityID<PlanPagos>> { plan.GetEntityID() }, "Promo " + Db.Tag, null, null, null, 30, null, 10, null,
+                dias, DateTime.Now.AddMinutes(1), DateTime.Today.AddDays(30), null, null, null);
+            // The promotion reaches a branch when the client ties it to one.
+            var promo = Db.Server.GetPromocionesFinancierasTarjeta(tarjeta.GetEntityID(), false, null).Single();
+            Assert.Equal(ids.Single().ID, promo.ID);
+            promo.StartTracking();
+            promo.Sucursales.Add(Db.Sucursal);
+            Db.Server.SavePromocionesFinancieras(tarjeta, new List<PromocionFinanciera> { promo });
+
+            // A promotion starts after it is made, so it is offered among those about to start.
+            var ofrecidos = Db.Server.GetPlanesYPromosHabilitadasSucursal(new EntityID<Sucursal>(Db.Sucursal.ID), true, null)
+                .Where(x => x.Item1.ID == tarjeta.ID && x.Item2 == null).Single().Item3;
+            Assert.Contains(ofrecidos, x => x is PlanPagos p && p.ID == plan.ID);
+            Assert.Contains(ofrecidos, x => x is PromocionFinanciera p && p.ID == promo.ID && p.DescuentoEnFactura == 10);
+        }
+
+        [Fact]
+        public void PurchaseInvoicePaidFromTheTillAndItsDeletion()
+        {
+            var b = NuevaCaja();
+            var apertura = Abrir(b);
+            var proveedor = NuevoProveedor();
+            var pagoCompra = TipoMov("Pago compra", Signo.NEGATIVO);
+            var tipo = new TipoDocumento { Codigo = Db.Code("FC"), Nombre = "Compra " + Db.Tag, Prefijo = "C", Tipo = TipoDoc.FACTURA_COMPRA, CantViasImprimir = 1, IDTipoMovimientoCaja = pagoCompra.ID };
+            Db.Server.SaveTipoDocumento(tipo);
+
+            var f = new Factura
+            {
+                TipoDocumento = tipo, IDTipoDocumento = tipo.ID, IDEmpresa = Db.Empresa.ID, IDSucursal = Db.Sucursal.ID, IDMoneda = Db.Moneda.ID, ValorCotizacion = 1,
+                FechaDocumento = DateTime.Now, SerieInterna = "C", NumeroInterno = long.Parse(Db.Code("7").Substring(1)), Monto = 1000, TotalFinalIVAIncl = 1000,
+            };
+            f.MediosPago.Add(new FacturaMedioPago { IDTipoMedioPago = efectivo.Value.ID, TipoMedioPago = efectivo.Value, IDMoneda = Db.Moneda.ID, Monto = 1000, ValorCotizacion = 1 });
+            b.SaveFacturaCompra(f, new FacturaCompraParams { ProveedorActual = proveedor });
+
+            var compra = b.GetFacturasCompra(null, apertura.GetEntityID()).Single();
+            Assert.Equal(proveedor.ID, compra.IDProveedor);
+            Assert.Equal(1000, Movimientos(b, apertura.ID).Where(x => x.ID_Tipo_Movimiento_Caja == pagoCompra.ID).Sum(x => x.Monto));
+
+            // Deleting it reverses its till movement.
+            b.EliminarFacturaCompra(new EntityID<FacturaCompra>(compra.ID), false);
+            Assert.Empty(b.GetFacturasCompra(null, apertura.GetEntityID()));
+            Assert.Equal(0, Movimientos(b, apertura.ID).Where(x => x.ID_Tipo_Movimiento_Caja == pagoCompra.ID).Sum(x => x.Monto));
+        }
+
+        [Fact]
+        public void CurrencyCompensationAndRemittanceOfWhatTheOpeningCarried()
+        {
+            var b = NuevaCaja();
+            var externo = new TipoMedioPago { Codigo = Db.Code("EX"), Nombre = "Vales externos " + Db.Tag, TipoMPago = TipoMPago.Externo, SolicitarEnArqueo = true };
+            externo.TiposMediosPagoEmpresa.Add(new TipoMedioPagoEmpresa { IDEmpresa = Db.Empresa.ID, IDMoneda = Db.Moneda.ID, RemesaAutomatica = true });
+            Db.Server.SaveTipoMedioPago(externo);
+            // Cash stays in the till at the close; remittances are made by hand.
+            Parametro(ParametrosCodes.TRANSF_SALDO_CIERRE_CAJA, Db.Sucursal, ParametrosValues.TRANSF_SALDO_CIERRE_CAJA_Transfiere);
+
+            Assert.NotNull(cierreZ.Value);
+            // Day one: 70 in external vouchers is counted at the close and carried into the next opening.
+            Abrir(b);
+            b.CreateMovimientoCajaManual(TipoMov("Ingreso", Signo.POSITIVO).GetEntityID(), externo.GetEntityID(), Moneda, null, 70, "Vales", "2");
+            var cierre = b.CreateNewArqueoCaja(TipoArqueo.CIERRE_CAJA);
+            cierre.Valores.ToList().ForEach(x => x.MontoReal = x.MontoTeorico);
+            b.SaveArqueoCaja(cierre, false);
+            var apertura = b.CreateNewArqueoCaja(TipoArqueo.APERTURA_CAJA);
+            apertura.Valores.ToList().ForEach(x => x.MontoReal = x.MontoTeorico);
+            var abierta = b.SaveArqueoCaja(apertura, false);
+
+            var moneda2 = new Moneda { Codigo = Db.Code("M"), Nombre = "Dolar " + Db.Tag, Simbolo = "U$" };
+            Db.Server.SaveMoneda(moneda2);
+            var comp = b.CompensarMoneda(Efectivo, moneda2.GetEntityID(), Moneda, null, 10, "cambio", "3", 40);
+            Assert.Equal(new[] { -10m, 400m }, comp.Select(x => x.Monto));
+            Assert.Equal(40, comp[0].Cotizacion);
+            Assert.Equal(comp[0].BatchID, comp[1].BatchID);
+
+            // Only the vouchers go: the cash is kept in the till.
+            var valores = b.GetValoresParaRemesa();
+            var vales = valores.Single();
+            Assert.Equal(externo.ID, vales.TipoMedioPago.ID);
+            Assert.Equal(70, vales.MontoReal);
+            b.CreateMovimientosCajaRemesa(valores, "envio");
+            Assert.Contains(Movimientos(b, abierta.ID), x => x.Tipo_Mov_Caja_Codigo == "REMESA" && x.ID_Tipo_Medio_Pago == externo.ID && x.Monto == 70);
+        }
+    }
+}
