@@ -387,6 +387,25 @@ namespace MileLio.Tests
         }
 
         [Fact]
+        public void NewBranchPricesWithTheListsReplicatedFromAnother()
+        {
+            var f = Db.Server;
+            var skue = Catalogo.NuevoSku(100m);
+            var sel = new List<SKUEmpresaSelectionData> { new SKUEmpresaSelectionData { ID = skue.ID } };
+            var sucursal = new Sucursal
+            {
+                Codigo = Db.Code("S"), Nombre = Db.Code("Sucursal"), IDEmpresa = Db.Empresa.ID, PrefijoNumeracion = "R", IDDireccion = Db.Sucursal.IDDireccion,
+                IDImagen = Db.Sucursal.IDImagen, IDImagenReportes = Db.Sucursal.IDImagenReportes, IDZona = Db.Sucursal.IDZona,
+            };
+            sucursal.Cajas.Add(new Caja { NombreCaja = Db.Code("Caja") });
+            f.SaveSucursal(sucursal);
+            Assert.Empty(f.GetPreciosSKU(sel, sucursal.ID));
+
+            f.ReplicarListaDePreciosSucursal(Db.Sucursal.GetEntityID(), new List<EntityID<Sucursal>> { sucursal.GetEntityID() });
+            Assert.Equal(100m, f.GetPreciosSKU(sel, sucursal.ID).Single().Precio);
+        }
+
+        [Fact]
         public void FirstLevelListCannotBeByPercentage()
         {
             var l = new ListaPrecio
