@@ -1,0 +1,281 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using MileLio.Common.BL.Model;
+using MileLio.Commons.Exceptions;
+using MileLio.Commons.Interfaces;
+using MileLio.Commons.Utils;
+using MileLio.Entities;
+using MileLio.Server.BL;
+using Xunit;
+
+namespace MileLio.Tests
+{
+    // The stock jobs on the stand-in: movements, stock queries, dispatch notes between branches, orders and
+    // stock-taking. Each test works on SKUs and branches of its own, made through the facades.
+    public class JobsStockTests
+    {
+        static ServerFacade SF => Db.Server;
+
+        // A branch of Db.Empresa with two deposits, each with its default location; the first is its sales deposit.
+        public class Suc
+        {
+            public Sucursal Sucursal;
+            public Deposito Ventas, Otro;
+            public ServerFacade Server;
+            public long Ubicacion => Ventas.IDUbicacionDefault.Value;
+        }
+
+        static Suc NuevaSucursal()
+        {
+            var imagen = new Imagen { Nombre = Db.Code("img") };
+            var s = new Sucursal
+            {
+                Codigo = Db.Code("S"), Nombre = Db.Code("Sucursal "), IDEmpresa = Db.Empresa.ID, PrefijoNumeracion = "S",
+                Direccion = new Direccion { Calle = "Calle " + Db.Tag, Numero = "2", Ciudad = "Montevideo" },
+                Imagen = imagen, ImagenReportes = imagen, Zona = new Zona { Codigo = Db.Code("Z"), Nombre = "Zona " + Db.Tag },
+            };
+            s.Cajas.Add(new Caja { NombreCaja = Db.Code("Caja ") });
+            SF.SaveSucursal(s);
+            var r = new Suc { Sucursal = s, Ventas = NuevoDeposito(s), Otro = NuevoDeposito(s) };
+            r.Server = new ServerFacade(Db.Admin.ID, Db.Empresa.ID, s.ID);
+            return r;
+        }
+
+        static Deposito NuevoDeposito(Sucursal s)
+        {
+            var u = new DepositoUbicacion();
+            var d = new Deposito { Codigo = Db.Code("D"), Nombre = Db.Code("Deposito "), Sucursal = s };
+            d.Ubicaciones.Add(u);
+            d.UbicacionDefault = u;
+            SF.SaveDeposito(d);
+            return d;
+        }
+
+        // What every product of these tests shares: unit, management unit, tax, sizes, image and the qualities.
+        class Catalogo { public Unidad Unidad; public UnidadGestion UG; public Impuesto Impuesto; public TalleriaProducto Talleria; public Talle Talle; public Imagen Imagen; public Calidad Primera, Segunda; }
+
+        static readonly Lazy<Catalogo> catalogo = new Lazy<Catalogo>(() =>
+        {
+            var c = new Catalogo { Unidad = new Unidad { Codigo = Db.Code("UN"), Nombre = "Unidad" } };
+            SF.SaveUnidad(c.Unidad);
+            c.UG = new UnidadGestion
+            {
+                Codigo = Db.Code("UG"), Nombre = Db.Code("UG "), Nivel = 1, LargoMaxCodProd = 40, LargoMaxTalle = 10, LargoMaxCalidad = 10,
+                LargoMaxCodTemporada = 10, IDUnidadMedidaDefault = c.Unidad.ID, TipoProductoDefault = new TipoProducto { Nombre = Db.Code("TP") },
+            };
+            SF.SaveUnidadGestion(c.UG);
+            c.Impuesto = new Impuesto { Codigo = Db.Code("IVA"), Nombre = "IVA", Tasa = 0, Tipo = "IVA" };
+            SF.SaveImpuesto(c.Impuesto);
+            c.Talle = new Talle { Codigo = Db.Code("T"), Valor1 = "U" };
+            SF.SaveTalle(c.Talle);
+            c.Talleria = new TalleriaProducto { Nombre = Db.Code("TL") };
+            SF.SaveTalleriaProducto(c.Talleria);
+            c.Imagen = new Imagen { Nombre = Db.Code("prod") };
+            c.Primera = new Calidad { Codigo = Db.Code("C"), Nombre = "Primera", Orden = 1 };
+            SF.SaveCalidad(c.Primera);
+            c.Segunda = new Calidad { Codigo = Db.Code("C"), Nombre = "Segunda", Orden = 2 };
+            SF.SaveCalidad(c.Segunda);
+            return c;
+        });
+
+        // A product of Db.Empresa with one SKU of the first quality.
+        static SKUEmpresa NuevoSKU()
+        {
+            var c = catalogo.Value;
+            var sku = new SKU { ContabilizaStock = true, IDTalle = c.Talle.ID };
+            var p = new Producto
+            {
+                CodigoInterno = Db.Code("P"), Nombre = Db.Code("Producto "), Descripcion = "Producto de stock", UnidadGestion = c.UG,
+                ContabilizaStockDefecto = true, IDTalleria = c.Talleria.ID, ImagenPrincipal = c.Imagen, IDUnidadMedida = c.Unidad.ID,
+                IDUnidadStockDefecto = c.Unidad.ID, IDUnidadVtaDefecto = c.Unidad.ID,
+            };
+            p.SKUs.Add(sku);
+            var pe = new ProductoEmpresa { IDEmpresa = Db.Empresa.ID, IDImpuesto = c.Impuesto.ID, HabilitadoVenta = true, Activo = true };
+            p.ProductosEmpresa.Add(pe);
+            SF.SaveProducto(p, crearSKUsEmpresa: false);
+            var skue = new SKUEmpresa
+            {
+                IDSKU = sku.ID, SKU = sku, IDProductoEmpresa = pe.ID, IDEmpresa = Db.Empresa.ID, IDCalidad = c.Primera.ID,
+                IDUnidadStock = c.Unidad.ID, IDUnidadVentas = c.Unidad.ID,
+            };
+            skue.CodigosBarras.Add(new CodigoBarra { CodigoBarras = Db.Code("CB"), EsInterno = true });
+            SF.SaveSKUEmpresa(skue, null);
+            return skue;
+        }
+
+        static TipoMovimientoStock Interno(string codigo) => SF.GetAllTipoMovimientoStock().Single(x => x.InternoSistema && x.Codigo == codigo);
+
+        static readonly Lazy<TipoMovimientoStock> ajusteMas = new Lazy<TipoMovimientoStock>(() => TipoManual(Signo.POSITIVO));
+        static readonly Lazy<TipoMovimientoStock> ajusteMenos = new Lazy<TipoMovimientoStock>(() => TipoManual(Signo.NEGATIVO));
+
+        static TipoMovimientoStock TipoManual(Signo signo)
+        {
+            var t = new TipoMovimientoStock { Codigo = Db.Code("AJ"), Nombre = "Ajuste " + signo, Signo = signo };
+            SF.SaveTipoMovimientoStock(t);
+            return t;
+        }
+
+        static EntityID<T> Id<T>(long id) where T : ISTEntity => new EntityID<T>(id);
+
+        static void Entrar(Suc s, SKUEmpresa sku, double cantidad, long? ubicacion = null) =>
+            SF.CreateMovimientosStock(new Dictionary<long, double> { { sku.ID, cantidad } }, Id<TipoMovimientoStock>(ajusteMas.Value.ID),
+                Id<DepositoUbicacion>(ubicacion ?? s.Ubicacion), null, DateTime.Now, "entrada");
+
+        static double EnDeposito(SKUEmpresa sku, Deposito d) =>
+            SF.GetConsultaStockSKUEmpresaEnDeposito(new SKUEmpresaSelectionData { ID = sku.ID }, d.ID, false).CantDeposito ?? 0;
+
+        // Job 29: manual movements, compensation, transfers between deposits and locations, hold, quality change
+        // and loans all move the stock of the location they name.
+        [Fact]
+        public void StockMovementsMoveTheStockOfTheirLocations()
+        {
+            var s = NuevaSucursal();
+            var sku = NuevoSKU();
+            Entrar(s, sku, 10);
+            SF.CreateMovimientosStock(new Dictionary<long, double> { { sku.ID, 1 } }, Id<TipoMovimientoStock>(ajusteMenos.Value.ID),
+                Id<DepositoUbicacion>(s.Ubicacion), null, DateTime.Now, "salida");
+            SF.RealizarCompensacionStock(new Dictionary<long, double> { { sku.ID, -2 } }, Id<DepositoUbicacion>(s.Ubicacion), "compensa");
+            Assert.Equal(7, EnDeposito(sku, s.Ventas));
+
+            SF.RealizarTransferenciaEntreDepositos(new Dictionary<long, double> { { sku.ID, 3 } }, Id<DepositoUbicacion>(s.Ubicacion),
+                Id<DepositoUbicacion>(s.Otro.IDUbicacionDefault.Value), "a otro deposito");
+            // A negative value takes the goods out of the origin location and into the destination.
+            SF.TransferirStockEntreUbicaciones(new Dictionary<long, double> { { sku.ID, -1 } }, Id<TipoMovimientoStock>(ajusteMas.Value.ID),
+                Id<DepositoUbicacion>(s.Ubicacion), Id<DepositoUbicacion>(s.Otro.IDUbicacionDefault.Value), null, DateTime.Now, "entre ubicaciones");
+            Assert.Equal(3, EnDeposito(sku, s.Ventas));
+            Assert.Equal(4, EnDeposito(sku, s.Otro));
+
+            // Two units go on hold; one is confirmed missing, the other comes back.
+            var hold = Interno("HOLD");
+            for (int i = 0; i < 2; i++)
+                SF.CreateMovimientosStock(new Dictionary<long, double> { { sku.ID, 1 } }, Id<TipoMovimientoStock>(hold.ID),
+                    Id<DepositoUbicacion>(s.Ubicacion), null, DateTime.Now, "hold");
+            var holds = SF.GetAllMovimientosHoldSinAuditar(null, null, Id<Deposito>(s.Ventas.ID), null);
+            Assert.Equal(2, holds.Count);
+            SF.ConfirmarFaltanteHold(Id<MovimientoStock>(holds[0].ID), Id<TipoMovimientoStock>(ajusteMenos.Value.ID), "falta");
+            SF.RechazarFaltanteHold(Id<MovimientoStock>(holds[1].ID), "aparecio");
+            Assert.Empty(SF.GetAllMovimientosHoldSinAuditar(null, null, Id<Deposito>(s.Ventas.ID), null));
+            var trasHold = hold.Signo == Signo.NEGATIVO ? 2.0 : 3.0;
+            Assert.Equal(trasHold, EnDeposito(sku, s.Ventas));
+
+            // One unit changes to the second quality: a new SKU of the same product holds it.
+            SF.GenerarPasajeDeCalidad(Id<SKUEmpresa>(sku.ID), Id<Calidad>(catalogo.Value.Segunda.ID), 1, null, Id<DepositoUbicacion>(s.Ubicacion), null);
+            Assert.Equal(trasHold - 1, EnDeposito(sku, s.Ventas));
+            Assert.Equal(1, SF.GetStockTotalSKUEmpresa(Id<SKUEmpresa>(SegundaCalidad(sku).ID), null));
+
+            // A loan to a customer takes one unit out; its return puts it back in the sales deposit.
+            var prestamo = SF.RealizarPrestamo(new List<PrestamoMercaderiaSelectionData> { new PrestamoMercaderiaSelectionData { IDSKUEmpresa = sku.ID, IDCliente = Db.Admin.IDEmpleado } },
+                Id<Cliente>(Db.Admin.IDEmpleado), Id<Usuario>(Db.Admin.ID), Id<Sucursal>(s.Sucursal.ID), Id<Deposito>(s.Otro.ID),
+                Id<DepositoUbicacion>(s.Otro.IDUbicacionDefault.Value), "prestamo", Id<Moneda>(Db.Moneda.ID));
+            Assert.Equal(3, EnDeposito(sku, s.Otro));
+            SF.DevolverPrestamo(new List<EntityID<PrestamoMercaderia>> { prestamo }, Id<Sucursal>(s.Sucursal.ID));
+            Assert.Equal(trasHold, EnDeposito(sku, s.Ventas));
+            Assert.Equal(3, EnDeposito(sku, s.Otro));
+        }
+
+        static SKUEmpresaSelectionData SegundaCalidad(SKUEmpresa sku) =>
+            SF.GetSKUsEmpresaByFilter(new Common.BL.ParamObjects.ProductoFilterParam { IDProducto = sku.SKU.IDProducto }, null, null, false)
+                .Single(x => x.ID != sku.ID);
+
+        // Opening a pack takes packs out and puts their components in; building one does the opposite.
+        [Fact]
+        public void OpeningAPackPutsItsComponentsInStock()
+        {
+            var s = NuevaSucursal();
+            var pack = NuevoSKU();
+            var unidad = NuevoSKU();
+            SF.SaveSKUEmpresa(pack, new List<SKUComponente> { new SKUComponente { IDCompuesto = pack.ID, IDComponente = unidad.ID, Cantidad = 6 } });
+            Entrar(s, pack, 2);
+
+            SF.Abrir_CrearPack(Id<SKUEmpresa>(pack.ID), 1, true, Id<Deposito>(s.Ventas.ID), "abrir");
+            Assert.Equal(1, EnDeposito(pack, s.Ventas));
+            Assert.Equal(6, EnDeposito(unidad, s.Ventas));
+
+            Assert.Throws<BusinessException>(() => SF.Abrir_CrearPack(Id<SKUEmpresa>(unidad.ID), 1, true, Id<Deposito>(s.Ventas.ID), "no es pack"));
+        }
+
+        static InventarioSKUSelectionData Linea(SKUEmpresa sku, double teorica, double contada) =>
+            new InventarioSKUSelectionData { IDSKUEmpresa = sku.ID, CantidadTeorica = teorica, CantidadContada = contada };
+
+        static Inventario NuevoInventario(Suc s, bool parcial, params InventarioSKUSelectionData[] lineas)
+        {
+            var inv = new Inventario { FechaInicio = DateTime.Now, IDUsuarioResponsable = Db.Admin.ID, IDDeposito = s.Ventas.ID, EsParcial = parcial };
+            SF.SaveInventarioNoFinalizado(inv, lineas.ToList());
+            return inv;
+        }
+
+        // Job 32: a total stock-taking is saved open, found, then regularised: the stock becomes the count and the
+        // count closes the stock of the deposit at its start.
+        [Fact]
+        public void StockTakingRegularisedMakesTheStockTheCount()
+        {
+            var s = NuevaSucursal();
+            var sku = NuevoSKU();
+            Entrar(s, sku, 4);
+            var lineas = new[] { Linea(sku, 4, 6) };
+            var inv = NuevoInventario(s, false, lineas);
+
+            Assert.True(SF.ExisteInventarioTotalNoFinalizado(Id<Deposito>(s.Ventas.ID)));
+            var abierto = SF.GetInventariosByFilter(null, Id<Sucursal>(s.Sucursal.ID), Id<Deposito>(s.Ventas.ID), true).Single();
+            Assert.Equal(inv.ID, abierto.ID);
+            Assert.Equal(new[] { 4.0, 6.0 }, new[] { abierto.CantidadTeorica, abierto.CantidadContada });
+            Assert.Equal(6, SF.GetInvetarioSKUs(Id<Inventario>(inv.ID)).Single(x => x.IDSKUEmpresa == sku.ID).CantidadContada);
+
+            SF.RegularizarInventario(Id<Inventario>(inv.ID), lineas.ToList(), "regulariza");
+            Assert.Equal(6, EnDeposito(sku, s.Ventas));
+            Assert.False(SF.ExisteInventarioTotalNoFinalizado(Id<Deposito>(s.Ventas.ID)));
+            Assert.Empty(SF.GetInventariosByFilter(null, null, Id<Deposito>(s.Ventas.ID), true));
+            Assert.Equal(6, SF.GetUltimoCierreStock(s.Ventas.ID, true).SKUs.Single(x => x.IDSKUEmpresa == sku.ID).Cantidad);
+        }
+
+        // While a stock-taking is open, a second total one of the deposit is refused, and so is a movement dated
+        // before its start; a deleted stock-taking lifts both.
+        [Fact]
+        public void OpenStockTakingBlocksEarlierMovementsAndASecondTotalOne()
+        {
+            var s = NuevaSucursal();
+            var sku = NuevoSKU();
+            Entrar(s, sku, 4);
+            var inv = NuevoInventario(s, false, Linea(sku, 4, 4));
+
+            Assert.Throws<BusinessException>(() => NuevoInventario(s, false, Linea(sku, 4, 4)));
+            Action ayer = () => SF.CreateMovimientosStock(new Dictionary<long, double> { { sku.ID, 1 } },
+                Id<TipoMovimientoStock>(ajusteMas.Value.ID), Id<DepositoUbicacion>(s.Ubicacion), null, DateTime.Now.AddDays(-1), "tarde");
+            Assert.Throws<BusinessException>(ayer);
+            Assert.Equal(4, EnDeposito(sku, s.Ventas));
+
+            SF.DeleteInventario(Id<Inventario>(inv.ID));
+            Assert.False(SF.ExisteInventarioTotalNoFinalizado(Id<Deposito>(s.Ventas.ID)));
+            ayer();
+            Assert.Equal(5, EnDeposito(sku, s.Ventas));
+        }
+
+        // Job 28: the stock queries add up the movements the test made, per deposit, per branch, at a date and in total.
+        [Fact]
+        public void StockQueriesAddUpTheMovements()
+        {
+            var s = NuevaSucursal();
+            var sku = NuevoSKU();
+            var antes = DateTime.Now;
+            Entrar(s, sku, 5);
+            Entrar(s, sku, 2, s.Otro.IDUbicacionDefault.Value);
+            System.Threading.Thread.Sleep(1100);
+            var fecha = DateTime.Now;
+            System.Threading.Thread.Sleep(1100);
+            Entrar(s, sku, 3);
+
+            var prod = SF.GetSKUsEmpresaByFilter(new Common.BL.ParamObjects.ProductoFilterParam(new List<long> { sku.ID }), null, null, false).Single();
+            var porSucursal = SF.GetConsultaStockSKUsEmpresa(new List<long> { sku.SKU.IDProducto }, new List<long> { s.Sucursal.ID }, false).Single();
+            Assert.Equal(10, porSucursal.CantDeposito);
+            Assert.Equal(10, s.Server.GetConsultaStockProducto(sku.IDProductoEmpresa, false, null).Single(x => x.IDSkuEmpresa == sku.ID).CantDeposito);
+            Assert.Equal(10, SF.GetStockTotalSKUEmpresa(Id<SKUEmpresa>(sku.ID), null));
+            Assert.Equal(5, SF.GetStockRealAFecha(prod, Id<Deposito>(s.Ventas.ID), fecha).CantDeposito);
+            Assert.Equal(0, SF.GetStockRealAFecha(prod, Id<Deposito>(s.Ventas.ID), antes).CantDeposito);
+
+            var foto = SF.GetFotoStockOtrasSucursales(new List<EntityID<Producto>> { Id<Producto>(sku.SKU.IDProducto) }, new List<long> { s.Sucursal.ID });
+            Assert.Equal(10, foto[sku.ID].GetStockSucursal(s.Sucursal.ID));
+            Assert.Equal(10, SF.GetCantidadActualEnSucursales(sku.ID).Single(x => x.Key.ID == s.Sucursal.ID).Value);
+        }
+    }
+}
