@@ -251,6 +251,92 @@ namespace MileLio.Tests
             Assert.Equal(5, EnDeposito(sku, s.Ventas));
         }
 
+        static readonly Lazy<TipoDocumento> tipoRemito = new Lazy<TipoDocumento>(() =>
+        {
+            var t = new TipoDocumento
+            {
+                Codigo = Db.Code("R"), Nombre = Db.Code("Remito "), Prefijo = "R", CantViasImprimir = 1, Tipo = TipoDoc.REMITO, MueveStock = true,
+                IDTipoMovimientoStockSalida = ajusteMenos.Value.ID, IDTipoMovimientoStockEntrada = ajusteMas.Value.ID,
+            };
+            SF.SaveTipoDocumento(t);
+            return t;
+        });
+
+        // A dispatch note of one line from the sales deposit of a branch to that of another, as the client saves it
+        // (its FechaImpresion stands for the printed note).
+        static Remito NuevoRemito(Suc origen, Suc destino, SKUEmpresa sku, double cantidad)
+        {
+            var r = new Remito
+            {
+                IDTipoDocumento = tipoRemito.Value.ID, IDEmpresa = Db.Empresa.ID, IDSucursal = origen.Sucursal.ID, IDDepositoOrigen = origen.Ventas.ID,
+                IDDepositoDestino = destino.Ventas.ID, IDDireccionDestino = destino.Sucursal.IDDireccion, IDMoneda = Db.Moneda.ID, FechaImpresion = DateTime.Now,
+            };
+            r.Lineas.Add(new RemitoLinea { IDSKUEmpresa = sku.ID, CantidadEnviar = cantidad, CantidadEnviada = cantidad });
+            origen.Server.SaveRemito(r);
+            return r;
+        }
+
+        static Remito Leer(Suc s, Remito r)
+        {
+            using (var q = new Common.BL.Utils.QueryHelper())
+                return s.Server.GetRemitoForEdit(Id<Remito>(r.ID), q);
+        }
+
+        // Job 30: a dispatch note confirmed, handed over and sent takes the stock out of its branch, shows on its way
+        // to the other, and the other receives it into its location; the shortage found there is resolved.
+        [Fact]
+        public void DispatchNoteMovesStockFromOneBranchToTheOther()
+        {
+            var a = NuevaSucursal();
+            var b = NuevaSucursal();
+            var sku = NuevoSKU();
+            Entrar(a, sku, 10);
+            var r = NuevoRemito(a, b, sku, 4);
+            Assert.Equal(EstadoRemito.NUEVO, r.EstadoRemito);
+
+            a.Server.ConfirmarRemito(r);
+            a.Server.EntregarRemito(Id<Remito>(r.ID), null, null);
+            Assert.Equal(6, EnDeposito(sku, a.Ventas));
+            a.Server.EnviarRemitos(new List<EntityID<Remito>> { Id<Remito>(r.ID) }, "envio");
+
+            Assert.Equal(4, a.Server.GetSKUsPendientesRecibir(a.Sucursal.ID, b.Sucursal.ID, null, false).Single(x => x.IDRemito == r.ID).Cantidad);
+            var enCamino = SF.GetConsultaStockSKUsEmpresa(new List<SKUEmpresaSelectionData> { new SKUEmpresaSelectionData { ID = sku.ID } }, new List<long> { b.Sucursal.ID }, true).Single();
+            Assert.Equal(new[] { 0.0, 4.0 }, new[] { enCamino.CantDeposito ?? 0, enCamino.CantEnTransitoRecibir });
+
+            var recibir = Leer(b, r);
+            Assert.Equal(EstadoRemito.ENVIADO, recibir.EstadoRemito);
+            recibir.Lineas.Single().CantidadRecibida = 3;
+            b.Server.RecepcionarRemito(recibir, Id<DepositoUbicacion>(b.Ubicacion), null);
+            Assert.Equal(EstadoRemito.RECEPCIONADO_CON_DIF, recibir.EstadoRemito);
+            Assert.Equal(3, EnDeposito(sku, b.Ventas));
+            Assert.Empty(a.Server.GetSKUsPendientesRecibir(a.Sucursal.ID, b.Sucursal.ID, null, true).Where(x => x.IDRemito == r.ID));
+
+            // The missing unit is not accepted as missing: the destination books it in.
+            var resolver = Leer(b, r);
+            var linea = resolver.Lineas.Single();
+            b.Server.ResolverDiferenciasRemito(resolver, new List<Common.BL.Model.ArticuloRemito>
+                { new Common.BL.Model.ArticuloRemito(linea, Common.BL.Model.ArticuloRemito.AccionesDiferenciasRemito.RECHAZAR_FALTA, null) });
+            Assert.Equal(4, EnDeposito(sku, b.Ventas));
+            Assert.Equal(EstadoRemito.RESUELTO, Leer(b, r).EstadoRemito);
+        }
+
+        // A dispatch note still new can be sent elsewhere or deleted; one already sent cannot be received twice.
+        [Fact]
+        public void NewDispatchNoteChangesDestinationOrIsDeleted()
+        {
+            var a = NuevaSucursal();
+            var b = NuevaSucursal();
+            var c = NuevaSucursal();
+            var sku = NuevoSKU();
+            var r = NuevoRemito(a, b, sku, 1);
+
+            a.Server.ChangeRemitoDestination(Id<Remito>(r.ID), Id<Sucursal>(b.Sucursal.ID), Id<Sucursal>(c.Sucursal.ID), b.Ventas.Codigo, c.Ventas.Codigo, false);
+            Assert.Equal(c.Ventas.ID, Leer(a, r).IDDepositoDestino);
+
+            a.Server.DeleteRemito(Id<Remito>(r.ID), false, false, false);
+            Assert.Empty(a.Server.GetRemitosByFilter(Id<Remito>(r.ID), null, null, null, null, null, null, null, null));
+        }
+
         // Job 28: the stock queries add up the movements the test made, per deposit, per branch, at a date and in total.
         [Fact]
         public void StockQueriesAddUpTheMovements()

@@ -48,9 +48,9 @@ namespace MileLio.Common.BL
             var estadoRemito = Context.EmptyRemitoSet.Where(x => x.IDDocumento == remito.IDDocumento).Select(x => x.tEstado).First();
 
 
-            // Both the in-memory state and the state re-read from the database must be Confirmado,
+            // Both the in-memory state and the state re-read from the database must be Enviado,
             // so a stale entity cannot slip through; paraOMS skips this check entirely.
-            if ((remito.EstadoRemito != EstadoRemito.CONFIRMADO || estadoRemito != (int)EstadoRemito.CONFIRMADO) && !paraOMS)
+            if ((remito.EstadoRemito != EstadoRemito.ENVIADO || estadoRemito != (int)EstadoRemito.ENVIADO) && !paraOMS)
             {
                 throw new BusinessException(string.Format(Messages.Remito_Recepcion_InvalidEstado, (EstadoRemito)estadoRemito), ExceptionType.ERROR);
             }

@@ -22,7 +22,7 @@ namespace MileLio.Common.BL
             long idEmpresa = Empresa.ID;
             var q = Context.EmptyRemitoSet.Include(x => x.DepositoOrigen.Sucursal).Include(x => x.DepositoDestino.Sucursal)
                 .Include(x => x.Lineas.Select(l => l.SKUEmpresa))
-                .Where(x => x.IDEmpresa == idEmpresa && estados.Contains(x.tEstadoRemito));
+                .Where(x => x.IDEmpresa == idEmpresa && estados.Contains(x.tEstado));
             if (idSucursalOrigen.HasValue) { long id = idSucursalOrigen.Value; q = q.Where(x => x.DepositoOrigen.IDSucursal == id); }
             if (idSucursalDestino.HasValue) { long id = idSucursalDestino.Value; q = q.Where(x => x.DepositoDestino.IDSucursal == id); }
             if (fechaDesde.HasValue) { var d = fechaDesde.Value; q = q.Where(x => x.FechaEnviar >= d || (x.FechaEnviar == null && x.FechaCreacion >= d)); }

@@ -118,7 +118,7 @@ namespace MileLio.Entities
             get { if (_reservasMercaderia == null) { _reservasMercaderia = new TrackableCollection<ReservaMercaderia>(); _reservasMercaderia.CollectionChanged += FixupReservasMercaderia; } return _reservasMercaderia; }
             set { if (!ReferenceEquals(_reservasMercaderia, value)) { if (ChangeTracker.ChangeTrackingEnabled && !ChangeTracker.ManualPropertySet) throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled"); if (_reservasMercaderia != null) _reservasMercaderia.CollectionChanged -= FixupReservasMercaderia; _reservasMercaderia = value; if (_reservasMercaderia != null) _reservasMercaderia.CollectionChanged += FixupReservasMercaderia; OnNavigationPropertyChanged("ReservasMercaderia"); } }
         }
-        public EstadoRemito EstadoRemito { get { return (EstadoRemito)tEstadoRemito; } set { tEstadoRemito = (int)value; } }
+        public EstadoRemito EstadoRemito { get { return (EstadoRemito)tEstado; } set { tEstado = (int)value; } }
 
         private Usuario _usuarioRecepcion;
         [DataMember] public Usuario UsuarioRecepcion { get { return _usuarioRecepcion; } set { if (!ReferenceEquals(_usuarioRecepcion, value)) { var previousValue = _usuarioRecepcion; _usuarioRecepcion = value; if (!ChangeTracker.ManualPropertySet) { FixupUsuarioRecepcion(previousValue); OnNavigationPropertyChanged("UsuarioRecepcion"); } } } }

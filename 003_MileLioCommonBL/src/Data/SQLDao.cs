@@ -62,7 +62,7 @@ namespace MileLio.Common.BL
                     IDSKUEmpresa = x.IDSKUEmpresa,
                     IDSucursal = x.Remito.DepositoOrigen.IDSucursal,
                     CantEnviar = x.CantidadEnviar,
-                    tEstado = x.Remito.tEstadoRemito,
+                    tEstado = x.Remito.tEstado,
                     TienePedido = x.Remito.IDPedido != null
                 }).ToList();
         }
