@@ -337,6 +337,77 @@ namespace MileLio.Tests
             Assert.Empty(a.Server.GetRemitosByFilter(Id<Remito>(r.ID), null, null, null, null, null, null, null, null));
         }
 
+        static readonly Lazy<TipoDocumento> tipoPedido = new Lazy<TipoDocumento>(() =>
+        {
+            var t = new TipoDocumento { Codigo = Db.Code("PD"), Nombre = Db.Code("Pedido "), Prefijo = "P", CantViasImprimir = 1, Tipo = TipoDoc.PEDIDO };
+            SF.SaveTipoDocumento(t);
+            return t;
+        });
+
+        // A replenishment order of the branch destino to the branch origen, as the requesting client saves it.
+        static Pedido NuevoPedido(Suc origen, Suc destino, SKUEmpresa sku, double cantidad)
+        {
+            var p = new Pedido
+            {
+                IDTipoDocumento = tipoPedido.Value.ID, IDSucursalOrigen = origen.Sucursal.ID, IDSucursalDestino = destino.Sucursal.ID,
+                IDDepositoDestino = destino.Ventas.ID, IDDireccion = destino.Sucursal.IDDireccion, Fechalimite = DateTime.Today.AddDays(7),
+            };
+            p.SKUs.Add(new PedidoSKU { IDSKUEmpresa = sku.ID, CantidadPedida = cantidad });
+            destino.Server.SavePedido(p);
+            return p;
+        }
+
+        static PedidoSelectionData LeerPedido(Pedido p) =>
+            SF.GetPedidosByFilter(Id<Pedido>(p.ID), null, null, null, null, null, null, null, null, true, null, true, null).Single();
+
+        static ConsultaStock Teorico(SKUEmpresa sku, Suc s) =>
+            SF.GetConsultaStockSKUsEmpresa(new List<SKUEmpresaSelectionData> { new SKUEmpresaSelectionData { ID = sku.ID } }, new List<long> { s.Sucursal.ID }, true).Single();
+
+        // Job 31: an order confirmed by the branch that asks and accepted by the one that supplies counts as to send
+        // and to receive; a quantity not to send lowers both, and the dispatch note made from it carries the rest.
+        [Fact]
+        public void ReplenishmentOrderBecomesADispatchNoteOfWhatIsStillToSend()
+        {
+            var a = NuevaSucursal();
+            var b = NuevaSucursal();
+            var sku = NuevoSKU();
+            Entrar(a, sku, 10);
+            var p = NuevoPedido(a, b, sku, 5);
+            Assert.Equal(EstadoPedido.NUEVO, LeerPedido(p).EstadoPedido);
+
+            b.Server.ConfirmarPedidoPorSolicitante(Id<Pedido>(p.ID));
+            Assert.Equal(EstadoPedido.CONFIRMADO_SOLICITANTE, LeerPedido(p).EstadoPedido);
+            a.Server.AceptarPedido(Id<Pedido>(p.ID));
+            Assert.Equal(EstadoPedido.PENDIENTE, LeerPedido(p).EstadoPedido);
+            Assert.Equal(5, Teorico(sku, a).CantARemitir);
+            Assert.Equal(5, Teorico(sku, b).CantPedida);
+
+            a.Server.ActualizarCantidadesANoEnviarEnPedidos(new Dictionary<long, double> { { p.SKUs.Single().ID, 1 } });
+            Assert.Equal(4, Teorico(sku, a).CantARemitir);
+
+            var r = a.Server.CrearRemitoDePedido(p, Id<TipoDocumento>(tipoRemito.Value.ID));
+            Assert.Equal(EstadoRemito.CONFIRMADO, r.EstadoRemito);
+            Assert.Equal(4, r.Lineas.Single().CantidadEnviar);
+            Assert.Equal(b.Ventas.ID, r.IDDepositoDestino);
+        }
+
+        // An order can be confirmed by its requester only while new; the pending orders of a product are cancelled.
+        [Fact]
+        public void OrderStateRulesAndCancellationByProduct()
+        {
+            var a = NuevaSucursal();
+            var b = NuevaSucursal();
+            var sku = NuevoSKU();
+            var p = NuevoPedido(a, b, sku, 2);
+            b.Server.ConfirmarPedidoPorSolicitante(Id<Pedido>(p.ID));
+            Assert.Throws<BusinessException>(() => b.Server.ConfirmarPedidoPorSolicitante(Id<Pedido>(p.ID)));
+            a.Server.AceptarPedido(Id<Pedido>(p.ID));
+
+            SF.CancelarPedidosProducto(sku.SKU.Producto.CodigoInterno, true, false);
+            Assert.Equal(EstadoPedido.CANCELADO, LeerPedido(p).EstadoPedido);
+            Assert.Equal(0, Teorico(sku, a).CantARemitir);
+        }
+
         // Job 28: the stock queries add up the movements the test made, per deposit, per branch, at a date and in total.
         [Fact]
         public void StockQueriesAddUpTheMovements()

@@ -163,7 +163,7 @@ namespace MileLio.Common.BL
             }
 
             // Only Pendiente and Confirmado orders can be accepted.
-            if (ePedido.EstadoPedido != EstadoPedido.PENDIENTE && ePedido.EstadoPedido != EstadoPedido.CONFIRMADO_SOLICITANTE) {
+            if (ePedido.EstadoPedido != EstadoPedido.NUEVO && ePedido.EstadoPedido != EstadoPedido.CONFIRMADO_SOLICITANTE) {
                 throw new BusinessException(string.Format(Messages.Pedido_AceptarPedido_InvalidEstado, ePedido.EstadoPedido), 
                                             ExceptionType.VALIDATION);
             }
@@ -264,7 +264,7 @@ namespace MileLio.Common.BL
             }
 
             // Only a Pendiente order can be confirmed by the requester.
-            if (ePedido.EstadoPedido != EstadoPedido.PENDIENTE) {
+            if (ePedido.EstadoPedido != EstadoPedido.NUEVO) {
                 throw new BusinessException(string.Format(Messages.Pedido_Confirmacion_InvalidEstado, ePedido.EstadoPedido),
                                             ExceptionType.VALIDATION);
             }
