@@ -47,8 +47,8 @@ namespace MileLio.Entities
         [DataMember] public int Diferencia { get { return _diferencia; } set { if (_diferencia != value) { ChangeTracker.RecordOriginalValue("Diferencia", _diferencia); _diferencia = value; OnPropertyChanged("Diferencia"); } } }
         private bool _esSaldo;
         [DataMember] public bool EsSaldo { get { return _esSaldo; } set { if (_esSaldo != value) { ChangeTracker.RecordOriginalValue("EsSaldo", _esSaldo); _esSaldo = value; OnPropertyChanged("EsSaldo"); } } }
-        private long _iDPedidoSKUAbastece;
-        [DataMember] public long IDPedidoSKUAbastece { get { return _iDPedidoSKUAbastece; } set { if (_iDPedidoSKUAbastece != value) { ChangeTracker.RecordOriginalValue("IDPedidoSKUAbastece", _iDPedidoSKUAbastece); if (!IsDeserializing && PedidoSKUAbastece != null && PedidoSKUAbastece.IDPedidoProducto != value) PedidoSKUAbastece = null; _iDPedidoSKUAbastece = value; OnPropertyChanged("IDPedidoSKUAbastece"); } } }
+        private long? _iDPedidoSKUAbastece;
+        [DataMember] public long? IDPedidoSKUAbastece { get { return _iDPedidoSKUAbastece; } set { if (_iDPedidoSKUAbastece != value) { ChangeTracker.RecordOriginalValue("IDPedidoSKUAbastece", _iDPedidoSKUAbastece); if (!IsDeserializing && PedidoSKUAbastece != null && PedidoSKUAbastece.IDPedidoProducto != value) PedidoSKUAbastece = null; _iDPedidoSKUAbastece = value; OnPropertyChanged("IDPedidoSKUAbastece"); } } }
         private long _iDRemito;
         [DataMember] public long IDRemito { get { return _iDRemito; } set { if (_iDRemito != value) { ChangeTracker.RecordOriginalValue("IDRemito", _iDRemito); if (!IsDeserializing && Remito != null && Remito.IDDocumento != value) Remito = null; _iDRemito = value; OnPropertyChanged("IDRemito"); } } }
         private long _iDSKUEmpresa;
