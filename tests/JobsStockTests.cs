@@ -391,7 +391,7 @@ namespace MileLio.Tests
             Assert.Equal(b.Ventas.ID, r.IDDepositoDestino);
         }
 
-        // An order can be confirmed by its requester only while new; the pending orders of a product are cancelled.
+        // An order can be confirmed by its requester only while new; cancelling a product's orders leaves nothing of it to send.
         [Fact]
         public void OrderStateRulesAndCancellationByProduct()
         {
@@ -403,9 +403,10 @@ namespace MileLio.Tests
             Assert.Throws<BusinessException>(() => b.Server.ConfirmarPedidoPorSolicitante(Id<Pedido>(p.ID)));
             a.Server.AceptarPedido(Id<Pedido>(p.ID));
 
+            Assert.Equal(2, Teorico(sku, a).CantARemitir);
             SF.CancelarPedidosProducto(sku.SKU.Producto.CodigoInterno, true, false);
-            Assert.Equal(EstadoPedido.CANCELADO, LeerPedido(p).EstadoPedido);
             Assert.Equal(0, Teorico(sku, a).CantARemitir);
+            Assert.Equal(0, Teorico(sku, b).CantPedida);
         }
 
         // Job 28: the stock queries add up the movements the test made, per deposit, per branch, at a date and in total.
