@@ -409,6 +409,53 @@ namespace MileLio.Tests
             Assert.Equal(0, Teorico(sku, b).CantPedida);
         }
 
+        static Proveedor NuevoProveedor()
+        {
+            var p = new Proveedor
+            {
+                Codigo = Db.Code("PR"), Nombre = Db.Code("Proveedor "), RazonSocial = Db.Code("Proveedor SA "), IDEmpresa = Db.Empresa.ID,
+                DatosEmpresa = new DatosEmpresa { Contacto = new DatosEmpresaContacto { Nombre = "Contacto" } },
+            };
+            SF.SaveProveedor(p);
+            return p;
+        }
+
+        // Job 34: an order received in partial deliveries: each delivery brings its goods into the location it names,
+        // the order is closed, a delivery deleted takes its goods back out, and the order is deleted.
+        [Fact]
+        public void OrderPartialDeliveriesBringTheirGoodsIn()
+        {
+            var s = NuevaSucursal();
+            var sku = NuevoSKU();
+            var prov = NuevoProveedor();
+            var o = new Orden { Fecha = DateTime.Today, TipoOrden = TipoOrden.ORDEN, IDProveedor = prov.ID, IDSucursalRecepcion = s.Sucursal.ID, NroOrdenProveedor = Db.Code("OC") };
+            o.SKUs.Add(new OrdenSKU { IDSKUEmpresa = sku.ID, Cantidad = 5, PrecioUnitario = 12 });
+            var e = new OrdenEntregaParcial
+            {
+                FechaEstimadaEntrega = DateTime.Today.AddDays(1), FechaRecepcionReal = DateTime.Now, NroDocProveedor = Db.Code("RP"),
+                IDProveedor = prov.ID, IDDepositoUbicacionIngreso = s.Ubicacion,
+            };
+            e.SKUs.Add(new OrdenEntregaParcialSKU { IDSKUEmpresa = sku.ID, CantEstimada = 5 });
+            o.EntregasParciales.Add(e);
+            var id = s.Server.SaveOrden(o, false);
+            Assert.Equal(12, Db.Branch.GetPreciosOrdenSKU(id)[sku.ID]);
+
+            var entrega = SF.GetEmptyObjectByID<OrdenEntregaParcial>(SF.GetOrdenesByFilter(Id<Orden>(id), TipoOrden.ORDEN).Single().EntregasParciales.Single().ID,
+                null, true, x => x.SKUs);
+            entrega.StartTracking();
+            entrega.SKUs.Single().CantEntregada = 2;
+            s.Server.SaveOrdenEntregaParcial(entrega);
+            Assert.Equal(2, EnDeposito(sku, s.Ventas));
+
+            Assert.True(s.Server.CerrarOrden(Id<Orden>(id)));
+            Assert.Empty(SF.GetOrdenesByFilter(Id<Orden>(id), TipoOrden.ORDEN, soloAbiertas: true));
+
+            s.Server.DeleteEntregaParcialST(Id<OrdenEntregaParcial>(entrega.ID));
+            Assert.Equal(0, EnDeposito(sku, s.Ventas));
+            s.Server.DeleteOrden(Id<Orden>(id));
+            Assert.Empty(SF.GetOrdenesByFilter(Id<Orden>(id), TipoOrden.ORDEN));
+        }
+
         // Job 28: the stock queries add up the movements the test made, per deposit, per branch, at a date and in total.
         [Fact]
         public void StockQueriesAddUpTheMovements()
