@@ -28,7 +28,7 @@ namespace MileLio.Tests
 
         static Suc NuevaSucursal()
         {
-            var imagen = new Imagen { Nombre = Db.Code("img") };
+            var imagen = new Imagen { Nombre = Db.Code("img"), Img = new byte[] { 1 } };
             var s = new Sucursal
             {
                 Codigo = Db.Code("S"), Nombre = Db.Code("Sucursal "), IDEmpresa = Db.Empresa.ID, PrefijoNumeracion = "S",
@@ -71,7 +71,7 @@ namespace MileLio.Tests
             SF.SaveTalle(c.Talle);
             c.Talleria = new TalleriaProducto { Nombre = Db.Code("TL") };
             SF.SaveTalleriaProducto(c.Talleria);
-            c.Imagen = new Imagen { Nombre = Db.Code("prod") };
+            c.Imagen = new Imagen { Nombre = Db.Code("prod"), Img = new byte[] { 1 } };
             c.Primera = new Calidad { Codigo = Db.Code("C"), Nombre = "Primera", Orden = 1 };
             SF.SaveCalidad(c.Primera);
             c.Segunda = new Calidad { Codigo = Db.Code("C"), Nombre = "Segunda", Orden = 2 };
