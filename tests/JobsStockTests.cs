@@ -45,7 +45,7 @@ namespace MileLio.Tests
         static Deposito NuevoDeposito(Sucursal s)
         {
             var u = new DepositoUbicacion();
-            var d = new Deposito { Codigo = Db.Code("D"), Nombre = Db.Code("Deposito "), Sucursal = s };
+            var d = new Deposito { Codigo = Db.Code("D"), Nombre = Db.Code("Deposito "), Sucursal = SF.GetEmptyObjectByID<Sucursal>(s.ID) };
             d.Ubicaciones.Add(u);
             d.UbicacionDefault = u;
             SF.SaveDeposito(d);

@@ -200,11 +200,11 @@ namespace MileLio.Server.BL
 
             // The first warehouse saved for a branch with no sales or transfer warehouse becomes
             // that warehouse too.
-            if (e.Sucursal.DepositoVentas == null && e.Sucursal.IDDepositoVentas == 0)
+            if (e.Sucursal.DepositoVentas == null && (e.Sucursal.IDDepositoVentas ?? 0) == 0)
             {
                 e.Sucursal.DepositoVentas = e;
             }
-            if (e.Sucursal.DepositoTransferencias == null && e.Sucursal.IDDepositoTransferencias == 0)
+            if (e.Sucursal.DepositoTransferencias == null && (e.Sucursal.IDDepositoTransferencias ?? 0) == 0)
             {
                 e.Sucursal.DepositoTransferencias = e;
             }
