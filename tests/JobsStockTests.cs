@@ -33,7 +33,7 @@ namespace MileLio.Tests
             {
                 Codigo = Db.Code("S"), Nombre = Db.Code("Sucursal "), IDEmpresa = Db.Empresa.ID, PrefijoNumeracion = "S",
                 Direccion = new Direccion { Calle = "Calle " + Db.Tag, Numero = "2", Ciudad = "Montevideo" },
-                Imagen = imagen, ImagenReportes = imagen, Zona = new Zona { Codigo = Db.Code("Z"), Nombre = "Zona " + Db.Tag },
+                Imagen = imagen, ImagenReportes = imagen, Zona = new Zona { Codigo = Db.Code("Z"), Nombre = Db.Code("Zona ") },
             };
             s.Cajas.Add(new Caja { NombreCaja = Db.Code("Caja ") });
             SF.SaveSucursal(s);
