@@ -44,7 +44,7 @@ namespace MileLio.Tests
 
         static Deposito NuevoDeposito(Sucursal s)
         {
-            var u = new DepositoUbicacion();
+            var u = new DepositoUbicacion { CodigoBarras = Db.Code("U") };
             var d = new Deposito { Codigo = Db.Code("D"), Nombre = Db.Code("Deposito "), Sucursal = SF.GetEmptyObjectByID<Sucursal>(s.ID) };
             d.Ubicaciones.Add(u);
             d.UbicacionDefault = u;
