@@ -45,7 +45,10 @@ namespace MileLio.Tests
         static Deposito NuevoDeposito(Sucursal s)
         {
             var u = new DepositoUbicacion { CodigoBarras = Db.Code("U") };
-            var d = new Deposito { Codigo = Db.Code("D"), Nombre = Db.Code("Deposito "), Sucursal = SF.GetEmptyObjectByID<Sucursal>(s.ID) };
+            // The deposit goes to the branch as read back, as the client does.
+            var suc = SF.GetObjectByID<Sucursal>(s.ID);
+            suc.StartTracking();
+            var d = new Deposito { Codigo = Db.Code("D"), Nombre = Db.Code("Deposito "), Sucursal = suc };
             d.Ubicaciones.Add(u);
             d.UbicacionDefault = u;
             SF.SaveDeposito(d);
