@@ -42,17 +42,21 @@ namespace MileLio.Tests
             return r;
         }
 
+        // A deposit with one location, saved as the client does: the deposit with its location, then, read back,
+        // that location as its default.
         static Deposito NuevoDeposito(Sucursal s)
         {
-            var u = new DepositoUbicacion { CodigoBarras = Db.Code("U") };
-            // The deposit goes to the branch as read back, as the client does.
             var suc = SF.GetObjectByID<Sucursal>(s.ID);
             suc.StartTracking();
             var d = new Deposito { Codigo = Db.Code("D"), Nombre = Db.Code("Deposito "), Sucursal = suc };
-            d.Ubicaciones.Add(u);
-            d.UbicacionDefault = u;
+            d.Ubicaciones.Add(new DepositoUbicacion { CodigoBarras = Db.Code("U") });
             SF.SaveDeposito(d);
-            return d;
+
+            d = SF.GetObjectByID<Deposito>(d.ID, null, true, x => x.Ubicaciones);
+            d.StartTracking();
+            d.UbicacionDefault = d.Ubicaciones.Single();
+            SF.SaveDeposito(d);
+            return SF.GetObjectByID<Deposito>(d.ID);
         }
 
         // What every product of these tests shares: unit, management unit, tax, sizes, image and the qualities.
