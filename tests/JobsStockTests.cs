@@ -59,17 +59,20 @@ namespace MileLio.Tests
             return SF.GetObjectByID<Deposito>(d.ID);
         }
 
-        // What every product of these tests shares: unit, management unit, tax, sizes, image and the qualities.
-        class Catalogo { public Unidad Unidad; public UnidadGestion UG; public Impuesto Impuesto; public TalleriaProducto Talleria; public Talle Talle; public Imagen Imagen; public Calidad Primera, Segunda; }
+        // What every product of these tests shares: unit, management unit, tax, sizes and the qualities; each saved
+        // on its own, as the catalogue screens do.
+        class Catalogo { public Unidad Unidad; public UnidadGestion UG; public Impuesto Impuesto; public TalleriaProducto Talleria; public Talle Talle; public Calidad Primera, Segunda; }
 
         static readonly Lazy<Catalogo> catalogo = new Lazy<Catalogo>(() =>
         {
             var c = new Catalogo { Unidad = new Unidad { Codigo = Db.Code("UN"), Nombre = "Unidad" } };
             SF.SaveUnidad(c.Unidad);
+            var tipo = new TipoProducto { Nombre = Db.Code("TP") };
+            SF.SaveTipoProducto(tipo);
             c.UG = new UnidadGestion
             {
                 Codigo = Db.Code("UG"), Nombre = Db.Code("UG "), Nivel = 1, LargoMaxCodProd = 40, LargoMaxTalle = 10, LargoMaxCalidad = 10,
-                LargoMaxCodTemporada = 10, IDUnidadMedidaDefault = c.Unidad.ID, TipoProductoDefault = new TipoProducto { Nombre = Db.Code("TP") },
+                LargoMaxCodTemporada = 10, IDUnidadMedidaDefault = c.Unidad.ID, IDTipoProductoDefault = tipo.ID,
             };
             SF.SaveUnidadGestion(c.UG);
             c.Impuesto = new Impuesto { Codigo = Db.Code("IVA"), Nombre = "IVA", Tasa = 0, Tipo = "IVA" };
@@ -78,7 +81,6 @@ namespace MileLio.Tests
             SF.SaveTalle(c.Talle);
             c.Talleria = new TalleriaProducto { Nombre = Db.Code("TL") };
             SF.SaveTalleriaProducto(c.Talleria);
-            c.Imagen = new Imagen { Nombre = Db.Code("prod"), Img = new byte[] { 1 } };
             c.Primera = new Calidad { Codigo = Db.Code("C"), Nombre = "Primera", Orden = 1 };
             SF.SaveCalidad(c.Primera);
             c.Segunda = new Calidad { Codigo = Db.Code("C"), Nombre = "Segunda", Orden = 2 };
@@ -86,29 +88,29 @@ namespace MileLio.Tests
             return c;
         });
 
-        // A product of Db.Empresa with one SKU of the first quality.
+        // A product of Db.Empresa with one SKU of the first quality, read back after each save.
         static SKUEmpresa NuevoSKU()
         {
             var c = catalogo.Value;
-            var sku = new SKU { ContabilizaStock = true, IDTalle = c.Talle.ID };
             var p = new Producto
             {
                 CodigoInterno = Db.Code("P"), Nombre = Db.Code("Producto "), Descripcion = "Producto de stock", UnidadGestion = c.UG,
-                ContabilizaStockDefecto = true, IDTalleria = c.Talleria.ID, ImagenPrincipal = c.Imagen, IDUnidadMedida = c.Unidad.ID,
+                ContabilizaStockDefecto = true, IDTalleria = c.Talleria.ID, IDImagenPrincipal = Db.Empresa.IDImagen, IDUnidadMedida = c.Unidad.ID,
                 IDUnidadStockDefecto = c.Unidad.ID, IDUnidadVtaDefecto = c.Unidad.ID,
             };
-            p.SKUs.Add(sku);
-            var pe = new ProductoEmpresa { IDEmpresa = Db.Empresa.ID, IDImpuesto = c.Impuesto.ID, HabilitadoVenta = true, Activo = true };
-            p.ProductosEmpresa.Add(pe);
+            p.SKUs.Add(new SKU { ContabilizaStock = true, IDTalle = c.Talle.ID });
+            p.ProductosEmpresa.Add(new ProductoEmpresa { IDEmpresa = Db.Empresa.ID, IDImpuesto = c.Impuesto.ID, HabilitadoVenta = true, Activo = true });
             SF.SaveProducto(p, crearSKUsEmpresa: false);
+            p = SF.GetEmptyObjectByID<Producto>(p.ID, null, true, x => x.SKUs, x => x.ProductosEmpresa);
+
             var skue = new SKUEmpresa
             {
-                IDSKU = sku.ID, SKU = sku, IDProductoEmpresa = pe.ID, IDEmpresa = Db.Empresa.ID, IDCalidad = c.Primera.ID,
-                IDUnidadStock = c.Unidad.ID, IDUnidadVentas = c.Unidad.ID,
+                IDSKU = p.SKUs.Single().ID, SKU = SF.GetEmptyObjectByID<SKU>(p.SKUs.Single().ID), IDProductoEmpresa = p.ProductosEmpresa.Single().ID,
+                IDEmpresa = Db.Empresa.ID, IDCalidad = c.Primera.ID, IDUnidadStock = c.Unidad.ID, IDUnidadVentas = c.Unidad.ID,
             };
             skue.CodigosBarras.Add(new CodigoBarra { CodigoBarras = Db.Code("CB"), EsInterno = true });
             SF.SaveSKUEmpresa(skue, null);
-            return skue;
+            return SF.GetEmptyObjectByID<SKUEmpresa>(skue.ID, null, true, x => x.SKU.Producto);
         }
 
         static TipoMovimientoStock Interno(string codigo) => SF.GetAllTipoMovimientoStock().Single(x => x.InternoSistema && x.Codigo == codigo);
