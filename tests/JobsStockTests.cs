@@ -94,7 +94,7 @@ namespace MileLio.Tests
             var c = catalogo.Value;
             var p = new Producto
             {
-                CodigoInterno = Db.Code("P"), Nombre = Db.Code("Producto "), Descripcion = "Producto de stock", UnidadGestion = c.UG,
+                CodigoInterno = Db.Code("P"), Nombre = Db.Code("Producto "), Descripcion = "Producto de stock", UnidadGestion = SF.GetEmptyObjectByID<UnidadGestion>(c.UG.ID),
                 ContabilizaStockDefecto = true, IDTalleria = c.Talleria.ID, IDImagenPrincipal = Db.Empresa.IDImagen, IDUnidadMedida = c.Unidad.ID,
                 IDUnidadStockDefecto = c.Unidad.ID, IDUnidadVtaDefecto = c.Unidad.ID,
             };
