@@ -110,7 +110,7 @@ namespace MileLio.Tests
             };
             skue.CodigosBarras.Add(new CodigoBarra { CodigoBarras = Db.Code("CB"), EsInterno = true });
             SF.SaveSKUEmpresa(skue, null);
-            return SF.GetEmptyObjectByID<SKUEmpresa>(skue.ID, null, true, x => x.SKU.Producto);
+            return SF.GetEmptyObjectByID<SKUEmpresa>(skue.ID, null, true, x => x.SKU.Producto, x => x.CodigosBarras);
         }
 
         static TipoMovimientoStock Interno(string codigo) => SF.GetAllTipoMovimientoStock().Single(x => x.InternoSistema && x.Codigo == codigo);
@@ -194,7 +194,7 @@ namespace MileLio.Tests
             var s = NuevaSucursal();
             var pack = NuevoSKU();
             var unidad = NuevoSKU();
-            SF.SaveSKUEmpresa(pack, new List<SKUComponente> { new SKUComponente { IDCompuesto = pack.ID, IDComponente = unidad.ID, Cantidad = 6 } });
+            SF.SaveSKUEmpresa(pack, new List<SKUComponente> { new SKUComponente { IDCompuesto = pack.ID, IDSKUEmpresa = pack.ID, IDComponente = unidad.ID, IDSKUEmpresaComponente = unidad.ID, Cantidad = 6 } });
             Entrar(s, pack, 2);
 
             SF.Abrir_CrearPack(Id<SKUEmpresa>(pack.ID), 1, true, Id<Deposito>(s.Ventas.ID), "abrir");

@@ -35,9 +35,9 @@ namespace MileLio.Common.BL
                         // delivery with its supplier and SKUs, so the copy and the stock
                         // calculation work on the whole graph in this context.
                         ordenDB = ctx.EmptyOrdenSet.
-                                    Include(x => x.SKUs[0].SKUEmpresa).
-                                    Include(x => x.EntregasParciales[0].Proveedor).
-                                    Include(x => x.EntregasParciales[0].SKUs).
+                                    Include(x => x.SKUs.Select(s => s.SKUEmpresa)).
+                                    Include(x => x.EntregasParciales.Select(e => e.Proveedor)).
+                                    Include(x => x.EntregasParciales.Select(e => e.SKUs)).
                                     SingleOrDefault(x => x.IDOrden == ordenUI.ID);
 
                         if (ordenDB == null)
@@ -95,8 +95,8 @@ namespace MileLio.Common.BL
                 {
                     OrdenEntregaParcial entregaDB = ctx.EmptyOrdenEntregaParcialSet
                         .Include(x => x.Orden.SKUs)
-                        .Include(x => x.Orden.EntregasParciales[0].SKUs)
-                        .Include(x => x.SKUs[0].SKUEmpresa)
+                        .Include(x => x.Orden.EntregasParciales.Select(e => e.SKUs))
+                        .Include(x => x.SKUs.Select(s => s.SKUEmpresa))
                         .Where(x => x.IDOrdenEntregaParcial == entregaUI.ID)
                         .FirstOrDefault();
                     if (entregaDB == null)

@@ -26,6 +26,7 @@ namespace MileLio.Common.BL
                 q = q.Include(x => x.SKUs.Select(s => s.SKUEmpresa.CodigosBarras))
                      .Include(x => x.SKUs.Select(s => s.SKUEmpresa.Calidad))
                      .Include(x => x.SKUs.Select(s => s.SKUEmpresa.ProductoEmpresa.Producto))
+                     .Include(x => x.SKUs.Select(s => s.SKUEmpresa.ProductoEmpresa.Impuesto))
                      .Include(x => x.SKUs.Select(s => s.SKUEmpresa.SKU.Talle));
 
             long idEmpresa = Empresa.ID;

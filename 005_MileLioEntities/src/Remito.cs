@@ -58,8 +58,8 @@ namespace MileLio.Entities
         [DataMember] public long? IDPedido { get { return _iDPedido; } set { if (_iDPedido != value) { ChangeTracker.RecordOriginalValue("IDPedido", _iDPedido); if (!IsDeserializing && Pedido != null && Pedido.IDDocumento != value) Pedido = null; _iDPedido = value; OnPropertyChanged("IDPedido"); } } }
         private long? _iDUsuarioConfirmacion;
         [DataMember] public long? IDUsuarioConfirmacion { get { return _iDUsuarioConfirmacion; } set { if (_iDUsuarioConfirmacion != value) { ChangeTracker.RecordOriginalValue("IDUsuarioConfirmacion", _iDUsuarioConfirmacion); if (!IsDeserializing && UsuarioConfirmacion != null && UsuarioConfirmacion.IDUsuario != value) UsuarioConfirmacion = null; _iDUsuarioConfirmacion = value; OnPropertyChanged("IDUsuarioConfirmacion"); } } }
-        private long _iDUsuarioRecepcion;
-        [DataMember] public long IDUsuarioRecepcion { get { return _iDUsuarioRecepcion; } set { if (_iDUsuarioRecepcion != value) { ChangeTracker.RecordOriginalValue("IDUsuarioRecepcion", _iDUsuarioRecepcion); _iDUsuarioRecepcion = value; OnPropertyChanged("IDUsuarioRecepcion"); } } }
+        private long? _iDUsuarioRecepcion;
+        [DataMember] public long? IDUsuarioRecepcion { get { return _iDUsuarioRecepcion; } set { if (_iDUsuarioRecepcion != value) { ChangeTracker.RecordOriginalValue("IDUsuarioRecepcion", _iDUsuarioRecepcion); _iDUsuarioRecepcion = value; OnPropertyChanged("IDUsuarioRecepcion"); } } }
         private long? _iDUsuarioSalida;
         [DataMember] public long? IDUsuarioSalida { get { return _iDUsuarioSalida; } set { if (_iDUsuarioSalida != value) { ChangeTracker.RecordOriginalValue("IDUsuarioSalida", _iDUsuarioSalida); _iDUsuarioSalida = value; OnPropertyChanged("IDUsuarioSalida"); } } }
         private TrackableCollection<RemitoLinea> _lineas;

@@ -390,7 +390,7 @@ namespace MileLio.Server.BL
                                            Cantidad = (double) mov.Cantidad*(double) (mov.TipoMovimiento.tSigno == 1 ? 1 : -1),
                                            Pasillo = mov.Ubicacion.Pasillo.Nombre,
                                            Estanteria = mov.Ubicacion.Estanteria.Nombre,
-                                           Lado = mov.Ubicacion.Estanteria.tLado,
+                                           Lado = (int?)mov.Ubicacion.Estanteria.tLado ?? 0,
                                            Estante = mov.Ubicacion.Estante.Nombre,
                                            Usuario = mov.Usuario.NombreUsuario,
                                            DocumentoSerieInterna = mov.Documento.SerieInterna,
