@@ -169,7 +169,7 @@ namespace MileLio.Tests
             Assert.Equal(trasHold, EnDeposito(sku, s.Ventas));
 
             // One unit changes to the second quality: a new SKU of the same product holds it.
-            SF.GenerarPasajeDeCalidad(Id<SKUEmpresa>(sku.ID), Id<Calidad>(catalogo.Value.Segunda.ID), 1, null, Id<DepositoUbicacion>(s.Ubicacion), null);
+            SF.GenerarPasajeDeCalidad(Id<SKUEmpresa>(sku.ID), Id<Calidad>(catalogo.Value.Segunda.ID), 1, null, Id<DepositoUbicacion>(s.Ubicacion), Db.Code("CI"));
             Assert.Equal(trasHold - 1, EnDeposito(sku, s.Ventas));
             Assert.Equal(1, SF.GetStockTotalSKUEmpresa(Id<SKUEmpresa>(SegundaCalidad(sku).ID), null));
 
@@ -303,7 +303,7 @@ namespace MileLio.Tests
             var r = NuevoRemito(a, b, sku, 4);
             Assert.Equal(EstadoRemito.NUEVO, r.EstadoRemito);
 
-            a.Server.ConfirmarRemito(r);
+            a.Server.ConfirmarRemito(Leer(a, r));
             a.Server.EntregarRemito(Id<Remito>(r.ID), null, null);
             Assert.Equal(6, EnDeposito(sku, a.Ventas));
             a.Server.EnviarRemitos(new List<EntityID<Remito>> { Id<Remito>(r.ID) }, "envio");

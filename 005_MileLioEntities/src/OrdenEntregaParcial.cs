@@ -180,6 +180,8 @@ namespace MileLio.Entities
                 if (hijo == null)
                 {
                     hijo = new OrdenEntregaParcialSKU();
+                    // A copy of a stored line (the original kept for comparison) keeps its ID.
+                    if (!o.IsNewEntity()) hijo.IDOrdenEntregaParcialSKU = o.IDOrdenEntregaParcialSKU;
                     destino.SKUs.Add(hijo);
                     if (o.IsNewEntity()) nuevos.Add(hijo);
                 }
