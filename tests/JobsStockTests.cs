@@ -457,7 +457,8 @@ namespace MileLio.Tests
             Assert.Equal(2, EnDeposito(sku, s.Ventas));
 
             Assert.True(s.Server.CerrarOrden(Id<Orden>(id)));
-            Assert.Empty(SF.GetOrdenesByFilter(Id<Orden>(id), TipoOrden.ORDEN, soloAbiertas: true));
+            Assert.True(SF.GetOrdenesByFilter(Id<Orden>(id), TipoOrden.ORDEN).Single().Finalizado);
+            Assert.Empty(SF.GetOrdenesByFilter(null, TipoOrden.ORDEN, soloAbiertas: true, proveedor: Id<Proveedor>(prov.ID)));
 
             s.Server.DeleteEntregaParcialST(Id<OrdenEntregaParcial>(entrega.ID));
             Assert.Equal(0, EnDeposito(sku, s.Ventas));

@@ -317,6 +317,8 @@ namespace MileLio.Entities
         {
             if (destino == null) throw new ArgumentNullException("destino");
             EntityCopy.CopyScalars(this, destino);
+            // The stored note's ID reaches the caller's copy (equal IDs leave a stored destino as it is).
+            destino.IDDocumento = this.IDDocumento;
             var aplicar = new List<RemitoLinea>();
             foreach (RemitoLinea linea in this.Lineas)
             {
