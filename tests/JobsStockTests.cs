@@ -174,8 +174,9 @@ namespace MileLio.Tests
             Assert.Equal(1, SF.GetStockTotalSKUEmpresa(Id<SKUEmpresa>(SegundaCalidad(sku).ID), null));
 
             // A loan to a customer takes one unit out; its return puts it back in the sales deposit.
-            var prestamo = SF.RealizarPrestamo(new List<PrestamoMercaderiaSelectionData> { new PrestamoMercaderiaSelectionData { IDSKUEmpresa = sku.ID, IDCliente = Db.Admin.IDEmpleado } },
-                Id<Cliente>(Db.Admin.IDEmpleado), Id<Usuario>(Db.Admin.ID), Id<Sucursal>(s.Sucursal.ID), Id<Deposito>(s.Otro.ID),
+            var cliente = SF.GetEmptyObjectByID<Usuario>(Db.Admin.ID).IDEmpleado;
+            var prestamo = SF.RealizarPrestamo(new List<PrestamoMercaderiaSelectionData> { new PrestamoMercaderiaSelectionData { IDSKUEmpresa = sku.ID, IDCliente = cliente } },
+                Id<Cliente>(cliente), Id<Usuario>(Db.Admin.ID), Id<Sucursal>(s.Sucursal.ID), Id<Deposito>(s.Otro.ID),
                 Id<DepositoUbicacion>(s.Otro.IDUbicacionDefault.Value), "prestamo", Id<Moneda>(Db.Moneda.ID));
             Assert.Equal(3, EnDeposito(sku, s.Otro));
             SF.DevolverPrestamo(new List<EntityID<PrestamoMercaderia>> { prestamo }, Id<Sucursal>(s.Sucursal.ID));
@@ -287,8 +288,7 @@ namespace MileLio.Tests
 
         static Remito Leer(Suc s, Remito r)
         {
-            using (var q = new Common.BL.Utils.QueryHelper())
-                return s.Server.GetRemitoForEdit(Id<Remito>(r.ID), q);
+            return s.Server.GetObjectByID<Remito>(r.ID, null, true, x => x.Lineas);
         }
 
         // Job 30: a dispatch note confirmed, handed over and sent takes the stock out of its branch, shows on its way
