@@ -47,6 +47,8 @@ namespace MileLio.Tests
             Assert.Equal(Db.Pos.Descripcion, pos.Descripcion);
             Assert.True(BranchFacade.CanStartUpApp(IdSucursal, IdPos));
             Assert.True(ServerFacade.CanStartUpApp());
+            Assert.Contains(BranchFacade.GetSucursalesForConfiguracion(null).Single(x => x.ID == Db.Sucursal.ID).POSs, x => x.ID == Db.Pos.ID);
+            Assert.Contains(ServerFacade.GetCompleteGrupoComercial(true).Empresas.SelectMany(x => x.Sucursales).SelectMany(x => x.POSs), x => x.ID == Db.Pos.ID);
 
             var branch = new BranchFacade(u.NombreUsuario, Db.Clave, IdSucursal, IdPos);
             Assert.Equal(u.ID, branch.CallerUser.ID);
@@ -102,15 +104,12 @@ namespace MileLio.Tests
         {
             var rol = NuevoRol(FuncionesSeguridadCodes.LOGIN_SALES);
             var u = Db.NewUsuario();
-            u.StartTracking();
-            u.CodigoBarras = Db.Code("B");
-            Db.Server.SaveUsuario(u);
             Db.Server.SavePermisosSeguridad(new List<long>(), new List<PermisoSeguridad>
             {
                 new PermisoSeguridad { IDUsuario = u.ID, IDRol = rol.ID, Entidad = Entidad.Sucursal, IDEntidad = Db.Sucursal.ID }
             });
 
-            var branch = Db.SignInBranch(u.CodigoBarras);
+            var branch = Db.SignInBranch(u.NombreUsuario);
             var permisos = branch.GetAllPermisosUsuario();
             Assert.Equal(new[] { FuncionesSeguridadCodes.LOGIN_SALES }, permisos.Select(x => x.NombreFuncion));
             Assert.Equal(Entidad.Sucursal, permisos[0].Entidad);
@@ -120,7 +119,15 @@ namespace MileLio.Tests
             branch.CambiarClaveUsr(Db.Clave, "Nueva9");
             Assert.Throws<BusinessException>(() => Db.SignInBranch(u.NombreUsuario));
             // The new password is stored as the MD5 of its upper case, which is what a client then sends.
-            Assert.Equal(u.ID, Db.SignInBranch(u.NombreUsuario, "NUEVA9".EncryptMD5(true)).CallerUser.ID);
+            var clave = "NUEVA9".EncryptMD5(true);
+            Assert.Equal(u.ID, Db.SignInBranch(u.NombreUsuario, clave).CallerUser.ID);
+
+            // The user, as read back, gets a barcode to sign in with.
+            u = Db.Server.GetObjectByID<Usuario>(u.ID);
+            u.StartTracking();
+            u.CodigoBarras = Db.Code("B");
+            Db.Server.SaveUsuario(u);
+            Assert.Equal(u.ID, Db.SignInBranch(u.CodigoBarras, clave).CallerUser.ID);
         }
 
         [Fact]
