@@ -6823,6 +6823,29 @@ SELECT t.codigo, t.nombre, t.signo, true, false, false, false, false, false, 0, 
   ('TRANSFER_CAJA', 'Transferencia entre cajas', 0),
   ('REMESA', 'Remesa', 1)) t (codigo, nombre, signo);
 
+-- the stock movement types the code books by itself (interno_sistema, looked up by code): goods put on hold
+-- leave the stock and come back when the hold is resolved; a pack is opened or made with its own negative
+-- quantity and its components' positive ones; the rest come in positive/negative pairs
+INSERT INTO tipo_movimiento_stock (codigo, nombre, t_signo, interno_sistema, requiere_documento, borrado, usr_creacion, fecha_creacion)
+SELECT t.codigo, t.nombre, t.signo, true, false, false, 0, localtimestamp FROM (VALUES
+  ('HOLD', 'Mercadería en hold', 1),
+  ('RES_HOLD', 'Resolución de hold', 0),
+  ('PACK_APERTURA', 'Apertura de pack', 0),
+  ('PACK_CREAR', 'Creación de pack', 0),
+  ('PASAJE_CALIDAD_POS', 'Pasaje de calidad (entrada)', 0),
+  ('PASAJE_CALIDAD_NEG', 'Pasaje de calidad (salida)', 1),
+  ('COMPENSACION_STOCK_POSITIVO', 'Compensación de stock (entrada)', 0),
+  ('COMPENSACION_STOCK_NEGATIVO', 'Compensación de stock (salida)', 1),
+  ('TRANSFERENCIA_STOCK_POSITIVO', 'Transferencia entre depósitos (entrada)', 0),
+  ('TRANSFERENCIA_STOCK_NEGATIVO', 'Transferencia entre depósitos (salida)', 1),
+  ('AJUSTE_INV_POS', 'Ajuste de inventario (entrada)', 0),
+  ('AJUSTE_INV_NEG', 'Ajuste de inventario (salida)', 1),
+  ('AJUSTE_DIF_REMITO_POS', 'Ajuste por diferencia de remito (entrada)', 0),
+  ('AJUSTE_DIF_REMITO_NEG', 'Ajuste por diferencia de remito (salida)', 1),
+  ('PRESTAMO_NEGATIVO', 'Préstamo de mercadería', 1),
+  ('PRESTAMO_POSITIVO', 'Devolución de préstamo', 0),
+  ('RECP_ORDEN', 'Recepción de entrega parcial', 0)) t (codigo, nombre, signo);
+
 -- products from staged rows: an existing product gets the row's data (unless IGNORAR_PRODUCTOS_EXISTENTES),
 -- its category values (a missing value is created with CREAR_VALORES_CATEGORIAS, else the value coded
 -- COD_VAL_CAT_NO_ENCONTRADO is used), a new size/quality becomes a SKU like the product's others (unless
