@@ -174,7 +174,7 @@ namespace MileLio.Tests
             Assert.Equal(1, SF.GetStockTotalSKUEmpresa(Id<SKUEmpresa>(SegundaCalidad(sku).ID), null));
 
             // A loan to a customer takes one unit out; its return puts it back in the sales deposit.
-            var cliente = SF.GetEmptyObjectByID<Usuario>(Db.Admin.ID).IDEmpleado;
+            var cliente = SF.GetEmptyObjectByID<Usuario>(Db.Admin.ID, null, true, x => x.Empleado).Empleado.IDCliente;
             var prestamo = SF.RealizarPrestamo(new List<PrestamoMercaderiaSelectionData> { new PrestamoMercaderiaSelectionData { IDSKUEmpresa = sku.ID, IDCliente = cliente } },
                 Id<Cliente>(cliente), Id<Usuario>(Db.Admin.ID), Id<Sucursal>(s.Sucursal.ID), Id<Deposito>(s.Otro.ID),
                 Id<DepositoUbicacion>(s.Otro.IDUbicacionDefault.Value), "prestamo", Id<Moneda>(Db.Moneda.ID));
