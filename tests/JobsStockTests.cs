@@ -463,7 +463,7 @@ namespace MileLio.Tests
             s.Server.DeleteEntregaParcialST(Id<OrdenEntregaParcial>(entrega.ID));
             Assert.Equal(0, EnDeposito(sku, s.Ventas));
             s.Server.DeleteOrden(Id<Orden>(id));
-            Assert.Empty(SF.GetOrdenesByFilter(Id<Orden>(id), TipoOrden.ORDEN));
+            Assert.Empty(SF.GetOrdenesByFilter(null, TipoOrden.ORDEN, proveedor: Id<Proveedor>(prov.ID)));
         }
 
         // Job 28: the stock queries add up the movements the test made, per deposit, per branch, at a date and in total.
