@@ -65,7 +65,7 @@ namespace MileLio.Tests
 
         static readonly Lazy<Catalogo> catalogo = new Lazy<Catalogo>(() =>
         {
-            var c = new Catalogo { Unidad = new Unidad { Codigo = Db.Code("UN"), Nombre = "Unidad" } };
+            var c = new Catalogo { Unidad = new Unidad { Codigo = Db.Code("UN"), Nombre = Db.Code("Unidad ") } };
             SF.SaveUnidad(c.Unidad);
             var tipo = new TipoProducto { Nombre = Db.Code("TP") };
             SF.SaveTipoProducto(tipo);
@@ -75,15 +75,15 @@ namespace MileLio.Tests
                 LargoMaxCodTemporada = 10, IDUnidadMedidaDefault = c.Unidad.ID, IDTipoProductoDefault = tipo.ID,
             };
             SF.SaveUnidadGestion(c.UG);
-            c.Impuesto = new Impuesto { Codigo = Db.Code("IVA"), Nombre = "IVA", Tasa = 0, Tipo = "IVA" };
+            c.Impuesto = new Impuesto { Codigo = Db.Code("IVA"), Nombre = Db.Code("IVA "), Tasa = 0, Tipo = "IVA" };
             SF.SaveImpuesto(c.Impuesto);
-            c.Talle = new Talle { Codigo = Db.Code("T"), Valor1 = "U" };
+            c.Talle = new Talle { Codigo = Db.Code("T"), Valor1 = Db.Code("U") };
             SF.SaveTalle(c.Talle);
             c.Talleria = new TalleriaProducto { Nombre = Db.Code("TL") };
             SF.SaveTalleriaProducto(c.Talleria);
-            c.Primera = new Calidad { Codigo = Db.Code("C"), Nombre = "Primera", Orden = 1 };
+            c.Primera = new Calidad { Codigo = Db.Code("C"), Nombre = Db.Code("Primera "), Orden = 1 };
             SF.SaveCalidad(c.Primera);
-            c.Segunda = new Calidad { Codigo = Db.Code("C"), Nombre = "Segunda", Orden = 2 };
+            c.Segunda = new Calidad { Codigo = Db.Code("C"), Nombre = Db.Code("Segunda "), Orden = 2 };
             SF.SaveCalidad(c.Segunda);
             return c;
         });
