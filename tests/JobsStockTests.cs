@@ -120,7 +120,7 @@ namespace MileLio.Tests
 
         static TipoMovimientoStock TipoManual(Signo signo)
         {
-            var t = new TipoMovimientoStock { Codigo = Db.Code("AJ"), Nombre = "Ajuste " + signo, Signo = signo };
+            var t = new TipoMovimientoStock { Codigo = Db.Code("AJ"), Nombre = Db.Code("Ajuste " + signo + " "), Signo = signo };
             SF.SaveTipoMovimientoStock(t);
             return t;
         }
