@@ -288,7 +288,7 @@ namespace MileLio.Tests
 
         static Remito Leer(Suc s, Remito r)
         {
-            return s.Server.GetObjectByID<Remito>(r.ID, null, true, x => x.Lineas);
+            return s.Server.GetEmptyObjectByID<Remito>(r.ID, null, true, x => x.Lineas);
         }
 
         // Job 30: a dispatch note confirmed, handed over and sent takes the stock out of its branch, shows on its way
