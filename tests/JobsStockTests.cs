@@ -342,7 +342,7 @@ namespace MileLio.Tests
             a.Server.ChangeRemitoDestination(Id<Remito>(r.ID), Id<Sucursal>(b.Sucursal.ID), Id<Sucursal>(c.Sucursal.ID), b.Ventas.Codigo, c.Ventas.Codigo, false);
             Assert.Equal(c.Ventas.ID, Leer(a, r).IDDepositoDestino);
 
-            a.Server.DeleteRemito(Id<Remito>(r.ID), false, false, false);
+            a.Server.DeleteRemito(Id<Remito>(r.ID), true, false, false);
             Assert.Empty(a.Server.GetRemitosByFilter(Id<Remito>(r.ID), null, null, null, null, null, null, null, null));
         }
 
