@@ -5878,7 +5878,7 @@ CREATE FUNCTION sp_update_estado_pedido(id_pedido bigint) RETURNS void LANGUAGE 
 DECLARE v_estado integer; v_lineas integer; v_cubiertas integer; v_con_envio integer;
 BEGIN
   UPDATE dbo.pedido_sku ps SET cantidad_abastecida = coalesce((
-      SELECT sum(CASE WHEN r.t_estado_remito >= 3 THEN rl.cantidad_enviada ELSE rl.cantidad_enviar END)
+      SELECT sum(CASE WHEN r.t_estado >= 3 THEN rl.cantidad_enviada ELSE rl.cantidad_enviar END)
         FROM dbo.remito_linea rl JOIN dbo.remito r ON r.id_documento = rl.id_remito
        WHERE rl.id_pedido_sku_abastece = ps.id_pedido_producto), 0)
    WHERE ps.id_pedido = sp_update_estado_pedido.id_pedido;
@@ -6415,7 +6415,7 @@ RETURNS TABLE (id_sku_empresa bigint, id_deposito bigint, stock_deposito numeric
           SELECT rl.id_sku_empresa, r.id_deposito_destino, 0, rl.cantidad_enviada::numeric
             FROM dbo.remito r JOIN dbo.documento d ON d.id_documento = r.id_documento
             JOIN dbo.remito_linea rl ON rl.id_remito = r.id_documento
-           WHERE r.t_estado_remito = 3 AND NOT r.recepcionado AND r.id_deposito_destino IS NOT NULL
+           WHERE r.t_estado = 3 AND NOT r.recepcionado AND r.id_deposito_destino IS NOT NULL
              AND coalesce(r.fecha_enviar, d.fecha_documento) <= $1) x
    WHERE ($2 IS NULL OR x.id_deposito = $2) AND ($3 IS NULL OR x.id_sku_empresa = $3)
    GROUP BY x.id_sku_empresa, x.id_deposito $$;
