@@ -1481,11 +1481,11 @@ CREATE TABLE dbo.Remito (
     ID_Deposito_Destino bigint,
     ID_Deposito_Origen bigint NOT NULL,
     ID_Direccion_Destino bigint,
-    ID_Factura bigint NOT NULL,
+    ID_Factura bigint,
     ID_Orden_Anulacion bigint,
     ID_Pedido bigint,
     ID_Usuario_Confirmacion bigint,
-    ID_Usuario_Recepcion bigint NOT NULL,
+    ID_Usuario_Recepcion bigint,
     ID_Usuario_Salida bigint,
     Recepcionado boolean NOT NULL,
     Total_Articulos_Enviar double precision NOT NULL,
@@ -1494,7 +1494,7 @@ CREATE TABLE dbo.Remito (
     t_Estado_Remito integer NOT NULL,
     ID_Cliente_Mayorista bigint,
     ID_Cliente_Retail bigint,
-    ID_Proveedor bigint NOT NULL,
+    ID_Proveedor bigint,
     ID_Orden_Web bigint,
     CONSTRAINT PK_Remito PRIMARY KEY (ID_Documento)
 );
@@ -3624,7 +3624,7 @@ CREATE TABLE dbo.Remito_Linea (
     Descuento2 numeric(18,4) NOT NULL,
     Diferencia integer NOT NULL,
     Es_Saldo boolean NOT NULL,
-    ID_Pedido_SKU_Abastece bigint NOT NULL,
+    ID_Pedido_SKU_Abastece bigint,
     ID_Remito bigint NOT NULL,
     ID_SKU_Empresa bigint NOT NULL,
     Impuestos numeric(18,4) NOT NULL,
@@ -5878,7 +5878,7 @@ CREATE FUNCTION sp_update_estado_pedido(id_pedido bigint) RETURNS void LANGUAGE 
 DECLARE v_estado integer; v_lineas integer; v_cubiertas integer; v_con_envio integer;
 BEGIN
   UPDATE dbo.pedido_sku ps SET cantidad_abastecida = coalesce((
-      SELECT sum(CASE WHEN r.t_estado_remito >= 3 THEN rl.cantidad_enviada ELSE rl.cantidad_enviar END)
+      SELECT sum(CASE WHEN r.t_estado >= 3 THEN rl.cantidad_enviada ELSE rl.cantidad_enviar END)
         FROM dbo.remito_linea rl JOIN dbo.remito r ON r.id_documento = rl.id_remito
        WHERE rl.id_pedido_sku_abastece = ps.id_pedido_producto), 0)
    WHERE ps.id_pedido = sp_update_estado_pedido.id_pedido;
@@ -6415,7 +6415,7 @@ RETURNS TABLE (id_sku_empresa bigint, id_deposito bigint, stock_deposito numeric
           SELECT rl.id_sku_empresa, r.id_deposito_destino, 0, rl.cantidad_enviada::numeric
             FROM dbo.remito r JOIN dbo.documento d ON d.id_documento = r.id_documento
             JOIN dbo.remito_linea rl ON rl.id_remito = r.id_documento
-           WHERE r.t_estado_remito = 3 AND NOT r.recepcionado AND r.id_deposito_destino IS NOT NULL
+           WHERE r.t_estado = 3 AND NOT r.recepcionado AND r.id_deposito_destino IS NOT NULL
              AND coalesce(r.fecha_enviar, d.fecha_documento) <= $1) x
    WHERE ($2 IS NULL OR x.id_deposito = $2) AND ($3 IS NULL OR x.id_sku_empresa = $3)
    GROUP BY x.id_sku_empresa, x.id_deposito $$;
@@ -6826,6 +6826,29 @@ SELECT t.codigo, t.nombre, t.signo, true, false, false, false, false, false, 0, 
   ('COMP_MEDIO_PAGO', 'Compensación de medio de pago', 0),
   ('TRANSFER_CAJA', 'Transferencia entre cajas', 0),
   ('REMESA', 'Remesa', 1)) t (codigo, nombre, signo);
+
+-- the stock movement types the code books by itself (interno_sistema, looked up by code): goods put on hold
+-- leave the stock and come back when the hold is resolved; a pack is opened or made with its own negative
+-- quantity and its components' positive ones; the rest come in positive/negative pairs
+INSERT INTO tipo_movimiento_stock (codigo, nombre, t_signo, interno_sistema, requiere_documento, borrado, usr_creacion, fecha_creacion)
+SELECT t.codigo, t.nombre, t.signo, true, false, false, 0, localtimestamp FROM (VALUES
+  ('HOLD', 'Mercadería en hold', 1),
+  ('RES_HOLD', 'Resolución de hold', 0),
+  ('PACK_APERTURA', 'Apertura de pack', 0),
+  ('PACK_CREAR', 'Creación de pack', 0),
+  ('PASAJE_CALIDAD_POS', 'Pasaje de calidad (entrada)', 0),
+  ('PASAJE_CALIDAD_NEG', 'Pasaje de calidad (salida)', 1),
+  ('COMPENSACION_STOCK_POSITIVO', 'Compensación de stock (entrada)', 0),
+  ('COMPENSACION_STOCK_NEGATIVO', 'Compensación de stock (salida)', 1),
+  ('TRANSFERENCIA_STOCK_POSITIVO', 'Transferencia entre depósitos (entrada)', 0),
+  ('TRANSFERENCIA_STOCK_NEGATIVO', 'Transferencia entre depósitos (salida)', 1),
+  ('AJUSTE_INV_POS', 'Ajuste de inventario (entrada)', 0),
+  ('AJUSTE_INV_NEG', 'Ajuste de inventario (salida)', 1),
+  ('AJUSTE_DIF_REMITO_POS', 'Ajuste por diferencia de remito (entrada)', 0),
+  ('AJUSTE_DIF_REMITO_NEG', 'Ajuste por diferencia de remito (salida)', 1),
+  ('PRESTAMO_NEGATIVO', 'Préstamo de mercadería', 1),
+  ('PRESTAMO_POSITIVO', 'Devolución de préstamo', 0),
+  ('RECP_ORDEN', 'Recepción de entrega parcial', 0)) t (codigo, nombre, signo);
 
 -- products from staged rows: an existing product gets the row's data (unless IGNORAR_PRODUCTOS_EXISTENTES),
 -- its category values (a missing value is created with CREAR_VALORES_CATEGORIAS, else the value coded
