@@ -6446,7 +6446,8 @@ RETURNS TABLE (id_documento bigint, fecha_documento timestamp, total numeric) LA
    WHERE f.id_cliente = p_id_cliente AND NOT f.suspendida AND NOT d.borrado ORDER BY d.fecha_documento DESC, d.id_documento DESC LIMIT 1 $$;
 
 -- customers with a follow-up issue still open (Pendiente) that is due by the date, of one seller or all;
--- one row per issue with its last event. No table keeps a call frequency: LLamarCadaXDias is NULL.
+-- one row per issue with its last event; the seller is the wholesale customer's (an employee, as the caller reads it).
+-- No table keeps a call frequency: LLamarCadaXDias is NULL.
 CREATE FUNCTION crm_get_asuntos_abiertos(fecha timestamp, id_vendedor bigint)
 RETURNS TABLE (id_cliente bigint, numero_registro_impositivo text, nombre text, apellido text, cliente_empresa text, telefono1 text,
                telefono2 text, llamarcadaxdias integer, fecha_evento timestamp, condiciones_facturacion text, tipo_evento text,
@@ -6454,17 +6455,18 @@ RETURNS TABLE (id_cliente bigint, numero_registro_impositivo text, nombre text, 
                ultimo_evento_descripcion text, notas text, ultimo_evento_comentarios text, ultimo_evento_vigencia timestamp,
                ultimo_evento_id_asunto_cliente bigint) LANGUAGE sql STABLE AS $$
   SELECT c.id_cliente, c.numero_registro_impositivo, c.nombre, cr.apellido, c.empresa_cliente, c.telefono1, c.telefono2, NULL::integer,
-         ev.fecha, c.condiciones_facturacion, ta.nombre, uf.fecha_documento, uf.total, uf.id_documento, a.id_usuario_responsable,
+         ev.fecha, c.condiciones_facturacion, ta.nombre, uf.fecha_documento, uf.total, uf.id_documento, cm.id_vendedor,
          a.descripcion, c.notas, coalesce(ev.respuesta, a.comentarios), a.vigencia, a.id_asunto_cliente
     FROM dbo.asunto_cliente a
     JOIN dbo.cliente c ON c.id_cliente = a.id_cliente
     LEFT JOIN dbo.cliente_retail cr ON cr.id_cliente = c.id_cliente
+    LEFT JOIN dbo.cliente_mayorista cm ON cm.id_cliente = c.id_cliente
     LEFT JOIN dbo.tipo_asunto_cliente ta ON ta.id_tipo_asunto_cliente = a.id_tipo_asunto_cliente
     LEFT JOIN LATERAL (SELECT e.fecha, e.respuesta FROM dbo.asunto_cliente_evento e WHERE e.id_asunto_cliente = a.id_asunto_cliente
                         ORDER BY e.fecha DESC NULLS LAST, e.id_asunto_cliente_evento DESC LIMIT 1) ev ON true
     LEFT JOIN LATERAL dbo.ultima_factura_cliente(c.id_cliente) uf ON true
    WHERE a.t_estado = 0 AND (a.vigencia IS NULL OR $1 IS NULL OR a.vigencia <= $1)
-     AND ($2 IS NULL OR a.id_usuario_responsable = $2)
+     AND ($2 IS NULL OR cm.id_vendedor = $2)
    ORDER BY a.vigencia NULLS FIRST, c.id_cliente $$;
 
 -- balance of a customer (or of every customer) at a date, per currency: invoices of credit types minus

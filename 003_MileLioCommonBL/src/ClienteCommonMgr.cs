@@ -574,8 +574,8 @@ namespace MileLio.Common.BL
             List<long?> idsUsuarios = (from x in res
                                        where x.IDVendedor != null
                                        select x.IDVendedor).Distinct<long?>().ToList<long?>();
-            Dictionary<long, string> usuarios = (from x in this.Context.EmptyUsuarioSet
-                                                 where idsUsuarios.Contains(new long?(x.Empleado.IDCliente))
+            Dictionary<long, string> usuarios = (from x in this.Context.UsuarioSet // with its Empleado, read below
+                                                 where idsUsuarios.Contains((long?)x.Empleado.IDCliente)
                                                  select x).ToDictionary((Usuario x) => x.Empleado.IDCliente, (Usuario x) => x.NombreUsuario);
             foreach (AsuntoClienteSelectionData item in from x in res
                                                         where x.IDVendedor != null
