@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using MileLio.Commons.Exceptions;
+using MileLio.Commons.Utils;
+using MileLio.Entities;
+using Xunit;
+
+namespace MileLio.Tests
+{
+    // Job 37: salesperson commissions, branch targets and the daily sales plan, through the facades.
+    public class JobsComisionesTests
+    {
+        static Promocion Regla(string condicion) => new Promocion
+        {
+            Nombre = Db.Code("Comision "), Descripcion = "Comision", IDEmpresa = Db.Empresa.ID, TipoPromocionComision = TipoPromocionComision.ComisionAlVendedor,
+            TipoComision = TipoReglaComision.FACTURA_VENDEDOR, TextoCondicion = condicion, Habilitada = true, IsVigente = true, Color = "Green",
+        };
+
+        static Factura Factura(decimal total) => new Factura
+        {
+            IDSucursal = Db.Sucursal.ID, IDMoneda = Db.Moneda.ID, FechaDocumento = DateTime.Now, TotalFinalIVAIncl = total,
+        };
+
+        [Fact]
+        public void SellerEarnsTheHighestCommissionWhoseRuleTheInvoiceMeets()
+        {
+            var b = Db.Branch;
+            var alta = Regla("Factura.Total > 100");
+            b.CompilarComision(alta, true);
+            b.SaveReglaComsion(alta);
+            var base_ = Regla("Factura.Total > 0");
+            b.SaveReglaComsion(base_);
+            var grupo = new PromocionesGrupo
+            {
+                Nombre = Db.Code("Comisiones "), Descripcion = "Comisiones", IDEmpresa = Db.Empresa.ID, TipoPromocionComision = TipoPromocionComision.ComisionAlVendedor,
+                VigenciaDesde = DateTime.Today.AddDays(-1),
+            };
+            grupo.PromocionesEnGrupo.Add(new PromocionEnGrupo { Promocion = base_, Comision = 1, PtajeComision = 1, Orden = 1 });
+            grupo.PromocionesEnGrupo.Add(new PromocionEnGrupo { Promocion = alta, Comision = 4, PtajeComision = 4, Orden = 2 });
+            b.SaveGrupoPromociones(grupo);
+
+            var grande = Factura(150);
+            var comision = b.GenerateComisionVendedor(grande, Db.TipoEmpleado.GetEntityID(), grupo, null, false);
+            Assert.Equal(4, comision.DescuentoAplicado);
+            Assert.Equal(alta.ID, comision.IDPromocion);
+            Assert.Equal(grupo.ID, comision.IDPromocionesGrupo);
+            Assert.Equal(Db.TipoEmpleado.ID, comision.IDTipoEmpleado);
+            Assert.Same(grande, comision.Factura);
+            Assert.Equal(1, b.GenerateComisionVendedor(Factura(80), null, grupo, null, true).DescuentoAplicado);
+            Assert.Null(b.GenerateComisionVendedor(Factura(0), null, grupo, null, false));
+        }
+
+        [Fact]
+        public void CommissionRuleThatDoesNotParseIsRefused()
+        {
+            var mala = Regla("Factura.Total > AND");
+            Assert.Throws<BusinessException>(() => Db.Branch.CompilarComision(mala, true));
+            Assert.Throws<BusinessException>(() => Db.Branch.SaveReglaComsion(mala));
+            Assert.Equal(0, mala.ID);
+        }
+
+        [Fact]
+        public void BranchTargetOfTheMonthIsReportedPerDayOfSale()
+        {
+            var s = Db.Server;
+            var codigo = Db.Code("OBJ");
+            // The branch as the target editor holds it, once for both targets.
+            var sucursal = new Sucursal { IDSucursal = Db.Sucursal.ID }.MarkAsUnchanged();
+            var mes = new ObjetivoSucursal
+            {
+                Codigo = codigo, Descripcion = "Mes", IDSucursal = Db.Sucursal.ID, VigenciaDesde = DateTime.Today.AddDays(-1), VigenciaHasta = DateTime.Today.AddDays(28),
+                ObjetivoMonto = 30000, ObjetivoUnidades = 250, CantidadDiasVenta = 25,
+                Sucursal = sucursal,
+            };
+            var vencido = new ObjetivoSucursal
+            {
+                Codigo = codigo, Descripcion = "Anterior", IDSucursal = Db.Sucursal.ID, VigenciaDesde = DateTime.Today.AddDays(-60), VigenciaHasta = DateTime.Today.AddDays(-31),
+                ObjetivoMonto = 1000, CantidadDiasVenta = 25, Sucursal = sucursal,
+            };
+            s.SaveObjetivosSucursal(new List<ObjetivoSucursal> { mes }, new List<ObjetivoSucursal> { vencido });
+
+            var actual = Db.Branch.GetObjetivosActualesSucursal(Db.Sucursal.GetEntityID(), true).Single(x => x.Codigo == codigo);
+            Assert.Equal(mes.ID, actual.Id);
+            Assert.Equal(30000m, actual.ObjetivoPeriodoMonto);
+            Assert.Equal(1200m, actual.ObjetivoDiaMonto);
+            Assert.Equal(10m, actual.ObjetivoDiaUnidades);
+            Assert.Equal(2, s.GetObjetivosSucursales(codigo, null, new[] { Db.Sucursal.GetEntityID() }, false).Count);
+            // No plan of the branch in the range: nothing to delete.
+            Assert.Equal(0, s.DeletePlanDiario(DateTime.Today.AddDays(-400), DateTime.Today.AddDays(-390), Db.Sucursal.GetEntityID()));
+        }
+    }
+}
