@@ -1,0 +1,64 @@
+using System;
+using System.IO;
+using System.Linq;
+using MileLio.Branch.BL;
+using MileLio.Commons.Interfaces;
+using MileLio.Commons.Properties;
+using MileLio.Commons.Utils;
+using MileLio.Entities;
+using MileLio.Server.BL;
+using Xunit;
+
+namespace MileLio.Tests
+{
+    // A dashboard gadget as a deployment hands it in: a type of a DLL in the extensions folder.
+    public class GadgetPrueba : IGadget
+    {
+        public const long ID = 4101;
+
+        public GadgetPrueba(Empresa empresa, Sucursal sucursal, POS pos, Usuario usuario, bool designMode) { Usuario = usuario; }
+
+        public Usuario Usuario { get; }
+        public GadgetType GadgetType => GadgetType.ANY;
+        public long GadgetID => ID;
+    }
+
+    // Job 41: sales reports and dashboard gadgets, through the facades and the gadget facades.
+    public class JobsReportesTests
+    {
+        [Fact]
+        public void GadgetOfTheExtensionsFolderIsOfferedAndPlacedOnTheUsersDesktop()
+        {
+            // The extensions folder of the branch; the Manager application reads its "\Manager\" subfolder.
+            var carpeta = Path.GetTempPath();
+            JobsClientesTests.Parametro(Db.Sucursal, ParametrosCodes.DIR_DLLS_EXTENSION, carpeta);
+            var manager = Directory.CreateDirectory((carpeta.EndsWith("\\") ? carpeta : carpeta + "\\") + "Manager\\").FullName;
+            File.Copy(typeof(GadgetPrueba).Assembly.Location, Path.Combine(manager, "MileLio.Tests.Gadgets.dll"), true);
+
+            Assert.Contains(Db.Branch.GetAllAvailableGadgets(), x => x.GadgetID == GadgetPrueba.ID);
+            var gadget = Db.Server.GetGadget(GadgetPrueba.ID);
+            Assert.Equal(typeof(GadgetPrueba).FullName, gadget.GetType().FullName);
+
+            var usuario = Db.SignInServer(Db.NewUsuario(Db.RolAdmin).NombreUsuario);
+            usuario.SaveUserGadget(new GadgetUsuario { ImplGadget = gadget.GadgetID, PosicionX = 1, PosicionY = 2, Width = double.NaN, Height = 200, Pagina = 1 });
+            var puesto = usuario.GetUserGadgets().Single();
+            Assert.Equal(GadgetPrueba.ID, puesto.ImplGadget);
+            Assert.Equal(GadgetType.EscritorioServer, (GadgetType)puesto.tGadgetType);
+            Assert.Equal(0, puesto.Width);
+        }
+
+        [Fact]
+        public void ReportsAndGadgetQueriesRunForTheBranch()
+        {
+            var hoy = DateTime.Today;
+            var servidor = new GadgetServerFacade(Db.Admin, Db.Empresa, Db.Sucursal);
+            var resumen = servidor.GetResumenVentas(hoy, hoy, true);
+            Assert.Equal(resumen.Count, resumen.Select(x => new { x.SucursalID, x.MonedaID }).Distinct().Count());
+            Assert.NotNull(servidor.GetResumenVentasPorUnidadGestion(hoy, null, Db.Moneda));
+            Assert.NotNull(servidor.GetObjetivosSucursales("X" + Db.Tag, null, new[] { Db.Sucursal.GetEntityID() }, true));
+            Assert.NotNull(servidor.GetVentasEmpleados(hoy));
+            var sucursal = new GadgetBranchFacade(Db.Admin, Db.Sucursal, Db.Pos);
+            Assert.NotNull(sucursal.GetObjetivosActualesSucursal(true));
+        }
+    }
+}
