@@ -40,6 +40,8 @@ namespace MileLio.Common.BL
             // With a date, the filter below also takes closings already passed to accounting, so a
             // date run always regenerates that day.
             Boolean procesarPorFecha = fechaProcesar.HasValue;
+            // The day's bounds are taken before the query: EF cannot translate the helpers.
+            DateTime desde = DateTimeUtil.GetDateFloorOrMinDate(fechaProcesar), hasta = DateTimeUtil.GetDateCeilingOrMaxDate(fechaProcesar);
 
             //Obtenemos el arqueo de caja de cada apertura en la misma, que estaran ordenados por fecha de apertura
             List<ArqueoCaja> cierres =
@@ -49,8 +51,8 @@ namespace MileLio.Common.BL
                (x.FechaPasajeContabilidad == null || procesarPorFecha || forzarRegeneracion) )
              .AsQueryable()
              .AddIf(procesarPorFecha,
-                    x => x.AperturaCaja.Fecha > DateTimeUtil.GetDateFloorOrMinDate(fechaProcesar), 
-                    x => x.AperturaCaja.Fecha < DateTimeUtil.GetDateCeilingOrMaxDate(fechaProcesar))
+                    x => x.AperturaCaja.Fecha > desde, 
+                    x => x.AperturaCaja.Fecha < hasta)
              .OrderBy(x => new { Fecha = x.AperturaCaja.Fecha, Nombre = x.Caja.Sucursal.Nombre })
              .ToList();
 
