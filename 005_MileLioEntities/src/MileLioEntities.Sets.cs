@@ -427,7 +427,7 @@ namespace MileLio.Entities
             {
                 if ((_cuponesConciliacionSet == null))
                 {
-                    _cuponesConciliacionSet = CreateObjectSet<CuponesConciliacion>("CuponesConciliacionSet").Include("Autorizacion").Include("ReciboMedioPago").Include("Sucursal").Include("TarjetaCredito").Include("Moneda");
+                    _cuponesConciliacionSet = CreateObjectSet<CuponesConciliacion>("CuponesConciliacionSet").Include("ReciboMedioPago").Include("TarjetaCredito").Include("Moneda");
                 }
                 return _cuponesConciliacionSet;
             }
@@ -799,7 +799,7 @@ namespace MileLio.Entities
             {
                 if ((_facturaSet == null))
                 {
-                    _facturaSet = CreateObjectSet<Documento>("DocumentoSet").OfType<Factura>().Include("Cajero").Include("Cliente").Include("ClienteMayorista").Include("ClienteRetail").Include("EnvioVenta").Include("FacturaAnulacion").Include("FidelizacionCliente").Include("ListaPrecio").Include("Pedido").Include("RecalculoComision").Include("TipoEmpleadoVendedor").Include("ValeAutoGenerado").Include("ValeVendido").Include("Vendedor").Include("CanalVenta").Include("UsuarioDtoAuditado").Include("Empresa").Include("ImpuestoIVA").Include("Moneda").Include("POS").Include("ProximaHoja").Include("Sucursal").Include("TipoDocumento").Include("CFEData").Include("DatosSecundarios");
+                    _facturaSet = CreateObjectSet<Documento>("DocumentoSet").OfType<Factura>().Include("Cajero").Include("Cliente").Include("ClienteMayorista").Include("ClienteRetail").Include("FacturaAnulacion").Include("ValeAutoGenerado").Include("ValeVendido").Include("Vendedor").Include("Empresa").Include("Moneda").Include("POS").Include("Sucursal").Include("TipoDocumento");
                     _facturaSet = _facturaSet.Where("it.Borrado = false");
                 }
                 return _facturaSet;
@@ -1747,7 +1747,7 @@ namespace MileLio.Entities
             {
                 if ((_planVentaDiariaConfigSet == null))
                 {
-                    _planVentaDiariaConfigSet = CreateObjectSet<PlanVentaDiariaConfig>("PlanVentaDiariaConfigSet").Include("Categoria_Producto").Include("Orden");
+                    _planVentaDiariaConfigSet = CreateObjectSet<PlanVentaDiariaConfig>("PlanVentaDiariaConfigSet").Include("Categoria_Producto");
                 }
                 return _planVentaDiariaConfigSet;
             }
