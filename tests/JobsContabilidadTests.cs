@@ -1,0 +1,55 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using MileLio.Commons.Utils;
+using MileLio.Entities;
+using Xunit;
+
+namespace MileLio.Tests
+{
+    // Job 40: accounting entries and tax books, through the facades.
+    public class JobsContabilidadTests
+    {
+        static CuentaContable Cuenta(string nombre, bool netear = false)
+        {
+            var c = new CuentaContable
+            {
+                Codigo = Db.Code("CC"), Nombre = nombre, IDEmpresa = Db.Empresa.ID, NetearCuenta = netear,
+                Empresa = new Empresa { IDEmpresa = Db.Empresa.ID }.MarkAsUnchanged(),
+            };
+            Db.Server.SaveCuentaContable(c);
+            return c;
+        }
+
+        [Fact]
+        public void AccountsAndTheCompanysSetupAreKeptAndAnEntryRunWritesItsFolder()
+        {
+            var s = Db.Server;
+            var ventas = Cuenta("Ventas");
+            var caja = Cuenta("Caja", true);
+            Assert.Equal(ventas.ID, s.GetCuentasContablesByFilter(ventas.Codigo).Single().ID);
+            Assert.Equal(new[] { caja.Codigo }, Db.Branch.GetCuentasContablesANetear(Db.Empresa.ID).Select(x => x.Codigo));
+
+            // The company's setup, made with the company, as the accounting editor loads it.
+            var config = s.GetObjectByID<ConfiguracionContableEmpresa>(Db.Empresa.ID);
+            config.StartTracking();
+            config.NombreAuxiliarSucursales = "SUC";
+            Db.Branch.SaveConfiguracionContable(config,
+                new List<ConfiguracionContableUnidadGestion>(), new List<ImpuestoEmpresa>(), new List<ConfiguracionContableTarjetaCredito>(),
+                new List<TipoMovimientoCajaEmpresa>(), new List<TipoMedioPagoEmpresa>(), new List<ConfiguracionContableVale>(),
+                new List<ConfContableEmpresaGen>(), new List<Sucursal>());
+
+            Assert.Equal("SUC", s.GetObjectByID<ConfiguracionContableEmpresa>(Db.Empresa.ID).NombreAuxiliarSucursales);
+
+            // The company's till closings of today, none closed yet: the run reads the setup and makes its folders.
+            var salida = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "asientos" + Db.Tag)).FullName;
+            var r = Db.Branch.GenerarAsientos(Db.Empresa.GetEntityID(), DateTime.Today, false, salida, Path.Combine(salida, "log.txt"), false, ';', true, 1, false);
+            Assert.Equal(0, r.Item1);
+            Assert.Equal(0, r.Item2);
+            Assert.True(Directory.Exists(Path.Combine(salida, "No_Balancean")));
+            Assert.Throws<Commons.Exceptions.BusinessException>(() =>
+                Db.Branch.GenerarAsientos(Db.Empresa.GetEntityID(), DateTime.Today, false, Path.Combine(salida, "no"), null, false, ';', true, 1, false));
+        }
+    }
+}
