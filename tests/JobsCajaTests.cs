@@ -284,7 +284,7 @@ public class ConciliacionDePrueba : IConcileableTC
 
         // The folder the code scans is the parameter's path, a backslash and the application's subfolder
         // (Manager when appSettings has no ApplicationID); under Mono the backslashes are part of the name.
-        static readonly Lazy<string> carpetaExtensiones = new Lazy<string>(() =>
+        internal static readonly Lazy<string> carpetaExtensiones = new Lazy<string>(() =>
         {
             var dir = Path.Combine(Path.GetTempPath(), "milelio-ext-" + Db.Tag);
             var carpeta = dir + "\\Manager\\";
@@ -293,6 +293,8 @@ public class ConciliacionDePrueba : IConcileableTC
             opciones.ReferencedAssemblies.AddRange(new[] { "System.dll", "System.Core.dll", "System.Data.dll", typeof(IShopping).Assembly.Location });
             var res = CodeDomProvider.CreateProvider("CSharp").CompileAssemblyFromSource(opciones, PlugIns);
             Assert.False(res.Errors.HasErrors, string.Join("; ", res.Errors.Cast<CompilerError>().Select(x => x.ErrorText)));
+            // The test assembly holds the dashboard gadget of JobsReportesTests: the code scans the folder once per process.
+            File.Copy(typeof(Db).Assembly.Location, Path.Combine(carpeta, "GadgetsDePrueba.dll"), true);
             Parametro(ParametrosCodes.DIR_DLLS_EXTENSION, Db.Sucursal, dir);
             return dir;
         });

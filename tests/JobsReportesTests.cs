@@ -1,9 +1,7 @@
 using System;
-using System.IO;
 using System.Linq;
 using MileLio.Branch.BL;
 using MileLio.Commons.Interfaces;
-using MileLio.Commons.Properties;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
 using MileLio.Server.BL;
@@ -29,11 +27,8 @@ namespace MileLio.Tests
         [Fact]
         public void GadgetOfTheExtensionsFolderIsOfferedAndPlacedOnTheUsersDesktop()
         {
-            // The extensions folder of the branch; the Manager application reads its "\Manager\" subfolder.
-            var carpeta = Path.GetTempPath();
-            JobsClientesTests.Parametro(Db.Sucursal, ParametrosCodes.DIR_DLLS_EXTENSION, carpeta);
-            var manager = Directory.CreateDirectory((carpeta.EndsWith("\\") ? carpeta : carpeta + "\\") + "Manager\\").FullName;
-            File.Copy(typeof(GadgetPrueba).Assembly.Location, Path.Combine(manager, "MileLio.Tests.Gadgets.dll"), true);
+            // The branch's extensions folder, shared with the other plug-ins of the tests, holds the test assembly.
+            Assert.NotNull(JobsCajaTests.carpetaExtensiones.Value);
 
             Assert.Contains(Db.Branch.GetAllAvailableGadgets(), x => x.GadgetID == GadgetPrueba.ID);
             var gadget = Db.Server.GetGadget(GadgetPrueba.ID);
