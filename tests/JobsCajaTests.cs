@@ -40,7 +40,7 @@ namespace MileLio.Tests
 
         // A new POS with its own till in Db.Sucursal (POS numbers are unique in a branch), and a branch
         // facade on it (no sign-in).
-        static BranchFacade NuevaCaja()
+        internal static BranchFacade NuevaCaja()
         {
             var pos = new POS
             {
@@ -52,7 +52,7 @@ namespace MileLio.Tests
             return new BranchFacade(new EntityID<Usuario>(Db.Admin.ID), new EntityID<Sucursal>(Db.Sucursal.ID), new EntityID<POS>(pos.ID));
         }
 
-        static ArqueoCaja Abrir(BranchFacade b, EstadoAuditoria estado = EstadoAuditoria.NoAuditado)
+        internal static ArqueoCaja Abrir(BranchFacade b, EstadoAuditoria estado = EstadoAuditoria.NoAuditado)
         {
             var apertura = b.CreateNewArqueoCaja(TipoArqueo.APERTURA_CAJA);
             apertura.EstadoAuditoria = estado;

@@ -50,6 +50,22 @@ namespace MileLio.Tests
             Assert.True(Directory.Exists(Path.Combine(salida, "No_Balancean")));
             Assert.Throws<Commons.Exceptions.BusinessException>(() =>
                 Db.Branch.GenerarAsientos(Db.Empresa.GetEntityID(), DateTime.Today, false, Path.Combine(salida, "no"), null, false, ';', true, 1, false));
+
+            // A till opened and closed: its entry is written once, then again when marked pending.
+            var b = JobsCajaTests.NuevaCaja();
+            JobsCajaTests.Abrir(b);
+            var cierre = b.SaveArqueoCaja(b.CreateNewArqueoCaja(TipoArqueo.CIERRE_CAJA), false);
+            var log = Path.Combine(salida, "log.txt");
+            var hecho = b.GenerarAsientos(cierre.GetEntityID(), false, salida, log, true, ';', true, 1, null);
+            Assert.Equal(1, hecho.Item1);
+            Assert.Equal("", hecho.Item3);
+            Assert.Null(b.GenerarAsientos(cierre.GetEntityID(), false, salida, log, true, ';', true, 1, null));
+            b.MarcarAsientoPendienteGeneracion(cierre.GetEntityID());
+            Assert.True(b.GenerarAsiento(cierre.GetEntityID(), salida, log, true, ';', true, 1));
+            Assert.Contains("- OK - ", File.ReadAllText(log));
+            // It balances: the file is in the output folder, not in No_Balancean.
+            Assert.Single(Directory.GetFiles(salida, "asiento_*.csv"));
+            Assert.Empty(Directory.GetFiles(Path.Combine(salida, "No_Balancean")));
         }
     }
 }
