@@ -1,9 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using hfl.argentina;
 using MileLio.Common.BL;
+using MileLio.Common.BL.Model;
 using MileLio.Common.BL.ParamObjects;
 using MileLio.Commons.Exceptions;
+using MileLio.Commons.Interfaces;
+using MileLio.Commons.Properties;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
 using Xunit;
@@ -30,6 +34,8 @@ namespace MileLio.Tests
                 public TipoDocumento Factura;
                 public TipoDocumento NotaCredito;
                 public TipoDocumento Vale;
+                public ReporteLayout Layout;
+                public FormularioNumerador Formulario;
             }
 
             static readonly Lazy<Catalogo> cat = new Lazy<Catalogo>(Crear);
@@ -93,6 +99,16 @@ namespace MileLio.Tests
                             new ConfiguracionMenuPOS { IDPOS = Db.Pos.ID, IDTipoDocumento = c.Factura.ID, IDMoneda = Db.Moneda.ID, Orden = 2 },
                         } },
                 });
+                // Invoices of the POS print on a report layout; the cash type takes its numbers from a pre-printed form.
+                c.Layout = new ReporteLayout { Nombre = "Factura " + Db.Tag, Layout = "<XtraReportsLayoutSerializer />", tTipo = 0 };
+                f.SaveReporteLayout(c.Layout);
+                c.Formulario = new FormularioNumerador { Nombre = "Form " + Db.Tag, IDSucursal = Db.Sucursal.ID, UltimaSerieImpresa = "A", UltimoNumeroImpreso = 100 };
+                f.SaveFormularioNumerador(c.Formulario);
+                f.SaveMapeoImpresoraLocal(new List<MapeoImpresoraLocal>
+                {
+                    new MapeoImpresoraLocal { IDTipoDocumento = c.Factura.ID, IDImpresoraVirtual = c.Formulario.IDImpresora, IDReporteLayout = c.Layout.ID },
+                    new MapeoImpresoraLocal { IDTipoDocumento = c.NotaCredito.ID, IDReporteLayout = c.Layout.ID },
+                }, Db.Pos.GetEntityID());
                 return c;
             }
 
@@ -120,14 +136,16 @@ namespace MileLio.Tests
                     Db.Branch.SaveArqueoCaja(Db.Branch.CreateNewArqueoCaja(TipoArqueo.APERTURA_CAJA), false);
             }
 
-            public static ClienteFinalRetail Cliente()
+            public static ClienteFinalRetail Cliente(FidelizacionCliente tarjeta = null)
             {
                 var codigo = Db.Code("C");
                 var c = new ClienteFinalRetail
                 {
                     Nombre = "Cliente", Apellido = codigo, DocumentoIdentidad = codigo.Substring(1), IDTipoDocIdentidad = (long)TipoDocIdentidad.DNI,
-                    IDCategoriaCliente = Db.Categoria.ID,
+                    IDCategoriaCliente = Db.Categoria.ID, Email = codigo + "@milelio.test",
                 };
+                if (tarjeta != null)
+                    c.Fidelizaciones.Add(tarjeta);
                 Db.Branch.SaveClienteFinalRetail(c);
                 return c;
             }
@@ -162,6 +180,88 @@ namespace MileLio.Tests
 
             /// <summary>Numbers and prints the invoice without a printer (the report mapping of the POS).</summary>
             public static FacturaSelectionData Imprimir(Factura f) => Db.Branch.PrintFactura(f.ID, Db.Pos.GetEntityID(), false, null, false, false);
+        }
+
+        /// <summary>Sets a parameter at a level (ParametroInst), replacing the value it had there.</summary>
+        static void Parametro(ISTEntity nivel, string codigo, string valor)
+        {
+            var f = Db.Server;
+            var actual = f.GetValorParametro(nivel, codigo, false);
+            var inst = actual ?? new ParametroInst
+            {
+                IDParametro = f.GetParametros(null, codigo).Single().ID, Entidad = ConfiguracionCommonMgr.EstructuraToEntidad(nivel), IDEntidadSistema = nivel.ID,
+            };
+            inst.StartTracking();
+            inst.ValorPrimitivo = valor;
+            f.SaveParametroInstList(new List<ParametroInst> { inst }, new List<ParametroInst>());
+        }
+
+        [Fact]
+        public void InvoiceTakesItsPreprintedNumberOnPrintAndIsReprintedAndRenumbered()
+        {
+            var factura = Venta.Vender(30);
+            var b = Db.Branch;
+            var siguiente = b.GetSiguienteNumeroPreimpreso(Venta.Cat.Factura.GetEntityID());
+
+            var impresa = Venta.Imprimir(factura);
+
+            Assert.Equal(siguiente.Serie, impresa.SeriePreImpresaFormVia1);
+            Assert.Equal(siguiente.Numero, impresa.NumeroPreImpresoFormVia1);
+            Assert.True(impresa.NumeroInterno > 0);
+            Assert.Equal(siguiente.Numero + 1, b.GetSiguienteNumeroPreimpreso(Venta.Cat.Factura.GetEntityID()).Numero);
+            var reimpresa = b.ReimprimirDocumento(factura.ID, Motivo().ID, Db.Pos.ID, "papel trabado");
+            Assert.Equal(factura.ID, reimpresa.ID);
+        }
+
+        [Fact]
+        public void FiscalPrinterPlugInPrintsTheInvoiceAndGivesItsNumber()
+        {
+            var f = Db.Server;
+            Parametro(Db.Sucursal, ParametrosCodes.DIR_DLLS_EXTENSION, System.IO.Path.GetTempPath());
+            var fiscal = new POS
+            {
+                Numero = 9, Descripcion = "Fiscal " + Db.Tag, IDSucursal = Db.Sucursal.ID, IDCajaAcumula = Db.Caja.ID, NumeroFiscal = 7,
+                IDMonedaFacturacionDefault = Db.Moneda.ID, IDTipoDocumentoFacturacionDefault = Db.TipoDocumento.ID,
+            };
+            f.SavePOS(fiscal);
+            var hasar = Db.Branch.GetImprimible(new MileLio.ImpresionFiscal.ImpresionFiscal().GetImprimibleID());
+            Assert.NotNull(hasar);
+            f.SaveMapeoImpresoraLocal(new List<MapeoImpresoraLocal>
+            {
+                new MapeoImpresoraLocal { IDTipoDocumento = Venta.Cat.Factura.ID, ImplImprimible = hasar.GetImprimibleID(), DireccionIPImpresora = "127.0.0.1", ModeloImpresora = Imprimible.MODELO_FISCAL_HASAR_2G_250 },
+            }, fiscal.GetEntityID());
+            var factura = Venta.Vender(50);
+            HasarImpresoraFiscalRG3561.Comandos.Clear();
+
+            var impresa = Db.Branch.PrintFactura(factura.ID, fiscal.GetEntityID(), false, null, false);
+
+            Assert.Contains(HasarImpresoraFiscalRG3561.Comandos, c => c.StartsWith("ImprimirItem|"));
+            Assert.Contains("CerrarDocumento", HasarImpresoraFiscalRG3561.Comandos);
+            Assert.Equal("0007", impresa.SerieInterna);
+            Assert.Equal(impresa.NumeroInterno, Db.Branch.GetFactura(factura.GetEntityID()).NumeroInterno);
+        }
+
+        static MotivoReimpresionDocumento Motivo()
+        {
+            var m = new MotivoReimpresionDocumento { Motivo = "Motivo " + Db.Tag };
+            Db.Server.SaveMotivoReimpresionDocumento(m);
+            return m;
+        }
+
+        [Fact]
+        public void PrinterMappingAndPreprintedFormsAnnulledNumbersAreSkipped()
+        {
+            var b = Db.Branch;
+            var mapeo = b.GetMapeoImpresoraLocal(Db.Pos.GetEntityID());
+            Assert.Contains(mapeo, x => x.IDTipoDocumento == Venta.Cat.Factura.ID && x.IDReporteLayout == Venta.Cat.Layout.ID);
+
+            var siguiente = b.GetSiguienteNumeroPreimpreso(Venta.Cat.Factura.GetEntityID());
+            Venta.AbrirCaja();
+            b.AnularFormulario(DateTime.Now, siguiente.Serie, siguiente.Numero, siguiente.Numero + 1, Motivo().GetEntityID(), Venta.Cat.Formulario.GetEntityID(),
+                Db.Pos.GetEntityID(), "hojas rotas", null, false, false);
+
+            Assert.Equal(siguiente.Numero + 2, b.GetSiguienteNumeroPreimpreso(Venta.Cat.Factura.GetEntityID()).Numero);
+            Assert.Throws<BusinessException>(() => b.SaveMapeoImpresoraLocal(new List<MapeoImpresoraLocal> { new MapeoImpresoraLocal { IDTipoDocumento = Venta.Cat.Factura.ID } }, Db.Pos.GetEntityID()));
         }
 
         [Fact]
@@ -234,6 +334,61 @@ namespace MileLio.Tests
             Assert.Equal(cliente.ID, venta.IDCliente);
             Assert.True(b.SearchVale(codigo).Vale.Utilizado);
             Assert.Empty(b.GetVales(cliente.DocumentoIdentidad, false, false));
+        }
+
+        [Fact]
+        public void DiscountCouponIsReservedAndMarkedUsedByTheSaleThatTakesIt()
+        {
+            var b = Db.Branch;
+            Parametro(Db.Sucursal, ParametrosCodes.CUPON_CAMBIO_MAIL_REPORTE, Venta.Cat.Layout.ID.ToString());
+            Parametro(Db.Sucursal, ParametrosCodes.CUPON_CAMBIO_MAIL_TEXTO_CUPON, "10% por actualizar su mail");
+            Parametro(Db.Sucursal, ParametrosCodes.CUPON_CAMBIO_MAIL_VIGENCIA, "15");
+            Parametro(Db.Sucursal, ParametrosCodes.CUPON_CAMBIO_MAIL_DTO, "10");
+            var cliente = Venta.Cliente();
+
+            var cupon = b.GenerarCuponDescuento(cliente).Item1;
+
+            Assert.Equal(DateTime.Today.AddDays(15), cupon.Vencimiento);
+            Assert.Equal(10, cupon.ValorDto);
+            var leido = b.ObtenerCuponPromo(cupon.CodigoEncriptado);
+            Assert.Equal(cupon.ID, leido.ID);
+            b.ReservarCupon(leido.GetEntityID());
+            var venta = Venta.Vender(20);
+            var usado = b.ObtenerCuponPromo(cupon.CodigoEncriptado);
+            Assert.Equal(venta.ID, usado.IDDocumentoUso);
+            Assert.NotNull(usado.FechaUso);
+
+            // A coupon already used stops the next sale that reserves it; a cleared reservation does not.
+            b.ReservarCupon(leido.GetEntityID());
+            Assert.Throws<BusinessException>(() => Venta.Vender(20));
+            b.ClearCuponesNoUsados();
+            Assert.True(Venta.Vender(20).ID > 0);
+        }
+
+        [Fact]
+        public void LoyaltyCardEarnsPointsOnASaleAndTakesManualMovements()
+        {
+            var tarjeta = new TarjetaFidelizacion { Nombre = "Puntos " + Db.Tag, IDEmpresa = Db.Empresa.ID, TasaConversionMLPuntos = 10, TasaConversionPuntosML = 2 };
+            Db.Server.SaveTarjetaFidelizacion(tarjeta);
+            var cliente = Venta.Cliente(new FidelizacionCliente { Numero = long.Parse(Db.Code("9").Substring(1)), IDTarjetaFidelizacion = tarjeta.ID });
+            var b = Db.Branch;
+            var fid = b.GetTarjetaFidelizacion((ClienteRetail)b.GetClienteForFacturacion(cliente.ID, null));
+            Assert.Equal(tarjeta.ID, fid.IDTarjetaFidelizacion);
+            Assert.Equal(2 * 50, b.ConvertPuntosToMoneda(50, tarjeta));
+
+            var f = Venta.Nueva(Venta.Sku(200));
+            f.IDCliente = cliente.ID;
+            f.IDFidelizacionCliente = fid.ID;
+            var r = Venta.Cerrar(f);
+            var puntos = b.SearchTarjetaFidelizacion(fid.Numero).Puntos;
+            Assert.Equal(r.Item1.PuntosGenerados, puntos);
+            Assert.True(puntos > 0);
+
+            b.MovimientoFidelizacionManual(fid.GetEntityID(), 5, false, "ajuste");
+            Assert.Equal(puntos - 5, b.SearchTarjetaFidelizacion(fid.Numero).Puntos);
+            Assert.Throws<ErrorDeProgramacionException>(() => b.MovimientoFidelizacionManual(fid.GetEntityID(), puntos, false, "de más"));
+            var movimientos = b.GetMovimientosFidelizacionByCliente(cliente.GetEntityID<Cliente>(), tarjeta.GetEntityID());
+            Assert.Contains(movimientos, x => x.Puntos == -5);
         }
 
         // Adds the vale as a payment of the invoice, as the POS does when the customer hands it in.
