@@ -70,11 +70,21 @@ namespace MileLio.Tests
                 f.SaveTipoMedioPago(c.Efectivo);
                 c.PagoVale = new TipoMedioPago { Codigo = Db.Code("V"), Nombre = "Vale " + Db.Tag, TipoMPago = TipoMPago.Vale, HabilitadoCobranza = true };
                 f.SaveTipoMedioPago(c.PagoVale);
+                // Sales take stock out and put cash in; returns do the opposite.
+                var cajaVenta = new TipoMovimientoCaja { Codigo = Db.Code("MC"), Nombre = "Venta " + Db.Tag, Signo = Signo.POSITIVO };
+                var cajaDevolucion = new TipoMovimientoCaja { Codigo = Db.Code("MC"), Nombre = "Devolucion " + Db.Tag, Signo = Signo.NEGATIVO };
+                var stockSalida = new TipoMovimientoStock { Codigo = Db.Code("MS"), Nombre = "Salida venta " + Db.Tag, Signo = Signo.NEGATIVO };
+                var stockEntrada = new TipoMovimientoStock { Codigo = Db.Code("MS"), Nombre = "Entrada devolucion " + Db.Tag, Signo = Signo.POSITIVO };
+                f.SaveTipoMovimientoCaja(cajaVenta);
+                f.SaveTipoMovimientoCaja(cajaDevolucion);
+                f.SaveTipoMovimientoStock(stockSalida);
+                f.SaveTipoMovimientoStock(stockEntrada);
                 // A cash invoice that can be cancelled by its credit note, and a voucher type of 30 days.
                 c.NotaCredito = new TipoDocumento
                 {
                     Codigo = Db.Code("N"), Nombre = "NC " + Db.Tag, Prefijo = "N", Tipo = TipoDoc.FACTURA, Modo = ModoTipoDocumento.Normal,
                     ModoImpresion = ModoImpresion.Print, CantViasImprimir = 1, EsContado = true, EsDevolucion = true, MueveStock = true,
+                    IDTipoMovimientoCaja = cajaDevolucion.ID, IDTipoMovimientoStockEntrada = stockEntrada.ID, IDTipoMovimientoStockSalida = stockSalida.ID,
                 };
                 f.SaveTipoDocumento(c.NotaCredito);
                 c.Factura = new TipoDocumento
@@ -82,6 +92,7 @@ namespace MileLio.Tests
                     Codigo = Db.Code("F"), Nombre = "Contado " + Db.Tag, Prefijo = "C", Tipo = TipoDoc.FACTURA, Modo = ModoTipoDocumento.Normal,
                     ModoImpresion = ModoImpresion.Print, CantViasImprimir = 1, EsContado = true, AdmiteCancelacion = true, MueveStock = true,
                     IDTipoDocContraDoc = c.NotaCredito.ID,
+                    IDTipoMovimientoCaja = cajaVenta.ID, IDTipoMovimientoStockEntrada = stockEntrada.ID, IDTipoMovimientoStockSalida = stockSalida.ID,
                 };
                 f.SaveTipoDocumento(c.Factura);
                 c.Vale = new TipoDocumento
@@ -168,12 +179,12 @@ namespace MileLio.Tests
             }
 
             /// <summary>Pays the invoice in cash and closes it with BranchFacade.CreateFactura.</summary>
-            public static Tuple<ReturnFacturacion, Factura> Cerrar(Factura f, decimal? efectivo = null)
+            public static Tuple<ReturnFacturacion, Factura> Cerrar(Factura f, decimal? efectivo = null, FidelizacionCliente tarjeta = null)
             {
                 AbrirCaja();
                 f.MediosPago.Add(new FacturaMedioPago { IDTipoMedioPago = Cat.Efectivo.ID, TipoMedioPago = Cat.Efectivo, IDMoneda = f.IDMoneda, Monto = efectivo ?? f.TotalFinalIVAIncl });
                 Db.Branch.CalculateFacturaTotals(f);
-                return Db.Branch.CreateFactura(f, null, null, 0, 0, null, null);
+                return Db.Branch.CreateFactura(f, null, tarjeta, 0, 0, null, null);
             }
 
             public static Factura Vender(decimal precio) => Cerrar(Nueva(Sku(precio))).Item2;
@@ -378,8 +389,7 @@ namespace MileLio.Tests
 
             var f = Venta.Nueva(Venta.Sku(200));
             f.IDCliente = cliente.ID;
-            f.IDFidelizacionCliente = fid.ID;
-            var r = Venta.Cerrar(f);
+            var r = Venta.Cerrar(f, tarjeta: fid);
             var puntos = b.SearchTarjetaFidelizacion(fid.Numero).Puntos;
             Assert.Equal(r.Item1.PuntosGenerados, puntos);
             Assert.True(puntos > 0);
