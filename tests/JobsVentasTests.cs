@@ -409,17 +409,37 @@ namespace MileLio.Tests
         }
 
         [Fact]
-        public void PosSalePricesTheLineAndSavesTheInvoiceWithStockAndCash()
+        public void PosSaleIsPricedPromotedTotalledAndSavedWithStockAndCash()
         {
-            var sku = Venta.Sku(100);
-            Assert.Equal(100, Db.Branch.GetPreciosSKUsEmpresaForSales(new List<long> { sku.ID }, null, Db.Moneda, Venta.Cat.Lista, Db.Sucursal).Single().Value);
+            var b = Db.Branch;
+            var cara = Venta.Sku(100);
+            var barata = Venta.Sku(40);
+            Assert.Equal(Db.TipoDocumento.ID, b.GetTipoDocumentoDefaultForFacturacion().IDTipoDocumento);
+            Assert.Equal(100, b.GetPreciosSKUsEmpresaForSales(new List<long> { cara.ID }, null, Db.Moneda, Venta.Cat.Lista, Db.Sucursal).Single().Value);
+            // A promotion of 10% off the lines over 80, in a group of its own.
+            var promo = new Promocion
+            {
+                Nombre = "Promo " + Db.Tag, IDEmpresa = Db.Empresa.ID, Habilitada = true, TipoPromocionComision = TipoPromocionComision.Ventas,
+                TextoCondicion = "Factura.Descuento = 0", TextoAccion = "AplicarDescuentoArticulo(10, Linea.PrecioUnitario > 80)",
+            };
+            b.SaveReglaPromocion(promo);
+            var grupo = new PromocionesGrupo { Nombre = "Grupo " + Db.Tag, IDEmpresa = Db.Empresa.ID, VigenciaDesde = DateTime.Today, TipoPromocionComision = TipoPromocionComision.Ventas };
+            grupo.PromocionesEnGrupo.Add(new PromocionEnGrupo { IDPromocion = promo.ID, Orden = 1 });
+            b.SaveGrupoPromociones(grupo);
 
-            var r = Venta.Cerrar(Venta.Nueva(sku, sku));
+            var f = Venta.Nueva(cara, barata);
+            var promos = b.GetPromocionesEnGrupo(new EntityID<PromocionesGrupo>(grupo.IDPromocionesGrupo), new List<EntityID<Promocion>> { promo.GetEntityID() }, null);
+            Assert.Single(b.EjecutarPromociones(f, promos, null).PromocionesAplicadas);
+            b.CalculateFacturaTotals(f);
+            var r = Venta.Cerrar(f);
 
-            var factura = Db.Branch.SearchFactura(r.Item2.GetEntityID(), true);
+            var factura = b.SearchFactura(r.Item2.GetEntityID(), true);
             Assert.Equal(2, factura.Lineas.Count);
-            Assert.Equal(r.Item2.TotalFinalIVAIncl, factura.TotalFinalIVAIncl);
+            Assert.Equal(130, factura.TotalFinalIVAIncl);
             Assert.Equal(Db.Pos.ID, factura.IDPOS);
+            Assert.Equal(0, r.Item1.VueltoEfectivoEnMonedaFactura);
+            var leida = b.GetFactura(r.Item2.GetEntityID());
+            Assert.Equal(130, leida.AllMediosPago.Sum(x => x.Monto));
         }
     }
 }
