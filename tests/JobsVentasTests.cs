@@ -281,20 +281,23 @@ namespace MileLio.Tests
             var sku = Venta.Sku(40);
             var b = Db.Branch;
             var antes = b.GetFacturasSuspendidas();
+            Venta.AbrirCaja();
 
             var id = b.SuspenderFactura(Venta.Nueva(sku));
             var otra = b.SuspenderFactura(Venta.Nueva(sku, sku));
 
             Assert.Equal(antes + 2, b.GetFacturasSuspendidas());
-            Assert.Contains(b.GetFacturasTemporales(true), x => x.ID == id);
-            Venta.AbrirCaja();
+            Assert.DoesNotContain(b.GetFacturasTemporales(true), x => x.ID == id);
             var reanudada = b.ReanudarFactura(new EntityID<Factura>(id), null, true);
             Assert.Equal(0, reanudada.ID);
             Assert.False(reanudada.Suspendida);
             Assert.Single(reanudada.Lineas);
             b.DeleteFacturaSuspendida(new EntityID<Factura>(otra));
             Assert.Equal(antes, b.GetFacturasSuspendidas());
-            Assert.Equal(40, Venta.Cerrar(reanudada).Item2.TotalFinalIVAIncl);
+            // Closed and not yet printed, the resumed sale is a temporary invoice of the till.
+            var cerrada = Venta.Cerrar(reanudada).Item2;
+            Assert.Equal(40, cerrada.TotalFinalIVAIncl);
+            Assert.Contains(b.GetFacturasTemporales(true), x => x.ID == cerrada.ID);
         }
 
         [Fact]
