@@ -4,12 +4,14 @@ using System.Linq;
 using hfl.argentina;
 using MileLio.Common.BL;
 using MileLio.Common.BL.Model;
+using MileLio.Common.Utils;
 using MileLio.Common.BL.ParamObjects;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Properties;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
+using MileLio.Stubs;
 using Xunit;
 
 namespace MileLio.Tests
@@ -316,6 +318,16 @@ namespace MileLio.Tests
             Assert.Equal("cambio de talle", leida.Observaciones);
             Assert.Equal(vendedor.ID, leida.IDVendedor);
             Assert.Equal(Venta.Cat.NotaCredito.ID, b.GetTipoDocumentoContraDocumento(Venta.Cat.Factura.GetEntityID()).ID);
+            // The main server's copy, through its web service (WS_URL, WS_USUARIO of the branch).
+            Parametro(Db.Sucursal, ParametrosCodes.WS_URL, "http://127.0.0.1:18092/MileLioWS.asmx");
+            Parametro(Db.Sucursal, ParametrosCodes.WS_USUARIO, Db.Admin.NombreUsuario);
+            using (new MilelioWSServer("http://127.0.0.1:18092/"))
+            {
+                var remota = b.SearchFacturaWS(factura.GetEntityID(), true);
+                Assert.Equal(factura.ID, remota.IDFacturaDTO);
+                Assert.Equal(vendedor.ID, remota.IDVendedor);
+                Assert.Equal(70, remota.FacturaLineas.Single().TotalLineaConDtoFactura);
+            }
 
             var nc = b.AnularFactura(factura.GetEntityID(), "devolución", null, 0);
 
@@ -364,6 +376,14 @@ namespace MileLio.Tests
 
             Assert.Equal(DateTime.Today.AddDays(15), cupon.Vencimiento);
             Assert.Equal(10, cupon.ValorDto);
+            using (var smtp = new SmtpServer(2526))
+            {
+                b.EnviarCuponMail(cupon, b.GetUltimoCupon(cliente.GetEntityID<Cliente>(), cliente.Email).Item2,
+                    new MailConfig { Host = "127.0.0.1", Port = 2526, Address = "cupones@localhost" });
+                var mail = Esperar(() => smtp.Messages.SingleOrDefault());
+                Assert.Equal(new[] { cliente.Email }, mail.To);
+                Assert.Contains("10% por actualizar su mail", mail.Data);
+            }
             var leido = b.ObtenerCuponPromo(cupon.CodigoEncriptado);
             Assert.Equal(cupon.ID, leido.ID);
             b.ReservarCupon(leido.GetEntityID());
@@ -402,6 +422,18 @@ namespace MileLio.Tests
             Assert.Throws<ErrorDeProgramacionException>(() => b.MovimientoFidelizacionManual(fid.GetEntityID(), puntos, false, "de más"));
             var movimientos = b.GetMovimientosFidelizacionByCliente(cliente.GetEntityID<Cliente>(), tarjeta.GetEntityID());
             Assert.Contains(movimientos, x => x.Puntos == -5);
+        }
+
+        static T Esperar<T>(Func<T> leer) where T : class
+        {
+            for (int i = 0; i < 50; i++)
+            {
+                var v = leer();
+                if (v != null)
+                    return v;
+                System.Threading.Thread.Sleep(100);
+            }
+            return null;
         }
 
         // Adds the vale as a payment of the invoice, as the POS does when the customer hands it in.
