@@ -344,7 +344,12 @@ namespace MileLio.Tests
             var b = Db.Branch;
             var cliente = Venta.Cliente();
             var codigo = Db.Code("GC");
-            b.CrearVale(cliente.GetEntityID<Cliente>(), Db.Moneda.GetEntityID(), 500, Venta.Cat.Vale.GetEntityID(), "regalo", Db.Sucursal.Codigo, null, null, Db.Empresa.ID, null);
+            // The POS sells the vale: an invoice whose only line is the vale.
+            var venta = Venta.Nueva();
+            venta.IDCliente = cliente.ID;
+            venta.ValeVendido = b.CreateVale(cliente.GetEntityID<Cliente>(), DateTime.Now, Db.Moneda.GetEntityID(), 500, Venta.Cat.Vale.GetEntityID(), null);
+            b.CalculateFacturaTotals(venta);
+            Assert.Equal(500, Venta.Cerrar(venta).Item2.TotalFinalIVAIncl);
             var vale = b.GetVales(cliente.DocumentoIdentidad, false, false).Single();
             b.AsociarGiftCardVale(new EntityID<Vale>(vale.ID), codigo);
             var encontrado = b.SearchVale(codigo).Vale;
@@ -352,12 +357,12 @@ namespace MileLio.Tests
             Assert.Equal(DateTime.Today.AddDays(30), encontrado.Vencimiento);
 
             b.CambiarVencimientoVale(encontrado.GetEntityID(), DateTime.Today.AddDays(-1));
-            Assert.Throws<BusinessException>(() => Venta.Cerrar(ConVale(Venta.Nueva(Venta.Sku(100)), b.SearchVale(codigo).Vale)));
+            Assert.Throws<BusinessException>(() => Venta.Cerrar(ConVale(Venta.Nueva(Venta.Sku(600)), b.SearchVale(codigo).Vale), 100));
 
             b.CambiarVencimientoVale(encontrado.GetEntityID(), DateTime.Today.AddDays(5));
-            var venta = Venta.Cerrar(ConVale(Venta.Nueva(Venta.Sku(100)), b.SearchVale(codigo).Vale)).Item2;
+            var pagada = Venta.Cerrar(ConVale(Venta.Nueva(Venta.Sku(600)), b.SearchVale(codigo).Vale), 100).Item2;
 
-            Assert.Equal(cliente.ID, venta.IDCliente);
+            Assert.Equal(cliente.ID, pagada.IDCliente);
             Assert.True(b.SearchVale(codigo).Vale.Utilizado);
             Assert.Empty(b.GetVales(cliente.DocumentoIdentidad, false, false));
         }
