@@ -68,8 +68,8 @@ namespace MileLio.Entities
         [DataMember] public long IDCalidad { get { return _iDCalidad; } set { if (_iDCalidad != value) { ChangeTracker.RecordOriginalValue("IDCalidad", _iDCalidad); if (!IsDeserializing && Calidad != null && Calidad.IDCalidad != value) Calidad = null; _iDCalidad = value; OnPropertyChanged("IDCalidad"); } } }
         private long _iDEmpresa;
         [DataMember] public long IDEmpresa { get { return _iDEmpresa; } set { if (_iDEmpresa != value) { ChangeTracker.RecordOriginalValue("IDEmpresa", _iDEmpresa); if (!IsDeserializing && Empresa != null && Empresa.IDEmpresa != value) Empresa = null; _iDEmpresa = value; OnPropertyChanged("IDEmpresa"); } } }
-        private long _iDLote;
-        [DataMember] public long IDLote { get { return _iDLote; } set { if (_iDLote != value) { ChangeTracker.RecordOriginalValue("IDLote", _iDLote); if (!IsDeserializing && Lote != null && Lote.IDLote != value) Lote = null; _iDLote = value; OnPropertyChanged("IDLote"); } } }
+        private long? _iDLote;
+        [DataMember] public long? IDLote { get { return _iDLote; } set { if (_iDLote != value) { ChangeTracker.RecordOriginalValue("IDLote", _iDLote); if (!IsDeserializing && Lote != null && Lote.IDLote != value) Lote = null; _iDLote = value; OnPropertyChanged("IDLote"); } } }
         private long _iDProductoEmpresa;
         [DataMember] public long IDProductoEmpresa { get { return _iDProductoEmpresa; } set { if (_iDProductoEmpresa != value) { ChangeTracker.RecordOriginalValue("IDProductoEmpresa", _iDProductoEmpresa); if (!IsDeserializing && ProductoEmpresa != null && ProductoEmpresa.IDProductoEmpresa != value) ProductoEmpresa = null; _iDProductoEmpresa = value; OnPropertyChanged("IDProductoEmpresa"); } } }
         private long _iDSKU;
@@ -90,8 +90,8 @@ namespace MileLio.Entities
         [DataMember] public long? UsrModificacion { get { return _usrModificacion; } set { if (_usrModificacion != value) { ChangeTracker.RecordOriginalValue("UsrModificacion", _usrModificacion); _usrModificacion = value; OnPropertyChanged("UsrModificacion"); } } }
         private DateTime? _fechaModificacion;
         [DataMember] public DateTime? FechaModificacion { get { return _fechaModificacion; } set { if (_fechaModificacion != value) { ChangeTracker.RecordOriginalValue("FechaModificacion", _fechaModificacion); _fechaModificacion = value; OnPropertyChanged("FechaModificacion"); } } }
-        private long _iDCosto;
-        [DataMember] public long IDCosto { get { return _iDCosto; } set { if (_iDCosto != value) { ChangeTracker.RecordOriginalValue("IDCosto", _iDCosto); if (!IsDeserializing && Costo != null && Costo.IDCosto != value) Costo = null; _iDCosto = value; OnPropertyChanged("IDCosto"); } } }
+        private long? _iDCosto;
+        [DataMember] public long? IDCosto { get { return _iDCosto; } set { if (_iDCosto != value) { ChangeTracker.RecordOriginalValue("IDCosto", _iDCosto); if (!IsDeserializing && Costo != null && Costo.IDCosto != value) Costo = null; _iDCosto = value; OnPropertyChanged("IDCosto"); } } }
         private TrackableCollection<AsuntoCliente> _asuntosCliente;
         [DataMember] public TrackableCollection<AsuntoCliente> AsuntosCliente
         {
