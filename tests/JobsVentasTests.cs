@@ -26,6 +26,7 @@ namespace MileLio.Tests
             public class Catalogo
             {
                 public Impuesto Iva;
+                public Calidad Calidad;
                 public Unidad Unidad;
                 public UnidadGestion UnidadGestion;
                 public TalleriaProducto Talleria;
@@ -47,14 +48,17 @@ namespace MileLio.Tests
             {
                 var f = Db.Server;
                 var c = new Catalogo();
+                c.Calidad = f.GetAllEmptyObject<Calidad>().OrderBy(x => x.Orden).First();
                 c.Iva = new Impuesto { Codigo = Db.Code("I"), Nombre = "IVA " + Db.Tag, Tasa = 22, Tipo = "IVA" };
                 f.SaveImpuesto(c.Iva);
                 c.Unidad = new Unidad { Codigo = Db.Code("U"), Nombre = "Unidad " + Db.Tag };
                 f.SaveUnidad(c.Unidad);
+                var tipoProducto = new TipoProducto { Nombre = "Tipo " + Db.Tag };
+                f.SaveTipoProducto(tipoProducto);
                 c.UnidadGestion = new UnidadGestion
                 {
                     Codigo = Db.Code("G"), Nombre = "UG " + Db.Tag, Nivel = 1, LargoMaxCodProd = 30, LargoMaxTalle = 5, LargoMaxCalidad = 5,
-                    LargoMaxCodTemporada = 5, IDUnidadMedidaDefault = c.Unidad.ID, IDImpuestoDefault = c.Iva.ID,
+                    LargoMaxCodTemporada = 5, IDUnidadMedidaDefault = c.Unidad.ID, IDImpuestoDefault = c.Iva.ID, IDTipoProductoDefault = tipoProducto.ID,
                 };
                 f.SaveUnidadGestion(c.UnidadGestion);
                 c.Talleria = new TalleriaProducto { Nombre = "Talleria " + Db.Tag };
@@ -132,11 +136,20 @@ namespace MileLio.Tests
                 var codigo = Db.Code("P");
                 var p = new Producto
                 {
-                    CodigoInterno = codigo, Nombre = "Producto " + codigo, Descripcion = codigo, IDUnidadGestion = c.UnidadGestion.ID, UnidadGestion = c.UnidadGestion,
+                    CodigoInterno = codigo, Nombre = "Producto " + codigo, Descripcion = codigo, IDUnidadGestion = c.UnidadGestion.ID,
+                    // The editor's own copy of the saved management unit, as loaded for the product.
+                    UnidadGestion = new UnidadGestion { IDUnidadGestion = c.UnidadGestion.ID, LargoMaxCodProd = c.UnidadGestion.LargoMaxCodProd }.MarkAsUnchanged(),
                     IDTalleria = c.Talleria.ID, IDUnidadMedida = c.Unidad.ID, IDUnidadStockDefecto = c.Unidad.ID, IDUnidadVtaDefecto = c.Unidad.ID,
                     ContabilizaStockDefecto = true, IDTemporada = c.Temporada.ID, TemporadaANivelProducto = true,
+                    ImagenPrincipal = new Imagen { Nombre = codigo, Img = new byte[] { 1 } },
                 };
-                p.ProductosEmpresa.Add(new ProductoEmpresa { IDEmpresa = Db.Empresa.ID, IDImpuesto = c.Iva.ID, HabilitadoVenta = true, Activo = true });
+                var pe = new ProductoEmpresa { IDEmpresa = Db.Empresa.ID, IDImpuesto = c.Iva.ID, HabilitadoVenta = true, Activo = true };
+                p.ProductosEmpresa.Add(pe);
+                // One SKU without sizes, with its item of the company, as the product editor hands it over.
+                var sku = new SKU { IDTalle = -1, ContabilizaStock = true, IDTemporada = c.Temporada.ID };
+                sku.SKUsEmpresa.Add(new SKUEmpresa { ProductoEmpresa = pe, IDEmpresa = Db.Empresa.ID, IDCalidad = c.Calidad.ID, IDUnidadStock = c.Unidad.ID, IDUnidadVentas = c.Unidad.ID,
+                    Costo = new Costo { IDMoneda = Db.Moneda.ID, IDEmpresa = Db.Empresa.ID, CostoValor = precio / 2 } });
+                p.SKUs.Add(sku);
                 Db.Server.SaveProducto(p);
                 var idSku = p.SKUs.Single().SKUsEmpresa.Single().ID;
                 Db.Server.SaveEdicionPrecios(new List<SKUPrecioEdit> { new SKUPrecioEdit { IDListaPrecio = c.Lista.ID, IDSKUEmpresa = idSku, Precio = precio } });
@@ -174,8 +187,14 @@ namespace MileLio.Tests
                     TipoDocumento = tipo, IDTipoDocumento = tipo.ID, Moneda = Db.Moneda, IDMoneda = Db.Moneda.ID,
                     IDVendedor = Db.Admin.ID, IDTipoEmpleadoVendedor = Db.TipoEmpleado.ID, FechaDocumento = DateTime.Now, FechaVencimiento = DateTime.Today,
                 };
+                var categorias = b.GetAllCategoriaProducto(false);
                 foreach (var sku in skus)
-                    f.Lineas.Add(b.CreateLineaFacturaRetail(sku, 1, null, f.Moneda, Cat.Lista, Db.Sucursal, "{0}", null, f.TipoDocumento.CalculaImpuestos, null));
+                {
+                    var linea = b.CreateLineaFacturaRetail(sku, 1, null, f.Moneda, Cat.Lista, Db.Sucursal, "{0};SKUEmpresa.SKU.Producto.Nombre", categorias, f.TipoDocumento.CalculaImpuestos, null);
+                    // The POS names each line for the rules engine.
+                    linea.InvoiceArticleID = "L" + (f.Lineas.Count + 1);
+                    f.Lineas.Add(linea);
+                }
                 b.CalculateFacturaTotals(f);
                 return f;
             }
@@ -459,11 +478,11 @@ namespace MileLio.Tests
             // A promotion of 10% off the lines over 80, in a group of its own.
             var promo = new Promocion
             {
-                Nombre = "Promo " + Db.Tag, IDEmpresa = Db.Empresa.ID, Habilitada = true, TipoPromocionComision = TipoPromocionComision.Ventas,
+                Nombre = "Promo " + Db.Tag, IDEmpresa = Db.Empresa.ID, Habilitada = true, IsVigente = true, TipoPromocionComision = TipoPromocionComision.Ventas,
                 TextoCondicion = "Factura.Descuento = 0", TextoAccion = "AplicarDescuentoArticulo(10, Linea.PrecioUnitario > 80)",
             };
             b.SaveReglaPromocion(promo);
-            var grupo = new PromocionesGrupo { Nombre = "Grupo " + Db.Tag, IDEmpresa = Db.Empresa.ID, VigenciaDesde = DateTime.Today, TipoPromocionComision = TipoPromocionComision.Ventas };
+            var grupo = new PromocionesGrupo { Nombre = "Grupo " + Db.Tag, Descripcion = "Promociones de la prueba", IDEmpresa = Db.Empresa.ID, VigenciaDesde = DateTime.Today, TipoPromocionComision = TipoPromocionComision.Ventas };
             grupo.PromocionesEnGrupo.Add(new PromocionEnGrupo { IDPromocion = promo.ID, Orden = 1 });
             b.SaveGrupoPromociones(grupo);
 
