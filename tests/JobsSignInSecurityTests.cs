@@ -18,16 +18,14 @@ namespace MileLio.Tests
         static EntityID<Sucursal> IdSucursal => new EntityID<Sucursal>(Db.Sucursal.ID);
         static EntityID<POS> IdPos => new EntityID<POS>(Db.Pos.ID);
 
-        static Funcion Funcion(string nombre) =>
-            Db.Server.GetAllFuncionAgrupadorRoot().SelectMany(Funciones).First(x => x.Nombre == nombre);
-
         static IEnumerable<Funcion> Funciones(FuncionAgrupador a) => a.Funciones.Concat(a.FuncionesAgrupadoresHijos.SelectMany(Funciones));
 
         static Rol NuevoRol(params string[] funciones)
         {
             var rol = new Rol { Nombre = Db.Code("R") };
+            var todas = Db.Server.GetAllFuncionAgrupadorRoot().SelectMany(Funciones).ToList();
             foreach (var f in funciones)
-                rol.Funciones.Add(Funcion(f));
+                rol.Funciones.Add(todas.First(x => x.Nombre == f));
             Db.Server.SaveRol(rol);
             return rol;
         }
@@ -104,15 +102,12 @@ namespace MileLio.Tests
         {
             var rol = NuevoRol(FuncionesSeguridadCodes.LOGIN_SALES);
             var u = Db.NewUsuario();
-            u.StartTracking();
-            u.CodigoBarras = Db.Code("B");
-            Db.Server.SaveUsuario(u);
             Db.Server.SavePermisosSeguridad(new List<long>(), new List<PermisoSeguridad>
             {
                 new PermisoSeguridad { IDUsuario = u.ID, IDRol = rol.ID, Entidad = Entidad.Sucursal, IDEntidad = Db.Sucursal.ID }
             });
 
-            var branch = Db.SignInBranch(u.CodigoBarras);
+            var branch = Db.SignInBranch(u.NombreUsuario);
             var permisos = branch.GetAllPermisosUsuario();
             Assert.Equal(new[] { FuncionesSeguridadCodes.LOGIN_SALES }, permisos.Select(x => x.NombreFuncion));
             Assert.Equal(Entidad.Sucursal, permisos[0].Entidad);
@@ -122,7 +117,15 @@ namespace MileLio.Tests
             branch.CambiarClaveUsr(Db.Clave, "Nueva9");
             Assert.Throws<BusinessException>(() => Db.SignInBranch(u.NombreUsuario));
             // The new password is stored as the MD5 of its upper case, which is what a client then sends.
-            Assert.Equal(u.ID, Db.SignInBranch(u.NombreUsuario, "NUEVA9".EncryptMD5(true)).CallerUser.ID);
+            var clave = "NUEVA9".EncryptMD5(true);
+            Assert.Equal(u.ID, Db.SignInBranch(u.NombreUsuario, clave).CallerUser.ID);
+
+            // The user, as read back, gets a barcode to sign in with.
+            u = Db.Server.GetObjectByID<Usuario>(u.ID);
+            u.StartTracking();
+            u.CodigoBarras = Db.Code("B");
+            Db.Server.SaveUsuario(u);
+            Assert.Equal(u.ID, Db.SignInBranch(u.CodigoBarras, clave).CallerUser.ID);
         }
 
         [Fact]
