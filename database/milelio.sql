@@ -261,6 +261,7 @@ CREATE TABLE dbo.Calidad (
     Usr_Modificacion bigint,
     Fecha_Modificacion timestamp,
     Orden integer NOT NULL,
+    Borrado boolean NOT NULL,
     CONSTRAINT PK_Calidad PRIMARY KEY (ID_Calidad)
 );
 
@@ -3837,7 +3838,7 @@ CREATE TABLE dbo.SKU_Empresa (
     Es_Saldo boolean NOT NULL,
     ID_Calidad bigint NOT NULL,
     ID_Empresa bigint NOT NULL,
-    ID_Lote bigint NOT NULL,
+    ID_Lote bigint,
     ID_Producto_Empresa bigint NOT NULL,
     ID_SKU bigint NOT NULL,
     ID_Unidad_Stock bigint NOT NULL,
@@ -3848,7 +3849,7 @@ CREATE TABLE dbo.SKU_Empresa (
     Fecha_Creacion timestamp NOT NULL,
     Usr_Modificacion bigint,
     Fecha_Modificacion timestamp,
-    ID_Costo bigint NOT NULL,
+    ID_Costo bigint,
     ID_Grupo_Producto bigint,
     CONSTRAINT PK_SKU_Empresa PRIMARY KEY (ID_SKU_Empresa)
 );
