@@ -6676,8 +6676,8 @@ INSERT INTO temporada (codigo, nombre, activo, usr_creacion, fecha_creacion) VAL
 INSERT INTO empresa (nombre, razon_social, id_pais, id_configuracion_contable, id_grupo_comercial, id_imagen, id_lista_precio_valuacion_saldos,
     id_moneda, id_moneda_local, id_termino_pago_default, usr_creacion, fecha_creacion)
   VALUES ('Empresa', 'Empresa', 1, 0, 1, 1, 1, 1, 1, 1, 0, localtimestamp);
-INSERT INTO lista_precio (nombre, id_empresa, id_moneda, id_temporada, t_estado, t_tipo_lista, t_tipo_redondeo, borrado, active_for_replication, activa, usr_creacion, fecha_creacion)
-  VALUES ('Lista', 1, 1, 1, 0, 0, 0, false, true, true, 0, localtimestamp);
+INSERT INTO lista_precio (nombre, id_empresa, id_moneda, id_temporada, t_estado, t_tipo_lista, t_tipo_precios, t_tipo_redondeo, borrado, active_for_replication, activa, usr_creacion, fecha_creacion)
+  VALUES ('Lista', 1, 1, 1, 0, 0, 0, 0, false, true, true, 0, localtimestamp);
 COMMIT;
 
 INSERT INTO funcion_agrupador (nombre) VALUES ('Seguridad');
