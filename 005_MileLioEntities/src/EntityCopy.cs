@@ -19,11 +19,11 @@ namespace MileLio.Entities
             }
         }
 
-        // Points destino's single-entity navigations at the same objects as origen's.
-        internal static void CopyReferences(ISTEntity origen, ISTEntity destino)
+        // Points destino's single-entity navigations at the same objects as origen's, but the ones named in excepto.
+        internal static void CopyReferences(ISTEntity origen, ISTEntity destino, params string[] excepto)
         {
             foreach (var p in origen.GetType().GetProperties())
-                if (p.CanWrite && p.IsDefined(typeof(DataMemberAttribute), true) && typeof(ISTEntity).IsAssignableFrom(p.PropertyType))
+                if (p.CanWrite && p.IsDefined(typeof(DataMemberAttribute), true) && typeof(ISTEntity).IsAssignableFrom(p.PropertyType) && Array.IndexOf(excepto, p.Name) < 0)
                     p.SetValue(destino, p.GetValue(origen, null), null);
         }
     }

@@ -189,14 +189,14 @@ namespace MileLio.Entities
         [DataMember] public long? IDClienteMayorista { get { return _iDClienteMayorista; } set { if (_iDClienteMayorista != value) { ChangeTracker.RecordOriginalValue("IDClienteMayorista", _iDClienteMayorista); if (!IsDeserializing && ClienteMayorista != null && ClienteMayorista.IDCliente != value) ClienteMayorista = null; _iDClienteMayorista = value; OnPropertyChanged("IDClienteMayorista"); } } }
         private long? _iDClienteRetail;
         [DataMember] public long? IDClienteRetail { get { return _iDClienteRetail; } set { if (_iDClienteRetail != value) { ChangeTracker.RecordOriginalValue("IDClienteRetail", _iDClienteRetail); if (!IsDeserializing && ClienteRetail != null && ClienteRetail.IDCliente != value) ClienteRetail = null; _iDClienteRetail = value; OnPropertyChanged("IDClienteRetail"); } } }
-        private long _iDEnvioVenta;
-        [DataMember] public long IDEnvioVenta { get { return _iDEnvioVenta; } set { if (_iDEnvioVenta != value) { ChangeTracker.RecordOriginalValue("IDEnvioVenta", _iDEnvioVenta); if (!IsDeserializing && EnvioVenta != null && EnvioVenta.IDEnvio != value) EnvioVenta = null; _iDEnvioVenta = value; OnPropertyChanged("IDEnvioVenta"); } } }
-        private long _iDRecalculoComision;
-        [DataMember] public long IDRecalculoComision { get { return _iDRecalculoComision; } set { if (_iDRecalculoComision != value) { ChangeTracker.RecordOriginalValue("IDRecalculoComision", _iDRecalculoComision); if (!IsDeserializing && RecalculoComision != null && RecalculoComision.IDRecalculoComision != value) RecalculoComision = null; _iDRecalculoComision = value; OnPropertyChanged("IDRecalculoComision"); } } }
-        private long _iDValeAutoGenerado;
-        [DataMember] public long IDValeAutoGenerado { get { return _iDValeAutoGenerado; } set { if (_iDValeAutoGenerado != value) { ChangeTracker.RecordOriginalValue("IDValeAutoGenerado", _iDValeAutoGenerado); if (!IsDeserializing && ValeAutoGenerado != null && ValeAutoGenerado.IDDocumento != value) ValeAutoGenerado = null; _iDValeAutoGenerado = value; OnPropertyChanged("IDValeAutoGenerado"); } } }
-        private long _iDValeVendido;
-        [DataMember] public long IDValeVendido { get { return _iDValeVendido; } set { if (_iDValeVendido != value) { ChangeTracker.RecordOriginalValue("IDValeVendido", _iDValeVendido); if (!IsDeserializing && ValeVendido != null && ValeVendido.IDDocumento != value) ValeVendido = null; _iDValeVendido = value; OnPropertyChanged("IDValeVendido"); } } }
+        private long? _iDEnvioVenta;
+        [DataMember] public long? IDEnvioVenta { get { return _iDEnvioVenta; } set { if (_iDEnvioVenta != value) { ChangeTracker.RecordOriginalValue("IDEnvioVenta", _iDEnvioVenta); if (!IsDeserializing && EnvioVenta != null && EnvioVenta.IDEnvio != value) EnvioVenta = null; _iDEnvioVenta = value; OnPropertyChanged("IDEnvioVenta"); } } }
+        private long? _iDRecalculoComision;
+        [DataMember] public long? IDRecalculoComision { get { return _iDRecalculoComision; } set { if (_iDRecalculoComision != value) { ChangeTracker.RecordOriginalValue("IDRecalculoComision", _iDRecalculoComision); if (!IsDeserializing && RecalculoComision != null && RecalculoComision.IDRecalculoComision != value) RecalculoComision = null; _iDRecalculoComision = value; OnPropertyChanged("IDRecalculoComision"); } } }
+        private long? _iDValeAutoGenerado;
+        [DataMember] public long? IDValeAutoGenerado { get { return _iDValeAutoGenerado; } set { if (_iDValeAutoGenerado != value) { ChangeTracker.RecordOriginalValue("IDValeAutoGenerado", _iDValeAutoGenerado); if (!IsDeserializing && ValeAutoGenerado != null && ValeAutoGenerado.IDDocumento != value) ValeAutoGenerado = null; _iDValeAutoGenerado = value; OnPropertyChanged("IDValeAutoGenerado"); } } }
+        private long? _iDValeVendido;
+        [DataMember] public long? IDValeVendido { get { return _iDValeVendido; } set { if (_iDValeVendido != value) { ChangeTracker.RecordOriginalValue("IDValeVendido", _iDValeVendido); if (!IsDeserializing && ValeVendido != null && ValeVendido.IDDocumento != value) ValeVendido = null; _iDValeVendido = value; OnPropertyChanged("IDValeVendido"); } } }
         private long? _iDCanalVenta;
         [DataMember] public long? IDCanalVenta { get { return _iDCanalVenta; } set { if (_iDCanalVenta != value) { ChangeTracker.RecordOriginalValue("IDCanalVenta", _iDCanalVenta); if (!IsDeserializing && CanalVenta != null && CanalVenta.IDCanalVenta != value) CanalVenta = null; _iDCanalVenta = value; OnPropertyChanged("IDCanalVenta"); } } }
         private TrackableCollection<AsuntoCliente> _asuntosCliente;
@@ -659,13 +659,45 @@ namespace MileLio.Entities
 
         public override void Validate() { base.Validate(); }
 
-        // A new invoice with the same values. The related objects (client, document type, ...) are
-        // shared only when cloneWithNavigations; lines, payments and stock movements are never copied.
+        // A new invoice with the same values (foreign keys included), with copies of its lines (and their applied
+        // promotions), payments, payment terms and pending authorizations, as the callers save, suspend or resume
+        // it. The vales it sells or is paid with go along; the other related objects and the stock movements only
+        // when cloneWithNavigations. This one keeps its own.
         public Factura Clone(bool cloneWithNavigations = false)
         {
             var clon = new Factura();
             EntityCopy.CopyScalars(this, clon);
             if (cloneWithNavigations) EntityCopy.CopyReferences(this, clon);
+            clon.ValeVendido = ValeVendido;
+            clon.AutorizacionesPendientes.AddRange(AutorizacionesPendientes);
+            foreach (var linea in Lineas)
+            {
+                var l = new FacturaLinea();
+                EntityCopy.CopyScalars(linea, l);
+                if (cloneWithNavigations) EntityCopy.CopyReferences(linea, l, "Factura");
+                foreach (var promo in linea.PromocionesAplicadas) l.PromocionesAplicadas.Add(promo.Clone());
+                if (linea.AutorizacionesPendientes != null) l.AutorizacionesPendientes.AddRange(linea.AutorizacionesPendientes);
+                clon.Lineas.Add(l);
+            }
+            foreach (var pago in MediosPago)
+            {
+                var m = new FacturaMedioPago();
+                EntityCopy.CopyScalars(pago, m);
+                if (cloneWithNavigations) EntityCopy.CopyReferences(pago, m, "Factura");
+                m.Vale = pago.Vale;
+                m.ValeTemp = pago.ValeTemp;
+                clon.MediosPago.Add(m);
+            }
+            foreach (var termino in TerminosPago)
+            {
+                var t = new FacturaTerminoPago();
+                EntityCopy.CopyScalars(termino, t);
+                if (cloneWithNavigations) EntityCopy.CopyReferences(termino, t, "Factura");
+                clon.TerminosPago.Add(t);
+            }
+            foreach (var promo in PromocionesAplicadas) clon.PromocionesAplicadas.Add(promo.Clone());
+            if (cloneWithNavigations)
+                foreach (var mov in MovimientosStock) { var m = new MovimientoStock(); EntityCopy.CopyScalars(mov, m); EntityCopy.CopyReferences(mov, m, "Documento"); clon.MovimientosStock.Add(m); }
             return clon;
         }
     }

@@ -68,10 +68,10 @@ namespace MileLio.Entities
         [DataMember] public string ExternoNumero { get { return _externoNumero; } set { if (_externoNumero != value) { ChangeTracker.RecordOriginalValue("ExternoNumero", _externoNumero); _externoNumero = value; OnPropertyChanged("ExternoNumero"); } } }
         private DateTime? _externoVencimiento;
         [DataMember] public DateTime? ExternoVencimiento { get { return _externoVencimiento; } set { if (_externoVencimiento != value) { ChangeTracker.RecordOriginalValue("ExternoVencimiento", _externoVencimiento); _externoVencimiento = value; OnPropertyChanged("ExternoVencimiento"); } } }
-        private long _iDChequeBanco;
-        [DataMember] public long IDChequeBanco { get { return _iDChequeBanco; } set { if (_iDChequeBanco != value) { ChangeTracker.RecordOriginalValue("IDChequeBanco", _iDChequeBanco); if (!IsDeserializing && ChequeBanco != null && ChequeBanco.IDBanco != value) ChequeBanco = null; _iDChequeBanco = value; OnPropertyChanged("IDChequeBanco"); } } }
-        private long _iDCotizacion;
-        [DataMember] public long IDCotizacion { get { return _iDCotizacion; } set { if (_iDCotizacion != value) { ChangeTracker.RecordOriginalValue("IDCotizacion", _iDCotizacion); if (!IsDeserializing && Cotizacion != null && Cotizacion.IDMonedaCotizacion != value) Cotizacion = null; _iDCotizacion = value; OnPropertyChanged("IDCotizacion"); } } }
+        private long? _iDChequeBanco;
+        [DataMember] public long? IDChequeBanco { get { return _iDChequeBanco; } set { if (_iDChequeBanco != value) { ChangeTracker.RecordOriginalValue("IDChequeBanco", _iDChequeBanco); if (!IsDeserializing && ChequeBanco != null && ChequeBanco.IDBanco != value) ChequeBanco = null; _iDChequeBanco = value; OnPropertyChanged("IDChequeBanco"); } } }
+        private long? _iDCotizacion;
+        [DataMember] public long? IDCotizacion { get { return _iDCotizacion; } set { if (_iDCotizacion != value) { ChangeTracker.RecordOriginalValue("IDCotizacion", _iDCotizacion); if (!IsDeserializing && Cotizacion != null && Cotizacion.IDMonedaCotizacion != value) Cotizacion = null; _iDCotizacion = value; OnPropertyChanged("IDCotizacion"); } } }
         private long _iDFactura;
         [DataMember] public long IDFactura { get { return _iDFactura; } set { if (_iDFactura != value) { ChangeTracker.RecordOriginalValue("IDFactura", _iDFactura); if (!IsDeserializing && Factura != null && Factura.IDDocumento != value) Factura = null; _iDFactura = value; OnPropertyChanged("IDFactura"); } } }
         private long? _iDMoneda;
