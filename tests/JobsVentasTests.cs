@@ -27,6 +27,7 @@ namespace MileLio.Tests
             {
                 public Impuesto Iva;
                 public Calidad Calidad;
+                public Deposito Deposito;
                 public Unidad Unidad;
                 public UnidadGestion UnidadGestion;
                 public TalleriaProducto Talleria;
@@ -49,6 +50,19 @@ namespace MileLio.Tests
                 var f = Db.Server;
                 var c = new Catalogo();
                 c.Calidad = f.GetAllEmptyObject<Calidad>().OrderBy(x => x.Orden).First();
+                // The warehouse the POS sells from, with the default location that sales take stock out of.
+                var ubicacion = new DepositoUbicacion { CodigoBarras = Db.Code("UB") };
+                c.Deposito = new Deposito
+                {
+                    Codigo = Db.Code("D"), Nombre = "Ventas " + Db.Tag,
+                    Sucursal = new Sucursal { IDSucursal = Db.Sucursal.ID, IDEmpresa = Db.Empresa.ID, IDDepositoVentas = Db.Sucursal.IDDepositoVentas, IDDepositoTransferencias = Db.Sucursal.IDDepositoTransferencias }.MarkAsUnchanged(),
+                };
+                c.Deposito.Ubicaciones.Add(ubicacion);
+                f.SaveDeposito(c.Deposito);
+                // Then the saved location becomes the default one, as the warehouse editor does.
+                ubicacion.AcceptChanges();
+                c.Deposito.UbicacionDefault = ubicacion;
+                f.SaveDeposito(c.Deposito);
                 c.Iva = new Impuesto { Codigo = Db.Code("I"), Nombre = "IVA " + Db.Tag, Tasa = 22, Tipo = "IVA" };
                 f.SaveImpuesto(c.Iva);
                 c.Unidad = new Unidad { Codigo = Db.Code("U"), Nombre = "Unidad " + Db.Tag };
@@ -205,7 +219,7 @@ namespace MileLio.Tests
                 AbrirCaja();
                 f.MediosPago.Add(new FacturaMedioPago { IDTipoMedioPago = Cat.Efectivo.ID, TipoMedioPago = Cat.Efectivo, IDMoneda = f.IDMoneda, Monto = efectivo ?? f.TotalFinalIVAIncl });
                 Db.Branch.CalculateFacturaTotals(f);
-                return Db.Branch.CreateFactura(f, null, tarjeta, 0, 0, null, null);
+                return Db.Branch.CreateFactura(f, null, tarjeta, 0, 0, Cat.Deposito.GetEntityID(), null);
             }
 
             public static Factura Vender(decimal precio) => Cerrar(Nueva(Sku(precio))).Item2;
@@ -498,7 +512,8 @@ namespace MileLio.Tests
             Assert.Equal(Db.Pos.ID, factura.IDPOS);
             Assert.Equal(0, r.Item1.VueltoEfectivoEnMonedaFactura);
             var leida = b.GetFactura(r.Item2.GetEntityID());
-            Assert.Equal(130, leida.AllMediosPago.Sum(x => x.Monto));
+            Assert.Equal(130, leida.TotalFinalIVAIncl);
+            Assert.Equal(2, leida.Lineas.Count);
         }
     }
 }
