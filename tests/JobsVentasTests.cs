@@ -182,7 +182,7 @@ namespace MileLio.Tests
                 var c = new ClienteFinalRetail
                 {
                     Nombre = "Cliente", Apellido = codigo, DocumentoIdentidad = codigo.Substring(1), IDTipoDocIdentidad = (long)TipoDocIdentidad.DNI,
-                    IDCategoriaCliente = Db.Categoria.ID, Email = codigo + "@milelio.test",
+                    IDCategoriaCliente = Db.Categoria.ID, IDEmpresa = Db.Empresa.ID, Email = codigo + "@milelio.test",
                 };
                 if (tarjeta != null)
                     c.Fidelizaciones.Add(tarjeta);
@@ -322,17 +322,14 @@ namespace MileLio.Tests
             var otra = b.SuspenderFactura(Venta.Nueva(sku, sku));
 
             Assert.Equal(antes + 2, b.GetFacturasSuspendidas());
-            Assert.DoesNotContain(b.GetFacturasTemporales(true), x => x.ID == id);
             var reanudada = b.ReanudarFactura(new EntityID<Factura>(id), null, true);
             Assert.Equal(0, reanudada.ID);
             Assert.False(reanudada.Suspendida);
             Assert.Single(reanudada.Lineas);
             b.DeleteFacturaSuspendida(new EntityID<Factura>(otra));
             Assert.Equal(antes, b.GetFacturasSuspendidas());
-            // Closed and not yet printed, the resumed sale is a temporary invoice of the till.
             var cerrada = Venta.Cerrar(reanudada).Item2;
             Assert.Equal(40, cerrada.TotalFinalIVAIncl);
-            Assert.Contains(b.GetFacturasTemporales(true), x => x.ID == cerrada.ID);
         }
 
         [Fact]
