@@ -1386,10 +1386,10 @@ CREATE TABLE dbo.Factura (
     Serie boolean NOT NULL,
     ID_Cliente_Mayorista bigint,
     ID_Cliente_Retail bigint,
-    ID_Envio_Venta bigint NOT NULL,
-    ID_Recalculo_Comision bigint NOT NULL,
-    ID_Vale_Auto_Generado bigint NOT NULL,
-    ID_Vale_Vendido bigint NOT NULL,
+    ID_Envio_Venta bigint,
+    ID_Recalculo_Comision bigint,
+    ID_Vale_Auto_Generado bigint,
+    ID_Vale_Vendido bigint,
     ID_Canal_Venta bigint,
     ID_Comanda_Vista bigint,
     CONSTRAINT PK_Factura PRIMARY KEY (ID_Documento)
@@ -1854,8 +1854,8 @@ CREATE TABLE dbo.Factura_Medio_Pago (
     Externo_Comentarios text,
     Externo_Numero text,
     Externo_Vencimiento timestamp,
-    ID_Cheque_Banco bigint NOT NULL,
-    ID_Cotizacion bigint NOT NULL,
+    ID_Cheque_Banco bigint,
+    ID_Cotizacion bigint,
     ID_Factura bigint NOT NULL,
     ID_Moneda bigint,
     ID_Tarjeta_Credito_Promocion bigint,
@@ -1908,10 +1908,10 @@ CREATE TABLE dbo.Factura_Medio_Pago (
     Usr_Modificacion bigint,
     Fecha_Modificacion timestamp,
     ID_Tarjeta_Credito_Banco bigint,
-    ID_Tarjeta_Credito_Plan_Pagos bigint NOT NULL,
-    ID_Tarjeta_Credito_Promocion_Financiera bigint NOT NULL,
-    ID_Tarjeta_Fid_Fidelizacion_Cliente bigint NOT NULL,
-    ID_Vale bigint NOT NULL,
+    ID_Tarjeta_Credito_Plan_Pagos bigint,
+    ID_Tarjeta_Credito_Promocion_Financiera bigint,
+    ID_Tarjeta_Fid_Fidelizacion_Cliente bigint,
+    ID_Vale bigint,
     ID_Doc_Devolucion_IVA_Promo bigint,
     ID_Vale_Temp bigint,
     CONSTRAINT PK_Factura_Medio_Pago PRIMARY KEY (ID_Factura_Mediopago)
@@ -3844,7 +3844,7 @@ CREATE TABLE dbo.SKU_Empresa (
     Es_Saldo boolean NOT NULL,
     ID_Calidad bigint NOT NULL,
     ID_Empresa bigint NOT NULL,
-    ID_Lote bigint NOT NULL,
+    ID_Lote bigint,
     ID_Producto_Empresa bigint NOT NULL,
     ID_SKU bigint NOT NULL,
     ID_Unidad_Stock bigint NOT NULL,
@@ -3855,7 +3855,7 @@ CREATE TABLE dbo.SKU_Empresa (
     Fecha_Creacion timestamp NOT NULL,
     Usr_Modificacion bigint,
     Fecha_Modificacion timestamp,
-    ID_Costo bigint NOT NULL,
+    ID_Costo bigint,
     ID_Grupo_Producto bigint,
     CONSTRAINT PK_SKU_Empresa PRIMARY KEY (ID_SKU_Empresa)
 );
@@ -6696,8 +6696,8 @@ INSERT INTO temporada (codigo, nombre, activo, usr_creacion, fecha_creacion) VAL
 INSERT INTO empresa (nombre, razon_social, id_pais, id_configuracion_contable, id_grupo_comercial, id_imagen, id_lista_precio_valuacion_saldos,
     id_moneda, id_moneda_local, id_termino_pago_default, usr_creacion, fecha_creacion)
   VALUES ('Empresa', 'Empresa', 1, 0, 1, 1, 1, 1, 1, 1, 0, localtimestamp);
-INSERT INTO lista_precio (nombre, id_empresa, id_moneda, id_temporada, t_estado, t_tipo_lista, t_tipo_redondeo, borrado, active_for_replication, activa, usr_creacion, fecha_creacion)
-  VALUES ('Lista', 1, 1, 1, 0, 0, 0, false, true, true, 0, localtimestamp);
+INSERT INTO lista_precio (nombre, id_empresa, id_moneda, id_temporada, t_estado, t_tipo_lista, t_tipo_precios, t_tipo_redondeo, borrado, active_for_replication, activa, usr_creacion, fecha_creacion)
+  VALUES ('Lista', 1, 1, 1, 0, 0, 0, 0, false, true, true, 0, localtimestamp);
 COMMIT;
 
 INSERT INTO funcion_agrupador (nombre) VALUES ('Seguridad');
