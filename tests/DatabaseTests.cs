@@ -38,6 +38,20 @@ namespace MileLio.Tests
     
 
         [Fact]
+        public void InvoiceWithItsLinesAndPaymentsReloadsThroughItsIncludePaths()
+        {
+            var vendida = JobsVentasTests.Venta.Vender(100);
+            using (var ctx = CommonFacade.CreateEmptyContext())
+            {
+                var f = ctx.FacturaSet.Include(x => x.Lineas[0].SKUEmpresa).Include(x => x.MediosPago).Single(x => x.IDDocumento == vendida.ID);
+                Assert.Equal(vendida.Lineas.Single().IDSKUEmpresa, f.Lineas.Single().SKUEmpresa.IDSKUEmpresa);
+                Assert.Equal(100m, f.Lineas.Single().PrecioUnitario);
+                Assert.Equal(vendida.Total, f.MediosPago.Sum(x => x.Monto));
+                Assert.Equal(Db.Sucursal.ID, f.Sucursal.ID);
+            }
+        }
+
+        [Fact]
         public void StoredProcedureTakesTheBranchsNextDocumentNumberThroughItsFunctionImport()
         {
             using (var ctx = CommonFacade.CreateEmptyContext())
