@@ -5877,11 +5877,13 @@ END $$;
 CREATE FUNCTION sp_update_estado_pedido(id_pedido bigint) RETURNS void LANGUAGE plpgsql AS $$
 DECLARE v_estado integer; v_lineas integer; v_cubiertas integer; v_con_envio integer;
 BEGIN
-  UPDATE dbo.pedido_sku ps SET cantidad_abastecida = coalesce((
-      SELECT sum(CASE WHEN r.t_estado >= 3 THEN rl.cantidad_enviada ELSE rl.cantidad_enviar END)
-        FROM dbo.remito_linea rl JOIN dbo.remito r ON r.id_documento = rl.id_remito
-       WHERE rl.id_pedido_sku_abastece = ps.id_pedido_producto), 0)
-   WHERE ps.id_pedido = sp_update_estado_pedido.id_pedido;
+  -- only lines whose figure changes are written (a write renews the row version the caller's context holds)
+  UPDATE dbo.pedido_sku ps SET cantidad_abastecida = v.cant
+    FROM (SELECT x.id_pedido_producto, coalesce(sum(CASE WHEN r.t_estado >= 3 THEN rl.cantidad_enviada ELSE rl.cantidad_enviar END), 0) cant
+            FROM dbo.pedido_sku x LEFT JOIN dbo.remito_linea rl ON rl.id_pedido_sku_abastece = x.id_pedido_producto
+            LEFT JOIN dbo.remito r ON r.id_documento = rl.id_remito
+           WHERE x.id_pedido = sp_update_estado_pedido.id_pedido GROUP BY x.id_pedido_producto) v
+   WHERE ps.id_pedido_producto = v.id_pedido_producto AND ps.cantidad_abastecida IS DISTINCT FROM v.cant;
   SELECT p.t_estado INTO v_estado FROM dbo.pedido p WHERE p.id_documento = sp_update_estado_pedido.id_pedido;
   IF NOT FOUND OR v_estado IN (0, 1, 4, 5) THEN
     RETURN;
