@@ -1386,10 +1386,10 @@ CREATE TABLE dbo.Factura (
     Serie boolean NOT NULL,
     ID_Cliente_Mayorista bigint,
     ID_Cliente_Retail bigint,
-    ID_Envio_Venta bigint NOT NULL,
-    ID_Recalculo_Comision bigint NOT NULL,
-    ID_Vale_Auto_Generado bigint NOT NULL,
-    ID_Vale_Vendido bigint NOT NULL,
+    ID_Envio_Venta bigint,
+    ID_Recalculo_Comision bigint,
+    ID_Vale_Auto_Generado bigint,
+    ID_Vale_Vendido bigint,
     ID_Canal_Venta bigint,
     ID_Comanda_Vista bigint,
     CONSTRAINT PK_Factura PRIMARY KEY (ID_Documento)
@@ -1854,8 +1854,8 @@ CREATE TABLE dbo.Factura_Medio_Pago (
     Externo_Comentarios text,
     Externo_Numero text,
     Externo_Vencimiento timestamp,
-    ID_Cheque_Banco bigint NOT NULL,
-    ID_Cotizacion bigint NOT NULL,
+    ID_Cheque_Banco bigint,
+    ID_Cotizacion bigint,
     ID_Factura bigint NOT NULL,
     ID_Moneda bigint,
     ID_Tarjeta_Credito_Promocion bigint,
@@ -1908,10 +1908,10 @@ CREATE TABLE dbo.Factura_Medio_Pago (
     Usr_Modificacion bigint,
     Fecha_Modificacion timestamp,
     ID_Tarjeta_Credito_Banco bigint,
-    ID_Tarjeta_Credito_Plan_Pagos bigint NOT NULL,
-    ID_Tarjeta_Credito_Promocion_Financiera bigint NOT NULL,
-    ID_Tarjeta_Fid_Fidelizacion_Cliente bigint NOT NULL,
-    ID_Vale bigint NOT NULL,
+    ID_Tarjeta_Credito_Plan_Pagos bigint,
+    ID_Tarjeta_Credito_Promocion_Financiera bigint,
+    ID_Tarjeta_Fid_Fidelizacion_Cliente bigint,
+    ID_Vale bigint,
     ID_Doc_Devolucion_IVA_Promo bigint,
     ID_Vale_Temp bigint,
     CONSTRAINT PK_Factura_Medio_Pago PRIMARY KEY (ID_Factura_Mediopago)
@@ -6465,7 +6465,8 @@ RETURNS TABLE (id_documento bigint, fecha_documento timestamp, total numeric) LA
    WHERE f.id_cliente = p_id_cliente AND NOT f.suspendida AND NOT d.borrado ORDER BY d.fecha_documento DESC, d.id_documento DESC LIMIT 1 $$;
 
 -- customers with a follow-up issue still open (Pendiente) that is due by the date, of one seller or all;
--- one row per issue with its last event. No table keeps a call frequency: LLamarCadaXDias is NULL.
+-- one row per issue with its last event; the seller is the wholesale customer's (an employee, as the caller reads it).
+-- No table keeps a call frequency: LLamarCadaXDias is NULL.
 CREATE FUNCTION crm_get_asuntos_abiertos(fecha timestamp, id_vendedor bigint)
 RETURNS TABLE (id_cliente bigint, numero_registro_impositivo text, nombre text, apellido text, cliente_empresa text, telefono1 text,
                telefono2 text, llamarcadaxdias integer, fecha_evento timestamp, condiciones_facturacion text, tipo_evento text,
@@ -6473,17 +6474,18 @@ RETURNS TABLE (id_cliente bigint, numero_registro_impositivo text, nombre text, 
                ultimo_evento_descripcion text, notas text, ultimo_evento_comentarios text, ultimo_evento_vigencia timestamp,
                ultimo_evento_id_asunto_cliente bigint) LANGUAGE sql STABLE AS $$
   SELECT c.id_cliente, c.numero_registro_impositivo, c.nombre, cr.apellido, c.empresa_cliente, c.telefono1, c.telefono2, NULL::integer,
-         ev.fecha, c.condiciones_facturacion, ta.nombre, uf.fecha_documento, uf.total, uf.id_documento, a.id_usuario_responsable,
+         ev.fecha, c.condiciones_facturacion, ta.nombre, uf.fecha_documento, uf.total, uf.id_documento, cm.id_vendedor,
          a.descripcion, c.notas, coalesce(ev.respuesta, a.comentarios), a.vigencia, a.id_asunto_cliente
     FROM dbo.asunto_cliente a
     JOIN dbo.cliente c ON c.id_cliente = a.id_cliente
     LEFT JOIN dbo.cliente_retail cr ON cr.id_cliente = c.id_cliente
+    LEFT JOIN dbo.cliente_mayorista cm ON cm.id_cliente = c.id_cliente
     LEFT JOIN dbo.tipo_asunto_cliente ta ON ta.id_tipo_asunto_cliente = a.id_tipo_asunto_cliente
     LEFT JOIN LATERAL (SELECT e.fecha, e.respuesta FROM dbo.asunto_cliente_evento e WHERE e.id_asunto_cliente = a.id_asunto_cliente
                         ORDER BY e.fecha DESC NULLS LAST, e.id_asunto_cliente_evento DESC LIMIT 1) ev ON true
     LEFT JOIN LATERAL dbo.ultima_factura_cliente(c.id_cliente) uf ON true
    WHERE a.t_estado = 0 AND (a.vigencia IS NULL OR $1 IS NULL OR a.vigencia <= $1)
-     AND ($2 IS NULL OR a.id_usuario_responsable = $2)
+     AND ($2 IS NULL OR cm.id_vendedor = $2)
    ORDER BY a.vigencia NULLS FIRST, c.id_cliente $$;
 
 -- balance of a customer (or of every customer) at a date, per currency: invoices of credit types minus
@@ -6618,7 +6620,7 @@ BEGIN
     LEFT JOIN dbo.impuesto imp ON imp.id_impuesto = pe.id_impuesto WHERE se.id_sku_empresa = p_id_sku_empresa;
   FOR i IN 1 .. 6 LOOP
     CONTINUE WHEN p_listas[i] IS NULL OR p_precios[i] IS NULL OR (p_precios[i] = 0 AND NOT coalesce(p_procesar_ceros, false));
-    v_precio := CASE WHEN p_precios_iva_inc THEN p_precios[i] ELSE round(p_precios[i] * (1 + v_tasa / 100)::numeric, 4) END;
+    v_precio := CASE WHEN p_precios_iva_inc THEN round(p_precios[i] / (1 + v_tasa / 100)::numeric, 4) ELSE p_precios[i] END;
     IF EXISTS (SELECT 1 FROM dbo.precio_sku ps WHERE ps.id_lista_precio = p_listas[i] AND ps.id_sku_empresa = p_id_sku_empresa) THEN
       CONTINUE WHEN coalesce(p_ignorar_actualizaciones, false);
       UPDATE dbo.precio_sku ps SET precio = v_precio, usr_modificacion = p_usuario, fecha_modificacion = localtimestamp
@@ -6693,11 +6695,15 @@ INSERT INTO termino_pago (codigo, nombre, cantidad_vencimientos, dias_vencimient
   VALUES ('CONTADO', 'Contado', 1, 0, 0, 0, localtimestamp);
 INSERT INTO moneda (codigo, nombre, simbolo, t_tipo_redondeo, usr_creacion, fecha_creacion) VALUES ('UYU', 'Peso uruguayo', '$', 0, 0, localtimestamp);
 INSERT INTO temporada (codigo, nombre, activo, usr_creacion, fecha_creacion) VALUES ('T', 'Temporada', true, 0, localtimestamp);
+-- the size of the SKU of a product without sizes (ProductoMgr.SaveProducto: IDTalle -1) and the first quality
+-- (ProductoMgr.GetCalidadPrimeraID: the lowest Orden), which every new company SKU takes
+INSERT INTO talle (id_talle, codigo, valor1, orden, borrado, usr_creacion, fecha_creacion) VALUES (-1, '', '', 0, false, 0, localtimestamp);
+INSERT INTO calidad (codigo, nombre, orden, borrado, usr_creacion, fecha_creacion) VALUES ('1', 'Primera', 1, false, 0, localtimestamp);
 INSERT INTO empresa (nombre, razon_social, id_pais, id_configuracion_contable, id_grupo_comercial, id_imagen, id_lista_precio_valuacion_saldos,
     id_moneda, id_moneda_local, id_termino_pago_default, usr_creacion, fecha_creacion)
   VALUES ('Empresa', 'Empresa', 1, 0, 1, 1, 1, 1, 1, 1, 0, localtimestamp);
-INSERT INTO lista_precio (nombre, id_empresa, id_moneda, id_temporada, t_estado, t_tipo_lista, t_tipo_redondeo, borrado, active_for_replication, activa, usr_creacion, fecha_creacion)
-  VALUES ('Lista', 1, 1, 1, 0, 0, 0, false, true, true, 0, localtimestamp);
+INSERT INTO lista_precio (nombre, id_empresa, id_moneda, id_temporada, t_estado, t_tipo_lista, t_tipo_precios, t_tipo_redondeo, borrado, active_for_replication, activa, usr_creacion, fecha_creacion)
+  VALUES ('Lista', 1, 1, 1, 0, 0, 0, 0, false, true, true, 0, localtimestamp);
 COMMIT;
 
 INSERT INTO funcion_agrupador (nombre) VALUES ('Seguridad');

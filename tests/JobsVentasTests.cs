@@ -1,0 +1,516 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using hfl.argentina;
+using MileLio.Common.BL;
+using MileLio.Common.BL.Model;
+using MileLio.Common.Utils;
+using MileLio.Common.BL.ParamObjects;
+using MileLio.Commons.Exceptions;
+using MileLio.Commons.Interfaces;
+using MileLio.Commons.Properties;
+using MileLio.Commons.Utils;
+using MileLio.Entities;
+using MileLio.Stubs;
+using Xunit;
+
+namespace MileLio.Tests
+{
+    // Jobs 5-9, 12-14: the POS sale and what follows it (printing, suspend, returns, vales, coupons, loyalty),
+    // on the organisation of Db, through the facades.
+    public class JobsVentasTests
+    {
+        // Makes sales as the POS client does: a product priced in the test's list, an open till, a cash invoice.
+        static class Venta
+        {
+            public class Catalogo
+            {
+                public Impuesto Iva;
+                public Calidad Calidad;
+                public Deposito Deposito;
+                public Unidad Unidad;
+                public UnidadGestion UnidadGestion;
+                public TalleriaProducto Talleria;
+                public Temporada Temporada;
+                public ListaPrecio Lista;
+                public TipoMedioPago Efectivo;
+                public TipoMedioPago PagoVale;
+                public TipoDocumento Factura;
+                public TipoDocumento NotaCredito;
+                public TipoDocumento Vale;
+                public ReporteLayout Layout;
+                public FormularioNumerador Formulario;
+            }
+
+            static readonly Lazy<Catalogo> cat = new Lazy<Catalogo>(Crear);
+            public static Catalogo Cat => cat.Value;
+
+            static Catalogo Crear()
+            {
+                var f = Db.Server;
+                var c = new Catalogo();
+                c.Calidad = f.GetAllEmptyObject<Calidad>().OrderBy(x => x.Orden).First();
+                // The warehouse the POS sells from, with the default location that sales take stock out of.
+                var ubicacion = new DepositoUbicacion { CodigoBarras = Db.Code("UB") };
+                c.Deposito = new Deposito
+                {
+                    Codigo = Db.Code("D"), Nombre = "Ventas " + Db.Tag,
+                    Sucursal = new Sucursal { IDSucursal = Db.Sucursal.ID, IDEmpresa = Db.Empresa.ID, IDDepositoVentas = Db.Sucursal.IDDepositoVentas, IDDepositoTransferencias = Db.Sucursal.IDDepositoTransferencias }.MarkAsUnchanged(),
+                };
+                c.Deposito.Ubicaciones.Add(ubicacion);
+                f.SaveDeposito(c.Deposito);
+                // Then the saved location becomes the default one, as the warehouse editor does.
+                ubicacion.AcceptChanges();
+                c.Deposito.UbicacionDefault = ubicacion;
+                f.SaveDeposito(c.Deposito);
+                c.Iva = new Impuesto { Codigo = Db.Code("I"), Nombre = "IVA " + Db.Tag, Tasa = 22, Tipo = "IVA" };
+                f.SaveImpuesto(c.Iva);
+                c.Unidad = new Unidad { Codigo = Db.Code("U"), Nombre = "Unidad " + Db.Tag };
+                f.SaveUnidad(c.Unidad);
+                var tipoProducto = new TipoProducto { Nombre = "Tipo " + Db.Tag };
+                f.SaveTipoProducto(tipoProducto);
+                c.UnidadGestion = new UnidadGestion
+                {
+                    Codigo = Db.Code("G"), Nombre = "UG " + Db.Tag, Nivel = 1, LargoMaxCodProd = 30, LargoMaxTalle = 5, LargoMaxCalidad = 5,
+                    LargoMaxCodTemporada = 5, IDUnidadMedidaDefault = c.Unidad.ID, IDImpuestoDefault = c.Iva.ID, IDTipoProductoDefault = tipoProducto.ID,
+                };
+                f.SaveUnidadGestion(c.UnidadGestion);
+                c.Talleria = new TalleriaProducto { Nombre = "Talleria " + Db.Tag };
+                f.SaveTalleriaProducto(c.Talleria);
+                c.Temporada = new Temporada { Codigo = Db.Code("T"), Nombre = "Temporada " + Db.Tag };
+                f.SaveTemporada(c.Temporada);
+                c.Lista = new ListaPrecio
+                {
+                    Nombre = "Lista " + Db.Tag, IDEmpresa = Db.Empresa.ID, IDMoneda = Db.Moneda.ID, IDTemporada = c.Temporada.ID, Activa = true,
+                    TipoListaPrecios = TipoListaPrecios.PUBLICO, TipoPreciosLista = TipoPreciosLista.COMUN, EstadoListaPrecios = EstadoListaPrecios.Abierta,
+                };
+                c.Lista.Sucursales.Add(new ListaPrecioSucursal { IDSucursal = Db.Sucursal.ID, Ordenbusqueda = 1, VigenciaDesde = DateTime.Today.AddDays(-1) });
+                f.SaveListaPrecios(c.Lista, new List<PrecioSKUObject>(), new List<long>());
+                c.Efectivo = new TipoMedioPago { Codigo = Db.Code("E"), Nombre = "Efectivo " + Db.Tag, TipoMPago = TipoMPago.Efectivo, HabilitadoCobranza = true };
+                f.SaveTipoMedioPago(c.Efectivo);
+                c.PagoVale = new TipoMedioPago { Codigo = Db.Code("V"), Nombre = "Vale " + Db.Tag, TipoMPago = TipoMPago.Vale, HabilitadoCobranza = true };
+                f.SaveTipoMedioPago(c.PagoVale);
+                // Sales take stock out and put cash in; returns do the opposite.
+                var cajaVenta = new TipoMovimientoCaja { Codigo = Db.Code("MC"), Nombre = "Venta " + Db.Tag, Signo = Signo.POSITIVO };
+                var cajaDevolucion = new TipoMovimientoCaja { Codigo = Db.Code("MC"), Nombre = "Devolucion " + Db.Tag, Signo = Signo.NEGATIVO };
+                var stockSalida = new TipoMovimientoStock { Codigo = Db.Code("MS"), Nombre = "Salida venta " + Db.Tag, Signo = Signo.NEGATIVO };
+                var stockEntrada = new TipoMovimientoStock { Codigo = Db.Code("MS"), Nombre = "Entrada devolucion " + Db.Tag, Signo = Signo.POSITIVO };
+                f.SaveTipoMovimientoCaja(cajaVenta);
+                f.SaveTipoMovimientoCaja(cajaDevolucion);
+                f.SaveTipoMovimientoStock(stockSalida);
+                f.SaveTipoMovimientoStock(stockEntrada);
+                // A cash invoice that can be cancelled by its credit note, and a voucher type of 30 days.
+                c.NotaCredito = new TipoDocumento
+                {
+                    Codigo = Db.Code("N"), Nombre = "NC " + Db.Tag, Prefijo = "N", Tipo = TipoDoc.FACTURA, Modo = ModoTipoDocumento.Normal,
+                    ModoImpresion = ModoImpresion.Print, CantViasImprimir = 1, EsContado = true, EsDevolucion = true, MueveStock = true,
+                    IDTipoMovimientoCaja = cajaDevolucion.ID, IDTipoMovimientoStockEntrada = stockEntrada.ID, IDTipoMovimientoStockSalida = stockSalida.ID,
+                };
+                f.SaveTipoDocumento(c.NotaCredito);
+                c.Factura = new TipoDocumento
+                {
+                    Codigo = Db.Code("F"), Nombre = "Contado " + Db.Tag, Prefijo = "C", Tipo = TipoDoc.FACTURA, Modo = ModoTipoDocumento.Normal,
+                    ModoImpresion = ModoImpresion.Print, CantViasImprimir = 1, EsContado = true, AdmiteCancelacion = true, MueveStock = true,
+                    IDTipoDocContraDoc = c.NotaCredito.ID,
+                    IDTipoMovimientoCaja = cajaVenta.ID, IDTipoMovimientoStockEntrada = stockEntrada.ID, IDTipoMovimientoStockSalida = stockSalida.ID,
+                };
+                f.SaveTipoDocumento(c.Factura);
+                c.Vale = new TipoDocumento
+                {
+                    Codigo = Db.Code("V"), Nombre = "Vale " + Db.Tag, Prefijo = "V", Tipo = TipoDoc.VALE, Modo = ModoTipoDocumento.Normal,
+                    ModoImpresion = ModoImpresion.Print, CantViasImprimir = 1, DiasVencimiento = 30,
+                };
+                f.SaveTipoDocumento(c.Vale);
+                // The POS menu offers the POS's default type; the report layout prints both invoice types.
+                f.SavePOSTiposDocumento(new List<POS> { Db.Pos }, new Dictionary<long, List<ConfiguracionMenuPOS>>
+                {
+                    { Db.Pos.ID, new List<ConfiguracionMenuPOS>
+                        {
+                            new ConfiguracionMenuPOS { IDPOS = Db.Pos.ID, IDTipoDocumento = Db.TipoDocumento.ID, IDMoneda = Db.Moneda.ID, Orden = 1 },
+                            new ConfiguracionMenuPOS { IDPOS = Db.Pos.ID, IDTipoDocumento = c.Factura.ID, IDMoneda = Db.Moneda.ID, Orden = 2 },
+                        } },
+                });
+                // Invoices of the POS print on a report layout; the cash type takes its numbers from a pre-printed form.
+                c.Layout = new ReporteLayout { Nombre = "Factura " + Db.Tag, Layout = "<XtraReportsLayoutSerializer />", tTipo = 0 };
+                f.SaveReporteLayout(c.Layout);
+                c.Formulario = new FormularioNumerador { Nombre = "Form " + Db.Tag, IDSucursal = Db.Sucursal.ID, UltimaSerieImpresa = "A", UltimoNumeroImpreso = 100 };
+                f.SaveFormularioNumerador(c.Formulario);
+                f.SaveMapeoImpresoraLocal(new List<MapeoImpresoraLocal>
+                {
+                    new MapeoImpresoraLocal { IDTipoDocumento = c.Factura.ID, IDImpresoraVirtual = c.Formulario.IDImpresora, IDReporteLayout = c.Layout.ID },
+                    new MapeoImpresoraLocal { IDTipoDocumento = c.NotaCredito.ID, IDReporteLayout = c.Layout.ID },
+                }, Db.Pos.GetEntityID());
+                return c;
+            }
+
+            /// <summary>A new product of one SKU in Db.Empresa, priced (without tax) in the test's list.</summary>
+            public static SKUEmpresa Sku(decimal precio)
+            {
+                var c = Cat;
+                var codigo = Db.Code("P");
+                var p = new Producto
+                {
+                    CodigoInterno = codigo, Nombre = "Producto " + codigo, Descripcion = codigo, IDUnidadGestion = c.UnidadGestion.ID,
+                    // The editor's own copy of the saved management unit, as loaded for the product.
+                    UnidadGestion = new UnidadGestion { IDUnidadGestion = c.UnidadGestion.ID, LargoMaxCodProd = c.UnidadGestion.LargoMaxCodProd }.MarkAsUnchanged(),
+                    IDTalleria = c.Talleria.ID, IDUnidadMedida = c.Unidad.ID, IDUnidadStockDefecto = c.Unidad.ID, IDUnidadVtaDefecto = c.Unidad.ID,
+                    ContabilizaStockDefecto = true, IDTemporada = c.Temporada.ID, TemporadaANivelProducto = true,
+                    ImagenPrincipal = new Imagen { Nombre = codigo, Img = new byte[] { 1 } },
+                };
+                var pe = new ProductoEmpresa { IDEmpresa = Db.Empresa.ID, IDImpuesto = c.Iva.ID, HabilitadoVenta = true, Activo = true };
+                p.ProductosEmpresa.Add(pe);
+                // One SKU without sizes, with its item of the company, as the product editor hands it over.
+                var sku = new SKU { IDTalle = -1, ContabilizaStock = true, IDTemporada = c.Temporada.ID };
+                sku.SKUsEmpresa.Add(new SKUEmpresa { ProductoEmpresa = pe, IDEmpresa = Db.Empresa.ID, IDCalidad = c.Calidad.ID, IDUnidadStock = c.Unidad.ID, IDUnidadVentas = c.Unidad.ID,
+                    Costo = new Costo { IDMoneda = Db.Moneda.ID, IDEmpresa = Db.Empresa.ID, CostoValor = precio / 2 } });
+                p.SKUs.Add(sku);
+                Db.Server.SaveProducto(p);
+                var idSku = p.SKUs.Single().SKUsEmpresa.Single().ID;
+                Db.Server.SaveEdicionPrecios(new List<SKUPrecioEdit> { new SKUPrecioEdit { IDListaPrecio = c.Lista.ID, IDSKUEmpresa = idSku, Precio = precio } });
+                return Db.Branch.GetSKUEmpersaForFacturacion(new EntityID<SKUEmpresa>(idSku), null, null, null);
+            }
+
+            public static void AbrirCaja()
+            {
+                if (!Db.Branch.IsCajaDelPOSAbierta())
+                    Db.Branch.SaveArqueoCaja(Db.Branch.CreateNewArqueoCaja(TipoArqueo.APERTURA_CAJA), false);
+            }
+
+            public static ClienteFinalRetail Cliente(FidelizacionCliente tarjeta = null)
+            {
+                var codigo = Db.Code("C");
+                var c = new ClienteFinalRetail
+                {
+                    Nombre = "Cliente", Apellido = codigo, DocumentoIdentidad = codigo.Substring(1), IDTipoDocIdentidad = (long)TipoDocIdentidad.DNI,
+                    IDCategoriaCliente = Db.Categoria.ID, IDEmpresa = Db.Empresa.ID, Email = codigo + "@milelio.test",
+                };
+                if (tarjeta != null)
+                    c.Fidelizaciones.Add(tarjeta);
+                Db.Branch.SaveClienteFinalRetail(c);
+                return c;
+            }
+
+            /// <summary>An invoice of the test's cash type (or the given one) with one line per SKU, totals calculated.</summary>
+            public static Factura Nueva(params SKUEmpresa[] skus) => Nueva(Cat.Factura, skus);
+
+            public static Factura Nueva(TipoDocumento tipo, params SKUEmpresa[] skus)
+            {
+                var b = Db.Branch;
+                var f = new Factura
+                {
+                    TipoDocumento = tipo, IDTipoDocumento = tipo.ID, Moneda = Db.Moneda, IDMoneda = Db.Moneda.ID,
+                    IDVendedor = Db.Admin.ID, IDTipoEmpleadoVendedor = Db.TipoEmpleado.ID, FechaDocumento = DateTime.Now, FechaVencimiento = DateTime.Today,
+                };
+                var categorias = b.GetAllCategoriaProducto(false);
+                foreach (var sku in skus)
+                {
+                    var linea = b.CreateLineaFacturaRetail(sku, 1, null, f.Moneda, Cat.Lista, Db.Sucursal, "{0};SKUEmpresa.SKU.Producto.Nombre", categorias, f.TipoDocumento.CalculaImpuestos, null);
+                    // The POS names each line for the rules engine.
+                    linea.InvoiceArticleID = "L" + (f.Lineas.Count + 1);
+                    f.Lineas.Add(linea);
+                }
+                b.CalculateFacturaTotals(f);
+                return f;
+            }
+
+            /// <summary>Pays the invoice in cash and closes it with BranchFacade.CreateFactura.</summary>
+            public static Tuple<ReturnFacturacion, Factura> Cerrar(Factura f, decimal? efectivo = null, FidelizacionCliente tarjeta = null)
+            {
+                AbrirCaja();
+                f.MediosPago.Add(new FacturaMedioPago { IDTipoMedioPago = Cat.Efectivo.ID, TipoMedioPago = Cat.Efectivo, IDMoneda = f.IDMoneda, Monto = efectivo ?? f.TotalFinalIVAIncl });
+                Db.Branch.CalculateFacturaTotals(f);
+                return Db.Branch.CreateFactura(f, null, tarjeta, 0, 0, Cat.Deposito.GetEntityID(), null);
+            }
+
+            public static Factura Vender(decimal precio) => Cerrar(Nueva(Sku(precio))).Item2;
+
+            /// <summary>Numbers and prints the invoice without a printer (the report mapping of the POS).</summary>
+            public static FacturaSelectionData Imprimir(Factura f) => Db.Branch.PrintFactura(f.ID, Db.Pos.GetEntityID(), false, null, false, false);
+        }
+
+        /// <summary>Sets a parameter at a level (ParametroInst), replacing the value it had there.</summary>
+        static void Parametro(ISTEntity nivel, string codigo, string valor)
+        {
+            var f = Db.Server;
+            var actual = f.GetValorParametro(nivel, codigo, false);
+            var inst = actual ?? new ParametroInst
+            {
+                IDParametro = f.GetParametros(null, codigo).Single().ID, Entidad = ConfiguracionCommonMgr.EstructuraToEntidad(nivel), IDEntidadSistema = nivel.ID,
+            };
+            inst.StartTracking();
+            inst.ValorPrimitivo = valor;
+            f.SaveParametroInstList(new List<ParametroInst> { inst }, new List<ParametroInst>());
+        }
+
+        [Fact]
+        public void InvoiceTakesItsPreprintedNumberOnPrintAndIsReprintedAndRenumbered()
+        {
+            var factura = Venta.Vender(30);
+            var b = Db.Branch;
+            var siguiente = b.GetSiguienteNumeroPreimpreso(Venta.Cat.Factura.GetEntityID());
+
+            var impresa = Venta.Imprimir(factura);
+
+            Assert.Equal(siguiente.Serie, impresa.SeriePreImpresaFormVia1);
+            Assert.Equal(siguiente.Numero, impresa.NumeroPreImpresoFormVia1);
+            Assert.True(impresa.NumeroInterno > 0);
+            Assert.Equal(siguiente.Numero + 1, b.GetSiguienteNumeroPreimpreso(Venta.Cat.Factura.GetEntityID()).Numero);
+            var reimpresa = b.ReimprimirDocumento(factura.ID, Motivo().ID, Db.Pos.ID, "papel trabado");
+            Assert.Equal(factura.ID, reimpresa.ID);
+        }
+
+        [Fact]
+        public void FiscalPrinterPlugInPrintsTheInvoiceAndGivesItsNumber()
+        {
+            var f = Db.Server;
+            Parametro(Db.Sucursal, ParametrosCodes.DIR_DLLS_EXTENSION, System.IO.Path.GetTempPath());
+            var fiscal = new POS
+            {
+                Numero = 9, Descripcion = "Fiscal " + Db.Tag, IDSucursal = Db.Sucursal.ID, IDCajaAcumula = Db.Caja.ID, NumeroFiscal = 7,
+                IDMonedaFacturacionDefault = Db.Moneda.ID, IDTipoDocumentoFacturacionDefault = Db.TipoDocumento.ID,
+            };
+            f.SavePOS(fiscal);
+            var hasar = Db.Branch.GetImprimible(new MileLio.ImpresionFiscal.ImpresionFiscal().GetImprimibleID());
+            Assert.NotNull(hasar);
+            f.SaveMapeoImpresoraLocal(new List<MapeoImpresoraLocal>
+            {
+                new MapeoImpresoraLocal { IDTipoDocumento = Venta.Cat.Factura.ID, ImplImprimible = hasar.GetImprimibleID(), DireccionIPImpresora = "127.0.0.1", ModeloImpresora = Imprimible.MODELO_FISCAL_HASAR_2G_250 },
+            }, fiscal.GetEntityID());
+            var factura = Venta.Vender(50);
+            HasarImpresoraFiscalRG3561.Comandos.Clear();
+
+            var impresa = Db.Branch.PrintFactura(factura.ID, fiscal.GetEntityID(), false, null, false);
+
+            Assert.Contains(HasarImpresoraFiscalRG3561.Comandos, c => c.StartsWith("ImprimirItem|"));
+            Assert.Contains("CerrarDocumento", HasarImpresoraFiscalRG3561.Comandos);
+            Assert.Equal("0007", impresa.SerieInterna);
+            Assert.Equal(impresa.NumeroInterno, Db.Branch.GetFactura(factura.GetEntityID()).NumeroInterno);
+        }
+
+        static MotivoReimpresionDocumento Motivo()
+        {
+            var m = new MotivoReimpresionDocumento { Motivo = "Motivo " + Db.Tag };
+            Db.Server.SaveMotivoReimpresionDocumento(m);
+            return m;
+        }
+
+        [Fact]
+        public void PrinterMappingAndPreprintedFormsAnnulledNumbersAreSkipped()
+        {
+            var b = Db.Branch;
+            var mapeo = b.GetMapeoImpresoraLocal(Db.Pos.GetEntityID());
+            Assert.Contains(mapeo, x => x.IDTipoDocumento == Venta.Cat.Factura.ID && x.IDReporteLayout == Venta.Cat.Layout.ID);
+
+            var siguiente = b.GetSiguienteNumeroPreimpreso(Venta.Cat.Factura.GetEntityID());
+            Venta.AbrirCaja();
+            b.AnularFormulario(DateTime.Now, siguiente.Serie, siguiente.Numero, siguiente.Numero + 1, Motivo().GetEntityID(), Venta.Cat.Formulario.GetEntityID(),
+                Db.Pos.GetEntityID(), "hojas rotas", null, false, false);
+
+            Assert.Equal(siguiente.Numero + 2, b.GetSiguienteNumeroPreimpreso(Venta.Cat.Factura.GetEntityID()).Numero);
+            Assert.Throws<BusinessException>(() => b.SaveMapeoImpresoraLocal(new List<MapeoImpresoraLocal> { new MapeoImpresoraLocal { IDTipoDocumento = Venta.Cat.Factura.ID } }, Db.Pos.GetEntityID()));
+        }
+
+        [Fact]
+        public void SuspendedInvoiceIsCountedResumedAsANewInvoiceAndDeleted()
+        {
+            var sku = Venta.Sku(40);
+            var b = Db.Branch;
+            var antes = b.GetFacturasSuspendidas();
+            Venta.AbrirCaja();
+
+            var id = b.SuspenderFactura(Venta.Nueva(sku));
+            var otra = b.SuspenderFactura(Venta.Nueva(sku, sku));
+
+            Assert.Equal(antes + 2, b.GetFacturasSuspendidas());
+            var reanudada = b.ReanudarFactura(new EntityID<Factura>(id), null, true);
+            Assert.Equal(0, reanudada.ID);
+            Assert.False(reanudada.Suspendida);
+            Assert.Single(reanudada.Lineas);
+            b.DeleteFacturaSuspendida(new EntityID<Factura>(otra));
+            Assert.Equal(antes, b.GetFacturasSuspendidas());
+            var cerrada = Venta.Cerrar(reanudada).Item2;
+            Assert.Equal(40, cerrada.TotalFinalIVAIncl);
+        }
+
+        [Fact]
+        public void PrintedInvoiceIsFoundEditedAndCancelledByItsCreditNote()
+        {
+            var factura = Venta.Vender(70);
+            var b = Db.Branch;
+            Assert.Throws<BusinessException>(() => b.AnularFactura(factura.GetEntityID(), "temporal", null, 0));
+            var impresa = Venta.Imprimir(factura);
+            Assert.NotNull(impresa.FechaImpresion);
+
+            b.ModificarObservacionesFactura(factura.GetEntityID(), "cambio de talle");
+            var vendedor = Db.NewUsuario();
+            b.ModificarVendedor(factura.GetEntityID(), vendedor);
+            var leida = b.GetFactura(factura.GetEntityID());
+            Assert.Equal("cambio de talle", leida.Observaciones);
+            Assert.Equal(vendedor.ID, leida.IDVendedor);
+            Assert.Equal(Venta.Cat.NotaCredito.ID, b.GetTipoDocumentoContraDocumento(Venta.Cat.Factura.GetEntityID()).ID);
+            // The main server's copy, through its web service (WS_URL, WS_USUARIO of the branch).
+            Parametro(Db.Sucursal, ParametrosCodes.WS_URL, "http://127.0.0.1:18092/MileLioWS.asmx");
+            Parametro(Db.Sucursal, ParametrosCodes.WS_USUARIO, Db.Admin.NombreUsuario);
+            using (new MilelioWSServer("http://127.0.0.1:18092/"))
+            {
+                var remota = b.SearchFacturaWS(factura.GetEntityID(), true);
+                Assert.Equal(factura.ID, remota.IDFacturaDTO);
+                Assert.Equal(vendedor.ID, remota.IDVendedor);
+                Assert.Equal(70, remota.FacturaLineas.Single().TotalLineaConDtoFactura);
+            }
+
+            var nc = b.AnularFactura(factura.GetEntityID(), "devolución", null, 0);
+
+            Assert.Equal(Venta.Cat.NotaCredito.ID, nc.IDTipoDocumento);
+            Assert.Equal(factura.TotalFinalIVAIncl, nc.TotalFinalIVAIncl);
+            Assert.True(b.SearchFactura(factura.GetEntityID(), true).Extornada);
+            Assert.Contains(b.GetFacturas(new List<long> { factura.ID, nc.ID }), x => x.ID == nc.ID);
+            Assert.Throws<BusinessException>(() => b.AnularFactura(factura.GetEntityID(), "otra vez", null, 0));
+        }
+
+        [Fact]
+        public void GiftCardValePaysASaleOnceAndAnExpiredValeIsRefused()
+        {
+            var b = Db.Branch;
+            var cliente = Venta.Cliente();
+            var codigo = Db.Code("GC");
+            // The POS sells the vale: an invoice whose only line is the vale.
+            var venta = Venta.Nueva();
+            venta.IDCliente = cliente.ID;
+            venta.ValeVendido = b.CreateVale(cliente.GetEntityID<Cliente>(), DateTime.Now, Db.Moneda.GetEntityID(), 500, Venta.Cat.Vale.GetEntityID(), null);
+            b.CalculateFacturaTotals(venta);
+            Assert.Equal(500, Venta.Cerrar(venta).Item2.TotalFinalIVAIncl);
+            var vale = b.GetVales(cliente.DocumentoIdentidad, false, false).Single();
+            b.AsociarGiftCardVale(new EntityID<Vale>(vale.ID), codigo);
+            var encontrado = b.SearchVale(codigo).Vale;
+            Assert.Equal(vale.ID, encontrado.ID);
+            Assert.Equal(DateTime.Today.AddDays(30), encontrado.Vencimiento);
+
+            b.CambiarVencimientoVale(encontrado.GetEntityID(), DateTime.Today.AddDays(-1));
+            Assert.Throws<BusinessException>(() => Venta.Cerrar(ConVale(Venta.Nueva(Venta.Sku(600)), b.SearchVale(codigo).Vale), 100));
+
+            b.CambiarVencimientoVale(encontrado.GetEntityID(), DateTime.Today.AddDays(5));
+            var pagada = Venta.Cerrar(ConVale(Venta.Nueva(Venta.Sku(600)), b.SearchVale(codigo).Vale), 100).Item2;
+
+            Assert.Equal(cliente.ID, pagada.IDCliente);
+            Assert.True(b.SearchVale(codigo).Vale.Utilizado);
+            Assert.Empty(b.GetVales(cliente.DocumentoIdentidad, false, false));
+        }
+
+        [Fact]
+        public void DiscountCouponIsReservedAndMarkedUsedByTheSaleThatTakesIt()
+        {
+            var b = Db.Branch;
+            Parametro(Db.Sucursal, ParametrosCodes.CUPON_CAMBIO_MAIL_REPORTE, Venta.Cat.Layout.ID.ToString());
+            Parametro(Db.Sucursal, ParametrosCodes.CUPON_CAMBIO_MAIL_TEXTO_CUPON, "10% por actualizar su mail");
+            Parametro(Db.Sucursal, ParametrosCodes.CUPON_CAMBIO_MAIL_VIGENCIA, "15");
+            Parametro(Db.Sucursal, ParametrosCodes.CUPON_CAMBIO_MAIL_DTO, "10");
+            var cliente = Venta.Cliente();
+
+            var cupon = b.GenerarCuponDescuento(cliente).Item1;
+
+            Assert.Equal(DateTime.Today.AddDays(15), cupon.Vencimiento);
+            Assert.Equal(10, cupon.ValorDto);
+            using (var smtp = new SmtpServer(2526))
+            {
+                b.EnviarCuponMail(cupon, b.GetUltimoCupon(cliente.GetEntityID<Cliente>(), cliente.Email).Item2,
+                    new MailConfig { Host = "127.0.0.1", Port = 2526, Address = "cupones@localhost" });
+                var mail = Esperar(() => smtp.Messages.SingleOrDefault());
+                Assert.Equal(new[] { cliente.Email }, mail.To);
+                Assert.Contains("10% por actualizar su mail", mail.Data);
+            }
+            var leido = b.ObtenerCuponPromo(cupon.CodigoEncriptado);
+            Assert.Equal(cupon.ID, leido.ID);
+            b.ReservarCupon(leido.GetEntityID());
+            var venta = Venta.Vender(20);
+            var usado = b.ObtenerCuponPromo(cupon.CodigoEncriptado);
+            Assert.Equal(venta.ID, usado.IDDocumentoUso);
+            Assert.NotNull(usado.FechaUso);
+
+            // A coupon already used stops the next sale that reserves it; a cleared reservation does not.
+            b.ReservarCupon(leido.GetEntityID());
+            Assert.Throws<BusinessException>(() => Venta.Vender(20));
+            b.ClearCuponesNoUsados();
+            Assert.True(Venta.Vender(20).ID > 0);
+        }
+
+        [Fact]
+        public void LoyaltyCardEarnsPointsOnASaleAndTakesManualMovements()
+        {
+            var tarjeta = new TarjetaFidelizacion { Nombre = "Puntos " + Db.Tag, IDEmpresa = Db.Empresa.ID, TasaConversionMLPuntos = 10, TasaConversionPuntosML = 2 };
+            Db.Server.SaveTarjetaFidelizacion(tarjeta);
+            var cliente = Venta.Cliente(new FidelizacionCliente { Numero = long.Parse(Db.Code("9").Substring(1)), IDTarjetaFidelizacion = tarjeta.ID });
+            var b = Db.Branch;
+            var fid = b.GetTarjetaFidelizacion((ClienteRetail)b.GetClienteForFacturacion(cliente.ID, null));
+            Assert.Equal(tarjeta.ID, fid.IDTarjetaFidelizacion);
+            Assert.Equal(2 * 50, b.ConvertPuntosToMoneda(50, tarjeta));
+
+            var f = Venta.Nueva(Venta.Sku(200));
+            f.IDCliente = cliente.ID;
+            var r = Venta.Cerrar(f, tarjeta: fid);
+            var puntos = b.SearchTarjetaFidelizacion(fid.Numero).Puntos;
+            Assert.Equal(r.Item1.PuntosGenerados, puntos);
+            Assert.True(puntos > 0);
+
+            b.MovimientoFidelizacionManual(fid.GetEntityID(), 5, false, "ajuste");
+            Assert.Equal(puntos - 5, b.SearchTarjetaFidelizacion(fid.Numero).Puntos);
+            Assert.Throws<ErrorDeProgramacionException>(() => b.MovimientoFidelizacionManual(fid.GetEntityID(), puntos, false, "de más"));
+            var movimientos = b.GetMovimientosFidelizacionByCliente(cliente.GetEntityID<Cliente>(), tarjeta.GetEntityID());
+            Assert.Contains(movimientos, x => x.Puntos == -5);
+        }
+
+        static T Esperar<T>(Func<T> leer) where T : class
+        {
+            for (int i = 0; i < 50; i++)
+            {
+                var v = leer();
+                if (v != null)
+                    return v;
+                System.Threading.Thread.Sleep(100);
+            }
+            return null;
+        }
+
+        // Adds the vale as a payment of the invoice, as the POS does when the customer hands it in.
+        static Factura ConVale(Factura f, Vale vale)
+        {
+            f.MediosPago.Add(new FacturaMedioPago { IDTipoMedioPago = Venta.Cat.PagoVale.ID, TipoMedioPago = Venta.Cat.PagoVale, IDMoneda = vale.IDMoneda, Monto = vale.MontoIVAInc, Vale = vale });
+            return f;
+        }
+
+        [Fact]
+        public void PosSaleIsPricedPromotedTotalledAndSavedWithStockAndCash()
+        {
+            var b = Db.Branch;
+            var cara = Venta.Sku(100);
+            var barata = Venta.Sku(40);
+            Assert.Equal(Db.TipoDocumento.ID, b.GetTipoDocumentoDefaultForFacturacion().IDTipoDocumento);
+            Assert.Equal(100, b.GetPreciosSKUsEmpresaForSales(new List<long> { cara.ID }, null, Db.Moneda, Venta.Cat.Lista, Db.Sucursal).Single().Value);
+            // A promotion of 10% off the lines over 80, in a group of its own.
+            var promo = new Promocion
+            {
+                Nombre = "Promo " + Db.Tag, IDEmpresa = Db.Empresa.ID, Habilitada = true, IsVigente = true, TipoPromocionComision = TipoPromocionComision.Ventas,
+                TextoCondicion = "Factura.Descuento = 0", TextoAccion = "AplicarDescuentoArticulo(10, Linea.PrecioUnitario > 80)",
+            };
+            b.SaveReglaPromocion(promo);
+            var grupo = new PromocionesGrupo { Nombre = "Grupo " + Db.Tag, Descripcion = "Promociones de la prueba", IDEmpresa = Db.Empresa.ID, VigenciaDesde = DateTime.Today, TipoPromocionComision = TipoPromocionComision.Ventas };
+            grupo.PromocionesEnGrupo.Add(new PromocionEnGrupo { IDPromocion = promo.ID, Orden = 1 });
+            b.SaveGrupoPromociones(grupo);
+
+            var f = Venta.Nueva(cara, barata);
+            var promos = b.GetPromocionesEnGrupo(new EntityID<PromocionesGrupo>(grupo.IDPromocionesGrupo), new List<EntityID<Promocion>> { promo.GetEntityID() }, null);
+            Assert.Single(b.EjecutarPromociones(f, promos, null).PromocionesAplicadas);
+            b.CalculateFacturaTotals(f);
+            var r = Venta.Cerrar(f);
+
+            var factura = b.SearchFactura(r.Item2.GetEntityID(), true);
+            Assert.Equal(2, factura.Lineas.Count);
+            Assert.Equal(130, factura.TotalFinalIVAIncl);
+            Assert.Equal(Db.Pos.ID, factura.IDPOS);
+            Assert.Equal(0, r.Item1.VueltoEfectivoEnMonedaFactura);
+            var leida = b.GetFactura(r.Item2.GetEntityID());
+            Assert.Equal(130, leida.TotalFinalIVAIncl);
+            Assert.Equal(2, leida.Lineas.Count);
+        }
+    }
+}
