@@ -5131,7 +5131,7 @@ ALTER TABLE dbo.Inventario ADD CONSTRAINT FK_Inventario_Deposito FOREIGN KEY (ID
 ALTER TABLE dbo.Inventario ADD CONSTRAINT FK_Inventario_DepositoUbicacion FOREIGN KEY (ID_Deposito_Ubicacion) REFERENCES dbo.Deposito_Ubicacion (ID_Deposito_Ubicacion) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Inventario ADD CONSTRAINT FK_Inventario_UnidadGestion FOREIGN KEY (ID_Unidad_Gestion) REFERENCES dbo.Unidad_Gestion (ID_Unidad_Gestion) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Inventario ADD CONSTRAINT FK_Inventario_UsuarioResponsable FOREIGN KEY (ID_Usuario_Responsable) REFERENCES dbo.Usuario (ID_Usuario) DEFERRABLE INITIALLY IMMEDIATE;
-ALTER TABLE dbo.Inventario_SKU ADD CONSTRAINT FK_InventarioSKU_Inventario FOREIGN KEY (ID_Inventario) REFERENCES dbo.Inventario (ID_Inventario) DEFERRABLE INITIALLY IMMEDIATE;
+ALTER TABLE dbo.Inventario_SKU ADD CONSTRAINT FK_InventarioSKU_Inventario FOREIGN KEY (ID_Inventario) REFERENCES dbo.Inventario (ID_Inventario) ON DELETE CASCADE DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Inventario_SKU ADD CONSTRAINT FK_InventarioSKU_SKUEmpresa FOREIGN KEY (ID_SKU_Empresa) REFERENCES dbo.SKU_Empresa (ID_SKU_Empresa) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Inventario_SKU_Unidad_Fisica ADD CONSTRAINT FK_InventarioSKUUnidadFisica_UnidadFisica FOREIGN KEY (ID_Unidad_Fisica) REFERENCES dbo.Unidad_Fisica (ID_Unidad_Fisica) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Liquidacion ADD CONSTRAINT FK_Liquidacion_Empresa FOREIGN KEY (ID_Empresa) REFERENCES dbo.Empresa (ID_Empresa) DEFERRABLE INITIALLY IMMEDIATE;

@@ -16,6 +16,9 @@ namespace ModelGenerator
             // FacturacionMgr.12: Transactional.FacturaVencimiento (below).
             { "FacturaVencimiento", "FacturaVencimiento" },
         };
+        // Foreign keys whose rows go with the row they point at: CommonFacade.DeleteInventario deletes the
+        // stock-taking alone.
+        static readonly HashSet<string> CascadeDeletes = new HashSet<string> { "FK_InventarioSKU_Inventario" };
         static readonly Dictionary<string, string> ColumnOverrides = new Dictionary<string, string>
         {
             // BranchFacade.7 and EFacturaFacturante: Documento.ID_Sucursal_Emision, the branch that issued it.

@@ -280,7 +280,7 @@ namespace ModelGenerator
                 if (!names.Contains(fk.Item2) || !names.Contains(fk.Item4)) continue;
                 string n = fk.Item1.Length > 63 ? fk.Item1.Substring(0, 54) + "_" + StableHash(fk.Item1) : fk.Item1;
                 sb.AppendLine("ALTER TABLE " + Q(fk.Item2) + " ADD CONSTRAINT " + n + " FOREIGN KEY (" + string.Join(", ", fk.Item3.Select(Pg)) + ") REFERENCES " +
-                    Q(fk.Item4) + " (" + string.Join(", ", fk.Item5.Select(Pg)) + ") DEFERRABLE INITIALLY IMMEDIATE;");
+                    Q(fk.Item4) + " (" + string.Join(", ", fk.Item5.Select(Pg)) + ")" + (CascadeDeletes.Contains(fk.Item1) ? " ON DELETE CASCADE" : "") + " DEFERRABLE INITIALLY IMMEDIATE;");
             }
             sb.AppendLine(BlockEnd);
 
