@@ -1166,6 +1166,8 @@ namespace MileLio.Common.BL
                         // For list-of-values parameters the stored entry is the LOV code, not the
                         // value object, so callers compare it against ParametrosValues constants
                         // such as FIRMADOR_CFE_NINGUNO.
+                        if (prm.Valor == null)
+                            Context.LoadPropertiesIfNull(prm, x => x.Valor);
                         _parametrosFE.Add(p.Codigo, prm.GetLOV().Codigo);
                     }
                     else

@@ -288,7 +288,7 @@ namespace Tds
             {
                 case "23505":
                     Key(pe.Detail, out var dup);
-                    return (2627, 14, $"Violation of {(pe.ConstraintName?.EndsWith("_pkey") == true ? "PRIMARY KEY" : "UNIQUE KEY")} constraint '{pe.ConstraintName}'. Cannot insert duplicate key in object '{table}'. The duplicate key value is ({dup}).");
+                    return (2627, 14, $"Violation of {(pe.ConstraintName?.EndsWith("_pkey") == true || pe.ConstraintName?.StartsWith("pk_") == true ? "PRIMARY KEY" : "UNIQUE KEY")} constraint '{pe.ConstraintName}'. Cannot insert duplicate key in object '{table}'. The duplicate key value is ({dup}).");
                 case "23503":
                     {
                         var col = Key(pe.Detail, out _);

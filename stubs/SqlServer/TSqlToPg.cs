@@ -188,8 +188,8 @@ namespace Tds
                     ts[i] = new T(K.Word, alias ? "(SELECT * FROM " + from + ")" : from);
                 }
             }
-            // 1. CAST(x AS type) and CONVERT(type, x[, style])
-            for (int i = 0; i < ts.Count; i++)
+            // 1. CAST(x AS type) and CONVERT(type, x[, style]), innermost first (right to left)
+            for (int i = ts.Count - 1; i >= 0; i--)
             {
                 if (W(ts[i], "as"))
                 {
