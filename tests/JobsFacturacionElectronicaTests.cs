@@ -1,13 +1,19 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.SqlClient;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using MileLio.Common.BL;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Properties;
 using MileLio.Commons.Utils;
+using MileLio.Branch.BL;
 using MileLio.Entities;
+using FacturacionElectronica_Facturante;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace MileLio.Tests
@@ -71,6 +77,83 @@ namespace MileLio.Tests
 
             bf.DeleteCAE(ruc, "101", "A", "1000");
             Assert.Empty(bf.GetCAEs().Rows);
+        }
+        // An invoice of two units at 100 plus 21% to a final consumer (eTicket), as the branch hands it to the signer.
+        static FacturaSelectionData Venta(long id, POS pos) => new FacturaSelectionData
+        {
+            ID = id, IDSucursal = Db.Sucursal.ID, FechaDocumento = DateTime.Now, TipoDocumentoModo = ModoTipoDocumento.CFE,
+            NroRegImpositivoSucursal = "30712345671", EmpresaNombre = Db.Empresa.Nombre, SucursalNombre = Db.Sucursal.Nombre, POSNumero = pos.Numero,
+            ClienteNroDocumento = "", MonedaCodigo = "ARS", TotalFinalIVAIncl = 242, TotalImpuestos = 42,
+            Lineas = new List<FacturaSelectionData.FacturaLineaSelectionData> { new FacturaSelectionData.FacturaLineaSelectionData { Cantidad = 2, CodigoSKU = "SKU1", TextoLinea = "CAMISA", PrecioUnitario = 100, Impuesto = 21, TotalLinea = 242 } },
+            AllMediosPago = new List<FacturaSelectionData.FacturaMedioPagoSelectionData> { new FacturaSelectionData.FacturaMedioPagoSelectionData { TipoMedioPago = TipoMPago.Efectivo, Monto = 242 } }
+        };
+
+        static object[] Cola(long idDocumento)
+        {
+            using (var con = new SqlConnection("Data Source=127.0.0.1;Initial Catalog=milelio;User ID=sa;Password=milelio"))
+            {
+                con.Open();
+                var cmd = new SqlCommand("SELECT Estado, Mensaje FROM ENVIO_PENDIENE_FACTURANTE WHERE ID_DOCUMENTO = @id", con);
+                cmd.Parameters.AddWithValue("@id", idDocumento);
+                using (var r = cmd.ExecuteReader())
+                    return r.Read() ? new object[] { r.GetInt32(0), r.GetString(1) } : null;
+            }
+        }
+
+        [Fact]
+        public void FacturanteSignsOnlineAndQueuesTheInvoiceByContingencyWhenTheServiceIsDown()
+        {
+            var caea = 900000 + (int)Db.Pos.ID;
+            var pos = new POS
+            {
+                Numero = 21, Descripcion = Db.Code("Caja FE "), IDSucursal = Db.Sucursal.ID, IDCajaAcumula = Db.Caja.ID, IDMonedaFacturacionDefault = Db.Moneda.ID,
+                IDTipoDocumentoFacturacionDefault = Db.TipoDocumento.ID, PuedeCerrarVta = true, CAEPosID = 5, CAEAPosID = caea,
+            };
+            Db.Server.SavePOS(pos);
+            var libre = new TcpListener(IPAddress.Loopback, 0);
+            libre.Start();
+            var url = "http://127.0.0.1:" + ((IPEndPoint)libre.LocalEndpoint).Port + "/";
+            libre.Stop();
+            using (var servicio = new Stubs.Facturante(url, "fe" + Db.Tag, "clave", caea))
+            {
+                ParametrosFE(ParametrosValues.FIRMADOR_CFE_ARGENTINA_FACTURANTE, new Dictionary<string, string>
+                {
+                    { ParametrosCodes.FE_USUARIO, "fe" + Db.Tag }, { ParametrosCodes.FE_CONTRASEÑA, "clave" }, { ParametrosCodes.FE_PATH_FIRMADOR, url },
+                    { ParametrosCodes.FE_TIMEOUT_PING, "100" }, { ParametrosCodes.FE_TIMEOUT_FACTURACION, "5000" }, { ParametrosCodes.FE_RECARGO_FACTURA_COMO_ITEM, "false" },
+                });
+                var bf = new BranchFacade(Db.Admin.NombreUsuario, Db.Clave, new EntityID<Sucursal>(Db.Sucursal.ID), new EntityID<POS>(pos.ID));
+                var firmador = Assert.IsType<EFacturaFacturante>(bf.GetFirmador());
+                string token;
+                using (var web = new WebClient())
+                    token = (string)JObject.Parse(web.UploadString(url + "Token/", "{\"Username\":\"fe" + Db.Tag + "\",\"Password\":\"clave\",\"CountryId\":1}"))["response"]["token"];
+
+                // online: a CAE number on the CAE point of sale; the answer's CAEA numbers are stored
+                var id = 9000000000L + Db.Pos.ID * 10;
+                var online = firmador.FirmarFacturaFacturante(token, Venta(id + 1, pos)).documents.Single().fiscalData;
+                Assert.Equal("CAE", online.fiscalAuthorizationMode);
+                Assert.Equal("0005", online.Serie);
+
+                // service down. FirmarFactura pings 8.8.8.8 and 1.1.1.1 before anything else (no test calls an
+                // outside address), so its own first steps for this invoice are run here, then the signing.
+                servicio.EnServicio = false;
+                var venta = Venta(id + 2, pos);
+                foreach (var paso in new[] { "CheckAndDeleteFacturaPendiente", "InitDataCAEA" })
+                    typeof(EFacturaFacturante).GetMethod(paso, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(firmador, new object[] { venta });
+                var contingencia = firmador.FirmarFacturaFacturante(token, venta);
+                Assert.Equal(1, contingencia.pendienteEnvio);
+                Assert.Equal("CAEA", contingencia.documents.Single().fiscalData.fiscalAuthorizationMode);
+                Assert.Equal("FB " + caea + "-1", contingencia.documents.Single().fiscalData.fullNumber);
+                var cola = Cola(id + 2);
+                Assert.Equal((int)EstadoCFE.PENDIENTE_FIRMA, cola[0]);
+                Assert.Contains("E2 - Error al intentar firmar por CAE", (string)cola[1]);
+
+                // signed again while down: the queued copy is replaced and the number reused; deleting it empties the queue
+                foreach (var paso in new[] { "CheckAndDeleteFacturaPendiente", "InitDataCAEA" })
+                    typeof(EFacturaFacturante).GetMethod(paso, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(firmador, new object[] { venta });
+                Assert.Equal("FB " + caea + "-1", firmador.FirmarFacturaFacturante(token, venta).documents.Single().fiscalData.fullNumber);
+                firmador.DeleteFactura(id + 2, true);
+                Assert.Null(Cola(id + 2));
+            }
         }
     }
 }
