@@ -78,14 +78,14 @@ namespace MileLio.Tests
             bf.DeleteCAE(ruc, "101", "A", "1000");
             Assert.Empty(bf.GetCAEs().Rows);
         }
-        // An invoice of two units at 100 plus 21% to a final consumer (eTicket), as the branch hands it to the signer.
-        static FacturaSelectionData Venta(long id, POS pos) => new FacturaSelectionData
+        // An invoice of two units at 100 plus VAT (21% Argentina, 22% Uruguay) to a final consumer, as the branch hands it to the signer.
+        static FacturaSelectionData Venta(long id, POS pos, string moneda = "ARS") => new FacturaSelectionData
         {
             ID = id, IDSucursal = Db.Sucursal.ID, FechaDocumento = DateTime.Now, TipoDocumentoModo = ModoTipoDocumento.CFE,
-            NroRegImpositivoSucursal = "30712345671", EmpresaNombre = Db.Empresa.Nombre, SucursalNombre = Db.Sucursal.Nombre, POSNumero = pos.Numero,
-            ClienteNroDocumento = "", MonedaCodigo = "ARS", TotalFinalIVAIncl = 242, TotalImpuestos = 42,
-            Lineas = new List<FacturaSelectionData.FacturaLineaSelectionData> { new FacturaSelectionData.FacturaLineaSelectionData { Cantidad = 2, CodigoSKU = "SKU1", TextoLinea = "CAMISA", PrecioUnitario = 100, Impuesto = 21, TotalLinea = 242 } },
-            AllMediosPago = new List<FacturaSelectionData.FacturaMedioPagoSelectionData> { new FacturaSelectionData.FacturaMedioPagoSelectionData { TipoMedioPago = TipoMPago.Efectivo, Monto = 242 } }
+            NroRegImpositivoSucursal = moneda == "ARS" ? "30712345671" : "210000000012", EmpresaNombre = Db.Empresa.Nombre, SucursalNombre = Db.Sucursal.Nombre, POSNumero = pos.Numero,
+            ClienteNroDocumento = "", MonedaCodigo = moneda, TotalFinalIVAIncl = moneda == "ARS" ? 242 : 244, TotalImpuestos = moneda == "ARS" ? 42 : 44,
+            Lineas = new List<FacturaSelectionData.FacturaLineaSelectionData> { new FacturaSelectionData.FacturaLineaSelectionData { Cantidad = 2, CodigoSKU = "SKU1", TextoLinea = "CAMISA", PrecioUnitario = 100, Impuesto = moneda == "ARS" ? 21 : 22, TotalLinea = moneda == "ARS" ? 242 : 244 } },
+            AllMediosPago = new List<FacturaSelectionData.FacturaMedioPagoSelectionData> { new FacturaSelectionData.FacturaMedioPagoSelectionData { TipoMedioPago = TipoMPago.Efectivo, Monto = moneda == "ARS" ? 242 : 244 } }
         };
 
         static object[] Cola(long idDocumento)
@@ -153,6 +153,39 @@ namespace MileLio.Tests
                 Assert.Equal("FB " + caea + "-1", firmador.FirmarFacturaFacturante(token, venta).documents.Single().fiscalData.fullNumber);
                 firmador.DeleteFactura(id + 2, true);
                 Assert.Null(Cola(id + 2));
+            }
+        }
+        [Fact]
+        public void IxdeNixWritesTheInvoiceIntoEFacturaAndTheSignerNumbersItFromTheCaeRange()
+        {
+            IxdeNix();
+            var bf = Db.Branch;
+            var ruc = Db.Empresa.NroRegImpositivo;
+            bf.SaveCAE(ruc, "101", "B", "5000", "5999", "90124", DateTime.Today.AddYears(-1), DateTime.Today.AddYears(1), 0);
+            try
+            {
+                // FE_PATH_FIRMADOR is empty: IxdeNix writes the invoice and waits for the signing daemon
+                using (new Stubs.FirmadorCFE(EFactura, IdEmpresaFE))
+                {
+                    var firmador = bf.GetFirmador();
+                    var venta = Venta(9000000000L + Db.Pos.ID * 10 + 3, Db.Pos, "UYU");
+                    var firma = firmador.FirmarFactura(venta);
+                    Assert.Equal("B", firma.Serie);
+                    Assert.Equal("5000", firma.Numero);
+                    Assert.Equal(101, (int)firma.TipoCFE);
+                    Assert.Equal(90124, firma.NumeroAutorizacionCAE);
+                    Assert.Equal(EstadoCFE.ESPERANDO_RESULTADO, firma.Estado);
+                    Assert.Equal(6, firma.CodSeguridad.Length);
+
+                    // signed again: the stored signature, no new number; the document waits to be sent to the tax office
+                    Assert.Equal("5000", firmador.FirmarFactura(venta).Numero);
+                    Assert.Equal(5000L, Convert.ToInt64(bf.GetCAEs().Rows.Cast<DataRow>().Single(r => (string)r["CAESerie"] == "B")["CAEUAS"]));
+                    Assert.Equal(1, firmador.GetCantidadFacturasPendientes(null, false));
+                }
+            }
+            finally
+            {
+                bf.DeleteCAE(ruc, "101", "B", "5000");
             }
         }
     }
