@@ -24,20 +24,25 @@ namespace MileLio.Tests
     {
         const string EFactura = "Data Source=127.0.0.1;Initial Catalog=efactura;User ID=sa;Password=milelio";
 
-        // FE_* parameters of the fixture's branch. The manager caches them once per process (static), so the
-        // cache is emptied here to read the values just saved.
-        static void ParametrosFE(string firmador, Dictionary<string, string> valores)
+        // Parameters of the fixture's branch (a list-of-values parameter takes the code of its value).
+        internal static void Parametros(Dictionary<string, string> valores)
         {
-            var codigos = valores.Keys.Concat(new[] { ParametrosCodes.FE_FIRMADOR_CFE }).ToArray();
-            var ps = Db.Server.GetParametros(null, codigos);
+            var ps = Db.Server.GetParametros(null, valores.Keys.ToArray());
             var viejos = ps.SelectMany(p => p.Instanciaciones).Where(i => i.Entidad == Entidad.Sucursal && i.IDEntidadSistema == Db.Sucursal.ID).ToList();
-            var nuevos = ps.Select(p => p.Codigo == ParametrosCodes.FE_FIRMADOR_CFE
+            var nuevos = ps.Select(p => p.TipoParametro == TipoParametro.LOV
                 ? new ParametroInst { IDParametro = p.ID, Entidad = Entidad.Sucursal, IDEntidadSistema = Db.Sucursal.ID,
-                    IDValor = Db.Server.GetObjectByID<Parametro>(p.ID, null, true, x => x.ValoresPosibles).ValoresPosibles.Single(v => v.Codigo == firmador).ID }
+                    IDValor = Db.Server.GetObjectByID<Parametro>(p.ID, null, true, x => x.ValoresPosibles).ValoresPosibles.Single(v => v.Codigo == valores[p.Codigo]).ID }
                 : new ParametroInst { IDParametro = p.ID, Entidad = Entidad.Sucursal, IDEntidadSistema = Db.Sucursal.ID, ValorPrimitivo = valores[p.Codigo] }).ToList();
             if (viejos.Any())
                 Db.Server.SaveParametroInstList(new List<ParametroInst>(), viejos);
             Db.Server.SaveParametroInstList(nuevos, new List<ParametroInst>());
+        }
+
+        // FE_* parameters. The manager caches them once per process (static), so the cache is emptied here to
+        // read the values just saved.
+        static void ParametrosFE(string firmador, Dictionary<string, string> valores)
+        {
+            Parametros(new Dictionary<string, string>(valores) { { ParametrosCodes.FE_FIRMADOR_CFE, firmador } });
             typeof(ConfiguracionCommonMgr).GetField("_parametrosFE", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
 

@@ -1,0 +1,79 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using MileLio.Branch.BL;
+using MileLio.Common.BL.Model;
+using MileLio.Commons.CreditValidations;
+using MileLio.Commons.Exceptions;
+using MileLio.Commons.Properties;
+using MileLio.Commons.Utils;
+using MileLio.Entities;
+using Xunit;
+
+namespace MileLio.Tests
+{
+    // Job 10: card payment at the POS through the validator that VALIDADOR_TX_CREDITO names.
+    public class JobsPagosTarjetaTests
+    {
+        // The codes that identify the company, branch and POS to the card switch; a branch facade that reads them.
+        static readonly Lazy<BranchFacade> Terminal = new Lazy<BranchFacade>(() =>
+        {
+            var empresa = Db.Server.GetObjectByID<Empresa>(Db.Empresa.ID);
+            empresa.StartTracking();
+            empresa.CodigoValidacionTC = "E1";
+            Db.Server.SaveEmpresa(empresa);
+            var sucursal = Db.Server.GetObjectByID<Sucursal>(Db.Sucursal.ID);
+            sucursal.StartTracking();
+            sucursal.CodigoValidacionTC = "S1";
+            Db.Server.SaveSucursal(sucursal);
+            var pos = Db.Server.GetObjectByID<POS>(Db.Pos.ID);
+            pos.StartTracking();
+            pos.CodigoValidacionTC = "C1";
+            Db.Server.SavePOS(pos);
+            // the branch's codes of the currency and the card on each validator
+            var mapeos = new List<MapeoCodigosSistema>();
+            foreach (var nombre in new[] { ParametrosValues.VALIDADOR_TX_CREDITO_TransAct })
+            {
+                var sistema = Db.Server.GetSistemasExternos().FirstOrDefault(x => x.Nombre == nombre);
+                if (sistema == null)
+                    Db.Server.SaveSistemaExterno(sistema = new SistemaExterno { Nombre = nombre });
+                mapeos.Add(new MapeoCodigosSistema { IDSistemaExterno = sistema.ID, IDSucursal = Db.Sucursal.ID, Entidad = MapeCodigosSistemaTipoEntidad.MONEDA, CodigoMileLio = Db.Moneda.Codigo, CodigoExterno = "0" });
+                mapeos.Add(new MapeoCodigosSistema { IDSistemaExterno = sistema.ID, IDSucursal = Db.Sucursal.ID, Entidad = MapeCodigosSistemaTipoEntidad.TARJETA_CREDITO, CodigoMileLio = "VISA", CodigoExterno = "2" });
+            }
+            Db.Server.SaveMapeoCodigosSistemaList(mapeos, new List<MapeoCodigosSistema>());
+            return new BranchFacade(Db.Admin.NombreUsuario, Db.Clave, new EntityID<Sucursal>(Db.Sucursal.ID), new EntityID<POS>(Db.Pos.ID));
+        });
+
+        // The voucher printer of the fixture's POS and the switch address; then the validator.
+        static CreditValidator Validador(string codigo)
+        {
+            JobsFacturacionElectronicaTests.Parametros(new Dictionary<string, string>
+            {
+                { ParametrosCodes.VALIDADOR_TX_CREDITO, codigo }, { ParametrosCodes.SERVER_SWITCH_FINANCIERO, "127.0.0.1" }, { ParametrosCodes.RUTA_ARCH_CONECION_VAL_TC, "" },
+            });
+            Db.Branch.SaveMapeoImpresoraLocal(new List<MapeoImpresoraLocal> { new MapeoImpresoraLocal { IDTipoDocumento = MapeoImpresoraLocal.ID_IMPRESORA_VOUCHER_TC, ImplImprimible = 1 } }, new EntityID<POS>(Db.Pos.ID));
+            return Terminal.Value.CreateCreditValidator();
+        }
+
+        [Fact]
+        public void TransActWithNoTerminalAnswersNotApproved()
+        {
+            var validador = Assert.IsType<CreditValidation.TransAct.TransActWrapper>(Validador(ParametrosValues.VALIDADOR_TX_CREDITO_TransAct));
+
+            var tarjeta = validador.ReadCard(new CreditValidatorParams { Operacion = CreditValidatorParams.TipoOperacion.Venta, Monto = 150 });
+            Assert.False(tarjeta.Aprobado);
+            Assert.Contains("no hay terminal", tarjeta.Respuesta);
+            var consulta = validador.DoQuery(new CreditValidatorParams { Operacion = CreditValidatorParams.TipoOperacion.Venta, Monto = 150, MileLioMonedaCode = Db.Moneda.Codigo, Cuotas = 1, TarjetaCod = "VISA", NroDocumento = "A-1" });
+            Assert.False(consulta.Aprobado);
+            Assert.False(validador.ConfirmTransaction("A-1", consulta));
+            Assert.Contains("no hay terminal", consulta.Respuesta);
+            Assert.Contains("no hay terminal", validador.DoCloseOfTransactions());
+        }
+
+        [Fact]
+        public void NoValidatorConfiguredIsRefused()
+        {
+            Assert.Throws<BusinessException>(() => Validador(ParametrosValues.VALIDADOR_TX_CREDITO_NONE));
+        }
+    }
+}
