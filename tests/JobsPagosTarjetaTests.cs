@@ -70,10 +70,20 @@ namespace MileLio.Tests
             Assert.Contains("no hay terminal", validador.DoCloseOfTransactions());
         }
 
+        [Theory]
+        [InlineData("TransActT4API", typeof(CreditValidation.TransactT4Api.TransactT4Wrapper))]
+        [InlineData("PosNet", typeof(CreditValidation.PosNet.PosNetWrapper))]
+        public void EachValidatorValueGivesItsValidator(string codigo, Type tipo)
+        {
+            Assert.IsType(tipo, Validador(codigo));
+        }
+
         [Fact]
-        public void NoValidatorConfiguredIsRefused()
+        public void NoValidatorOrAnUnavailableOneIsRefused()
         {
             Assert.Throws<BusinessException>(() => Validador(ParametrosValues.VALIDADOR_TX_CREDITO_NONE));
+            foreach (var codigo in new[] { "GEOITD", "GEOITD_SIN_LECTURA", "Resonance" })
+                Assert.Contains("no está disponible", Assert.ThrowsAny<Exception>(() => Validador(codigo)).Message);
         }
     }
 }
