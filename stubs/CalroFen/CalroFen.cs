@@ -1,0 +1,91 @@
+// Stand-in for the CalroFen (Santander benefits) REST service and its Azure B2C token endpoint, which CalroFen and
+// CalroFenVales (001) reach at the CALROFEN_URL_B2C and CALROFEN_URL parameters. POST {b2c} with the client-assertion
+// form gives a bearer token to the known client; the redeem-centers API takes a sale's refund
+// (POST pos/sales/{id}/refund) and cancellation (POST pos/{caja}/sales/{id}/cancel) for a bearer of a token and
+// the client's x-santander-client-id. No sale is ever paid here (nobody scans the QR), so every sale is unknown
+// (404) and refunds and cancellations are not approved.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+using System.Web;
+
+namespace MileLio.Stubs
+{
+    public class CalroFen : IDisposable
+    {
+        readonly HttpListener listener = new HttpListener();
+        readonly string clientId, assertion;
+        readonly HashSet<string> tokens = new HashSet<string>();
+
+        /// <summary>Listens on the given prefix for the one client: prefix + "b2c/token" is the token endpoint, prefix + "api" the service.</summary>
+        public CalroFen(string prefix, string clientId, string assertion)
+        {
+            this.clientId = clientId; this.assertion = assertion;
+            listener.Prefixes.Add(prefix);
+            listener.Start();
+            new Thread(Serve) { IsBackground = true }.Start();
+        }
+
+        void Serve()
+        {
+            while (listener.IsListening)
+            {
+                HttpListenerContext ctx;
+                try { ctx = listener.GetContext(); }
+                catch (Exception) { return; }
+                try { Answer(ctx); }
+                catch (Exception ex) { Send(ctx, 500, "{\"message\":\"" + ex.Message.Replace("\"", "'") + "\"}"); }
+            }
+        }
+
+        void Answer(HttpListenerContext ctx)
+        {
+            string body;
+            using (var reader = new StreamReader(ctx.Request.InputStream, Encoding.UTF8)) body = reader.ReadToEnd();
+            var path = ctx.Request.Url.AbsolutePath.TrimEnd('/');
+            if (ctx.Request.HttpMethod != "POST") { Send(ctx, 405, "{\"message\":\"Method not allowed\"}"); return; }
+            if (path.EndsWith("/b2c/token"))
+            {
+                var form = HttpUtility.ParseQueryString(body);
+                if (form["grant_type"] != "client_credentials" || form["client_id"] != clientId || form["client_assertion"] != assertion)
+                {
+                    Send(ctx, 401, "{\"error\":\"invalid_client\"}");
+                    return;
+                }
+                var token = Guid.NewGuid().ToString("N");
+                lock (tokens) tokens.Add(token);
+                Send(ctx, 200, "{\"access_token\":\"" + token + "\",\"token_type\":\"Bearer\",\"expires_in\":3600}");
+                return;
+            }
+            var bearer = (ctx.Request.Headers["Authorization"] ?? "").Replace("Bearer ", "");
+            lock (tokens)
+                if (!tokens.Contains(bearer) || ctx.Request.Headers["x-santander-client-id"] != clientId) { Send(ctx, 401, "{\"message\":\"Unauthorized\"}"); return; }
+            var venta = Regex.Match(path, @"/benefits/redeem_centers/pos/(?:[^/]+/)?sales/([^/]+)/(refund|cancel)$");
+            if (!venta.Success) { Send(ctx, 404, "{\"message\":\"Not found\"}"); return; }
+            Send(ctx, 404, "{\"message\":\"Sale " + venta.Groups[1].Value + " not found\"}");
+        }
+
+        static void Send(HttpListenerContext ctx, int status, string json)
+        {
+            var b = Encoding.UTF8.GetBytes(json);
+            ctx.Response.StatusCode = status;
+            ctx.Response.ContentType = "application/json";
+            ctx.Response.ContentLength64 = b.Length;
+            ctx.Response.OutputStream.Write(b, 0, b.Length);
+            ctx.Response.Close();
+        }
+
+        public void Dispose() => listener.Close();
+
+        /// <summary>CalroFen.exe prefix clientId assertion: serves until the process is stopped.</summary>
+        static void Main(string[] args)
+        {
+            using (new CalroFen(args[0], args[1], args[2]))
+                Thread.Sleep(Timeout.Infinite);
+        }
+    }
+}
