@@ -81,7 +81,8 @@ namespace MileLio.Tests
         [Fact]
         public void CardBinIsRegisteredAndRecognised()
         {
-            var banco = Db.Branch.GetAllEmptyObject<Banco>().First();
+            var banco = new Banco { Nombre = Db.Code("Banco"), Codigo = Db.Code("B"), IDPais = Db.Empresa.IDPais };
+            Db.Branch.SaveBanco(banco);
             var tarjeta = Db.Branch.GetAllEmptyObject<TarjetaCredito>().First();
             var bin = Db.Tag.Substring(2);
             Db.Branch.SaveIdentificacionTarjetaBanco(new EntityID<Banco>(banco.ID), new EntityID<TarjetaCredito>(tarjeta.ID), new EntityID<Pais>(Db.Empresa.IDPais), bin, 16);
