@@ -6255,9 +6255,10 @@ SELECT se.id_sku_empresa, s.id_sku, se.id_calidad, p.id_producto, pe.id_producto
   LEFT JOIN temporada tem ON tem.id_temporada = coalesce(s.id_temporada, p.id_temporada)
   LEFT JOIN impuesto i ON i.id_impuesto = pe.id_impuesto;
 
--- sales documents (invoices not suspended), returns with negative sign; _ML in local currency
+-- sales documents (invoices not suspended), returns with negative sign; _ML in local currency; the branch is
+-- the document's (the sale sets it; ID_Sucursal_Factura only when a suspended invoice is moved)
 CREATE VIEW vw_ventas_por_documento AS
-SELECT d.id_documento, d.fecha_documento, d.id_empresa, f.id_sucursal_factura AS id_sucursal, s.nombre AS sucursal,
+SELECT d.id_documento, d.fecha_documento, d.id_empresa, d.id_sucursal_emision AS id_sucursal, s.nombre AS sucursal,
        s.codigo AS sucursal_codigo, d.id_moneda, m.simbolo AS moneda, m.nombre AS moneda_nombre, f.id_vendedor AS id_empleado_vendedor,
        sg.signo * f.total_final_iva_incl AS total_final_iva_incl, sg.signo * f.total_final_sin_iva AS total_sin_iva,
        sg.signo * f.total_final_iva_incl * f.valor_cotizacion AS total_final_iva_incl_ml,
@@ -6266,7 +6267,7 @@ SELECT d.id_documento, d.fecha_documento, d.id_empresa, f.id_sucursal_factura AS
   FROM factura f
   JOIN documento d ON d.id_documento = f.id_documento
   JOIN tipo_documento td ON td.id_tipo_documento = d.id_tipo_documento
-  JOIN sucursal s ON s.id_sucursal = f.id_sucursal_factura
+  JOIN sucursal s ON s.id_sucursal = d.id_sucursal_emision
   LEFT JOIN moneda m ON m.id_moneda = d.id_moneda
   CROSS JOIN LATERAL (SELECT CASE WHEN td.es_devolucion THEN -1 ELSE 1 END AS signo) sg
  WHERE NOT f.suspendida AND NOT d.borrado;

@@ -5,6 +5,7 @@ using MileLio.Commons.Interfaces;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
 using MileLio.Server.BL;
+using MileLio.Server.BL.Model.ReportsDTO;
 using Xunit;
 
 namespace MileLio.Tests
@@ -40,6 +41,23 @@ namespace MileLio.Tests
             Assert.Equal(GadgetPrueba.ID, puesto.ImplGadget);
             Assert.Equal(GadgetType.EscritorioServer, (GadgetType)puesto.tGadgetType);
             Assert.Equal(0, puesto.Width);
+        }
+
+        [Fact]
+        public void SalesSummaryOfTheBranchGrowsByTheSaleMade()
+        {
+            var hoy = DateTime.Today;
+            var servidor = new GadgetServerFacade(Db.Admin, Db.Empresa, Db.Sucursal);
+            RptResumenVentas Resumen() => servidor.GetResumenVentas(hoy, hoy, true).SingleOrDefault(x => x.SucursalID == Db.Sucursal.ID);
+            var antes = Resumen();
+
+            var factura = JobsVentasTests.Venta.Vender(61);
+
+            var despues = Resumen();
+            Assert.Equal((antes?.Importe ?? 0) + factura.TotalFinalIVAIncl, despues.Importe);
+            Assert.Equal((antes?.Unidades ?? 0) + 1, despues.Unidades);
+            Assert.Equal(Db.Moneda.ID, despues.MonedaID);
+            Assert.Equal(despues.Importe, Db.Server.GetResumenVentas(hoy, hoy, true).Single(x => x.SucursalID == Db.Sucursal.ID).Importe);
         }
 
         [Fact]
