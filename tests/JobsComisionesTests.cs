@@ -52,6 +52,36 @@ namespace MileLio.Tests
         }
 
         [Fact]
+        public void CommissionOfASaleIsListedWithItsInvoice()
+        {
+            var b = Db.Branch;
+            var regla = Regla("Factura.Total > 0");
+            b.SaveReglaComsion(regla);
+            var grupo = new PromocionesGrupo
+            {
+                Nombre = Db.Code("Comisiones "), Descripcion = "Comisiones", IDEmpresa = Db.Empresa.ID, TipoPromocionComision = TipoPromocionComision.ComisionAlVendedor,
+                VigenciaDesde = DateTime.Today.AddDays(-1),
+            };
+            grupo.PromocionesEnGrupo.Add(new PromocionEnGrupo { Promocion = regla, Comision = 3, PtajeComision = 3, Orden = 1 });
+            b.SaveGrupoPromociones(grupo);
+
+            // The POS works out the seller's commission before it closes the sale.
+            var factura = JobsVentasTests.Venta.Nueva(JobsVentasTests.Venta.Sku(70));
+            var comision = b.GenerateComisionVendedor(factura, Db.TipoEmpleado.GetEntityID(), grupo, null, true);
+            factura.ComisionVendedor = comision.DescuentoAplicado;
+            factura.ComisionVendedorColor = regla.Color;
+            var vendida = JobsVentasTests.Venta.Cerrar(factura).Item2;
+
+            var fila = Db.Server.GetComisionesGeneradas(Db.Sucursal.GetEntityID(), DateTime.Today, DateTime.Today, null, Db.TipoEmpleado.ID, false)
+                .Single(x => x.IDDocumento == vendida.ID);
+            Assert.Equal(3, fila.ComisionVendedor);
+            Assert.Equal("Green", fila.ComisionVendedorColor);
+            Assert.Equal(vendida.TotalFinalIVAIncl, fila.TotalFinalIVAInc);
+            Assert.Equal(Db.Admin.NombreUsuario, fila.Vendedor);
+            Assert.Equal(1, fila.TotalArticulos);
+        }
+
+        [Fact]
         public void CommissionRuleThatDoesNotParseIsRefused()
         {
             var mala = Regla("Factura.Total > AND");

@@ -81,3 +81,5 @@ END IF; END $$;
 -- the user-defined table type Filter_ID (StoredProcedureParameter.CreateIDsTableParameter); the stand-in reads a
 -- table-valued parameter's columns from the PostgreSQL type of the same name
 DO $$ BEGIN IF to_regtype('public.filter_id') IS NULL THEN CREATE TYPE public.filter_id AS (id bigint); END IF; END $$;
+-- ROUND(float, n): EF's Math.Round(double, n) (FacturacionMgr.GetComisionesGeneradas)
+CREATE OR REPLACE FUNCTION public.round(double precision, integer) RETURNS double precision LANGUAGE sql IMMUTABLE AS $$ SELECT round($1::numeric, $2)::double precision $$;
