@@ -42,14 +42,13 @@ namespace MileLio.Tests
 
             Assert.Equal("SUC", s.GetObjectByID<ConfiguracionContableEmpresa>(Db.Empresa.ID).NombreAuxiliarSucursales);
 
-            // The company's till closings of today, none closed yet: the run reads the setup and makes its folders.
-            var salida = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "asientos" + Db.Tag)).FullName;
-            var r = Db.Branch.GenerarAsientos(Db.Empresa.GetEntityID(), DateTime.Today, false, salida, Path.Combine(salida, "log.txt"), false, ';', true, 1, false);
-            Assert.Equal(0, r.Item1);
-            Assert.Equal(0, r.Item2);
-            Assert.True(Directory.Exists(Path.Combine(salida, "No_Balancean")));
+            // The company's till closings of today (other tests' too): the run reads the setup and makes its folders.
+            var empresa = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "asientos-empresa" + Db.Tag)).FullName;
+            Assert.NotNull(Db.Branch.GenerarAsientos(Db.Empresa.GetEntityID(), DateTime.Today, false, empresa, Path.Combine(empresa, "log.txt"), false, ';', true, 1, false));
+            Assert.True(Directory.Exists(Path.Combine(empresa, "No_Balancean")));
             Assert.Throws<Commons.Exceptions.BusinessException>(() =>
-                Db.Branch.GenerarAsientos(Db.Empresa.GetEntityID(), DateTime.Today, false, Path.Combine(salida, "no"), null, false, ';', true, 1, false));
+                Db.Branch.GenerarAsientos(Db.Empresa.GetEntityID(), DateTime.Today, false, Path.Combine(empresa, "no"), null, false, ';', true, 1, false));
+            var salida = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "asientos" + Db.Tag)).FullName;
 
             // A till opened and closed: its entry is written once, then again when marked pending.
             var b = JobsCajaTests.NuevaCaja();

@@ -86,7 +86,7 @@ namespace MileLio.Tests
                 };
                 c.Lista.Sucursales.Add(new ListaPrecioSucursal { IDSucursal = Db.Sucursal.ID, Ordenbusqueda = 1, VigenciaDesde = DateTime.Today.AddDays(-1) });
                 f.SaveListaPrecios(c.Lista, new List<PrecioSKUObject>(), new List<long>());
-                c.Efectivo = new TipoMedioPago { Codigo = Db.Code("E"), Nombre = "Efectivo " + Db.Tag, TipoMPago = TipoMPago.Efectivo, HabilitadoCobranza = true };
+                c.Efectivo = new TipoMedioPago { Codigo = Db.Code("E"), Nombre = "Efectivo POS " + Db.Tag, TipoMPago = TipoMPago.Efectivo, HabilitadoCobranza = true };
                 f.SaveTipoMedioPago(c.Efectivo);
                 c.PagoVale = new TipoMedioPago { Codigo = Db.Code("V"), Nombre = "Vale " + Db.Tag, TipoMPago = TipoMPago.Vale, HabilitadoCobranza = true };
                 f.SaveTipoMedioPago(c.PagoVale);
