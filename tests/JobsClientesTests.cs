@@ -87,9 +87,21 @@ namespace MileLio.Tests
             Assert.Equal(numero, rapido.DocumentoIdentidad);
             Assert.Equal("Ana " + c.Apellido, rapido.FullNombre);
             Assert.Equal("099" + numero, rapido.Telefono);
-            var estadistica = b.GetEstadisticaCliente(c);
-            Assert.Equal(0, estadistica.TotalFacutras);
-            Assert.Equal(0m, estadistica.TotalImporteNeto);
+        }
+
+        [Fact]
+        public void CustomerStatisticsCountTheSalesMadeToHim()
+        {
+            var c = Retail(Db.Code("9"));
+            var factura = JobsVentasTests.Venta.Nueva(JobsVentasTests.Venta.Sku(40), JobsVentasTests.Venta.Sku(25));
+            factura.IDCliente = c.ID;
+            var vendida = JobsVentasTests.Venta.Cerrar(factura).Item2;
+
+            var estadistica = Db.Branch.GetEstadisticaCliente(c);
+            Assert.Equal(1, estadistica.TotalFacutras);
+            Assert.Equal(vendida.TotalFinalIVAIncl, estadistica.TotalImporteNeto);
+            Assert.Equal(2, estadistica.TotalArtVentas);
+            Assert.Equal(0, estadistica.TotalArtDevoluciones);
         }
 
         [Fact]
