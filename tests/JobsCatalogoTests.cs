@@ -43,15 +43,15 @@ namespace MileLio.Tests
                 var f = Db.Server;
                 var m = new Maestros();
                 m.Calidad = f.GetAllEmptyObject<Calidad>().OrderBy(x => x.Orden).First();
-                m.Iva = new Impuesto { Codigo = Db.Code("I"), Nombre = "IVA " + Db.Tag, Tasa = 22, Tipo = "IVA" };
+                m.Iva = new Impuesto { Codigo = Db.Code("I"), Nombre = Db.Code("IVA "), Tasa = 22, Tipo = "IVA" };
                 f.SaveImpuesto(m.Iva);
-                m.Unidad = new Unidad { Codigo = Db.Code("U"), Nombre = "Unidad " + Db.Tag };
+                m.Unidad = new Unidad { Codigo = Db.Code("U"), Nombre = Db.Code("Unidad ") };
                 f.SaveUnidad(m.Unidad);
-                var tipo = new TipoProducto { Nombre = "Tipo " + Db.Tag };
+                var tipo = new TipoProducto { Nombre = Db.Code("Tipo ") };
                 f.SaveTipoProducto(tipo);
                 m.UnidadGestion = new UnidadGestion
                 {
-                    Codigo = Db.Code("G"), Nombre = "UG " + Db.Tag, Nivel = 1, LargoMaxCodProd = 20, LargoMaxTalle = 5, LargoMaxCalidad = 5,
+                    Codigo = Db.Code("G"), Nombre = Db.Code("UG "), Nivel = 1, LargoMaxCodProd = 20, LargoMaxTalle = 5, LargoMaxCalidad = 5,
                     LargoMaxCodTemporada = 5, IDUnidadMedidaDefault = m.Unidad.ID, IDImpuestoDefault = m.Iva.ID, IDTipoProductoDefault = tipo.ID,
                 };
                 f.SaveUnidadGestion(m.UnidadGestion);
@@ -60,9 +60,9 @@ namespace MileLio.Tests
                 config.Items.Add(new ConfiguracionCodBarrasItem { Posicion = 1, Digitos = 20, DigitosDesde = 1, TipoItemCodigo = TipoItemCodigo.CodigoProducto, TipoRelleno = ConfigCodBarraTipoRelleno.NO_RELLENAR, CaracterRelleno = "0" });
                 config.Items.Add(new ConfiguracionCodBarrasItem { Posicion = 2, Digitos = 5, DigitosDesde = 1, TipoItemCodigo = TipoItemCodigo.Talle, TipoRelleno = ConfigCodBarraTipoRelleno.NO_RELLENAR, CaracterRelleno = "0" });
                 f.SaveConfiguracionCodBarras(config);
-                m.Talleria = new TalleriaProducto { Nombre = "Talleria " + Db.Tag };
+                m.Talleria = new TalleriaProducto { Nombre = Db.Code("Talleria ") };
                 f.SaveTalleriaProducto(m.Talleria);
-                m.Temporada = new Temporada { Codigo = Db.Code("T"), Nombre = "Temporada " + Db.Tag, Activo = true };
+                m.Temporada = new Temporada { Codigo = Db.Code("T"), Nombre = Db.Code("Temporada "), Activo = true };
                 f.SaveTemporada(m.Temporada);
                 m.Lista = NuevaLista("Lista", m.Temporada);
                 return m;
