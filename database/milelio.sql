@@ -5963,7 +5963,7 @@ BEGIN
     UPDATE dbo.pedido_sku ps SET cantidad_no_abastecer = greatest(ps.cantidad_pedida - ps.cantidad_abastecida, 0)
       FROM dbo.pedido p, dbo.sku_empresa se, dbo.sku s, dbo.producto pr
      WHERE p.id_documento = ps.id_pedido AND se.id_sku_empresa = ps.id_sku_empresa AND s.id_sku = se.id_sku
-       AND pr.id_producto = s.id_producto AND pr.codigo_interno = cod_producto AND ps.vigente
+       AND pr.id_producto = s.id_producto AND pr.codigo_interno = cod_producto
        AND p.t_estado IN (0, 1, 2, 6, 7)
        AND ((p.id_cliente IS NULL AND cancelar_sucursales) OR (p.id_cliente IS NOT NULL AND cancelar_clientes))
     RETURNING ps.id_pedido
