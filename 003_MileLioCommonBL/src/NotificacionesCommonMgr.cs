@@ -102,6 +102,9 @@ namespace MileLio.Common.BL
         /// <summary>The origin branch has to print and deliver the confirmed remito.</summary>
         public Notificacion CreateNotificacionRemitoConfirmado(Remito remito)
         {
+            // A new remito (confirmed on creation) is saved first, so the notification refers to its ID.
+            if (remito.IsNewEntity())
+                Context.SaveChanges();
             remito = GetRemito(remito.ID);
             return Create(TipoNotificacion.RemitosAImprimirEntregar, EntidadNotificacion.Remito, remito.ID,
                 "Remito " + remito.NumeroInterno + " a imprimir y entregar", remito.Descripcion,
