@@ -322,7 +322,7 @@ namespace MileLio.Tests
             var otra = b.SuspenderFactura(Venta.Nueva(sku, sku));
 
             Assert.Equal(antes + 2, b.GetFacturasSuspendidas());
-            var reanudada = b.ReanudarFactura(new EntityID<Factura>(id), null, true);
+            var reanudada = b.ReanudarFactura(new EntityID<Factura>(id), b.GetAllCategoriaProducto(false), true);
             Assert.Equal(0, reanudada.ID);
             Assert.False(reanudada.Suspendida);
             Assert.Single(reanudada.Lineas);

@@ -184,8 +184,8 @@ namespace MileLio.Branch.BL
             }
             // Retail customers match on DocumentoIdentidad in either form, and any customer
             // matches on NumeroRegistroImpositivo, but only without the hyphen.
-            var query = Context.EmptyValeSet.FilterEmpresaAndBorrados(Empresa).Where(v => (v.Cliente is ClienteRetail && ((ClienteRetail)v.Cliente).DocumentoIdentidad.Equals(documentoIdentidad)) ||
-                                                                                          (v.Cliente is ClienteRetail && ((ClienteRetail)v.Cliente).DocumentoIdentidad.Equals(docIdConGuion)) ||
+            var query = Context.EmptyValeSet.FilterEmpresaAndBorrados(Empresa).Where(v => (v.Cliente is ClienteRetail && (v.Cliente as ClienteRetail).DocumentoIdentidad.Equals(documentoIdentidad)) ||
+                                                                                          (v.Cliente is ClienteRetail && (v.Cliente as ClienteRetail).DocumentoIdentidad.Equals(docIdConGuion)) ||
                                                                                           (v.Cliente.NumeroRegistroImpositivo.Equals(documentoIdentidad)));
 
             if (!includeCancelados)
@@ -201,7 +201,7 @@ namespace MileLio.Branch.BL
                 TipoDocumentoNombre = v.TipoDocumento.Nombre,
                 VersionApp = v.VersionApp,
                 Cancelado = v.FechaCancelacion != null,
-                ClienteApellido = v.Cliente is ClienteRetail ? ((ClienteRetail)v.Cliente).Apellido : "",
+                ClienteApellido = v.Cliente is ClienteRetail ? (v.Cliente as ClienteRetail).Apellido : "",
                 ClienteNombre = v.Cliente.Nombre,
                 FechaCancelacion = v.FechaCancelacion,
                 FechaUso = v.FechaUso,

@@ -668,7 +668,7 @@ namespace MileLio.Entities
             var clon = new Factura();
             EntityCopy.CopyScalars(this, clon);
             if (cloneWithNavigations) EntityCopy.CopyReferences(this, clon);
-            clon.ValeVendido = ValeVendido;
+            clon.ValeVendido = CopiaVale(ValeVendido);
             clon.AutorizacionesPendientes.AddRange(AutorizacionesPendientes);
             foreach (var linea in Lineas)
             {
@@ -684,8 +684,8 @@ namespace MileLio.Entities
                 var m = new FacturaMedioPago();
                 EntityCopy.CopyScalars(pago, m);
                 if (cloneWithNavigations) EntityCopy.CopyReferences(pago, m, "Factura");
-                m.Vale = pago.Vale;
-                m.ValeTemp = pago.ValeTemp;
+                m.Vale = CopiaVale(pago.Vale);
+                m.ValeTemp = CopiaVale(pago.ValeTemp);
                 clon.MediosPago.Add(m);
             }
             foreach (var termino in TerminosPago)
@@ -699,6 +699,18 @@ namespace MileLio.Entities
             if (cloneWithNavigations)
                 foreach (var mov in MovimientosStock) { var m = new MovimientoStock(); EntityCopy.CopyScalars(mov, m); EntityCopy.CopyReferences(mov, m, "Documento"); clon.MovimientosStock.Add(m); }
             return clon;
+        }
+
+        // The vale's values under its own key (a stored vale stays unchanged until edited), without the objects
+        // it is linked to, which would bring this invoice and other contexts' objects along.
+        private static Vale CopiaVale(Vale vale)
+        {
+            if (vale == null) return null;
+            var copia = new Vale();
+            EntityCopy.CopyScalars(vale, copia);
+            copia.IDDocumento = vale.IDDocumento;
+            if (vale.IDDocumento > 0) copia.MarkAsUnchanged();
+            return copia;
         }
     }
 }
