@@ -393,7 +393,7 @@ namespace MileLio.Tests
             var pagada = Venta.Cerrar(ConVale(Venta.Nueva(Venta.Sku(600)), b.SearchVale(codigo).Vale), 100).Item2;
 
             Assert.Equal(cliente.ID, pagada.IDCliente);
-            Assert.True(b.SearchVale(codigo).Vale.Utilizado);
+            Assert.Equal(EstadoVale.UTILIZADO, b.SearchVale(codigo).EstadoVale);
             Assert.Empty(b.GetVales(cliente.DocumentoIdentidad, false, false));
         }
 
