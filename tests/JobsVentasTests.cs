@@ -454,7 +454,7 @@ namespace MileLio.Tests
 
             b.MovimientoFidelizacionManual(fid.GetEntityID(), 5, false, "ajuste");
             Assert.Equal(puntos - 5, b.SearchTarjetaFidelizacion(fid.Numero).Puntos);
-            Assert.Throws<ErrorDeProgramacionException>(() => b.MovimientoFidelizacionManual(fid.GetEntityID(), puntos, false, "de más"));
+            Assert.Contains("puntos negativos", Assert.ThrowsAny<Exception>(() => b.MovimientoFidelizacionManual(fid.GetEntityID(), puntos, false, "de más")).Message);
             var movimientos = b.GetMovimientosFidelizacionByCliente(cliente.GetEntityID<Cliente>(), tarjeta.GetEntityID());
             Assert.Contains(movimientos, x => x.Puntos == -5);
         }

@@ -95,7 +95,7 @@ namespace MileLio.Branch.BL
                 if (factura.TotalFinalIVAIncl > 0m)
                     returnStruct.PuntosGenerados =
                         new FacturacionCommonMgr(Context, CallerUser, Empresa, Sucursal)
-                                .ConvertMonedaToPuntos(factura.TotalFinalIVAIncl + (factura.DescuentoTotalPuntosIVAInc ?? 0), factura.Moneda.GetRefEntityID(), tarjetaFidelizacion, true);
+                                .ConvertMonedaToPuntos(factura.TotalFinalIVAIncl + (factura.DescuentoTotalPuntosIVAInc ?? 0), IDsHelper.GetReferenceEntityID(factura, x => x.Moneda), tarjetaFidelizacion, true);
             }
 
             // Tenders of payment method type 5 are counted as points spent.
@@ -114,11 +114,11 @@ namespace MileLio.Branch.BL
                 {
                     returnStruct.PuntosUsados += 
                         new FacturacionCommonMgr(Context, CallerUser, Empresa, Sucursal).ConvertMonedaToPuntos
-                            (fmp.Monto, factura.Moneda.GetRefEntityID(), tarjetaFidelizacion, false);
+                            (fmp.Monto, IDsHelper.GetReferenceEntityID(factura, x => x.Moneda), tarjetaFidelizacion, false);
                 }
 
                 if ((factura.DescuentoTotalPuntosIVAInc ?? 0) > 0)
-                    returnStruct.PuntosUsados += new FacturacionCommonMgr(Context, CallerUser, Empresa, Sucursal).ConvertMonedaToPuntos(factura.DescuentoTotalPuntosIVAInc.Value, factura.Moneda.GetRefEntityID(), tarjetaFidelizacion, false);
+                    returnStruct.PuntosUsados += new FacturacionCommonMgr(Context, CallerUser, Empresa, Sucursal).ConvertMonedaToPuntos(factura.DescuentoTotalPuntosIVAInc.Value, IDsHelper.GetReferenceEntityID(factura, x => x.Moneda), tarjetaFidelizacion, false);
             }
 
             return returnStruct;
