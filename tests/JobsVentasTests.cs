@@ -161,8 +161,10 @@ namespace MileLio.Tests
                 p.ProductosEmpresa.Add(pe);
                 // One SKU without sizes, with its item of the company, as the product editor hands it over.
                 var sku = new SKU { IDTalle = -1, ContabilizaStock = true, IDTemporada = c.Temporada.ID };
-                sku.SKUsEmpresa.Add(new SKUEmpresa { ProductoEmpresa = pe, IDEmpresa = Db.Empresa.ID, IDCalidad = c.Calidad.ID, IDUnidadStock = c.Unidad.ID, IDUnidadVentas = c.Unidad.ID,
-                    Costo = new Costo { IDMoneda = Db.Moneda.ID, IDEmpresa = Db.Empresa.ID, CostoValor = precio / 2 } });
+                var item = new SKUEmpresa { ProductoEmpresa = pe, IDEmpresa = Db.Empresa.ID, IDCalidad = c.Calidad.ID, IDUnidadStock = c.Unidad.ID, IDUnidadVentas = c.Unidad.ID,
+                    Costo = new Costo { IDMoneda = Db.Moneda.ID, IDEmpresa = Db.Empresa.ID, CostoValor = precio / 2 } };
+                item.CodigosBarras.Add(new CodigoBarra { CodigoBarras = codigo, EsInterno = true });
+                sku.SKUsEmpresa.Add(item);
                 p.SKUs.Add(sku);
                 Db.Server.SaveProducto(p);
                 var idSku = p.SKUs.Single().SKUsEmpresa.Single().ID;
@@ -274,7 +276,7 @@ namespace MileLio.Tests
             Assert.NotNull(hasar);
             f.SaveMapeoImpresoraLocal(new List<MapeoImpresoraLocal>
             {
-                new MapeoImpresoraLocal { IDTipoDocumento = Venta.Cat.Factura.ID, ImplImprimible = hasar.GetImprimibleID(), DireccionIPImpresora = "127.0.0.1", ModeloImpresora = Imprimible.MODELO_FISCAL_HASAR_2G_250 },
+                new MapeoImpresoraLocal { IDTipoDocumento = Venta.Cat.Factura.ID, IDImpresoraVirtual = Venta.Cat.Formulario.IDImpresora, ImplImprimible = hasar.GetImprimibleID(), DireccionIPImpresora = "127.0.0.1", ModeloImpresora = Imprimible.MODELO_FISCAL_HASAR_2G_250 },
             }, fiscal.GetEntityID());
             var factura = Venta.Vender(50);
             HasarImpresoraFiscalRG3561.Comandos.Clear();

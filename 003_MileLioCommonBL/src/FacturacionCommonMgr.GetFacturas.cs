@@ -33,6 +33,7 @@ namespace MileLio.Common.BL
                 .Include(x => x.ClienteRetail.TipoDocIdentidad)
                 .Include(x => x.Lineas.Select(l => l.SKUEmpresa.Calidad))
                 .Include(x => x.Lineas.Select(l => l.SKUEmpresa.SKU.Talle))
+                .Include(x => x.Lineas.Select(l => l.SKUEmpresa.CodigosBarras))
                 .Include(x => x.Lineas.Select(l => l.SKUEmpresa.ProductoEmpresa.Producto))
                 .Include(x => x.MediosPago.Select(m => m.TipoMedioPago))
                 .Include(x => x.MediosPago.Select(m => m.Moneda));
