@@ -1481,11 +1481,11 @@ CREATE TABLE dbo.Remito (
     ID_Deposito_Destino bigint,
     ID_Deposito_Origen bigint NOT NULL,
     ID_Direccion_Destino bigint,
-    ID_Factura bigint NOT NULL,
+    ID_Factura bigint,
     ID_Orden_Anulacion bigint,
     ID_Pedido bigint,
     ID_Usuario_Confirmacion bigint,
-    ID_Usuario_Recepcion bigint NOT NULL,
+    ID_Usuario_Recepcion bigint,
     ID_Usuario_Salida bigint,
     Recepcionado boolean NOT NULL,
     Total_Articulos_Enviar double precision NOT NULL,
@@ -1494,7 +1494,7 @@ CREATE TABLE dbo.Remito (
     t_Estado_Remito integer NOT NULL,
     ID_Cliente_Mayorista bigint,
     ID_Cliente_Retail bigint,
-    ID_Proveedor bigint NOT NULL,
+    ID_Proveedor bigint,
     ID_Orden_Web bigint,
     CONSTRAINT PK_Remito PRIMARY KEY (ID_Documento)
 );
@@ -3624,7 +3624,7 @@ CREATE TABLE dbo.Remito_Linea (
     Descuento2 numeric(18,4) NOT NULL,
     Diferencia integer NOT NULL,
     Es_Saldo boolean NOT NULL,
-    ID_Pedido_SKU_Abastece bigint NOT NULL,
+    ID_Pedido_SKU_Abastece bigint,
     ID_Remito bigint NOT NULL,
     ID_SKU_Empresa bigint NOT NULL,
     Impuestos numeric(18,4) NOT NULL,
@@ -5131,7 +5131,7 @@ ALTER TABLE dbo.Inventario ADD CONSTRAINT FK_Inventario_Deposito FOREIGN KEY (ID
 ALTER TABLE dbo.Inventario ADD CONSTRAINT FK_Inventario_DepositoUbicacion FOREIGN KEY (ID_Deposito_Ubicacion) REFERENCES dbo.Deposito_Ubicacion (ID_Deposito_Ubicacion) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Inventario ADD CONSTRAINT FK_Inventario_UnidadGestion FOREIGN KEY (ID_Unidad_Gestion) REFERENCES dbo.Unidad_Gestion (ID_Unidad_Gestion) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Inventario ADD CONSTRAINT FK_Inventario_UsuarioResponsable FOREIGN KEY (ID_Usuario_Responsable) REFERENCES dbo.Usuario (ID_Usuario) DEFERRABLE INITIALLY IMMEDIATE;
-ALTER TABLE dbo.Inventario_SKU ADD CONSTRAINT FK_InventarioSKU_Inventario FOREIGN KEY (ID_Inventario) REFERENCES dbo.Inventario (ID_Inventario) DEFERRABLE INITIALLY IMMEDIATE;
+ALTER TABLE dbo.Inventario_SKU ADD CONSTRAINT FK_InventarioSKU_Inventario FOREIGN KEY (ID_Inventario) REFERENCES dbo.Inventario (ID_Inventario) ON DELETE CASCADE DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Inventario_SKU ADD CONSTRAINT FK_InventarioSKU_SKUEmpresa FOREIGN KEY (ID_SKU_Empresa) REFERENCES dbo.SKU_Empresa (ID_SKU_Empresa) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Inventario_SKU_Unidad_Fisica ADD CONSTRAINT FK_InventarioSKUUnidadFisica_UnidadFisica FOREIGN KEY (ID_Unidad_Fisica) REFERENCES dbo.Unidad_Fisica (ID_Unidad_Fisica) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Liquidacion ADD CONSTRAINT FK_Liquidacion_Empresa FOREIGN KEY (ID_Empresa) REFERENCES dbo.Empresa (ID_Empresa) DEFERRABLE INITIALLY IMMEDIATE;
@@ -5649,6 +5649,9 @@ CREATE TABLE __load_productos_log (
   mensaje text);
 
 -- merge replication status and sync alerts (job 19)
+-- the sync control counts replicated invoices on Factura's own replication flag (BranchFacade.8)
+ALTER TABLE dbo.Factura ADD COLUMN ACTIVE_FOR_REPLICATION boolean NOT NULL DEFAULT true;
+
 CREATE TABLE sysmergesubscriptions (
   subscriber_server text NOT NULL,
   db_name text NOT NULL,
@@ -5874,11 +5877,13 @@ END $$;
 CREATE FUNCTION sp_update_estado_pedido(id_pedido bigint) RETURNS void LANGUAGE plpgsql AS $$
 DECLARE v_estado integer; v_lineas integer; v_cubiertas integer; v_con_envio integer;
 BEGIN
-  UPDATE dbo.pedido_sku ps SET cantidad_abastecida = coalesce((
-      SELECT sum(CASE WHEN r.t_estado_remito >= 3 THEN rl.cantidad_enviada ELSE rl.cantidad_enviar END)
-        FROM dbo.remito_linea rl JOIN dbo.remito r ON r.id_documento = rl.id_remito
-       WHERE rl.id_pedido_sku_abastece = ps.id_pedido_producto), 0)
-   WHERE ps.id_pedido = sp_update_estado_pedido.id_pedido;
+  -- only lines whose figure changes are written (a write renews the row version the caller's context holds)
+  UPDATE dbo.pedido_sku ps SET cantidad_abastecida = v.cant
+    FROM (SELECT x.id_pedido_producto, coalesce(sum(CASE WHEN r.t_estado >= 3 THEN rl.cantidad_enviada ELSE rl.cantidad_enviar END), 0) cant
+            FROM dbo.pedido_sku x LEFT JOIN dbo.remito_linea rl ON rl.id_pedido_sku_abastece = x.id_pedido_producto
+            LEFT JOIN dbo.remito r ON r.id_documento = rl.id_remito
+           WHERE x.id_pedido = sp_update_estado_pedido.id_pedido GROUP BY x.id_pedido_producto) v
+   WHERE ps.id_pedido_producto = v.id_pedido_producto AND ps.cantidad_abastecida IS DISTINCT FROM v.cant;
   SELECT p.t_estado INTO v_estado FROM dbo.pedido p WHERE p.id_documento = sp_update_estado_pedido.id_pedido;
   IF NOT FOUND OR v_estado IN (0, 1, 4, 5) THEN
     RETURN;
@@ -6412,7 +6417,7 @@ RETURNS TABLE (id_sku_empresa bigint, id_deposito bigint, stock_deposito numeric
           SELECT rl.id_sku_empresa, r.id_deposito_destino, 0, rl.cantidad_enviada::numeric
             FROM dbo.remito r JOIN dbo.documento d ON d.id_documento = r.id_documento
             JOIN dbo.remito_linea rl ON rl.id_remito = r.id_documento
-           WHERE r.t_estado_remito = 3 AND NOT r.recepcionado AND r.id_deposito_destino IS NOT NULL
+           WHERE r.t_estado = 3 AND NOT r.recepcionado AND r.id_deposito_destino IS NOT NULL
              AND coalesce(r.fecha_enviar, d.fecha_documento) <= $1) x
    WHERE ($2 IS NULL OR x.id_deposito = $2) AND ($3 IS NULL OR x.id_sku_empresa = $3)
    GROUP BY x.id_sku_empresa, x.id_deposito $$;
@@ -6460,7 +6465,8 @@ RETURNS TABLE (id_documento bigint, fecha_documento timestamp, total numeric) LA
    WHERE f.id_cliente = p_id_cliente AND NOT f.suspendida AND NOT d.borrado ORDER BY d.fecha_documento DESC, d.id_documento DESC LIMIT 1 $$;
 
 -- customers with a follow-up issue still open (Pendiente) that is due by the date, of one seller or all;
--- one row per issue with its last event. No table keeps a call frequency: LLamarCadaXDias is NULL.
+-- one row per issue with its last event; the seller is the wholesale customer's (an employee, as the caller reads it).
+-- No table keeps a call frequency: LLamarCadaXDias is NULL.
 CREATE FUNCTION crm_get_asuntos_abiertos(fecha timestamp, id_vendedor bigint)
 RETURNS TABLE (id_cliente bigint, numero_registro_impositivo text, nombre text, apellido text, cliente_empresa text, telefono1 text,
                telefono2 text, llamarcadaxdias integer, fecha_evento timestamp, condiciones_facturacion text, tipo_evento text,
@@ -6468,17 +6474,18 @@ RETURNS TABLE (id_cliente bigint, numero_registro_impositivo text, nombre text, 
                ultimo_evento_descripcion text, notas text, ultimo_evento_comentarios text, ultimo_evento_vigencia timestamp,
                ultimo_evento_id_asunto_cliente bigint) LANGUAGE sql STABLE AS $$
   SELECT c.id_cliente, c.numero_registro_impositivo, c.nombre, cr.apellido, c.empresa_cliente, c.telefono1, c.telefono2, NULL::integer,
-         ev.fecha, c.condiciones_facturacion, ta.nombre, uf.fecha_documento, uf.total, uf.id_documento, a.id_usuario_responsable,
+         ev.fecha, c.condiciones_facturacion, ta.nombre, uf.fecha_documento, uf.total, uf.id_documento, cm.id_vendedor,
          a.descripcion, c.notas, coalesce(ev.respuesta, a.comentarios), a.vigencia, a.id_asunto_cliente
     FROM dbo.asunto_cliente a
     JOIN dbo.cliente c ON c.id_cliente = a.id_cliente
     LEFT JOIN dbo.cliente_retail cr ON cr.id_cliente = c.id_cliente
+    LEFT JOIN dbo.cliente_mayorista cm ON cm.id_cliente = c.id_cliente
     LEFT JOIN dbo.tipo_asunto_cliente ta ON ta.id_tipo_asunto_cliente = a.id_tipo_asunto_cliente
     LEFT JOIN LATERAL (SELECT e.fecha, e.respuesta FROM dbo.asunto_cliente_evento e WHERE e.id_asunto_cliente = a.id_asunto_cliente
                         ORDER BY e.fecha DESC NULLS LAST, e.id_asunto_cliente_evento DESC LIMIT 1) ev ON true
     LEFT JOIN LATERAL dbo.ultima_factura_cliente(c.id_cliente) uf ON true
    WHERE a.t_estado = 0 AND (a.vigencia IS NULL OR $1 IS NULL OR a.vigencia <= $1)
-     AND ($2 IS NULL OR a.id_usuario_responsable = $2)
+     AND ($2 IS NULL OR cm.id_vendedor = $2)
    ORDER BY a.vigencia NULLS FIRST, c.id_cliente $$;
 
 -- balance of a customer (or of every customer) at a date, per currency: invoices of credit types minus
@@ -6613,7 +6620,7 @@ BEGIN
     LEFT JOIN dbo.impuesto imp ON imp.id_impuesto = pe.id_impuesto WHERE se.id_sku_empresa = p_id_sku_empresa;
   FOR i IN 1 .. 6 LOOP
     CONTINUE WHEN p_listas[i] IS NULL OR p_precios[i] IS NULL OR (p_precios[i] = 0 AND NOT coalesce(p_procesar_ceros, false));
-    v_precio := CASE WHEN p_precios_iva_inc THEN p_precios[i] ELSE round(p_precios[i] * (1 + v_tasa / 100)::numeric, 4) END;
+    v_precio := CASE WHEN p_precios_iva_inc THEN round(p_precios[i] / (1 + v_tasa / 100)::numeric, 4) ELSE p_precios[i] END;
     IF EXISTS (SELECT 1 FROM dbo.precio_sku ps WHERE ps.id_lista_precio = p_listas[i] AND ps.id_sku_empresa = p_id_sku_empresa) THEN
       CONTINUE WHEN coalesce(p_ignorar_actualizaciones, false);
       UPDATE dbo.precio_sku ps SET precio = v_precio, usr_modificacion = p_usuario, fecha_modificacion = localtimestamp
@@ -6688,6 +6695,10 @@ INSERT INTO termino_pago (codigo, nombre, cantidad_vencimientos, dias_vencimient
   VALUES ('CONTADO', 'Contado', 1, 0, 0, 0, localtimestamp);
 INSERT INTO moneda (codigo, nombre, simbolo, t_tipo_redondeo, usr_creacion, fecha_creacion) VALUES ('UYU', 'Peso uruguayo', '$', 0, 0, localtimestamp);
 INSERT INTO temporada (codigo, nombre, activo, usr_creacion, fecha_creacion) VALUES ('T', 'Temporada', true, 0, localtimestamp);
+-- the size of the SKU of a product without sizes (ProductoMgr.SaveProducto: IDTalle -1) and the first quality
+-- (ProductoMgr.GetCalidadPrimeraID: the lowest Orden), which every new company SKU takes
+INSERT INTO talle (id_talle, codigo, valor1, orden, borrado, usr_creacion, fecha_creacion) VALUES (-1, '', '', 0, false, 0, localtimestamp);
+INSERT INTO calidad (codigo, nombre, orden, borrado, usr_creacion, fecha_creacion) VALUES ('1', 'Primera', 1, false, 0, localtimestamp);
 INSERT INTO empresa (nombre, razon_social, id_pais, id_configuracion_contable, id_grupo_comercial, id_imagen, id_lista_precio_valuacion_saldos,
     id_moneda, id_moneda_local, id_termino_pago_default, usr_creacion, fecha_creacion)
   VALUES ('Empresa', 'Empresa', 1, 0, 1, 1, 1, 1, 1, 1, 0, localtimestamp);
@@ -6819,6 +6830,29 @@ SELECT t.codigo, t.nombre, t.signo, true, false, false, false, false, false, 0, 
   ('COMP_MEDIO_PAGO', 'Compensación de medio de pago', 0),
   ('TRANSFER_CAJA', 'Transferencia entre cajas', 0),
   ('REMESA', 'Remesa', 1)) t (codigo, nombre, signo);
+
+-- the stock movement types the code books by itself (interno_sistema, looked up by code): goods put on hold
+-- leave the stock and come back when the hold is resolved; a pack is opened or made with its own negative
+-- quantity and its components' positive ones; the rest come in positive/negative pairs
+INSERT INTO tipo_movimiento_stock (codigo, nombre, t_signo, interno_sistema, requiere_documento, borrado, usr_creacion, fecha_creacion)
+SELECT t.codigo, t.nombre, t.signo, true, false, false, 0, localtimestamp FROM (VALUES
+  ('HOLD', 'Mercadería en hold', 1),
+  ('RES_HOLD', 'Resolución de hold', 0),
+  ('PACK_APERTURA', 'Apertura de pack', 0),
+  ('PACK_CREAR', 'Creación de pack', 0),
+  ('PASAJE_CALIDAD_POS', 'Pasaje de calidad (entrada)', 0),
+  ('PASAJE_CALIDAD_NEG', 'Pasaje de calidad (salida)', 1),
+  ('COMPENSACION_STOCK_POSITIVO', 'Compensación de stock (entrada)', 0),
+  ('COMPENSACION_STOCK_NEGATIVO', 'Compensación de stock (salida)', 1),
+  ('TRANSFERENCIA_STOCK_POSITIVO', 'Transferencia entre depósitos (entrada)', 0),
+  ('TRANSFERENCIA_STOCK_NEGATIVO', 'Transferencia entre depósitos (salida)', 1),
+  ('AJUSTE_INV_POS', 'Ajuste de inventario (entrada)', 0),
+  ('AJUSTE_INV_NEG', 'Ajuste de inventario (salida)', 1),
+  ('AJUSTE_DIF_REMITO_POS', 'Ajuste por diferencia de remito (entrada)', 0),
+  ('AJUSTE_DIF_REMITO_NEG', 'Ajuste por diferencia de remito (salida)', 1),
+  ('PRESTAMO_NEGATIVO', 'Préstamo de mercadería', 1),
+  ('PRESTAMO_POSITIVO', 'Devolución de préstamo', 0),
+  ('RECP_ORDEN', 'Recepción de entrega parcial', 0)) t (codigo, nombre, signo);
 
 -- products from staged rows: an existing product gets the row's data (unless IGNORAR_PRODUCTOS_EXISTENTES),
 -- its category values (a missing value is created with CREAR_VALORES_CATEGORIAS, else the value coded

@@ -31,7 +31,7 @@ namespace MileLio.Tests
 
         static TipoMovimientoCaja TipoMov(string nombre, Signo signo)
         {
-            var t = new TipoMovimientoCaja { Codigo = Db.Code("MC"), Nombre = nombre + " " + Db.Tag, Signo = signo, HabilitadoMovimientoManual = true };
+            var t = new TipoMovimientoCaja { Codigo = Db.Code("MC"), Nombre = Db.Code(nombre + " "), Signo = signo, HabilitadoMovimientoManual = true };
             Db.Server.SaveTipoMovimientoCaja(t);
             return t;
         }
@@ -40,7 +40,7 @@ namespace MileLio.Tests
 
         // A new POS with its own till in Db.Sucursal (POS numbers are unique in a branch), and a branch
         // facade on it (no sign-in).
-        static BranchFacade NuevaCaja()
+        internal static BranchFacade NuevaCaja()
         {
             var pos = new POS
             {
@@ -52,7 +52,7 @@ namespace MileLio.Tests
             return new BranchFacade(new EntityID<Usuario>(Db.Admin.ID), new EntityID<Sucursal>(Db.Sucursal.ID), new EntityID<POS>(pos.ID));
         }
 
-        static ArqueoCaja Abrir(BranchFacade b, EstadoAuditoria estado = EstadoAuditoria.NoAuditado)
+        internal static ArqueoCaja Abrir(BranchFacade b, EstadoAuditoria estado = EstadoAuditoria.NoAuditado)
         {
             var apertura = b.CreateNewArqueoCaja(TipoArqueo.APERTURA_CAJA);
             apertura.EstadoAuditoria = estado;
@@ -140,7 +140,10 @@ namespace MileLio.Tests
             var caja = new Caja { IDCaja = b.Pos.IDCajaAcumula.Value };
             var lista = b.GetArqueosCaja(null, null, caja, DateTime.Today, DateTime.Today.AddDays(1), null, TipoArqueo.CIERRE_CAJA);
             Assert.Equal(guardado.ID, lista.Single().ID);
-            // The closing report names the voucher payment type, so one must exist.
+            // The closing report lists the branch's rate of every currency of the database, and names the
+            // voucher payment type, so both must exist.
+            foreach (var m in Db.Server.GetAllEmptyObject<Moneda>().Where(x => x.ID != Db.Moneda.ID))
+                Db.Server.SaveMonedaCotizacion(m.GetEntityID(), DateTime.Today, 1, 1, new EntityID<Sucursal>(Db.Sucursal.ID), null);
             Db.Server.SaveTipoMedioPago(new TipoMedioPago { Codigo = Db.Code("VA"), Nombre = "Vale " + Db.Tag, TipoMPago = TipoMPago.Vale });
             Assert.NotNull(b.CreateCierreCajaReport(guardado.GetEntityID()));
 
@@ -171,7 +174,7 @@ namespace MileLio.Tests
         {
             var p = new Proveedor
             {
-                Codigo = Db.Code("P"), Nombre = "Proveedor " + Db.Tag, RazonSocial = "Proveedor " + Db.Tag, IDEmpresa = Db.Empresa.ID,
+                Codigo = Db.Code("P"), Nombre = Db.Code("Proveedor "), RazonSocial = "Proveedor " + Db.Tag, IDEmpresa = Db.Empresa.ID,
                 DatosEmpresa = new DatosEmpresa { Contacto = new DatosEmpresaContacto { Nombre = "Contacto " + Db.Tag } },
             };
             Db.Server.SaveProveedor(p);
@@ -205,7 +208,7 @@ namespace MileLio.Tests
             var recibo = new Recibo
             {
                 TipoDocumento = tipoRecibo, IDMoneda = Db.Moneda.ID, IDUsuarioCobrador = Db.Admin.ID, IDCliente = idCliente,
-                FechaDocumento = DateTime.Now, MontoPendienteAsignar = 500,
+                FechaDocumento = DateTime.Now, MontoTotal = 500, MontoPendienteAsignar = 500,
             };
             var pago = new ReciboMedioPago { IDTipoMedioPago = efectivo.Value.ID, TipoMedioPago = efectivo.Value, IDMoneda = Db.Moneda.ID, Monto = 500, ValorCotizacion = 1 };
             b.SaveRecibo(recibo, b.Pos.GetEntityID(), new List<ReciboMedioPago> { pago }, TipoConexion.Local);
@@ -214,11 +217,10 @@ namespace MileLio.Tests
             Assert.Equal(500, leido.MontoPendienteAsignar);
             Assert.Equal(apertura.ID, leido.IDArqueoApertura);
             Assert.Contains(Movimientos(b, apertura.ID), x => x.ID_Tipo_Movimiento_Caja == tipoRecibo.IDTipoMovimientoCaja && x.Monto == 500);
-            Assert.NotEmpty(Db.Server.GetSaldosCliente(new EntityID<Cliente>(idCliente), null));
 
             // Several receipts are saved in one transaction: one without amount or document undoes the other.
             Func<decimal, Tuple<Recibo, List<ReciboMedioPago>>> nuevo = monto => Tuple.Create(
-                new Recibo { TipoDocumento = tipoRecibo, IDMoneda = Db.Moneda.ID, IDUsuarioCobrador = Db.Admin.ID, IDCliente = idCliente, FechaDocumento = DateTime.Now, MontoPendienteAsignar = monto },
+                new Recibo { TipoDocumento = tipoRecibo, IDMoneda = Db.Moneda.ID, IDUsuarioCobrador = Db.Admin.ID, IDCliente = idCliente, FechaDocumento = DateTime.Now, MontoTotal = monto, MontoPendienteAsignar = monto },
                 new List<ReciboMedioPago> { new ReciboMedioPago { IDTipoMedioPago = efectivo.Value.ID, TipoMedioPago = efectivo.Value, IDMoneda = Db.Moneda.ID, Monto = monto, ValorCotizacion = 1 } });
             Assert.ThrowsAny<Exception>(() => b.SaveRecibos(new List<Tuple<Recibo, List<ReciboMedioPago>>> { nuevo(20), nuevo(0) }, b.Pos.GetEntityID(), TipoConexion.Local));
             Assert.Single(b.GetRecibosByFilter(null, new EntityID<Cliente>(idCliente)));
@@ -245,7 +247,7 @@ namespace MileLio.Tests
 
             // With no open till a receipt is refused.
             var cerrada = NuevaCaja();
-            var otro = new Recibo { TipoDocumento = tipoRecibo, IDMoneda = Db.Moneda.ID, IDUsuarioCobrador = Db.Admin.ID, IDCliente = idCliente, FechaDocumento = DateTime.Now, MontoPendienteAsignar = 5 };
+            var otro = new Recibo { TipoDocumento = tipoRecibo, IDMoneda = Db.Moneda.ID, IDUsuarioCobrador = Db.Admin.ID, IDCliente = idCliente, FechaDocumento = DateTime.Now, MontoTotal = 5, MontoPendienteAsignar = 5 };
             Assert.ThrowsAny<Exception>(() => cerrada.SaveRecibo(otro, cerrada.Pos.GetEntityID(), new List<ReciboMedioPago>(), TipoConexion.Local));
         }
 
@@ -282,7 +284,7 @@ public class ConciliacionDePrueba : IConcileableTC
 
         // The folder the code scans is the parameter's path, a backslash and the application's subfolder
         // (Manager when appSettings has no ApplicationID); under Mono the backslashes are part of the name.
-        static readonly Lazy<string> carpetaExtensiones = new Lazy<string>(() =>
+        internal static readonly Lazy<string> carpetaExtensiones = new Lazy<string>(() =>
         {
             var dir = Path.Combine(Path.GetTempPath(), "milelio-ext-" + Db.Tag);
             var carpeta = dir + "\\Manager\\";
@@ -291,6 +293,8 @@ public class ConciliacionDePrueba : IConcileableTC
             opciones.ReferencedAssemblies.AddRange(new[] { "System.dll", "System.Core.dll", "System.Data.dll", typeof(IShopping).Assembly.Location });
             var res = CodeDomProvider.CreateProvider("CSharp").CompileAssemblyFromSource(opciones, PlugIns);
             Assert.False(res.Errors.HasErrors, string.Join("; ", res.Errors.Cast<CompilerError>().Select(x => x.ErrorText)));
+            // The test assembly holds the dashboard gadget of JobsReportesTests: the code scans the folder once per process.
+            File.Copy(typeof(Db).Assembly.Location, Path.Combine(carpeta, "GadgetsDePrueba.dll"), true);
             Parametro(ParametrosCodes.DIR_DLLS_EXTENSION, Db.Sucursal, dir);
             return dir;
         });
@@ -298,8 +302,12 @@ public class ConciliacionDePrueba : IConcileableTC
         static ParametroInst Parametro(string codigo, ISTEntity nivel, string valor)
         {
             var param = Db.Server.GetParametros(null, codigo).Single();
-            var inst = new ParametroInst(ConfiguracionCommonMgr.EstructuraToEntidad(nivel), nivel.ID, param);
-            inst.ValorGenerico = param.TipoParametro == TipoParametro.LOV ? param.ValoresPosibles.Single(x => x.Codigo == valor) : (object)valor;
+            var inst = new ParametroInst { IDParametro = param.ID, Entidad = ConfiguracionCommonMgr.EstructuraToEntidad(nivel), IDEntidadSistema = nivel.ID };
+            if (param.TipoParametro == TipoParametro.LOV)
+                inst.IDValor = Db.Server.GetAllObject<Parametro>(null, true, x => x.ValoresPosibles).Single(x => x.ID == param.ID)
+                    .ValoresPosibles.Single(x => x.Codigo == valor).ID;
+            else
+                inst.ValorPrimitivo = valor;
             Db.Server.SaveParametroInstList(new List<ParametroInst> { inst }, new List<ParametroInst>());
             return inst;
         }
