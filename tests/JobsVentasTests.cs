@@ -161,8 +161,10 @@ namespace MileLio.Tests
                 p.ProductosEmpresa.Add(pe);
                 // One SKU without sizes, with its item of the company, as the product editor hands it over.
                 var sku = new SKU { IDTalle = -1, ContabilizaStock = true, IDTemporada = c.Temporada.ID };
-                sku.SKUsEmpresa.Add(new SKUEmpresa { ProductoEmpresa = pe, IDEmpresa = Db.Empresa.ID, IDCalidad = c.Calidad.ID, IDUnidadStock = c.Unidad.ID, IDUnidadVentas = c.Unidad.ID,
-                    Costo = new Costo { IDMoneda = Db.Moneda.ID, IDEmpresa = Db.Empresa.ID, CostoValor = precio / 2 } });
+                var item = new SKUEmpresa { ProductoEmpresa = pe, IDEmpresa = Db.Empresa.ID, IDCalidad = c.Calidad.ID, IDUnidadStock = c.Unidad.ID, IDUnidadVentas = c.Unidad.ID,
+                    Costo = new Costo { IDMoneda = Db.Moneda.ID, IDEmpresa = Db.Empresa.ID, CostoValor = precio / 2 } };
+                item.CodigosBarras.Add(new CodigoBarra { CodigoBarras = codigo, EsInterno = true });
+                sku.SKUsEmpresa.Add(item);
                 p.SKUs.Add(sku);
                 Db.Server.SaveProducto(p);
                 var idSku = p.SKUs.Single().SKUsEmpresa.Single().ID;
@@ -274,7 +276,7 @@ namespace MileLio.Tests
             Assert.NotNull(hasar);
             f.SaveMapeoImpresoraLocal(new List<MapeoImpresoraLocal>
             {
-                new MapeoImpresoraLocal { IDTipoDocumento = Venta.Cat.Factura.ID, ImplImprimible = hasar.GetImprimibleID(), DireccionIPImpresora = "127.0.0.1", ModeloImpresora = Imprimible.MODELO_FISCAL_HASAR_2G_250 },
+                new MapeoImpresoraLocal { IDTipoDocumento = Venta.Cat.Factura.ID, IDImpresoraVirtual = Venta.Cat.Formulario.IDImpresora, ImplImprimible = hasar.GetImprimibleID(), DireccionIPImpresora = "127.0.0.1", ModeloImpresora = Imprimible.MODELO_FISCAL_HASAR_2G_250 },
             }, fiscal.GetEntityID());
             var factura = Venta.Vender(50);
             HasarImpresoraFiscalRG3561.Comandos.Clear();
@@ -322,7 +324,7 @@ namespace MileLio.Tests
             var otra = b.SuspenderFactura(Venta.Nueva(sku, sku));
 
             Assert.Equal(antes + 2, b.GetFacturasSuspendidas());
-            var reanudada = b.ReanudarFactura(new EntityID<Factura>(id), null, true);
+            var reanudada = b.ReanudarFactura(new EntityID<Factura>(id), b.GetAllCategoriaProducto(false), true);
             Assert.Equal(0, reanudada.ID);
             Assert.False(reanudada.Suspendida);
             Assert.Single(reanudada.Lineas);
@@ -393,7 +395,7 @@ namespace MileLio.Tests
             var pagada = Venta.Cerrar(ConVale(Venta.Nueva(Venta.Sku(600)), b.SearchVale(codigo).Vale), 100).Item2;
 
             Assert.Equal(cliente.ID, pagada.IDCliente);
-            Assert.True(b.SearchVale(codigo).Vale.Utilizado);
+            Assert.Equal(EstadoVale.UTILIZADO, b.SearchVale(codigo).EstadoVale);
             Assert.Empty(b.GetVales(cliente.DocumentoIdentidad, false, false));
         }
 
@@ -454,7 +456,7 @@ namespace MileLio.Tests
 
             b.MovimientoFidelizacionManual(fid.GetEntityID(), 5, false, "ajuste");
             Assert.Equal(puntos - 5, b.SearchTarjetaFidelizacion(fid.Numero).Puntos);
-            Assert.Throws<ErrorDeProgramacionException>(() => b.MovimientoFidelizacionManual(fid.GetEntityID(), puntos, false, "de más"));
+            Assert.Contains("puntos negativos", Assert.ThrowsAny<Exception>(() => b.MovimientoFidelizacionManual(fid.GetEntityID(), puntos, false, "de más")).Message);
             var movimientos = b.GetMovimientosFidelizacionByCliente(cliente.GetEntityID<Cliente>(), tarjeta.GetEntityID());
             Assert.Contains(movimientos, x => x.Puntos == -5);
         }
