@@ -64,11 +64,12 @@ namespace ModelGenerator
                     p.Column = c;
                 }
             }
+            // CUPON_PROMO, a table that the code writes, numbers its coupons itself.
             foreach (Ent e in Ents.Values.Where(x => x.Base == null))
             {
                 var key = e.Key;
                 bool keyIsFk = Assocs.Any(a => a.Fk.Any(f => f.Item2.IsKey && f.Item2.Owner == e));
-                if (key.Count == 1 && (key[0].Clr == typeof(long) || key[0].Clr == typeof(int)) && !keyIsFk && !e.StoreObjectOnly)
+                if (key.Count == 1 && (key[0].Clr == typeof(long) || key[0].Clr == typeof(int)) && !keyIsFk && (!e.StoreObjectOnly || e.Name == "CuponPromo"))
                     key[0].Identity = true;
             }
             foreach (var g in Ents.Values.GroupBy(e => e.Table.ToLowerInvariant()).Where(g => g.Count() > 1))
