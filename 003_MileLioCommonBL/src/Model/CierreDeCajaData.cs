@@ -22,7 +22,7 @@ namespace MileLio.Common.BL
         public List<CierreCajaResumenVentaData> ResumenVentaContado { get; set; }
         public List<CierreCajaResumenVentaData> ResumenRecibos { get; set; }
         public List<MonedaCotizacion> Cotizaciones { get; set; }
-        public List<CierreDeCajaValorArqueado> ValoresArqueados { get; set; }
+        public List<CierreDeCajaValorArqueado> ValoresArqueados { get; set; } = new List<CierreDeCajaValorArqueado>();
         public List<CierreCajaResumenTC> ResumenTC { get; set; }
     }
 
