@@ -23,7 +23,8 @@ namespace MileLio.Tests
             var e = new TipoMedioPago { Codigo = Db.Code("EF"), Nombre = "Efectivo " + Db.Tag, TipoMPago = TipoMPago.Efectivo, SolicitarEnArqueo = true, HabilitadoCobranza = true };
             e.TiposMediosPagoEmpresa.Add(new TipoMedioPagoEmpresa { IDEmpresa = Db.Empresa.ID, IDMoneda = Db.Moneda.ID, RemesaAutomatica = true });
             Db.Server.SaveTipoMedioPago(e);
-            return e;
+            // Read back, as a client holds it: the saved object's company row is still marked added.
+            return Db.Server.GetObjectByID<TipoMedioPago>(e.ID);
         });
 
         static EntityID<TipoMedioPago> Efectivo => new EntityID<TipoMedioPago>(efectivo.Value.ID);
@@ -204,6 +205,8 @@ namespace MileLio.Tests
                 IDTipoMovimientoCaja = TipoMov("Cobranza", Signo.POSITIVO).ID,
             };
             Db.Server.SaveTipoDocumento(tipoRecibo);
+            // Read back, as a client holds it: a tracked type would start tracking the receipt and its payments.
+            tipoRecibo = Db.Server.GetObjectByID<TipoDocumento>(tipoRecibo.ID);
 
             var recibo = new Recibo
             {
@@ -411,7 +414,7 @@ public class ConciliacionDePrueba : IConcileableTC
                 TipoDocumento = tipo, IDTipoDocumento = tipo.ID, IDEmpresa = Db.Empresa.ID, IDSucursal = Db.Sucursal.ID, IDMoneda = Db.Moneda.ID, ValorCotizacion = 1,
                 FechaDocumento = DateTime.Now, SerieInterna = "C", NumeroInterno = long.Parse(Db.Code("7").Substring(1)), Monto = 1000, TotalFinalIVAIncl = 1000,
             };
-            f.MediosPago.Add(new FacturaMedioPago { IDTipoMedioPago = efectivo.Value.ID, TipoMedioPago = efectivo.Value, IDMoneda = Db.Moneda.ID, Monto = 1000, ValorCotizacion = 1 });
+            f.MediosPago.Add(new FacturaMedioPago { IDTipoMedioPago = efectivo.Value.ID, TipoMedioPago = efectivo.Value, TipoMPago = TipoMPago.Efectivo, IDMoneda = Db.Moneda.ID, Monto = 1000, ValorCotizacion = 1 });
             b.SaveFacturaCompra(f, new FacturaCompraParams { ProveedorActual = proveedor });
 
             var compra = b.GetFacturasCompra(null, apertura.GetEntityID()).Single();
