@@ -1414,7 +1414,7 @@ CREATE TABLE dbo.Factura_Compra (
     Total_Final_Iva_Incl numeric(18,4) NOT NULL,
     Total_Impuestos numeric(18,4) NOT NULL,
     Valor_Cotizacion numeric(18,4) NOT NULL,
-    ID_Orden bigint NOT NULL,
+    ID_Orden bigint,
     CONSTRAINT PK_Factura_Compra PRIMARY KEY (ID_Documento)
 );
 

@@ -414,6 +414,7 @@ public class ConciliacionDePrueba : IConcileableTC
                 TipoDocumento = tipo, IDTipoDocumento = tipo.ID, IDEmpresa = Db.Empresa.ID, IDSucursal = Db.Sucursal.ID, IDMoneda = Db.Moneda.ID, ValorCotizacion = 1,
                 FechaDocumento = DateTime.Now, SerieInterna = "C", NumeroInterno = long.Parse(Db.Code("7").Substring(1)), Monto = 1000, TotalFinalIVAIncl = 1000,
             };
+            f.TerminosPago.Add(new FacturaTerminoPago { IDTerminoPago = Db.Empresa.IDTerminoPagoDefault, IDMoneda = Db.Moneda.ID, Monto = 1000 });
             f.MediosPago.Add(new FacturaMedioPago { IDTipoMedioPago = efectivo.Value.ID, TipoMedioPago = efectivo.Value, TipoMPago = TipoMPago.Efectivo, IDMoneda = Db.Moneda.ID, Monto = 1000, ValorCotizacion = 1 });
             b.SaveFacturaCompra(f, new FacturaCompraParams { ProveedorActual = proveedor });
 

@@ -55,8 +55,8 @@ namespace MileLio.Entities
         [DataMember] public decimal TotalImpuestos { get { return _totalImpuestos; } set { if (_totalImpuestos != value) { ChangeTracker.RecordOriginalValue("TotalImpuestos", _totalImpuestos); _totalImpuestos = value; OnPropertyChanged("TotalImpuestos"); } } }
         private decimal _valorCotizacion;
         [DataMember] public decimal ValorCotizacion { get { return _valorCotizacion; } set { if (_valorCotizacion != value) { ChangeTracker.RecordOriginalValue("ValorCotizacion", _valorCotizacion); _valorCotizacion = value; OnPropertyChanged("ValorCotizacion"); } } }
-        private long _iDOrden;
-        [DataMember] public long IDOrden { get { return _iDOrden; } set { if (_iDOrden != value) { ChangeTracker.RecordOriginalValue("IDOrden", _iDOrden); if (!IsDeserializing && Orden != null && Orden.IDOrden != value) Orden = null; _iDOrden = value; OnPropertyChanged("IDOrden"); } } }
+        private long? _iDOrden;
+        [DataMember] public long? IDOrden { get { return _iDOrden; } set { if (_iDOrden != value) { ChangeTracker.RecordOriginalValue("IDOrden", _iDOrden); if (!IsDeserializing && Orden != null && Orden.IDOrden != value) Orden = null; _iDOrden = value; OnPropertyChanged("IDOrden"); } } }
         private TrackableCollection<Costo> _costosUltimaCompra;
         [DataMember] public TrackableCollection<Costo> CostosUltimaCompra
         {
