@@ -399,9 +399,22 @@ public class ConciliacionDePrueba : IConcileableTC
             Assert.Contains(ofrecidos, x => x is PromocionFinanciera p && p.ID == promo.ID && p.DescuentoEnFactura == 10);
         }
 
+        // The company's VAT, which the purchase look-up stamps on every invoice; given once to Db.Empresa.
+        static readonly Lazy<Impuesto> ivaEmpresa = new Lazy<Impuesto>(() =>
+        {
+            var iva = new Impuesto { Codigo = Db.Code("IVA"), Nombre = "IVA " + Db.Tag, Tasa = 22, Tipo = "IVA" };
+            Db.Server.SaveImpuesto(iva);
+            var empresa = Db.Server.GetObjectByID<Empresa>(Db.Empresa.ID);
+            empresa.StartTracking();
+            empresa.IDImpuestoIVA = iva.ID;
+            Db.Server.SaveEmpresa(empresa);
+            return iva;
+        });
+
         [Fact]
         public void PurchaseInvoicePaidFromTheTillAndItsDeletion()
         {
+            Assert.NotNull(ivaEmpresa.Value);
             var b = NuevaCaja();
             var apertura = Abrir(b);
             var proveedor = NuevoProveedor();
