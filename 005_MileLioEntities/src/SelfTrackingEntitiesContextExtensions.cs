@@ -209,7 +209,7 @@ namespace MileLio.Entities
                     ObjectStateEntry target;
                     if (!context.ObjectStateManager.TryGetObjectStateEntry(item, out target) || target.State == EntityState.Deleted)
                         continue;
-                    bool isNew = entry.State == EntityState.Added || target.State == EntityState.Added || (added != null && added.Contains(item));
+                    bool isNew = entry.State == EntityState.Added || target.State == EntityState.Added || (added != null && added.Contains(item)) || AddedByOtherEnd(context, navigation, item, entity);
                     context.ObjectStateManager.ChangeRelationshipState(entity, item, navigation.Name, isNew ? EntityState.Added : EntityState.Unchanged);
                 }
                 ObjectList removed;
@@ -223,6 +223,14 @@ namespace MileLio.Entities
                     }
                 }
             }
+        }
+
+        // A link of two collections may have been logged as added by the other end only (Sucursal.PlanesPagos.Add(plan)).
+        private static bool AddedByOtherEnd(ObjectContext context, NavigationProperty navigation, object item, object entity)
+        {
+            NavigationProperty inverse = NavigationProperties(context, item.GetType()).FirstOrDefault(n => n.RelationshipType == navigation.RelationshipType && n.FromEndMember == navigation.ToEndMember);
+            ObjectList added;
+            return inverse != null && ((IObjectWithChangeTracker)item).ChangeTracker.ObjectsAddedToCollectionProperties.TryGetValue(inverse.Name, out added) && added.Contains(entity);
         }
 
         private static bool IsForeignKey(NavigationProperty navigation)
