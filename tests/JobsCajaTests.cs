@@ -20,7 +20,7 @@ namespace MileLio.Tests
     {
         static readonly Lazy<TipoMedioPago> efectivo = new Lazy<TipoMedioPago>(() =>
         {
-            var e = new TipoMedioPago { Codigo = Db.Code("EF"), Nombre = "Efectivo " + Db.Tag, TipoMPago = TipoMPago.Efectivo, SolicitarEnArqueo = true, HabilitadoCobranza = true };
+            var e = new TipoMedioPago { Codigo = Db.Code("EF"), Nombre = Db.Code("Efectivo "), TipoMPago = TipoMPago.Efectivo, SolicitarEnArqueo = true, HabilitadoCobranza = true };
             e.TiposMediosPagoEmpresa.Add(new TipoMedioPagoEmpresa { IDEmpresa = Db.Empresa.ID, IDMoneda = Db.Moneda.ID, RemesaAutomatica = true });
             Db.Server.SaveTipoMedioPago(e);
             // Read back, as a client holds it: the saved object's company row is still marked added.
@@ -66,7 +66,7 @@ namespace MileLio.Tests
         // The internal Cierre Z document type of the organisation's company, made once.
         static readonly Lazy<TipoDocumento> cierreZ = new Lazy<TipoDocumento>(() =>
         {
-            var t = new TipoDocumento { Codigo = Enums.TipoDocumento_CierreZ_Code, Nombre = "Cierre Z " + Db.Tag, Prefijo = "Z", InternoSistema = true, CantViasImprimir = 1 };
+            var t = new TipoDocumento { Codigo = Enums.TipoDocumento_CierreZ_Code, Nombre = Db.Code("Cierre Z "), Prefijo = "Z", InternoSistema = true, CantViasImprimir = 1 };
             Db.Server.SaveTipoDocumento(t);
             return t;
         });
@@ -145,7 +145,7 @@ namespace MileLio.Tests
             // voucher payment type, so both must exist.
             foreach (var m in Db.Server.GetAllEmptyObject<Moneda>().Where(x => x.ID != Db.Moneda.ID))
                 Db.Server.SaveMonedaCotizacion(m.GetEntityID(), DateTime.Today, 1, 1, new EntityID<Sucursal>(Db.Sucursal.ID), null);
-            Db.Server.SaveTipoMedioPago(new TipoMedioPago { Codigo = Db.Code("VA"), Nombre = "Vale " + Db.Tag, TipoMPago = TipoMPago.Vale });
+            Db.Server.SaveTipoMedioPago(new TipoMedioPago { Codigo = Db.Code("VA"), Nombre = Db.Code("Vale "), TipoMPago = TipoMPago.Vale });
             Assert.NotNull(b.CreateCierreCajaReport(guardado.GetEntityID()));
 
             // The next opening starts from what was counted at the close.
@@ -176,7 +176,7 @@ namespace MileLio.Tests
             var p = new Proveedor
             {
                 Codigo = Db.Code("P"), Nombre = Db.Code("Proveedor "), RazonSocial = "Proveedor " + Db.Tag, IDEmpresa = Db.Empresa.ID,
-                DatosEmpresa = new DatosEmpresa { Contacto = new DatosEmpresaContacto { Nombre = "Contacto " + Db.Tag } },
+                DatosEmpresa = new DatosEmpresa { Contacto = new DatosEmpresaContacto { Nombre = Db.Code("Contacto ") } },
             };
             Db.Server.SaveProveedor(p);
             return p;
@@ -201,7 +201,7 @@ namespace MileLio.Tests
             var idCliente = NuevoCliente();
             var tipoRecibo = new TipoDocumento
             {
-                Codigo = Db.Code("R"), Nombre = "Recibo " + Db.Tag, Prefijo = "R", Tipo = TipoDoc.RECIBO, CantViasImprimir = 1,
+                Codigo = Db.Code("R"), Nombre = Db.Code("Recibo "), Prefijo = "R", Tipo = TipoDoc.RECIBO, CantViasImprimir = 1,
                 IDTipoMovimientoCaja = TipoMov("Cobranza", Signo.POSITIVO).ID,
             };
             Db.Server.SaveTipoDocumento(tipoRecibo);
@@ -231,7 +231,7 @@ namespace MileLio.Tests
             Assert.Equal(550, b.GetRecibosByFilter(null, new EntityID<Cliente>(idCliente)).Sum(x => x.MontoPendienteAsignar));
 
             // A cheque received on a receipt is kept among the cheques received, by number and bank.
-            var cheque = new TipoMedioPago { Codigo = Db.Code("CH"), Nombre = "Cheque " + Db.Tag, TipoMPago = TipoMPago.Cheque, SolicitarEnArqueo = true, HabilitadoCobranza = true };
+            var cheque = new TipoMedioPago { Codigo = Db.Code("CH"), Nombre = Db.Code("Cheque "), TipoMPago = TipoMPago.Cheque, SolicitarEnArqueo = true, HabilitadoCobranza = true };
             Db.Server.SaveTipoMedioPago(cheque);
             var banco = new Banco { Nombre = Db.Code("Banco"), IDPais = Db.Empresa.IDPais };
             Db.Server.SaveBanco(banco);
@@ -346,6 +346,27 @@ public class ConciliacionDePrueba : IConcileableTC
         }
 
         [Fact]
+        public void SaleIsReportedToTheShoppingPlugInWhichNumbersItsIntervention()
+        {
+            var f = JobsVentasTests.Venta.Vender(100);
+            var venta = Db.Branch.GetFacturas(new List<long> { f.ID }).Single();
+            Assert.NotNull(carpetaExtensiones.Value);
+            var hook = new List<ParametroInst> { Parametro(ParametrosCodes.EXEC_PROG_AFTER_FACTURA, Db.Sucursal, "Irsa") };
+            try
+            {
+                Assert.Equal("V" + f.ID, Db.Branch.ExecuteAfterFactura(venta));
+                Assert.Equal(f.ID, AppDomain.CurrentDomain.GetData("shopping.venta"));
+                Assert.Equal("V" + f.ID, Db.Branch.SearchFactura(f.GetEntityID(), true).IntervencionInterfaz);
+            }
+            finally
+            {
+                Db.Server.SaveParametroInstList(new List<ParametroInst>(), hook);
+            }
+            // With the interface back to none, nothing is reported.
+            Assert.Null(Db.Branch.ExecuteAfterFactura(venta));
+        }
+
+        [Fact]
         public void CardCouponsReadByThePlugInAreReconciledAndTheFileDropped()
         {
             Assert.NotNull(carpetaExtensiones.Value);
@@ -376,7 +397,7 @@ public class ConciliacionDePrueba : IConcileableTC
         [Fact]
         public void CardPlanAndItsPromotionAreOfferedAtTheBranch()
         {
-            var iva = new Impuesto { Codigo = Db.Code("IVA"), Nombre = "IVA intereses " + Db.Tag, Tasa = 22, Tipo = "IVA" };
+            var iva = new Impuesto { Codigo = Db.Code("IVA"), Nombre = Db.Code("IVA intereses "), Tasa = 22, Tipo = "IVA" };
             Db.Server.SaveImpuesto(iva);
             var tarjeta = new TarjetaCredito { Codigo = Db.Code("TC"), Nombre = Db.Code("Tarjeta "), Financiera = new Financiera() };
             var plan = new PlanPagos { Nombre = "3 cuotas " + Db.Tag, Cuotas = 3, IDEmpresa = Db.Empresa.ID, IDImpuestoIvaInteres = iva.ID };
@@ -404,7 +425,7 @@ public class ConciliacionDePrueba : IConcileableTC
         // The company's VAT, which the purchase look-up stamps on every invoice; given once to Db.Empresa.
         static readonly Lazy<Impuesto> ivaEmpresa = new Lazy<Impuesto>(() =>
         {
-            var iva = new Impuesto { Codigo = Db.Code("IVA"), Nombre = "IVA " + Db.Tag, Tasa = 22, Tipo = "IVA" };
+            var iva = new Impuesto { Codigo = Db.Code("IVA"), Nombre = Db.Code("IVA de la empresa "), Tasa = 22, Tipo = "IVA" };
             Db.Server.SaveImpuesto(iva);
             var empresa = Db.Server.GetObjectByID<Empresa>(Db.Empresa.ID);
             empresa.StartTracking();
@@ -421,7 +442,7 @@ public class ConciliacionDePrueba : IConcileableTC
             var apertura = Abrir(b);
             var proveedor = NuevoProveedor();
             var pagoCompra = TipoMov("Pago compra", Signo.NEGATIVO);
-            var tipo = new TipoDocumento { Codigo = Db.Code("FC"), Nombre = "Compra " + Db.Tag, Prefijo = "C", Tipo = TipoDoc.FACTURA_COMPRA, CantViasImprimir = 1, IDTipoMovimientoCaja = pagoCompra.ID };
+            var tipo = new TipoDocumento { Codigo = Db.Code("FC"), Nombre = Db.Code("Compra "), Prefijo = "C", Tipo = TipoDoc.FACTURA_COMPRA, CantViasImprimir = 1, IDTipoMovimientoCaja = pagoCompra.ID };
             Db.Server.SaveTipoDocumento(tipo);
 
             var f = new Factura
@@ -444,10 +465,34 @@ public class ConciliacionDePrueba : IConcileableTC
         }
 
         [Fact]
+        public void CreditPurchaseIsSplitByItsTermAndTheSupplierKeepsOnePricePerProduct()
+        {
+            var proveedor = NuevoProveedor();
+            var termino = new TerminoPago { Codigo = Db.Code("TP"), Nombre = Db.Code("90 dias "), CantidadVencimientos = 3, DiasVencimientoFactura = 90 };
+            Db.Server.SaveTerminoPago(termino);
+            var hoy = DateTime.Today;
+            var f = new Factura { IDMoneda = Db.Moneda.ID, FechaDocumento = hoy, TotalFinalIVAIncl = 1000 };
+            f.TerminosPago.Add(new FacturaTerminoPago { IDTerminoPago = termino.ID, IDMoneda = Db.Moneda.ID, Monto = 1000 });
+            Db.Branch.GenerarVencimientosFacturaCompra(f);
+            Assert.Equal(new[] { 333m, 333m, 334m }, f.Vencimientos.OrderBy(x => x.Cuota).Select(x => x.Monto));
+            Assert.Equal(new[] { hoy.AddDays(30), hoy.AddDays(60), hoy.AddDays(90) }, f.Vencimientos.OrderBy(x => x.Cuota).Select(x => x.FechaVencimiento));
+
+            // A second price of the same product for the supplier replaces the cost of the first.
+            var sku = JobsVentasTests.Venta.Sku(200);
+            Func<decimal, PrecioProveedor> precio = costo => new PrecioProveedor
+            {
+                IDProveedor = proveedor.ID, IDProductoEmpresa = sku.IDProductoEmpresa, IDSKUEmpresa = sku.ID, IDMoneda = Db.Moneda.ID, Costo = costo, Fecha = hoy,
+            };
+            Db.Branch.SavePreciosProveedor(new List<PrecioProveedor> { precio(90) }, proveedor.GetEntityID());
+            Db.Branch.SavePreciosProveedor(new List<PrecioProveedor> { precio(95) }, proveedor.GetEntityID());
+            Assert.Equal(95, Db.Branch.GetPreciosProveedor(proveedor.GetEntityID()).Single().Costo);
+        }
+
+        [Fact]
         public void CurrencyCompensationAndRemittanceOfWhatTheOpeningCarried()
         {
             var b = NuevaCaja();
-            var externo = new TipoMedioPago { Codigo = Db.Code("EX"), Nombre = "Vales externos " + Db.Tag, TipoMPago = TipoMPago.Externo, SolicitarEnArqueo = true };
+            var externo = new TipoMedioPago { Codigo = Db.Code("EX"), Nombre = Db.Code("Vales externos "), TipoMPago = TipoMPago.Externo, SolicitarEnArqueo = true };
             externo.TiposMediosPagoEmpresa.Add(new TipoMedioPagoEmpresa { IDEmpresa = Db.Empresa.ID, IDMoneda = Db.Moneda.ID, RemesaAutomatica = true });
             Db.Server.SaveTipoMedioPago(externo);
             // Cash stays in the till at the close; remittances are made by hand.
@@ -464,7 +509,7 @@ public class ConciliacionDePrueba : IConcileableTC
             apertura.Valores.ToList().ForEach(x => x.MontoReal = x.MontoTeorico);
             var abierta = b.SaveArqueoCaja(apertura, false);
 
-            var moneda2 = new Moneda { Codigo = Db.Code("M"), Nombre = "Dolar " + Db.Tag, Simbolo = "U$" };
+            var moneda2 = new Moneda { Codigo = Db.Code("M"), Nombre = Db.Code("Dolar "), Simbolo = "U$" };
             Db.Server.SaveMoneda(moneda2);
             var comp = b.CompensarMoneda(Efectivo, moneda2.GetEntityID(), Moneda, null, 10, "cambio", "3", 40);
             Assert.Equal(new[] { -10m, 400m }, comp.Select(x => x.Monto));

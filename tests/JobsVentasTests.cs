@@ -21,7 +21,7 @@ namespace MileLio.Tests
     public class JobsVentasTests
     {
         // Makes sales as the POS client does: a product priced in the test's list, an open till, a cash invoice.
-        static class Venta
+        internal static class Venta
         {
             public class Catalogo
             {
