@@ -351,7 +351,11 @@ public class ConciliacionDePrueba : IConcileableTC
             var f = JobsVentasTests.Venta.Vender(100);
             var venta = Db.Branch.GetFacturas(new List<long> { f.ID }).Single();
             Assert.NotNull(carpetaExtensiones.Value);
-            var hook = new List<ParametroInst> { Parametro(ParametrosCodes.EXEC_PROG_AFTER_FACTURA, Db.Sucursal, "Irsa") };
+            var hook = new List<ParametroInst>
+            {
+                Parametro(ParametrosCodes.EXEC_PROG_AFTER_FACTURA, Db.Sucursal, "Irsa"),
+                Parametro(ParametrosCodes.EXEC_PROG_AFTER_FACTURA_PARAMS, Db.Sucursal, "local=12"),
+            };
             try
             {
                 Assert.Equal("V" + f.ID, Db.Branch.ExecuteAfterFactura(venta));
