@@ -219,6 +219,9 @@ namespace MileLio.Tests
             var leido = b.GetRecibosByFilter(null, new EntityID<Cliente>(idCliente)).Single();
             Assert.Equal(500, leido.MontoPendienteAsignar);
             Assert.Equal(apertura.ID, leido.IDArqueoApertura);
+            // Unassigning (DESASIGNAR_PAGOS_RECIBO) leaves a receipt on account with its whole amount pending.
+            b.DesasignarRecibo(leido.ID);
+            Assert.Equal(500, b.GetRecibosByFilter(null, new EntityID<Cliente>(idCliente)).Single().MontoPendienteAsignar);
             Assert.Contains(Movimientos(b, apertura.ID), x => x.ID_Tipo_Movimiento_Caja == tipoRecibo.IDTipoMovimientoCaja && x.Monto == 500);
 
             // Several receipts are saved in one transaction: one without amount or document undoes the other.
