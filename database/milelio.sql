@@ -5131,7 +5131,7 @@ ALTER TABLE dbo.Inventario ADD CONSTRAINT FK_Inventario_Deposito FOREIGN KEY (ID
 ALTER TABLE dbo.Inventario ADD CONSTRAINT FK_Inventario_DepositoUbicacion FOREIGN KEY (ID_Deposito_Ubicacion) REFERENCES dbo.Deposito_Ubicacion (ID_Deposito_Ubicacion) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Inventario ADD CONSTRAINT FK_Inventario_UnidadGestion FOREIGN KEY (ID_Unidad_Gestion) REFERENCES dbo.Unidad_Gestion (ID_Unidad_Gestion) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Inventario ADD CONSTRAINT FK_Inventario_UsuarioResponsable FOREIGN KEY (ID_Usuario_Responsable) REFERENCES dbo.Usuario (ID_Usuario) DEFERRABLE INITIALLY IMMEDIATE;
-ALTER TABLE dbo.Inventario_SKU ADD CONSTRAINT FK_InventarioSKU_Inventario FOREIGN KEY (ID_Inventario) REFERENCES dbo.Inventario (ID_Inventario) DEFERRABLE INITIALLY IMMEDIATE;
+ALTER TABLE dbo.Inventario_SKU ADD CONSTRAINT FK_InventarioSKU_Inventario FOREIGN KEY (ID_Inventario) REFERENCES dbo.Inventario (ID_Inventario) ON DELETE CASCADE DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Inventario_SKU ADD CONSTRAINT FK_InventarioSKU_SKUEmpresa FOREIGN KEY (ID_SKU_Empresa) REFERENCES dbo.SKU_Empresa (ID_SKU_Empresa) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Inventario_SKU_Unidad_Fisica ADD CONSTRAINT FK_InventarioSKUUnidadFisica_UnidadFisica FOREIGN KEY (ID_Unidad_Fisica) REFERENCES dbo.Unidad_Fisica (ID_Unidad_Fisica) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Liquidacion ADD CONSTRAINT FK_Liquidacion_Empresa FOREIGN KEY (ID_Empresa) REFERENCES dbo.Empresa (ID_Empresa) DEFERRABLE INITIALLY IMMEDIATE;
@@ -5877,11 +5877,13 @@ END $$;
 CREATE FUNCTION sp_update_estado_pedido(id_pedido bigint) RETURNS void LANGUAGE plpgsql AS $$
 DECLARE v_estado integer; v_lineas integer; v_cubiertas integer; v_con_envio integer;
 BEGIN
-  UPDATE dbo.pedido_sku ps SET cantidad_abastecida = coalesce((
-      SELECT sum(CASE WHEN r.t_estado >= 3 THEN rl.cantidad_enviada ELSE rl.cantidad_enviar END)
-        FROM dbo.remito_linea rl JOIN dbo.remito r ON r.id_documento = rl.id_remito
-       WHERE rl.id_pedido_sku_abastece = ps.id_pedido_producto), 0)
-   WHERE ps.id_pedido = sp_update_estado_pedido.id_pedido;
+  -- only lines whose figure changes are written (a write renews the row version the caller's context holds)
+  UPDATE dbo.pedido_sku ps SET cantidad_abastecida = v.cant
+    FROM (SELECT x.id_pedido_producto, coalesce(sum(CASE WHEN r.t_estado >= 3 THEN rl.cantidad_enviada ELSE rl.cantidad_enviar END), 0) cant
+            FROM dbo.pedido_sku x LEFT JOIN dbo.remito_linea rl ON rl.id_pedido_sku_abastece = x.id_pedido_producto
+            LEFT JOIN dbo.remito r ON r.id_documento = rl.id_remito
+           WHERE x.id_pedido = sp_update_estado_pedido.id_pedido GROUP BY x.id_pedido_producto) v
+   WHERE ps.id_pedido_producto = v.id_pedido_producto AND ps.cantidad_abastecida IS DISTINCT FROM v.cant;
   SELECT p.t_estado INTO v_estado FROM dbo.pedido p WHERE p.id_documento = sp_update_estado_pedido.id_pedido;
   IF NOT FOUND OR v_estado IN (0, 1, 4, 5) THEN
     RETURN;
@@ -5961,7 +5963,7 @@ BEGIN
     UPDATE dbo.pedido_sku ps SET cantidad_no_abastecer = greatest(ps.cantidad_pedida - ps.cantidad_abastecida, 0)
       FROM dbo.pedido p, dbo.sku_empresa se, dbo.sku s, dbo.producto pr
      WHERE p.id_documento = ps.id_pedido AND se.id_sku_empresa = ps.id_sku_empresa AND s.id_sku = se.id_sku
-       AND pr.id_producto = s.id_producto AND pr.codigo_interno = cod_producto AND ps.vigente
+       AND pr.id_producto = s.id_producto AND pr.codigo_interno = cod_producto
        AND p.t_estado IN (0, 1, 2, 6, 7)
        AND ((p.id_cliente IS NULL AND cancelar_sucursales) OR (p.id_cliente IS NOT NULL AND cancelar_clientes))
     RETURNING ps.id_pedido
@@ -6255,9 +6257,10 @@ SELECT se.id_sku_empresa, s.id_sku, se.id_calidad, p.id_producto, pe.id_producto
   LEFT JOIN temporada tem ON tem.id_temporada = coalesce(s.id_temporada, p.id_temporada)
   LEFT JOIN impuesto i ON i.id_impuesto = pe.id_impuesto;
 
--- sales documents (invoices not suspended), returns with negative sign; _ML in local currency
+-- sales documents (invoices not suspended), returns with negative sign; _ML in local currency; the branch is
+-- the document's (the sale sets it; ID_Sucursal_Factura only when a suspended invoice is moved)
 CREATE VIEW vw_ventas_por_documento AS
-SELECT d.id_documento, d.fecha_documento, d.id_empresa, f.id_sucursal_factura AS id_sucursal, s.nombre AS sucursal,
+SELECT d.id_documento, d.fecha_documento, d.id_empresa, d.id_sucursal_emision AS id_sucursal, s.nombre AS sucursal,
        s.codigo AS sucursal_codigo, d.id_moneda, m.simbolo AS moneda, m.nombre AS moneda_nombre, f.id_vendedor AS id_empleado_vendedor,
        sg.signo * f.total_final_iva_incl AS total_final_iva_incl, sg.signo * f.total_final_sin_iva AS total_sin_iva,
        sg.signo * f.total_final_iva_incl * f.valor_cotizacion AS total_final_iva_incl_ml,
@@ -6266,7 +6269,7 @@ SELECT d.id_documento, d.fecha_documento, d.id_empresa, f.id_sucursal_factura AS
   FROM factura f
   JOIN documento d ON d.id_documento = f.id_documento
   JOIN tipo_documento td ON td.id_tipo_documento = d.id_tipo_documento
-  JOIN sucursal s ON s.id_sucursal = f.id_sucursal_factura
+  JOIN sucursal s ON s.id_sucursal = d.id_sucursal_emision
   LEFT JOIN moneda m ON m.id_moneda = d.id_moneda
   CROSS JOIN LATERAL (SELECT CASE WHEN td.es_devolucion THEN -1 ELSE 1 END AS signo) sg
  WHERE NOT f.suspendida AND NOT d.borrado;
