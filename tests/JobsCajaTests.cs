@@ -64,7 +64,7 @@ namespace MileLio.Tests
             b.GetMovimientosCajaByFilter(null, null, null, null, null, null, null, new EntityID<ArqueoCaja>(idApertura), false);
 
         // The internal Cierre Z document type of the organisation's company, made once.
-        static readonly Lazy<TipoDocumento> cierreZ = new Lazy<TipoDocumento>(() =>
+        internal static readonly Lazy<TipoDocumento> cierreZ = new Lazy<TipoDocumento>(() =>
         {
             var t = new TipoDocumento { Codigo = Enums.TipoDocumento_CierreZ_Code, Nombre = Db.Code("Cierre Z "), Prefijo = "Z", InternoSistema = true, CantViasImprimir = 1 };
             Db.Server.SaveTipoDocumento(t);
@@ -143,8 +143,10 @@ namespace MileLio.Tests
             Assert.Equal(guardado.ID, lista.Single().ID);
             // The closing report lists the branch's rate of every currency of the database, and names the
             // voucher payment type, so both must exist.
+            // A rate that another test gave the branch today stays.
             foreach (var m in Db.Server.GetAllEmptyObject<Moneda>().Where(x => x.ID != Db.Moneda.ID))
-                Db.Server.SaveMonedaCotizacion(m.GetEntityID(), DateTime.Today, 1, 1, new EntityID<Sucursal>(Db.Sucursal.ID), null);
+                try { Db.Server.SaveMonedaCotizacion(m.GetEntityID(), DateTime.Today, 1, 1, new EntityID<Sucursal>(Db.Sucursal.ID), null); }
+                catch (MileLio.Commons.Exceptions.Validation.UniqueConstraintException) { }
             Db.Server.SaveTipoMedioPago(new TipoMedioPago { Codigo = Db.Code("VA"), Nombre = Db.Code("Vale "), TipoMPago = TipoMPago.Vale });
             Assert.NotNull(b.CreateCierreCajaReport(guardado.GetEntityID()));
 
@@ -308,7 +310,10 @@ public class ConciliacionDePrueba : IConcileableTC
         static ParametroInst Parametro(string codigo, ISTEntity nivel, string valor)
         {
             var param = Db.Server.GetParametros(null, codigo).Single();
-            var inst = new ParametroInst { IDParametro = param.ID, Entidad = ConfiguracionCommonMgr.EstructuraToEntidad(nivel), IDEntidadSistema = nivel.ID };
+            // Another test may have set it at the same level: that instance takes the value.
+            var inst = Db.Server.GetValorParametro(nivel, codigo, false)
+                ?? new ParametroInst { IDParametro = param.ID, Entidad = ConfiguracionCommonMgr.EstructuraToEntidad(nivel), IDEntidadSistema = nivel.ID };
+            inst.StartTracking();
             if (param.TipoParametro == TipoParametro.LOV)
                 inst.IDValor = Db.Server.GetAllObject<Parametro>(null, true, x => x.ValoresPosibles).Single(x => x.ID == param.ID)
                     .ValoresPosibles.Single(x => x.Codigo == valor).ID;

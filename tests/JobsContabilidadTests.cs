@@ -53,6 +53,7 @@ namespace MileLio.Tests
             // A till opened and closed: its entry is written once, then again when marked pending.
             var b = JobsCajaTests.NuevaCaja();
             JobsCajaTests.Abrir(b);
+            Assert.NotNull(JobsCajaTests.cierreZ.Value);
             var cierre = b.SaveArqueoCaja(b.CreateNewArqueoCaja(TipoArqueo.CIERRE_CAJA), false);
             var log = Path.Combine(salida, "log.txt");
             var hecho = b.GenerarAsientos(cierre.GetEntityID(), false, salida, log, true, ';', true, 1, null);

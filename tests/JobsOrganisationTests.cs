@@ -90,9 +90,11 @@ namespace MileLio.Tests
         {
             var dolar = new Moneda { Codigo = Db.Code("USD"), Nombre = "Dolar " + Db.Tag, Simbolo = "U$S" };
             Db.Server.SaveMoneda(dolar);
-            // Every currency other than the local one needs a rate at the branch; the dollar's is 40.
+            // Every currency other than the local one needs a rate at the branch (one another test gave
+            // today stays); the dollar's is 40.
             foreach (var m in Db.Server.GetAllEmptyObject<Moneda>().Where(x => x.ID != Db.Moneda.ID))
-                Db.Server.SaveMonedaCotizacion(new EntityID<Moneda>(m.ID), DateTime.Today, m.ID == dolar.ID ? 40 : 1, 0, new EntityID<Sucursal>(Db.Sucursal.ID), null);
+                try { Db.Server.SaveMonedaCotizacion(new EntityID<Moneda>(m.ID), DateTime.Today, m.ID == dolar.ID ? 40 : 1, 0, new EntityID<Sucursal>(Db.Sucursal.ID), null); }
+                catch (MileLio.Commons.Exceptions.Validation.UniqueConstraintException) when (m.ID != dolar.ID) { }
             Db.Server.SaveMonedaCotizacion(new EntityID<Moneda>(dolar.ID), DateTime.Today.AddDays(-3), 30, 30, new EntityID<Sucursal>(Db.Sucursal.ID), null);
 
             var f = Db.Branch;

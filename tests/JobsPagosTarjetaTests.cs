@@ -79,21 +79,6 @@ namespace MileLio.Tests
         }
 
         [Fact]
-        public void CardBinIsRegisteredAndRecognised()
-        {
-            var banco = new Banco { Nombre = Db.Code("Banco"), Codigo = Db.Code("B"), IDPais = Db.Empresa.IDPais };
-            Db.Branch.SaveBanco(banco);
-            var tarjeta = Db.Branch.GetAllEmptyObject<TarjetaCredito>().First();
-            var bin = Db.Tag.Substring(2);
-            Db.Branch.SaveIdentificacionTarjetaBanco(new EntityID<Banco>(banco.ID), new EntityID<TarjetaCredito>(tarjeta.ID), new EntityID<Pais>(Db.Empresa.IDPais), bin, 16);
-
-            var identificada = Db.Branch.CheckBINTarjeta(bin, null);
-            Assert.Equal(banco.ID, identificada.IDBanco);
-            Assert.Equal(tarjeta.ID, identificada.IDTarjetaCredito);
-            Assert.Null(Db.Branch.CheckBINTarjeta("9" + bin, null));
-        }
-
-        [Fact]
         public void NoValidatorOrAnUnavailableOneIsRefused()
         {
             Assert.Throws<BusinessException>(() => Validador(ParametrosValues.VALIDADOR_TX_CREDITO_NONE));

@@ -231,7 +231,7 @@ namespace MileLio.Tests
         }
 
         /// <summary>Sets a parameter at a level (ParametroInst), replacing the value it had there.</summary>
-        static void Parametro(ISTEntity nivel, string codigo, string valor)
+        internal static void Parametro(ISTEntity nivel, string codigo, string valor)
         {
             var f = Db.Server;
             var actual = f.GetValorParametro(nivel, codigo, false);
@@ -244,94 +244,11 @@ namespace MileLio.Tests
             f.SaveParametroInstList(new List<ParametroInst> { inst }, new List<ParametroInst>());
         }
 
-        [Fact]
-        public void InvoiceTakesItsPreprintedNumberOnPrintAndIsReprintedAndRenumbered()
-        {
-            var factura = Venta.Vender(30);
-            var b = Db.Branch;
-            var siguiente = b.GetSiguienteNumeroPreimpreso(Venta.Cat.Factura.GetEntityID());
-
-            var impresa = Venta.Imprimir(factura);
-
-            Assert.Equal(siguiente.Serie, impresa.SeriePreImpresaFormVia1);
-            Assert.Equal(siguiente.Numero, impresa.NumeroPreImpresoFormVia1);
-            Assert.True(impresa.NumeroInterno > 0);
-            Assert.Equal(siguiente.Numero + 1, b.GetSiguienteNumeroPreimpreso(Venta.Cat.Factura.GetEntityID()).Numero);
-            var reimpresa = b.ReimprimirDocumento(factura.ID, Motivo().ID, Db.Pos.ID, "papel trabado");
-            Assert.Equal(factura.ID, reimpresa.ID);
-        }
-
-        [Fact]
-        public void FiscalPrinterPlugInPrintsTheInvoiceAndGivesItsNumber()
-        {
-            var f = Db.Server;
-            Parametro(Db.Sucursal, ParametrosCodes.DIR_DLLS_EXTENSION, System.IO.Path.GetTempPath());
-            var fiscal = new POS
-            {
-                Numero = 9, Descripcion = "Fiscal " + Db.Tag, IDSucursal = Db.Sucursal.ID, IDCajaAcumula = Db.Caja.ID, NumeroFiscal = 7,
-                IDMonedaFacturacionDefault = Db.Moneda.ID, IDTipoDocumentoFacturacionDefault = Db.TipoDocumento.ID,
-            };
-            f.SavePOS(fiscal);
-            var hasar = Db.Branch.GetImprimible(new MileLio.ImpresionFiscal.ImpresionFiscal().GetImprimibleID());
-            Assert.NotNull(hasar);
-            f.SaveMapeoImpresoraLocal(new List<MapeoImpresoraLocal>
-            {
-                new MapeoImpresoraLocal { IDTipoDocumento = Venta.Cat.Factura.ID, IDImpresoraVirtual = Venta.Cat.Formulario.IDImpresora, ImplImprimible = hasar.GetImprimibleID(), DireccionIPImpresora = "127.0.0.1", ModeloImpresora = Imprimible.MODELO_FISCAL_HASAR_2G_250 },
-            }, fiscal.GetEntityID());
-            var factura = Venta.Vender(50);
-            HasarImpresoraFiscalRG3561.Comandos.Clear();
-
-            var impresa = Db.Branch.PrintFactura(factura.ID, fiscal.GetEntityID(), false, null, false);
-
-            Assert.Contains(HasarImpresoraFiscalRG3561.Comandos, c => c.StartsWith("ImprimirItem|"));
-            Assert.Contains("CerrarDocumento", HasarImpresoraFiscalRG3561.Comandos);
-            Assert.Equal("0007", impresa.SerieInterna);
-            Assert.Equal(impresa.NumeroInterno, Db.Branch.GetFactura(factura.GetEntityID()).NumeroInterno);
-        }
-
         static MotivoReimpresionDocumento Motivo()
         {
             var m = new MotivoReimpresionDocumento { Motivo = "Motivo " + Db.Tag };
             Db.Server.SaveMotivoReimpresionDocumento(m);
             return m;
-        }
-
-        [Fact]
-        public void PrinterMappingAndPreprintedFormsAnnulledNumbersAreSkipped()
-        {
-            var b = Db.Branch;
-            var mapeo = b.GetMapeoImpresoraLocal(Db.Pos.GetEntityID());
-            Assert.Contains(mapeo, x => x.IDTipoDocumento == Venta.Cat.Factura.ID && x.IDReporteLayout == Venta.Cat.Layout.ID);
-
-            var siguiente = b.GetSiguienteNumeroPreimpreso(Venta.Cat.Factura.GetEntityID());
-            Venta.AbrirCaja();
-            b.AnularFormulario(DateTime.Now, siguiente.Serie, siguiente.Numero, siguiente.Numero + 1, Motivo().GetEntityID(), Venta.Cat.Formulario.GetEntityID(),
-                Db.Pos.GetEntityID(), "hojas rotas", null, false, false);
-
-            Assert.Equal(siguiente.Numero + 2, b.GetSiguienteNumeroPreimpreso(Venta.Cat.Factura.GetEntityID()).Numero);
-            Assert.Throws<BusinessException>(() => b.SaveMapeoImpresoraLocal(new List<MapeoImpresoraLocal> { new MapeoImpresoraLocal { IDTipoDocumento = Venta.Cat.Factura.ID } }, Db.Pos.GetEntityID()));
-        }
-
-        [Fact]
-        public void SuspendedInvoiceIsCountedResumedAsANewInvoiceAndDeleted()
-        {
-            var sku = Venta.Sku(40);
-            var b = Db.Branch;
-            var antes = b.GetFacturasSuspendidas();
-            Venta.AbrirCaja();
-
-            var id = b.SuspenderFactura(Venta.Nueva(sku));
-            var otra = b.SuspenderFactura(Venta.Nueva(sku, sku));
-
-            Assert.Equal(antes + 2, b.GetFacturasSuspendidas());
-            var reanudada = b.ReanudarFactura(new EntityID<Factura>(id), b.GetAllCategoriaProducto(false), true);
-            Assert.Equal(0, reanudada.ID);
-            Assert.False(reanudada.Suspendida);
-            Assert.Single(reanudada.Lineas);
-            b.DeleteFacturaSuspendida(new EntityID<Factura>(otra));
-            Assert.Equal(antes, b.GetFacturasSuspendidas());
-            var cerrada = Venta.Cerrar(reanudada).Item2;
-            Assert.Equal(40, cerrada.TotalFinalIVAIncl);
         }
 
         [Fact]

@@ -50,13 +50,7 @@ namespace MileLio.Tests
             const string url = "http://127.0.0.1:18082/MileLioWS.asmx";
             using (new MilelioWSServer("http://127.0.0.1:18082/"))
             {
-                long idParametro;
-                using (var ctx = CommonFacade.CreateEmptyContext())
-                    idParametro = ctx.ParametroSet.Where(x => x.Codigo == ParametrosCodes.WS_URL).Select(x => x.IDParametro).First();
-
-                // The branch's WS_URL points at the main server's stand-in.
-                var wsUrl = new ParametroInst { IDParametro = idParametro, Entidad = Entidad.Sucursal, IDEntidadSistema = Db.Sucursal.ID, ValorPrimitivo = url };
-                Db.Server.SaveParametroInstList(new List<ParametroInst> { wsUrl }, new List<ParametroInst>());
+                JobsVentasTests.Parametro(Db.Sucursal, ParametrosCodes.WS_URL, url);
 
                 var antes = DateTime.Now;
                 var hora = Db.Branch.GetServerTime(15);
