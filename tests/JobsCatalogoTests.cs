@@ -130,18 +130,11 @@ namespace MileLio.Tests
             }
         }
 
-        /// <summary>Sets parameters at Db.Sucursal.</summary>
+        /// <summary>Sets parameters at Db.Sucursal (taking over what another test set there).</summary>
         static void Parametros(Dictionary<string, string> valores)
         {
-            var insts = new List<ParametroInst>();
-            using (var ctx = CommonFacade.CreateEmptyContext())
-                foreach (var v in valores)
-                    insts.Add(new ParametroInst
-                    {
-                        IDParametro = ctx.ParametroSet.Where(x => x.Codigo == v.Key).Select(x => x.IDParametro).First(),
-                        Entidad = Entidad.Sucursal, IDEntidadSistema = Db.Sucursal.ID, ValorPrimitivo = v.Value,
-                    });
-            Db.Server.SaveParametroInstList(insts, new List<ParametroInst>());
+            foreach (var v in valores)
+                JobsVentasTests.Parametro(Db.Sucursal, v.Key, v.Value);
         }
 
         // Job 23
