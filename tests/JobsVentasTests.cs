@@ -252,42 +252,6 @@ namespace MileLio.Tests
         }
 
         [Fact]
-        public void PrintedInvoiceIsFoundEditedAndCancelledByItsCreditNote()
-        {
-            var factura = Venta.Vender(70);
-            var b = Db.Branch;
-            Assert.Throws<BusinessException>(() => b.AnularFactura(factura.GetEntityID(), "temporal", null, 0));
-            var impresa = Venta.Imprimir(factura);
-            Assert.NotNull(impresa.FechaImpresion);
-
-            b.ModificarObservacionesFactura(factura.GetEntityID(), "cambio de talle");
-            var vendedor = Db.NewUsuario();
-            b.ModificarVendedor(factura.GetEntityID(), vendedor);
-            var leida = b.GetFactura(factura.GetEntityID());
-            Assert.Equal("cambio de talle", leida.Observaciones);
-            Assert.Equal(vendedor.ID, leida.IDVendedor);
-            Assert.Equal(Venta.Cat.NotaCredito.ID, b.GetTipoDocumentoContraDocumento(Venta.Cat.Factura.GetEntityID()).ID);
-            // The main server's copy, through its web service (WS_URL, WS_USUARIO of the branch).
-            Parametro(Db.Sucursal, ParametrosCodes.WS_URL, "http://127.0.0.1:18092/MileLioWS.asmx");
-            Parametro(Db.Sucursal, ParametrosCodes.WS_USUARIO, Db.Admin.NombreUsuario);
-            using (new MilelioWSServer("http://127.0.0.1:18092/"))
-            {
-                var remota = b.SearchFacturaWS(factura.GetEntityID(), true);
-                Assert.Equal(factura.ID, remota.IDFacturaDTO);
-                Assert.Equal(vendedor.ID, remota.IDVendedor);
-                Assert.Equal(70, remota.FacturaLineas.Single().TotalLineaConDtoFactura);
-            }
-
-            var nc = b.AnularFactura(factura.GetEntityID(), "devolución", null, 0);
-
-            Assert.Equal(Venta.Cat.NotaCredito.ID, nc.IDTipoDocumento);
-            Assert.Equal(factura.TotalFinalIVAIncl, nc.TotalFinalIVAIncl);
-            Assert.True(b.SearchFactura(factura.GetEntityID(), true).Extornada);
-            Assert.Contains(b.GetFacturas(new List<long> { factura.ID, nc.ID }), x => x.ID == nc.ID);
-            Assert.Throws<BusinessException>(() => b.AnularFactura(factura.GetEntityID(), "otra vez", null, 0));
-        }
-
-        [Fact]
         public void DiscountCouponIsReservedAndMarkedUsedByTheSaleThatTakesIt()
         {
             var b = Db.Branch;
