@@ -15,37 +15,22 @@ using System.Web;
 
 namespace MileLio.Stubs
 {
-    public class CalroFen : IDisposable
+    public class CalroFen : HttpStandIn
     {
-        readonly HttpListener listener = new HttpListener();
         readonly string clientId, assertion;
         readonly HashSet<string> tokens = new HashSet<string>();
 
         /// <summary>Listens on the given prefix for the one client: prefix + "b2c/token" is the token endpoint, prefix + "api" the service.</summary>
-        public CalroFen(string prefix, string clientId, string assertion)
+        public CalroFen(string prefix, string clientId, string assertion) : base(prefix)
         {
             this.clientId = clientId; this.assertion = assertion;
-            listener.Prefixes.Add(prefix);
-            listener.Start();
-            new Thread(Serve) { IsBackground = true }.Start();
         }
 
-        void Serve()
-        {
-            while (listener.IsListening)
-            {
-                HttpListenerContext ctx;
-                try { ctx = listener.GetContext(); }
-                catch (Exception) { return; }
-                try { Answer(ctx); }
-                catch (Exception ex) { Send(ctx, 500, "{\"message\":\"" + ex.Message.Replace("\"", "'") + "\"}"); }
-            }
-        }
+        protected override void Failed(HttpListenerContext ctx, Exception ex) => Send(ctx, 500, "{\"message\":\"" + ex.Message.Replace("\"", "'") + "\"}");
 
-        void Answer(HttpListenerContext ctx)
+        protected override void Answer(HttpListenerContext ctx)
         {
-            string body;
-            using (var reader = new StreamReader(ctx.Request.InputStream, Encoding.UTF8)) body = reader.ReadToEnd();
+            var body = Body(ctx);
             var path = ctx.Request.Url.AbsolutePath.TrimEnd('/');
             if (ctx.Request.HttpMethod != "POST") { Send(ctx, 405, "{\"message\":\"Method not allowed\"}"); return; }
             if (path.EndsWith("/b2c/token"))
@@ -69,17 +54,7 @@ namespace MileLio.Stubs
             Send(ctx, 404, "{\"message\":\"Sale " + venta.Groups[1].Value + " not found\"}");
         }
 
-        static void Send(HttpListenerContext ctx, int status, string json)
-        {
-            var b = Encoding.UTF8.GetBytes(json);
-            ctx.Response.StatusCode = status;
-            ctx.Response.ContentType = "application/json";
-            ctx.Response.ContentLength64 = b.Length;
-            ctx.Response.OutputStream.Write(b, 0, b.Length);
-            ctx.Response.Close();
-        }
-
-        public void Dispose() => listener.Close();
+        static void Send(HttpListenerContext ctx, int status, string json) => Send(ctx, status, "application/json", json);
 
         /// <summary>CalroFen.exe prefix clientId assertion: serves until the process is stopped.</summary>
         static void Main(string[] args)

@@ -16,9 +16,8 @@ using Newtonsoft.Json.Linq;
 
 namespace MileLio.Stubs
 {
-    public class Facturante : IDisposable
+    public class Facturante : HttpStandIn
     {
-        readonly HttpListener listener = new HttpListener();
         readonly string usuario, clave;
         readonly int posCaea;
         readonly HashSet<string> tokens = new HashSet<string>();
@@ -30,31 +29,17 @@ namespace MileLio.Stubs
         public volatile bool EnServicio = true;
 
         /// <summary>Listens on the given prefix (e.g. http://127.0.0.1:18090/) for one account and its CAEA point of sale.</summary>
-        public Facturante(string prefix, string usuario, string clave, int posCaea)
+        public Facturante(string prefix, string usuario, string clave, int posCaea) : base(prefix)
         {
             this.usuario = usuario; this.clave = clave; this.posCaea = posCaea;
-            listener.Prefixes.Add(prefix);
-            listener.Start();
-            new Thread(Serve) { IsBackground = true }.Start();
         }
 
-        void Serve()
-        {
-            while (listener.IsListening)
-            {
-                HttpListenerContext ctx;
-                try { ctx = listener.GetContext(); }
-                catch (Exception) { return; }
-                try { Answer(ctx); }
-                catch (Exception ex) { Send(ctx, 500, new JObject { ["errors"] = new JArray(new JObject { ["message"] = ex.Message }) }); }
-            }
-        }
+        protected override void Failed(HttpListenerContext ctx, Exception ex) => Send(ctx, 500, new JObject { ["errors"] = new JArray(new JObject { ["message"] = ex.Message }) });
 
-        void Answer(HttpListenerContext ctx)
+        protected override void Answer(HttpListenerContext ctx)
         {
             if (!EnServicio) { Send(ctx, 503, new JObject { ["communicationMsg"] = "Service Unavailable" }); return; }
-            string body;
-            using (var reader = new StreamReader(ctx.Request.InputStream, Encoding.UTF8)) body = reader.ReadToEnd();
+            var body = Body(ctx);
             var path = ctx.Request.Url.AbsolutePath.TrimEnd('/');
             if (ctx.Request.HttpMethod == "POST" && path.EndsWith("/Token"))
             {
@@ -138,17 +123,7 @@ namespace MileLio.Stubs
             };
         }
 
-        static void Send(HttpListenerContext ctx, int status, JObject json)
-        {
-            var b = Encoding.UTF8.GetBytes(json.ToString(Formatting.None));
-            ctx.Response.StatusCode = status;
-            ctx.Response.ContentType = "application/json";
-            ctx.Response.ContentLength64 = b.Length;
-            ctx.Response.OutputStream.Write(b, 0, b.Length);
-            ctx.Response.Close();
-        }
-
-        public void Dispose() => listener.Close();
+        static void Send(HttpListenerContext ctx, int status, JObject json) => Send(ctx, status, "application/json", json.ToString(Formatting.None));
 
         /// <summary>Facturante.exe prefix user password caeaPos: serves until the process is stopped.</summary>
         static void Main(string[] args)

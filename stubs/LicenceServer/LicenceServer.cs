@@ -11,37 +11,18 @@ using System.Xml.Linq;
 
 namespace MileLio.Stubs
 {
-    public class LicenceServer : IDisposable
+    public class LicenceServer : HttpStandIn
     {
         static readonly XNamespace Soap = "http://schemas.xmlsoap.org/soap/envelope/";
         static readonly XNamespace Tempuri = "http://tempuri.org/";
-
-        readonly HttpListener listener = new HttpListener();
 
         /// <summary>How many CheckLicence requests were answered (all refused).</summary>
         public int Refusals;
 
         /// <summary>Listens on the given prefix, e.g. http://127.0.0.1:18081/.</summary>
-        public LicenceServer(string prefix)
-        {
-            listener.Prefixes.Add(prefix);
-            listener.Start();
-            new Thread(Serve) { IsBackground = true }.Start();
-        }
+        public LicenceServer(string prefix) : base(prefix) { }
 
-        void Serve()
-        {
-            while (listener.IsListening)
-            {
-                HttpListenerContext ctx;
-                try { ctx = listener.GetContext(); }
-                catch (Exception) { return; }
-                try { Answer(ctx); }
-                catch (Exception ex) { Console.Error.WriteLine(ex); }
-            }
-        }
-
-        void Answer(HttpListenerContext ctx)
+        protected override void Answer(HttpListenerContext ctx)
         {
             XElement call;
             using (var reader = new StreamReader(ctx.Request.InputStream, Encoding.UTF8))
@@ -62,16 +43,7 @@ namespace MileLio.Stubs
                 body = new XElement(Soap + "Fault", new XElement("faultcode", "soap:Client"), new XElement("faultstring", "Unknown operation " + call.Name));
             }
 
-            var answer = Encoding.UTF8.GetBytes(new XDocument(new XElement(Soap + "Envelope", new XAttribute(XNamespace.Xmlns + "soap", Soap), new XElement(Soap + "Body", body))).ToString(SaveOptions.DisableFormatting));
-            ctx.Response.ContentType = "text/xml; charset=utf-8";
-            ctx.Response.ContentLength64 = answer.Length;
-            ctx.Response.OutputStream.Write(answer, 0, answer.Length);
-            ctx.Response.Close();
-        }
-
-        public void Dispose()
-        {
-            listener.Close();
+            Send(ctx, ctx.Response.StatusCode, "text/xml; charset=utf-8", new XDocument(new XElement(Soap + "Envelope", new XAttribute(XNamespace.Xmlns + "soap", Soap), new XElement(Soap + "Body", body))).ToString(SaveOptions.DisableFormatting));
         }
 
         /// <summary>LicenceServer.exe [prefix]: serves until the process is stopped.</summary>

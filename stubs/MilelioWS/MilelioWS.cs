@@ -23,33 +23,15 @@ using MileLio.Server.BL;
 
 namespace MileLio.Stubs
 {
-    public class MilelioWSServer : IDisposable
+    public class MilelioWSServer : HttpStandIn
     {
         static readonly XNamespace Soap = "http://schemas.xmlsoap.org/soap/envelope/";
         static readonly XNamespace Tempuri = "http://tempuri.org/";
 
-        readonly HttpListener listener = new HttpListener();
-
         /// <summary>Listens on the given prefix, e.g. http://127.0.0.1:18082/.</summary>
-        public MilelioWSServer(string prefix)
-        {
-            listener.Prefixes.Add(prefix);
-            listener.Start();
-            new Thread(Serve) { IsBackground = true }.Start();
-        }
+        public MilelioWSServer(string prefix) : base(prefix) { }
 
-        void Serve()
-        {
-            while (listener.IsListening)
-            {
-                HttpListenerContext ctx;
-                try { ctx = listener.GetContext(); }
-                catch (Exception) { return; }
-                ThreadPool.QueueUserWorkItem(_ => Answer(ctx));
-            }
-        }
-
-        void Answer(HttpListenerContext ctx)
+        protected override void Answer(HttpListenerContext ctx)
         {
             XElement body;
             try
@@ -66,11 +48,7 @@ namespace MileLio.Stubs
                 body = new XElement(Soap + "Fault", new XElement("faultcode", "soap:Server"), new XElement("faultstring", ex.Message));
             }
 
-            var answer = Encoding.UTF8.GetBytes(new XDocument(new XElement(Soap + "Envelope", new XAttribute(XNamespace.Xmlns + "soap", Soap), new XElement(Soap + "Body", body))).ToString(SaveOptions.DisableFormatting));
-            ctx.Response.ContentType = "text/xml; charset=utf-8";
-            ctx.Response.ContentLength64 = answer.Length;
-            ctx.Response.OutputStream.Write(answer, 0, answer.Length);
-            ctx.Response.Close();
+            Send(ctx, ctx.Response.StatusCode, "text/xml; charset=utf-8", new XDocument(new XElement(Soap + "Envelope", new XAttribute(XNamespace.Xmlns + "soap", Soap), new XElement(Soap + "Body", body))).ToString(SaveOptions.DisableFormatting));
         }
 
         XElement Run(XElement call)
@@ -193,11 +171,6 @@ namespace MileLio.Stubs
             using (var writer = doc.CreateWriter())
                 new DataContractSerializer(typeof(T), name, Tempuri.NamespaceName).WriteObject(writer, body);
             return doc.Root;
-        }
-
-        public void Dispose()
-        {
-            listener.Close();
         }
 
         /// <summary>MilelioWS.exe [prefix]: serves until the process is stopped.</summary>
