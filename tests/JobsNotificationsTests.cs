@@ -68,5 +68,23 @@ namespace MileLio.Tests
             Assert.Equal("correcto", a.ComentariosAuditoria);
             Assert.Equal(Db.Admin.NombreUsuario, a.NombreUsuarioAuditoria);
         }
+
+        [Fact]
+        public void DiscountGivenBySellerIsListedForAuditUntilAudited()
+        {
+            var f = JobsVentasTests.Venta.Nueva(JobsVentasTests.Venta.Sku(100));
+            f.Descuento = 10;
+            var factura = JobsVentasTests.Venta.Cerrar(f).Item2;
+            var suc = new EntityID<Sucursal>(Db.Sucursal.ID);
+
+            var fila = Db.Server.GetDocumentosForControlDescuentos(suc, DateTime.Today, DateTime.Today, true, true, false, false).Single(x => x.IDDocumento == factura.ID);
+            Assert.Equal(10, fila.DtoUsuario);
+            Assert.Equal(1, fila.TotalArticulos);
+            Assert.DoesNotContain(Db.Server.GetDocumentosForControlDescuentos(suc, DateTime.Today, DateTime.Today, true, false, true, false), x => x.IDDocumento == factura.ID);
+
+            Db.Server.AuditarControlDescuento(new EntityID<Documento>(factura.ID), true);
+            Assert.DoesNotContain(Db.Server.GetDocumentosForControlDescuentos(suc, DateTime.Today, DateTime.Today, true, true, false, false), x => x.IDDocumento == factura.ID);
+            Assert.Equal(Db.Admin.NombreUsuario, Db.Server.GetDocumentosForControlDescuentos(suc, DateTime.Today, DateTime.Today, false, true, false, false).Single(x => x.IDDocumento == factura.ID).UsuarioAudiatado);
+        }
     }
 }
