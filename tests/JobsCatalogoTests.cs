@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using MileLio.Common.BL;
 using MileLio.Common.BL.ParamObjects;
@@ -252,6 +253,9 @@ namespace MileLio.Tests
             f.MassiveImportProductWeb(new List<CategoriaWebProductoDTO> { new CategoriaWebProductoDTO { ID_PRODUCTO = q.ID, WEB = web, VAL_CAT_1 = "Azul", HABILITADO = true, NOMBRE_PRODUCTO = "Web " + q.Nombre } });
             // The bulk copy appends: the product's row is there, so a second copy is refused.
             Assert.ThrowsAny<Exception>(() => f.MassiveImportProductWeb(new List<CategoriaWebProductoDTO> { new CategoriaWebProductoDTO { ID_PRODUCTO = q.ID, WEB = web } }));
+            var filas = f.GetCategoriasProductosWeb(null, web).Rows.Cast<DataRow>().ToList();
+            Assert.Equal(new[] { p.CodigoInterno, q.CodigoInterno }.OrderBy(x => x), filas.Select(x => (string)x["Codigo_Interno"]).OrderBy(x => x));
+            Assert.Equal("Web " + q.Nombre, (string)f.GetCategoriasProductosWeb(q.CodigoInterno, web).Rows.Cast<DataRow>().Single()["NOMBRE_PRODUCTO"]);
         }
 
         // Job 26

@@ -201,7 +201,12 @@ namespace Tds
         {
             var cmd = new NpgsqlCommand(sql, pg, tx);
             foreach (var p in b.Ps)
-                cmd.Parameters.Add(p.Infer ? new NpgsqlParameter(TSqlToPg.ParamName(p.Name), p.Value ?? DBNull.Value) : new NpgsqlParameter(TSqlToPg.ParamName(p.Name), p.Db) { Value = p.Value ?? DBNull.Value });
+            {
+                var n = TSqlToPg.ParamName(p.Name);
+                // PostgreSQL types a parameter at its first use, which `@p IS NULL` can't give: text there
+                var db = p.Db == NpgsqlDbType.Unknown && Regex.IsMatch(sql, "@" + Regex.Escape(n) + @"\s+is\s+(not\s+)?null\b", RegexOptions.IgnoreCase) ? NpgsqlDbType.Text : p.Db;
+                cmd.Parameters.Add(p.Infer ? new NpgsqlParameter(n, p.Value ?? DBNull.Value) : new NpgsqlParameter(n, db) { Value = p.Value ?? DBNull.Value });
+            }
             return cmd;
         }
 
