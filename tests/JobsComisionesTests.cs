@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data.SqlClient;
 using System.Linq;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Utils;
@@ -116,8 +117,46 @@ namespace MileLio.Tests
             Assert.Equal(1200m, actual.ObjetivoDiaMonto);
             Assert.Equal(10m, actual.ObjetivoDiaUnidades);
             Assert.Equal(2, s.GetObjetivosSucursales(codigo, null, new[] { Db.Sucursal.GetEntityID() }, false).Count);
-            // No plan of the branch in the range: nothing to delete.
-            Assert.Equal(0, s.DeletePlanDiario(DateTime.Today.AddDays(-400), DateTime.Today.AddDays(-390), Db.Sucursal.GetEntityID()));
+        }
+
+        [Fact]
+        public void DailyPlanOfTheBranchIsImportedByCodesAndDeletedByDay()
+        {
+            var s = Db.Server;
+            var linea = new CategoriaProducto { Codigo = Db.Code("C"), Nombre = Db.Code("Linea"), CantidadDigitos = 3 };
+            linea.Valores.Add(new ValorCategoria { Codigo = "5", Valor = "Hogar" });
+            s.SaveCategoria(linea);
+            // The deployment names the plan's first category slot (taken over from an earlier run).
+            using (var cn = new SqlConnection(new System.Data.Entity.Core.EntityClient.EntityConnectionStringBuilder(
+                System.Configuration.ConfigurationManager.ConnectionStrings["MileLioEntities"].ConnectionString).ProviderConnectionString))
+            {
+                cn.Open();
+                var cmd = new SqlCommand("UPDATE PLAN_VENTA_DIARIA_CONFIG SET ID_CATEGORIA_PRODUCTO = @c, ID_CATEGORIA_PRODUCTO1 = @c WHERE ORDEN = 1", cn);
+                cmd.Parameters.AddWithValue("@c", linea.ID);
+                if (cmd.ExecuteNonQuery() == 0)
+                {
+                    cmd.CommandText = "INSERT INTO PLAN_VENTA_DIARIA_CONFIG (ID_CATEGORIA_PRODUCTO, ID_CATEGORIA_PRODUCTO1, ORDEN, USR_CREACION, FECHA_CREACION) VALUES (@c, @c, 1, @u, GETDATE())";
+                    cmd.Parameters.AddWithValue("@u", Db.Admin.ID);
+                    cmd.ExecuteNonQuery();
+                }
+            }
+
+            var dia = DateTime.Today.AddDays(3);
+            ImportPlanDiarioSelectionData Plan(string sucursal, string categoria) =>
+                new ImportPlanDiarioSelectionData { CodigoSucursal = sucursal, Fecha = dia, VentaIvaIncl = 1500, Ganancia = 300, COD_CAT_PLAN_1 = categoria };
+            s.SavePlanVentaDiaria(new List<ImportPlanDiarioSelectionData> { Plan(Db.Sucursal.Codigo, " 005") });
+            Assert.Throws<BusinessException>(() => s.SavePlanVentaDiaria(new List<ImportPlanDiarioSelectionData> { Plan(Db.Code("X"), "005") }));
+            Assert.Throws<BusinessException>(() => s.SavePlanVentaDiaria(new List<ImportPlanDiarioSelectionData> { Plan(Db.Sucursal.Codigo, "999") }));
+
+            var leido = s.GetPlanesVentaByFilter(dia, dia, Db.Sucursal.GetEntityID()).Single();
+            Assert.Equal(Db.Sucursal.Nombre, leido.NombreSucursal);
+            Assert.Equal(1500m, leido.VentaIvaIncl);
+            Assert.Equal(300m, leido.Ganancia);
+            Assert.Equal("005", leido.COD_CAT_PLAN_1);
+            Assert.Equal("Hogar", leido.VAL_CAT_PLAN_1);
+            // The delete keeps the day part of its bounds.
+            Assert.Equal(1, s.DeletePlanDiario(dia.AddHours(20), dia.AddHours(21), Db.Sucursal.GetEntityID()));
+            Assert.Empty(s.GetPlanesVentaByFilter(dia, dia, Db.Sucursal.GetEntityID()));
         }
     }
 }
