@@ -5800,6 +5800,17 @@ END $$;
 CREATE TRIGGER trg_movimiento_stock_aplicar AFTER INSERT OR UPDATE OR DELETE ON movimiento_stock
   FOR EACH ROW EXECUTE FUNCTION movimiento_stock_aplicar();
 
+-- An invoice's ID_Sucursal_Factura is its branch (the POS looks card payments up by it, reports filter by it); the
+-- sale leaves it 0, so it is taken from the document's issuing branch.
+CREATE FUNCTION factura_sucursal() RETURNS trigger LANGUAGE plpgsql AS $$
+BEGIN
+  IF coalesce(NEW.id_sucursal_factura, 0) = 0 THEN
+    SELECT d.id_sucursal_emision INTO NEW.id_sucursal_factura FROM dbo.documento d WHERE d.id_documento = NEW.id_documento;
+  END IF;
+  RETURN NEW;
+END $$;
+CREATE TRIGGER trg_factura_sucursal BEFORE INSERT ON factura FOR EACH ROW EXECUTE FUNCTION factura_sucursal();
+
 -- Stored procedures as functions (parameter names as the callers pass them)
 
 -- takes the next number of the branch's numerator of the document type (the permanent or the temporary one)
@@ -6831,6 +6842,13 @@ SELECT t.codigo, t.nombre, t.signo, true, false, false, false, false, false, 0, 
   ('COMP_MEDIO_PAGO', 'Compensación de medio de pago', 0),
   ('TRANSFER_CAJA', 'Transferencia entre cajas', 0),
   ('REMESA', 'Remesa', 1)) t (codigo, nombre, signo);
+
+-- the points tender: a sale counts every payment of payment type 5 as points spent (FacturacionMgr.7), so
+-- that id is kept for it and no other type takes it
+INSERT INTO tipo_medio_pago (id_tipo_medio_pago, codigo, nombre, t_medio_pago, borrado, habilitado_cobranza, es_depositable,
+    cierre_caja_negativo, solicitar_en_arqueo, modificar_cobranza_caja_cerrada, usr_creacion, fecha_creacion)
+VALUES (5, 'PUNTOS', 'Puntos', 11, false, true, false, false, false, false, 0, localtimestamp);
+ALTER TABLE tipo_medio_pago ALTER COLUMN id_tipo_medio_pago RESTART WITH 6;
 
 -- the stock movement types the code books by itself (interno_sistema, looked up by code): goods put on hold
 -- leave the stock and come back when the hold is resolved; a pack is opened or made with its own negative

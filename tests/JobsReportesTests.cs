@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using MileLio.Common.BL;
+using MileLio.Common.BL.Utils;
 using MileLio.Branch.BL;
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Utils;
@@ -61,15 +64,43 @@ namespace MileLio.Tests
         }
 
         [Fact]
+        public void SaleIsCountedByItemByManagementUnitAndBySeller()
+        {
+            var hoy = DateTime.Today;
+            var servidor = new GadgetServerFacade(Db.Admin, Db.Empresa, Db.Sucursal);
+            var sku = JobsVentasTests.Venta.Sku(45);
+            var ug = JobsVentasTests.Venta.Cat.UnidadGestion.ID;
+            RptVentasPorAtributo PorUnidad() => servidor.GetResumenVentasPorUnidadGestion(hoy, null, Db.Moneda).Single(x => x.IdValor == ug);
+            RptVentasEmpleado DelVendedor() => ((List<RptVentasEmpleado>)servidor.GetVentasEmpleados(hoy)).SingleOrDefault(x => x.NombreUsuarioEmpleado == Db.Admin.NombreUsuario);
+            var unidadAntes = PorUnidad();
+            var vendedorAntes = DelVendedor();
+
+            var factura = JobsVentasTests.Venta.Cerrar(JobsVentasTests.Venta.Nueva(sku)).Item2;
+
+            using (var q = new QueryHelper())
+            {
+                var porArticulo = Db.Server.GetVentasPorArticulo(new List<SKUEmpresaSelectionData> { new SKUEmpresaSelectionData { ID = sku.ID } },
+                    new List<long> { Db.Sucursal.ID }, hoy, hoy.AddDays(1), TipoReporteVentas.UNIDADES_SKU_SUCURSAL, q).Single();
+                Assert.Equal(1, porArticulo.Unidades);
+                Assert.Equal(Db.Sucursal.ID, porArticulo.IDSucursal);
+            }
+            var linea = factura.Lineas.Single().TotalLinea;
+            var unidad = PorUnidad();
+            Assert.Equal(unidadAntes.Importe + linea, unidad.Importe);
+            Assert.Equal(unidadAntes.Unidades + 1, unidad.Unidades);
+            var vendedor = DelVendedor();
+            Assert.Equal((vendedorAntes?.VentaMonto ?? 0) + factura.TotalFinalIVAIncl, vendedor.VentaMonto);
+            Assert.Equal((vendedorAntes?.VentaUnidades ?? 0) + 1, vendedor.VentaUnidades);
+        }
+
+        [Fact]
         public void ReportsAndGadgetQueriesRunForTheBranch()
         {
             var hoy = DateTime.Today;
             var servidor = new GadgetServerFacade(Db.Admin, Db.Empresa, Db.Sucursal);
             var resumen = servidor.GetResumenVentas(hoy, hoy, true);
             Assert.Equal(resumen.Count, resumen.Select(x => new { x.SucursalID, x.MonedaID }).Distinct().Count());
-            Assert.NotNull(servidor.GetResumenVentasPorUnidadGestion(hoy, null, Db.Moneda));
             Assert.NotNull(servidor.GetObjetivosSucursales("X" + Db.Tag, null, new[] { Db.Sucursal.GetEntityID() }, true));
-            Assert.NotNull(servidor.GetVentasEmpleados(hoy));
             var sucursal = new GadgetBranchFacade(Db.Admin, Db.Sucursal, Db.Pos);
             Assert.NotNull(sucursal.GetObjetivosActualesSucursal(true));
         }
