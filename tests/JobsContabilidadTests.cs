@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
+using MileLio.Server.BL.ParamObjects;
 using Xunit;
 
 namespace MileLio.Tests
@@ -66,6 +67,23 @@ namespace MileLio.Tests
             // It balances: the file is in the output folder, not in No_Balancean.
             Assert.Single(Directory.GetFiles(salida, "asiento_*.csv"));
             Assert.Empty(Directory.GetFiles(Path.Combine(salida, "No_Balancean")));
+        }
+
+        [Fact]
+        public void VatSubJournalOfTheBranchListsTheSaleWithItsTax()
+        {
+            var factura = JobsVentasTests.Venta.Vender(122);
+            // The branch as the book's branch picker hands it over.
+            var sucursal = new SucursalSelectionData { ID = Db.Sucursal.ID, Nombre = Db.Sucursal.Nombre, Codigo = Db.Sucursal.Codigo };
+
+            var libro = Db.Server.GenerarSubDiarioIVAReport(DateTime.Today, DateTime.Today, sucursal, 7);
+            Assert.Equal(7, libro.StartPage);
+            var datos = ((List<LibroIVAData>)libro.DataSource).Single();
+            Assert.Equal(Db.Sucursal.ID, datos.Sucursal.ID);
+            var fila = datos.Facturas.Single(x => x.ID == factura.ID);
+            Assert.Equal(factura.TotalFinalIVAIncl, fila.TotalFinalIVAIncl);
+            Assert.Equal(factura.TotalImpuestos, fila.TotalImpuestos);
+            Assert.All(datos.Facturas, x => Assert.Equal(Db.Sucursal.ID, x.IDSucursal));
         }
     }
 }

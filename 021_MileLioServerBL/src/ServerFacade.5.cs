@@ -289,8 +289,8 @@ namespace MileLio.Server.BL
                     #endregion
 
                     // The branch data comes from the first branch in the dictionary. It is used
-                    // only when no branch is passed, which assumes a single branch.
-                    SucursalSelectionData datosSuc = GetSucursalesByFilters(sucursales.Select(x => x.Value).First().GetEntityID(), null, null, false, null).First();
+                    // only when no branch is passed (then looked up), which assumes a single branch.
+                    SucursalSelectionData datosSuc = sucursal ?? GetSucursalesByFilters(sucursales.Select(x => x.Value).First().GetEntityID(), null, null, false, null).First();
                     
                     // External invoices are appended after the internal ones, so the internal ones
                     // come first in the list.
