@@ -2,11 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using MileLio.Common.BL.Model;
+using MileLio.Common.BL.ParamObjects;
+using MileLio.Common.Utils;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
 using MileLio.Server.BL;
+using MileLio.Stubs;
 using Xunit;
 
 namespace MileLio.Tests
@@ -344,6 +347,87 @@ namespace MileLio.Tests
 
             a.Server.DeleteRemito(Id<Remito>(r.ID), true, false, false);
             Assert.Empty(a.Server.GetRemitosByFilter(Id<Remito>(r.ID), null, null, null, null, null, null, null, null));
+        }
+
+        // A row of Parametros_OMS (settings of the installation), taking over the value it had.
+        static void ParametroOMS(string nombre, object valor)
+        {
+            var cs = new System.Data.Entity.Core.EntityClient.EntityConnectionStringBuilder(
+                System.Configuration.ConfigurationManager.ConnectionStrings["MileLioEntities"].ConnectionString).ProviderConnectionString;
+            using (var c = new System.Data.SqlClient.SqlConnection(cs))
+            {
+                var cmd = new System.Data.SqlClient.SqlCommand("delete from Parametros_OMS where Nombre_Parametro = @n; insert into Parametros_OMS (Nombre_Parametro, Valor_Parametro) values (@n, @v)", c);
+                cmd.Parameters.AddWithValue("@n", nombre);
+                cmd.Parameters.AddWithValue("@v", valor.ToString());
+                c.Open();
+                cmd.ExecuteNonQuery();
+            }
+        }
+
+        static OrdenWebLinea LineaWeb(SKUEmpresa sku, Suc origen) => new OrdenWebLinea { IDSKUEmpresa = sku.ID, Cantidad = 1, IDSucursalOrigen = origen.Sucursal.ID, IDSucursal = origen.Sucursal.ID };
+
+        // Job 35: a POS invoice becomes a web order (by the shop's API or saved by the OMS); its goods travel from the
+        // branch that holds them to the pickup branch and on to the invoicing one; a cancelled order drops the
+        // notes not yet confirmed; the customer gets a mail.
+        [Fact]
+        public void WebOrderOfAnInvoiceIsDispatchedThroughThePickupBranch()
+        {
+            var b = Db.Branch;
+            var a = NuevaSucursal();
+            var retiro = NuevaSucursal();
+            var sku = JobsVentasTests.Venta.Sku(50);
+            // The notes are priced in a list of the branches they leave from.
+            var c = JobsVentasTests.Venta.Cat;
+            var lista = new ListaPrecio
+            {
+                Nombre = Db.Code("Lista "), IDEmpresa = Db.Empresa.ID, IDMoneda = Db.Moneda.ID, IDTemporada = c.Temporada.ID, Activa = true,
+                TipoListaPrecios = TipoListaPrecios.PUBLICO, TipoPreciosLista = TipoPreciosLista.COMUN, EstadoListaPrecios = EstadoListaPrecios.Abierta,
+            };
+            foreach (var s in new[] { a, retiro })
+                lista.Sucursales.Add(new ListaPrecioSucursal { IDSucursal = s.Sucursal.ID, Ordenbusqueda = 1, VigenciaDesde = DateTime.Today.AddDays(-1) });
+            SF.SaveListaPrecios(lista, new List<PrecioSKUObject>(), new List<long>());
+            SF.SaveEdicionPrecios(new List<SKUPrecioEdit> { new SKUPrecioEdit { IDListaPrecio = lista.ID, IDSKUEmpresa = sku.ID, Precio = 50 } });
+            ParametroOMS("ID_REMITO_DEFAULT", tipoRemito.Value.ID);
+            var categorias = b.GetAllCategoriaProducto(false);
+
+            var f1 = JobsVentasTests.Venta.Cerrar(JobsVentasTests.Venta.Nueva(sku)).Item2;
+            var nro1 = Db.Code("W");
+            b.AddFacturaToOMS(f1.GetEntityID(), nro1, true);
+            var o1 = b.GetOrdenesWebByFilter(ordenNumber: nro1).Single();
+            Assert.Equal(new object[] { f1.ID, OrdenWebTipoPickup.DELIVERY, OrdenWebEstado.PENDIENTE, Db.Sucursal.ID },
+                new object[] { o1.IDFactura, o1.TipoPickup, o1.Estado, o1.IDSucursalFacturacion });
+            Assert.Throws<BusinessException>(() => b.AddFacturaToOMS(f1.GetEntityID(), nro1, true));
+
+            // The final note carries what the pickup branch holds to the invoicing branch, confirmed at once.
+            var final = b.GenerateRemitoFinalForWebOrder(Id<OrdenWeb>(o1.ID), new List<OrdenWebLinea> { LineaWeb(sku, retiro) }, Id<Sucursal>(retiro.Sucursal.ID), categorias);
+            Assert.Equal(EstadoRemito.CONFIRMADO, Leer(retiro, final).EstadoRemito);
+            Assert.Equal(final.ID, b.GetRemitoFinalOrdenWeb(Id<OrdenWeb>(o1.ID)).ID);
+
+            // An order saved by the OMS with a line from a third branch and one from the pickup branch.
+            var f2 = JobsVentasTests.Venta.Cerrar(JobsVentasTests.Venta.Nueva(sku)).Item2;
+            var o2 = new OrdenWeb { IDFactura = f2.ID, NumeroTracking = Db.Code("W"), IDSucursalFacturacion = Db.Sucursal.ID, IDSucursalRetiro = retiro.Sucursal.ID, Estado = (int)OrdenWebEstado.ASIGNADO };
+            o2.OrdenWebLineas.Add(LineaWeb(sku, a));
+            o2.OrdenWebLineas.Add(LineaWeb(sku, retiro));
+            b.SaveOrdenWeb(o2);
+            var leida = b.GetOrdenesWebByFilter(Id<OrdenWeb>(o2.ID), soloEnSucursal: Id<Sucursal>(a.Sucursal.ID)).Single();
+            Assert.Equal(retiro.Sucursal.ID, leida.IDSucursalRetiro);
+            var remitos = b.GeneratePreRemitosForWebOrder(Id<OrdenWeb>(o2.ID), o2.OrdenWebLineas.ToList(), Id<Sucursal>(retiro.Sucursal.ID), categorias);
+            Assert.Equal(new[] { a.Ventas.ID, retiro.Ventas.ID }, remitos.Select(x => x.IDDepositoOrigen));
+            Assert.Equal(new long?[] { retiro.Ventas.ID, Db.Sucursal.IDDepositoVentas }, remitos.Select(x => x.IDDepositoDestino));
+            Assert.Equal(new[] { EstadoRemito.NUEVO, EstadoRemito.CONFIRMADO }, remitos.Select(x => Leer(a, x).EstadoRemito).ToArray());
+
+            b.CancelarOrdenWeb(Id<OrdenWeb>(o2.ID));
+            Assert.Equal(OrdenWebEstado.CANCELADA, b.GetOrdenesWebByFilter(Id<OrdenWeb>(o2.ID)).Single().Estado);
+            Assert.Empty(a.Server.GetRemitosByFilter(Id<Remito>(remitos[0].ID), null, null, null, null, null, null, null, null));
+            Assert.Single(a.Server.GetRemitosByFilter(Id<Remito>(remitos[1].ID), null, null, null, null, null, null, null, null));
+
+            using (var smtp = new SmtpServer(2527))
+            {
+                b.EnviarMailOrdenWeb("cliente@milelio.test", false, "<p>Su orden " + nro1 + "</p>", new MailConfig { Host = "127.0.0.1", Port = 2527, Address = "oms@localhost" }, null);
+                var mail = smtp.Messages.Single();
+                Assert.Equal(new[] { "cliente@milelio.test" }, mail.To);
+                Assert.Contains("Orden Web - A Retirar", mail.Data);
+            }
         }
 
         static readonly Lazy<TipoDocumento> tipoPedido = new Lazy<TipoDocumento>(() =>

@@ -17,8 +17,8 @@ namespace ModelGenerator
             { "FacturaVencimiento", "FacturaVencimiento" },
         };
         // Foreign keys whose rows go with the row they point at: CommonFacade.DeleteInventario deletes the
-        // stock-taking alone.
-        static readonly HashSet<string> CascadeDeletes = new HashSet<string> { "FK_InventarioSKU_Inventario" };
+        // stock-taking alone; StockCommonMgr.BorrarRemito deletes the note with its lines loaded.
+        static readonly HashSet<string> CascadeDeletes = new HashSet<string> { "FK_InventarioSKU_Inventario", "FK_RemitoLinea_Remito" };
         static readonly Dictionary<string, string> ColumnOverrides = new Dictionary<string, string>
         {
             // BranchFacade.7 and EFacturaFacturante: Documento.ID_Sucursal_Emision, the branch that issued it.

@@ -71,7 +71,8 @@ namespace ModelGenerator
             foreach (Assoc a in Assocs)
             {
                 var x = new XElement(Csdl + "Association", new XAttribute("Name", a.Name),
-                    new XElement(Csdl + "End", new XAttribute("Type", "MileLioModel." + a.E1.Name), new XAttribute("Role", a.Role1), new XAttribute("Multiplicity", a.M1)),
+                    new XElement(Csdl + "End", new XAttribute("Type", "MileLioModel." + a.E1.Name), new XAttribute("Role", a.Role1), new XAttribute("Multiplicity", a.M1),
+                        CascadeDeletes.Contains("FK_" + a.Name) ? new XElement(Csdl + "OnDelete", new XAttribute("Action", "Cascade")) : null),
                     new XElement(Csdl + "End", new XAttribute("Type", "MileLioModel." + a.E2.Name), new XAttribute("Role", a.Role2), new XAttribute("Multiplicity", a.M2)));
                 if (a.Fk.Count > 0)
                     x.Add(new XElement(Csdl + "ReferentialConstraint",
