@@ -5327,7 +5327,7 @@ ALTER TABLE dbo.Remito ADD CONSTRAINT FK_Remito_UsuarioRecepcion FOREIGN KEY (ID
 ALTER TABLE dbo.Remito ADD CONSTRAINT FK_Remito_UsuarioSalida FOREIGN KEY (ID_Usuario_Salida) REFERENCES dbo.Usuario (ID_Usuario) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Remito ADD CONSTRAINT FK_Remito_UsuarioConfirmacion FOREIGN KEY (ID_Usuario_Confirmacion) REFERENCES dbo.Usuario (ID_Usuario) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Remito_Linea ADD CONSTRAINT FK_RemitoLinea_PedidoSKUAbastece FOREIGN KEY (ID_Pedido_SKU_Abastece) REFERENCES dbo.Pedido_SKU (ID_Pedido_Producto) DEFERRABLE INITIALLY IMMEDIATE;
-ALTER TABLE dbo.Remito_Linea ADD CONSTRAINT FK_RemitoLinea_Remito FOREIGN KEY (ID_Remito) REFERENCES dbo.Remito (ID_Documento) DEFERRABLE INITIALLY IMMEDIATE;
+ALTER TABLE dbo.Remito_Linea ADD CONSTRAINT FK_RemitoLinea_Remito FOREIGN KEY (ID_Remito) REFERENCES dbo.Remito (ID_Documento) ON DELETE CASCADE DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Remito_Linea ADD CONSTRAINT FK_RemitoLinea_SKUEmpresa FOREIGN KEY (ID_SKU_Empresa) REFERENCES dbo.SKU_Empresa (ID_SKU_Empresa) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Remito_Linea_UF ADD CONSTRAINT FK_RemitoLineaUF_UnidadFisica FOREIGN KEY (ID_Unidad_Fisica) REFERENCES dbo.Unidad_Fisica (ID_Unidad_Fisica) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Reporte_Layout ADD CONSTRAINT FK_ReporteLayout_Usuario FOREIGN KEY (ID_Usuario) REFERENCES dbo.Usuario (ID_Usuario) DEFERRABLE INITIALLY IMMEDIATE;
@@ -6872,6 +6872,12 @@ SELECT t.codigo, t.nombre, t.signo, true, false, false, 0, localtimestamp FROM (
   ('PRESTAMO_NEGATIVO', 'Préstamo de mercadería', 1),
   ('PRESTAMO_POSITIVO', 'Devolución de préstamo', 0),
   ('RECP_ORDEN', 'Recepción de entrega parcial', 0)) t (codigo, nombre, signo);
+
+-- the POS counts the tenders of payment type 5 as loyalty points spent (FacturacionMgr): that id is the points type
+INSERT INTO tipo_medio_pago (id_tipo_medio_pago, codigo, nombre, t_medio_pago, borrado, habilitado_cobranza, es_depositable, cierre_caja_negativo,
+    solicitar_en_arqueo, modificar_cobranza_caja_cerrada, usr_creacion, fecha_creacion)
+  VALUES (5, 'PUNTOS', 'Puntos', 11, false, true, false, false, false, false, 0, localtimestamp);
+ALTER TABLE tipo_medio_pago ALTER COLUMN id_tipo_medio_pago RESTART WITH 6;
 
 -- products from staged rows: an existing product gets the row's data (unless IGNORAR_PRODUCTOS_EXISTENTES),
 -- its category values (a missing value is created with CREAR_VALORES_CATEGORIAS, else the value coded
