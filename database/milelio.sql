@@ -6873,12 +6873,6 @@ SELECT t.codigo, t.nombre, t.signo, true, false, false, 0, localtimestamp FROM (
   ('PRESTAMO_POSITIVO', 'Devolución de préstamo', 0),
   ('RECP_ORDEN', 'Recepción de entrega parcial', 0)) t (codigo, nombre, signo);
 
--- the POS counts the tenders of payment type 5 as loyalty points spent (FacturacionMgr): that id is the points type
-INSERT INTO tipo_medio_pago (id_tipo_medio_pago, codigo, nombre, t_medio_pago, borrado, habilitado_cobranza, es_depositable, cierre_caja_negativo,
-    solicitar_en_arqueo, modificar_cobranza_caja_cerrada, usr_creacion, fecha_creacion)
-  VALUES (5, 'PUNTOS', 'Puntos', 11, false, true, false, false, false, false, 0, localtimestamp);
-ALTER TABLE tipo_medio_pago ALTER COLUMN id_tipo_medio_pago RESTART WITH 6;
-
 -- products from staged rows: an existing product gets the row's data (unless IGNORAR_PRODUCTOS_EXISTENTES),
 -- its category values (a missing value is created with CREAR_VALORES_CATEGORIAS, else the value coded
 -- COD_VAL_CAT_NO_ENCONTRADO is used), a new size/quality becomes a SKU like the product's others (unless
