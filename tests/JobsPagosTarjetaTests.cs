@@ -28,11 +28,12 @@ namespace MileLio.Tests
             Db.Server.SaveSucursal(sucursal);
             var pos = Db.Server.GetObjectByID<POS>(Db.Pos.ID);
             pos.StartTracking();
-            pos.CodigoValidacionTC = "C1";
+            // TERM_COD|HASH, as TransAct V4 over SOAP reads it
+            pos.CodigoValidacionTC = "C1|H1";
             Db.Server.SavePOS(pos);
             // the branch's codes of the currency and the card on each validator
             var mapeos = new List<MapeoCodigosSistema>();
-            foreach (var nombre in new[] { ParametrosValues.VALIDADOR_TX_CREDITO_TransAct })
+            foreach (var nombre in new[] { ParametrosValues.VALIDADOR_TX_CREDITO_TransAct, ParametrosValues.VALIDADOR_TX_CREDITO_PosNet })
             {
                 var sistema = Db.Server.GetSistemasExternos().FirstOrDefault(x => x.Nombre == nombre);
                 if (sistema == null)
@@ -45,11 +46,11 @@ namespace MileLio.Tests
         });
 
         // The voucher printer of the fixture's POS and the switch address; then the validator.
-        static CreditValidator Validador(string codigo)
+        static CreditValidator Validador(string codigo, string ruta = "")
         {
             JobsFacturacionElectronicaTests.Parametros(new Dictionary<string, string>
             {
-                { ParametrosCodes.VALIDADOR_TX_CREDITO, codigo }, { ParametrosCodes.SERVER_SWITCH_FINANCIERO, "127.0.0.1" }, { ParametrosCodes.RUTA_ARCH_CONECION_VAL_TC, "" },
+                { ParametrosCodes.VALIDADOR_TX_CREDITO, codigo }, { ParametrosCodes.SERVER_SWITCH_FINANCIERO, "127.0.0.1" }, { ParametrosCodes.RUTA_ARCH_CONECION_VAL_TC, ruta },
             });
             Db.Branch.SaveMapeoImpresoraLocal(new List<MapeoImpresoraLocal> { new MapeoImpresoraLocal { IDTipoDocumento = MapeoImpresoraLocal.ID_IMPRESORA_VOUCHER_TC, ImplImprimible = 1 } }, new EntityID<POS>(Db.Pos.ID));
             return Terminal.Value.CreateCreditValidator();
@@ -73,9 +74,49 @@ namespace MileLio.Tests
         [Theory]
         [InlineData("TransActT4API", typeof(CreditValidation.TransactT4Api.TransactT4Wrapper))]
         [InlineData("PosNet", typeof(CreditValidation.PosNet.PosNetWrapper))]
-        public void EachValidatorValueGivesItsValidator(string codigo, Type tipo)
+        [InlineData("TransActT4WS", typeof(CreditValidation.TransactT4WS.TransactT4WSWrapper))]
+        [InlineData("Torterel", typeof(CreditValidation.Torterel.TorterelWrapper), "CuitCUIL=20111111112|;|TerminalID=T1|;|SubNetAcquirerID=9|;|Base64Token=dG9rZW4=")]
+        public void EachValidatorValueGivesItsValidator(string codigo, Type tipo, string ruta = "")
         {
-            Assert.IsType(tipo, Validador(codigo));
+            Assert.IsType(tipo, Validador(codigo, ruta));
+        }
+
+        // A card of the test's own (the database has none of its own).
+        static readonly Lazy<TarjetaCredito> Tarjeta = new Lazy<TarjetaCredito>(() =>
+        {
+            var t = new TarjetaCredito { Codigo = Db.Code("TC"), Nombre = Db.Code("Tarjeta "), Financiera = new Financiera() };
+            Db.Server.SaveTarjetaCreditoList(new List<TarjetaCredito> { t }, new List<TarjetaCredito>());
+            return t;
+        });
+
+        [Fact]
+        public void CardBinIsRegisteredAndRecognised()
+        {
+            var banco = new Banco { Nombre = Db.Code("Banco"), Codigo = Db.Code("B"), IDPais = Db.Empresa.IDPais };
+            Db.Branch.SaveBanco(banco);
+            var bin = Db.Tag.Substring(2);
+            Db.Branch.SaveIdentificacionTarjetaBanco(new EntityID<Banco>(banco.ID), new EntityID<TarjetaCredito>(Tarjeta.Value.ID), new EntityID<Pais>(Db.Empresa.IDPais), bin, 16);
+
+            var identificada = Db.Branch.CheckBINTarjeta(bin, null);
+            Assert.Equal(banco.ID, identificada.IDBanco);
+            Assert.Equal(Tarjeta.Value.ID, identificada.IDTarjetaCredito);
+            Assert.Null(Db.Branch.CheckBINTarjeta("9" + bin, null));
+        }
+
+        [Fact]
+        public void LaposClosesTheBatchOnItsSerialPortAndHasNoCardReading()
+        {
+            var config = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllLines(config, new[] { "# terminal LAPOS", "PUERTO = COM3" });
+            var validador = Assert.IsType<CreditValidation.LAPOS.LAPOSWrapperIngenico>(Validador(ParametrosValues.VALIDADOR_TX_CREDITO_LAPOS_INGENICO, config));
+
+            Assert.Throws<NotSupportedException>(() => validador.ReadCard(new CreditValidatorParams { Operacion = CreditValidatorParams.TipoOperacion.Venta, Monto = 150 }));
+            Assert.True(validador.ConfirmTransaction("A-1", new CreditValidatorResult()));
+            Assert.Equal("erropenport", validador.DoCloseOfTransactions());
+
+            // An unknown setting in the file stops the validator.
+            System.IO.File.WriteAllLines(config, new[] { "VELOCIDAD=9600" });
+            Assert.Contains("VELOCIDAD", Assert.ThrowsAny<Exception>(() => Validador(ParametrosValues.VALIDADOR_TX_CREDITO_LAPOS_INGENICO, config)).Message);
         }
 
         [Fact]
@@ -84,6 +125,8 @@ namespace MileLio.Tests
             Assert.Throws<BusinessException>(() => Validador(ParametrosValues.VALIDADOR_TX_CREDITO_NONE));
             foreach (var codigo in new[] { "GEOITD", "GEOITD_SIN_LECTURA", "Resonance" })
                 Assert.Contains("no está disponible", Assert.ThrowsAny<Exception>(() => Validador(codigo)).Message);
+            // Torterel needs its account in RUTA_ARCH_CONECION_VAL_TC.
+            Assert.Contains("No se definieron los parámetros requeridos", Assert.Throws<BusinessException>(() => Validador(ParametrosValues.VALIDADOR_TX_CREDITO_Torterel)).Message);
         }
     }
 }
