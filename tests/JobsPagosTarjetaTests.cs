@@ -52,8 +52,17 @@ namespace MileLio.Tests
             {
                 { ParametrosCodes.VALIDADOR_TX_CREDITO, codigo }, { ParametrosCodes.SERVER_SWITCH_FINANCIERO, "127.0.0.1" }, { ParametrosCodes.RUTA_ARCH_CONECION_VAL_TC, ruta },
             });
-            Db.Branch.SaveMapeoImpresoraLocal(new List<MapeoImpresoraLocal> { new MapeoImpresoraLocal { IDTipoDocumento = MapeoImpresoraLocal.ID_IMPRESORA_VOUCHER_TC, ImplImprimible = 1 } }, new EntityID<POS>(Db.Pos.ID));
+            ImpresoraVouchers(new MapeoImpresoraLocal { IDTipoDocumento = MapeoImpresoraLocal.ID_IMPRESORA_VOUCHER_TC, ImplImprimible = 1 });
             return Terminal.Value.CreateCreditValidator();
+        }
+
+        // Takes over the voucher printer of the fixture's POS, keeping the POS's other mappings (the sale tests').
+        static void ImpresoraVouchers(MapeoImpresoraLocal mapeo)
+        {
+            var mapeos = Db.Branch.GetMapeoImpresoraLocal(Db.Pos.GetEntityID());
+            mapeos.RemoveAll(x => x.IDTipoDocumento == MapeoImpresoraLocal.ID_IMPRESORA_VOUCHER_TC);
+            mapeos.Add(mapeo);
+            Db.Branch.SaveMapeoImpresoraLocal(mapeos, Db.Pos.GetEntityID());
         }
 
         [Fact]
@@ -117,6 +126,38 @@ namespace MileLio.Tests
             // An unknown setting in the file stops the validator.
             System.IO.File.WriteAllLines(config, new[] { "VELOCIDAD=9600" });
             Assert.Contains("VELOCIDAD", Assert.ThrowsAny<Exception>(() => Validador(ParametrosValues.VALIDADOR_TX_CREDITO_LAPOS_INGENICO, config)).Message);
+        }
+
+        [Fact]
+        public void CardPaidSaleIsFoundByItsTicketAndItsVoucherAndBatchCloseGoToTheReport()
+        {
+            var tipo = new TipoMedioPago { Codigo = Db.Code("T"), Nombre = Db.Code("Tarjeta POS "), TipoMPago = TipoMPago.TarjetaCredito, HabilitadoCobranza = true };
+            Db.Server.SaveTipoMedioPago(tipo);
+            var f = JobsVentasTests.Venta.Nueva(JobsVentasTests.Venta.Sku(100));
+            JobsVentasTests.Venta.AbrirCaja();
+            var ticket = Db.Tag.Substring(6);
+            f.MediosPago.Add(new FacturaMedioPago
+            {
+                IDTipoMedioPago = tipo.ID, TipoMedioPago = tipo, IDMoneda = f.IDMoneda, Monto = f.TotalFinalIVAIncl, TarjetaCreditoCodigo = Tarjeta.Value.Codigo,
+                TarjetaCreditoNroTicket = "00" + ticket, TarjetaCreditoDocTransact = "T-" + ticket, TarjetaCreditoAutorizacion = "A" + ticket, TarjetaCreditoCuotas = 1, TarjetaCreditoLote = 7,
+            });
+            Db.Branch.CalculateFacturaTotals(f);
+            var factura = Db.Branch.CreateFactura(f, null, null, 0, 0, JobsVentasTests.Venta.Cat.Deposito.GetEntityID(), null).Item2;
+
+            // By the terminal's document, or by the ticket without its leading zeros.
+            var pago = Assert.Single(Db.Branch.SearchMedioPagoTC("T-" + ticket));
+            Assert.Equal(factura.ID, pago.Factura.ID);
+            Assert.Equal(f.TotalFinalIVAIncl, pago.Monto);
+            Assert.Equal("A" + ticket, pago.TarjetaCreditoAutorizacion);
+            Assert.Equal(pago.IDFacturaMediopago, Assert.Single(Db.Branch.SearchMedioPagoTC(ticket)).IDFacturaMediopago);
+            Assert.Empty(Db.Branch.SearchMedioPagoTC("T-0" + ticket));
+
+            // The voucher and the batch close are laid out on the report of the voucher printer, which prints on a Windows printer.
+            ImpresoraVouchers(new MapeoImpresoraLocal { IDTipoDocumento = MapeoImpresoraLocal.ID_IMPRESORA_VOUCHER_TC, IDReporteLayout = JobsVentasTests.Venta.Cat.Layout.ID });
+            Assert.IsType<NotSupportedException>(Assert.ThrowsAny<Exception>(() => Db.Branch.ImprimirVoucherTc(pago.Factura, pago)).GetBaseException());
+            Assert.IsType<NotSupportedException>(Assert.ThrowsAny<Exception>(() => Db.Branch.ImprimirCierreDeLote("1500.00::P1::01::12::20261213103000::1500.00@@0@@1@@24@@858")).GetBaseException());
+            // A batch of an acquirer the report doesn't know stops it before printing.
+            Assert.IsType<KeyNotFoundException>(Assert.ThrowsAny<Exception>(() => Db.Branch.ImprimirCierreDeLote("1500.00::P1::99::12::20261213103000::1500.00@@0@@1@@24@@858")).GetBaseException());
         }
 
         [Fact]

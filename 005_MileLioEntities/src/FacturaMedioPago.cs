@@ -23,7 +23,7 @@ namespace MileLio.Entities
     [KnownType(typeof(CuponesConciliacion))]
     [KnownType(typeof(Factura))]
     [KnownType(typeof(Factura))]
-    public partial class FacturaMedioPago : ISTEntity, IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity, IFacturaMedioPago
+    public partial class FacturaMedioPago : ISTEntity, IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity, IFacturaMedioPagoTC
     {
         // ID is the key read through ISTEntity; the Static* members are read by reflection on the root class.
         public long ID { get { return _iDFacturaMediopago; } }
