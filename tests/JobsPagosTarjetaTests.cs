@@ -8,6 +8,7 @@ using MileLio.Commons.Exceptions;
 using MileLio.Commons.Properties;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
+using MileLio.Stubs;
 using Xunit;
 
 namespace MileLio.Tests
@@ -110,6 +111,24 @@ namespace MileLio.Tests
             Assert.Equal(banco.ID, identificada.IDBanco);
             Assert.Equal(Tarjeta.Value.ID, identificada.IDTarjetaCredito);
             Assert.Null(Db.Branch.CheckBINTarjeta("9" + bin, null));
+        }
+
+        [Fact]
+        public void PosNetTerminalWithNoCardAnswersNotApprovedAndClosesAnEmptyBatch()
+        {
+            using (var terminal = new PosNet())
+            {
+                var validador = Assert.IsType<CreditValidation.PosNet.PosNetWrapper>(Validador(ParametrosValues.VALIDADOR_TX_CREDITO_PosNet));
+
+                var tarjeta = validador.ReadCard(new CreditValidatorParams { Operacion = CreditValidatorParams.TipoOperacion.Venta, Monto = 150, MileLioMonedaCode = Db.Moneda.Codigo });
+                Assert.False(tarjeta.Aprobado);
+                Assert.True(tarjeta.ErrorInterno);
+                Assert.Contains("No se presentó ninguna tarjeta", tarjeta.Respuesta);
+                // The read is cancelled and confirmed, so the terminal is free for the batch close.
+                Assert.True(validador.ConfirmTransaction("A-1", tarjeta));
+                Assert.Equal("Lote cerrado: 0 transacciones", validador.DoCloseOfTransactions());
+                Assert.Equal(new[] { "GetCard", "CancelGetCard", "ConfirmTransaction", "ConfirmTransaction", "BatchClose", "ConfirmTransaction" }, terminal.Pedidos);
+            }
         }
 
         [Fact]
