@@ -5766,17 +5766,6 @@ END $$;
 CREATE TRIGGER trg_categoria_producto_load_entry AFTER INSERT ON categoria_producto
   FOR EACH ROW EXECUTE FUNCTION load_productos_entry_columnas();
 
--- Factura.ID_Sucursal_Factura repeats the document's branch (ID_Sucursal_Emision, which the sale sets): the code
--- looks invoices up by it (SearchMedioPagoTC) and writes it itself only when it moves a suspended invoice
-CREATE FUNCTION factura_sucursal_factura() RETURNS trigger LANGUAGE plpgsql AS $$
-BEGIN
-  IF NEW.id_sucursal_factura = 0 THEN
-    SELECT d.id_sucursal_emision INTO NEW.id_sucursal_factura FROM dbo.documento d WHERE d.id_documento = NEW.id_documento;
-  END IF;
-  RETURN NEW;
-END $$;
-CREATE TRIGGER trg_factura_sucursal_factura BEFORE INSERT ON factura FOR EACH ROW EXECUTE FUNCTION factura_sucursal_factura();
-
 -- Stock on hand per location (SKU_Empresa_Ubicacion) and per branch (Resumen_Stock_Actual) follows
 -- every stock movement; a type of sign 1 (NEGATIVO) takes stock out.
 CREATE FUNCTION movimiento_stock_signo(id_tipo bigint, cantidad numeric) RETURNS numeric LANGUAGE sql STABLE AS $$
