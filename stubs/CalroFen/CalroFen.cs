@@ -10,8 +10,8 @@ using System.IO;
 using System.Net;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Linq;
 using System.Threading;
-using System.Web;
 
 namespace MileLio.Stubs
 {
@@ -50,8 +50,12 @@ namespace MileLio.Stubs
             if (ctx.Request.HttpMethod != "POST") { Send(ctx, 405, "{\"message\":\"Method not allowed\"}"); return; }
             if (path.EndsWith("/b2c/token"))
             {
-                var form = HttpUtility.ParseQueryString(body);
-                if (form["grant_type"] != "client_credentials" || form["client_id"] != clientId || form["client_assertion"] != assertion)
+                // Parsed by hand: System.Web's HttpUtility, once used in the process under Mono, puts the web
+                // configuration in place of the program's App.config (its named connections are lost).
+                var form = body.Split('&').Select(p => p.Split(new[] { '=' }, 2))
+                    .ToDictionary(p => Uri.UnescapeDataString(p[0].Replace('+', ' ')), p => p.Length > 1 ? Uri.UnescapeDataString(p[1].Replace('+', ' ')) : "");
+                if (!form.TryGetValue("grant_type", out var grant) || grant != "client_credentials"
+                    || !form.TryGetValue("client_id", out var id) || id != clientId || !form.TryGetValue("client_assertion", out var a) || a != assertion)
                 {
                     Send(ctx, 401, "{\"error\":\"invalid_client\"}");
                     return;
