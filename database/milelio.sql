@@ -5800,6 +5800,18 @@ END $$;
 CREATE TRIGGER trg_movimiento_stock_aplicar AFTER INSERT OR UPDATE OR DELETE ON movimiento_stock
   FOR EACH ROW EXECUTE FUNCTION movimiento_stock_aplicar();
 
+-- An invoice keeps its issuer as printed and signed (company name and tax number, branch name): the code reads
+-- them from Factura and never writes them, so they are taken from the document's company and branch.
+CREATE FUNCTION factura_emisor() RETURNS trigger LANGUAGE plpgsql AS $$
+BEGIN
+  SELECT coalesce(NEW.empresa_nombre, e.nombre), coalesce(NEW.nro_reg_impositivo_sucursal, e.nro_reg_impositivo), coalesce(NEW.sucursal_nombre, s.nombre)
+    INTO NEW.empresa_nombre, NEW.nro_reg_impositivo_sucursal, NEW.sucursal_nombre
+    FROM dbo.documento d JOIN dbo.empresa e ON e.id_empresa = d.id_empresa JOIN dbo.sucursal s ON s.id_sucursal = d.id_sucursal_emision
+   WHERE d.id_documento = NEW.id_documento;
+  RETURN NEW;
+END $$;
+CREATE TRIGGER trg_factura_emisor BEFORE INSERT ON factura FOR EACH ROW EXECUTE FUNCTION factura_emisor();
+
 -- Stored procedures as functions (parameter names as the callers pass them)
 
 -- takes the next number of the branch's numerator of the document type (the permanent or the temporary one)
@@ -5838,7 +5850,8 @@ BEGIN
 END $$;
 
 -- marks a document as printed: internal number when it has none, print and document dates, POS, and one
--- pre-printed form number per sheet of the virtual printer's form (ID_Impresora -1: no form)
+-- pre-printed form number per sheet of the virtual printer's form (ID_Impresora -1: no form; an electronic
+-- document has none: its number comes from the signer, and the caller moves the printer's numerator to it)
 CREATE FUNCTION prepareforprint(id_documento bigint, id_pos bigint, fecha_impresion timestamp, fecha_documento timestamp,
   id_impresora bigint, id_usuario_creacion bigint, fecha_creacion timestamp, cant_lineas_doc integer)
 RETURNS void LANGUAGE plpgsql AS $$
@@ -5859,7 +5872,7 @@ BEGIN
   UPDATE dbo.documento SET fecha_impresion = prepareforprint.fecha_impresion, fecha_documento = prepareforprint.fecha_documento,
          id_pos = prepareforprint.id_pos
    WHERE documento.id_documento = d.id_documento;
-  IF coalesce(id_impresora, -1) <> -1 AND NOT EXISTS (SELECT 1 FROM dbo.documento_formulario f WHERE f.id_documento = d.id_documento) THEN
+  IF coalesce(id_impresora, -1) <> -1 AND NOT t.es_cfe AND NOT EXISTS (SELECT 1 FROM dbo.documento_formulario f WHERE f.id_documento = d.id_documento) THEN
     v_hojas := CASE WHEN t.impresion_en_rollo OR coalesce(t.cant_lineas_formulario, 0) <= 0 THEN 1
                     ELSE greatest(1, ceil(coalesce(cant_lineas_doc, 0)::numeric / t.cant_lineas_formulario)::integer) END;
     FOR v_hoja IN 1 .. v_hojas LOOP
@@ -6831,6 +6844,12 @@ SELECT t.codigo, t.nombre, t.signo, true, false, false, false, false, false, 0, 
   ('COMP_MEDIO_PAGO', 'Compensación de medio de pago', 0),
   ('TRANSFER_CAJA', 'Transferencia entre cajas', 0),
   ('REMESA', 'Remesa', 1)) t (codigo, nombre, signo);
+
+-- the loyalty points payment type: a sale counts its tenders of payment type 5 as points spent (FacturacionMgr.7)
+INSERT INTO tipo_medio_pago (id_tipo_medio_pago, codigo, nombre, t_medio_pago, borrado, habilitado_cobranza, es_depositable,
+    cierre_caja_negativo, solicitar_en_arqueo, modificar_cobranza_caja_cerrada, usr_creacion, fecha_creacion)
+VALUES (5, 'PUNTOS', 'Puntos', 11, false, true, false, false, false, false, 0, localtimestamp);
+SELECT setval(pg_get_serial_sequence('dbo.tipo_medio_pago', 'id_tipo_medio_pago'), 5);
 
 -- the stock movement types the code books by itself (interno_sistema, looked up by code): goods put on hold
 -- leave the stock and come back when the hold is resolved; a pack is opened or made with its own negative

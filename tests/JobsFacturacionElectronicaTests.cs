@@ -7,6 +7,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using MileLio.Common.BL;
+using MileLio.Common.BL.Model;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Properties;
 using MileLio.Commons.Utils;
@@ -22,7 +23,10 @@ namespace MileLio.Tests
     // database is `efactura` on the SQL Server stand-in.
     public class JobsFacturacionElectronicaTests
     {
-        const string EFactura = "Data Source=127.0.0.1;Initial Catalog=efactura;User ID=sa;Password=milelio";
+        // A database of the stand-in that tests/App.config names.
+        static string Base(string nombre) => new SqlConnectionStringBuilder(new System.Data.Entity.Core.EntityClient.EntityConnectionStringBuilder(
+            System.Configuration.ConfigurationManager.ConnectionStrings["MileLioEntities"].ConnectionString).ProviderConnectionString) { InitialCatalog = nombre }.ConnectionString;
+        static readonly string EFactura = Base("efactura");
 
         // Parameters of the fixture's branch (a list-of-values parameter takes the code of its value).
         internal static void Parametros(Dictionary<string, string> valores)
@@ -95,7 +99,7 @@ namespace MileLio.Tests
 
         static object[] Cola(long idDocumento)
         {
-            using (var con = new SqlConnection("Data Source=127.0.0.1;Initial Catalog=milelio;User ID=sa;Password=milelio"))
+            using (var con = new SqlConnection(Base("milelio")))
             {
                 con.Open();
                 var cmd = new SqlCommand("SELECT Estado, Mensaje FROM ENVIO_PENDIENE_FACTURANTE WHERE ID_DOCUMENTO = @id", con);
@@ -191,6 +195,76 @@ namespace MileLio.Tests
             finally
             {
                 bf.DeleteCAE(ruc, "101", "B", "5000");
+            }
+        }
+
+        [Fact]
+        public void ClosedSaleOfAnElectronicTypeIsSignedAndOnlyARejectedSignatureIsRemoved()
+        {
+            IxdeNix();
+            // the signer reads the company's tax number as a number (the fixture's has a letter): a numeric one meanwhile
+            var empresa = Db.Server.GetObjectByID<Empresa>(Db.Empresa.ID, null, true, x => x.ConfiguracionContable);
+            var rutFixture = empresa.NroRegImpositivo;
+            var ruc = "21" + Db.Tag;
+            empresa.StartTracking();
+            empresa.NroRegImpositivo = ruc;
+            Db.Server.SaveEmpresa(empresa);
+            var bf = Db.SignInBranch(Db.Admin.NombreUsuario);
+            var c = JobsVentasTests.Venta.Cat;
+            var tipo = new TipoDocumento
+            {
+                Codigo = Db.Code("E"), Nombre = "eTicket " + Db.Tag, Prefijo = "E", Tipo = TipoDoc.FACTURA, Modo = ModoTipoDocumento.CFE, EsCFE = true,
+                ModoImpresion = ModoImpresion.Print, CantViasImprimir = 1, EsContado = true, MueveStock = true, IDTipoMovimientoCaja = c.Factura.IDTipoMovimientoCaja,
+                IDTipoMovimientoStockEntrada = c.Factura.IDTipoMovimientoStockEntrada, IDTipoMovimientoStockSalida = c.Factura.IDTipoMovimientoStockSalida,
+            };
+            Db.Server.SaveTipoDocumento(tipo);
+            // the POS prints the type on the sale's report layout, beside its other mappings
+            var mapeo = bf.GetMapeoImpresoraLocal(Db.Pos.GetEntityID());
+            mapeo.Add(new MapeoImpresoraLocal { IDTipoDocumento = tipo.ID, IDImpresoraVirtual = c.Formulario.IDImpresora, IDReporteLayout = c.Layout.ID });
+            bf.SaveMapeoImpresoraLocal(mapeo, Db.Pos.GetEntityID());
+            bf.SaveCAE(ruc, "101", "C", "7000", "7999", "90125", DateTime.Today.AddYears(-1), DateTime.Today.AddYears(1), 0);
+            try
+            {
+                var factura = JobsVentasTests.Venta.Cerrar(JobsVentasTests.Venta.Nueva(tipo, JobsVentasTests.Venta.Sku(100))).Item2;
+                var id = new EntityID<Documento>(factura.ID);
+                Assert.Contains(factura.ID, bf.GetFacturasSinFirma(DateTime.Today, null, false));
+                Assert.DoesNotContain(factura.ID, bf.GetFacturasSinFirma(DateTime.Today, null, true));
+                Assert.False(bf.IsDocumentoFirmado(id));
+
+                // printing signs it: the signing daemon numbers it from the range and the CFE data is stored
+                using (new Stubs.FirmadorCFE(EFactura, IdEmpresaFE))
+                {
+                    var impresa = JobsVentasTests.Venta.Imprimir(factura);
+                    Assert.Equal("C", impresa.SerieInterna);
+                    Assert.Equal(7000L, impresa.NumeroInterno);
+                }
+                Assert.True(bf.IsDocumentoFirmado(id));
+                Assert.DoesNotContain(factura.ID, bf.GetFacturasSinFirma(DateTime.Today, null, false));
+
+                // waiting for the tax office: the signature stays
+                Assert.Throws<BusinessException>(() => bf.EliminarFirmaCFE(id));
+                Assert.True(bf.IsDocumentoFirmado(id));
+
+                // the tax office rejects it (state BE, as eFactura's sending program writes it): the signature is removed
+                using (var con = new SqlConnection(EFactura))
+                {
+                    con.Open();
+                    var cmd = new SqlCommand("UPDATE FEFactura SET FECabEstadoFactura = 'BE' WHERE FECabId = @id AND EmpresaId = @empresa", con);
+                    cmd.Parameters.AddWithValue("@id", factura.ID);
+                    cmd.Parameters.AddWithValue("@empresa", IdEmpresaFE);
+                    Assert.Equal(1, cmd.ExecuteNonQuery());
+                }
+                bf.EliminarFirmaCFE(id);
+                Assert.False(bf.IsDocumentoFirmado(id));
+                Assert.Contains(factura.ID, bf.GetFacturasSinFirma(DateTime.Today, null, false));
+                Assert.Throws<BusinessException>(() => bf.EliminarFirmaCFE(id));
+            }
+            finally
+            {
+                bf.DeleteCAE(ruc, "101", "C", "7000");
+                empresa.StartTracking();
+                empresa.NroRegImpositivo = rutFixture;
+                Db.Server.SaveEmpresa(empresa);
             }
         }
     }

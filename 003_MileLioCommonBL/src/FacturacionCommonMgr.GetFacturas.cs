@@ -68,7 +68,13 @@ namespace MileLio.Common.BL
             if (lastNFacturas > 0) q = q.Take(lastNFacturas);
             if (pageSize > 0) q = q.Skip(pageNumber * pageSize).Take(pageSize);
 
-            return q.ToList().Select(f => (FacturaSelectionData)new FacturaSelectionData().CreateSelectionDataFromEntity(f)).ToList();
+            // The conversion leaves the invoice's currency code to the caller (as GetFacturasCompra does).
+            return q.ToList().Select(f =>
+            {
+                var s = (FacturaSelectionData)new FacturaSelectionData().CreateSelectionDataFromEntity(f);
+                s.MonedaCodigo = f.Moneda.Codigo;
+                return s;
+            }).ToList();
         }
 
         /// <summary>The invoice with its lines, payments and the relations it prints; null when there is none.</summary>

@@ -76,10 +76,14 @@ namespace MileLio.Entities
             Collect(context, entity, graph, new HashSet<object>(new ReferenceComparer()));
 
             ObjectStateEntry entry;
+            HashSet<object> tracked = new HashSet<object>(new ReferenceComparer());
             foreach (IObjectWithChangeTracker item in graph)
             {
                 if (context.ObjectStateManager.TryGetObjectStateEntry(item, out entry))
+                {
+                    tracked.Add(item);
                     continue;
+                }
                 string setName = ReferenceEquals(item, entity) ? entitySetName : item.GetType().Name.GetEntitySetName(context);
                 if (setName != null)
                     context.AddObject(setName, item);
@@ -94,6 +98,9 @@ namespace MileLio.Entities
                 // An entity this context has already inserted (applied again before the caller
                 // accepts its changes) keeps its stored state.
                 if (state == ObjectState.Added && entry.State != EntityState.Added && !entry.EntityKey.IsTemporary)
+                    continue;
+                // Likewise one it has already updated (or loaded): SaveChanges detects its later changes itself.
+                if (state == ObjectState.Modified && entry.State == EntityState.Unchanged && tracked.Contains(item))
                     continue;
                 if (state == ObjectState.Added)
                 {
