@@ -5811,6 +5811,18 @@ BEGIN
 END $$;
 CREATE TRIGGER trg_factura_sucursal BEFORE INSERT ON factura FOR EACH ROW EXECUTE FUNCTION factura_sucursal();
 
+-- An invoice keeps its issuer as printed and signed (company name and tax number, branch name): the code reads
+-- them from Factura and never writes them, so they are taken from the document's company and branch.
+CREATE FUNCTION factura_emisor() RETURNS trigger LANGUAGE plpgsql AS $$
+BEGIN
+  SELECT coalesce(NEW.empresa_nombre, e.nombre), coalesce(NEW.nro_reg_impositivo_sucursal, e.nro_reg_impositivo), coalesce(NEW.sucursal_nombre, s.nombre)
+    INTO NEW.empresa_nombre, NEW.nro_reg_impositivo_sucursal, NEW.sucursal_nombre
+    FROM dbo.documento d JOIN dbo.empresa e ON e.id_empresa = d.id_empresa JOIN dbo.sucursal s ON s.id_sucursal = d.id_sucursal_emision
+   WHERE d.id_documento = NEW.id_documento;
+  RETURN NEW;
+END $$;
+CREATE TRIGGER trg_factura_emisor BEFORE INSERT ON factura FOR EACH ROW EXECUTE FUNCTION factura_emisor();
+
 -- Stored procedures as functions (parameter names as the callers pass them)
 
 -- takes the next number of the branch's numerator of the document type (the permanent or the temporary one)
@@ -5849,7 +5861,8 @@ BEGIN
 END $$;
 
 -- marks a document as printed: internal number when it has none, print and document dates, POS, and one
--- pre-printed form number per sheet of the virtual printer's form (ID_Impresora -1: no form)
+-- pre-printed form number per sheet of the virtual printer's form (ID_Impresora -1: no form; an electronic
+-- document has none: its number comes from the signer, and the caller moves the printer's numerator to it)
 CREATE FUNCTION prepareforprint(id_documento bigint, id_pos bigint, fecha_impresion timestamp, fecha_documento timestamp,
   id_impresora bigint, id_usuario_creacion bigint, fecha_creacion timestamp, cant_lineas_doc integer)
 RETURNS void LANGUAGE plpgsql AS $$
@@ -5870,7 +5883,7 @@ BEGIN
   UPDATE dbo.documento SET fecha_impresion = prepareforprint.fecha_impresion, fecha_documento = prepareforprint.fecha_documento,
          id_pos = prepareforprint.id_pos
    WHERE documento.id_documento = d.id_documento;
-  IF coalesce(id_impresora, -1) <> -1 AND NOT EXISTS (SELECT 1 FROM dbo.documento_formulario f WHERE f.id_documento = d.id_documento) THEN
+  IF coalesce(id_impresora, -1) <> -1 AND NOT t.es_cfe AND NOT EXISTS (SELECT 1 FROM dbo.documento_formulario f WHERE f.id_documento = d.id_documento) THEN
     v_hojas := CASE WHEN t.impresion_en_rollo OR coalesce(t.cant_lineas_formulario, 0) <= 0 THEN 1
                     ELSE greatest(1, ceil(coalesce(cant_lineas_doc, 0)::numeric / t.cant_lineas_formulario)::integer) END;
     FOR v_hoja IN 1 .. v_hojas LOOP
