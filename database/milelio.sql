@@ -5837,8 +5837,8 @@ BEGIN
   END IF;
 END $$;
 
--- marks a document as printed: internal number when it has none, print and document dates, POS, and one
--- pre-printed form number per sheet of the virtual printer's form (ID_Impresora -1: no form)
+-- marks a document as printed: internal number when it has none, print and document dates and POS on the first
+-- print, and one pre-printed form number per sheet of the virtual printer's form (ID_Impresora -1: no form)
 CREATE FUNCTION prepareforprint(id_documento bigint, id_pos bigint, fecha_impresion timestamp, fecha_documento timestamp,
   id_impresora bigint, id_usuario_creacion bigint, fecha_creacion timestamp, cant_lineas_doc integer)
 RETURNS void LANGUAGE plpgsql AS $$
@@ -5856,10 +5856,15 @@ BEGIN
     SELECT n.return_serie, n.return_numero INTO v_serie, v_numero FROM dbo.takenextnumerodocumento(d.id_tipo_documento, d.id_sucursal_emision, false) n;
     UPDATE dbo.documento SET serie_interna = v_serie, numero_interno = v_numero WHERE documento.id_documento = d.id_documento;
   END IF;
-  UPDATE dbo.documento SET fecha_impresion = prepareforprint.fecha_impresion, fecha_documento = prepareforprint.fecha_documento,
-         id_pos = prepareforprint.id_pos
-   WHERE documento.id_documento = d.id_documento;
-  IF coalesce(id_impresora, -1) <> -1 AND NOT EXISTS (SELECT 1 FROM dbo.documento_formulario f WHERE f.id_documento = d.id_documento) THEN
+  -- a reprint keeps the first print's dates and POS (and the row, whose version the caller's context holds)
+  IF d.fecha_impresion IS NULL THEN
+    UPDATE dbo.documento SET fecha_impresion = prepareforprint.fecha_impresion, fecha_documento = prepareforprint.fecha_documento,
+           id_pos = prepareforprint.id_pos
+     WHERE documento.id_documento = d.id_documento;
+  END IF;
+  -- a fiscal printer's documents take no pre-printed form: the caller keeps its numerator at the printer's number
+  IF coalesce(id_impresora, -1) <> -1 AND NOT coalesce(t.fiscal, false)
+     AND NOT EXISTS (SELECT 1 FROM dbo.documento_formulario f WHERE f.id_documento = d.id_documento) THEN
     v_hojas := CASE WHEN t.impresion_en_rollo OR coalesce(t.cant_lineas_formulario, 0) <= 0 THEN 1
                     ELSE greatest(1, ceil(coalesce(cant_lineas_doc, 0)::numeric / t.cant_lineas_formulario)::integer) END;
     FOR v_hoja IN 1 .. v_hojas LOOP

@@ -366,5 +366,124 @@ namespace MileLio.Tests
             Assert.Equal(130, leida.TotalFinalIVAIncl);
             Assert.Equal(2, leida.Lineas.Count);
         }
+
+        [Fact]
+        public void InvoiceTakesItsPreprintedNumberOnPrintAndIsRenumbered()
+        {
+            var factura = Venta.Vender(30);
+            var b = Db.Branch;
+            var siguiente = b.GetSiguienteNumeroPreimpreso(Venta.Cat.Factura.GetEntityID());
+
+            var impresa = Venta.Imprimir(factura);
+
+            Assert.Equal(siguiente.Serie, impresa.SeriePreImpresaFormVia1);
+            Assert.Equal(siguiente.Numero, impresa.NumeroPreImpresoFormVia1);
+            Assert.True(impresa.NumeroInterno > 0);
+            Assert.Equal(siguiente.Numero + 1, b.GetSiguienteNumeroPreimpreso(Venta.Cat.Factura.GetEntityID()).Numero);
+            // A hand-written number replaces the internal one; the pre-printed form stays.
+            Parametro(Db.Sucursal, ParametrosCodes.CONTROL_FECHA_DOCUMENTO_MANUAL, "false");
+            b.NumerarFactura(factura.GetEntityID(), "M", impresa.NumeroInterno + 1000, DateTime.Today);
+            var numerada = b.GetFactura(factura.GetEntityID());
+            Assert.Equal("M", numerada.SerieInterna);
+            Assert.Equal(impresa.NumeroInterno + 1000, numerada.NumeroInterno);
+            Assert.Equal(siguiente.Numero + 1, b.GetSiguienteNumeroPreimpreso(Venta.Cat.Factura.GetEntityID()).Numero);
+        }
+
+        [Fact]
+        public void FiscalPrinterPlugInPrintsTheInvoiceGivesItsNumberAndReprintsIt()
+        {
+            var f = Db.Server;
+            Parametro(Db.Sucursal, ParametrosCodes.DIR_DLLS_EXTENSION, System.IO.Path.GetTempPath());
+            var fiscal = new POS
+            {
+                Numero = 9, Descripcion = "Fiscal " + Db.Tag, IDSucursal = Db.Sucursal.ID, IDCajaAcumula = Db.Caja.ID, NumeroFiscal = 7,
+                IDMonedaFacturacionDefault = Db.Moneda.ID, IDTipoDocumentoFacturacionDefault = Db.TipoDocumento.ID,
+            };
+            f.SavePOS(fiscal);
+            // A fiscal copy of the cash type, numbered by the printer through a form of its own.
+            var tipo = Venta.Cat.Factura;
+            var ticket = new TipoDocumento
+            {
+                Codigo = Db.Code("F"), Nombre = "Ticket " + Db.Tag, Prefijo = "T", Tipo = TipoDoc.FACTURA, Modo = ModoTipoDocumento.Normal, ModoImpresion = ModoImpresion.Print,
+                CantViasImprimir = 1, EsContado = true, MueveStock = true, Fiscal = true, IDTipoMovimientoCaja = tipo.IDTipoMovimientoCaja,
+                IDTipoMovimientoStockEntrada = tipo.IDTipoMovimientoStockEntrada, IDTipoMovimientoStockSalida = tipo.IDTipoMovimientoStockSalida,
+            };
+            f.SaveTipoDocumento(ticket);
+            var formulario = new FormularioNumerador { Nombre = "Fiscal " + Db.Code("F"), IDSucursal = Db.Sucursal.ID, UltimaSerieImpresa = "0007", UltimoNumeroImpreso = 0 };
+            f.SaveFormularioNumerador(formulario);
+            var hasar = Db.Branch.GetImprimible(new MileLio.ImpresionFiscal.ImpresionFiscal().GetImprimibleID());
+            Assert.NotNull(hasar);
+            f.SaveMapeoImpresoraLocal(new List<MapeoImpresoraLocal>
+            {
+                new MapeoImpresoraLocal { IDTipoDocumento = ticket.ID, IDImpresoraVirtual = formulario.IDImpresora, ImplImprimible = hasar.GetImprimibleID(), DireccionIPImpresora = "127.0.0.1", ModeloImpresora = Imprimible.MODELO_FISCAL_HASAR_2G_250 },
+            }, fiscal.GetEntityID());
+            var factura = Venta.Cerrar(Venta.Nueva(ticket, Venta.Sku(50))).Item2;
+            HasarImpresoraFiscalRG3561.Comandos.Clear();
+
+            var impresa = Db.Branch.PrintFactura(factura.ID, fiscal.GetEntityID(), false, null, false);
+
+            Assert.Contains(HasarImpresoraFiscalRG3561.Comandos, c => c.StartsWith("ImprimirItem|"));
+            Assert.Contains("CerrarDocumento", HasarImpresoraFiscalRG3561.Comandos);
+            Assert.Equal("0007", impresa.SerieInterna);
+            Assert.Equal(impresa.NumeroInterno, Db.Branch.GetFactura(factura.GetEntityID()).NumeroInterno);
+            // A fiscal document prints once; a reprint goes to the printer again, which gives it its next number.
+            Assert.Throws<BusinessException>(() => Db.Branch.PrintFactura(factura.ID, fiscal.GetEntityID(), false, null, false));
+            var reimpresa = Db.Branch.ReimprimirDocumento(factura.ID, Motivo().ID, fiscal.ID, "papel trabado");
+            Assert.Equal(factura.ID, reimpresa.ID);
+            Assert.Equal(2, HasarImpresoraFiscalRG3561.Comandos.Count(c => c == "CerrarDocumento"));
+            Assert.Equal(impresa.NumeroInterno + 1, Db.Branch.GetFactura(factura.GetEntityID()).NumeroInterno);
+        }
+
+        [Fact]
+        public void PrinterMappingAndPreprintedFormsAnnulledNumbersAreSkipped()
+        {
+            var b = Db.Branch;
+            var mapeo = b.GetMapeoImpresoraLocal(Db.Pos.GetEntityID());
+            Assert.Contains(mapeo, x => x.IDTipoDocumento == Venta.Cat.Factura.ID && x.IDReporteLayout == Venta.Cat.Layout.ID);
+
+            var siguiente = b.GetSiguienteNumeroPreimpreso(Venta.Cat.Factura.GetEntityID());
+            Venta.AbrirCaja();
+            b.AnularFormulario(DateTime.Now, siguiente.Serie, siguiente.Numero, siguiente.Numero + 1, Motivo().GetEntityID(), Venta.Cat.Formulario.GetEntityID(),
+                Db.Pos.GetEntityID(), "hojas rotas", null, false, false);
+
+            Assert.Equal(siguiente.Numero + 2, b.GetSiguienteNumeroPreimpreso(Venta.Cat.Factura.GetEntityID()).Numero);
+            Assert.Throws<BusinessException>(() => b.SaveMapeoImpresoraLocal(new List<MapeoImpresoraLocal> { new MapeoImpresoraLocal { IDTipoDocumento = Venta.Cat.Factura.ID } }, Db.Pos.GetEntityID()));
+        }
+
+        [Fact]
+        public void PrintedInvoiceIsFoundEditedAndCancelledByItsCreditNote()
+        {
+            var factura = Venta.Vender(70);
+            var b = Db.Branch;
+            Assert.Throws<BusinessException>(() => b.AnularFactura(factura.GetEntityID(), "temporal", null, 0));
+            var impresa = Venta.Imprimir(factura);
+            Assert.NotNull(impresa.FechaImpresion);
+
+            b.ModificarObservacionesFactura(factura.GetEntityID(), "cambio de talle");
+            var vendedor = Db.NewUsuario();
+            b.ModificarVendedor(factura.GetEntityID(), vendedor);
+            var leida = b.GetFactura(factura.GetEntityID());
+            Assert.Equal("cambio de talle", leida.Observaciones);
+            Assert.Equal(vendedor.ID, leida.IDVendedor);
+            Assert.Equal(Venta.Cat.NotaCredito.ID, b.GetTipoDocumentoContraDocumento(Venta.Cat.Factura.GetEntityID()).ID);
+            // The main server's copy, through its web service (WS_URL, WS_USUARIO of the branch).
+            Parametro(Db.Sucursal, ParametrosCodes.WS_URL, "http://127.0.0.1:18092/MileLioWS.asmx");
+            Parametro(Db.Sucursal, ParametrosCodes.WS_USUARIO, Db.Admin.NombreUsuario);
+            using (new MilelioWSServer("http://127.0.0.1:18092/"))
+            {
+                var remota = b.SearchFacturaWS(factura.GetEntityID(), true);
+                Assert.Equal(factura.ID, remota.IDFacturaDTO);
+                Assert.Equal(vendedor.ID, remota.IDVendedor);
+                Assert.Equal(70, remota.FacturaLineas.Single().TotalLineaConDtoFactura);
+            }
+
+            var nc = b.AnularFactura(factura.GetEntityID(), "devolución", null, 0);
+
+            Assert.Equal(Venta.Cat.NotaCredito.ID, nc.IDTipoDocumento);
+            Assert.Equal(factura.TotalFinalIVAIncl, nc.TotalFinalIVAIncl);
+            Assert.True(b.SearchFactura(factura.GetEntityID(), true).Extornada);
+            Assert.Contains(b.GetFacturas(new List<long> { factura.ID, nc.ID }), x => x.ID == nc.ID);
+            Assert.Throws<BusinessException>(() => b.AnularFactura(factura.GetEntityID(), "otra vez", null, 0));
+        }
     }
 }

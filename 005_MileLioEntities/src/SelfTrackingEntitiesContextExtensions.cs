@@ -95,6 +95,10 @@ namespace MileLio.Entities
                 // accepts its changes) keeps its stored state.
                 if (state == ObjectState.Added && entry.State != EntityState.Added && !entry.EntityKey.IsTemporary)
                     continue;
+                // So does one it has already saved as modified, reached again from another root: its stored row
+                // (and row version) may have moved on since, and changes made in between are detected anyway.
+                if (state == ObjectState.Modified && entry.State == EntityState.Unchanged && !ReferenceEquals(item, entity))
+                    continue;
                 if (state == ObjectState.Added)
                 {
                     if (entry.State != EntityState.Added)
