@@ -5822,7 +5822,8 @@ BEGIN
   END IF;
 END $$;
 
--- next pre-printed series and number of a virtual printer's form; Do_Update keeps it as the last one printed
+-- next pre-printed series and number of a virtual printer's form, past voided ones; Do_Update keeps it as the last one
+-- printed
 CREATE FUNCTION getsiguientenumeropreimpreso(id_impresora bigint, impresion_rollo boolean, do_update boolean,
   OUT serie text, OUT numero bigint) LANGUAGE plpgsql AS $$
 BEGIN
@@ -5831,6 +5832,11 @@ BEGIN
   IF NOT FOUND THEN
     RAISE EXCEPTION 'No existe el formulario de la impresora %', id_impresora;
   END IF;
+  -- numbers of the form voided beforehand (AnularFormulario) are passed over
+  WHILE EXISTS (SELECT 1 FROM dbo.anulacion_formulario a WHERE a.id_formulario = getsiguientenumeropreimpreso.id_impresora
+                   AND a.serie_pre_imp_original = upper(serie) AND a.numero_pre_imp_original = numero) LOOP
+    numero := numero + 1;
+  END LOOP;
   IF do_update THEN
     UPDATE dbo.formulario_numerador f SET ultimo_numero_impreso = numero, fecha_modificacion = localtimestamp
      WHERE f.id_impresora = getsiguientenumeropreimpreso.id_impresora;

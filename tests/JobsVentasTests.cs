@@ -135,13 +135,15 @@ namespace MileLio.Tests
                 f.SaveReporteLayout(c.Layout);
                 c.Formulario = new FormularioNumerador { Nombre = "Form " + Db.Tag, IDSucursal = Db.Sucursal.ID, UltimaSerieImpresa = "A", UltimoNumeroImpreso = 100 };
                 f.SaveFormularioNumerador(c.Formulario);
-                f.SaveMapeoImpresoraLocal(new List<MapeoImpresoraLocal>
-                {
-                    new MapeoImpresoraLocal { IDTipoDocumento = c.Factura.ID, IDImpresoraVirtual = c.Formulario.IDImpresora, IDReporteLayout = c.Layout.ID },
-                    new MapeoImpresoraLocal { IDTipoDocumento = c.NotaCredito.ID, IDReporteLayout = c.Layout.ID },
-                }, Db.Pos.GetEntityID());
                 return c;
             }
+
+            /// <summary>The printer mapping of Db.Pos for both invoice types, taking over what another test left there.</summary>
+            public static void MapearPos() => Db.Server.SaveMapeoImpresoraLocal(new List<MapeoImpresoraLocal>
+            {
+                new MapeoImpresoraLocal { IDTipoDocumento = Cat.Factura.ID, IDImpresoraVirtual = Cat.Formulario.IDImpresora, IDReporteLayout = Cat.Layout.ID },
+                new MapeoImpresoraLocal { IDTipoDocumento = Cat.NotaCredito.ID, IDReporteLayout = Cat.Layout.ID },
+            }, Db.Pos.GetEntityID());
 
             /// <summary>A new product of one SKU in Db.Empresa, priced (without tax) in the test's list.</summary>
             public static SKUEmpresa Sku(decimal precio)
@@ -227,7 +229,11 @@ namespace MileLio.Tests
             public static Factura Vender(decimal precio) => Cerrar(Nueva(Sku(precio))).Item2;
 
             /// <summary>Numbers and prints the invoice without a printer (the report mapping of the POS).</summary>
-            public static FacturaSelectionData Imprimir(Factura f) => Db.Branch.PrintFactura(f.ID, Db.Pos.GetEntityID(), false, null, false, false);
+            public static FacturaSelectionData Imprimir(Factura f)
+            {
+                MapearPos();
+                return Db.Branch.PrintFactura(f.ID, Db.Pos.GetEntityID(), false, null, false, false);
+            }
         }
 
         /// <summary>Sets a parameter at a level (ParametroInst), replacing the value it had there.</summary>
@@ -372,6 +378,7 @@ namespace MileLio.Tests
         {
             var factura = Venta.Vender(30);
             var b = Db.Branch;
+            Venta.MapearPos();
             var siguiente = b.GetSiguienteNumeroPreimpreso(Venta.Cat.Factura.GetEntityID());
 
             var impresa = Venta.Imprimir(factura);
@@ -387,6 +394,29 @@ namespace MileLio.Tests
             Assert.Equal("M", numerada.SerieInterna);
             Assert.Equal(impresa.NumeroInterno + 1000, numerada.NumeroInterno);
             Assert.Equal(siguiente.Numero + 1, b.GetSiguienteNumeroPreimpreso(Venta.Cat.Factura.GetEntityID()).Numero);
+
+            // Two exchange tickets of the printed sale on the POS's fiscal plug-in, on one pre-printed form.
+            TipoDocumento cambio;
+            try { cambio = b.GetTipoDocumentoInterno(Enums.TipoDocumento_TicketCambio_Code); }
+            catch (Exception)
+            {
+                cambio = new TipoDocumento { Codigo = Enums.TipoDocumento_TicketCambio_Code, Nombre = Db.Code("Ticket cambio "), Prefijo = "K", InternoSistema = true, CantViasImprimir = 1 };
+                Db.Server.SaveTipoDocumento(cambio);
+            }
+            Parametro(Db.Sucursal, ParametrosCodes.TICKET_CAMBIO_HEADER, "CAMBIO#" + Db.Tag);
+            Parametro(Db.Sucursal, ParametrosCodes.TICKET_CAMBIO_FOOTER, "30 dias");
+            Db.Server.SaveMapeoImpresoraLocal(new List<MapeoImpresoraLocal>
+            {
+                new MapeoImpresoraLocal { IDTipoDocumento = cambio.ID, IDImpresoraVirtual = Venta.Cat.Formulario.IDImpresora, ImplImprimible = new MileLio.ImpresionFiscal.ImpresionFiscal().GetImprimibleID(), DireccionIPImpresora = "127.0.0.1", ModeloImpresora = Imprimible.MODELO_FISCAL_HASAR_2G_250 },
+            }, Db.Pos.GetEntityID());
+            var proximo = b.GetSiguienteNumeroDocumento(cambio.GetEntityID())?.Numero ?? 1;
+            HasarImpresoraFiscalRG3561.Comandos.Clear();
+
+            b.ImprimirTicketCambio(factura.GetEntityID(), false, 2);
+
+            Assert.Equal(2, HasarImpresoraFiscalRG3561.Comandos.Count(c => c == "CerrarDocumento"));
+            Assert.Contains(HasarImpresoraFiscalRG3561.Comandos, c => c.Contains(Db.Tag));
+            Assert.Equal(proximo + 2, b.GetSiguienteNumeroDocumento(cambio.GetEntityID()).Numero);
         }
 
         [Fact]
@@ -438,6 +468,7 @@ namespace MileLio.Tests
         public void PrinterMappingAndPreprintedFormsAnnulledNumbersAreSkipped()
         {
             var b = Db.Branch;
+            Venta.MapearPos();
             var mapeo = b.GetMapeoImpresoraLocal(Db.Pos.GetEntityID());
             Assert.Contains(mapeo, x => x.IDTipoDocumento == Venta.Cat.Factura.ID && x.IDReporteLayout == Venta.Cat.Layout.ID);
 
@@ -453,8 +484,11 @@ namespace MileLio.Tests
         [Fact]
         public void PrintedInvoiceIsFoundEditedAndCancelledByItsCreditNote()
         {
-            var factura = Venta.Vender(70);
             var b = Db.Branch;
+            // Paid 100 in cash for 70: the change, as the POS shows it.
+            var venta = Venta.Nueva(Venta.Sku(70));
+            var factura = Venta.Cerrar(venta, 100).Item2;
+            Assert.Equal(30, b.GetReturnFactura(venta, null).VueltoEfectivoEnMonedaFactura);
             Assert.Throws<BusinessException>(() => b.AnularFactura(factura.GetEntityID(), "temporal", null, 0));
             var impresa = Venta.Imprimir(factura);
             Assert.NotNull(impresa.FechaImpresion);
