@@ -5845,7 +5845,8 @@ BEGIN
   END IF;
 END $$;
 
--- next pre-printed series and number of a virtual printer's form; Do_Update keeps it as the last one printed
+-- next pre-printed series and number of a virtual printer's form, past voided ones; Do_Update keeps it as the last one
+-- printed
 CREATE FUNCTION getsiguientenumeropreimpreso(id_impresora bigint, impresion_rollo boolean, do_update boolean,
   OUT serie text, OUT numero bigint) LANGUAGE plpgsql AS $$
 BEGIN
@@ -5854,15 +5855,20 @@ BEGIN
   IF NOT FOUND THEN
     RAISE EXCEPTION 'No existe el formulario de la impresora %', id_impresora;
   END IF;
+  -- numbers of the form voided beforehand (AnularFormulario) are passed over
+  WHILE EXISTS (SELECT 1 FROM dbo.anulacion_formulario a WHERE a.id_formulario = getsiguientenumeropreimpreso.id_impresora
+                   AND a.serie_pre_imp_original = upper(serie) AND a.numero_pre_imp_original = numero) LOOP
+    numero := numero + 1;
+  END LOOP;
   IF do_update THEN
     UPDATE dbo.formulario_numerador f SET ultimo_numero_impreso = numero, fecha_modificacion = localtimestamp
      WHERE f.id_impresora = getsiguientenumeropreimpreso.id_impresora;
   END IF;
 END $$;
 
--- marks a document as printed: internal number when it has none, print and document dates, POS, and one
--- pre-printed form number per sheet of the virtual printer's form (ID_Impresora -1: no form; an electronic
--- document has none: its number comes from the signer, and the caller moves the printer's numerator to it)
+-- marks a document as printed: internal number when it has none, print and document dates and POS on the first
+-- print, and one pre-printed form number per sheet of the virtual printer's form (ID_Impresora -1: no form; an
+-- electronic document has none: its number comes from the signer, and the caller moves the printer's numerator to it)
 CREATE FUNCTION prepareforprint(id_documento bigint, id_pos bigint, fecha_impresion timestamp, fecha_documento timestamp,
   id_impresora bigint, id_usuario_creacion bigint, fecha_creacion timestamp, cant_lineas_doc integer)
 RETURNS void LANGUAGE plpgsql AS $$
@@ -5880,10 +5886,15 @@ BEGIN
     SELECT n.return_serie, n.return_numero INTO v_serie, v_numero FROM dbo.takenextnumerodocumento(d.id_tipo_documento, d.id_sucursal_emision, false) n;
     UPDATE dbo.documento SET serie_interna = v_serie, numero_interno = v_numero WHERE documento.id_documento = d.id_documento;
   END IF;
-  UPDATE dbo.documento SET fecha_impresion = prepareforprint.fecha_impresion, fecha_documento = prepareforprint.fecha_documento,
-         id_pos = prepareforprint.id_pos
-   WHERE documento.id_documento = d.id_documento;
-  IF coalesce(id_impresora, -1) <> -1 AND NOT t.es_cfe AND NOT EXISTS (SELECT 1 FROM dbo.documento_formulario f WHERE f.id_documento = d.id_documento) THEN
+  -- a reprint keeps the first print's dates and POS (and the row, whose version the caller's context holds)
+  IF d.fecha_impresion IS NULL THEN
+    UPDATE dbo.documento SET fecha_impresion = prepareforprint.fecha_impresion, fecha_documento = prepareforprint.fecha_documento,
+           id_pos = prepareforprint.id_pos
+     WHERE documento.id_documento = d.id_documento;
+  END IF;
+  -- a fiscal printer's documents take no pre-printed form: the caller keeps its numerator at the printer's number
+  IF coalesce(id_impresora, -1) <> -1 AND NOT coalesce(t.fiscal, false) AND NOT coalesce(t.es_cfe, false)
+     AND NOT EXISTS (SELECT 1 FROM dbo.documento_formulario f WHERE f.id_documento = d.id_documento) THEN
     v_hojas := CASE WHEN t.impresion_en_rollo OR coalesce(t.cant_lineas_formulario, 0) <= 0 THEN 1
                     ELSE greatest(1, ceil(coalesce(cant_lineas_doc, 0)::numeric / t.cant_lineas_formulario)::integer) END;
     FOR v_hoja IN 1 .. v_hojas LOOP
