@@ -5084,7 +5084,7 @@ ALTER TABLE dbo.Factura_Compra_Medio_Pago ADD CONSTRAINT FK_FacturaCompraMedioPa
 ALTER TABLE dbo.Factura_Compra_Medio_Pago ADD CONSTRAINT FK_FacturaCompraMedioPago_TipoMedioPago FOREIGN KEY (ID_Tipo_Medio_Pago) REFERENCES dbo.Tipo_Medio_Pago (ID_Tipo_Medio_Pago) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Factura_Compra_Vencimiento ADD CONSTRAINT FK_FacturaCompraVencimiento_FacturaCompra FOREIGN KEY (ID_Factura_Compra) REFERENCES dbo.Factura_Compra (ID_Documento) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Factura_Compra_Vencimiento ADD CONSTRAINT FK_FacturaCompraVencimiento_SucursalImputacion FOREIGN KEY (ID_Sucursal_Imputacion) REFERENCES dbo.Sucursal (ID_Sucursal) DEFERRABLE INITIALLY IMMEDIATE;
-ALTER TABLE dbo.Factura_Linea ADD CONSTRAINT FK_FacturaLinea_Factura FOREIGN KEY (ID_Facura) REFERENCES dbo.Factura (ID_Documento) DEFERRABLE INITIALLY IMMEDIATE;
+ALTER TABLE dbo.Factura_Linea ADD CONSTRAINT FK_FacturaLinea_Factura FOREIGN KEY (ID_Facura) REFERENCES dbo.Factura (ID_Documento) ON DELETE CASCADE DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Factura_Linea ADD CONSTRAINT FK_FacturaLinea_SKUEmpresa FOREIGN KEY (ID_SKU_Empresa) REFERENCES dbo.SKU_Empresa (ID_SKU_Empresa) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Factura_Linea ADD CONSTRAINT FK_FacturaLinea_UnidadVenta FOREIGN KEY (ID_Unidad_Venta) REFERENCES dbo.Unidad (ID_Unidad) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Factura_Linea ADD CONSTRAINT FK_FacturaLinea_ImpuestoIVA FOREIGN KEY (ID_Impuesto_IVA) REFERENCES dbo.Impuesto (ID_Impuesto) DEFERRABLE INITIALLY IMMEDIATE;
@@ -5099,7 +5099,7 @@ ALTER TABLE dbo.Factura_Medio_Pago ADD CONSTRAINT FK_FacturaMedioPago_TarjetaFid
 ALTER TABLE dbo.Factura_Medio_Pago ADD CONSTRAINT FK_FacturaMedioPago_TipoMedioPago FOREIGN KEY (ID_Tipo_Medio_Pago) REFERENCES dbo.Tipo_Medio_Pago (ID_Tipo_Medio_Pago) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Factura_Medio_Pago ADD CONSTRAINT FK_FacturaMedioPago_Vale FOREIGN KEY (ID_Vale) REFERENCES dbo.Vale (ID_Documento) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Factura_Medio_Pago ADD CONSTRAINT FK_FacturaMedioPago_DocDevolucionIVAPromo FOREIGN KEY (ID_Doc_Devolucion_IVA_Promo) REFERENCES dbo.Factura (ID_Documento) DEFERRABLE INITIALLY IMMEDIATE;
-ALTER TABLE dbo.Factura_Medio_Pago ADD CONSTRAINT FK_FacturaMedioPago_Factura FOREIGN KEY (ID_Factura) REFERENCES dbo.Factura (ID_Documento) DEFERRABLE INITIALLY IMMEDIATE;
+ALTER TABLE dbo.Factura_Medio_Pago ADD CONSTRAINT FK_FacturaMedioPago_Factura FOREIGN KEY (ID_Factura) REFERENCES dbo.Factura (ID_Documento) ON DELETE CASCADE DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Factura_Medio_Pago_Devuelve_IVA ADD CONSTRAINT FK_FacturaMedioPagoDevuelveIVA_Factura FOREIGN KEY (ID_Factura) REFERENCES dbo.Factura (ID_Documento) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Factura_Termino_Pago ADD CONSTRAINT FK_FacturaTerminoPago_TerminoPago FOREIGN KEY (ID_Termino_Pago) REFERENCES dbo.Termino_Pago (ID_Termino_Pago) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Factura_Termino_Pago ADD CONSTRAINT FK_FacturaTerminoPago_Moneda FOREIGN KEY (ID_Moneda) REFERENCES dbo.Moneda (ID_Moneda) DEFERRABLE INITIALLY IMMEDIATE;
@@ -5274,8 +5274,8 @@ ALTER TABLE dbo.Producto_Restriccion ADD CONSTRAINT FK_ProductoRestriccion_Clien
 ALTER TABLE dbo.Producto_Restriccion ADD CONSTRAINT FK_ProductoRestriccion_Producto FOREIGN KEY (ID_Producto) REFERENCES dbo.Producto (ID_Producto) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Producto_Restriccion ADD CONSTRAINT FK_ProductoRestriccion_Sucursal FOREIGN KEY (ID_Sucursal) REFERENCES dbo.Sucursal (ID_Sucursal) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Promocion ADD CONSTRAINT FK_Promocion_Empresa FOREIGN KEY (ID_Empresa) REFERENCES dbo.Empresa (ID_Empresa) DEFERRABLE INITIALLY IMMEDIATE;
-ALTER TABLE dbo.Promocion_Aplicada ADD CONSTRAINT FK_PromocionAplicada_Factura FOREIGN KEY (ID_Factura) REFERENCES dbo.Factura (ID_Documento) DEFERRABLE INITIALLY IMMEDIATE;
-ALTER TABLE dbo.Promocion_Aplicada ADD CONSTRAINT FK_PromocionAplicada_FacturaLinea FOREIGN KEY (ID_Factura_Linea) REFERENCES dbo.Factura_Linea (ID_Factura_Linea) DEFERRABLE INITIALLY IMMEDIATE;
+ALTER TABLE dbo.Promocion_Aplicada ADD CONSTRAINT FK_PromocionAplicada_Factura FOREIGN KEY (ID_Factura) REFERENCES dbo.Factura (ID_Documento) ON DELETE CASCADE DEFERRABLE INITIALLY IMMEDIATE;
+ALTER TABLE dbo.Promocion_Aplicada ADD CONSTRAINT FK_PromocionAplicada_FacturaLinea FOREIGN KEY (ID_Factura_Linea) REFERENCES dbo.Factura_Linea (ID_Factura_Linea) ON DELETE CASCADE DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Promocion_Aplicada ADD CONSTRAINT FK_PromocionAplicada_Promocion FOREIGN KEY (ID_Promocion) REFERENCES dbo.Promocion (ID_Promocion) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Promocion_Aplicada ADD CONSTRAINT FK_PromocionAplicada_PromocionesGrupo FOREIGN KEY (ID_Promociones_Grupo) REFERENCES dbo.Promociones_Grupo (ID_Promociones_Grupo) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Promocion_Aplicada ADD CONSTRAINT FK_PromocionAplicada_TipoEmpleado FOREIGN KEY (ID_Tipo_Empleado) REFERENCES dbo.Tipo_Empleado (ID_Tipo_Empleado) DEFERRABLE INITIALLY IMMEDIATE;
@@ -5455,7 +5455,7 @@ ALTER TABLE dbo.Encuesta_Usuario ADD CONSTRAINT FK_Encuesta_Usuario_Usuario FORE
 ALTER TABLE dbo.Estructura_Unidad_Gestion_Valor_Categoria ADD CONSTRAINT FK_Estructura_Unidad_Gestion_Valor_Categoria_Estructur_75164411 FOREIGN KEY (ID_Estructura_Unidad_Gestion) REFERENCES dbo.Estructura_Unidad_Gestion (ID_Estructura_Unidad_Gestion) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Estructura_Unidad_Gestion_Valor_Categoria ADD CONSTRAINT FK_Estructura_Unidad_Gestion_Valor_Categoria_Valor_Categoria FOREIGN KEY (ID_Valor_Categoria) REFERENCES dbo.Valor_Categoria (ID_Valor_Categoria) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Movimiento_Fidelizacion ADD CONSTRAINT FK_Factura_MovimientosFidelizacion FOREIGN KEY (ID_Factura) REFERENCES dbo.Factura (ID_Documento) DEFERRABLE INITIALLY IMMEDIATE;
-ALTER TABLE dbo.Factura_Termino_Pago ADD CONSTRAINT FK_Factura_TerminosPago FOREIGN KEY (ID_Factura) REFERENCES dbo.Factura (ID_Documento) DEFERRABLE INITIALLY IMMEDIATE;
+ALTER TABLE dbo.Factura_Termino_Pago ADD CONSTRAINT FK_Factura_TerminosPago FOREIGN KEY (ID_Factura) REFERENCES dbo.Factura (ID_Documento) ON DELETE CASCADE DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Cheque_Recibido ADD CONSTRAINT FK_FacturaCompra_Cheque_Recibido FOREIGN KEY (ID_Factura_Compra) REFERENCES dbo.Factura_Compra (ID_Documento) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Factura_Compra_Medio_Pago ADD CONSTRAINT FK_FacturaCompra_MediosPago FOREIGN KEY (ID_Factura_Compra) REFERENCES dbo.Factura_Compra (ID_Documento) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Factura_Linea_Unidad_Fisica ADD CONSTRAINT FK_Factura_Linea_Unidad_Fisica_Factura_Linea FOREIGN KEY (ID_Factura_Linea) REFERENCES dbo.Factura_Linea (ID_Factura_Linea) DEFERRABLE INITIALLY IMMEDIATE;

@@ -366,5 +366,56 @@ namespace MileLio.Tests
             Assert.Equal(130, leida.TotalFinalIVAIncl);
             Assert.Equal(2, leida.Lineas.Count);
         }
+
+        [Fact]
+        public void SuspendedInvoiceIsCountedResumedAsANewInvoiceAndDeleted()
+        {
+            var sku = Venta.Sku(40);
+            var b = Db.Branch;
+            var antes = b.GetFacturasSuspendidas();
+            Venta.AbrirCaja();
+
+            var id = b.SuspenderFactura(Venta.Nueva(sku));
+            var otra = b.SuspenderFactura(Venta.Nueva(sku, sku));
+
+            Assert.Equal(antes + 2, b.GetFacturasSuspendidas());
+            var reanudada = b.ReanudarFactura(new EntityID<Factura>(id), b.GetAllCategoriaProducto(false), true);
+            Assert.Equal(0, reanudada.ID);
+            Assert.False(reanudada.Suspendida);
+            Assert.Single(reanudada.Lineas);
+            b.DeleteFacturaSuspendida(new EntityID<Factura>(otra));
+            Assert.Equal(antes, b.GetFacturasSuspendidas());
+            var cerrada = Venta.Cerrar(reanudada).Item2;
+            Assert.Equal(40, cerrada.TotalFinalIVAIncl);
+        }
+
+        [Fact]
+        public void GiftCardValePaysASaleOnceAndAnExpiredValeIsRefused()
+        {
+            var b = Db.Branch;
+            var cliente = Venta.Cliente();
+            var codigo = Db.Code("GC");
+            // The POS sells the vale: an invoice whose only line is the vale.
+            var venta = Venta.Nueva();
+            venta.IDCliente = cliente.ID;
+            venta.ValeVendido = b.CreateVale(cliente.GetEntityID<Cliente>(), DateTime.Now, Db.Moneda.GetEntityID(), 500, Venta.Cat.Vale.GetEntityID(), null);
+            b.CalculateFacturaTotals(venta);
+            Assert.Equal(500, Venta.Cerrar(venta).Item2.TotalFinalIVAIncl);
+            var vale = b.GetVales(cliente.DocumentoIdentidad, false, false).Single();
+            b.AsociarGiftCardVale(new EntityID<Vale>(vale.ID), codigo);
+            var encontrado = b.SearchVale(codigo).Vale;
+            Assert.Equal(vale.ID, encontrado.ID);
+            Assert.Equal(DateTime.Today.AddDays(30), encontrado.Vencimiento);
+
+            b.CambiarVencimientoVale(encontrado.GetEntityID(), DateTime.Today.AddDays(-1));
+            Assert.Throws<BusinessException>(() => Venta.Cerrar(ConVale(Venta.Nueva(Venta.Sku(600)), b.SearchVale(codigo).Vale), 100));
+
+            b.CambiarVencimientoVale(encontrado.GetEntityID(), DateTime.Today.AddDays(5));
+            var pagada = Venta.Cerrar(ConVale(Venta.Nueva(Venta.Sku(600)), b.SearchVale(codigo).Vale), 100).Item2;
+
+            Assert.Equal(cliente.ID, pagada.IDCliente);
+            Assert.Equal(EstadoVale.UTILIZADO, b.SearchVale(codigo).EstadoVale);
+            Assert.Empty(b.GetVales(cliente.DocumentoIdentidad, false, false));
+        }
     }
 }

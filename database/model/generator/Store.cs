@@ -17,8 +17,13 @@ namespace ModelGenerator
             { "FacturaVencimiento", "FacturaVencimiento" },
         };
         // Foreign keys whose rows go with the row they point at: CommonFacade.DeleteInventario deletes the
-        // stock-taking alone.
-        static readonly HashSet<string> CascadeDeletes = new HashSet<string> { "FK_InventarioSKU_Inventario" };
+        // stock-taking alone; BranchFacade.DeleteFacturaSuspendida/ReanudarFactura delete the suspended invoice
+        // with its lines (and their applied promotions), payments and terms.
+        static readonly HashSet<string> CascadeDeletes = new HashSet<string>
+        {
+            "FK_InventarioSKU_Inventario", "FK_FacturaLinea_Factura", "FK_PromocionAplicada_FacturaLinea", "FK_PromocionAplicada_Factura",
+            "FK_FacturaMedioPago_Factura", "FK_Factura_TerminosPago",
+        };
         static readonly Dictionary<string, string> ColumnOverrides = new Dictionary<string, string>
         {
             // BranchFacade.7 and EFacturaFacturante: Documento.ID_Sucursal_Emision, the branch that issued it.

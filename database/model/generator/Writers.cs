@@ -71,7 +71,8 @@ namespace ModelGenerator
             foreach (Assoc a in Assocs)
             {
                 var x = new XElement(Csdl + "Association", new XAttribute("Name", a.Name),
-                    new XElement(Csdl + "End", new XAttribute("Type", "MileLioModel." + a.E1.Name), new XAttribute("Role", a.Role1), new XAttribute("Multiplicity", a.M1)),
+                    new XElement(Csdl + "End", new XAttribute("Type", "MileLioModel." + a.E1.Name), new XAttribute("Role", a.Role1), new XAttribute("Multiplicity", a.M1),
+                        CascadeDeletes.Contains("FK_" + a.Name) ? new XElement(Csdl + "OnDelete", new XAttribute("Action", "Cascade")) : null),
                     new XElement(Csdl + "End", new XAttribute("Type", "MileLioModel." + a.E2.Name), new XAttribute("Role", a.Role2), new XAttribute("Multiplicity", a.M2)));
                 if (a.Fk.Count > 0)
                     x.Add(new XElement(Csdl + "ReferentialConstraint",
@@ -178,7 +179,8 @@ namespace ModelGenerator
                 var depKey = StoreTables().First(t => t.Item1 == fk.Item2).Item3;
                 bool pk = depKey.Count == fk.Item3.Count && depKey.All(fk.Item3.Contains);
                 schema.Add(new XElement(Ssdl + "Association", new XAttribute("Name", fk.Item1),
-                    new XElement(Ssdl + "End", new XAttribute("Role", r1), new XAttribute("Type", "Self." + fk.Item4), new XAttribute("Multiplicity", fk.Item6 ? "0..1" : "1")),
+                    new XElement(Ssdl + "End", new XAttribute("Role", r1), new XAttribute("Type", "Self." + fk.Item4), new XAttribute("Multiplicity", fk.Item6 ? "0..1" : "1"),
+                        CascadeDeletes.Contains(fk.Item1) ? new XElement(Ssdl + "OnDelete", new XAttribute("Action", "Cascade")) : null),
                     new XElement(Ssdl + "End", new XAttribute("Role", r2), new XAttribute("Type", "Self." + fk.Item2), new XAttribute("Multiplicity", pk ? "0..1" : "*")),
                     new XElement(Ssdl + "ReferentialConstraint",
                         new XElement(Ssdl + "Principal", new XAttribute("Role", r1), fk.Item5.Select(c => new XElement(Ssdl + "PropertyRef", new XAttribute("Name", c)))),
