@@ -265,6 +265,13 @@ namespace MileLio.Tests
 
             Assert.Equal(DateTime.Today.AddDays(15), cupon.Vencimiento);
             Assert.Equal(10, cupon.ValorDto);
+            // An anonymous coupon of a fixed amount, numbered next.
+            var texto = "Cupon " + Db.Code("M");
+            Db.Server.GenerarCupononesPorMonto(texto, DateTime.Today.AddDays(7), Db.Moneda.GetEntityID(), 150, Venta.Cat.Layout.GetEntityID());
+            var porMonto = b.ObtenerCuponPromo(CuponPromo.GetCodigo(cupon.ID + 1));
+            Assert.Equal(texto, porMonto.TextoCupon);
+            Assert.Equal(150, porMonto.ValorImporte);
+            Assert.Null(porMonto.IDCliente);
             using (var smtp = new SmtpServer(2526))
             {
                 b.EnviarCuponMail(cupon, b.GetUltimoCupon(cliente.GetEntityID<Cliente>(), cliente.Email).Item2,
@@ -376,7 +383,10 @@ namespace MileLio.Tests
             Venta.AbrirCaja();
 
             var id = b.SuspenderFactura(Venta.Nueva(sku));
-            var otra = b.SuspenderFactura(Venta.Nueva(sku, sku));
+            // The other one is suspended with a payment already taken; deleting it takes its lines and payments along.
+            var conPago = Venta.Nueva(sku, sku);
+            conPago.MediosPago.Add(new FacturaMedioPago { IDTipoMedioPago = Venta.Cat.Efectivo.ID, TipoMedioPago = Venta.Cat.Efectivo, IDMoneda = Db.Moneda.ID, Monto = 10 });
+            var otra = b.SuspenderFactura(conPago);
 
             Assert.Equal(antes + 2, b.GetFacturasSuspendidas());
             var reanudada = b.ReanudarFactura(new EntityID<Factura>(id), b.GetAllCategoriaProducto(false), true);
@@ -393,6 +403,8 @@ namespace MileLio.Tests
         public void GiftCardValePaysASaleOnceAndAnExpiredValeIsRefused()
         {
             var b = Db.Branch;
+            // No grace days for an expired vale at the branch.
+            Parametro(Db.Sucursal, ParametrosCodes.DIAS_ACEPT_VALE_VENC, "0");
             var cliente = Venta.Cliente();
             var codigo = Db.Code("GC");
             // The POS sells the vale: an invoice whose only line is the vale.
@@ -408,7 +420,8 @@ namespace MileLio.Tests
             Assert.Equal(DateTime.Today.AddDays(30), encontrado.Vencimiento);
 
             b.CambiarVencimientoVale(encontrado.GetEntityID(), DateTime.Today.AddDays(-1));
-            Assert.Throws<BusinessException>(() => Venta.Cerrar(ConVale(Venta.Nueva(Venta.Sku(600)), b.SearchVale(codigo).Vale), 100));
+            var vencido = Assert.Throws<BusinessException>(() => Venta.Cerrar(ConVale(Venta.Nueva(Venta.Sku(600)), b.SearchVale(codigo).Vale), 100));
+            Assert.Equal(ExceptionType.VALIDATION, vencido.ExceptionType);
 
             b.CambiarVencimientoVale(encontrado.GetEntityID(), DateTime.Today.AddDays(5));
             var pagada = Venta.Cerrar(ConVale(Venta.Nueva(Venta.Sku(600)), b.SearchVale(codigo).Vale), 100).Item2;
@@ -416,6 +429,17 @@ namespace MileLio.Tests
             Assert.Equal(cliente.ID, pagada.IDCliente);
             Assert.Equal(EstadoVale.UTILIZADO, b.SearchVale(codigo).EstadoVale);
             Assert.Empty(b.GetVales(cliente.DocumentoIdentidad, false, false));
+
+            // A hand-written vale takes the invoice's customer (none: refused) and the form's number, and is sold the same way.
+            var manual = Venta.Nueva();
+            Assert.Throws<BusinessException>(() => b.CreateValeManual(manual, Db.Moneda.GetEntityID(), Venta.Cat.Vale.GetEntityID(), 200, null, null));
+            manual.Cliente = cliente;
+            manual.IDCliente = cliente.ID;
+            manual.ValeVendido = b.CreateValeManual(manual, Db.Moneda.GetEntityID(), Venta.Cat.Vale.GetEntityID(), 200, new SerieNumero { Serie = "M", Numero = 7 }, null);
+            Assert.Equal("M", manual.ValeVendido.SeriePreImpresaTemp);
+            b.CalculateFacturaTotals(manual);
+            Venta.Cerrar(manual);
+            Assert.Equal(200, b.GetVales(cliente.DocumentoIdentidad, false, false).Single().MontoIVAInc);
         }
     }
 }
