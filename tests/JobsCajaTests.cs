@@ -447,6 +447,38 @@ public class ConciliacionDePrueba : IConcileableTC
         });
 
         [Fact]
+        public void PurchaseInvoicePaidFromTheTillAndItsDeletion()
+        {
+            Assert.NotNull(ivaEmpresa.Value);
+            var b = NuevaCaja();
+            var apertura = Abrir(b);
+            var proveedor = NuevoProveedor();
+            var pagoCompra = TipoMov("Pago compra", Signo.NEGATIVO);
+            var tipo = new TipoDocumento { Codigo = Db.Code("FC"), Nombre = Db.Code("Compra "), Prefijo = "C", Tipo = TipoDoc.FACTURA_COMPRA, CantViasImprimir = 1, IDTipoMovimientoCaja = pagoCompra.ID };
+            Db.Server.SaveTipoDocumento(tipo);
+
+            var f = new Factura
+            {
+                TipoDocumento = tipo, IDTipoDocumento = tipo.ID, IDEmpresa = Db.Empresa.ID, IDSucursal = Db.Sucursal.ID, IDMoneda = Db.Moneda.ID, ValorCotizacion = 1,
+                FechaDocumento = DateTime.Now, SerieInterna = "C", NumeroInterno = long.Parse(Db.Code("7").Substring(1)), Monto = 1000, TotalFinalIVAIncl = 1000,
+            };
+            f.TerminosPago.Add(new FacturaTerminoPago { IDTerminoPago = Db.Empresa.IDTerminoPagoDefault, IDMoneda = Db.Moneda.ID, Monto = 1000 });
+            // The payment names its type by ID: the save loads the database's first cash type into its context, and
+            // a second object of that type in the graph would give two entities of one key.
+            f.MediosPago.Add(new FacturaMedioPago { IDTipoMedioPago = efectivo.Value.ID, TipoMPago = TipoMPago.Efectivo, IDMoneda = Db.Moneda.ID, Monto = 1000, ValorCotizacion = 1 });
+            b.SaveFacturaCompra(f, new FacturaCompraParams { ProveedorActual = proveedor });
+
+            var compra = b.GetFacturasCompra(null, apertura.GetEntityID()).Single();
+            Assert.Equal(proveedor.ID, compra.IDProveedor);
+            Assert.Equal(1000, Movimientos(b, apertura.ID).Where(x => x.ID_Tipo_Movimiento_Caja == pagoCompra.ID).Sum(x => x.Monto));
+
+            // Deleting it reverses its till movement.
+            b.EliminarFacturaCompra(new EntityID<FacturaCompra>(compra.ID), false);
+            Assert.Empty(b.GetFacturasCompra(null, apertura.GetEntityID()));
+            Assert.Equal(0, Movimientos(b, apertura.ID).Where(x => x.ID_Tipo_Movimiento_Caja == pagoCompra.ID).Sum(x => x.Monto));
+        }
+
+        [Fact]
         public void CreditPurchaseIsSplitByItsTermAndTheSupplierKeepsOnePricePerProduct()
         {
             var proveedor = NuevoProveedor();
