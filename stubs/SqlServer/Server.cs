@@ -16,9 +16,10 @@ namespace Tds
 {
     public static class Program
     {
-        // PostgreSQL server and credentials: the stand-in's own settings (PGHOST, PGPORT, PGUSER, PGPASSWORD), not the SQL login
+        // PostgreSQL server and credentials: the stand-in's own settings (PGHOST, PGPORT, PGUSER, PGPASSWORD), not the SQL login;
+        // no command timeout of its own (Npgsql's breaks the connection): the client's timeout is SqlClient's
         static string Env(string n, string d) => string.IsNullOrEmpty(Environment.GetEnvironmentVariable(n)) ? d : Environment.GetEnvironmentVariable(n);
-        public static string PgBase = $"Host={Env("PGHOST", "127.0.0.1")};Port={Env("PGPORT", "5432")};Username={Env("PGUSER", "postgres")};Password={Env("PGPASSWORD", "postgres")};Search Path=dbo,public";
+        public static string PgBase = $"Host={Env("PGHOST", "127.0.0.1")};Port={Env("PGPORT", "5432")};Username={Env("PGUSER", "postgres")};Password={Env("PGPASSWORD", "postgres")};Search Path=dbo,public;Command Timeout=0";
         public static bool Verbose = Environment.GetEnvironmentVariable("TDS_VERBOSE") == "1";
         public static void Log(string s) { if (Verbose) Console.WriteLine(s); }
         public static void Main(string[] args)
