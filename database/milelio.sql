@@ -1345,7 +1345,7 @@ CREATE TABLE dbo.Factura (
     ID_Pedido bigint,
     ID_Sucursal_Factura bigint NOT NULL,
     ID_Sucursal_Venta bigint NOT NULL,
-    ID_Tipo_Empleado_Vendedor bigint NOT NULL,
+    ID_Tipo_Empleado_Vendedor bigint,
     ID_Vendedor bigint NOT NULL,
     Importe_Pendiente numeric(18,4),
     Ingreso_Manual boolean NOT NULL,
@@ -5891,7 +5891,7 @@ BEGIN
   SELECT count(*), count(*) FILTER (WHERE ps.cantidad_abastecida + ps.cantidad_no_abastecer >= ps.cantidad_pedida),
          count(*) FILTER (WHERE ps.cantidad_abastecida > 0)
     INTO v_lineas, v_cubiertas, v_con_envio
-    FROM dbo.pedido_sku ps WHERE ps.id_pedido = sp_update_estado_pedido.id_pedido AND ps.vigente;
+    FROM dbo.pedido_sku ps WHERE ps.id_pedido = sp_update_estado_pedido.id_pedido;
   UPDATE dbo.pedido p SET t_estado = CASE WHEN v_lineas > 0 AND v_cubiertas = v_lineas THEN 3
                                           WHEN v_con_envio > 0 THEN 6 ELSE 2 END
    WHERE p.id_documento = sp_update_estado_pedido.id_pedido;

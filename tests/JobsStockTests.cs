@@ -54,10 +54,15 @@ namespace MileLio.Tests
             var d = new Deposito { Codigo = Db.Code("D"), Nombre = Db.Code("Deposito "), Sucursal = suc };
             d.Ubicaciones.Add(new DepositoUbicacion { CodigoBarras = Db.Code("U") });
             SF.SaveDeposito(d);
+            return UbicacionDefault(d);
+        }
 
+        // The deposit read back, with its (first) location as its default.
+        static Deposito UbicacionDefault(Deposito d)
+        {
             d = SF.GetObjectByID<Deposito>(d.ID, null, true, x => x.Ubicaciones);
             d.StartTracking();
-            d.UbicacionDefault = d.Ubicaciones.Single();
+            d.UbicacionDefault = d.Ubicaciones.First();
             SF.SaveDeposito(d);
             return SF.GetObjectByID<Deposito>(d.ID);
         }
@@ -430,6 +435,68 @@ namespace MileLio.Tests
             }
         }
 
+        static void ModuloOMS(string valor)
+        {
+            using (var ctx = Common.BL.CommonFacade.CreateEmptyContext())
+                ctx.SavePropiedadSucursal("PROPIEDAD_SUCURSAL_MODULO_OMS_HABILITADO", valor, Db.Sucursal.ID, null);
+        }
+
+        // Job 30 at the POS: a dispatch note to a customer counts as pending to send and is invoiced once; a second one
+        // is left as a suspended invoice, listed to finish unless the OMS waits for its open web order; its OMS preview
+        // prints on the layout Parametros_OMS names.
+        [Fact]
+        public void DispatchNoteIsInvoicedAtThePosOrLeftSuspended()
+        {
+            // The POS invoices from its branch's sales deposit, which needs a default location.
+            var ventas = SF.GetObjectByID<Deposito>(Db.Sucursal.IDDepositoVentas.Value, null, true, x => x.Ubicaciones);
+            if (ventas.IDUbicacionDefault == null)
+            {
+                ventas.StartTracking();
+                ventas.Ubicaciones.Add(new DepositoUbicacion { CodigoBarras = Db.Code("U") });
+                SF.SaveDeposito(ventas);
+                UbicacionDefault(ventas);
+            }
+            var b = Db.SignInBranch(Db.Admin.NombreUsuario);
+            var c = JobsVentasTests.Venta.Cat;
+            var sku = JobsVentasTests.Venta.Sku(30);
+            JobsVentasTests.Venta.AbrirCaja();
+            JobsVentasTests.Parametro(Db.Sucursal, Commons.Properties.ParametrosCodes.TXT_LIN_FACTURA, "{0};SKUEmpresa.SKU.Producto.Nombre");
+            var nuevos = new[] { (int)EstadoRemito.NUEVO };
+            var antes = b.GetRemitosPendientes(true, nuevos);
+            Func<Remito> nuevo = () =>
+            {
+                var r = new Remito { IDTipoDocumento = tipoRemito.Value.ID, IDEmpresa = Db.Empresa.ID, IDSucursal = Db.Sucursal.ID, IDDepositoOrigen = c.Deposito.ID, IDMoneda = Db.Moneda.ID, FechaImpresion = DateTime.Now };
+                r.Lineas.Add(new RemitoLinea { IDSKUEmpresa = sku.ID, CantidadEnviar = 2, CantidadEnviada = 2 });
+                b.SaveRemito(r);
+                return r;
+            };
+            Func<Remito, bool, long> facturar = (r, suspendida) =>
+            {
+                b.FacturarRemito(Id<Remito>(r.ID), Id<TipoDocumento>(c.Factura.ID), suspendida, false, Id<Moneda>(Db.Moneda.ID), Id<ListaPrecio>(c.Lista.ID),
+                    new List<PromocionEnGrupo>(), null, Id<TipoMedioPago>(c.Efectivo.ID), "");
+                return SF.GetEmptyObjectByID<Remito>(r.ID).IDFactura.Value;
+            };
+
+            var r1 = nuevo();
+            Assert.Equal(Tuple.Create(antes.Item1 + 1, antes.Item2 + 2), b.GetRemitosPendientes(true, nuevos));
+            var factura = b.GetFactura(Id<Factura>(facturar(r1, false)));
+            Assert.Equal(new object[] { 60m, false, 2.0 }, new object[] { factura.TotalFinalIVAIncl, factura.Suspendida, factura.Lineas.Single().Cantidad });
+            Assert.Throws<BusinessException>(() => facturar(r1, false));
+
+            var suspendida = facturar(nuevo(), true);
+            Assert.Contains(b.GetFacturasSuspendidasFinalizar(), x => x.ID == suspendida);
+            b.SaveOrdenWeb(new OrdenWeb { IDFactura = suspendida, NumeroTracking = Db.Code("W"), IDSucursalFacturacion = Db.Sucursal.ID, Estado = (int)OrdenWebEstado.ASIGNADO });
+            ParametroOMS("FACTURAR_AL_INICIAR_PROCESO_OMS", "false");
+            ModuloOMS("true");
+            try { Assert.DoesNotContain(b.GetFacturasSuspendidasFinalizar(), x => x.ID == suspendida); }
+            finally { ModuloOMS("false"); }
+
+            ParametroOMS("ID_REPORTE_FACTURA", c.Layout.ID);
+            Assert.NotNull(b.PreviewFacturaOMS(suspendida));
+            ParametroOMS("ID_REPORTE_FACTURA", "ninguno");
+            Assert.Throws<BusinessException>(() => b.PreviewFacturaOMS(suspendida));
+        }
+
         static readonly Lazy<TipoDocumento> tipoPedido = new Lazy<TipoDocumento>(() =>
         {
             var t = new TipoDocumento { Codigo = Db.Code("PD"), Nombre = Db.Code("Pedido "), Prefijo = "P", CantViasImprimir = 1, Tipo = TipoDoc.PEDIDO };
@@ -482,6 +549,11 @@ namespace MileLio.Tests
             Assert.Equal(EstadoRemito.CONFIRMADO, r.EstadoRemito);
             Assert.Equal(4, r.Lineas.Single().CantidadEnviar);
             Assert.Equal(b.Ventas.ID, r.IDDepositoDestino);
+
+            // Handed over, the note covers what was still to send: the order is dispatched.
+            a.Server.EntregarRemito(Id<Remito>(r.ID), null, null);
+            Assert.Equal(EstadoPedido.REMITIDO, LeerPedido(p).EstadoPedido);
+            Assert.Equal(0, Teorico(sku, a).CantARemitir);
         }
 
         // An order can be confirmed by its requester only while new; cancelling a product's orders leaves nothing of it to send.
