@@ -9,6 +9,7 @@ using MileLio.Commons.Interfaces;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
 using MileLio.Server.BL;
+using MileLio.Server.BL.ParamObjects;
 using MileLio.Stubs;
 using Xunit;
 
@@ -647,6 +648,29 @@ namespace MileLio.Tests
             var foto = SF.GetFotoStockOtrasSucursales(new List<EntityID<Producto>> { Id<Producto>(sku.SKU.IDProducto) }, new List<long> { s.Sucursal.ID });
             Assert.Equal(10, foto[sku.ID].GetStockSucursal(s.Sucursal.ID));
             Assert.Equal(10, SF.GetCantidadActualEnSucursales(sku.ID).Single(x => x.Key.ID == s.Sucursal.ID).Value);
+        }
+    
+
+        // Job 28: the stock levels set per branch for a product's SKUs are read back per SKU and branch; set again,
+        // they replace the first ones.
+        [Fact]
+        public void StockLevelsPerBranchAreSavedAndReadBack()
+        {
+            var s = NuevaSucursal();
+            var sku = NuevoSKU();
+            Action<double> fijar = pp =>
+            {
+                var niveles = new[] { SKUNivelStockType.PUNTO_PEDIDO, SKUNivelStockType.MIN_STOCK, SKUNivelStockType.MAX_STOCK }
+                    .Select(t => new SKUNivelStock(t, new List<Sucursal> { s.Sucursal })).ToList();
+                niveles[0].Data[s.Sucursal] = pp;
+                niveles[1].Data[s.Sucursal] = pp - 1;
+                niveles[2].Data[s.Sucursal] = pp * 4;
+                SF.SaveConfiguracionNivelStock(new ProductoFilterParam { IDProducto = sku.SKU.IDProducto }, niveles, null, null);
+            };
+            fijar(3);
+            fijar(5);
+            var n = SF.GetSKUsSucursal(new List<long> { sku.ID }, new List<long> { s.Sucursal.ID }).Single();
+            Assert.Equal(new[] { 5.0, 4.0, 20.0 }, new[] { n.PuntoPedido, n.StockMinimo, n.StockMaximo });
         }
     }
 }
