@@ -5848,7 +5848,8 @@ BEGIN
   END IF;
 END $$;
 
--- marks a document as printed: internal number when it has none, print and document dates, POS, and one
+-- marks a document as printed: internal number when it has none (or the provisional TEMP one every new document
+-- carries), print and document dates, POS, and one
 -- pre-printed form number per sheet of the virtual printer's form (ID_Impresora -1: no form)
 CREATE FUNCTION prepareforprint(id_documento bigint, id_pos bigint, fecha_impresion timestamp, fecha_documento timestamp,
   id_impresora bigint, id_usuario_creacion bigint, fecha_creacion timestamp, cant_lineas_doc integer)
@@ -5863,7 +5864,7 @@ BEGIN
     RAISE EXCEPTION 'No existe el documento %', id_documento;
   END IF;
   SELECT * INTO t FROM dbo.tipo_documento WHERE tipo_documento.id_tipo_documento = d.id_tipo_documento;
-  IF coalesce(d.numero_interno, 0) = 0 THEN
+  IF coalesce(d.numero_interno, 0) = 0 OR d.serie_interna = 'TEMP' THEN
     SELECT n.return_serie, n.return_numero INTO v_serie, v_numero FROM dbo.takenextnumerodocumento(d.id_tipo_documento, d.id_sucursal_emision, false) n;
     UPDATE dbo.documento SET serie_interna = v_serie, numero_interno = v_numero WHERE documento.id_documento = d.id_documento;
   END IF;

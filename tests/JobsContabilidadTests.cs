@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using MileLio.Commons.Utils;
@@ -84,6 +85,67 @@ namespace MileLio.Tests
             Assert.Equal(factura.TotalFinalIVAIncl, fila.TotalFinalIVAIncl);
             Assert.Equal(factura.TotalImpuestos, fila.TotalImpuestos);
             Assert.All(datos.Facturas, x => Assert.Equal(Db.Sucursal.ID, x.IDSucursal));
+        }
+
+        [Fact]
+        public void RetailSalesBookForAfipHoldsTheSaleByPointOfSaleAndRate()
+        {
+            var s = Db.Server;
+            var tipo = JobsVentasTests.Venta.Cat.Factura;
+            // An Argentine setup: VAT of 21%, point of sale 0003 numbering the branch's invoices, AFIP's codes.
+            var iva = new Impuesto { Codigo = Db.Code("I"), Nombre = Db.Code("IVA 21 "), Tasa = 21, Tipo = "IVA" };
+            s.SaveImpuesto(iva);
+            var numerador = s.GetAllEmptyObject<SucursalNumeradorDoc>().FirstOrDefault(x => x.IDSucursal == Db.Sucursal.ID && x.IDTipoDocumento == tipo.ID && !x.EsTemporal)
+                ?? new SucursalNumeradorDoc { IDSucursal = Db.Sucursal.ID, IDTipoDocumento = tipo.ID };
+            numerador.StartTracking();
+            numerador.SerieInt = "0003";
+            s.SaveListaSucursalNumeradorDoc(new List<SucursalNumeradorDoc> { numerador }, new List<SucursalNumeradorDoc>());
+            var afip = s.GetSistemasExternos().FirstOrDefault(x => x.Nombre == "AFIP");
+            if (afip == null)
+                s.SaveSistemaExterno(afip = new SistemaExterno { Nombre = "AFIP" });
+            s.SaveMapeoCodigosSistemaList(new List<MapeoCodigosSistema>
+            {
+                new MapeoCodigosSistema { IDSistemaExterno = afip.ID, IDSucursal = Db.Sucursal.ID, Entidad = MapeCodigosSistemaTipoEntidad.TIPO_DOCUMENTO, CodigoMileLio = tipo.Codigo, CodigoExterno = "006" },
+                new MapeoCodigosSistema { IDSistemaExterno = afip.ID, IDSucursal = Db.Sucursal.ID, Entidad = MapeCodigosSistemaTipoEntidad.MONEDA, CodigoMileLio = Db.Moneda.Codigo, CodigoExterno = "PES" },
+            }, new List<MapeoCodigosSistema>());
+
+            // The branch is a shop of its own (employees' stores, EXCLUSIVO, are left out of the book).
+            var tienda = s.GetObjectByID<Sucursal>(Db.Sucursal.ID);
+            tienda.StartTracking();
+            tienda.TipoSucursal = TipoSucursal.OTRO;
+            s.SaveSucursal(tienda);
+
+            var desde = DateTime.Now;
+            var factura = JobsVentasTests.Venta.Vender(100);
+            JobsVentasTests.Venta.Imprimir(factura);
+            var salida = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "afip" + Db.Tag)).FullName;
+            // The company's VAT is 21% for the run only (other tests give the company their own).
+            var empresa = s.GetObjectByID<Empresa>(Db.Empresa.ID);
+            var ivaAntes = empresa.IDImpuestoIVA;
+            empresa.StartTracking();
+            empresa.IDImpuestoIVA = iva.ID;
+            s.SaveEmpresa(empresa);
+            try
+            {
+                s.GenerateVentasMinoristasReport(desde, DateTime.Now.AddMinutes(1), salida);
+            }
+            finally
+            {
+                empresa = s.GetObjectByID<Empresa>(Db.Empresa.ID);
+                empresa.StartTracking();
+                empresa.IDImpuestoIVA = ivaAntes;
+                s.SaveEmpresa(empresa);
+            }
+
+            // The invoice type calculates no tax: the sale is one exempt receipt of point of sale 3, numbered when printed.
+            var numero = s.GetObjectByID<Factura>(factura.ID).NumeroInterno.ToString();
+            var cbte = File.ReadAllLines(Path.Combine(salida, "REGINFO_CV_VENTAS_CBTE.CSV")).Single().Split(';');
+            Assert.Equal(new[] { "006", "3", numero, numero, "96", "12345678", "CONSUMIDOR FINAL" }, cbte.Skip(1).Take(7));
+            Assert.Equal(100m, decimal.Parse(cbte[8], CultureInfo.InvariantCulture));
+            Assert.Equal(100m, decimal.Parse(cbte[9], CultureInfo.InvariantCulture));
+            Assert.Equal(new[] { "PES", "0001000000", "1", "E" }, cbte.Skip(16).Take(4));
+            Assert.Contains("006;3;" + numero + ";0;3;0.0000", File.ReadAllLines(Path.Combine(salida, "REGINFO_CV_VENTAS _ALICUOTAS.CSV")));
+            Assert.Equal(266, File.ReadAllLines(Path.Combine(salida, "REGINFO_CV_VENTAS_CBTE.TXT")).Single().Length);
         }
     }
 }
