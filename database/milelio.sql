@@ -1345,7 +1345,7 @@ CREATE TABLE dbo.Factura (
     ID_Pedido bigint,
     ID_Sucursal_Factura bigint NOT NULL,
     ID_Sucursal_Venta bigint NOT NULL,
-    ID_Tipo_Empleado_Vendedor bigint NOT NULL,
+    ID_Tipo_Empleado_Vendedor bigint,
     ID_Vendedor bigint NOT NULL,
     Importe_Pendiente numeric(18,4),
     Ingreso_Manual boolean NOT NULL,
@@ -5866,7 +5866,8 @@ BEGIN
   END IF;
 END $$;
 
--- marks a document as printed: internal number when it has none, print and document dates and POS on the first
+-- marks a document as printed: internal number when it has none (or the provisional TEMP one every new document
+-- carries), print and document dates and POS on the first
 -- print, and one pre-printed form number per sheet of the virtual printer's form (ID_Impresora -1: no form; an
 -- electronic document has none: its number comes from the signer, and the caller moves the printer's numerator to it)
 CREATE FUNCTION prepareforprint(id_documento bigint, id_pos bigint, fecha_impresion timestamp, fecha_documento timestamp,
@@ -5882,7 +5883,7 @@ BEGIN
     RAISE EXCEPTION 'No existe el documento %', id_documento;
   END IF;
   SELECT * INTO t FROM dbo.tipo_documento WHERE tipo_documento.id_tipo_documento = d.id_tipo_documento;
-  IF coalesce(d.numero_interno, 0) = 0 THEN
+  IF coalesce(d.numero_interno, 0) = 0 OR d.serie_interna = 'TEMP' THEN
     SELECT n.return_serie, n.return_numero INTO v_serie, v_numero FROM dbo.takenextnumerodocumento(d.id_tipo_documento, d.id_sucursal_emision, false) n;
     UPDATE dbo.documento SET serie_interna = v_serie, numero_interno = v_numero WHERE documento.id_documento = d.id_documento;
   END IF;
@@ -5926,7 +5927,7 @@ BEGIN
   SELECT count(*), count(*) FILTER (WHERE ps.cantidad_abastecida + ps.cantidad_no_abastecer >= ps.cantidad_pedida),
          count(*) FILTER (WHERE ps.cantidad_abastecida > 0)
     INTO v_lineas, v_cubiertas, v_con_envio
-    FROM dbo.pedido_sku ps WHERE ps.id_pedido = sp_update_estado_pedido.id_pedido AND ps.vigente;
+    FROM dbo.pedido_sku ps WHERE ps.id_pedido = sp_update_estado_pedido.id_pedido;
   UPDATE dbo.pedido p SET t_estado = CASE WHEN v_lineas > 0 AND v_cubiertas = v_lineas THEN 3
                                           WHEN v_con_envio > 0 THEN 6 ELSE 2 END
    WHERE p.id_documento = sp_update_estado_pedido.id_pedido;
