@@ -1345,7 +1345,7 @@ CREATE TABLE dbo.Factura (
     ID_Pedido bigint,
     ID_Sucursal_Factura bigint NOT NULL,
     ID_Sucursal_Venta bigint NOT NULL,
-    ID_Tipo_Empleado_Vendedor bigint NOT NULL,
+    ID_Tipo_Empleado_Vendedor bigint,
     ID_Vendedor bigint NOT NULL,
     Importe_Pendiente numeric(18,4),
     Ingreso_Manual boolean NOT NULL,

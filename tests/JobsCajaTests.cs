@@ -195,20 +195,25 @@ namespace MileLio.Tests
             return Db.Server.SaveClienteFinalRetail(c);
         }
 
+        // The receipt type, read back as a client holds it: a tracked type would start tracking the receipt and its payments.
+        static readonly Lazy<TipoDocumento> reciboCobranza = new Lazy<TipoDocumento>(() =>
+        {
+            var t = new TipoDocumento
+            {
+                Codigo = Db.Code("R"), Nombre = Db.Code("Recibo "), Prefijo = "R", Tipo = TipoDoc.RECIBO, CantViasImprimir = 1,
+                IDTipoMovimientoCaja = TipoMov("Cobranza", Signo.POSITIVO).ID,
+            };
+            Db.Server.SaveTipoDocumento(t);
+            return Db.Server.GetObjectByID<TipoDocumento>(t.ID);
+        });
+
         [Fact]
         public void ReceiptOnAccountEntersTheTillAndTheCustomerBalance()
         {
             var b = NuevaCaja();
             var apertura = Abrir(b);
             var idCliente = NuevoCliente();
-            var tipoRecibo = new TipoDocumento
-            {
-                Codigo = Db.Code("R"), Nombre = Db.Code("Recibo "), Prefijo = "R", Tipo = TipoDoc.RECIBO, CantViasImprimir = 1,
-                IDTipoMovimientoCaja = TipoMov("Cobranza", Signo.POSITIVO).ID,
-            };
-            Db.Server.SaveTipoDocumento(tipoRecibo);
-            // Read back, as a client holds it: a tracked type would start tracking the receipt and its payments.
-            tipoRecibo = Db.Server.GetObjectByID<TipoDocumento>(tipoRecibo.ID);
+            var tipoRecibo = reciboCobranza.Value;
 
             var recibo = new Recibo
             {
@@ -257,6 +262,72 @@ namespace MileLio.Tests
             var cerrada = NuevaCaja();
             var otro = new Recibo { TipoDocumento = tipoRecibo, IDMoneda = Db.Moneda.ID, IDUsuarioCobrador = Db.Admin.ID, IDCliente = idCliente, FechaDocumento = DateTime.Now, MontoTotal = 5, MontoPendienteAsignar = 5 };
             Assert.ThrowsAny<Exception>(() => cerrada.SaveRecibo(otro, cerrada.Pos.GetEntityID(), new List<ReciboMedioPago>(), TipoConexion.Local));
+        }
+
+        // The branch's sales warehouse gets a default location once: the documents the code makes without
+        // a warehouse (late-payment interest, VAT refunds of card promotions) are checked against it.
+        static readonly Lazy<Deposito> depositoVentas = new Lazy<Deposito>(() =>
+        {
+            var d = Db.Server.GetEmptyObjectByID<Deposito>(Db.Deposito.ID, null, true, x => x.Sucursal, x => x.Ubicaciones);
+            if (d.IDUbicacionDefault == null)
+            {
+                d.StartTracking();
+                d.Ubicaciones.Add(d.UbicacionDefault = new DepositoUbicacion { CodigoBarras = Db.Code("UB") });
+                Db.Server.SaveDeposito(d);
+            }
+            return d;
+        });
+
+        [Fact]
+        public void CreditSaleIsDueByInstalmentsPaidInPartByAReceiptAndChargedForLatePayment()
+        {
+            var cat = JobsVentasTests.Venta.Cat;
+            var credito = new TipoDocumento
+            {
+                Codigo = Db.Code("K"), Nombre = Db.Code("Credito "), Prefijo = "K", Tipo = TipoDoc.FACTURA, Modo = ModoTipoDocumento.Normal, ModoImpresion = ModoImpresion.Print,
+                CantViasImprimir = 1, EsCredito = true, IDTipoMovimientoCaja = cat.Factura.IDTipoMovimientoCaja,
+            };
+            Db.Server.SaveTipoDocumento(credito);
+            var termino = new TerminoPago { Codigo = Db.Code("TP"), Nombre = Db.Code("3 cuotas "), CantidadVencimientos = 3, DiasVencimientoFactura = 90 };
+            Db.Server.SaveTerminoPago(termino);
+            var cliente = JobsVentasTests.Venta.Cliente();
+            var idCliente = new EntityID<Cliente>(cliente.ID);
+
+            var f = JobsVentasTests.Venta.Nueva(credito, JobsVentasTests.Venta.Sku(300));
+            f.IDCliente = cliente.ID;
+            f.TerminosPago.Add(new FacturaTerminoPago { IDTerminoPago = termino.ID, IDMoneda = Db.Moneda.ID, Monto = f.TotalFinalIVAIncl });
+            // Sold on the term alone, with no payment: the whole total stays pending.
+            JobsVentasTests.Venta.AbrirCaja();
+            var venta = Db.Branch.CreateFactura(f, null, null, 0, 0, cat.Deposito.GetEntityID(), null).Item2;
+            var total = venta.TotalFinalIVAIncl;
+            Assert.Equal(total, Db.Branch.GetFacturasPendientesFromCliente(cliente, TipoConexion.Local, true).Single().ImportePendiente);
+            var cuotas = Db.Branch.GetVencimientosFromCliente(cliente.ID).OrderBy(x => x.Vencimiento.Cuota).ToList();
+            Assert.Equal(new[] { 1m, 2m, 3m }, cuotas.Select(x => x.Vencimiento.Cuota));
+            Assert.Equal(total, cuotas.Sum(x => x.Data.ImportePendiente));
+
+            // A receipt pays 40 of the first instalment.
+            var b = Db.Branch;
+            var recibo = new Recibo { TipoDocumento = reciboCobranza.Value, IDMoneda = Db.Moneda.ID, IDUsuarioCobrador = Db.Admin.ID, IDCliente = cliente.ID, FechaDocumento = DateTime.Now, MontoTotal = 40 };
+            recibo.VencimientosPagos.Add(new ReciboVencimientoPago { IDVencimiento = cuotas[0].Vencimiento.ID, IDFacturaTEMP = venta.ID, MontoPago = 40, ValorCotizacion = 1 });
+            var pago = new ReciboMedioPago { IDTipoMedioPago = efectivo.Value.ID, TipoMedioPago = efectivo.Value, IDMoneda = Db.Moneda.ID, Monto = 40, ValorCotizacion = 1 };
+            b.SaveRecibo(recibo, Db.Pos.GetEntityID(), new List<ReciboMedioPago> { pago }, TipoConexion.Local);
+            cuotas = b.GetVencimientosFromCliente(cliente.ID).Where(x => x.Vencimiento != null).OrderBy(x => x.Vencimiento.Cuota).ToList();
+            Assert.Equal(cuotas[1].Data.ImportePendiente - 40, cuotas[0].Data.ImportePendiente);
+            var saldo = b.GetSaldosCliente(idCliente, null).Single();
+            Assert.Equal(total, saldo.Total_Facturado);
+            Assert.Equal(total - 40, saldo.Saldo);
+
+            // The first instalment falls 30 days overdue: interest at 36% a year on what is pending of it.
+            b.CambiarVencimientoFactura(new EntityID<FacturaVencimiento>(cuotas[0].Vencimiento.ID), DateTime.Today.AddDays(-30));
+            Assert.NotNull(depositoVentas.Value);
+            var articulo = JobsVentasTests.Venta.Sku(1);
+            Parametro(ParametrosCodes.ART_FACTURAR_POR_MORA, Db.Sucursal, articulo.CodigoInterno.CodigoBarras);
+            Parametro(ParametrosCodes.TASA_MORA_MONEDA_LOCAL, Db.Sucursal, "36");
+            // Signed in after the warehouse got its location (a facade keeps the branch it loaded).
+            var mora = Db.SignInBranch(Db.Admin.NombreUsuario).CreateFacturaForMora(idCliente, Moneda, credito.GetEntityID(), new EntityID<TerminoPago>(Db.Empresa.IDTerminoPagoDefault), null, new List<long> { cuotas[0].Vencimiento.ID });
+            var linea = b.SearchFactura(mora.GetEntityID(), true).Lineas.Single();
+            Assert.Equal(articulo.ID, linea.IDSKUEmpresa);
+            Assert.Equal(Math.Round(cuotas[0].Data.ImportePendiente.Value * 36m / 100 / 365 * 30, 2), Math.Round(linea.TotalLinea, 2));
         }
 
         // The shopping-mall interface and the acquirers' coupon readers are plug-in DLLs that the

@@ -68,7 +68,20 @@ namespace MileLio.Common.BL
             if (lastNFacturas > 0) q = q.Take(lastNFacturas);
             if (pageSize > 0) q = q.Skip(pageNumber * pageSize).Take(pageSize);
 
-            return q.ToList().Select(f => (FacturaSelectionData)new FacturaSelectionData().CreateSelectionDataFromEntity(f)).ToList();
+            var facturas = q.ToList();
+            // The instalments of the credit invoices, in a query of their own, as the purchases' look-up gives them.
+            var ids = facturas.Where(x => !x.TipoDocumento.EsContado).Select(x => x.IDDocumento).ToList();
+            var vencimientos = (ids.Any() ? Context.EmptyFacturaVencimientoSet.Where(v => ids.Contains(v.IDFactura)).ToList() : new List<FacturaVencimiento>()).ToLookup(v => v.IDFactura);
+            return facturas.Select(f =>
+            {
+                var ret = (FacturaSelectionData)new FacturaSelectionData().CreateSelectionDataFromEntity(f);
+                ret.Vencimientos = vencimientos[f.IDDocumento].Select(v => new FacturaVencimientoSelectionData
+                {
+                    ID = v.IDFacturaVencimiento, IDFactura = v.IDFactura, FacturaEsDevolucion = f.TipoDocumento.EsDevolucion, TotalCuotas = v.TotalCuotas, Cuota = v.Cuota,
+                    Monto = v.Monto, MontoPago = v.MontoPago, FechaVencimiento = v.FechaVencimiento, FechaGeneracionDeMora = v.FechaGeneracionDeMora, FechaSaldado = v.FechaSaldado,
+                }).ToList();
+                return ret;
+            }).ToList();
         }
 
         /// <summary>The invoice with its lines, payments and the relations it prints; null when there is none.</summary>

@@ -107,8 +107,8 @@ namespace MileLio.Entities
         [DataMember] public long IDSucursalFactura { get { return _iDSucursalFactura; } set { if (_iDSucursalFactura != value) { ChangeTracker.RecordOriginalValue("IDSucursalFactura", _iDSucursalFactura); _iDSucursalFactura = value; OnPropertyChanged("IDSucursalFactura"); } } }
         private long _iDSucursalVenta;
         [DataMember] public long IDSucursalVenta { get { return _iDSucursalVenta; } set { if (_iDSucursalVenta != value) { ChangeTracker.RecordOriginalValue("IDSucursalVenta", _iDSucursalVenta); _iDSucursalVenta = value; OnPropertyChanged("IDSucursalVenta"); } } }
-        private long _iDTipoEmpleadoVendedor;
-        [DataMember] public long IDTipoEmpleadoVendedor { get { return _iDTipoEmpleadoVendedor; } set { if (_iDTipoEmpleadoVendedor != value) { ChangeTracker.RecordOriginalValue("IDTipoEmpleadoVendedor", _iDTipoEmpleadoVendedor); if (!IsDeserializing && TipoEmpleadoVendedor != null && TipoEmpleadoVendedor.IDTipoEmpleado != value) TipoEmpleadoVendedor = null; _iDTipoEmpleadoVendedor = value; OnPropertyChanged("IDTipoEmpleadoVendedor"); } } }
+        private long? _iDTipoEmpleadoVendedor;
+        [DataMember] public long? IDTipoEmpleadoVendedor { get { return _iDTipoEmpleadoVendedor; } set { if (_iDTipoEmpleadoVendedor != value) { ChangeTracker.RecordOriginalValue("IDTipoEmpleadoVendedor", _iDTipoEmpleadoVendedor); if (!IsDeserializing && TipoEmpleadoVendedor != null && TipoEmpleadoVendedor.IDTipoEmpleado != value) TipoEmpleadoVendedor = null; _iDTipoEmpleadoVendedor = value; OnPropertyChanged("IDTipoEmpleadoVendedor"); } } }
         private long _iDVendedor;
         [DataMember] public long IDVendedor { get { return _iDVendedor; } set { if (_iDVendedor != value) { ChangeTracker.RecordOriginalValue("IDVendedor", _iDVendedor); if (!IsDeserializing && Vendedor != null && Vendedor.IDUsuario != value) Vendedor = null; _iDVendedor = value; OnPropertyChanged("IDVendedor"); } } }
         private decimal? _importePendiente;

@@ -32,6 +32,14 @@ namespace MileLio.Entities
     /// <summary>Row of GET_SALDOS_CLIENTE: a customer's balance.</summary>
     public class GET_SALDOS_CLIENTE_Result
     {
+        public long ID_Cliente { get; set; }
+        public string Nombre { get; set; }
+        public string Apellido { get; set; }
+        public long? ID_Moneda { get; set; }
+        public string Moneda { get; set; }
+        public decimal? Total_Facturado { get; set; }
+        public decimal? Total_Pagado { get; set; }
+        public decimal? Saldo { get; set; }
     }
 
     /// <summary>Row of GET_RESUMEN_VENTAS_CLIENTE: a customer's sales summary.</summary>

@@ -362,6 +362,17 @@ namespace MileLio.Entities
             ExecuteStoreCommand(StringUtils.FormatString(@"DELETE Propiedades_Sucursal WHERE ID_SUCURSAL = {0}", idSucursal.ToString()));
         }
 
+        /// <summary>
+        /// Runs the query with the IDs in the place of the placeholder, one parameter each (none: NULL, no
+        /// rows); the entities come back tracked in their set.
+        /// </summary>
+        public ObjectResult<T> ExecuteStoreQuery<T>(string commandText, string placeholder, IEnumerable<long> ids)
+        {
+            SqlParameter[] parametros = ids.Select((id, i) => new SqlParameter("@id" + i, id)).ToArray();
+            string lista = parametros.Any() ? string.Join(", ", parametros.Select(x => x.ParameterName)) : "NULL";
+            return ExecuteStoreQuery<T>(commandText.Replace(placeholder, lista), typeof(T).Name.GetEntitySetName(this), MergeOption.AppendOnly, parametros);
+        }
+
         public SqlConnection GetSqlConnection()
         {
             // Assumes the store provider is SqlClient; any other provider fails this cast.
