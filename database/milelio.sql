@@ -5084,7 +5084,7 @@ ALTER TABLE dbo.Factura_Compra_Medio_Pago ADD CONSTRAINT FK_FacturaCompraMedioPa
 ALTER TABLE dbo.Factura_Compra_Medio_Pago ADD CONSTRAINT FK_FacturaCompraMedioPago_TipoMedioPago FOREIGN KEY (ID_Tipo_Medio_Pago) REFERENCES dbo.Tipo_Medio_Pago (ID_Tipo_Medio_Pago) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Factura_Compra_Vencimiento ADD CONSTRAINT FK_FacturaCompraVencimiento_FacturaCompra FOREIGN KEY (ID_Factura_Compra) REFERENCES dbo.Factura_Compra (ID_Documento) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Factura_Compra_Vencimiento ADD CONSTRAINT FK_FacturaCompraVencimiento_SucursalImputacion FOREIGN KEY (ID_Sucursal_Imputacion) REFERENCES dbo.Sucursal (ID_Sucursal) DEFERRABLE INITIALLY IMMEDIATE;
-ALTER TABLE dbo.Factura_Linea ADD CONSTRAINT FK_FacturaLinea_Factura FOREIGN KEY (ID_Facura) REFERENCES dbo.Factura (ID_Documento) DEFERRABLE INITIALLY IMMEDIATE;
+ALTER TABLE dbo.Factura_Linea ADD CONSTRAINT FK_FacturaLinea_Factura FOREIGN KEY (ID_Facura) REFERENCES dbo.Factura (ID_Documento) ON DELETE CASCADE DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Factura_Linea ADD CONSTRAINT FK_FacturaLinea_SKUEmpresa FOREIGN KEY (ID_SKU_Empresa) REFERENCES dbo.SKU_Empresa (ID_SKU_Empresa) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Factura_Linea ADD CONSTRAINT FK_FacturaLinea_UnidadVenta FOREIGN KEY (ID_Unidad_Venta) REFERENCES dbo.Unidad (ID_Unidad) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Factura_Linea ADD CONSTRAINT FK_FacturaLinea_ImpuestoIVA FOREIGN KEY (ID_Impuesto_IVA) REFERENCES dbo.Impuesto (ID_Impuesto) DEFERRABLE INITIALLY IMMEDIATE;
@@ -5099,7 +5099,7 @@ ALTER TABLE dbo.Factura_Medio_Pago ADD CONSTRAINT FK_FacturaMedioPago_TarjetaFid
 ALTER TABLE dbo.Factura_Medio_Pago ADD CONSTRAINT FK_FacturaMedioPago_TipoMedioPago FOREIGN KEY (ID_Tipo_Medio_Pago) REFERENCES dbo.Tipo_Medio_Pago (ID_Tipo_Medio_Pago) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Factura_Medio_Pago ADD CONSTRAINT FK_FacturaMedioPago_Vale FOREIGN KEY (ID_Vale) REFERENCES dbo.Vale (ID_Documento) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Factura_Medio_Pago ADD CONSTRAINT FK_FacturaMedioPago_DocDevolucionIVAPromo FOREIGN KEY (ID_Doc_Devolucion_IVA_Promo) REFERENCES dbo.Factura (ID_Documento) DEFERRABLE INITIALLY IMMEDIATE;
-ALTER TABLE dbo.Factura_Medio_Pago ADD CONSTRAINT FK_FacturaMedioPago_Factura FOREIGN KEY (ID_Factura) REFERENCES dbo.Factura (ID_Documento) DEFERRABLE INITIALLY IMMEDIATE;
+ALTER TABLE dbo.Factura_Medio_Pago ADD CONSTRAINT FK_FacturaMedioPago_Factura FOREIGN KEY (ID_Factura) REFERENCES dbo.Factura (ID_Documento) ON DELETE CASCADE DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Factura_Medio_Pago_Devuelve_IVA ADD CONSTRAINT FK_FacturaMedioPagoDevuelveIVA_Factura FOREIGN KEY (ID_Factura) REFERENCES dbo.Factura (ID_Documento) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Factura_Termino_Pago ADD CONSTRAINT FK_FacturaTerminoPago_TerminoPago FOREIGN KEY (ID_Termino_Pago) REFERENCES dbo.Termino_Pago (ID_Termino_Pago) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Factura_Termino_Pago ADD CONSTRAINT FK_FacturaTerminoPago_Moneda FOREIGN KEY (ID_Moneda) REFERENCES dbo.Moneda (ID_Moneda) DEFERRABLE INITIALLY IMMEDIATE;
@@ -5274,8 +5274,8 @@ ALTER TABLE dbo.Producto_Restriccion ADD CONSTRAINT FK_ProductoRestriccion_Clien
 ALTER TABLE dbo.Producto_Restriccion ADD CONSTRAINT FK_ProductoRestriccion_Producto FOREIGN KEY (ID_Producto) REFERENCES dbo.Producto (ID_Producto) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Producto_Restriccion ADD CONSTRAINT FK_ProductoRestriccion_Sucursal FOREIGN KEY (ID_Sucursal) REFERENCES dbo.Sucursal (ID_Sucursal) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Promocion ADD CONSTRAINT FK_Promocion_Empresa FOREIGN KEY (ID_Empresa) REFERENCES dbo.Empresa (ID_Empresa) DEFERRABLE INITIALLY IMMEDIATE;
-ALTER TABLE dbo.Promocion_Aplicada ADD CONSTRAINT FK_PromocionAplicada_Factura FOREIGN KEY (ID_Factura) REFERENCES dbo.Factura (ID_Documento) DEFERRABLE INITIALLY IMMEDIATE;
-ALTER TABLE dbo.Promocion_Aplicada ADD CONSTRAINT FK_PromocionAplicada_FacturaLinea FOREIGN KEY (ID_Factura_Linea) REFERENCES dbo.Factura_Linea (ID_Factura_Linea) DEFERRABLE INITIALLY IMMEDIATE;
+ALTER TABLE dbo.Promocion_Aplicada ADD CONSTRAINT FK_PromocionAplicada_Factura FOREIGN KEY (ID_Factura) REFERENCES dbo.Factura (ID_Documento) ON DELETE CASCADE DEFERRABLE INITIALLY IMMEDIATE;
+ALTER TABLE dbo.Promocion_Aplicada ADD CONSTRAINT FK_PromocionAplicada_FacturaLinea FOREIGN KEY (ID_Factura_Linea) REFERENCES dbo.Factura_Linea (ID_Factura_Linea) ON DELETE CASCADE DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Promocion_Aplicada ADD CONSTRAINT FK_PromocionAplicada_Promocion FOREIGN KEY (ID_Promocion) REFERENCES dbo.Promocion (ID_Promocion) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Promocion_Aplicada ADD CONSTRAINT FK_PromocionAplicada_PromocionesGrupo FOREIGN KEY (ID_Promociones_Grupo) REFERENCES dbo.Promociones_Grupo (ID_Promociones_Grupo) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Promocion_Aplicada ADD CONSTRAINT FK_PromocionAplicada_TipoEmpleado FOREIGN KEY (ID_Tipo_Empleado) REFERENCES dbo.Tipo_Empleado (ID_Tipo_Empleado) DEFERRABLE INITIALLY IMMEDIATE;
@@ -5327,7 +5327,7 @@ ALTER TABLE dbo.Remito ADD CONSTRAINT FK_Remito_UsuarioRecepcion FOREIGN KEY (ID
 ALTER TABLE dbo.Remito ADD CONSTRAINT FK_Remito_UsuarioSalida FOREIGN KEY (ID_Usuario_Salida) REFERENCES dbo.Usuario (ID_Usuario) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Remito ADD CONSTRAINT FK_Remito_UsuarioConfirmacion FOREIGN KEY (ID_Usuario_Confirmacion) REFERENCES dbo.Usuario (ID_Usuario) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Remito_Linea ADD CONSTRAINT FK_RemitoLinea_PedidoSKUAbastece FOREIGN KEY (ID_Pedido_SKU_Abastece) REFERENCES dbo.Pedido_SKU (ID_Pedido_Producto) DEFERRABLE INITIALLY IMMEDIATE;
-ALTER TABLE dbo.Remito_Linea ADD CONSTRAINT FK_RemitoLinea_Remito FOREIGN KEY (ID_Remito) REFERENCES dbo.Remito (ID_Documento) DEFERRABLE INITIALLY IMMEDIATE;
+ALTER TABLE dbo.Remito_Linea ADD CONSTRAINT FK_RemitoLinea_Remito FOREIGN KEY (ID_Remito) REFERENCES dbo.Remito (ID_Documento) ON DELETE CASCADE DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Remito_Linea ADD CONSTRAINT FK_RemitoLinea_SKUEmpresa FOREIGN KEY (ID_SKU_Empresa) REFERENCES dbo.SKU_Empresa (ID_SKU_Empresa) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Remito_Linea_UF ADD CONSTRAINT FK_RemitoLineaUF_UnidadFisica FOREIGN KEY (ID_Unidad_Fisica) REFERENCES dbo.Unidad_Fisica (ID_Unidad_Fisica) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Reporte_Layout ADD CONSTRAINT FK_ReporteLayout_Usuario FOREIGN KEY (ID_Usuario) REFERENCES dbo.Usuario (ID_Usuario) DEFERRABLE INITIALLY IMMEDIATE;
@@ -5455,7 +5455,7 @@ ALTER TABLE dbo.Encuesta_Usuario ADD CONSTRAINT FK_Encuesta_Usuario_Usuario FORE
 ALTER TABLE dbo.Estructura_Unidad_Gestion_Valor_Categoria ADD CONSTRAINT FK_Estructura_Unidad_Gestion_Valor_Categoria_Estructur_75164411 FOREIGN KEY (ID_Estructura_Unidad_Gestion) REFERENCES dbo.Estructura_Unidad_Gestion (ID_Estructura_Unidad_Gestion) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Estructura_Unidad_Gestion_Valor_Categoria ADD CONSTRAINT FK_Estructura_Unidad_Gestion_Valor_Categoria_Valor_Categoria FOREIGN KEY (ID_Valor_Categoria) REFERENCES dbo.Valor_Categoria (ID_Valor_Categoria) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Movimiento_Fidelizacion ADD CONSTRAINT FK_Factura_MovimientosFidelizacion FOREIGN KEY (ID_Factura) REFERENCES dbo.Factura (ID_Documento) DEFERRABLE INITIALLY IMMEDIATE;
-ALTER TABLE dbo.Factura_Termino_Pago ADD CONSTRAINT FK_Factura_TerminosPago FOREIGN KEY (ID_Factura) REFERENCES dbo.Factura (ID_Documento) DEFERRABLE INITIALLY IMMEDIATE;
+ALTER TABLE dbo.Factura_Termino_Pago ADD CONSTRAINT FK_Factura_TerminosPago FOREIGN KEY (ID_Factura) REFERENCES dbo.Factura (ID_Documento) ON DELETE CASCADE DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Cheque_Recibido ADD CONSTRAINT FK_FacturaCompra_Cheque_Recibido FOREIGN KEY (ID_Factura_Compra) REFERENCES dbo.Factura_Compra (ID_Documento) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Factura_Compra_Medio_Pago ADD CONSTRAINT FK_FacturaCompra_MediosPago FOREIGN KEY (ID_Factura_Compra) REFERENCES dbo.Factura_Compra (ID_Documento) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Factura_Linea_Unidad_Fisica ADD CONSTRAINT FK_Factura_Linea_Unidad_Fisica_Factura_Linea FOREIGN KEY (ID_Factura_Linea) REFERENCES dbo.Factura_Linea (ID_Factura_Linea) DEFERRABLE INITIALLY IMMEDIATE;
@@ -5800,6 +5800,29 @@ END $$;
 CREATE TRIGGER trg_movimiento_stock_aplicar AFTER INSERT OR UPDATE OR DELETE ON movimiento_stock
   FOR EACH ROW EXECUTE FUNCTION movimiento_stock_aplicar();
 
+-- An invoice's ID_Sucursal_Factura is its branch (the POS looks card payments up by it, reports filter by it); the
+-- sale leaves it 0, so it is taken from the document's issuing branch.
+CREATE FUNCTION factura_sucursal() RETURNS trigger LANGUAGE plpgsql AS $$
+BEGIN
+  IF coalesce(NEW.id_sucursal_factura, 0) = 0 THEN
+    SELECT d.id_sucursal_emision INTO NEW.id_sucursal_factura FROM dbo.documento d WHERE d.id_documento = NEW.id_documento;
+  END IF;
+  RETURN NEW;
+END $$;
+CREATE TRIGGER trg_factura_sucursal BEFORE INSERT ON factura FOR EACH ROW EXECUTE FUNCTION factura_sucursal();
+
+-- An invoice keeps its issuer as printed and signed (company name and tax number, branch name): the code reads
+-- them from Factura and never writes them, so they are taken from the document's company and branch.
+CREATE FUNCTION factura_emisor() RETURNS trigger LANGUAGE plpgsql AS $$
+BEGIN
+  SELECT coalesce(NEW.empresa_nombre, e.nombre), coalesce(NEW.nro_reg_impositivo_sucursal, e.nro_reg_impositivo), coalesce(NEW.sucursal_nombre, s.nombre)
+    INTO NEW.empresa_nombre, NEW.nro_reg_impositivo_sucursal, NEW.sucursal_nombre
+    FROM dbo.documento d JOIN dbo.empresa e ON e.id_empresa = d.id_empresa JOIN dbo.sucursal s ON s.id_sucursal = d.id_sucursal_emision
+   WHERE d.id_documento = NEW.id_documento;
+  RETURN NEW;
+END $$;
+CREATE TRIGGER trg_factura_emisor BEFORE INSERT ON factura FOR EACH ROW EXECUTE FUNCTION factura_emisor();
+
 -- Stored procedures as functions (parameter names as the callers pass them)
 
 -- takes the next number of the branch's numerator of the document type (the permanent or the temporary one)
@@ -5822,7 +5845,8 @@ BEGIN
   END IF;
 END $$;
 
--- next pre-printed series and number of a virtual printer's form; Do_Update keeps it as the last one printed
+-- next pre-printed series and number of a virtual printer's form, past voided ones; Do_Update keeps it as the last one
+-- printed
 CREATE FUNCTION getsiguientenumeropreimpreso(id_impresora bigint, impresion_rollo boolean, do_update boolean,
   OUT serie text, OUT numero bigint) LANGUAGE plpgsql AS $$
 BEGIN
@@ -5831,14 +5855,20 @@ BEGIN
   IF NOT FOUND THEN
     RAISE EXCEPTION 'No existe el formulario de la impresora %', id_impresora;
   END IF;
+  -- numbers of the form voided beforehand (AnularFormulario) are passed over
+  WHILE EXISTS (SELECT 1 FROM dbo.anulacion_formulario a WHERE a.id_formulario = getsiguientenumeropreimpreso.id_impresora
+                   AND a.serie_pre_imp_original = upper(serie) AND a.numero_pre_imp_original = numero) LOOP
+    numero := numero + 1;
+  END LOOP;
   IF do_update THEN
     UPDATE dbo.formulario_numerador f SET ultimo_numero_impreso = numero, fecha_modificacion = localtimestamp
      WHERE f.id_impresora = getsiguientenumeropreimpreso.id_impresora;
   END IF;
 END $$;
 
--- marks a document as printed: internal number when it has none, print and document dates, POS, and one
--- pre-printed form number per sheet of the virtual printer's form (ID_Impresora -1: no form)
+-- marks a document as printed: internal number when it has none, print and document dates and POS on the first
+-- print, and one pre-printed form number per sheet of the virtual printer's form (ID_Impresora -1: no form; an
+-- electronic document has none: its number comes from the signer, and the caller moves the printer's numerator to it)
 CREATE FUNCTION prepareforprint(id_documento bigint, id_pos bigint, fecha_impresion timestamp, fecha_documento timestamp,
   id_impresora bigint, id_usuario_creacion bigint, fecha_creacion timestamp, cant_lineas_doc integer)
 RETURNS void LANGUAGE plpgsql AS $$
@@ -5856,10 +5886,15 @@ BEGIN
     SELECT n.return_serie, n.return_numero INTO v_serie, v_numero FROM dbo.takenextnumerodocumento(d.id_tipo_documento, d.id_sucursal_emision, false) n;
     UPDATE dbo.documento SET serie_interna = v_serie, numero_interno = v_numero WHERE documento.id_documento = d.id_documento;
   END IF;
-  UPDATE dbo.documento SET fecha_impresion = prepareforprint.fecha_impresion, fecha_documento = prepareforprint.fecha_documento,
-         id_pos = prepareforprint.id_pos
-   WHERE documento.id_documento = d.id_documento;
-  IF coalesce(id_impresora, -1) <> -1 AND NOT EXISTS (SELECT 1 FROM dbo.documento_formulario f WHERE f.id_documento = d.id_documento) THEN
+  -- a reprint keeps the first print's dates and POS (and the row, whose version the caller's context holds)
+  IF d.fecha_impresion IS NULL THEN
+    UPDATE dbo.documento SET fecha_impresion = prepareforprint.fecha_impresion, fecha_documento = prepareforprint.fecha_documento,
+           id_pos = prepareforprint.id_pos
+     WHERE documento.id_documento = d.id_documento;
+  END IF;
+  -- a fiscal printer's documents take no pre-printed form: the caller keeps its numerator at the printer's number
+  IF coalesce(id_impresora, -1) <> -1 AND NOT coalesce(t.fiscal, false) AND NOT coalesce(t.es_cfe, false)
+     AND NOT EXISTS (SELECT 1 FROM dbo.documento_formulario f WHERE f.id_documento = d.id_documento) THEN
     v_hojas := CASE WHEN t.impresion_en_rollo OR coalesce(t.cant_lineas_formulario, 0) <= 0 THEN 1
                     ELSE greatest(1, ceil(coalesce(cant_lineas_doc, 0)::numeric / t.cant_lineas_formulario)::integer) END;
     FOR v_hoja IN 1 .. v_hojas LOOP
@@ -6831,6 +6866,13 @@ SELECT t.codigo, t.nombre, t.signo, true, false, false, false, false, false, 0, 
   ('COMP_MEDIO_PAGO', 'Compensación de medio de pago', 0),
   ('TRANSFER_CAJA', 'Transferencia entre cajas', 0),
   ('REMESA', 'Remesa', 1)) t (codigo, nombre, signo);
+
+-- the points tender: a sale counts every payment of payment type 5 as points spent (FacturacionMgr.7), so
+-- that id is kept for it and no other type takes it
+INSERT INTO tipo_medio_pago (id_tipo_medio_pago, codigo, nombre, t_medio_pago, borrado, habilitado_cobranza, es_depositable,
+    cierre_caja_negativo, solicitar_en_arqueo, modificar_cobranza_caja_cerrada, usr_creacion, fecha_creacion)
+VALUES (5, 'PUNTOS', 'Puntos', 11, false, true, false, false, false, false, 0, localtimestamp);
+ALTER TABLE tipo_medio_pago ALTER COLUMN id_tipo_medio_pago RESTART WITH 6;
 
 -- the stock movement types the code books by itself (interno_sistema, looked up by code): goods put on hold
 -- leave the stock and come back when the hold is resolved; a pack is opened or made with its own negative

@@ -72,9 +72,11 @@ namespace MileLio.Common.BL
             // The instalments of the credit invoices, in a query of their own, as the purchases' look-up gives them.
             var ids = facturas.Where(x => !x.TipoDocumento.EsContado).Select(x => x.IDDocumento).ToList();
             var vencimientos = (ids.Any() ? Context.EmptyFacturaVencimientoSet.Where(v => ids.Contains(v.IDFactura)).ToList() : new List<FacturaVencimiento>()).ToLookup(v => v.IDFactura);
+            // The conversion leaves the invoice's currency code to the caller (as GetFacturasCompra does).
             return facturas.Select(f =>
             {
                 var ret = (FacturaSelectionData)new FacturaSelectionData().CreateSelectionDataFromEntity(f);
+                ret.MonedaCodigo = f.Moneda.Codigo;
                 ret.Vencimientos = vencimientos[f.IDDocumento].Select(v => new FacturaVencimientoSelectionData
                 {
                     ID = v.IDFacturaVencimiento, IDFactura = v.IDFactura, FacturaEsDevolucion = f.TipoDocumento.EsDevolucion, TotalCuotas = v.TotalCuotas, Cuota = v.Cuota,
