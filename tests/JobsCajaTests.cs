@@ -550,6 +550,38 @@ public class ConciliacionDePrueba : IConcileableTC
         }
 
         [Fact]
+        public void SaleTakesTheNewCostOfItsSkuWhenCostsAreUpdatedAndThePurchasesModuleIsSetPerPos()
+        {
+            var sku = JobsVentasTests.Venta.Sku(200);
+            var venta = JobsVentasTests.Venta.Cerrar(JobsVentasTests.Venta.Nueva(sku)).Item2;
+            Func<decimal?> costo = () => Db.Server.GetEmptyObjectByID<Factura>(venta.ID, null, true, x => x.Lineas).Lineas.Single().CostoSKU;
+            // A POS sale is saved without cost; the update (ACTUALIZAR_COSTOS_FACTURAS) gives it the SKU's.
+            Assert.Null(costo());
+            Db.Server.ActualizarCostosFacturas(DateTime.Today, true, sku.IDProductoEmpresa);
+            Assert.Equal(100, costo());
+
+            var item = Db.Server.GetEmptyObjectByID<SKUEmpresa>(sku.ID, null, true, x => x.Costo, x => x.SKU, x => x.CodigosBarras);
+            item.StartTracking();
+            item.Costo.StartTracking();
+            item.Costo.CostoValor = 130;
+            Db.Server.SaveSKUEmpresa(item, null);
+            // Once the SKU costs more, only an update of every sale since the date changes it.
+            Db.Server.ActualizarCostosFacturas(DateTime.Today, true, sku.IDProductoEmpresa);
+            Assert.Equal(100, costo());
+            Db.Server.ActualizarCostosFacturas(DateTime.Today, false, sku.IDProductoEmpresa);
+            Assert.Equal(130, costo());
+
+            // The purchases module is a branch property, which a POS may set for itself.
+            var b = NuevaCaja();
+            using (var ctx = CommonFacade.CreateEmptyContext())
+                ctx.SavePropiedadSucursal("PROPIEDAD_SUCURSAL_MODULO_COMPRAS_HABILITADO", "true", Db.Sucursal.ID, b.Pos.ID);
+            Assert.True(b.GetModuloDeComprasHabilitado());
+            using (var ctx = CommonFacade.CreateEmptyContext())
+                ctx.SavePropiedadSucursal("PROPIEDAD_SUCURSAL_MODULO_COMPRAS_HABILITADO", "false", Db.Sucursal.ID, b.Pos.ID);
+            Assert.False(b.GetModuloDeComprasHabilitado());
+        }
+
+        [Fact]
         public void CreditPurchaseIsSplitByItsTermAndTheSupplierKeepsOnePricePerProduct()
         {
             var proveedor = NuevoProveedor();
