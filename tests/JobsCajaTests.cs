@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using MileLio.Branch.BL;
 using MileLio.Common.BL;
+using MileLio.Common.BL.ParamObjects;
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Properties;
 using MileLio.Commons.Utils;
@@ -489,7 +490,8 @@ public class ConciliacionDePrueba : IConcileableTC
             Db.Server.SaveSucursalPlanPagos(Db.Sucursal, null, new List<PlanPagos> { plan });
 
             var dias = Enum.GetValues(typeof(DayOfWeek)).Cast<DayOfWeek>().ToList();
-            var ids = Db.Server.CreatePromocionesFinancieras(new List<EntityID<PlanPagos>> { plan.GetEntityID() }, "Promo " + Db.Tag, null, null, null, 30, null, 10, null,
+            // 20% off the statement (not the invoice as well), half of it absorbed by the company.
+            var ids = Db.Server.CreatePromocionesFinancieras(new List<EntityID<PlanPagos>> { plan.GetEntityID() }, Db.Code("Promo "), null, null, null, 30, 50, null, 20,
                 dias, DateTime.Now.AddMinutes(1), DateTime.Today.AddDays(30), null, null, null);
             // The promotion reaches a branch when the client ties it to one.
             var promo = Db.Server.GetPromocionesFinancierasTarjeta(tarjeta.GetEntityID(), false, null).Single();
@@ -502,7 +504,53 @@ public class ConciliacionDePrueba : IConcileableTC
             var ofrecidos = Db.Server.GetPlanesYPromosHabilitadasSucursal(new EntityID<Sucursal>(Db.Sucursal.ID), true, null)
                 .Where(x => x.Item1.ID == tarjeta.ID && x.Item2 == null).Single().Item3;
             Assert.Contains(ofrecidos, x => x is PlanPagos p && p.ID == plan.ID);
-            Assert.Contains(ofrecidos, x => x is PromocionFinanciera p && p.ID == promo.ID && p.DescuentoEnFactura == 10);
+            Assert.Contains(ofrecidos, x => x is PromocionFinanciera p && p.ID == promo.ID && p.DescuentoEstadoCuenta == 20);
+
+            // A card sale under the promotion: the company refunds its share of the statement discount with a
+            // document of its own, paid by the payment type the branch names for it.
+            var cat = JobsVentasTests.Venta.Cat;
+            var tipoTarjeta = new TipoMedioPago { Codigo = Db.Code("TC"), Nombre = Db.Code("Tarjeta "), TipoMPago = TipoMPago.TarjetaCredito, HabilitadoCobranza = true };
+            Db.Server.SaveTipoMedioPago(tipoTarjeta);
+            var f = JobsVentasTests.Venta.Nueva(JobsVentasTests.Venta.Sku(500));
+            f.MediosPago.Add(new FacturaMedioPago
+            {
+                IDTipoMedioPago = tipoTarjeta.ID, TipoMPago = TipoMPago.TarjetaCredito, IDMoneda = Db.Moneda.ID, Monto = f.TotalFinalIVAIncl, ValorCotizacion = 1,
+                IDTarjetaCreditoPromocionFinanciera = promo.ID, TarjetaCreditoCuotas = 3, TarjetaCreditoMontoDtoEstadoCta = 20,
+                // The plan as the POS holds it, with the VAT of its interest.
+                TarjetaCreditoPlanPagos = Db.Server.GetEmptyObjectByID<PlanPagos>(plan.ID, null, true, x => x.ImpuestoIvaInteres),
+            });
+            JobsVentasTests.Venta.AbrirCaja();
+            var venta = Db.Branch.CreateFactura(f, null, null, 0, 0, cat.Deposito.GetEntityID(), null).Item2;
+            Func<List<ConsultaMediosPagoData>> pendientes = () => Db.Branch.ConsultaMediosPagoPromociones(DateTime.Today, DateTime.Today, Db.Sucursal.GetEntityID(), null,
+                tarjeta.GetEntityID(), null, new List<string> { promo.Nombre }, true);
+            var pago = pendientes().Single();
+            Assert.Equal(venta.ID, pago.IDDocumento);
+            Assert.Equal(10, pago.MontoAbsorcionPromoEmpresa);
+
+            Assert.NotNull(depositoVentas.Value);
+            var devolucion = new TipoDocumento
+            {
+                Codigo = Db.Code("DI"), Nombre = Db.Code("Dev IVA promo "), Prefijo = "D", Tipo = TipoDoc.FACTURA, Modo = ModoTipoDocumento.Normal, ModoImpresion = ModoImpresion.Print,
+                CantViasImprimir = 1, EsContado = true, IDTipoMovimientoCaja = cat.Factura.IDTipoMovimientoCaja,
+            };
+            Db.Server.SaveTipoDocumento(devolucion);
+            var articulo = JobsVentasTests.Venta.Sku(1);
+            Parametro(ParametrosCodes.DEV_PROMO_TARJETA_TIPO_DOC, Db.Sucursal, devolucion.ID.ToString());
+            Parametro(ParametrosCodes.DEV_PROMO_TARJETA_MEDIO_PAGO, Db.Sucursal, cat.Efectivo.ID.ToString());
+            Parametro(ParametrosCodes.DEV_PROMO_TARJETA_CODBARRAS, Db.Sucursal, articulo.CodigoInterno.CodigoBarras);
+            // Signed in after the sales warehouse got its location (a facade keeps the branch it loaded).
+            var documento = Db.SignInBranch(Db.Admin.NombreUsuario).GenerarDocumentosDevolucionIVAPromo(pendientes()).Single();
+            var leido = Db.Branch.SearchFactura(documento.GetEntityID(), true);
+            Assert.Equal(10, leido.TotalFinalIVAIncl);
+            Assert.Equal(articulo.ID, leido.Lineas.Single().IDSKUEmpresa);
+            Assert.Empty(pendientes());
+
+            // A promotion a sale used stays; one never used is dropped.
+            Assert.ThrowsAny<Exception>(() => Db.Server.DeletePromocionFinanciera(promo.GetEntityID()));
+            var otra = Db.Server.CreatePromocionesFinancieras(new List<EntityID<PlanPagos>> { plan.GetEntityID() }, Db.Code("Promo "), null, null, null, 30, null, 5, null,
+                dias, DateTime.Now.AddMinutes(1), DateTime.Today.AddDays(30), null, null, null).Single();
+            Db.Server.DeletePromocionFinanciera(otra);
+            Assert.Equal(promo.ID, Db.Server.GetPromocionesFinancierasTarjeta(tarjeta.GetEntityID(), false, null).Single().ID);
         }
 
         // The company's VAT, which the purchase look-up stamps on every invoice; given once to Db.Empresa.

@@ -686,6 +686,8 @@ namespace MileLio.Entities
                 if (cloneWithNavigations) EntityCopy.CopyReferences(pago, m, "Factura");
                 m.Vale = CopiaVale(pago.Vale);
                 m.ValeTemp = CopiaVale(pago.ValeTemp);
+                // The card plan the totals read (its interest VAT), outside the saved graph.
+                m.PlanPagosTemp = pago.PlanPagosTemp ?? pago.TarjetaCreditoPlanPagos;
                 clon.MediosPago.Add(m);
             }
             foreach (var termino in TerminosPago)
