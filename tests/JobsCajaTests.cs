@@ -331,6 +331,21 @@ namespace MileLio.Tests
             Assert.Equal(Math.Round(cuotas[0].Data.ImportePendiente.Value * 36m / 100 / 365 * 30, 2), Math.Round(linea.TotalLinea, 2));
         }
 
+        [Fact]
+        public void CollectionOfASaleIsChangedToAnotherPaymentTypeAndItsTillMovementsFollow()
+        {
+            var venta = JobsVentasTests.Venta.Vender(100);
+            Db.Branch.ModificarCobranza(venta.GetEntityID(), new List<FacturaMedioPago>
+            {
+                new FacturaMedioPago { IDTipoMedioPago = efectivo.Value.ID, TipoMPago = TipoMPago.Efectivo, IDMoneda = Db.Moneda.ID, Monto = venta.TotalFinalIVAIncl, ValorCotizacion = 1 },
+            });
+            Assert.Equal(efectivo.Value.Nombre, Db.Branch.GetFactura(venta.GetEntityID()).AllMediosPago.Single().TipoMedioPagoDesc);
+            // Whatever the sale's payments moved is reversed and the new payment's made: the till holds the amount once.
+            var movs = Db.Server.GetEmptyObjectByID<Factura>(venta.ID, null, true, x => x.MovimientosCaja).MovimientosCaja;
+            Assert.Equal(venta.TotalFinalIVAIncl, movs.Sum(x => x.Monto));
+            Assert.Equal(venta.TotalFinalIVAIncl, movs.Single(x => x.IDFacturaMedioPago != null && !x.Extornado).Monto);
+        }
+
         // The shopping-mall interface and the acquirers' coupon readers are plug-in DLLs that the
         // deployment puts in the extension folder; the test compiles a small one of each there, in one DLL
         // (the code keeps the types it found once it has more than one). The shopping one answers to the

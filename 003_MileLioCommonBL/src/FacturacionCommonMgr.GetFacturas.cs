@@ -77,6 +77,8 @@ namespace MileLio.Common.BL
             {
                 var ret = (FacturaSelectionData)new FacturaSelectionData().CreateSelectionDataFromEntity(f);
                 ret.MonedaCodigo = f.Moneda.Codigo;
+                // The payments as the purchases' look-up gives them (the conversion fills _AllMediosPago only).
+                ret.AllMediosPago = ret._AllMediosPago.ToList();
                 ret.Vencimientos = vencimientos[f.IDDocumento].Select(v => new FacturaVencimientoSelectionData
                 {
                     ID = v.IDFacturaVencimiento, IDFactura = v.IDFactura, FacturaEsDevolucion = f.TipoDocumento.EsDevolucion, TotalCuotas = v.TotalCuotas, Cuota = v.Cuota,
