@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using MileLio.Branch.BL;
 using MileLio.Common.BL;
+using MileLio.Common.BL.ParamObjects;
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Properties;
 using MileLio.Commons.Utils;
@@ -195,20 +196,25 @@ namespace MileLio.Tests
             return Db.Server.SaveClienteFinalRetail(c);
         }
 
+        // The receipt type, read back as a client holds it: a tracked type would start tracking the receipt and its payments.
+        static readonly Lazy<TipoDocumento> reciboCobranza = new Lazy<TipoDocumento>(() =>
+        {
+            var t = new TipoDocumento
+            {
+                Codigo = Db.Code("R"), Nombre = Db.Code("Recibo "), Prefijo = "R", Tipo = TipoDoc.RECIBO, CantViasImprimir = 1,
+                IDTipoMovimientoCaja = TipoMov("Cobranza", Signo.POSITIVO).ID,
+            };
+            Db.Server.SaveTipoDocumento(t);
+            return Db.Server.GetObjectByID<TipoDocumento>(t.ID);
+        });
+
         [Fact]
         public void ReceiptOnAccountEntersTheTillAndTheCustomerBalance()
         {
             var b = NuevaCaja();
             var apertura = Abrir(b);
             var idCliente = NuevoCliente();
-            var tipoRecibo = new TipoDocumento
-            {
-                Codigo = Db.Code("R"), Nombre = Db.Code("Recibo "), Prefijo = "R", Tipo = TipoDoc.RECIBO, CantViasImprimir = 1,
-                IDTipoMovimientoCaja = TipoMov("Cobranza", Signo.POSITIVO).ID,
-            };
-            Db.Server.SaveTipoDocumento(tipoRecibo);
-            // Read back, as a client holds it: a tracked type would start tracking the receipt and its payments.
-            tipoRecibo = Db.Server.GetObjectByID<TipoDocumento>(tipoRecibo.ID);
+            var tipoRecibo = reciboCobranza.Value;
 
             var recibo = new Recibo
             {
@@ -257,6 +263,87 @@ namespace MileLio.Tests
             var cerrada = NuevaCaja();
             var otro = new Recibo { TipoDocumento = tipoRecibo, IDMoneda = Db.Moneda.ID, IDUsuarioCobrador = Db.Admin.ID, IDCliente = idCliente, FechaDocumento = DateTime.Now, MontoTotal = 5, MontoPendienteAsignar = 5 };
             Assert.ThrowsAny<Exception>(() => cerrada.SaveRecibo(otro, cerrada.Pos.GetEntityID(), new List<ReciboMedioPago>(), TipoConexion.Local));
+        }
+
+        // The branch's sales warehouse gets a default location once: the documents the code makes without
+        // a warehouse (late-payment interest, VAT refunds of card promotions) are checked against it.
+        static readonly Lazy<Deposito> depositoVentas = new Lazy<Deposito>(() =>
+        {
+            var d = Db.Server.GetEmptyObjectByID<Deposito>(Db.Deposito.ID, null, true, x => x.Sucursal, x => x.Ubicaciones);
+            if (d.IDUbicacionDefault == null)
+            {
+                d.StartTracking();
+                d.Ubicaciones.Add(d.UbicacionDefault = new DepositoUbicacion { CodigoBarras = Db.Code("UB") });
+                Db.Server.SaveDeposito(d);
+            }
+            return d;
+        });
+
+        [Fact]
+        public void CreditSaleIsDueByInstalmentsPaidInPartByAReceiptAndChargedForLatePayment()
+        {
+            var cat = JobsVentasTests.Venta.Cat;
+            var credito = new TipoDocumento
+            {
+                Codigo = Db.Code("K"), Nombre = Db.Code("Credito "), Prefijo = "K", Tipo = TipoDoc.FACTURA, Modo = ModoTipoDocumento.Normal, ModoImpresion = ModoImpresion.Print,
+                CantViasImprimir = 1, EsCredito = true, IDTipoMovimientoCaja = cat.Factura.IDTipoMovimientoCaja,
+            };
+            Db.Server.SaveTipoDocumento(credito);
+            var termino = new TerminoPago { Codigo = Db.Code("TP"), Nombre = Db.Code("3 cuotas "), CantidadVencimientos = 3, DiasVencimientoFactura = 90 };
+            Db.Server.SaveTerminoPago(termino);
+            var cliente = JobsVentasTests.Venta.Cliente();
+            var idCliente = new EntityID<Cliente>(cliente.ID);
+
+            var f = JobsVentasTests.Venta.Nueva(credito, JobsVentasTests.Venta.Sku(300));
+            f.IDCliente = cliente.ID;
+            f.TerminosPago.Add(new FacturaTerminoPago { IDTerminoPago = termino.ID, IDMoneda = Db.Moneda.ID, Monto = f.TotalFinalIVAIncl });
+            // Sold on the term alone, with no payment: the whole total stays pending.
+            JobsVentasTests.Venta.AbrirCaja();
+            var venta = Db.Branch.CreateFactura(f, null, null, 0, 0, cat.Deposito.GetEntityID(), null).Item2;
+            var total = venta.TotalFinalIVAIncl;
+            Assert.Equal(total, Db.Branch.GetFacturasPendientesFromCliente(cliente, TipoConexion.Local, true).Single().ImportePendiente);
+            var cuotas = Db.Branch.GetVencimientosFromCliente(cliente.ID).OrderBy(x => x.Vencimiento.Cuota).ToList();
+            Assert.Equal(new[] { 1m, 2m, 3m }, cuotas.Select(x => x.Vencimiento.Cuota));
+            Assert.Equal(total, cuotas.Sum(x => x.Data.ImportePendiente));
+
+            // A receipt pays 40 of the first instalment.
+            var b = Db.Branch;
+            var recibo = new Recibo { TipoDocumento = reciboCobranza.Value, IDMoneda = Db.Moneda.ID, IDUsuarioCobrador = Db.Admin.ID, IDCliente = cliente.ID, FechaDocumento = DateTime.Now, MontoTotal = 40 };
+            recibo.VencimientosPagos.Add(new ReciboVencimientoPago { IDVencimiento = cuotas[0].Vencimiento.ID, IDFacturaTEMP = venta.ID, MontoPago = 40, ValorCotizacion = 1 });
+            var pago = new ReciboMedioPago { IDTipoMedioPago = efectivo.Value.ID, TipoMedioPago = efectivo.Value, IDMoneda = Db.Moneda.ID, Monto = 40, ValorCotizacion = 1 };
+            b.SaveRecibo(recibo, Db.Pos.GetEntityID(), new List<ReciboMedioPago> { pago }, TipoConexion.Local);
+            cuotas = b.GetVencimientosFromCliente(cliente.ID).Where(x => x.Vencimiento != null).OrderBy(x => x.Vencimiento.Cuota).ToList();
+            Assert.Equal(cuotas[1].Data.ImportePendiente - 40, cuotas[0].Data.ImportePendiente);
+            var saldo = b.GetSaldosCliente(idCliente, null).Single();
+            Assert.Equal(total, saldo.Total_Facturado);
+            Assert.Equal(total - 40, saldo.Saldo);
+
+            // The first instalment falls 30 days overdue: interest at 36% a year on what is pending of it.
+            b.CambiarVencimientoFactura(new EntityID<FacturaVencimiento>(cuotas[0].Vencimiento.ID), DateTime.Today.AddDays(-30));
+            Assert.NotNull(depositoVentas.Value);
+            var articulo = JobsVentasTests.Venta.Sku(1);
+            Parametro(ParametrosCodes.ART_FACTURAR_POR_MORA, Db.Sucursal, articulo.CodigoInterno.CodigoBarras);
+            Parametro(ParametrosCodes.TASA_MORA_MONEDA_LOCAL, Db.Sucursal, "36");
+            // Signed in after the warehouse got its location (a facade keeps the branch it loaded).
+            var mora = Db.SignInBranch(Db.Admin.NombreUsuario).CreateFacturaForMora(idCliente, Moneda, credito.GetEntityID(), new EntityID<TerminoPago>(Db.Empresa.IDTerminoPagoDefault), null, new List<long> { cuotas[0].Vencimiento.ID });
+            var linea = b.SearchFactura(mora.GetEntityID(), true).Lineas.Single();
+            Assert.Equal(articulo.ID, linea.IDSKUEmpresa);
+            Assert.Equal(Math.Round(cuotas[0].Data.ImportePendiente.Value * 36m / 100 / 365 * 30, 2), Math.Round(linea.TotalLinea, 2));
+        }
+
+        [Fact]
+        public void CollectionOfASaleIsChangedToAnotherPaymentTypeAndItsTillMovementsFollow()
+        {
+            var venta = JobsVentasTests.Venta.Vender(100);
+            Db.Branch.ModificarCobranza(venta.GetEntityID(), new List<FacturaMedioPago>
+            {
+                new FacturaMedioPago { IDTipoMedioPago = efectivo.Value.ID, TipoMPago = TipoMPago.Efectivo, IDMoneda = Db.Moneda.ID, Monto = venta.TotalFinalIVAIncl, ValorCotizacion = 1 },
+            });
+            Assert.Equal(efectivo.Value.Nombre, Db.Branch.GetFactura(venta.GetEntityID()).AllMediosPago.Single().TipoMedioPagoDesc);
+            // Whatever the sale's payments moved is reversed and the new payment's made: the till holds the amount once.
+            var movs = Db.Server.GetEmptyObjectByID<Factura>(venta.ID, null, true, x => x.MovimientosCaja).MovimientosCaja;
+            Assert.Equal(venta.TotalFinalIVAIncl, movs.Sum(x => x.Monto));
+            Assert.Equal(venta.TotalFinalIVAIncl, movs.Single(x => x.IDFacturaMedioPago != null && !x.Extornado).Monto);
         }
 
         // The shopping-mall interface and the acquirers' coupon readers are plug-in DLLs that the
@@ -418,7 +505,8 @@ public class ConciliacionDePrueba : IConcileableTC
             Db.Server.SaveSucursalPlanPagos(Db.Sucursal, null, new List<PlanPagos> { plan });
 
             var dias = Enum.GetValues(typeof(DayOfWeek)).Cast<DayOfWeek>().ToList();
-            var ids = Db.Server.CreatePromocionesFinancieras(new List<EntityID<PlanPagos>> { plan.GetEntityID() }, "Promo " + Db.Tag, null, null, null, 30, null, 10, null,
+            // 20% off the statement (not the invoice as well), half of it absorbed by the company.
+            var ids = Db.Server.CreatePromocionesFinancieras(new List<EntityID<PlanPagos>> { plan.GetEntityID() }, Db.Code("Promo "), null, null, null, 30, 50, null, 20,
                 dias, DateTime.Now.AddMinutes(1), DateTime.Today.AddDays(30), null, null, null);
             // The promotion reaches a branch when the client ties it to one.
             var promo = Db.Server.GetPromocionesFinancierasTarjeta(tarjeta.GetEntityID(), false, null).Single();
@@ -431,7 +519,53 @@ public class ConciliacionDePrueba : IConcileableTC
             var ofrecidos = Db.Server.GetPlanesYPromosHabilitadasSucursal(new EntityID<Sucursal>(Db.Sucursal.ID), true, null)
                 .Where(x => x.Item1.ID == tarjeta.ID && x.Item2 == null).Single().Item3;
             Assert.Contains(ofrecidos, x => x is PlanPagos p && p.ID == plan.ID);
-            Assert.Contains(ofrecidos, x => x is PromocionFinanciera p && p.ID == promo.ID && p.DescuentoEnFactura == 10);
+            Assert.Contains(ofrecidos, x => x is PromocionFinanciera p && p.ID == promo.ID && p.DescuentoEstadoCuenta == 20);
+
+            // A card sale under the promotion: the company refunds its share of the statement discount with a
+            // document of its own, paid by the payment type the branch names for it.
+            var cat = JobsVentasTests.Venta.Cat;
+            var tipoTarjeta = new TipoMedioPago { Codigo = Db.Code("TC"), Nombre = Db.Code("Tarjeta "), TipoMPago = TipoMPago.TarjetaCredito, HabilitadoCobranza = true };
+            Db.Server.SaveTipoMedioPago(tipoTarjeta);
+            var f = JobsVentasTests.Venta.Nueva(JobsVentasTests.Venta.Sku(500));
+            f.MediosPago.Add(new FacturaMedioPago
+            {
+                IDTipoMedioPago = tipoTarjeta.ID, TipoMPago = TipoMPago.TarjetaCredito, IDMoneda = Db.Moneda.ID, Monto = f.TotalFinalIVAIncl, ValorCotizacion = 1,
+                IDTarjetaCreditoPromocionFinanciera = promo.ID, TarjetaCreditoCuotas = 3, TarjetaCreditoMontoDtoEstadoCta = 20,
+                // The plan as the POS holds it, with the VAT of its interest.
+                TarjetaCreditoPlanPagos = Db.Server.GetEmptyObjectByID<PlanPagos>(plan.ID, null, true, x => x.ImpuestoIvaInteres),
+            });
+            JobsVentasTests.Venta.AbrirCaja();
+            var venta = Db.Branch.CreateFactura(f, null, null, 0, 0, cat.Deposito.GetEntityID(), null).Item2;
+            Func<List<ConsultaMediosPagoData>> pendientes = () => Db.Branch.ConsultaMediosPagoPromociones(DateTime.Today, DateTime.Today, Db.Sucursal.GetEntityID(), null,
+                tarjeta.GetEntityID(), null, new List<string> { promo.Nombre }, true);
+            var pago = pendientes().Single();
+            Assert.Equal(venta.ID, pago.IDDocumento);
+            Assert.Equal(10, pago.MontoAbsorcionPromoEmpresa);
+
+            Assert.NotNull(depositoVentas.Value);
+            var devolucion = new TipoDocumento
+            {
+                Codigo = Db.Code("DI"), Nombre = Db.Code("Dev IVA promo "), Prefijo = "D", Tipo = TipoDoc.FACTURA, Modo = ModoTipoDocumento.Normal, ModoImpresion = ModoImpresion.Print,
+                CantViasImprimir = 1, EsContado = true, IDTipoMovimientoCaja = cat.Factura.IDTipoMovimientoCaja,
+            };
+            Db.Server.SaveTipoDocumento(devolucion);
+            var articulo = JobsVentasTests.Venta.Sku(1);
+            Parametro(ParametrosCodes.DEV_PROMO_TARJETA_TIPO_DOC, Db.Sucursal, devolucion.ID.ToString());
+            Parametro(ParametrosCodes.DEV_PROMO_TARJETA_MEDIO_PAGO, Db.Sucursal, cat.Efectivo.ID.ToString());
+            Parametro(ParametrosCodes.DEV_PROMO_TARJETA_CODBARRAS, Db.Sucursal, articulo.CodigoInterno.CodigoBarras);
+            // Signed in after the sales warehouse got its location (a facade keeps the branch it loaded).
+            var documento = Db.SignInBranch(Db.Admin.NombreUsuario).GenerarDocumentosDevolucionIVAPromo(pendientes()).Single();
+            var leido = Db.Branch.SearchFactura(documento.GetEntityID(), true);
+            Assert.Equal(10, leido.TotalFinalIVAIncl);
+            Assert.Equal(articulo.ID, leido.Lineas.Single().IDSKUEmpresa);
+            Assert.Empty(pendientes());
+
+            // A promotion a sale used stays; one never used is dropped.
+            Assert.ThrowsAny<Exception>(() => Db.Server.DeletePromocionFinanciera(promo.GetEntityID()));
+            var otra = Db.Server.CreatePromocionesFinancieras(new List<EntityID<PlanPagos>> { plan.GetEntityID() }, Db.Code("Promo "), null, null, null, 30, null, 5, null,
+                dias, DateTime.Now.AddMinutes(1), DateTime.Today.AddDays(30), null, null, null).Single();
+            Db.Server.DeletePromocionFinanciera(otra);
+            Assert.Equal(promo.ID, Db.Server.GetPromocionesFinancierasTarjeta(tarjeta.GetEntityID(), false, null).Single().ID);
         }
 
         // The company's VAT, which the purchase look-up stamps on every invoice; given once to Db.Empresa.
@@ -476,6 +610,38 @@ public class ConciliacionDePrueba : IConcileableTC
             b.EliminarFacturaCompra(new EntityID<FacturaCompra>(compra.ID), false);
             Assert.Empty(b.GetFacturasCompra(null, apertura.GetEntityID()));
             Assert.Equal(0, Movimientos(b, apertura.ID).Where(x => x.ID_Tipo_Movimiento_Caja == pagoCompra.ID).Sum(x => x.Monto));
+        }
+
+        [Fact]
+        public void SaleTakesTheNewCostOfItsSkuWhenCostsAreUpdatedAndThePurchasesModuleIsSetPerPos()
+        {
+            var sku = JobsVentasTests.Venta.Sku(200);
+            var venta = JobsVentasTests.Venta.Cerrar(JobsVentasTests.Venta.Nueva(sku)).Item2;
+            Func<decimal?> costo = () => Db.Server.GetEmptyObjectByID<Factura>(venta.ID, null, true, x => x.Lineas).Lineas.Single().CostoSKU;
+            // A POS sale is saved without cost; the update (ACTUALIZAR_COSTOS_FACTURAS) gives it the SKU's.
+            Assert.Null(costo());
+            Db.Server.ActualizarCostosFacturas(DateTime.Today, true, sku.IDProductoEmpresa);
+            Assert.Equal(100, costo());
+
+            var item = Db.Server.GetEmptyObjectByID<SKUEmpresa>(sku.ID, null, true, x => x.Costo, x => x.SKU, x => x.CodigosBarras);
+            item.StartTracking();
+            item.Costo.StartTracking();
+            item.Costo.CostoValor = 130;
+            Db.Server.SaveSKUEmpresa(item, null);
+            // Once the SKU costs more, only an update of every sale since the date changes it.
+            Db.Server.ActualizarCostosFacturas(DateTime.Today, true, sku.IDProductoEmpresa);
+            Assert.Equal(100, costo());
+            Db.Server.ActualizarCostosFacturas(DateTime.Today, false, sku.IDProductoEmpresa);
+            Assert.Equal(130, costo());
+
+            // The purchases module is a branch property, which a POS may set for itself.
+            var b = NuevaCaja();
+            using (var ctx = CommonFacade.CreateEmptyContext())
+                ctx.SavePropiedadSucursal("PROPIEDAD_SUCURSAL_MODULO_COMPRAS_HABILITADO", "true", Db.Sucursal.ID, b.Pos.ID);
+            Assert.True(b.GetModuloDeComprasHabilitado());
+            using (var ctx = CommonFacade.CreateEmptyContext())
+                ctx.SavePropiedadSucursal("PROPIEDAD_SUCURSAL_MODULO_COMPRAS_HABILITADO", "false", Db.Sucursal.ID, b.Pos.ID);
+            Assert.False(b.GetModuloDeComprasHabilitado());
         }
 
         [Fact]

@@ -68,12 +68,23 @@ namespace MileLio.Common.BL
             if (lastNFacturas > 0) q = q.Take(lastNFacturas);
             if (pageSize > 0) q = q.Skip(pageNumber * pageSize).Take(pageSize);
 
+            var facturas = q.ToList();
+            // The instalments of the credit invoices, in a query of their own, as the purchases' look-up gives them.
+            var ids = facturas.Where(x => !x.TipoDocumento.EsContado).Select(x => x.IDDocumento).ToList();
+            var vencimientos = (ids.Any() ? Context.EmptyFacturaVencimientoSet.Where(v => ids.Contains(v.IDFactura)).ToList() : new List<FacturaVencimiento>()).ToLookup(v => v.IDFactura);
             // The conversion leaves the invoice's currency code to the caller (as GetFacturasCompra does).
-            return q.ToList().Select(f =>
+            return facturas.Select(f =>
             {
-                var s = (FacturaSelectionData)new FacturaSelectionData().CreateSelectionDataFromEntity(f);
-                s.MonedaCodigo = f.Moneda.Codigo;
-                return s;
+                var ret = (FacturaSelectionData)new FacturaSelectionData().CreateSelectionDataFromEntity(f);
+                ret.MonedaCodigo = f.Moneda.Codigo;
+                // The payments as the purchases' look-up gives them (the conversion fills _AllMediosPago only).
+                ret.AllMediosPago = ret._AllMediosPago.ToList();
+                ret.Vencimientos = vencimientos[f.IDDocumento].Select(v => new FacturaVencimientoSelectionData
+                {
+                    ID = v.IDFacturaVencimiento, IDFactura = v.IDFactura, FacturaEsDevolucion = f.TipoDocumento.EsDevolucion, TotalCuotas = v.TotalCuotas, Cuota = v.Cuota,
+                    Monto = v.Monto, MontoPago = v.MontoPago, FechaVencimiento = v.FechaVencimiento, FechaGeneracionDeMora = v.FechaGeneracionDeMora, FechaSaldado = v.FechaSaldado,
+                }).ToList();
+                return ret;
             }).ToList();
         }
 
