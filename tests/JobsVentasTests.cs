@@ -403,6 +403,7 @@ namespace MileLio.Tests
                 cambio = new TipoDocumento { Codigo = Enums.TipoDocumento_TicketCambio_Code, Nombre = Db.Code("Ticket cambio "), Prefijo = "K", InternoSistema = true, CantViasImprimir = 1 };
                 Db.Server.SaveTipoDocumento(cambio);
             }
+            Assert.NotNull(JobsCajaTests.carpetaExtensiones.Value);
             Parametro(Db.Sucursal, ParametrosCodes.TICKET_CAMBIO_HEADER, "CAMBIO#" + Db.Tag);
             Parametro(Db.Sucursal, ParametrosCodes.TICKET_CAMBIO_FOOTER, "30 dias");
             Db.Server.SaveMapeoImpresoraLocal(new List<MapeoImpresoraLocal>
@@ -423,7 +424,7 @@ namespace MileLio.Tests
         public void FiscalPrinterPlugInPrintsTheInvoiceGivesItsNumberAndReprintsIt()
         {
             var f = Db.Server;
-            Parametro(Db.Sucursal, ParametrosCodes.DIR_DLLS_EXTENSION, System.IO.Path.GetTempPath());
+            Assert.NotNull(JobsCajaTests.carpetaExtensiones.Value);
             var fiscal = new POS
             {
                 Numero = 9, Descripcion = "Fiscal " + Db.Tag, IDSucursal = Db.Sucursal.ID, IDCajaAcumula = Db.Caja.ID, NumeroFiscal = 7,
@@ -518,6 +519,33 @@ namespace MileLio.Tests
             Assert.True(b.SearchFactura(factura.GetEntityID(), true).Extornada);
             Assert.Contains(b.GetFacturas(new List<long> { factura.ID, nc.ID }), x => x.ID == nc.ID);
             Assert.Throws<BusinessException>(() => b.AnularFactura(factura.GetEntityID(), "otra vez", null, 0));
+        }
+
+        [Fact]
+        public void CreditSaleIsSplitInInstalmentsAndOneIsDueLater()
+        {
+            var b = Db.Branch;
+            var tipo = Venta.Cat.Factura;
+            var credito = new TipoDocumento
+            {
+                Codigo = Db.Code("F"), Nombre = "Credito " + Db.Tag, Prefijo = "R", Tipo = TipoDoc.FACTURA, Modo = ModoTipoDocumento.Normal, ModoImpresion = ModoImpresion.Print,
+                CantViasImprimir = 1, EsCredito = true, MueveStock = true, IDTipoMovimientoCaja = tipo.IDTipoMovimientoCaja, IDTipoMovimientoStockEntrada = tipo.IDTipoMovimientoStockEntrada, IDTipoMovimientoStockSalida = tipo.IDTipoMovimientoStockSalida,
+            };
+            Db.Server.SaveTipoDocumento(credito);
+            var termino = new TerminoPago { Codigo = Db.Code("TP"), Nombre = Db.Code("60 dias "), CantidadVencimientos = 2, DiasVencimientoFactura = 60 };
+            Db.Server.SaveTerminoPago(termino);
+            var cliente = Venta.Cliente();
+            var f = Venta.Nueva(credito, Venta.Sku(100));
+            f.IDCliente = cliente.ID;
+            f.TerminosPago.Add(new FacturaTerminoPago { IDTerminoPago = termino.ID, IDMoneda = Db.Moneda.ID, Monto = f.TotalFinalIVAIncl });
+            Venta.AbrirCaja();
+            var factura = b.CreateFactura(f, null, null, 0, 0, Venta.Cat.Deposito.GetEntityID(), null).Item2;
+            Func<List<FacturaVencimientoSelectionData>> cuotas = () => b.GetVencimientosFromCliente(cliente.ID).Where(x => x.Data.ID == factura.ID).Select(x => x.Vencimiento).OrderBy(x => x.Cuota).ToList();
+            Assert.Equal(new[] { 50m, 50m }, cuotas().Select(x => x.Monto));
+
+            b.CambiarVencimientoFactura(new EntityID<FacturaVencimiento>(cuotas()[1].ID), DateTime.Today.AddDays(75));
+
+            Assert.Equal(DateTime.Today.AddDays(75), cuotas()[1].FechaVencimiento);
         }
     }
 }

@@ -68,7 +68,21 @@ namespace MileLio.Common.BL
             if (lastNFacturas > 0) q = q.Take(lastNFacturas);
             if (pageSize > 0) q = q.Skip(pageNumber * pageSize).Take(pageSize);
 
-            return q.ToList().Select(f => (FacturaSelectionData)new FacturaSelectionData().CreateSelectionDataFromEntity(f)).ToList();
+            var ret = q.ToList().Select(f => (FacturaSelectionData)new FacturaSelectionData().CreateSelectionDataFromEntity(f)).ToList();
+            // The instalments of credit invoices, as the purchase invoices' look-up loads them (GetVencimientosFromCliente reads them).
+            var ids = ret.Where(x => !x.EsContado).Select(x => x.ID).ToList();
+            if (ids.Any())
+            {
+                var vencimientos = Context.EmptyFacturaVencimientoSet.Where(v => ids.Contains(v.IDFactura))
+                    .Select(v => new FacturaVencimientoSelectionData
+                    {
+                        ID = v.IDFacturaVencimiento, IDFactura = v.IDFactura, FacturaEsDevolucion = v.Factura.TipoDocumento.EsDevolucion, TotalCuotas = v.TotalCuotas,
+                        Cuota = v.Cuota, Monto = v.Monto, MontoPago = v.MontoPago, FechaVencimiento = v.FechaVencimiento, FechaSaldado = v.FechaSaldado,
+                    }).ToList();
+                foreach (var f in ret)
+                    f.Vencimientos = vencimientos.Where(v => v.IDFactura == f.ID).OrderBy(v => v.Cuota).ToList();
+            }
+            return ret;
         }
 
         /// <summary>The invoice with its lines, payments and the relations it prints; null when there is none.</summary>
