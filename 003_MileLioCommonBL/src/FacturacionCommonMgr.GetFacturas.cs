@@ -68,7 +68,13 @@ namespace MileLio.Common.BL
             if (lastNFacturas > 0) q = q.Take(lastNFacturas);
             if (pageSize > 0) q = q.Skip(pageNumber * pageSize).Take(pageSize);
 
-            var ret = q.ToList().Select(f => (FacturaSelectionData)new FacturaSelectionData().CreateSelectionDataFromEntity(f)).ToList();
+            // The conversion leaves the invoice's currency code to the caller (as GetFacturasCompra does).
+            var ret = q.ToList().Select(f =>
+            {
+                var s = (FacturaSelectionData)new FacturaSelectionData().CreateSelectionDataFromEntity(f);
+                s.MonedaCodigo = f.Moneda.Codigo;
+                return s;
+            }).ToList();
             // The instalments of credit invoices, as the purchase invoices' look-up loads them (GetVencimientosFromCliente reads them).
             var ids = ret.Where(x => !x.EsContado).Select(x => x.ID).ToList();
             if (ids.Any())

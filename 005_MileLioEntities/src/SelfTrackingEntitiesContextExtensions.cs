@@ -76,10 +76,14 @@ namespace MileLio.Entities
             Collect(context, entity, graph, new HashSet<object>(new ReferenceComparer()));
 
             ObjectStateEntry entry;
+            HashSet<object> tracked = new HashSet<object>(new ReferenceComparer());
             foreach (IObjectWithChangeTracker item in graph)
             {
                 if (context.ObjectStateManager.TryGetObjectStateEntry(item, out entry))
+                {
+                    tracked.Add(item);
                     continue;
+                }
                 string setName = ReferenceEquals(item, entity) ? entitySetName : item.GetType().Name.GetEntitySetName(context);
                 if (setName != null)
                     context.AddObject(setName, item);
@@ -95,9 +99,8 @@ namespace MileLio.Entities
                 // accepts its changes) keeps its stored state.
                 if (state == ObjectState.Added && entry.State != EntityState.Added && !entry.EntityKey.IsTemporary)
                     continue;
-                // So does one it has already saved as modified, reached again from another root: its stored row
-                // (and row version) may have moved on since, and changes made in between are detected anyway.
-                if (state == ObjectState.Modified && entry.State == EntityState.Unchanged && !ReferenceEquals(item, entity))
+                // Likewise one it has already updated (or loaded): SaveChanges detects its later changes itself.
+                if (state == ObjectState.Modified && entry.State == EntityState.Unchanged && tracked.Contains(item))
                     continue;
                 if (state == ObjectState.Added)
                 {
