@@ -521,7 +521,7 @@ namespace MileLio.Tests
             Assert.Equal(Venta.Cat.NotaCredito.ID, nc.IDTipoDocumento);
             Assert.Equal(factura.TotalFinalIVAIncl, nc.TotalFinalIVAIncl);
             Assert.True(b.SearchFactura(factura.GetEntityID(), true).Extornada);
-            Assert.Contains(b.GetFacturas(new List<long> { factura.ID, nc.ID }), x => x.ID == nc.ID);
+            Assert.Equal(nc.ID, b.GetFacturas(new List<long> { nc.ID }).Single().ID);
             Assert.Throws<BusinessException>(() => b.AnularFactura(factura.GetEntityID(), "otra vez", null, 0));
         }
 
