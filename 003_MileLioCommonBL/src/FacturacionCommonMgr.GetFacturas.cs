@@ -25,18 +25,11 @@ namespace MileLio.Common.BL
             long? idFacturaQueAnula = null, bool? intervenidaShopping = null, int pageNumber = 0, int pageSize = 0)
         {
             IQueryable<Factura> q = Context.FacturaSet
-                .Include(x => x.Formularios)
                 .Include(x => x.Vendedor.Empleado)
                 .Include(x => x.Cajero.Empleado)
                 .Include(x => x.POS.CajaAcumula)
                 .Include(x => x.Sucursal.Direccion)
-                .Include(x => x.ClienteRetail.TipoDocIdentidad)
-                .Include(x => x.Lineas.Select(l => l.SKUEmpresa.Calidad))
-                .Include(x => x.Lineas.Select(l => l.SKUEmpresa.SKU.Talle))
-                .Include(x => x.Lineas.Select(l => l.SKUEmpresa.CodigosBarras))
-                .Include(x => x.Lineas.Select(l => l.SKUEmpresa.ProductoEmpresa.Producto))
-                .Include(x => x.MediosPago.Select(m => m.TipoMedioPago))
-                .Include(x => x.MediosPago.Select(m => m.Moneda));
+                .Include(x => x.ClienteRetail.TipoDocIdentidad);
 
             if (esInstalacionMultiEmpresa) { long id = Empresa.ID; q = q.Where(x => x.IDEmpresa == id); }
             if (tipo.HasValue) { int t = (int)tipo.Value; q = q.Where(x => x.tTipoFactura == t); }
@@ -69,6 +62,16 @@ namespace MileLio.Common.BL
             if (pageSize > 0) q = q.Skip(pageNumber * pageSize).Take(pageSize);
 
             var facturas = q.ToList();
+            // The forms, lines and payments in queries of their own (with the invoice's they make one query too large for
+            // the database to plan); the context joins them to their invoices.
+            var todas = facturas.Select(x => x.IDDocumento).ToList();
+            if (todas.Any())
+            {
+                Context.EmptyDocumentoFormularioSet.Where(x => todas.Contains(x.IDDocumento)).ToList();
+                Context.EmptyFacturaLineaSet.Include(l => l.SKUEmpresa.Calidad).Include(l => l.SKUEmpresa.SKU.Talle).Include(l => l.SKUEmpresa.CodigosBarras)
+                    .Include(l => l.SKUEmpresa.ProductoEmpresa.Producto).Where(l => todas.Contains(l.IDFacura)).ToList();
+                Context.EmptyFacturaMedioPagoSet.Include(m => m.TipoMedioPago).Include(m => m.Moneda).Where(m => todas.Contains(m.IDFactura)).ToList();
+            }
             // The instalments of the credit invoices, in a query of their own, as the purchases' look-up gives them.
             var ids = facturas.Where(x => !x.TipoDocumento.EsContado).Select(x => x.IDDocumento).ToList();
             var vencimientos = (ids.Any() ? Context.EmptyFacturaVencimientoSet.Where(v => ids.Contains(v.IDFactura)).ToList() : new List<FacturaVencimiento>()).ToLookup(v => v.IDFactura);
