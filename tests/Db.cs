@@ -184,5 +184,21 @@ namespace MileLio.Tests
 
         static IEnumerable<Funcion> Funciones(IEnumerable<FuncionAgrupador> agrupadores) =>
             agrupadores.SelectMany(a => a.Funciones.Concat(Funciones(a.FuncionesAgrupadoresHijos))).Distinct();
+
+        /// <summary>Sets a parameter at a level (ParametroInst), taking over the value another test gave it there.</summary>
+        internal static ParametroInst Parametro(ISTEntity nivel, string codigo, string valor)
+        {
+            var param = Server.GetParametros(null, codigo).Single();
+            var inst = Server.GetValorParametro(nivel, codigo, false)
+                ?? new ParametroInst { IDParametro = param.ID, Entidad = ConfiguracionCommonMgr.EstructuraToEntidad(nivel), IDEntidadSistema = nivel.ID };
+            inst.StartTracking();
+            if (param.TipoParametro == TipoParametro.LOV)
+                inst.IDValor = Server.GetAllObject<Parametro>(null, true, x => x.ValoresPosibles).Single(x => x.ID == param.ID)
+                    .ValoresPosibles.Single(x => x.Codigo == valor).ID;
+            else
+                inst.ValorPrimitivo = valor;
+            Server.SaveParametroInstList(new List<ParametroInst> { inst }, new List<ParametroInst>());
+            return inst;
+        }
     }
 }

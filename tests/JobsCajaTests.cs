@@ -322,8 +322,8 @@ namespace MileLio.Tests
             b.CambiarVencimientoFactura(new EntityID<FacturaVencimiento>(cuotas[0].Vencimiento.ID), DateTime.Today.AddDays(-30));
             Assert.NotNull(depositoVentas.Value);
             var articulo = JobsVentasTests.Venta.Sku(1);
-            Parametro(ParametrosCodes.ART_FACTURAR_POR_MORA, Db.Sucursal, articulo.CodigoInterno.CodigoBarras);
-            Parametro(ParametrosCodes.TASA_MORA_MONEDA_LOCAL, Db.Sucursal, "36");
+            Db.Parametro(Db.Sucursal, ParametrosCodes.ART_FACTURAR_POR_MORA, articulo.CodigoInterno.CodigoBarras);
+            Db.Parametro(Db.Sucursal, ParametrosCodes.TASA_MORA_MONEDA_LOCAL, "36");
             // Signed in after the warehouse got its location (a facade keeps the branch it loaded).
             var mora = Db.SignInBranch(Db.Admin.NombreUsuario).CreateFacturaForMora(idCliente, Moneda, credito.GetEntityID(), new EntityID<TerminoPago>(Db.Empresa.IDTerminoPagoDefault), null, new List<long> { cuotas[0].Vencimiento.ID });
             var linea = b.SearchFactura(mora.GetEntityID(), true).Lineas.Single();
@@ -390,25 +390,9 @@ public class ConciliacionDePrueba : IConcileableTC
             Assert.False(res.Errors.HasErrors, string.Join("; ", res.Errors.Cast<CompilerError>().Select(x => x.ErrorText)));
             // The test assembly holds the dashboard gadget of JobsReportesTests: the code scans the folder once per process.
             File.Copy(typeof(Db).Assembly.Location, Path.Combine(carpeta, "GadgetsDePrueba.dll"), true);
-            Parametro(ParametrosCodes.DIR_DLLS_EXTENSION, Db.Sucursal, dir);
+            Db.Parametro(Db.Sucursal, ParametrosCodes.DIR_DLLS_EXTENSION, dir);
             return dir;
         });
-
-        static ParametroInst Parametro(string codigo, ISTEntity nivel, string valor)
-        {
-            var param = Db.Server.GetParametros(null, codigo).Single();
-            // Another test may have set it at the same level: that instance takes the value.
-            var inst = Db.Server.GetValorParametro(nivel, codigo, false)
-                ?? new ParametroInst { IDParametro = param.ID, Entidad = ConfiguracionCommonMgr.EstructuraToEntidad(nivel), IDEntidadSistema = nivel.ID };
-            inst.StartTracking();
-            if (param.TipoParametro == TipoParametro.LOV)
-                inst.IDValor = Db.Server.GetAllObject<Parametro>(null, true, x => x.ValoresPosibles).Single(x => x.ID == param.ID)
-                    .ValoresPosibles.Single(x => x.Codigo == valor).ID;
-            else
-                inst.ValorPrimitivo = valor;
-            Db.Server.SaveParametroInstList(new List<ParametroInst> { inst }, new List<ParametroInst>());
-            return inst;
-        }
 
         [Fact]
         public void TillClosingIsReportedToTheShoppingPlugIn()
@@ -425,8 +409,8 @@ public class ConciliacionDePrueba : IConcileableTC
             // Set on the shared branch for this test only, so other tests' closings are not reported.
             var hook = new List<ParametroInst>
             {
-                Parametro(ParametrosCodes.EXEC_PROG_AFTER_CIERRE_CAJA, Db.Sucursal, "Irsa"),
-                Parametro(ParametrosCodes.EXEC_PROG_AFTER_CIERRE_CAJA_PARAMS, Db.Sucursal, "local=12"),
+                Db.Parametro(Db.Sucursal, ParametrosCodes.EXEC_PROG_AFTER_CIERRE_CAJA, "Irsa"),
+                Db.Parametro(Db.Sucursal, ParametrosCodes.EXEC_PROG_AFTER_CIERRE_CAJA_PARAMS, "local=12"),
             };
             try
             {
@@ -448,8 +432,8 @@ public class ConciliacionDePrueba : IConcileableTC
             Assert.NotNull(carpetaExtensiones.Value);
             var hook = new List<ParametroInst>
             {
-                Parametro(ParametrosCodes.EXEC_PROG_AFTER_FACTURA, Db.Sucursal, "Irsa"),
-                Parametro(ParametrosCodes.EXEC_PROG_AFTER_FACTURA_PARAMS, Db.Sucursal, "local=12"),
+                Db.Parametro(Db.Sucursal, ParametrosCodes.EXEC_PROG_AFTER_FACTURA, "Irsa"),
+                Db.Parametro(Db.Sucursal, ParametrosCodes.EXEC_PROG_AFTER_FACTURA_PARAMS, "local=12"),
             };
             try
             {
@@ -550,9 +534,9 @@ public class ConciliacionDePrueba : IConcileableTC
             };
             Db.Server.SaveTipoDocumento(devolucion);
             var articulo = JobsVentasTests.Venta.Sku(1);
-            Parametro(ParametrosCodes.DEV_PROMO_TARJETA_TIPO_DOC, Db.Sucursal, devolucion.ID.ToString());
-            Parametro(ParametrosCodes.DEV_PROMO_TARJETA_MEDIO_PAGO, Db.Sucursal, cat.Efectivo.ID.ToString());
-            Parametro(ParametrosCodes.DEV_PROMO_TARJETA_CODBARRAS, Db.Sucursal, articulo.CodigoInterno.CodigoBarras);
+            Db.Parametro(Db.Sucursal, ParametrosCodes.DEV_PROMO_TARJETA_TIPO_DOC, devolucion.ID.ToString());
+            Db.Parametro(Db.Sucursal, ParametrosCodes.DEV_PROMO_TARJETA_MEDIO_PAGO, cat.Efectivo.ID.ToString());
+            Db.Parametro(Db.Sucursal, ParametrosCodes.DEV_PROMO_TARJETA_CODBARRAS, articulo.CodigoInterno.CodigoBarras);
             // Signed in after the sales warehouse got its location (a facade keeps the branch it loaded).
             var documento = Db.SignInBranch(Db.Admin.NombreUsuario).GenerarDocumentosDevolucionIVAPromo(pendientes()).Single();
             var leido = Db.Branch.SearchFactura(documento.GetEntityID(), true);
@@ -676,7 +660,7 @@ public class ConciliacionDePrueba : IConcileableTC
             externo.TiposMediosPagoEmpresa.Add(new TipoMedioPagoEmpresa { IDEmpresa = Db.Empresa.ID, IDMoneda = Db.Moneda.ID, RemesaAutomatica = true });
             Db.Server.SaveTipoMedioPago(externo);
             // Cash stays in the till at the close; remittances are made by hand.
-            Parametro(ParametrosCodes.TRANSF_SALDO_CIERRE_CAJA, Db.Sucursal, ParametrosValues.TRANSF_SALDO_CIERRE_CAJA_Transfiere);
+            Db.Parametro(Db.Sucursal, ParametrosCodes.TRANSF_SALDO_CIERRE_CAJA, ParametrosValues.TRANSF_SALDO_CIERRE_CAJA_Transfiere);
 
             Assert.NotNull(cierreZ.Value);
             // Day one: 70 in external vouchers is counted at the close and carried into the next opening.

@@ -135,7 +135,7 @@ namespace MileLio.Tests
         static void Parametros(Dictionary<string, string> valores)
         {
             foreach (var v in valores)
-                JobsVentasTests.Parametro(Db.Sucursal, v.Key, v.Value);
+                Db.Parametro(Db.Sucursal, v.Key, v.Value);
         }
 
         // Job 23

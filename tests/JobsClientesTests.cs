@@ -15,23 +15,9 @@ namespace MileLio.Tests
     public class JobsClientesTests
     {
         // A group of several companies asks whether they share customers: here they don't.
-        static readonly Lazy<bool> noCompartir = new Lazy<bool>(() => { Parametro(Db.Sucursal, ParametrosCodes.COMPARTIR_CLIENTES_EMPRESAS, "false"); return true; });
+        static readonly Lazy<bool> noCompartir = new Lazy<bool>(() => { Db.Parametro(Db.Sucursal, ParametrosCodes.COMPARTIR_CLIENTES_EMPRESAS, "false"); return true; });
 
         public JobsClientesTests() { _ = noCompartir.Value; }
-
-        /// <summary>Sets a parameter at a level (ParametroInst), replacing the value it had there.</summary>
-        internal static void Parametro(ISTEntity nivel, string codigo, string valor)
-        {
-            var f = Db.Server;
-            var actual = f.GetValorParametro(nivel, codigo, false);
-            var inst = actual ?? new ParametroInst
-            {
-                IDParametro = f.GetParametros(null, codigo).Single().ID, Entidad = ConfiguracionCommonMgr.EstructuraToEntidad(nivel), IDEntidadSistema = nivel.ID,
-            };
-            inst.StartTracking();
-            inst.ValorPrimitivo = valor;
-            f.SaveParametroInstList(new List<ParametroInst> { inst }, new List<ParametroInst>());
-        }
 
         static ClienteFinalRetail Retail(string documento, string telefono = null)
         {

@@ -62,7 +62,7 @@ namespace MileLio.Tests
             Assert.Equal(cinco.ID, chica.PromocionesAplicadas.Single().IDPromocion);
 
             // The back office keeps the promoted invoice as a simulation and reads it back.
-            JobsClientesTests.Parametro(Db.Sucursal, Commons.Properties.ParametrosCodes.TXT_LIN_FACTURA, "{0};SKUEmpresa.SKU.Producto.Nombre");
+            Db.Parametro(Db.Sucursal, Commons.Properties.ParametrosCodes.TXT_LIN_FACTURA, "{0};SKUEmpresa.SKU.Producto.Nombre");
             var numero = long.Parse(Db.Tag);
             grande.SerieInterna = "SIM";
             grande.NumeroInterno = numero;

@@ -461,7 +461,7 @@ namespace MileLio.Tests
             var c = JobsVentasTests.Venta.Cat;
             var sku = JobsVentasTests.Venta.Sku(30);
             JobsVentasTests.Venta.AbrirCaja();
-            JobsVentasTests.Parametro(Db.Sucursal, Commons.Properties.ParametrosCodes.TXT_LIN_FACTURA, "{0};SKUEmpresa.SKU.Producto.Nombre");
+            Db.Parametro(Db.Sucursal, Commons.Properties.ParametrosCodes.TXT_LIN_FACTURA, "{0};SKUEmpresa.SKU.Producto.Nombre");
             var nuevos = new[] { (int)EstadoRemito.NUEVO };
             var antes = b.GetRemitosPendientes(true, nuevos);
             Func<Remito> nuevo = () =>

@@ -232,20 +232,6 @@ namespace MileLio.Tests
             public static FacturaSelectionData Imprimir(Factura f) => Db.Branch.PrintFactura(f.ID, Db.Pos.GetEntityID(), false, null, false, false);
         }
 
-        /// <summary>Sets a parameter at a level (ParametroInst), replacing the value it had there.</summary>
-        internal static void Parametro(ISTEntity nivel, string codigo, string valor)
-        {
-            var f = Db.Server;
-            var actual = f.GetValorParametro(nivel, codigo, false);
-            var inst = actual ?? new ParametroInst
-            {
-                IDParametro = f.GetParametros(null, codigo).Single().ID, Entidad = ConfiguracionCommonMgr.EstructuraToEntidad(nivel), IDEntidadSistema = nivel.ID,
-            };
-            inst.StartTracking();
-            inst.ValorPrimitivo = valor;
-            f.SaveParametroInstList(new List<ParametroInst> { inst }, new List<ParametroInst>());
-        }
-
         static MotivoReimpresionDocumento Motivo()
         {
             var m = new MotivoReimpresionDocumento { Motivo = "Motivo " + Db.Tag };
@@ -257,10 +243,10 @@ namespace MileLio.Tests
         public void DiscountCouponIsReservedAndMarkedUsedByTheSaleThatTakesIt()
         {
             var b = Db.Branch;
-            Parametro(Db.Sucursal, ParametrosCodes.CUPON_CAMBIO_MAIL_REPORTE, Venta.Cat.Layout.ID.ToString());
-            Parametro(Db.Sucursal, ParametrosCodes.CUPON_CAMBIO_MAIL_TEXTO_CUPON, "10% por actualizar su mail");
-            Parametro(Db.Sucursal, ParametrosCodes.CUPON_CAMBIO_MAIL_VIGENCIA, "15");
-            Parametro(Db.Sucursal, ParametrosCodes.CUPON_CAMBIO_MAIL_DTO, "10");
+            Db.Parametro(Db.Sucursal, ParametrosCodes.CUPON_CAMBIO_MAIL_REPORTE, Venta.Cat.Layout.ID.ToString());
+            Db.Parametro(Db.Sucursal, ParametrosCodes.CUPON_CAMBIO_MAIL_TEXTO_CUPON, "10% por actualizar su mail");
+            Db.Parametro(Db.Sucursal, ParametrosCodes.CUPON_CAMBIO_MAIL_VIGENCIA, "15");
+            Db.Parametro(Db.Sucursal, ParametrosCodes.CUPON_CAMBIO_MAIL_DTO, "10");
             var cliente = Venta.Cliente();
 
             var cupon = b.GenerarCuponDescuento(cliente).Item1;
@@ -391,7 +377,7 @@ namespace MileLio.Tests
             Assert.True(impresa.NumeroInterno > 0);
             Assert.Equal(siguiente.Numero + 1, b.GetSiguienteNumeroPreimpreso(Venta.Cat.Factura.GetEntityID()).Numero);
             // A hand-written number replaces the internal one; the pre-printed form stays.
-            Parametro(Db.Sucursal, ParametrosCodes.CONTROL_FECHA_DOCUMENTO_MANUAL, "false");
+            Db.Parametro(Db.Sucursal, ParametrosCodes.CONTROL_FECHA_DOCUMENTO_MANUAL, "false");
             b.NumerarFactura(factura.GetEntityID(), "M", impresa.NumeroInterno + 1000, DateTime.Today);
             var numerada = b.GetFactura(factura.GetEntityID());
             Assert.Equal("M", numerada.SerieInterna);
@@ -407,8 +393,8 @@ namespace MileLio.Tests
                 Db.Server.SaveTipoDocumento(cambio);
             }
             Assert.NotNull(JobsCajaTests.carpetaExtensiones.Value);
-            Parametro(Db.Sucursal, ParametrosCodes.TICKET_CAMBIO_HEADER, "CAMBIO#" + Db.Tag);
-            Parametro(Db.Sucursal, ParametrosCodes.TICKET_CAMBIO_FOOTER, "30 dias");
+            Db.Parametro(Db.Sucursal, ParametrosCodes.TICKET_CAMBIO_HEADER, "CAMBIO#" + Db.Tag);
+            Db.Parametro(Db.Sucursal, ParametrosCodes.TICKET_CAMBIO_FOOTER, "30 dias");
             Db.Server.SaveMapeoImpresoraLocal(new List<MapeoImpresoraLocal>
             {
                 new MapeoImpresoraLocal { IDTipoDocumento = cambio.ID, IDImpresoraVirtual = Venta.Cat.Formulario.IDImpresora, ImplImprimible = new MileLio.ImpresionFiscal.ImpresionFiscal().GetImprimibleID(), DireccionIPImpresora = "127.0.0.1", ModeloImpresora = Imprimible.MODELO_FISCAL_HASAR_2G_250 },
@@ -506,8 +492,8 @@ namespace MileLio.Tests
             Assert.Equal(vendedor.ID, leida.IDVendedor);
             Assert.Equal(Venta.Cat.NotaCredito.ID, b.GetTipoDocumentoContraDocumento(Venta.Cat.Factura.GetEntityID()).ID);
             // The main server's copy, through its web service (WS_URL, WS_USUARIO of the branch).
-            Parametro(Db.Sucursal, ParametrosCodes.WS_URL, "http://127.0.0.1:18092/MileLioWS.asmx");
-            Parametro(Db.Sucursal, ParametrosCodes.WS_USUARIO, Db.Admin.NombreUsuario);
+            Db.Parametro(Db.Sucursal, ParametrosCodes.WS_URL, "http://127.0.0.1:18092/MileLioWS.asmx");
+            Db.Parametro(Db.Sucursal, ParametrosCodes.WS_USUARIO, Db.Admin.NombreUsuario);
             using (new MilelioWSServer("http://127.0.0.1:18092/"))
             {
                 var remota = b.SearchFacturaWS(factura.GetEntityID(), true);
@@ -575,6 +561,7 @@ namespace MileLio.Tests
             Assert.Equal(antes, b.GetFacturasSuspendidas());
             var cerrada = Venta.Cerrar(reanudada).Item2;
             Assert.Equal(40, cerrada.TotalFinalIVAIncl);
+            Assert.Contains(b.GetFacturasTemporales(true), x => x.ID == cerrada.ID);
         }
 
         [Fact]
@@ -582,7 +569,7 @@ namespace MileLio.Tests
         {
             var b = Db.Branch;
             // No grace days for an expired vale at the branch.
-            Parametro(Db.Sucursal, ParametrosCodes.DIAS_ACEPT_VALE_VENC, "0");
+            Db.Parametro(Db.Sucursal, ParametrosCodes.DIAS_ACEPT_VALE_VENC, "0");
             var cliente = Venta.Cliente();
             var codigo = Db.Code("GC");
             // The POS sells the vale: an invoice whose only line is the vale.

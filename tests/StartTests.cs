@@ -50,7 +50,7 @@ namespace MileLio.Tests
             const string url = "http://127.0.0.1:18082/MileLioWS.asmx";
             using (new MilelioWSServer("http://127.0.0.1:18082/"))
             {
-                JobsVentasTests.Parametro(Db.Sucursal, ParametrosCodes.WS_URL, url);
+                Db.Parametro(Db.Sucursal, ParametrosCodes.WS_URL, url);
 
                 var antes = DateTime.Now;
                 var hora = Db.Branch.GetServerTime(15);

@@ -71,6 +71,12 @@ namespace MileLio.Common.BL
                 Context.EmptyFacturaLineaSet.Include(l => l.SKUEmpresa.Calidad).Include(l => l.SKUEmpresa.SKU.Talle).Include(l => l.SKUEmpresa.CodigosBarras)
                     .Include(l => l.SKUEmpresa.ProductoEmpresa.Producto).Where(l => todas.Contains(l.IDFacura)).ToList();
                 Context.EmptyFacturaMedioPagoSet.Include(m => m.TipoMedioPago).Include(m => m.Moneda).Where(m => todas.Contains(m.IDFactura)).ToList();
+                // the type and currency of the vales sold or generated, which the conversion reads
+                var vales = facturas.SelectMany(f => new Vale[] { f.ValeVendido, f.ValeAutoGenerado }).Where(v => v != null).ToList();
+                var tipos = vales.Select(v => v.IDTipoDocumento).Distinct().ToList();
+                var monedas = vales.Select(v => v.IDMoneda).Distinct().ToList();
+                Context.EmptyTipoDocumentoSet.Where(t => tipos.Contains(t.IDTipoDocumento)).ToList();
+                Context.EmptyMonedaSet.Where(m => monedas.Contains(m.IDMoneda)).ToList();
             }
             // The instalments of the credit invoices, in a query of their own, as the purchases' look-up gives them.
             var ids = facturas.Where(x => !x.TipoDocumento.EsContado).Select(x => x.IDDocumento).ToList();
