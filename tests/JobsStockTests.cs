@@ -557,6 +557,46 @@ namespace MileLio.Tests
             Assert.Equal(0, Teorico(sku, a).CantARemitir);
         }
 
+        // Job 31: a branch below its minimum stock gets a replenishment order, from another, up to its maximum; the
+        // supplier's reorder list gives a product sold since the date with what was sold, is at hand and is to reorder.
+        [Fact]
+        public void StockBelowItsMinimumIsReplenishedAndTheSupplierReorderListGivesWhatWasSold()
+        {
+            var a = NuevaSucursal();
+            var b = NuevaSucursal();
+            var sku = NuevoSKU();
+            var niveles = new[] { SKUNivelStockType.PUNTO_PEDIDO, SKUNivelStockType.MIN_STOCK, SKUNivelStockType.MAX_STOCK }
+                .Select(t => new SKUNivelStock(t, new List<Sucursal> { b.Sucursal })).ToList();
+            niveles[0].Data[b.Sucursal] = 3;
+            niveles[1].Data[b.Sucursal] = 2;
+            niveles[2].Data[b.Sucursal] = 8;
+            SF.SaveConfiguracionNivelStock(new ProductoFilterParam { IDProducto = sku.SKU.IDProducto }, niveles, null, null);
+            Entrar(b, sku, 1);
+            var nivel = SF.GetSKUsSucursal(new List<long> { sku.ID }, new List<long> { b.Sucursal.ID }).Single();
+            var stock = Teorico(sku, b).CantDeposito.Value;
+            Assert.True(stock < nivel.StockMinimo);
+
+            // The system's internal order type, which the orders made from replenishment take.
+            if (!SF.GetAllEmptyObject<TipoDocumento>().Any(x => x.InternoSistema && x.Tipo == TipoDoc.PEDIDO && x.Codigo == Commons.Properties.Enums.TipoDocumento_PedidoInterno_Code))
+                SF.SaveTipoDocumento(new TipoDocumento { Codigo = Commons.Properties.Enums.TipoDocumento_PedidoInterno_Code, Nombre = "Pedido interno", Prefijo = "PI", CantViasImprimir = 1, Tipo = TipoDoc.PEDIDO, InternoSistema = true });
+            var pedido = SF.CreatePedidosFromReposicionLocales(Id<Sucursal>(a.Sucursal.ID),
+                new List<Tuple<long, long, double>> { Tuple.Create(sku.ID, b.Sucursal.ID, nivel.StockMaximo - stock) }).Single();
+            Assert.Equal(new long?[] { a.Sucursal.ID, b.Sucursal.ID }, new[] { pedido.IDSucursalOrigen, pedido.IDSucursalDestino });
+            Assert.Equal(7, pedido.Lineas.Single(x => x.IDSKUEmpresa == sku.ID).Cantidad);
+
+            var prov = NuevoProveedor();
+            var vendido = JobsVentasTests.Venta.Sku(10);
+            var p = SF.GetEmptyObjectByID<Producto>(vendido.SKU.IDProducto, null, true, x => x.ProductosEmpresa, x => x.UnidadGestion, x => x.SKUs);
+            p.StartTracking();
+            p.ProductosEmpresa.Single().StartTracking();
+            p.ProductosEmpresa.Single().IDProveedor = prov.ID;
+            SF.SaveProducto(p, crearSKUsEmpresa: false);
+            JobsVentasTests.Venta.Cerrar(JobsVentasTests.Venta.Nueva(vendido, vendido));
+            var r = SF.GetReposicionProveedor(DateTime.Today, prov.ID).Single();
+            Assert.Equal(vendido.ID, r.ID_SKU_Empresa);
+            Assert.Equal(new double?[] { 2, -2, 0, 4 }, new[] { r.Unidades_Vendidas, r.Stock_Actual, r.Stock_Pedido, r.Cantidad_Reponer });
+        }
+
         // An order can be confirmed by its requester only while new; cancelling a product's orders leaves nothing of it to send.
         [Fact]
         public void OrderStateRulesAndCancellationByProduct()

@@ -50,6 +50,15 @@ namespace MileLio.Entities
     /// <summary>Row of GET_REPOSICION_PROVEEDOR: a product of the supplier to restock (handed whole to the client).</summary>
     public class GET_REPOSICION_PROVEEDOR_Result
     {
+        public long? ID_Proveedor { get; set; }
+        public long ID_SKU_Empresa { get; set; }
+        public string Codigo_Interno { get; set; }
+        public string Nombre_Producto { get; set; }
+        public string Codigo_Barras { get; set; }
+        public double? Unidades_Vendidas { get; set; }
+        public double? Stock_Actual { get; set; }
+        public double? Stock_Pedido { get; set; }
+        public double? Cantidad_Reponer { get; set; }
     }
 
     /// <summary>Row of GET_Velnelia_Facturas_no_milelio: an invoice issued outside MileLio, listed with the branch's own.</summary>
