@@ -132,6 +132,14 @@ namespace MileLio.Tests
         }
 
         [Fact]
+        public void TorterelHasNoCardReadingAndConfirmsWithoutAskingItsHost()
+        {
+            var validador = Validador(ParametrosValues.VALIDADOR_TX_CREDITO_Torterel, "CuitCUIL=20111111112|;|TerminalID=T1|;|SubNetAcquirerID=9|;|Base64Token=dG9rZW4=");
+            Assert.Throws<NotSupportedException>(() => validador.ReadCard(new CreditValidatorParams { Operacion = CreditValidatorParams.TipoOperacion.Venta, Monto = 150 }));
+            Assert.True(validador.ConfirmTransaction("A-1", new CreditValidatorResult()));
+        }
+
+        [Fact]
         public void LaposClosesTheBatchOnItsSerialPortAndHasNoCardReading()
         {
             var config = System.IO.Path.GetTempFileName();
