@@ -132,6 +132,22 @@ namespace MileLio.Tests
         }
 
         [Fact]
+        public void BehaviourOfTheConfiguredValidatorIsGivenFromItsParameters()
+        {
+            Validador(ParametrosValues.VALIDADOR_TX_CREDITO_PosNet);
+            var b = Terminal.Value;
+            var validador = b.GetValorParametro(b.Pos, ParametrosCodes.VALIDADOR_TX_CREDITO, true);
+            var ruta = b.GetValorParametro(b.Pos, ParametrosCodes.RUTA_ARCH_CONECION_VAL_TC, true);
+            var comportamiento = b.GetCreditValidatorBehaviour(validador, ruta);
+            Assert.True(comportamiento.ImplementsReadCard);
+            Assert.True(comportamiento.RequiresPOSCode);
+            Assert.False(comportamiento.HasOwnGUI);
+            Assert.False(comportamiento.AllowReprintAnyTransaction);
+            // The two parameters the other way round are refused.
+            Assert.Contains("en lugar de VALIDADOR_TX_CREDITO", Assert.ThrowsAny<Exception>(() => b.GetCreditValidatorBehaviour(ruta, validador)).Message);
+        }
+
+        [Fact]
         public void TorterelHasNoCardReadingAndConfirmsWithoutAskingItsHost()
         {
             var validador = Validador(ParametrosValues.VALIDADOR_TX_CREDITO_Torterel, "CuitCUIL=20111111112|;|TerminalID=T1|;|SubNetAcquirerID=9|;|Base64Token=dG9rZW4=");
