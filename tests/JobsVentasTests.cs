@@ -271,6 +271,13 @@ namespace MileLio.Tests
 
             Assert.Equal(DateTime.Today.AddDays(15), cupon.Vencimiento);
             Assert.Equal(10, cupon.ValorDto);
+            // An anonymous coupon of a fixed amount, numbered next.
+            var texto = "Cupon " + Db.Code("M");
+            Db.Server.GenerarCupononesPorMonto(texto, DateTime.Today.AddDays(7), Db.Moneda.GetEntityID(), 150, Venta.Cat.Layout.GetEntityID());
+            var porMonto = b.ObtenerCuponPromo(CuponPromo.GetCodigo(cupon.ID + 1));
+            Assert.Equal(texto, porMonto.TextoCupon);
+            Assert.Equal(150, porMonto.ValorImporte);
+            Assert.Null(porMonto.IDCliente);
             using (var smtp = new SmtpServer(2526))
             {
                 b.EnviarCuponMail(cupon, b.GetUltimoCupon(cliente.GetEntityID<Cliente>(), cliente.Email).Item2,
@@ -518,6 +525,74 @@ namespace MileLio.Tests
             Assert.True(b.SearchFactura(factura.GetEntityID(), true).Extornada);
             Assert.Contains(b.GetFacturas(new List<long> { factura.ID, nc.ID }), x => x.ID == nc.ID);
             Assert.Throws<BusinessException>(() => b.AnularFactura(factura.GetEntityID(), "otra vez", null, 0));
+        }
+
+        [Fact]
+        public void SuspendedInvoiceIsCountedResumedAsANewInvoiceAndDeleted()
+        {
+            var sku = Venta.Sku(40);
+            var b = Db.Branch;
+            var antes = b.GetFacturasSuspendidas();
+            Venta.AbrirCaja();
+
+            var id = b.SuspenderFactura(Venta.Nueva(sku));
+            // The other one is suspended with a payment already taken; deleting it takes its lines and payments along.
+            var conPago = Venta.Nueva(sku, sku);
+            conPago.MediosPago.Add(new FacturaMedioPago { IDTipoMedioPago = Venta.Cat.Efectivo.ID, TipoMedioPago = Venta.Cat.Efectivo, IDMoneda = Db.Moneda.ID, Monto = 10 });
+            var otra = b.SuspenderFactura(conPago);
+
+            Assert.Equal(antes + 2, b.GetFacturasSuspendidas());
+            var reanudada = b.ReanudarFactura(new EntityID<Factura>(id), b.GetAllCategoriaProducto(false), true);
+            Assert.Equal(0, reanudada.ID);
+            Assert.False(reanudada.Suspendida);
+            Assert.Single(reanudada.Lineas);
+            b.DeleteFacturaSuspendida(new EntityID<Factura>(otra));
+            Assert.Equal(antes, b.GetFacturasSuspendidas());
+            var cerrada = Venta.Cerrar(reanudada).Item2;
+            Assert.Equal(40, cerrada.TotalFinalIVAIncl);
+        }
+
+        [Fact]
+        public void GiftCardValePaysASaleOnceAndAnExpiredValeIsRefused()
+        {
+            var b = Db.Branch;
+            // No grace days for an expired vale at the branch.
+            Parametro(Db.Sucursal, ParametrosCodes.DIAS_ACEPT_VALE_VENC, "0");
+            var cliente = Venta.Cliente();
+            var codigo = Db.Code("GC");
+            // The POS sells the vale: an invoice whose only line is the vale.
+            var venta = Venta.Nueva();
+            venta.IDCliente = cliente.ID;
+            venta.ValeVendido = b.CreateVale(cliente.GetEntityID<Cliente>(), DateTime.Now, Db.Moneda.GetEntityID(), 500, Venta.Cat.Vale.GetEntityID(), null);
+            b.CalculateFacturaTotals(venta);
+            Assert.Equal(500, Venta.Cerrar(venta).Item2.TotalFinalIVAIncl);
+            var vale = b.GetVales(cliente.DocumentoIdentidad, false, false).Single();
+            b.AsociarGiftCardVale(new EntityID<Vale>(vale.ID), codigo);
+            var encontrado = b.SearchVale(codigo).Vale;
+            Assert.Equal(vale.ID, encontrado.ID);
+            Assert.Equal(DateTime.Today.AddDays(30), encontrado.Vencimiento);
+
+            b.CambiarVencimientoVale(encontrado.GetEntityID(), DateTime.Today.AddDays(-1));
+            var vencido = Assert.Throws<BusinessException>(() => Venta.Cerrar(ConVale(Venta.Nueva(Venta.Sku(600)), b.SearchVale(codigo).Vale), 100));
+            Assert.Equal(ExceptionType.VALIDATION, vencido.ExceptionType);
+
+            b.CambiarVencimientoVale(encontrado.GetEntityID(), DateTime.Today.AddDays(5));
+            var pagada = Venta.Cerrar(ConVale(Venta.Nueva(Venta.Sku(600)), b.SearchVale(codigo).Vale), 100).Item2;
+
+            Assert.Equal(cliente.ID, pagada.IDCliente);
+            Assert.Equal(EstadoVale.UTILIZADO, b.SearchVale(codigo).EstadoVale);
+            Assert.Empty(b.GetVales(cliente.DocumentoIdentidad, false, false));
+
+            // A hand-written vale takes the invoice's customer (none: refused) and the form's number, and is sold the same way.
+            var manual = Venta.Nueva();
+            Assert.Throws<BusinessException>(() => b.CreateValeManual(manual, Db.Moneda.GetEntityID(), Venta.Cat.Vale.GetEntityID(), 200, null, null));
+            manual.Cliente = cliente;
+            manual.IDCliente = cliente.ID;
+            manual.ValeVendido = b.CreateValeManual(manual, Db.Moneda.GetEntityID(), Venta.Cat.Vale.GetEntityID(), 200, new SerieNumero { Serie = "M", Numero = 7 }, null);
+            Assert.Equal("M", manual.ValeVendido.SeriePreImpresaTemp);
+            b.CalculateFacturaTotals(manual);
+            Venta.Cerrar(manual);
+            Assert.Equal(200, b.GetVales(cliente.DocumentoIdentidad, false, false).Single().MontoIVAInc);
         }
     }
 }
