@@ -169,6 +169,7 @@ namespace MileLio.Tests
             // An unknown setting in the file stops the validator.
             System.IO.File.WriteAllLines(config, new[] { "VELOCIDAD=9600" });
             Assert.Contains("VELOCIDAD", Assert.ThrowsAny<Exception>(() => Validador(ParametrosValues.VALIDADOR_TX_CREDITO_LAPOS_INGENICO, config)).Message);
+            System.IO.File.Delete(config);
         }
 
         [Fact]
