@@ -318,6 +318,16 @@ namespace MileLio.Tests
             Assert.Contains("puntos negativos", Assert.ThrowsAny<Exception>(() => b.MovimientoFidelizacionManual(fid.GetEntityID(), puntos, false, "de más")).Message);
             var movimientos = b.GetMovimientosFidelizacionByCliente(cliente.GetEntityID<Cliente>(), tarjeta.GetEntityID());
             Assert.Contains(movimientos, x => x.Puntos == -5);
+
+            // Paying 10 with points (the payment type of key 5) spends 10 / 2 = 5 points.
+            var saldo = b.SearchTarjetaFidelizacion(fid.Numero).Puntos;
+            var conPuntos = Venta.Nueva(Venta.Sku(100));
+            conPuntos.IDCliente = cliente.ID;
+            var tipoPuntos = Db.Server.GetObjectByID<TipoMedioPago>(5);
+            conPuntos.MediosPago.Add(new FacturaMedioPago { IDTipoMedioPago = tipoPuntos.ID, TipoMedioPago = tipoPuntos, IDMoneda = Db.Moneda.ID, Monto = 10 });
+            var rp = Venta.Cerrar(conPuntos, conPuntos.TotalFinalIVAIncl - 10, fid);
+            Assert.Equal(5, rp.Item1.PuntosUsados);
+            Assert.Equal(saldo - 5 + rp.Item1.PuntosGenerados, b.SearchTarjetaFidelizacion(fid.Numero).Puntos);
         }
 
         static T Esperar<T>(Func<T> leer) where T : class
