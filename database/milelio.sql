@@ -6741,12 +6741,6 @@ INSERT INTO empresa (nombre, razon_social, id_pais, id_configuracion_contable, i
 INSERT INTO lista_precio (nombre, id_empresa, id_moneda, id_temporada, t_estado, t_tipo_lista, t_tipo_precios, t_tipo_redondeo, borrado, active_for_replication, activa, usr_creacion, fecha_creacion)
   VALUES ('Lista', 1, 1, 1, 0, 0, 0, 0, false, true, true, 0, localtimestamp);
 COMMIT;
--- The payment type of key 5, which FacturacionMgr.GetReturnFactura counts as points spent (IDTipoMedioPago == 5);
--- the types made later are numbered after it.
-INSERT INTO tipo_medio_pago (id_tipo_medio_pago, codigo, nombre, t_medio_pago, borrado, habilitado_cobranza, es_depositable, cierre_caja_negativo,
-    solicitar_en_arqueo, modificar_cobranza_caja_cerrada, usr_creacion, fecha_creacion)
-  VALUES (5, 'PUNTOS', 'Puntos', 11, false, false, false, false, false, false, 0, localtimestamp);
-ALTER TABLE tipo_medio_pago ALTER COLUMN id_tipo_medio_pago RESTART WITH 6;
 
 INSERT INTO funcion_agrupador (nombre) VALUES ('Seguridad');
 INSERT INTO funcion (nombre, en_rol, id_funcion_agrupador, usr_creacion, fecha_creacion)
