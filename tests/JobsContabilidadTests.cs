@@ -117,6 +117,7 @@ namespace MileLio.Tests
 
             var desde = DateTime.Now;
             var factura = JobsVentasTests.Venta.Vender(100);
+            JobsVentasTests.Venta.MapearPos();
             JobsVentasTests.Venta.Imprimir(factura);
             var salida = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "afip" + Db.Tag)).FullName;
             // The company's VAT is 21% for the run only (other tests give the company their own).
