@@ -77,7 +77,7 @@ namespace MileLio.Tests
         }
 
         [Fact]
-        public void CustomTableOfTheUserIsListedAndReadAndOthersAreRefused()
+        public void CustomTableOfTheUserIsListedReadAndUpdatedAndOthersAreRefused()
         {
             var s = Db.Server;
             var tabla = Db.Code("custom_");
@@ -97,6 +97,16 @@ namespace MileLio.Tests
             var datos = s.GetDataTableCustom(tabla);
             Assert.Equal("A", datos.Rows.Cast<DataRow>().Single()["Codigo"]);
             Assert.ThrowsAny<Exception>(() => s.GetDataTableCustom("Usuario"));
+
+            // The user's edits go back to the table: A changed, B added, then A deleted.
+            datos.Rows[0]["Valor"] = 5;
+            datos.Rows.Add("B", 2);
+            s.UpdateTableCustom(datos, tabla);
+            Assert.Equal(new[] { "A5", "B2" }, s.GetDataTableCustom(tabla).Rows.Cast<DataRow>().Select(x => x["Codigo"] + "" + x["Valor"]).OrderBy(x => x));
+            datos.Rows[0].Delete();
+            s.UpdateTableCustom(datos, tabla);
+            Assert.Equal("B", s.GetDataTableCustom(tabla).Rows.Cast<DataRow>().Single()["Codigo"]);
+            Assert.ThrowsAny<Exception>(() => s.UpdateTableCustom(datos, "Usuario"));
         }
 
         [Fact]

@@ -521,7 +521,7 @@ namespace MileLio.Server.BL
 				using (var uow = CreateNewContext())
 				{
 					// Returns one row per registered custom table name. Only these names pass the
-					// check in GetDataTableCustom.
+					// check in GetDataTableCustom and UpdateTableCustom.
 					return uow.ExecuteQuery("select distinct NOMBRE_TABLA from TABLAS_CUSTOM_USUARIO");
 				}
 			}
@@ -541,12 +541,7 @@ namespace MileLio.Server.BL
 				{
 					sqlConn.Open();
 
-					// The name must be listed in TABLAS_CUSTOM_USUARIO before it is placed into
-					// the SELECT below. An unlisted or null name throws ArgumentException.
-					var check = new SqlCommand("select count(*) from TABLAS_CUSTOM_USUARIO where NOMBRE_TABLA = @nombreTabla", sqlConn);
-					check.Parameters.AddWithValue("@nombreTabla", (object)nombreTabla ?? DBNull.Value);
-					if (Convert.ToInt32(check.ExecuteScalar()) == 0)
-						throw new ArgumentException($"La tabla {nombreTabla} no es una tabla custom de usuario");
+					CheckTablaCustom(sqlConn, nombreTabla);
 
 					var command = new SqlDataAdapter($"SELECT * FROM {nombreTabla}", sqlConn);
 
@@ -569,12 +564,30 @@ namespace MileLio.Server.BL
 			{
 				using (var conn = CreateNewContext().GetSqlConnection())
 				{
+					conn.Open();
+					CheckTablaCustom(conn, nombreTabla);
+
+					// The command builder writes the INSERT, UPDATE and DELETE of the changed rows
+					// from the key columns of the table's SELECT.
+					var adapter = new SqlDataAdapter($"SELECT * FROM {nombreTabla}", conn);
+					new SqlCommandBuilder(adapter);
+					adapter.Update(tabla);
 				}
 			}
 			catch (Exception ex)
 			{
 				throw BLExceptionHandler.HandleException(ex);
 			}
+		}
+
+		// The name must be listed in TABLAS_CUSTOM_USUARIO before it is placed into
+		// a SELECT. An unlisted or null name throws ArgumentException.
+		private static void CheckTablaCustom(SqlConnection sqlConn, string nombreTabla)
+		{
+			var check = new SqlCommand("select count(*) from TABLAS_CUSTOM_USUARIO where NOMBRE_TABLA = @nombreTabla", sqlConn);
+			check.Parameters.AddWithValue("@nombreTabla", (object)nombreTabla ?? DBNull.Value);
+			if (Convert.ToInt32(check.ExecuteScalar()) == 0)
+				throw new ArgumentException($"La tabla {nombreTabla} no es una tabla custom de usuario");
 		}
 	}
 }

@@ -22,6 +22,7 @@ namespace Tds
     sealed partial class Conn
     {
         int nest; // BEGIN TRAN inside a transaction already open: savepoints
+        bool fmtOnly, browse; // SET FMTONLY, SET NO_BROWSETABLE
 
         NpgsqlConnection OpenPg(string db)
         {
@@ -102,7 +103,14 @@ namespace Tds
                 case "declare": Declare(st.Ts, b); return;
             }
             var f = st.Ts[0]; var kw = f.K == K.Word ? f.S.ToUpperInvariant() : "";
-            if (kw == "SET" && !(st.Ts.Count > 2 && st.Ts.Skip(1).First(x => x.K != K.Ws).K == K.Param)) return; // session options
+            if (kw == "SET" && !(st.Ts.Count > 2 && st.Ts.Skip(1).First(x => x.K != K.Ws).K == K.Param)) // session options
+            {
+                // FMTONLY: result metadata without rows; NO_BROWSETABLE: with the base tables and key columns (SqlCommandBuilder)
+                var o = Regex.Match(string.Concat(st.Ts), @"^SET\s+(FMTONLY|NO_BROWSETABLE)\s+(ON|OFF)", RegexOptions.IgnoreCase);
+                if (o.Success && o.Groups[1].Value.ToUpperInvariant() == "FMTONLY") fmtOnly = o.Groups[2].Value.ToUpperInvariant() == "ON";
+                else if (o.Success) browse = o.Groups[2].Value.ToUpperInvariant() == "ON";
+                return;
+            }
             if (kw == "USE")
             {
                 var db = st.Ts.Skip(1).First(x => x.K != K.Ws).S.Trim('"');
@@ -227,14 +235,14 @@ namespace Tds
             {
                 var sets = new List<(List<Col> cols, List<object[]> rows)>();
                 using (var cmd = Command(sql, b))
-                using (var rd = cmd.ExecuteReader())
+                using (var rd = cmd.ExecuteReader((fmtOnly ? System.Data.CommandBehavior.SchemaOnly : 0) | (browse ? System.Data.CommandBehavior.KeyInfo : 0)))
                 {
                     long rows = 0;
                     do
                     {
                         if (rd.FieldCount == 0) continue;
-                        var schema = Enumerable.Range(0, rd.FieldCount).Any(i => rd.GetFieldType(i) == typeof(decimal)) ? rd.GetColumnSchema() : null; // the declared scale of numeric columns
-                        var cols = Enumerable.Range(0, rd.FieldCount).Select(i => Col.Of(ColName(rd.GetName(i), b), rd, schema, i)).ToList();
+                        var schema = browse || Enumerable.Range(0, rd.FieldCount).Any(i => rd.GetFieldType(i) == typeof(decimal)) ? rd.GetColumnSchema() : null; // the declared scale of numeric columns; browse mode's base columns
+                        var cols = Enumerable.Range(0, rd.FieldCount).Select(i => Col.Of(ColName(rd.GetName(i), b), rd, schema, i, browse)).ToList();
                         var list = new List<object[]>();
                         while (rd.Read()) { var v = new object[rd.FieldCount]; rd.GetValues(v); list.Add(v); }
                         if (first == null) first = list.Select(v => cols.Select((c, i) => (rd.GetName(i), v[i])).GroupBy(x => x.Item1).ToDictionary(x => x.Key, x => x.First().Item2 is DBNull ? null : x.First().Item2)).ToList();
@@ -278,7 +286,20 @@ namespace Tds
         {
             for (int i = 0; i < cols.Count; i++) cols[i].Fix(rows.Select(x => x[i]));
             w.B(0x81).U16((ushort)cols.Count);
-            foreach (var c in cols) { w.I32(0).U16(0x09); c.WriteTypeInfo(w); w.BVar(c.Name); }
+            foreach (var c in cols) { w.I32(0).U16((ushort)(c.Identity ? 0x19 : 0x09)); c.WriteTypeInfo(w); w.BVar(c.Name); }
+            var tables = cols.Where(c => c.Table != null).Select(c => c.Table).Distinct().ToList();
+            if (tables.Count > 0) // browse mode: TABNAME (schema.table) and COLINFO (table, key, expression, base name) tokens
+            {
+                var tn = new W(); foreach (var t in tables) { tn.B(2); foreach (var part in t.Split('.')) tn.UsVar(part); }
+                var ci = new W();
+                for (int i = 0; i < cols.Count; i++)
+                {
+                    var c = cols[i]; bool other = c.Base != null && c.Base != c.Name;
+                    ci.B((byte)(i + 1)).B((byte)(tables.IndexOf(c.Table) + 1)).B((byte)((c.Table == null ? 0x04 : 0) | (c.Key ? 0x08 : 0) | (other ? 0x20 : 0)));
+                    if (other) ci.BVar(c.Base);
+                }
+                w.B(0xA4).U16((ushort)tn.ToArray().Length).Bytes(tn.ToArray()).B(0xA5).U16((ushort)ci.ToArray().Length).Bytes(ci.ToArray());
+            }
             foreach (var row in rows) { w.B(0xD1); for (int i = 0; i < cols.Count; i++) cols[i].WriteValue(w, row[i] is DBNull ? null : row[i]); }
             w.Done(done, 0x11, 0xC1, rows.Count);
         }

@@ -390,10 +390,13 @@ namespace Tds
     sealed class Col
     {
         public string Name, PgType; public Type Clr; public int Scale;
-        public static Col Of(string name, NpgsqlDataReader rd, System.Collections.ObjectModel.ReadOnlyCollection<Npgsql.Schema.NpgsqlDbColumn> sc, int i)
+        public string Table, Base; public bool Key, Identity; public int Size; // browse mode: base table, base column, key, identity, declared length (a long key can't be compared)
+        public static Col Of(string name, NpgsqlDataReader rd, System.Collections.ObjectModel.ReadOnlyCollection<Npgsql.Schema.NpgsqlDbColumn> sc, int i, bool browse = false)
         {
             var t = rd.GetDataTypeName(i); if (t == "public.tinyint") t = "tinyint";
-            return new Col { Name = name, Clr = t == "tinyint" ? typeof(byte) : rd.GetFieldType(i), PgType = t, Scale = sc?[i].NumericScale ?? -1 };
+            var c = new Col { Name = name, Clr = t == "tinyint" ? typeof(byte) : rd.GetFieldType(i), PgType = t, Scale = sc?[i].NumericScale ?? -1 };
+            if (browse && sc[i].BaseTableName != null) { c.Table = sc[i].BaseSchemaName + "." + sc[i].BaseTableName; c.Base = sc[i].BaseColumnName; c.Key = sc[i].IsKey == true; c.Identity = sc[i].IsAutoIncrement == true; c.Size = c.Clr == typeof(string) && sc[i].ColumnSize <= 4000 ? sc[i].ColumnSize ?? 0 : 0; }
+            return c;
         }
         public static Col FromParam(P p)
         {
@@ -417,12 +420,13 @@ namespace Tds
             else if (Clr == typeof(TimeSpan)) w.B(0x29).B(7);
             else if (Clr == typeof(Guid)) w.B(0x24).B(16);
             else if (Clr == typeof(byte[])) w.B(0xA5).U16(0xFFFF);
-            else w.B(0xE7).U16(0xFFFF).Bytes(new byte[] { 0x09, 0x04, 0xD0, 0x00, 0x34 });
+            else w.B(0xE7).U16((ushort)(Size > 0 ? Size * 2 : 0xFFFF)).Bytes(new byte[] { 0x09, 0x04, 0xD0, 0x00, 0x34 });
         }
         public void WriteValue(W w, object v)
         {
             if (Clr == typeof(byte[]) || Clr == typeof(string) || !(Clr.IsPrimitive || Clr == typeof(decimal) || Clr == typeof(DateTime) || Clr == typeof(TimeSpan) || Clr == typeof(Guid)))
             {
+                if (Size > 0) { if (v == null) w.U16(0xFFFF); else w.U16((ushort)(((string)v).Length * 2)).Bytes(Encoding.Unicode.GetBytes((string)v)); return; }
                 if (v == null) { w.I64(-1); return; }
                 var b = v as byte[] ?? Encoding.Unicode.GetBytes(v is string s ? s : Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture));
                 w.I64(b.Length); if (b.Length > 0) { w.I32(b.Length).Bytes(b); } w.I32(0); return;
