@@ -69,7 +69,7 @@ namespace MileLio.Tests
             var hoy = DateTime.Today;
             var servidor = new GadgetServerFacade(Db.Admin, Db.Empresa, Db.Sucursal);
             var sku = JobsVentasTests.Venta.Sku(45);
-            var ug = JobsVentasTests.Venta.Cat.UnidadGestion.ID;
+            var ug = JobsCatalogoTests.Catalogo.M.UnidadGestion.ID;
             RptVentasPorAtributo PorUnidad() => servidor.GetResumenVentasPorUnidadGestion(hoy, null, Db.Moneda).Single(x => x.IdValor == ug);
             RptVentasEmpleado DelVendedor() => ((List<RptVentasEmpleado>)servidor.GetVentasEmpleados(hoy)).SingleOrDefault(x => x.NombreUsuarioEmpleado == Db.Admin.NombreUsuario);
             var unidadAntes = PorUnidad();

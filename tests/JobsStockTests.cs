@@ -386,7 +386,7 @@ namespace MileLio.Tests
             var c = JobsVentasTests.Venta.Cat;
             var lista = new ListaPrecio
             {
-                Nombre = Db.Code("Lista "), IDEmpresa = Db.Empresa.ID, IDMoneda = Db.Moneda.ID, IDTemporada = c.Temporada.ID, Activa = true,
+                Nombre = Db.Code("Lista "), IDEmpresa = Db.Empresa.ID, IDMoneda = Db.Moneda.ID, IDTemporada = JobsCatalogoTests.Catalogo.M.Temporada.ID, Activa = true,
                 TipoListaPrecios = TipoListaPrecios.PUBLICO, TipoPreciosLista = TipoPreciosLista.COMUN, EstadoListaPrecios = EstadoListaPrecios.Abierta,
             };
             foreach (var s in new[] { a, retiro })
@@ -473,7 +473,7 @@ namespace MileLio.Tests
             };
             Func<Remito, bool, long> facturar = (r, suspendida) =>
             {
-                b.FacturarRemito(Id<Remito>(r.ID), Id<TipoDocumento>(c.Factura.ID), suspendida, false, Id<Moneda>(Db.Moneda.ID), Id<ListaPrecio>(c.Lista.ID),
+                b.FacturarRemito(Id<Remito>(r.ID), Id<TipoDocumento>(c.Factura.ID), suspendida, false, Id<Moneda>(Db.Moneda.ID), Id<ListaPrecio>(JobsCatalogoTests.Catalogo.M.Lista.ID),
                     new List<PromocionEnGrupo>(), null, Id<TipoMedioPago>(c.Efectivo.ID), "");
                 return SF.GetEmptyObjectByID<Remito>(r.ID).IDFactura.Value;
             };

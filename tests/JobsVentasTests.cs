@@ -20,19 +20,13 @@ namespace MileLio.Tests
     // on the organisation of Db, through the facades.
     public class JobsVentasTests
     {
-        // Makes sales as the POS client does: a product priced in the test's list, an open till, a cash invoice.
+        // Makes sales as the POS client does: a product priced in the catalogue's list, an open till, a cash invoice.
         internal static class Venta
         {
+            // The products, their tax and their price list are the catalogue test's (JobsCatalogoTests.Catalogo.M).
             public class Catalogo
             {
-                public Impuesto Iva;
-                public Calidad Calidad;
                 public Deposito Deposito;
-                public Unidad Unidad;
-                public UnidadGestion UnidadGestion;
-                public TalleriaProducto Talleria;
-                public Temporada Temporada;
-                public ListaPrecio Lista;
                 public TipoMedioPago Efectivo;
                 public TipoMedioPago PagoVale;
                 public TipoDocumento Factura;
@@ -49,7 +43,6 @@ namespace MileLio.Tests
             {
                 var f = Db.Server;
                 var c = new Catalogo();
-                c.Calidad = f.GetAllEmptyObject<Calidad>().OrderBy(x => x.Orden).First();
                 // The warehouse the POS sells from, with the default location that sales take stock out of.
                 var ubicacion = new DepositoUbicacion { CodigoBarras = Db.Code("UB") };
                 c.Deposito = new Deposito
@@ -63,29 +56,6 @@ namespace MileLio.Tests
                 ubicacion.AcceptChanges();
                 c.Deposito.UbicacionDefault = ubicacion;
                 f.SaveDeposito(c.Deposito);
-                c.Iva = new Impuesto { Codigo = Db.Code("I"), Nombre = "IVA " + Db.Tag, Tasa = 22, Tipo = "IVA" };
-                f.SaveImpuesto(c.Iva);
-                c.Unidad = new Unidad { Codigo = Db.Code("U"), Nombre = "Unidad " + Db.Tag };
-                f.SaveUnidad(c.Unidad);
-                var tipoProducto = new TipoProducto { Nombre = "Tipo " + Db.Tag };
-                f.SaveTipoProducto(tipoProducto);
-                c.UnidadGestion = new UnidadGestion
-                {
-                    Codigo = Db.Code("G"), Nombre = "UG " + Db.Tag, Nivel = 1, LargoMaxCodProd = 30, LargoMaxTalle = 5, LargoMaxCalidad = 5,
-                    LargoMaxCodTemporada = 5, IDUnidadMedidaDefault = c.Unidad.ID, IDImpuestoDefault = c.Iva.ID, IDTipoProductoDefault = tipoProducto.ID,
-                };
-                f.SaveUnidadGestion(c.UnidadGestion);
-                c.Talleria = new TalleriaProducto { Nombre = "Talleria " + Db.Tag };
-                f.SaveTalleriaProducto(c.Talleria);
-                c.Temporada = new Temporada { Codigo = Db.Code("T"), Nombre = "Temporada " + Db.Tag };
-                f.SaveTemporada(c.Temporada);
-                c.Lista = new ListaPrecio
-                {
-                    Nombre = "Lista " + Db.Tag, IDEmpresa = Db.Empresa.ID, IDMoneda = Db.Moneda.ID, IDTemporada = c.Temporada.ID, Activa = true,
-                    TipoListaPrecios = TipoListaPrecios.PUBLICO, TipoPreciosLista = TipoPreciosLista.COMUN, EstadoListaPrecios = EstadoListaPrecios.Abierta,
-                };
-                c.Lista.Sucursales.Add(new ListaPrecioSucursal { IDSucursal = Db.Sucursal.ID, Ordenbusqueda = 1, VigenciaDesde = DateTime.Today.AddDays(-1) });
-                f.SaveListaPrecios(c.Lista, new List<PrecioSKUObject>(), new List<long>());
                 c.Efectivo = new TipoMedioPago { Codigo = Db.Code("E"), Nombre = "Efectivo POS " + Db.Tag, TipoMPago = TipoMPago.Efectivo, HabilitadoCobranza = true };
                 f.SaveTipoMedioPago(c.Efectivo);
                 c.PagoVale = new TipoMedioPago { Codigo = Db.Code("V"), Nombre = "Vale " + Db.Tag, TipoMPago = TipoMPago.Vale, HabilitadoCobranza = true };
@@ -145,33 +115,15 @@ namespace MileLio.Tests
                 new MapeoImpresoraLocal { IDTipoDocumento = Cat.NotaCredito.ID, IDReporteLayout = Cat.Layout.ID },
             }, Db.Pos.GetEntityID());
 
-            /// <summary>A new product of one SKU in Db.Empresa, priced (without tax) in the test's list.</summary>
+            /// <summary>A new product of one SKU in Db.Empresa, with a cost, priced (without tax) in the catalogue's list.</summary>
             public static SKUEmpresa Sku(decimal precio)
             {
-                var c = Cat;
-                var codigo = Db.Code("P");
-                var p = new Producto
-                {
-                    CodigoInterno = codigo, Nombre = "Producto " + codigo, Descripcion = codigo, IDUnidadGestion = c.UnidadGestion.ID,
-                    // The editor's own copy of the saved management unit, as loaded for the product.
-                    UnidadGestion = new UnidadGestion { IDUnidadGestion = c.UnidadGestion.ID, LargoMaxCodProd = c.UnidadGestion.LargoMaxCodProd }.MarkAsUnchanged(),
-                    IDTalleria = c.Talleria.ID, IDUnidadMedida = c.Unidad.ID, IDUnidadStockDefecto = c.Unidad.ID, IDUnidadVtaDefecto = c.Unidad.ID,
-                    ContabilizaStockDefecto = true, IDTemporada = c.Temporada.ID, TemporadaANivelProducto = true,
-                    ImagenPrincipal = new Imagen { Nombre = codigo, Img = new byte[] { 1 } },
-                };
-                var pe = new ProductoEmpresa { IDEmpresa = Db.Empresa.ID, IDImpuesto = c.Iva.ID, HabilitadoVenta = true, Activo = true };
-                p.ProductosEmpresa.Add(pe);
-                // One SKU without sizes, with its item of the company, as the product editor hands it over.
-                var sku = new SKU { IDTalle = -1, ContabilizaStock = true, IDTemporada = c.Temporada.ID };
-                var item = new SKUEmpresa { ProductoEmpresa = pe, IDEmpresa = Db.Empresa.ID, IDCalidad = c.Calidad.ID, IDUnidadStock = c.Unidad.ID, IDUnidadVentas = c.Unidad.ID,
-                    Costo = new Costo { IDMoneda = Db.Moneda.ID, IDEmpresa = Db.Empresa.ID, CostoValor = precio / 2 } };
-                item.CodigosBarras.Add(new CodigoBarra { CodigoBarras = codigo, EsInterno = true });
-                sku.SKUsEmpresa.Add(item);
-                p.SKUs.Add(sku);
+                var p = JobsCatalogoTests.Catalogo.NuevoProducto();
+                var item = p.SKUs.Single().SKUsEmpresa.Single();
+                item.Costo = new Costo { IDMoneda = Db.Moneda.ID, IDEmpresa = Db.Empresa.ID, CostoValor = precio / 2 };
                 Db.Server.SaveProducto(p);
-                var idSku = p.SKUs.Single().SKUsEmpresa.Single().ID;
-                Db.Server.SaveEdicionPrecios(new List<SKUPrecioEdit> { new SKUPrecioEdit { IDListaPrecio = c.Lista.ID, IDSKUEmpresa = idSku, Precio = precio } });
-                return Db.Branch.GetSKUEmpersaForFacturacion(new EntityID<SKUEmpresa>(idSku), null, null, null);
+                Db.Server.SaveEdicionPrecios(new List<SKUPrecioEdit> { new SKUPrecioEdit { IDListaPrecio = JobsCatalogoTests.Catalogo.M.Lista.ID, IDSKUEmpresa = item.ID, Precio = precio } });
+                return Db.Branch.GetSKUEmpersaForFacturacion(new EntityID<SKUEmpresa>(item.ID), null, null, null);
             }
 
             public static void AbrirCaja()
@@ -208,7 +160,7 @@ namespace MileLio.Tests
                 var categorias = b.GetAllCategoriaProducto(false);
                 foreach (var sku in skus)
                 {
-                    var linea = b.CreateLineaFacturaRetail(sku, 1, null, f.Moneda, Cat.Lista, Db.Sucursal, "{0};SKUEmpresa.SKU.Producto.Nombre", categorias, f.TipoDocumento.CalculaImpuestos, null);
+                    var linea = b.CreateLineaFacturaRetail(sku, 1, null, f.Moneda, JobsCatalogoTests.Catalogo.M.Lista, Db.Sucursal, "{0};SKUEmpresa.SKU.Producto.Nombre", categorias, f.TipoDocumento.CalculaImpuestos, null);
                     // The POS names each line for the rules engine.
                     linea.InvoiceArticleID = "L" + (f.Lineas.Count + 1);
                     f.Lineas.Add(linea);
@@ -344,7 +296,7 @@ namespace MileLio.Tests
             var cara = Venta.Sku(100);
             var barata = Venta.Sku(40);
             Assert.Equal(Db.TipoDocumento.ID, b.GetTipoDocumentoDefaultForFacturacion().IDTipoDocumento);
-            Assert.Equal(100, b.GetPreciosSKUsEmpresaForSales(new List<long> { cara.ID }, null, Db.Moneda, Venta.Cat.Lista, Db.Sucursal).Single().Value);
+            Assert.Equal(100, b.GetPreciosSKUsEmpresaForSales(new List<long> { cara.ID }, null, Db.Moneda, JobsCatalogoTests.Catalogo.M.Lista, Db.Sucursal).Single().Value);
             // A promotion of 10% off the lines over 80, in a group of its own.
             var promo = new Promocion
             {
