@@ -97,10 +97,13 @@ namespace MileLio.Tests
                 new PermisoSeguridad { IDUsuario = usuario.ID, IDRol = rol.ID, Entidad = ConfiguracionCommonMgr.EstructuraToEntidad(nivel), IDEntidad = nivel.ID }
             });
 
+        /// <summary>The SqlClient connection string inside tests/App.config's EF connection (the stand-in's milelio database).</summary>
+        public static string Sql => new System.Data.Entity.Core.EntityClient.EntityConnectionStringBuilder(
+            System.Configuration.ConfigurationManager.ConnectionStrings["MileLioEntities"].ConnectionString).ProviderConnectionString;
+
         static void Guard()
         {
-            var cs = System.Configuration.ConfigurationManager.ConnectionStrings["MileLioEntities"].ConnectionString;
-            var servidor = new System.Data.SqlClient.SqlConnectionStringBuilder(new System.Data.Entity.Core.EntityClient.EntityConnectionStringBuilder(cs).ProviderConnectionString).DataSource.Split(',');
+            var servidor = new System.Data.SqlClient.SqlConnectionStringBuilder(Sql).DataSource.Split(',');
             using (var c = new TcpClient())
                 if (!c.ConnectAsync(servidor[0], servidor.Length > 1 ? int.Parse(servidor[1]) : 1433).Wait(2000))
                     throw new InvalidOperationException("The SQL Server stand-in is not listening on " + string.Join(":", servidor) + ": start it with `bash stubs/SqlServer/start.sh`.");

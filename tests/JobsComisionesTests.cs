@@ -127,8 +127,7 @@ namespace MileLio.Tests
             linea.Valores.Add(new ValorCategoria { Codigo = "5", Valor = "Hogar" });
             s.SaveCategoria(linea);
             // The deployment names the plan's first category slot (taken over from an earlier run).
-            using (var cn = new SqlConnection(new System.Data.Entity.Core.EntityClient.EntityConnectionStringBuilder(
-                System.Configuration.ConfigurationManager.ConnectionStrings["MileLioEntities"].ConnectionString).ProviderConnectionString))
+            using (var cn = new SqlConnection(Db.Sql))
             {
                 cn.Open();
                 var cmd = new SqlCommand("UPDATE PLAN_VENTA_DIARIA_CONFIG SET ID_CATEGORIA_PRODUCTO = @c, ID_CATEGORIA_PRODUCTO1 = @c WHERE ORDEN = 1", cn);

@@ -82,8 +82,7 @@ namespace MileLio.Tests
             var s = Db.Server;
             var tabla = Db.Code("custom_");
             // The deployment creates its custom tables and lists them in TABLAS_CUSTOM_USUARIO.
-            using (var cn = new SqlConnection(new System.Data.Entity.Core.EntityClient.EntityConnectionStringBuilder(
-                System.Configuration.ConfigurationManager.ConnectionStrings["MileLioEntities"].ConnectionString).ProviderConnectionString))
+            using (var cn = new SqlConnection(Db.Sql))
             {
                 cn.Open();
                 new SqlCommand("CREATE TABLE " + tabla + " (Codigo varchar(20) PRIMARY KEY, Valor int)", cn).ExecuteNonQuery();

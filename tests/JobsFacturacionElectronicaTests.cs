@@ -24,8 +24,7 @@ namespace MileLio.Tests
     public class JobsFacturacionElectronicaTests
     {
         // A database of the stand-in that tests/App.config names.
-        static string Base(string nombre) => new SqlConnectionStringBuilder(new System.Data.Entity.Core.EntityClient.EntityConnectionStringBuilder(
-            System.Configuration.ConfigurationManager.ConnectionStrings["MileLioEntities"].ConnectionString).ProviderConnectionString) { InitialCatalog = nombre }.ConnectionString;
+        static string Base(string nombre) => new SqlConnectionStringBuilder(Db.Sql) { InitialCatalog = nombre }.ConnectionString;
         static readonly string EFactura = Base("efactura");
 
         // Parameters of the fixture's branch (a list-of-values parameter takes the code of its value).

@@ -358,9 +358,7 @@ namespace MileLio.Tests
         // A row of Parametros_OMS (settings of the installation), taking over the value it had.
         static void ParametroOMS(string nombre, object valor)
         {
-            var cs = new System.Data.Entity.Core.EntityClient.EntityConnectionStringBuilder(
-                System.Configuration.ConfigurationManager.ConnectionStrings["MileLioEntities"].ConnectionString).ProviderConnectionString;
-            using (var c = new System.Data.SqlClient.SqlConnection(cs))
+            using (var c = new System.Data.SqlClient.SqlConnection(Db.Sql))
             {
                 var cmd = new System.Data.SqlClient.SqlCommand("delete from Parametros_OMS where Nombre_Parametro = @n; insert into Parametros_OMS (Nombre_Parametro, Valor_Parametro) values (@n, @v)", c);
                 cmd.Parameters.AddWithValue("@n", nombre);
