@@ -256,6 +256,8 @@ namespace MileLio.Tests
             var filas = f.GetCategoriasProductosWeb(null, web).Rows.Cast<DataRow>().ToList();
             Assert.Equal(new[] { p.CodigoInterno, q.CodigoInterno }.OrderBy(x => x), filas.Select(x => (string)x["Codigo_Interno"]).OrderBy(x => x));
             Assert.Equal("Web " + q.Nombre, (string)f.GetCategoriasProductosWeb(q.CodigoInterno, web).Rows.Cast<DataRow>().Single()["NOMBRE_PRODUCTO"]);
+            Assert.True(f.SaveCategoriasSKUWeb(p.SKUs.Single().ID.ToString(), web, true, "Web " + p.Nombre, 1, 2, 3, null, "Rojo", "", "", "", "", "", "", "", "", ""));
+            Assert.Equal("0", f.GetCategoriasSKUWeb(null, web, null).Rows.Cast<DataRow>().Single()["Cant_Imagenes_Variante"]);
         }
 
         // Job 26

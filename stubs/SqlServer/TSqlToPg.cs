@@ -280,10 +280,16 @@ namespace Tds
                 int j = Next(ts, f);
                 if (j < ts.Count && !W(ts[j], "into") && !W(ts[j], "from")) ts[f] = new T(K.Word, W(ts[f], "insert") ? "INSERT INTO" : "DELETE FROM");
             }
-            // 5. DATEPART/DATEADD/DATEDIFF(unit, ...) -> unit as string literal; ISNULL -> COALESCE
+            // 5. DATEPART/DATEADD/DATEDIFF(unit, ...) -> unit as string literal; ISNULL -> COALESCE, a number as second
+            //    argument quoted, so that it takes the first argument's type as in SQL Server (ISNULL(CONVERT(varchar, x), 0))
             for (int i = 0; i < ts.Count; i++)
             {
-                if (W(ts[i], "isnull") && Next(ts, i) < ts.Count && ts[Next(ts, i)].S == "(") { ts[i] = new T(K.Word, "COALESCE"); continue; }
+                if (W(ts[i], "isnull") && Next(ts, i) < ts.Count && ts[Next(ts, i)].S == "(")
+                {
+                    ts[i] = new T(K.Word, "COALESCE"); int v = Prev(ts, Match(ts, Next(ts, i)));
+                    if (ts[v].K == K.Num && ts[Prev(ts, v)].S == ",") ts[v] = new T(K.Str, "'" + ts[v].S + "'");
+                    continue;
+                }
                 if (!(W(ts[i], "datepart") || W(ts[i], "dateadd") || W(ts[i], "datediff") || W(ts[i], "datename"))) continue;
                 int o = Next(ts, i); if (o >= ts.Count || ts[o].S != "(") continue;
                 int u = Next(ts, o); if (u < ts.Count && ts[u].K == K.Word) ts[u] = new T(K.Str, "'" + ts[u].S.ToLowerInvariant() + "'");
