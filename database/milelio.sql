@@ -5280,7 +5280,7 @@ ALTER TABLE dbo.Promocion_Aplicada ADD CONSTRAINT FK_PromocionAplicada_Promocion
 ALTER TABLE dbo.Promocion_Aplicada ADD CONSTRAINT FK_PromocionAplicada_PromocionesGrupo FOREIGN KEY (ID_Promociones_Grupo) REFERENCES dbo.Promociones_Grupo (ID_Promociones_Grupo) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Promocion_Aplicada ADD CONSTRAINT FK_PromocionAplicada_TipoEmpleado FOREIGN KEY (ID_Tipo_Empleado) REFERENCES dbo.Tipo_Empleado (ID_Tipo_Empleado) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Promocion_En_Grupo ADD CONSTRAINT FK_PromocionEnGrupo_Promocion FOREIGN KEY (ID_Promocion) REFERENCES dbo.Promocion (ID_Promocion) DEFERRABLE INITIALLY IMMEDIATE;
-ALTER TABLE dbo.Promocion_En_Grupo ADD CONSTRAINT FK_PromocionEnGrupo_PromocionesGrupo FOREIGN KEY (ID_Promociones_Grupo) REFERENCES dbo.Promociones_Grupo (ID_Promociones_Grupo) DEFERRABLE INITIALLY IMMEDIATE;
+ALTER TABLE dbo.Promocion_En_Grupo ADD CONSTRAINT FK_PromocionEnGrupo_PromocionesGrupo FOREIGN KEY (ID_Promociones_Grupo) REFERENCES dbo.Promociones_Grupo (ID_Promociones_Grupo) ON DELETE CASCADE DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Promocion_En_Grupo ADD CONSTRAINT FK_PromocionEnGrupo_TipoEmpleado FOREIGN KEY (ID_Tipo_Empleado) REFERENCES dbo.Tipo_Empleado (ID_Tipo_Empleado) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Promociones_Grupo ADD CONSTRAINT FK_PromocionesGrupo_Empresa FOREIGN KEY (ID_Empresa) REFERENCES dbo.Empresa (ID_Empresa) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Promocion_Financiera ADD CONSTRAINT FK_PromocionFinanciera_Banco FOREIGN KEY (ID_Banco) REFERENCES dbo.Banco (ID_Banco) DEFERRABLE INITIALLY IMMEDIATE;

@@ -77,6 +77,39 @@ namespace MileLio.Tests
         }
 
         [Fact]
+        public void SimulatedInvoiceIsReadBackWithItsLinesAndTheirSaleUnit()
+        {
+            Db.Parametro(Db.Sucursal, Commons.Properties.ParametrosCodes.TXT_LIN_FACTURA, "{0};SKUEmpresa.SKU.Producto.Nombre");
+            var f = JobsVentasTests.Venta.Nueva(Db.TipoDocumento, JobsVentasTests.Venta.Sku(100));
+            f.SerieInterna = "SIL";
+            f.NumeroInterno = long.Parse(Db.Tag);
+            f.Sucursal = Db.Server.GetObjectByID<Sucursal>(Db.Sucursal.ID);
+            f.Sucursal.Empresa = Db.Server.GetObjectByID<Empresa>(Db.Empresa.ID);
+            Db.Server.CreateSimulacionFactura(f);
+            var linea = Db.Server.GetFacturasSimulacion(DateTime.Today, DateTime.Today, "SIL", f.NumeroInterno).Single().Factura.Lineas.Single();
+            Assert.Equal(JobsCatalogoTests.Catalogo.M.Unidad.ID, linea.UnidadVenta.ID);
+            Assert.Equal(f.Lineas.Single().TotalLinea, linea.TotalLinea);
+        }
+
+        [Fact]
+        public void GroupHoldingARuleIsDeletedWithItsMembers()
+        {
+            var b = Db.Branch;
+            var regla = Regla("Factura.Total > 50", "AplicarDescuentoFactura(5)");
+            b.SaveReglaPromocion(regla);
+            var grupo = new PromocionesGrupo
+            {
+                Nombre = Db.Code("Grupo "), Descripcion = "Baja", IDEmpresa = Db.Empresa.ID, TipoPromocionComision = TipoPromocionComision.Ventas, VigenciaDesde = DateTime.Today,
+            };
+            grupo.PromocionesEnGrupo.Add(new PromocionEnGrupo { IDPromocion = regla.ID, Orden = 1 });
+            b.SaveGrupoPromociones(grupo);
+
+            Db.Server.DeletePromocionesGrupo(grupo.GetEntityID());
+            Assert.DoesNotContain(Db.Server.GetAllPromocionesGrupo(null), x => x.ID == grupo.ID);
+            Assert.Empty(b.GetPromocionesEnGrupo(grupo.GetEntityID(), new List<EntityID<Promocion>> { regla.GetEntityID() }, null));
+        }
+
+        [Fact]
         public void RuleThatDoesNotParseOrHasNoKnownActionIsRefusedWithTheParsersMessage()
         {
             var b = Db.Branch;

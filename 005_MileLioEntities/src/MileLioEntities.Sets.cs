@@ -1136,6 +1136,19 @@ namespace MileLio.Entities
         }
         private ObjectQuery<GrupoSucursales> _empty_grupoSucursalesSet;
     
+        public ObjectQuery<GrupoSucursales> GrupoSucursalesSet
+        {
+            get
+            {
+                if ((_grupoSucursalesSet == null))
+                {
+                    _grupoSucursalesSet = CreateObjectSet<GrupoSucursales>("GrupoSucursalesSet");
+                }
+                return _grupoSucursalesSet;
+            }
+        }
+        private ObjectQuery<GrupoSucursales> _grupoSucursalesSet;
+    
         public ObjectQuery<IdentificacionTarjetaBanco> IdentificacionTarjetaBancoSet
         {
             get
@@ -2873,6 +2886,20 @@ namespace MileLio.Entities
         }
         private ObjectQuery<TipoMovimientoCaja> _empty_tipoMovimientoCajaSet;
     
+        public ObjectQuery<TipoMovimientoCaja> TipoMovimientoCajaSet
+        {
+            get
+            {
+                if ((_tipoMovimientoCajaSet == null))
+                {
+                    _tipoMovimientoCajaSet = CreateObjectSet<TipoMovimientoCaja>("TipoMovimientoCajaSet").Include("RolAutoriza").Include("UsuarioAutoriza");
+                    _tipoMovimientoCajaSet = _tipoMovimientoCajaSet.Where("it.Borrado = false");
+                }
+                return _tipoMovimientoCajaSet;
+            }
+        }
+        private ObjectQuery<TipoMovimientoCaja> _tipoMovimientoCajaSet;
+    
         public ObjectQuery<TipoMovimientoCaja> _TipoMovimientoCajaSet
         {
             get
@@ -2953,6 +2980,19 @@ namespace MileLio.Entities
         }
         private ObjectQuery<TipoMovimientoStock> _tipoMovimientoStockSet2;
     
+        public ObjectQuery<TipoProducto> EmptyTipoProductoSet
+        {
+            get
+            {
+                if ((_empty_tipoProductoSet == null))
+                {
+                    _empty_tipoProductoSet = CreateObjectSet<TipoProducto>("TipoProductoSet");
+                }
+                return _empty_tipoProductoSet;
+            }
+        }
+        private ObjectQuery<TipoProducto> _empty_tipoProductoSet;
+    
         public ObjectQuery<Unidad> EmptyUnidadSet
         {
             get
@@ -2965,6 +3005,19 @@ namespace MileLio.Entities
             }
         }
         private ObjectQuery<Unidad> _empty_unidadSet;
+    
+        public ObjectQuery<Unidad> UnidadSet
+        {
+            get
+            {
+                if ((_unidadSet == null))
+                {
+                    _unidadSet = CreateObjectSet<Unidad>("UnidadSet");
+                }
+                return _unidadSet;
+            }
+        }
+        private ObjectQuery<Unidad> _unidadSet;
     
         public ObjectQuery<UnidadGestion> EmptyUnidadGestionSet
         {
