@@ -56,6 +56,27 @@ namespace MileLio.Tests
         }
 
         [Fact]
+        public void PaymentTypeNewlyEnabledAtAnExistingBranchIsSavedWithIt()
+        {
+            var f = Db.Server;
+            var sucursal = new Sucursal
+            {
+                Codigo = Db.Code("S"), Nombre = Db.Code("Sucursal"), IDEmpresa = Db.Empresa.ID, PrefijoNumeracion = "M", IDDireccion = Db.Sucursal.IDDireccion,
+                IDImagen = Db.Sucursal.IDImagen, IDImagenReportes = Db.Sucursal.IDImagenReportes, IDZona = Db.Sucursal.IDZona,
+            };
+            sucursal.Cajas.Add(new Caja { NombreCaja = Db.Code("Caja") });
+            f.SaveSucursal(sucursal);
+            var tipo = new TipoMedioPago { Codigo = Db.Code("CC"), Nombre = Db.Code("Cuenta "), TipoMPago = TipoMPago.CuentaCorriente };
+            f.SaveTipoMedioPago(tipo);
+
+            var leida = f.GetSucursal(sucursal.ID, null);
+            leida.StartTracking();
+            leida.TiposMediosPagoHabilitados.Add(f.GetObjectByID<TipoMedioPago>(tipo.ID));
+            f.SaveSucursal(leida);
+            Assert.Equal(tipo.ID, f.GetTiposMedioPagoSucursalHabilitados(null, leida).Single().ID);
+        }
+
+        [Fact]
         public void ParameterIsTakenFromThePosThenTheBranchThenTheCompanyThenTheGroup()
         {
             var f = Db.Branch;

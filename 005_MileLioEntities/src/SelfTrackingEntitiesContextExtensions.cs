@@ -217,6 +217,12 @@ namespace MileLio.Entities
                     if (!context.ObjectStateManager.TryGetObjectStateEntry(item, out target) || target.State == EntityState.Deleted)
                         continue;
                     bool isNew = entry.State == EntityState.Added || target.State == EntityState.Added || (added != null && added.Contains(item)) || AddedByOtherEnd(context, navigation, item, entity);
+                    // A logged link this context already holds unchanged (saved by an earlier pass,
+                    // applied again before the caller accepts its changes) keeps its stored state.
+                    if (isNew && entry.State != EntityState.Added && target.State != EntityState.Added
+                        && context.ObjectStateManager.GetObjectStateEntries(EntityState.Unchanged).Any(r => r.IsRelationship && r.EntitySet.ElementType == navigation.RelationshipType
+                            && entry.EntityKey.Equals(r.CurrentValues[navigation.FromEndMember.Name]) && target.EntityKey.Equals(r.CurrentValues[navigation.ToEndMember.Name])))
+                        continue;
                     context.ObjectStateManager.ChangeRelationshipState(entity, item, navigation.Name, isNew ? EntityState.Added : EntityState.Unchanged);
                 }
                 ObjectList removed;
