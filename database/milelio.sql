@@ -6294,10 +6294,11 @@ SELECT se.id_sku_empresa, s.id_sku, se.id_calidad, p.id_producto, pe.id_producto
   LEFT JOIN impuesto i ON i.id_impuesto = pe.id_impuesto;
 
 -- sales documents (invoices not suspended), returns with negative sign; _ML in local currency; the branch is
--- the document's (the sale sets it; ID_Sucursal_Factura only when a suspended invoice is moved)
+-- the document's (the sale sets it; ID_Sucursal_Factura only when a suspended invoice is moved); the seller is the
+-- employee of the invoice's seller user
 CREATE VIEW vw_ventas_por_documento AS
 SELECT d.id_documento, d.fecha_documento, d.id_empresa, d.id_sucursal_emision AS id_sucursal, s.nombre AS sucursal,
-       s.codigo AS sucursal_codigo, d.id_moneda, m.simbolo AS moneda, m.nombre AS moneda_nombre, f.id_vendedor AS id_empleado_vendedor,
+       s.codigo AS sucursal_codigo, d.id_moneda, m.simbolo AS moneda, m.nombre AS moneda_nombre, u.id_empleado AS id_empleado_vendedor,
        sg.signo * f.total_final_iva_incl AS total_final_iva_incl, sg.signo * f.total_final_sin_iva AS total_sin_iva,
        sg.signo * f.total_final_iva_incl * f.valor_cotizacion AS total_final_iva_incl_ml,
        sg.signo * f.total_final_sin_iva * f.valor_cotizacion AS total_sin_iva_ml,
@@ -6306,6 +6307,7 @@ SELECT d.id_documento, d.fecha_documento, d.id_empresa, d.id_sucursal_emision AS
   JOIN documento d ON d.id_documento = f.id_documento
   JOIN tipo_documento td ON td.id_tipo_documento = d.id_tipo_documento
   JOIN sucursal s ON s.id_sucursal = d.id_sucursal_emision
+  JOIN usuario u ON u.id_usuario = f.id_vendedor
   LEFT JOIN moneda m ON m.id_moneda = d.id_moneda
   CROSS JOIN LATERAL (SELECT CASE WHEN td.es_devolucion THEN -1 ELSE 1 END AS signo) sg
  WHERE NOT f.suspendida AND NOT d.borrado;
@@ -6848,6 +6850,7 @@ SELECT p.id_parametro, v.codigo, v.codigo, 0, localtimestamp FROM (VALUES
   ('VALIDADOR_TX_CREDITO', 'GEOITD_SIN_LECTURA'),
   ('VALIDADOR_TX_CREDITO', 'LAPOS_INGENICO'),
   ('VALIDADOR_TX_CREDITO', 'LAPOS_VERIFONE'),
+  ('VALIDADOR_TX_CREDITO', 'MOC_CREDIT_VALIDATOR'),
   ('VALIDADOR_TX_CREDITO', 'NONE'),
   ('VALIDADOR_TX_CREDITO', 'PosNet'),
   ('VALIDADOR_TX_CREDITO', 'Resonance'),
@@ -6877,13 +6880,14 @@ ALTER TABLE tipo_medio_pago ALTER COLUMN id_tipo_medio_pago RESTART WITH 6;
 
 -- the stock movement types the code books by itself (interno_sistema, looked up by code): goods put on hold
 -- leave the stock and come back when the hold is resolved; a pack is opened or made with its own negative
--- quantity and its components' positive ones; the rest come in positive/negative pairs
+-- quantity and its components' positive ones, so making one has the negative sign; the rest come in
+-- positive/negative pairs
 INSERT INTO tipo_movimiento_stock (codigo, nombre, t_signo, interno_sistema, requiere_documento, borrado, usr_creacion, fecha_creacion)
 SELECT t.codigo, t.nombre, t.signo, true, false, false, 0, localtimestamp FROM (VALUES
   ('HOLD', 'Mercadería en hold', 1),
   ('RES_HOLD', 'Resolución de hold', 0),
   ('PACK_APERTURA', 'Apertura de pack', 0),
-  ('PACK_CREAR', 'Creación de pack', 0),
+  ('PACK_CREAR', 'Creación de pack', 1),
   ('PASAJE_CALIDAD_POS', 'Pasaje de calidad (entrada)', 0),
   ('PASAJE_CALIDAD_NEG', 'Pasaje de calidad (salida)', 1),
   ('COMPENSACION_STOCK_POSITIVO', 'Compensación de stock (entrada)', 0),

@@ -71,6 +71,7 @@ namespace MileLio.Tests
             bf.SaveCAE(ruc, "101", "A", "1000", "1999", "90123", DateTime.Today.AddYears(-1), DateTime.Today.AddYears(1), 0);
             var cae = bf.GetCAEs().Rows.Cast<DataRow>().Single();
             Assert.Equal(1000L, Convert.ToInt64(cae["Solicitados"]));
+            Assert.Equal(1000L, Convert.ToInt64(cae["Restantes"]));
             Assert.True(Convert.ToBoolean(cae["ACTIVO"]));
 
             bf.SetUltimoNumeroCAEUtilizado(ruc, "101", "A", "1000", "1999");
@@ -85,6 +86,18 @@ namespace MileLio.Tests
 
             bf.DeleteCAE(ruc, "101", "A", "1000");
             Assert.Empty(bf.GetCAEs().Rows);
+        }
+
+        [Fact]
+        public void CaeStateTotalsTheActiveRangesOfEachType()
+        {
+            IxdeNix();
+            var bf = Db.Branch;
+            bf.SaveCAE(Db.Empresa.NroRegImpositivo, "111", "C", "1", "100", "90125", DateTime.Today.AddYears(-1), DateTime.Today.AddYears(1), 0);
+            var estado = bf.GetEstadoCAEs().Single();
+            bf.DeleteCAE(Db.Empresa.NroRegImpositivo, "111", "C", "1");
+            Assert.Equal(111, estado.TipoCFE);
+            Assert.Equal(100, estado.TotalCaes);
         }
         // An invoice of two units at 100 plus VAT (21% Argentina, 22% Uruguay) to a final consumer, as the branch hands it to the signer.
         static FacturaSelectionData Venta(long id, POS pos, string moneda = "ARS") => new FacturaSelectionData

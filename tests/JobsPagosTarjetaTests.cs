@@ -85,6 +85,7 @@ namespace MileLio.Tests
         [InlineData("TransActT4API", typeof(CreditValidation.TransactT4Api.TransactT4Wrapper))]
         [InlineData("PosNet", typeof(CreditValidation.PosNet.PosNetWrapper))]
         [InlineData("TransActT4WS", typeof(CreditValidation.TransactT4WS.TransactT4WSWrapper))]
+        [InlineData("MOC_CREDIT_VALIDATOR", typeof(CreditValidation.MOC.MOCCreditValidator))]
         [InlineData("Torterel", typeof(CreditValidation.Torterel.TorterelWrapper), "CuitCUIL=20111111112|;|TerminalID=T1|;|SubNetAcquirerID=9|;|Base64Token=dG9rZW4=")]
         public void EachValidatorValueGivesItsValidator(string codigo, Type tipo, string ruta = "")
         {

@@ -93,6 +93,21 @@ namespace MileLio.Tests
             Assert.Equal((vendedorAntes?.VentaUnidades ?? 0) + 1, vendedor.VentaUnidades);
         }
 
+        // The invoice names its seller's user; the report gives the sale to that user's employee. A customer is made
+        // first, so that the new employee's id is not the user's.
+        [Fact]
+        public void SaleIsCountedForTheEmployeeOfItsSeller()
+        {
+            JobsVentasTests.Venta.Cliente();
+            var vendedor = Db.NewUsuario();
+            var venta = JobsVentasTests.Venta.Nueva(JobsVentasTests.Venta.Sku(30));
+            venta.IDVendedor = vendedor.ID;
+            var factura = JobsVentasTests.Venta.Cerrar(venta).Item2;
+
+            var ventas = (List<RptVentasEmpleado>)new GadgetServerFacade(Db.Admin, Db.Empresa, Db.Sucursal).GetVentasEmpleados(DateTime.Today);
+            Assert.Equal(factura.TotalFinalIVAIncl, ventas.Single(x => x.NombreUsuarioEmpleado == vendedor.NombreUsuario).VentaMonto);
+        }
+
         [Fact]
         public void ReportsAndGadgetQueriesRunForTheBranch()
         {

@@ -214,6 +214,20 @@ namespace MileLio.Tests
             Assert.Throws<BusinessException>(() => SF.Abrir_CrearPack(Id<SKUEmpresa>(unidad.ID), 1, true, Id<Deposito>(s.Ventas.ID), "no es pack"));
         }
 
+        [Fact]
+        public void BuildingAPackTakesItsComponentsOutOfStock()
+        {
+            var s = NuevaSucursal();
+            var pack = NuevoSKU();
+            var unidad = NuevoSKU();
+            SF.SaveSKUEmpresa(pack, new List<SKUComponente> { new SKUComponente { IDCompuesto = pack.ID, IDSKUEmpresa = pack.ID, IDComponente = unidad.ID, IDSKUEmpresaComponente = unidad.ID, Cantidad = 6 } });
+            Entrar(s, unidad, 12);
+
+            SF.Abrir_CrearPack(Id<SKUEmpresa>(pack.ID), 1, false, Id<Deposito>(s.Ventas.ID), "crear");
+            Assert.Equal(1, EnDeposito(pack, s.Ventas));
+            Assert.Equal(6, EnDeposito(unidad, s.Ventas));
+        }
+
         static InventarioSKUSelectionData Linea(SKUEmpresa sku, double teorica, double contada) =>
             new InventarioSKUSelectionData { IDSKUEmpresa = sku.ID, CantidadTeorica = teorica, CantidadContada = contada };
 

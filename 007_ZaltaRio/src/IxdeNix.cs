@@ -444,7 +444,7 @@ namespace ZaltaRio
                 con.Open();
                 SqlCommand sqlCommand = con.CreateCommand();
                 // Both queries compute used-up percentage and an ACTIVO flag: not expired and
-                // last-used below the range end. In the per-installation query, a UAS of 0 gives
+                // last-used below the range end. In both queries, a UAS of 0 gives
                 // Restantes = end-start+1, for example 1000-1999 leaves 1000.
                 if (FirmadorRangoCAEsPorInstalacion())
                 {
@@ -486,7 +486,7 @@ namespace ZaltaRio
 "SELECT  [CAERucE] , [CAETCFE] ,[CAESerie] ,[CAEDNro] ,[CAEHNro] ,[CAENA] ,[CAEFA] " +
 "                        ,[CAEFVD] Vencimiento, [CAEUAS],\r\n" +
 "            [CAEHNro] - [CAEDNro] + 1 Solicitados, \r\n" +
-"            case when CAEUAS = 0 then CAEHNro - CAEDNro \r\n                                                else  CAEHNro - CAEUAS   \r\n                                                end [Restantes], \r\n" +
+"            case when CAEUAS = 0 then CAEHNro - CAEDNro + 1 \r\n                                                else  CAEHNro - CAEUAS   \r\n                                                end [Restantes], \r\n" +
 "            case when CONVERT(DECIMAL(16,4),[CAEHNro]) = CAES.[CAEDNro] \r\n" +
 "            then 0\r\n" +
 "            else\r\n" +

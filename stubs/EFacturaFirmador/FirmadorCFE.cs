@@ -46,7 +46,7 @@ namespace MileLio.Stubs
             rango.Parameters.AddWithValue("@t", (int)tipo);
             string ruc = null, serie = null; long desde = 0, hasta = 0, na = 0, uas = 0; DateTime vence = DateTime.MinValue;
             using (var r = rango.ExecuteReader())
-                if (r.Read()) { ruc = r.GetString(0); serie = r.GetString(1); desde = r.GetInt64(2); hasta = r.GetInt64(3); na = r.GetInt64(4); vence = r.GetDateTime(5); uas = r.GetInt64(6); }
+                if (r.Read()) { ruc = r.GetString(0); serie = r.GetString(1); desde = r.GetInt32(2); hasta = r.GetInt32(3); na = r.GetInt64(4); vence = r.GetDateTime(5); uas = r.GetInt32(6); }
 
             var doc = new SqlCommand { Connection = con };
             doc.Parameters.AddWithValue("@e", empresaId);
