@@ -6307,7 +6307,7 @@ SELECT d.id_documento, d.fecha_documento, d.id_empresa, d.id_sucursal_emision AS
   JOIN documento d ON d.id_documento = f.id_documento
   JOIN tipo_documento td ON td.id_tipo_documento = d.id_tipo_documento
   JOIN sucursal s ON s.id_sucursal = d.id_sucursal_emision
-  JOIN usuario u ON u.id_usuario = f.id_vendedor
+  LEFT JOIN usuario u ON u.id_usuario = f.id_vendedor
   LEFT JOIN moneda m ON m.id_moneda = d.id_moneda
   CROSS JOIN LATERAL (SELECT CASE WHEN td.es_devolucion THEN -1 ELSE 1 END AS signo) sg
  WHERE NOT f.suspendida AND NOT d.borrado;
