@@ -1366,7 +1366,6 @@ CREATE TABLE dbo.Factura (
     Tarjeta_Fidelizacion_Nombre text,
     Tarjeta_Fidelizacion_Puntos numeric(18,4) NOT NULL,
     Tarjeta_Fidelizacion_Vencimiento_Puntos timestamp,
-    Total_Articulos double precision NOT NULL,
     Total_Descuentos numeric(18,4) NOT NULL,
     Total_Descuentos_Sin_IVA numeric(18,4) NOT NULL,
     Total_Final_IVA_Incl numeric(18,4) NOT NULL,

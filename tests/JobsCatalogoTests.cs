@@ -305,10 +305,11 @@ namespace MileLio.Tests
 
             var archivo = System.IO.Path.GetTempFileName();
             var desconocido = Db.Code("NOEXISTE");
-            System.IO.File.WriteAllLines(archivo, new[] { "Codigo;Calidad;Lista 1", p.CodigoInterno + ";" + Catalogo.M.Calidad.Codigo + ";150.5", desconocido + ";;99" });
+            System.IO.File.WriteAllLines(archivo, new[] { "Codigo;Calidad;Lista 1", p.CodigoInterno + ";" + Catalogo.M.Calidad.Codigo + ";150.5", desconocido + ";;" });
             var lineas = f.ParseDataFile(archivo, formato, true).Cast<ImportProductoSelectionData>().ToList();
             System.IO.File.Delete(archivo);
             Assert.Equal(2, lineas.Count);
+            Assert.Null(lineas[1].PrecioLista1);
 
             var proceso = f.GetImportProductosLastProcessID() + 1;
             f.UpdatePrecios_CopyToEntryTable(lineas, proceso);

@@ -86,5 +86,23 @@ namespace MileLio.Tests
             Assert.DoesNotContain(Db.Server.GetDocumentosForControlDescuentos(suc, DateTime.Today, DateTime.Today, true, true, false, false), x => x.IDDocumento == factura.ID);
             Assert.Equal(Db.Admin.NombreUsuario, Db.Server.GetDocumentosForControlDescuentos(suc, DateTime.Today, DateTime.Today, false, true, false, false).Single(x => x.IDDocumento == factura.ID).UsuarioAudiatado);
         }
+
+        // Job 43
+        [Fact]
+        public void EmployeesMonthlyUnitsLimitRefusesAPurchaseOverItAndAPurchaseWithinUsesItUp()
+        {
+            var emp = Db.Server.GetEmpleadoByID(Db.NewUsuario().Empleado.ID);
+            emp.StartTracking();
+            emp.MontoRestanteMes = emp.LimiteMesMonto = 1000;
+            emp.UnidadesRestantesMes = emp.LimiteMesUnidades = 2;
+            Db.Server.SaveEmpleado(emp);
+            var sku = JobsVentasTests.Venta.Sku(10);
+            Factura Compra(int unidades) { var f = JobsVentasTests.Venta.Nueva(Enumerable.Repeat(sku, unidades).ToArray()); f.IDCliente = emp.ID; return f; }
+
+            var ex = Assert.Throws<BusinessException>(() => JobsVentasTests.Venta.Cerrar(Compra(3)));
+            Assert.Equal(MileLio.Commons.Properties.Messages.Facturacion_LimiteEmpleadoMes_Unidades, ex.Message);
+            JobsVentasTests.Venta.Cerrar(Compra(2));
+            Assert.Equal(0, Db.Server.GetEmpleadoByID(emp.ID).UnidadesRestantesMes);
+        }
     }
 }

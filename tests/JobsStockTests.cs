@@ -274,7 +274,7 @@ namespace MileLio.Tests
         {
             var t = new TipoDocumento
             {
-                Codigo = Db.Code("R"), Nombre = Db.Code("Remito "), Prefijo = "R", CantViasImprimir = 1, Tipo = TipoDoc.REMITO, MueveStock = true,
+                Codigo = Db.Code("R"), Nombre = Db.Code("Remito "), Prefijo = "R", CantViasImprimir = 1, Tipo = TipoDoc.REMITO, MueveStock = true, ModoImpresion = ModoImpresion.Print,
                 IDTipoMovimientoStockSalida = ajusteMenos.Value.ID, IDTipoMovimientoStockEntrada = ajusteMas.Value.ID,
             };
             SF.SaveTipoDocumento(t);
@@ -311,6 +311,8 @@ namespace MileLio.Tests
             Entrar(a, sku, 10);
             var r = NuevoRemito(a, b, sku, 4);
             Assert.Equal(EstadoRemito.NUEVO, r.EstadoRemito);
+            // Its type prints (Print): printing gets past the print mode to the POS's printer mapping, none here.
+            Assert.Equal(string.Format(Commons.Properties.Messages.BadPrinterConfiguration_MapeoNotFound, tipoRemito.Value.Nombre), Assert.Throws<BusinessException>(() => a.Server.PrintRemito(r.ID, Db.Pos.ID)).Message);
 
             a.Server.ConfirmarRemito(Leer(a, r));
             a.Server.EntregarRemito(Id<Remito>(r.ID), null, null);
@@ -498,7 +500,7 @@ namespace MileLio.Tests
 
         static readonly Lazy<TipoDocumento> tipoPedido = new Lazy<TipoDocumento>(() =>
         {
-            var t = new TipoDocumento { Codigo = Db.Code("PD"), Nombre = Db.Code("Pedido "), Prefijo = "P", CantViasImprimir = 1, Tipo = TipoDoc.PEDIDO };
+            var t = new TipoDocumento { Codigo = Db.Code("PD"), Nombre = Db.Code("Pedido "), Prefijo = "P", CantViasImprimir = 1, Tipo = TipoDoc.PEDIDO, ModoImpresion = ModoImpresion.Print };
             SF.SaveTipoDocumento(t);
             return t;
         });
@@ -533,6 +535,8 @@ namespace MileLio.Tests
             Entrar(a, sku, 10);
             var p = NuevoPedido(a, b, sku, 5);
             Assert.Equal(EstadoPedido.NUEVO, LeerPedido(p).EstadoPedido);
+            // Its type prints (Print): printing gets past the print mode to the POS's printer mapping, none here.
+            Assert.Equal(string.Format(Commons.Properties.Messages.ConfiguracionImpresoras_MapeoImpresoraNotFound, tipoPedido.Value.Nombre), Assert.Throws<BusinessException>(() => b.Server.PrintPedido(Id<Documento>(p.ID), Id<POS>(Db.Pos.ID))).Message);
 
             b.Server.ConfirmarPedidoPorSolicitante(Id<Pedido>(p.ID));
             Assert.Equal(EstadoPedido.CONFIRMADO_SOLICITANTE, LeerPedido(p).EstadoPedido);

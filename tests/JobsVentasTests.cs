@@ -541,6 +541,9 @@ namespace MileLio.Tests
             b.CalculateFacturaTotals(venta);
             Assert.Equal(500, Venta.Cerrar(venta).Item2.TotalFinalIVAIncl);
             var vale = b.GetVales(cliente.DocumentoIdentidad, false, false).Single();
+            // The vale's type prints (Print): the vale goes to the POS's report printer, which the DevExpress stand-in does not have.
+            Db.Server.SaveMapeoImpresoraLocal(new List<MapeoImpresoraLocal> { new MapeoImpresoraLocal { IDTipoDocumento = Venta.Cat.Vale.ID, IDImpresoraVirtual = Venta.Cat.Formulario.IDImpresora, IDReporteLayout = Venta.Cat.Layout.ID } }, Db.Pos.GetEntityID());
+            Assert.Contains("DevExpress", Assert.ThrowsAny<Exception>(() => b.PrintVale(vale.ID, Db.Pos.ID)).Message);
             b.AsociarGiftCardVale(new EntityID<Vale>(vale.ID), codigo);
             var encontrado = b.SearchVale(codigo).Vale;
             Assert.Equal(vale.ID, encontrado.ID);

@@ -52,7 +52,7 @@ namespace MileLio.Common.BL
 
             var doc = vale.TipoDocumento;
 
-            if (doc.ModoImpresion != ModoImpresion.NoImprimible)
+            if (doc.ModoImpresion == ModoImpresion.NoDefinida)
             {
               throw new BusinessException(
                 string.Format(MileLio.Commons.Properties.Messages.ConfiguracionImpresoras_TipoDocNotConfiguredForPrinting, doc.Nombre),
@@ -171,7 +171,7 @@ namespace MileLio.Common.BL
       tipoDocumento = ctx.EmptyTipoDocumentoSet.SingleOrDefault(x => x.IDTipoDocumento == remito.IDTipoDocumento);
 
       // CFE types skip this print-mode check.
-      if (tipoDocumento.ModoImpresion != ModoImpresion.NoImprimible && !tipoDocumento.EsCFE)
+      if (tipoDocumento.ModoImpresion == ModoImpresion.NoDefinida && !tipoDocumento.EsCFE)
       {
         throw new BusinessException(
           string.Format(MileLio.Commons.Properties.Messages.ConfiguracionImpresoras_TipoDocNotConfiguredForPrinting, tipoDocumento.Nombre),
@@ -354,7 +354,7 @@ namespace MileLio.Common.BL
 
             var doc = pedido.TipoDocumento;
 
-            if (doc.ModoImpresion != ModoImpresion.NoImprimible)
+            if (doc.ModoImpresion == ModoImpresion.NoDefinida)
             {
               throw new BusinessException(
                 string.Format(MileLio.Commons.Properties.Messages.ConfiguracionImpresoras_TipoDocNotConfiguredForPrinting, doc.Nombre),

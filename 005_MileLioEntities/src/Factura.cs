@@ -149,8 +149,7 @@ namespace MileLio.Entities
         [DataMember] public decimal TarjetaFidelizacionPuntos { get { return _tarjetaFidelizacionPuntos; } set { if (_tarjetaFidelizacionPuntos != value) { ChangeTracker.RecordOriginalValue("TarjetaFidelizacionPuntos", _tarjetaFidelizacionPuntos); _tarjetaFidelizacionPuntos = value; OnPropertyChanged("TarjetaFidelizacionPuntos"); } } }
         private DateTime? _tarjetaFidelizacionVencimientoPuntos;
         [DataMember] public DateTime? TarjetaFidelizacionVencimientoPuntos { get { return _tarjetaFidelizacionVencimientoPuntos; } set { if (_tarjetaFidelizacionVencimientoPuntos != value) { ChangeTracker.RecordOriginalValue("TarjetaFidelizacionVencimientoPuntos", _tarjetaFidelizacionVencimientoPuntos); _tarjetaFidelizacionVencimientoPuntos = value; OnPropertyChanged("TarjetaFidelizacionVencimientoPuntos"); } } }
-        private double _totalArticulos;
-        [DataMember] public double TotalArticulos { get { return _totalArticulos; } set { if (_totalArticulos != value) { ChangeTracker.RecordOriginalValue("TotalArticulos", _totalArticulos); _totalArticulos = value; OnPropertyChanged("TotalArticulos"); } } }
+        public double TotalArticulos { get { return Lineas.Sum(x => x.Cantidad); } }
         private decimal _totalDescuentos;
         [DataMember] public decimal TotalDescuentos { get { return _totalDescuentos; } set { if (_totalDescuentos != value) { ChangeTracker.RecordOriginalValue("TotalDescuentos", _totalDescuentos); _totalDescuentos = value; OnPropertyChanged("TotalDescuentos"); } } }
         private decimal _totalDescuentosSinIVA;

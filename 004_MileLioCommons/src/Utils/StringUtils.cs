@@ -372,7 +372,7 @@ namespace MileLio.Commons.Utils
         public static decimal? GetDecimalTokenFromOrderedFields(this string[] array, List<string> orderedFields, string fieldName, bool required)
         {
             string value = array.GetStringTokenFromOrderedFields(orderedFields, fieldName, required);
-            if (value == null)
+            if (value.IsNullOrWhiteSpace())
             {
                 return null;
             }
