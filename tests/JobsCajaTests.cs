@@ -174,6 +174,17 @@ namespace MileLio.Tests
             var auditado = Db.Server.GetArqueosCaja(apertura.GetEntityID(), null, null, DateTime.Today, DateTime.Today.AddDays(1), null, null).Single();
             Assert.Equal(EstadoAuditoria.Aprobada, auditado.EstadoAuditoria);
         }
+
+        [Fact]
+        public void CountLineWithNothingExpectedNorCountedIsLeftOut()
+        {
+            var b = NuevaCaja();
+            var apertura = b.CreateNewArqueoCaja(TipoArqueo.APERTURA_CAJA);
+            apertura.Valores.Add(new ArqueoValorCajaDTO { ArqueoCaja = apertura, TipoMedioPago = efectivo.Value, Moneda = Db.Moneda, TipoValorArqueo = TipoValorArqueo.MEDIO, Nombre = efectivo.Value.Nombre });
+            var guardada = b.SaveArqueoCaja(apertura, false);
+            Assert.True(b.IsCajaDelPOSAbierta());
+            Assert.Empty(Db.Server.GetEmptyObjectByID<ArqueoCaja>(guardada.ID, null, true, x => x.Valores).Valores);
+        }
         static Proveedor NuevoProveedor()
         {
             var p = new Proveedor
@@ -363,7 +374,7 @@ public class ShoppingDePrueba : MileLio.Common.BL.IShopping
     { AppDomain.CurrentDomain.SetData(""shopping.cierre"", cierre.ID + ""|"" + parametros); }
     public string ReportarAnulacionFormulario(string serie, long numero, CondicionIVA condicion, bool devolucion, DateTime fecha, string parametros,
         List<IMapeoCodigosSistema> a, List<IMapeoCodigosSistema> b, DbConnection cn)
-    { return serie + numero; }
+    { return serie + numero + ""|"" + parametros; }
 }
 public class ConciliacionDePrueba : IConcileableTC
 {
@@ -447,6 +458,30 @@ public class ConciliacionDePrueba : IConcileableTC
             }
             // With the interface back to none, nothing is reported.
             Assert.Null(Db.Branch.ExecuteAfterFactura(venta));
+        }
+
+        [Fact]
+        public void VoidedFormIsReportedToTheShoppingPlugInWithTheParametersOfTheBranch()
+        {
+            var c = JobsVentasTests.Venta.Cat;
+            JobsVentasTests.Venta.MapearPos();
+            // A number of the form that the POS prints its invoices on, voided.
+            var anulacion = new AnulacionFormularioSelectionData { IDFormulario = c.Formulario.ID, IDPos = Db.Pos.ID, SerieOriginal = "A", NumeroOriginal = 150, Fecha = DateTime.Now };
+            Assert.NotNull(carpetaExtensiones.Value);
+            // Both on the branch, none on the POS, for this test only.
+            var hook = new List<ParametroInst>
+            {
+                Db.Parametro(Db.Sucursal, ParametrosCodes.EXEC_PROG_AFTER_FACTURA, "Irsa"),
+                Db.Parametro(Db.Sucursal, ParametrosCodes.EXEC_PROG_AFTER_FACTURA_PARAMS, "local=12"),
+            };
+            try
+            {
+                Assert.Equal("A150|local=12", Db.Branch.ExecuteAfterAnulacionFormulario(anulacion));
+            }
+            finally
+            {
+                Db.Server.SaveParametroInstList(new List<ParametroInst>(), hook);
+            }
         }
 
         [Fact]

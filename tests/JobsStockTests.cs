@@ -689,6 +689,16 @@ namespace MileLio.Tests
         }
     
 
+        // Job 28: the sale screen asks the stock of the SKU it holds (as GetSKUEmpersaForFacturacion gave it) in a deposit.
+        [Fact]
+        public void StockOfTheSkuTheSaleScreenHoldsInADeposit()
+        {
+            var s = NuevaSucursal();
+            var sku = JobsVentasTests.Venta.Sku(40);
+            Entrar(s, sku, 4);
+            Assert.Equal(4, Db.Branch.GetConsultaStockSKUEmpresaEnDeposito(sku, s.Ventas.ID, false).CantDeposito);
+        }
+
         // Job 28: the stock levels set per branch for a product's SKUs are read back per SKU and branch; set again,
         // they replace the first ones.
         [Fact]

@@ -62,7 +62,7 @@ namespace MileLio.Branch.BL
             #endregion
 
             //borramos todos los que no tienen nada
-            arqueo.Valores.Where(x => x.MontoReal == 0 && x.MontoTeorico == 0).ToList().ForEach(x => Context.DeleteObject(x));
+            arqueo.Valores.Where(x => x.MontoReal == 0 && x.MontoTeorico == 0).ToList().ForEach(x => arqueo.Valores.Remove(x));
 
             // Checked after the empty rows are deleted, so a zero row without a payment type does
             // not raise this error.

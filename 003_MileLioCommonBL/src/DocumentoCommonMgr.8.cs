@@ -191,7 +191,7 @@ namespace MileLio.Common.BL
                     {
                         throw new ErrorDeProgramacionException(string.Format("No se encontró el tipo de documento {0}", mapeoImpresora.IDTipoDocumento));
                     }
-                    var puntoVenta = Context.EmptyPOSSet.Where(x => x.IDPOS == anulacion.IDPos).FirstOrDefault();
+                    var puntoVenta = Context.EmptyPOSSet.Include(x => x.Sucursal.Empresa.GrupoComercial).Where(x => x.IDPOS == anulacion.IDPos).FirstOrDefault();
                     // The POS is used as the entity for the parameter lookup; when it is missing,
                     // the current Sucursal is used instead.
                     ISTEntity sucursal = puntoVenta;

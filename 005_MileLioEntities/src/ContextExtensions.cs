@@ -10,7 +10,7 @@ using System.Runtime.CompilerServices;
 namespace MileLio.Entities
 {
     /// <summary>
-    /// Loading of navigation paths on demand for entities the context tracks. A path is written
+    /// Loading of navigation paths on demand, also for entities the context doesn't hold. A path is written
     /// as a lambda (x => x.Lineas[0].SKUEmpresa.Producto): an index or ToList() inside it stands
     /// for every element of the collection.
     /// </summary>
@@ -90,7 +90,11 @@ namespace MileLio.Entities
                         object value = prop.GetValue(item, null);
                         if (forced || value == null || (value is ICollection && ((ICollection)value).Count == 0))
                         {
-                            context.LoadProperty(item, name, forced ? MergeOption.OverwriteChanges : MergeOption.AppendOnly);
+                            ObjectStateEntry entry;
+                            if (forced || context.ObjectStateManager.TryGetObjectStateEntry(item, out entry))
+                                context.LoadProperty(item, name, forced ? MergeOption.OverwriteChanges : MergeOption.AppendOnly);
+                            else
+                                LoadDetached(context, item, prop);
                             value = prop.GetValue(item, null);
                         }
                         if (value is IEnumerable && !(value is string)) next.AddRange(((IEnumerable)value).Cast<object>());
@@ -99,6 +103,19 @@ namespace MileLio.Entities
                     current = next;
                 }
             }
+        }
+
+        // An entity the context doesn't hold (one a client hands back): the navigation is read, untracked, on a copy of
+        // its row and set on it.
+        private static void LoadDetached(ObjectContext context, object item, System.Reflection.PropertyInfo prop)
+        {
+            var key = context.CreateEntityKey(item.GetType().Name.GetEntitySetName(context), item);
+            var query = context.CreateQuery<object>("SELECT VALUE e FROM OFTYPE(" + key.EntityContainerName + "." + key.EntitySetName + ", " + item.GetType().FullName + ") AS e WHERE "
+                + string.Join(" AND ", key.EntityKeyValues.Select((k, i) => "e." + k.Key + " = @k" + i)), key.EntityKeyValues.Select((k, i) => new ObjectParameter("k" + i, k.Value)).ToArray());
+            object copy = query.Include(prop.Name).Execute(MergeOption.NoTracking).FirstOrDefault();
+            object value = copy == null ? null : prop.GetValue(copy, null);
+            if (value is IList) foreach (object v in ((IList)value).Cast<object>().ToList()) ((IList)prop.GetValue(item, null)).Add(v);
+            else if (value != null) prop.SetValue(item, value, null);
         }
 
         /// <summary>True while the context's connection has an open transaction, or an ambient one is in force.</summary>
