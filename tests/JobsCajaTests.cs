@@ -158,6 +158,23 @@ namespace MileLio.Tests
             Assert.Equal(290, nueva.Valores.Single(x => x.TipoMedioPago.ID == efectivo.Value.ID).MontoReal);
         }
 
+        // Job 16: each line of the count keeps its difference, counted less expected.
+        [Fact]
+        public void ClosingCountLineReadsBackItsDifference()
+        {
+            var b = NuevaCaja();
+            var z = cierreZ.Value;
+            Abrir(b);
+            b.CreateMovimientoCajaManual(TipoMov("Ingreso", Signo.POSITIVO).GetEntityID(), Efectivo, Moneda, null, 405.25m, "Fondo", "1");
+            var cierre = b.CreateNewArqueoCaja(TipoArqueo.CIERRE_CAJA);
+            cierre.Valores.Single(x => x.TipoValorArqueo == TipoValorArqueo.MEDIO && x.TipoMedioPago.ID == efectivo.Value.ID).MontoReal = 400;
+
+            var guardado = b.SaveArqueoCaja(cierre, false);
+
+            var linea = Db.Server.GetEmptyObjectByID<ArqueoCaja>(guardado.ID, null, true, x => x.Valores).Valores.Single(x => x.IDTipoMedioPago == efectivo.Value.ID);
+            Assert.Equal(new[] { -5.25m, -5.25m }, new[] { linea.Diferencia, linea.DiferenciaML });
+        }
+
         [Fact]
         public void TillStateAndAuditRules()
         {

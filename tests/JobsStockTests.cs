@@ -297,11 +297,11 @@ namespace MileLio.Tests
 
         // A dispatch note of one line from the sales deposit of a branch to that of another, as the client saves it
         // (its FechaImpresion stands for the printed note).
-        static Remito NuevoRemito(Suc origen, Suc destino, SKUEmpresa sku, double cantidad)
+        static Remito NuevoRemito(Suc origen, Suc destino, SKUEmpresa sku, double cantidad, long? cliente = null)
         {
             var r = new Remito
             {
-                IDTipoDocumento = tipoRemito.Value.ID, IDEmpresa = Db.Empresa.ID, IDSucursal = origen.Sucursal.ID, IDDepositoOrigen = origen.Ventas.ID,
+                IDTipoDocumento = tipoRemito.Value.ID, IDEmpresa = Db.Empresa.ID, IDSucursal = origen.Sucursal.ID, IDDepositoOrigen = origen.Ventas.ID, IDCliente = cliente,
                 IDDepositoDestino = destino.Ventas.ID, IDDireccionDestino = destino.Sucursal.IDDireccion, IDMoneda = Db.Moneda.ID, FechaImpresion = DateTime.Now,
             };
             r.Lineas.Add(new RemitoLinea { IDSKUEmpresa = sku.ID, CantidadEnviar = cantidad, CantidadEnviada = cantidad });
@@ -352,6 +352,29 @@ namespace MileLio.Tests
                 { new Common.BL.Model.ArticuloRemito(linea, Common.BL.Model.ArticuloRemito.AccionesDiferenciasRemito.RECHAZAR_FALTA, null) });
             Assert.Equal(4, EnDeposito(sku, b.Ventas));
             Assert.Equal(EstadoRemito.RESUELTO, Leer(b, r).EstadoRemito);
+        }
+
+        // Job 30: a note to an employee uses up the employee's units left this month; one over them is refused.
+        [Fact]
+        public void DispatchNoteToAnEmployeeIsRefusedOverTheUnitsLeftAndUsesThemUp()
+        {
+            var a = NuevaSucursal();
+            var b = NuevaSucursal();
+            var sku = NuevoSKU();
+            Entrar(a, sku, 10);
+            var emp = SF.GetEmpleadoByID(Db.NewUsuario().Empleado.ID);
+            emp.StartTracking();
+            emp.MontoRestanteMes = emp.LimiteMesMonto = 1000;
+            emp.UnidadesRestantesMes = emp.LimiteMesUnidades = 2;
+            SF.SaveEmpleado(emp);
+
+            var tres = NuevoRemito(a, b, sku, 3, emp.ID);
+            Assert.Equal(Commons.Properties.Messages.Facturacion_LimiteEmpleadoMes_Unidades, Assert.Throws<BusinessException>(() => Db.Branch.ConfirmarRemito(Leer(a, tres))).Message);
+            var dos = NuevoRemito(a, b, sku, 2, emp.ID);
+            Db.Branch.ConfirmarRemito(Leer(a, dos));
+
+            Assert.Equal(EstadoRemito.CONFIRMADO, Leer(a, dos).EstadoRemito);
+            Assert.Equal(0, SF.GetEmpleadoByID(emp.ID).UnidadesRestantesMes);
         }
 
         // A dispatch note still new can be sent elsewhere or deleted; one already sent cannot be received twice.

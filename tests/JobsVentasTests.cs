@@ -473,6 +473,25 @@ namespace MileLio.Tests
             Assert.Throws<BusinessException>(() => b.AnularFactura(factura.GetEntityID(), "otra vez", null, 0));
         }
 
+        // Job 9: an invoice printed on a pre-printed form is not rolled back; an unprinted one is, with its stock.
+        [Fact]
+        public void RollBackRefusesAnInvoicePrintedOnAPreprintedFormAndUndoesAnUnprintedOne()
+        {
+            var b = Db.Branch;
+            var sku = Venta.Sku(25);
+            var impresa = Venta.Cerrar(Venta.Nueva(sku)).Item2;
+            Venta.MapearPos();
+            Venta.Imprimir(impresa);
+            Assert.Equal(Messages.RollBackFactura_SoloManualesONoImpresas, Assert.Throws<BusinessException>(() => b.RollBackFactura(impresa.GetEntityID())).Message);
+
+            Func<double> stock = () => Db.Server.GetConsultaStockSKUEmpresaEnDeposito(new SKUEmpresaSelectionData { ID = sku.ID }, Venta.Cat.Deposito.ID, false).CantDeposito ?? 0;
+            var antes = stock();
+            var sinImprimir = Venta.Cerrar(Venta.Nueva(sku)).Item2;
+            Assert.Equal(antes - 1, stock());
+            b.RollBackFactura(sinImprimir.GetEntityID());
+            Assert.Equal(antes, stock());
+        }
+
         [Fact]
         public void CreditSaleIsSplitInInstalmentsAndOneIsDueLater()
         {

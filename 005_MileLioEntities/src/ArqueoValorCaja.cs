@@ -52,10 +52,8 @@ namespace MileLio.Entities
         [DataMember] public decimal MontoTeoricoML { get { return _montoTeoricoML; } set { if (_montoTeoricoML != value) { ChangeTracker.RecordOriginalValue("MontoTeoricoML", _montoTeoricoML); _montoTeoricoML = value; OnPropertyChanged("MontoTeoricoML"); } } }
         private string _nombre;
         [DataMember] public string Nombre { get { return _nombre; } set { if (_nombre != value) { ChangeTracker.RecordOriginalValue("Nombre", _nombre); _nombre = value; OnPropertyChanged("Nombre"); } } }
-        private decimal _diferencia;
-        [DataMember] public decimal Diferencia { get { return _diferencia; } set { if (_diferencia != value) { ChangeTracker.RecordOriginalValue("Diferencia", _diferencia); _diferencia = value; OnPropertyChanged("Diferencia"); } } }
-        private decimal _diferenciaML;
-        [DataMember] public decimal DiferenciaML { get { return _diferenciaML; } set { if (_diferenciaML != value) { ChangeTracker.RecordOriginalValue("DiferenciaML", _diferenciaML); _diferenciaML = value; OnPropertyChanged("DiferenciaML"); } } }
+        public decimal Diferencia { get { return MontoReal - MontoTeorico; } }
+        public decimal DiferenciaML { get { return MontoRealML - MontoTeoricoML; } }
         private int _tTipoValorArqueo;
         [DataMember] public int tTipoValorArqueo { get { return _tTipoValorArqueo; } set { if (_tTipoValorArqueo != value) { ChangeTracker.RecordOriginalValue("tTipoValorArqueo", _tTipoValorArqueo); _tTipoValorArqueo = value; OnPropertyChanged("tTipoValorArqueo"); } } }
         private long _usrCreacion;

@@ -172,8 +172,7 @@ namespace MileLio.Entities
         [DataMember] public string ClienteDireccion { get { return _clienteDireccion; } set { if (_clienteDireccion != value) { ChangeTracker.RecordOriginalValue("ClienteDireccion", _clienteDireccion); _clienteDireccion = value; OnPropertyChanged("ClienteDireccion"); } } }
         private long? _iDUsuarioDtoAuditado;
         [DataMember] public long? IDUsuarioDtoAuditado { get { return _iDUsuarioDtoAuditado; } set { if (_iDUsuarioDtoAuditado != value) { ChangeTracker.RecordOriginalValue("IDUsuarioDtoAuditado", _iDUsuarioDtoAuditado); if (!IsDeserializing && UsuarioDtoAuditado != null && UsuarioDtoAuditado.IDUsuario != value) UsuarioDtoAuditado = null; _iDUsuarioDtoAuditado = value; OnPropertyChanged("IDUsuarioDtoAuditado"); } } }
-        private string _serieYNroPreimpreso;
-        [DataMember] public string SerieYNroPreimpreso { get { return _serieYNroPreimpreso; } set { if (_serieYNroPreimpreso != value) { ChangeTracker.RecordOriginalValue("SerieYNroPreimpreso", _serieYNroPreimpreso); _serieYNroPreimpreso = value; OnPropertyChanged("SerieYNroPreimpreso"); } } }
+        public string SerieYNroPreimpreso { get { return Formularios.Select(x => x.SerieYNroPreimpreso).FirstOrDefault(); } }
         private decimal _totalFinalIVAIncConSigno;
         [DataMember] public decimal TotalFinalIVAIncConSigno { get { return _totalFinalIVAIncConSigno; } set { if (_totalFinalIVAIncConSigno != value) { ChangeTracker.RecordOriginalValue("TotalFinalIVAIncConSigno", _totalFinalIVAIncConSigno); _totalFinalIVAIncConSigno = value; OnPropertyChanged("TotalFinalIVAIncConSigno"); } } }
         private int _tTipoFactura;

@@ -70,8 +70,7 @@ namespace MileLio.Entities
         }
         private bool _recepcionado;
         [DataMember] public bool Recepcionado { get { return _recepcionado; } set { if (_recepcionado != value) { ChangeTracker.RecordOriginalValue("Recepcionado", _recepcionado); _recepcionado = value; OnPropertyChanged("Recepcionado"); } } }
-        private double _totalArticulosEnviar;
-        [DataMember] public double TotalArticulosEnviar { get { return _totalArticulosEnviar; } set { if (_totalArticulosEnviar != value) { ChangeTracker.RecordOriginalValue("TotalArticulosEnviar", _totalArticulosEnviar); _totalArticulosEnviar = value; OnPropertyChanged("TotalArticulosEnviar"); } } }
+        public double TotalArticulosEnviar { get { return Lineas.Sum(x => x.CantidadEnviar); } }
         private decimal _totalIvaInc;
         [DataMember] public decimal TotalIvaInc { get { return _totalIvaInc; } set { if (_totalIvaInc != value) { ChangeTracker.RecordOriginalValue("TotalIvaInc", _totalIvaInc); _totalIvaInc = value; OnPropertyChanged("TotalIvaInc"); } } }
         private int _tEstado;
