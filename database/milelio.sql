@@ -3321,7 +3321,6 @@ CREATE TABLE dbo.Promocion_En_Grupo (
     Usr_Modificacion bigint,
     Fecha_Modificacion timestamp,
     Orden integer NOT NULL,
-    ID_Promocion_En_Grupo_Ref bigint,
     CONSTRAINT PK_Promocion_En_Grupo PRIMARY KEY (ID_Promocion_En_Grupo)
 );
 
@@ -4411,7 +4410,6 @@ CREATE TABLE dbo.Tipo_Medio_Pago (
     ID_Tipo_Medio_De_Pago_Remesa bigint,
     Modificar_Cobranza_Caja_Cerrada boolean NOT NULL,
     Dias_Para_Cobro integer,
-    ID_Sucursal bigint,
     CONSTRAINT PK_Tipo_Medio_Pago PRIMARY KEY (ID_Tipo_Medio_Pago)
 );
 CREATE TRIGGER Tipo_Medio_Pago_rowversion BEFORE INSERT OR UPDATE ON dbo.Tipo_Medio_Pago FOR EACH ROW EXECUTE FUNCTION dbo.set_rowversion();
@@ -4835,6 +4833,12 @@ CREATE TABLE dbo.Promocion_En_Grupo_Promocion_Financiera (
     CONSTRAINT PK_Promocion_En_Grupo_Promocion_Financiera PRIMARY KEY (ID_Promocion_En_Grupo, ID_Promocion_Financiera)
 );
 
+CREATE TABLE dbo.Promocion_En_Grupo_Promocion_En_Grupo (
+    ID_Promocion_En_Grupo bigint NOT NULL,
+    ID_Promocion_En_Grupo_Promociones_Deshabilita bigint NOT NULL,
+    CONSTRAINT PK_Promocion_En_Grupo_Promocion_En_Grupo PRIMARY KEY (ID_Promocion_En_Grupo, ID_Promocion_En_Grupo_Promociones_Deshabilita)
+);
+
 CREATE TABLE dbo.Promociones_Grupo_Sucursal (
     ID_Promociones_Grupo bigint NOT NULL,
     ID_Sucursal bigint NOT NULL,
@@ -4863,6 +4867,12 @@ CREATE TABLE dbo.SKU_Valores_Asignados (
     ID_SKU bigint NOT NULL,
     ID_Valor_Categoria bigint NOT NULL,
     CONSTRAINT PK_SKU_Valores_Asignados PRIMARY KEY (ID_SKU, ID_Valor_Categoria)
+);
+
+CREATE TABLE dbo.Sucursal_Tipo_Medio_Pago (
+    ID_Sucursal bigint NOT NULL,
+    ID_Tipo_Medio_Pago bigint NOT NULL,
+    CONSTRAINT PK_Sucursal_Tipo_Medio_Pago PRIMARY KEY (ID_Sucursal, ID_Tipo_Medio_Pago)
 );
 
 CREATE TABLE dbo.Sucursal_Sucursal (
@@ -5485,7 +5495,8 @@ ALTER TABLE dbo.Producto_Empresa_Propiedad_Producto ADD CONSTRAINT FK_Producto_E
 ALTER TABLE dbo.Producto_Empresa_Propiedad_Producto ADD CONSTRAINT FK_Producto_Empresa_Propiedad_Producto_Propiedad_Producto FOREIGN KEY (ID_Propiedad_Producto) REFERENCES dbo.Propiedad_Producto (ID_Propiedad_Producto) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Promocion_En_Grupo_Promocion_Financiera ADD CONSTRAINT FK_Promocion_En_Grupo_Promocion_Financiera_Promocion_En_Grupo FOREIGN KEY (ID_Promocion_En_Grupo) REFERENCES dbo.Promocion_En_Grupo (ID_Promocion_En_Grupo) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Promocion_En_Grupo_Promocion_Financiera ADD CONSTRAINT FK_Promocion_En_Grupo_Promocion_Financiera_Promocion_Financiera FOREIGN KEY (ID_Promocion_Financiera) REFERENCES dbo.Promocion_Financiera (ID_Promocion_Financiera) DEFERRABLE INITIALLY IMMEDIATE;
-ALTER TABLE dbo.Promocion_En_Grupo ADD CONSTRAINT FK_PromocionEnGrupo_PromocionesDeshabilita FOREIGN KEY (ID_Promocion_En_Grupo_Ref) REFERENCES dbo.Promocion_En_Grupo (ID_Promocion_En_Grupo) DEFERRABLE INITIALLY IMMEDIATE;
+ALTER TABLE dbo.Promocion_En_Grupo_Promocion_En_Grupo ADD CONSTRAINT FK_Promocion_En_Grupo_Promocion_En_Grupo_Promocion_En_Grupo FOREIGN KEY (ID_Promocion_En_Grupo) REFERENCES dbo.Promocion_En_Grupo (ID_Promocion_En_Grupo) DEFERRABLE INITIALLY IMMEDIATE;
+ALTER TABLE dbo.Promocion_En_Grupo_Promocion_En_Grupo ADD CONSTRAINT FK_Promocion_En_Grupo_Promocion_En_Grupo_Promocion_En_Grupo1 FOREIGN KEY (ID_Promocion_En_Grupo_Promociones_Deshabilita) REFERENCES dbo.Promocion_En_Grupo (ID_Promocion_En_Grupo) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Promociones_Grupo_Sucursal ADD CONSTRAINT FK_Promociones_Grupo_Sucursal_Promociones_Grupo FOREIGN KEY (ID_Promociones_Grupo) REFERENCES dbo.Promociones_Grupo (ID_Promociones_Grupo) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Promociones_Grupo_Sucursal ADD CONSTRAINT FK_Promociones_Grupo_Sucursal_Sucursal FOREIGN KEY (ID_Sucursal) REFERENCES dbo.Sucursal (ID_Sucursal) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Promocion_Financiera_Sucursal ADD CONSTRAINT FK_Promocion_Financiera_Sucursal_Promocion_Financiera FOREIGN KEY (ID_Promocion_Financiera) REFERENCES dbo.Promocion_Financiera (ID_Promocion_Financiera) DEFERRABLE INITIALLY IMMEDIATE;
@@ -5499,7 +5510,8 @@ ALTER TABLE dbo.SKU_Valores_Asignados ADD CONSTRAINT FK_SKU_Valores_Asignados_Va
 ALTER TABLE dbo.Inventario ADD CONSTRAINT FK_SKUEmpresa_Inventarios FOREIGN KEY (ID_SKU_Empresa) REFERENCES dbo.SKU_Empresa (ID_SKU_Empresa) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.SKU_Sucursal ADD CONSTRAINT FK_SKUEmpresa_Sucursales FOREIGN KEY (ID_SKU_Empresa) REFERENCES dbo.SKU_Empresa (ID_SKU_Empresa) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Precio_SKU ADD CONSTRAINT FK_SKUEmpresa_Precios FOREIGN KEY (ID_SKU_Empresa) REFERENCES dbo.SKU_Empresa (ID_SKU_Empresa) DEFERRABLE INITIALLY IMMEDIATE;
-ALTER TABLE dbo.Tipo_Medio_Pago ADD CONSTRAINT FK_Sucursal_TiposMediosPagoHabilitados FOREIGN KEY (ID_Sucursal) REFERENCES dbo.Sucursal (ID_Sucursal) DEFERRABLE INITIALLY IMMEDIATE;
+ALTER TABLE dbo.Sucursal_Tipo_Medio_Pago ADD CONSTRAINT FK_Sucursal_Tipo_Medio_Pago_Sucursal FOREIGN KEY (ID_Sucursal) REFERENCES dbo.Sucursal (ID_Sucursal) DEFERRABLE INITIALLY IMMEDIATE;
+ALTER TABLE dbo.Sucursal_Tipo_Medio_Pago ADD CONSTRAINT FK_Sucursal_Tipo_Medio_Pago_Tipo_Medio_Pago FOREIGN KEY (ID_Tipo_Medio_Pago) REFERENCES dbo.Tipo_Medio_Pago (ID_Tipo_Medio_Pago) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Sucursal_Sucursal ADD CONSTRAINT FK_Sucursal_Sucursal_Sucursal FOREIGN KEY (ID_Sucursal) REFERENCES dbo.Sucursal (ID_Sucursal) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Sucursal_Sucursal ADD CONSTRAINT FK_Sucursal_Sucursal_Sucursal1 FOREIGN KEY (ID_Sucursal_Autoriza_Vales2) REFERENCES dbo.Sucursal (ID_Sucursal) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Talle_Talleria_Producto ADD CONSTRAINT FK_Talle_Talleria_Producto_Talle FOREIGN KEY (ID_Talle) REFERENCES dbo.Talle (ID_Talle) DEFERRABLE INITIALLY IMMEDIATE;

@@ -77,6 +77,44 @@ namespace MileLio.Tests
         }
 
         [Fact]
+        public void PaymentTypeIsEnabledAtEveryBranchOfTheGivenGroupAndRemovedFromOne()
+        {
+            var f = Db.Server;
+            Func<Sucursal> nueva = () =>
+            {
+                var s = new Sucursal
+                {
+                    Codigo = Db.Code("S"), Nombre = Db.Code("Sucursal"), IDEmpresa = Db.Empresa.ID, PrefijoNumeracion = "G", IDDireccion = Db.Sucursal.IDDireccion,
+                    IDImagen = Db.Sucursal.IDImagen, IDImagenReportes = Db.Sucursal.IDImagenReportes, IDZona = Db.Sucursal.IDZona,
+                };
+                f.SaveSucursal(s);
+                return s;
+            };
+            f.SaveGrupoSucursales(new GrupoSucursales { Nombre = Db.Code("Otro ") });
+            var grupo = new GrupoSucursales { Nombre = Db.Code("Grupo ") };
+            grupo.Sucursales.Add(nueva());
+            grupo.Sucursales.Add(nueva());
+            f.SaveGrupoSucursales(grupo);
+            var tipo = new TipoMedioPago { Codigo = Db.Code("CC"), Nombre = Db.Code("Cuenta "), TipoMPago = TipoMPago.CuentaCorriente };
+            f.SaveTipoMedioPago(tipo);
+            var tipos = new List<TipoMedioPago> { tipo };
+
+            // Enabled at the first branch, then at every branch of the group: the second one gets it too.
+            f.SaveSucursalTiposMedioPago(grupo.Sucursales[0], null, tipos);
+            f.SaveSucursalTiposMedioPago(null, grupo, tipos);
+            Assert.All(grupo.Sucursales, s => Assert.Equal(tipo.ID, f.GetTiposMedioPagoSucursalHabilitados(null, s).Single().ID));
+
+            // Taken off the second branch in the back office.
+            var leida = f.GetObjectByID<Sucursal>(grupo.Sucursales[1].ID, null, true, x => x.TiposMediosPagoHabilitados);
+            leida.StartTracking();
+            leida.TiposMediosPagoHabilitados.Remove(leida.TiposMediosPagoHabilitados.Single());
+            f.SaveSucursal(leida);
+            Assert.Empty(f.GetObjectByID<Sucursal>(leida.ID, null, true, x => x.TiposMediosPagoHabilitados).TiposMediosPagoHabilitados);
+            Assert.Empty(f.GetTiposMedioPagoSucursalHabilitados(null, leida));
+            Assert.Single(f.GetTiposMedioPagoSucursalHabilitados(null, grupo.Sucursales[0]));
+        }
+
+        [Fact]
         public void ParameterIsTakenFromThePosThenTheBranchThenTheCompanyThenTheGroup()
         {
             var f = Db.Branch;

@@ -110,6 +110,31 @@ namespace MileLio.Tests
         }
 
         [Fact]
+        public void TwoRulesOfAGroupExcludeTheSameThirdOne()
+        {
+            var b = Db.Branch;
+            var grupo = new PromocionesGrupo
+            {
+                Nombre = Db.Code("Grupo "), Descripcion = "Excluye", IDEmpresa = Db.Empresa.ID, TipoPromocionComision = TipoPromocionComision.Ventas, VigenciaDesde = DateTime.Today,
+            };
+            var reglas = new List<Promocion>();
+            for (int i = 1; i <= 3; i++)
+            {
+                reglas.Add(Regla("Factura.Total > " + i, "AplicarDescuentoFactura(" + i + ")"));
+                b.SaveReglaPromocion(reglas.Last());
+                grupo.PromocionesEnGrupo.Add(new PromocionEnGrupo { IDPromocion = reglas.Last().ID, Orden = i });
+            }
+            grupo.PromocionesEnGrupo[0].PromocionesDeshabilita.Add(grupo.PromocionesEnGrupo[1]);
+            grupo.PromocionesEnGrupo[2].PromocionesDeshabilita.Add(grupo.PromocionesEnGrupo[1]);
+            b.SaveGrupoPromociones(grupo);
+
+            var leidas = b.GetPromocionesEnGrupo(grupo.GetEntityID(), reglas.Select(x => x.GetEntityID()).ToList(), null).OrderBy(x => x.Orden).ToList();
+            Assert.Equal(reglas[1].ID, leidas[0].PromocionesDeshabilita.Single().IDPromocion);
+            Assert.Empty(leidas[1].PromocionesDeshabilita);
+            Assert.Equal(reglas[1].ID, leidas[2].PromocionesDeshabilita.Single().IDPromocion);
+        }
+
+        [Fact]
         public void RuleThatDoesNotParseOrHasNoKnownActionIsRefusedWithTheParsersMessage()
         {
             var b = Db.Branch;

@@ -120,7 +120,7 @@ namespace MileLio.Entities
             }
 
             foreach (IObjectWithChangeTracker item in graph)
-                ApplyRelationshipChanges(context, item);
+                ApplyRelationshipChanges(context, item, tracked);
         }
 
         private static void Collect(ObjectContext context, IObjectWithChangeTracker entity, List<IObjectWithChangeTracker> graph, HashSet<object> visited)
@@ -188,7 +188,7 @@ namespace MileLio.Entities
         /// stay Added, those logged as removed become Deleted, and the rest between stored entities
         /// are Unchanged.
         /// </summary>
-        private static void ApplyRelationshipChanges(ObjectContext context, IObjectWithChangeTracker entity)
+        private static void ApplyRelationshipChanges(ObjectContext context, IObjectWithChangeTracker entity, HashSet<object> tracked)
         {
             ObjectStateEntry entry;
             if (!context.ObjectStateManager.TryGetObjectStateEntry(entity, out entry) || entry.State == EntityState.Deleted)
@@ -231,7 +231,11 @@ namespace MileLio.Entities
                     foreach (object item in removed)
                     {
                         ObjectStateEntry target;
-                        if (context.ObjectStateManager.TryGetObjectStateEntry(item, out target) && target.State != EntityState.Added)
+                        // A logged removal between entities this context already held, whose link it no longer
+                        // holds, was deleted by an earlier pass (applied again before the caller accepts its changes).
+                        if (context.ObjectStateManager.TryGetObjectStateEntry(item, out target) && target.State != EntityState.Added
+                            && !(tracked.Contains(entity) && tracked.Contains(item) && !context.ObjectStateManager.GetObjectStateEntries(EntityState.Unchanged).Any(r => r.IsRelationship
+                                && r.EntitySet.ElementType == navigation.RelationshipType && entry.EntityKey.Equals(r.CurrentValues[navigation.FromEndMember.Name]) && target.EntityKey.Equals(r.CurrentValues[navigation.ToEndMember.Name]))))
                             context.ObjectStateManager.ChangeRelationshipState(entity, item, navigation.Name, EntityState.Deleted);
                     }
                 }

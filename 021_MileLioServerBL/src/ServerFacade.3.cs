@@ -71,9 +71,9 @@ namespace MileLio.Server.BL
                         }
                         else if (grupo != null)
                         {
-                            // Loads a group with every branch and each branch's enabled types, so
+                            // Loads the given group with every branch and each branch's enabled types, so
                             // the duplicate check below runs against stored data.
-                            grupo = ctx.EmptyGrupoSucursalesSet.Include(x => x.Sucursales[0].TiposMediosPagoHabilitados).First();
+                            grupo = ctx.EmptyGrupoSucursalesSet.Include(x => x.Sucursales[0].TiposMediosPagoHabilitados).Where(x => x.IDGrupoSucursales == grupo.ID).First();
                             foreach (var v in grupo.Sucursales)
                             {
                                 v.StartTracking();

@@ -41,6 +41,11 @@ namespace ModelGenerator
             return result;
         }
 
+        // One-sided collections that are many-to-many: ServerFacade.SaveSucursalTiposMedioPago enables one payment
+        // type at every branch of a group; a rule excludes others of its group as its siblings PlanesPagosDeshabilita
+        // and PromocionesFinancieraDeshabilita do, and a rule may be excluded by several.
+        static readonly HashSet<string> OneSidedManyToMany = new HashSet<string> { "Sucursal.TiposMediosPagoHabilitados", "PromocionEnGrupo.PromocionesDeshabilita" };
+
         static void BuildAssociations()
         {
             foreach (Ent e in Ents.Values)
@@ -143,6 +148,11 @@ namespace ModelGenerator
             foreach (Ent e in Ents.Values.OrderBy(x => x.Name))
                 foreach (Nav n in e.Navs.Where(x => x.IsColl && x.Assoc == null))
                 {
+                    if (OneSidedManyToMany.Contains(e.Name + "." + n.Name))
+                    {
+                        Assocs.Add(n.Assoc = new Assoc { E1 = e, N1 = n, E2 = n.Target, M1 = "*", M2 = "*", ManyToMany = true });
+                        continue;
+                    }
                     string fix = Src.Method(e.Name, n.FixupMethod) ?? "";
                     Match add = Regex.Match(fix, @"\bitem\.(\w+)\.Add\(\s*this\s*\)");
                     Match set = Regex.Match(fix, @"\bitem\.(\w+)\s*=\s*this\s*;");

@@ -101,8 +101,8 @@ namespace ModelGenerator
             {
                 a.LinkTable = TableOverrides.TryGetValue(a.Name, out var t) ? t : a.E1.Table + "_" + a.E2.Table;
                 foreach (Prop k in a.E1.Key) a.LinkCols1.Add(k.Column);
-                foreach (Prop k in a.E2.Key) a.LinkCols2.Add(a.LinkCols1.Contains(k.Column) ? k.Column + "_" + Naming.Store(a.N2.Name) : k.Column);
-                Notes.Add($"many-to-many {a.E1.Name}.{a.N1.Name} / {a.E2.Name}.{a.N2.Name}: link table {a.LinkTable}({string.Join(", ", a.LinkCols1.Concat(a.LinkCols2))})");
+                foreach (Prop k in a.E2.Key) a.LinkCols2.Add(a.LinkCols1.Contains(k.Column) ? k.Column + "_" + Naming.Store((a.N2 ?? a.N1).Name) : k.Column);
+                Notes.Add($"many-to-many {a.E1.Name}.{a.N1.Name} / {a.E2.Name}.{a.N2?.Name}: link table {a.LinkTable}({string.Join(", ", a.LinkCols1.Concat(a.LinkCols2))})");
             }
         }
 
