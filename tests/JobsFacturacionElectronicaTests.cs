@@ -279,5 +279,60 @@ namespace MileLio.Tests
                 Db.Server.SaveEmpresa(empresa);
             }
         }
+
+        [Fact]
+        public void ElectronicReceiptIsSignedWithoutPrintingAndKeepsItsCfeNumber()
+        {
+            IxdeNix();
+            // a numeric tax number for the signer, as above; the receipt prints the company's address
+            var empresa = Db.Server.GetObjectByID<Empresa>(Db.Empresa.ID, null, true, x => x.ConfiguracionContable, x => x.Direccion);
+            var rutFixture = empresa.NroRegImpositivo;
+            var ruc = "21" + Db.Tag;
+            empresa.StartTracking();
+            empresa.NroRegImpositivo = ruc;
+            empresa.Direccion = empresa.Direccion ?? new Direccion { Calle = "Calle " + Db.Tag, Numero = "1", Ciudad = "Montevideo" };
+            Db.Server.SaveEmpresa(empresa);
+            var bf = Db.SignInBranch(Db.Admin.NombreUsuario);
+            var c = JobsVentasTests.Venta.Cat;
+            var tipo = new TipoDocumento
+            {
+                Codigo = Db.Code("ER"), Nombre = "eRecibo " + Db.Tag, Prefijo = "R", Tipo = TipoDoc.RECIBO, Modo = ModoTipoDocumento.CFE, EsCFE = true,
+                ModoImpresion = ModoImpresion.NoImprimible, CantViasImprimir = 1, IDTipoMovimientoCaja = c.Factura.IDTipoMovimientoCaja,
+            };
+            Db.Server.SaveTipoDocumento(tipo);
+            // not printed, but numbered through the form of its mapping at the POS
+            var formulario = new FormularioNumerador { Nombre = "eRecibo " + Db.Code("F"), IDSucursal = Db.Sucursal.ID, UltimaSerieImpresa = "R", UltimoNumeroImpreso = 0 };
+            Db.Server.SaveFormularioNumerador(formulario);
+            var mapeo = bf.GetMapeoImpresoraLocal(Db.Pos.GetEntityID());
+            mapeo.Add(new MapeoImpresoraLocal { IDTipoDocumento = tipo.ID, IDImpresoraVirtual = formulario.IDImpresora, IDReporteLayout = c.Layout.ID });
+            bf.SaveMapeoImpresoraLocal(mapeo, Db.Pos.GetEntityID());
+            bf.SaveCAE(ruc, "101", "R", "3000", "3999", "90126", DateTime.Today.AddYears(-1), DateTime.Today.AddYears(1), 0);
+            try
+            {
+                JobsVentasTests.Venta.AbrirCaja();
+                var cliente = JobsVentasTests.Venta.Cliente();
+                var recibo = new Recibo
+                {
+                    TipoDocumento = Db.Server.GetObjectByID<TipoDocumento>(tipo.ID), IDMoneda = Db.Moneda.ID, IDUsuarioCobrador = Db.Admin.ID, IDCliente = cliente.ID,
+                    FechaDocumento = DateTime.Now, MontoTotal = 50, MontoPendienteAsignar = 50,
+                };
+                var pago = new ReciboMedioPago { IDTipoMedioPago = c.Efectivo.ID, TipoMedioPago = c.Efectivo, IDMoneda = Db.Moneda.ID, Monto = 50, ValorCotizacion = 1 };
+                bf.SaveRecibo(recibo, Db.Pos.GetEntityID(), new List<ReciboMedioPago> { pago }, TipoConexion.Local);
+
+                using (new Stubs.FirmadorCFE(EFactura, IdEmpresaFE))
+                    bf.FirmarRecibo(bf.GetRecibosByFilter(new List<long> { recibo.ID }).Single(), Db.Pos.ID);
+                var leido = bf.GetRecibosByFilter(new List<long> { recibo.ID }).Single();
+                Assert.Equal("R", leido.SerieInterna);
+                Assert.Equal(3000L, leido.NumeroInterno);
+                Assert.True(bf.IsDocumentoFirmado(new EntityID<Documento>(recibo.ID)));
+            }
+            finally
+            {
+                bf.DeleteCAE(ruc, "101", "R", "3000");
+                empresa.StartTracking();
+                empresa.NroRegImpositivo = rutFixture;
+                Db.Server.SaveEmpresa(empresa);
+            }
+        }
     }
 }

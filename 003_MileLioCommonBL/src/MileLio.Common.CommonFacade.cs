@@ -173,7 +173,8 @@ namespace MileLio.Common.BL
                             recibo.NumeroInterno = cmr.Numero;
                             recibo.FechaDocumento = cmr.FechaDocumento;
                             recibo.FechaImpresion = cmr.FechaImpresion;
-                            docMgr.RealPrintDocument(recibo, tipoDocumento, mapeo);
+                            if (tipoDocumento.ModoImpresion == MileLio.Commons.Utils.ModoImpresion.Print)
+                                docMgr.RealPrintDocument(recibo, tipoDocumento, mapeo);
 
                             // After printing, the serie and number read back from the document are
                             // pushed to the main server in a separate context, so the next number
