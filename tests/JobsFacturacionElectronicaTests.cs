@@ -325,6 +325,16 @@ namespace MileLio.Tests
                 Assert.Equal("R", leido.SerieInterna);
                 Assert.Equal(3000L, leido.NumeroInterno);
                 Assert.True(bf.IsDocumentoFirmado(new EntityID<Documento>(recibo.ID)));
+
+                // sent to the tax office (as eFactura's sending program marks it), it leaves the queue of pending documents
+                using (var con = new SqlConnection(EFactura))
+                {
+                    con.Open();
+                    var cmd = new SqlCommand("UPDATE FEFactura SET FEFacturaSincronizada = 1 WHERE FECabId = @id AND EmpresaId = @empresa", con);
+                    cmd.Parameters.AddWithValue("@id", recibo.ID);
+                    cmd.Parameters.AddWithValue("@empresa", IdEmpresaFE);
+                    Assert.Equal(1, cmd.ExecuteNonQuery());
+                }
             }
             finally
             {
