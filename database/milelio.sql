@@ -5079,6 +5079,7 @@ ALTER TABLE dbo.Factura_Compra ADD CONSTRAINT FK_FacturaCompra_Termino_Pago FORE
 ALTER TABLE dbo.Factura_Compra_Linea ADD CONSTRAINT FK_FacturaCompraLinea_FacturaCompra FOREIGN KEY (ID_Factura_Compra) REFERENCES dbo.Factura_Compra (ID_Documento) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Factura_Compra_Linea ADD CONSTRAINT FK_FacturaCompraLinea_SKUEmpresa FOREIGN KEY (ID_SKU_Empresa) REFERENCES dbo.SKU_Empresa (ID_SKU_Empresa) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Factura_Compra_Linea ADD CONSTRAINT FK_FacturaCompraLinea_Unidad FOREIGN KEY (ID_Unidad_Venta) REFERENCES dbo.Unidad (ID_Unidad) DEFERRABLE INITIALLY IMMEDIATE;
+ALTER TABLE dbo.Factura_Compra_Medio_Pago ADD CONSTRAINT FK_FacturaCompraMedioPago_FacturaCompra FOREIGN KEY (ID_Factura_Compra) REFERENCES dbo.Factura_Compra (ID_Documento) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Factura_Compra_Medio_Pago ADD CONSTRAINT FK_FacturaCompraMedioPago_Moneda FOREIGN KEY (ID_Moneda) REFERENCES dbo.Moneda (ID_Moneda) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Factura_Compra_Medio_Pago ADD CONSTRAINT FK_FacturaCompraMedioPago_TipoMedioPago FOREIGN KEY (ID_Tipo_Medio_Pago) REFERENCES dbo.Tipo_Medio_Pago (ID_Tipo_Medio_Pago) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Factura_Compra_Vencimiento ADD CONSTRAINT FK_FacturaCompraVencimiento_FacturaCompra FOREIGN KEY (ID_Factura_Compra) REFERENCES dbo.Factura_Compra (ID_Documento) DEFERRABLE INITIALLY IMMEDIATE;
@@ -5456,7 +5457,6 @@ ALTER TABLE dbo.Estructura_Unidad_Gestion_Valor_Categoria ADD CONSTRAINT FK_Estr
 ALTER TABLE dbo.Movimiento_Fidelizacion ADD CONSTRAINT FK_Factura_MovimientosFidelizacion FOREIGN KEY (ID_Factura) REFERENCES dbo.Factura (ID_Documento) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Factura_Termino_Pago ADD CONSTRAINT FK_Factura_TerminosPago FOREIGN KEY (ID_Factura) REFERENCES dbo.Factura (ID_Documento) ON DELETE CASCADE DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Cheque_Recibido ADD CONSTRAINT FK_FacturaCompra_Cheque_Recibido FOREIGN KEY (ID_Factura_Compra) REFERENCES dbo.Factura_Compra (ID_Documento) DEFERRABLE INITIALLY IMMEDIATE;
-ALTER TABLE dbo.Factura_Compra_Medio_Pago ADD CONSTRAINT FK_FacturaCompra_MediosPago FOREIGN KEY (ID_Factura_Compra) REFERENCES dbo.Factura_Compra (ID_Documento) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Factura_Linea_Unidad_Fisica ADD CONSTRAINT FK_Factura_Linea_Unidad_Fisica_Factura_Linea FOREIGN KEY (ID_Factura_Linea) REFERENCES dbo.Factura_Linea (ID_Factura_Linea) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Factura_Linea_Unidad_Fisica ADD CONSTRAINT FK_Factura_Linea_Unidad_Fisica_Unidad_Fisica FOREIGN KEY (ID_Unidad_Fisica) REFERENCES dbo.Unidad_Fisica (ID_Unidad_Fisica) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Cupones_Conciliacion ADD CONSTRAINT FK_FacturaMedioPago_CuponesConciliacion FOREIGN KEY (ID_Factura_Medio_Pago) REFERENCES dbo.Factura_Medio_Pago (ID_Factura_Mediopago) DEFERRABLE INITIALLY IMMEDIATE;

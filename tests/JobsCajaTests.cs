@@ -631,6 +631,63 @@ public class ConciliacionDePrueba : IConcileableTC
             Assert.Equal(0, Movimientos(b, apertura.ID).Where(x => x.ID_Tipo_Movimiento_Caja == pagoCompra.ID).Sum(x => x.Monto));
         }
 
+        // A cash purchase of the type, a line per SKU, quantity and unit price, paid in full from the till.
+        static Factura Compra(TipoDocumento tipo, params (SKUEmpresa sku, double cantidad, decimal precio)[] lineas)
+        {
+            var total = lineas.Sum(l => (decimal)l.cantidad * l.precio);
+            var f = new Factura
+            {
+                TipoDocumento = tipo, IDTipoDocumento = tipo.ID, IDEmpresa = Db.Empresa.ID, IDSucursal = Db.Sucursal.ID, IDMoneda = Db.Moneda.ID, ValorCotizacion = 1,
+                FechaDocumento = DateTime.Now, SerieInterna = "C", NumeroInterno = long.Parse(Db.Code("7").Substring(1)), Monto = total, TotalFinalIVAIncl = total,
+            };
+            foreach (var l in lineas)
+                f.Lineas.Add(new FacturaLinea { IDSKUEmpresa = l.sku.ID, SKUEmpresa = l.sku, IDUnidadVenta = l.sku.IDUnidadVentas, TextoLinea = "Compra", Cantidad = l.cantidad, PrecioUnitario = l.precio, TotalLinea = (decimal)l.cantidad * l.precio });
+            f.TerminosPago.Add(new FacturaTerminoPago { IDTerminoPago = Db.Empresa.IDTerminoPagoDefault, IDMoneda = Db.Moneda.ID, Monto = total });
+            f.MediosPago.Add(new FacturaMedioPago { IDTipoMedioPago = efectivo.Value.ID, TipoMPago = TipoMPago.Efectivo, IDMoneda = Db.Moneda.ID, Monto = total, ValorCotizacion = 1 });
+            return f;
+        }
+
+        [Fact]
+        public void PurchaseOfATypeThatMovesStockPutsItsLinesInTheDeposit()
+        {
+            var b = NuevaCaja();
+            Abrir(b);
+            var c = JobsVentasTests.Venta.Cat;
+            var tipo = new TipoDocumento
+            {
+                Codigo = Db.Code("FC"), Nombre = Db.Code("Compra stock "), Prefijo = "C", Tipo = TipoDoc.FACTURA_COMPRA, CantViasImprimir = 1, MueveStock = true,
+                IDTipoMovimientoCaja = TipoMov("Pago compra", Signo.NEGATIVO).ID,
+                IDTipoMovimientoStockEntrada = c.Factura.IDTipoMovimientoStockEntrada, IDTipoMovimientoStockSalida = c.Factura.IDTipoMovimientoStockSalida,
+            };
+            Db.Server.SaveTipoDocumento(tipo);
+            SKUEmpresa a = JobsVentasTests.Venta.Sku(100), sb = JobsVentasTests.Venta.Sku(30);
+            b.SaveFacturaCompra(Compra(tipo, (a, 3, 100), (sb, 2, 30)), new FacturaCompraParams { ProveedorActual = NuevoProveedor(), Deposito = c.Deposito });
+
+            Func<SKUEmpresa, double> stock = sku => Db.Server.GetConsultaStockSKUEmpresaEnDeposito(new SKUEmpresaSelectionData { ID = sku.ID }, c.Deposito.ID, false).CantDeposito ?? 0;
+            Assert.Equal(3, stock(a));
+            Assert.Equal(2, stock(sb));
+        }
+
+        [Fact]
+        public void EditedPurchaseReRecordsItsTillPaymentOnTheSamePurchase()
+        {
+            Assert.NotNull(ivaEmpresa.Value);
+            var b = NuevaCaja();
+            var apertura = Abrir(b);
+            var pagoCompra = TipoMov("Pago compra", Signo.NEGATIVO);
+            var tipo = new TipoDocumento { Codigo = Db.Code("FC"), Nombre = Db.Code("Compra "), Prefijo = "C", Tipo = TipoDoc.FACTURA_COMPRA, CantViasImprimir = 1, IDTipoMovimientoCaja = pagoCompra.ID };
+            Db.Server.SaveTipoDocumento(tipo);
+            var a = JobsVentasTests.Venta.Sku(100);
+            var parametros = new FacturaCompraParams { ProveedorActual = NuevoProveedor() };
+            b.SaveFacturaCompra(Compra(tipo, (a, 3, 100), (JobsVentasTests.Venta.Sku(30), 2, 30)), parametros);
+            var anterior = b.GetFacturasCompra(null, apertura.GetEntityID()).Single();
+
+            // 360 becomes 550: the till pays 550 in all, for the one purchase.
+            b.MantenimientoFacturaCompra(Compra(tipo, (a, 5, 110)), parametros, anterior);
+            Assert.Equal(550, Movimientos(b, apertura.ID).Where(x => x.ID_Tipo_Movimiento_Caja == pagoCompra.ID).Sum(x => x.Monto));
+            Assert.Equal(550, b.GetFacturasCompra(null, apertura.GetEntityID()).Single().TotalFinalIVAIncl);
+        }
+
         [Fact]
         public void SaleTakesTheNewCostOfItsSkuWhenCostsAreUpdatedAndThePurchasesModuleIsSetPerPos()
         {

@@ -150,7 +150,7 @@ namespace MileLio.Branch.BL
 
                     // The entry or exit type depends on document kind, the return flag and the
                     // sign of the quantity. A positive line on a normal invoice is an exit, on a
-                    // credit note an entry, and the return flag inverts both.
+                    // purchase an entry, and the return flag inverts both.
                     if (tipoDocFactura.Tipo == TipoDoc.FACTURA)
                     {
                         if (tipoDocFactura.EsDevolucion)
@@ -168,7 +168,7 @@ namespace MileLio.Branch.BL
                                     : tipoDocFactura.IDTipoMovimientoStockEntrada.Value;
                         }
                     }
-                    else if (tipoDocFactura.Tipo == TipoDoc.FACTURA)
+                    else if (tipoDocFactura.Tipo == TipoDoc.FACTURA_COMPRA)
                     {
                         if (tipoDocFactura.EsDevolucion)
                         {
@@ -186,7 +186,7 @@ namespace MileLio.Branch.BL
                         }
                     }
 
-                    // Only Factura and NotaDeCredito types set a movement type; any other kind
+                    // Only Factura and FacturaCompra types set a movement type; any other kind
                     // stops here rather than saving a movement with ID zero.
                     if (idTipoMovimientoAUtilizar == 0)
                         throw new ErrorDeProgramacionException("No se pudo setear el idTipoMovimientoAUtilizar. El tipo de doc es: " + tipoDocFactura.Tipo.ToString());

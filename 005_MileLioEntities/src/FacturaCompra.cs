@@ -213,8 +213,8 @@ namespace MileLio.Entities
         private void FixupMediosPago(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (IsDeserializing) return;
-            if (e.NewItems != null) foreach (FacturaCompraMedioPago item in e.NewItems) { if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("MediosPago", item); } }
-            if (e.OldItems != null) foreach (FacturaCompraMedioPago item in e.OldItems) { if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("MediosPago", item); }
+            if (e.NewItems != null) foreach (FacturaCompraMedioPago item in e.NewItems) { item.FacturaCompra = this; if (ChangeTracker.ChangeTrackingEnabled) { if (!item.ChangeTracker.ChangeTrackingEnabled) item.StartTracking(); ChangeTracker.RecordAdditionToCollectionProperties("MediosPago", item); } }
+            if (e.OldItems != null) foreach (FacturaCompraMedioPago item in e.OldItems) { if (ReferenceEquals(item.FacturaCompra, this)) item.FacturaCompra = null; if (ChangeTracker.ChangeTrackingEnabled) ChangeTracker.RecordRemovalFromCollectionProperties("MediosPago", item); }
         }
         #endregion
 

@@ -11,6 +11,7 @@ using MileLio.Commons.Exceptions.Validation;
 namespace MileLio.Entities
 {
     [DataContract(IsReference = true)]
+    [KnownType(typeof(FacturaCompra))]
     [KnownType(typeof(Moneda))]
     [KnownType(typeof(TipoMedioPago))]
     public partial class FacturaCompraMedioPago : ISTEntity, IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity, IFacturaMedioPago
@@ -25,7 +26,7 @@ namespace MileLio.Entities
         private long _iDFacturaCompraMedioPago;
         [DataMember] public long IDFacturaCompraMedioPago { get { return _iDFacturaCompraMedioPago; } set { if (_iDFacturaCompraMedioPago != value) { if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added) throw new InvalidOperationException("The property 'IDFacturaCompraMedioPago' is part of the object's key and cannot be changed. Changes to key properties can only be made when the object is not being tracked or is in the Added state."); _iDFacturaCompraMedioPago = value; OnPropertyChanged("IDFacturaCompraMedioPago"); } } }
         private long _iDFacturaCompra;
-        [DataMember] public long IDFacturaCompra { get { return _iDFacturaCompra; } set { if (_iDFacturaCompra != value) { ChangeTracker.RecordOriginalValue("IDFacturaCompra", _iDFacturaCompra); _iDFacturaCompra = value; OnPropertyChanged("IDFacturaCompra"); } } }
+        [DataMember] public long IDFacturaCompra { get { return _iDFacturaCompra; } set { if (_iDFacturaCompra != value) { ChangeTracker.RecordOriginalValue("IDFacturaCompra", _iDFacturaCompra); if (!IsDeserializing && FacturaCompra != null && FacturaCompra.IDDocumento != value) FacturaCompra = null; _iDFacturaCompra = value; OnPropertyChanged("IDFacturaCompra"); } } }
         private long _iDTipoMedioPago;
         [DataMember] public long IDTipoMedioPago { get { return _iDTipoMedioPago; } set { if (_iDTipoMedioPago != value) { ChangeTracker.RecordOriginalValue("IDTipoMedioPago", _iDTipoMedioPago); if (!IsDeserializing && TipoMedioPago != null && TipoMedioPago.IDTipoMedioPago != value) TipoMedioPago = null; _iDTipoMedioPago = value; OnPropertyChanged("IDTipoMedioPago"); } } }
         private decimal _monto;
@@ -53,6 +54,8 @@ namespace MileLio.Entities
         public TipoMPago TipoMPago { get { return (TipoMPago)tTipoMPago; } set { tTipoMPago = (int)value; } }
         public string TipoMedioPagoDesc { get { return TipoMedioPago != null ? TipoMedioPago.Nombre : null; } }
         public string MonedaSimbolo { get { return Moneda != null ? Moneda.Simbolo : null; } }
+        private FacturaCompra _facturaCompra;
+        [DataMember] public FacturaCompra FacturaCompra { get { return _facturaCompra; } set { if (!ReferenceEquals(_facturaCompra, value)) { var previousValue = _facturaCompra; _facturaCompra = value; if (!ChangeTracker.ManualPropertySet) { FixupFacturaCompra(previousValue); OnNavigationPropertyChanged("FacturaCompra"); } } } }
         private Moneda _moneda;
         [DataMember] public Moneda Moneda { get { return _moneda; } set { if (!ReferenceEquals(_moneda, value)) { var previousValue = _moneda; _moneda = value; if (!ChangeTracker.ManualPropertySet) { FixupMoneda(previousValue); OnNavigationPropertyChanged("Moneda"); } } } }
 
@@ -79,7 +82,19 @@ namespace MileLio.Entities
         protected bool IsDeserializing { get; private set; }
         [OnDeserializing] public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
         [OnDeserialized] public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
-        protected virtual void ClearNavigationProperties() { Moneda = null; TipoMedioPago = null; }
+        protected virtual void ClearNavigationProperties() { FacturaCompra = null; Moneda = null; TipoMedioPago = null; }
+        private void FixupFacturaCompra(FacturaCompra previousValue)
+        {
+            if (IsDeserializing) return;
+            if (previousValue != null && previousValue.MediosPago.Contains(this)) previousValue.MediosPago.Remove(this);
+            if (FacturaCompra != null) { if (!FacturaCompra.MediosPago.Contains(this)) FacturaCompra.MediosPago.Add(this); IDFacturaCompra = FacturaCompra.IDDocumento; }
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("FacturaCompra") && ReferenceEquals(ChangeTracker.OriginalValues["FacturaCompra"], FacturaCompra)) ChangeTracker.OriginalValues.Remove("FacturaCompra");
+                else ChangeTracker.RecordOriginalValue("FacturaCompra", previousValue);
+                if (FacturaCompra != null && !FacturaCompra.ChangeTracker.ChangeTrackingEnabled) FacturaCompra.StartTracking();
+            }
+        }
         private void FixupMoneda(Moneda previousValue)
         {
             if (IsDeserializing) return;
