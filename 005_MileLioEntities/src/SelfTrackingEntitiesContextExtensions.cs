@@ -219,9 +219,7 @@ namespace MileLio.Entities
                     bool isNew = entry.State == EntityState.Added || target.State == EntityState.Added || (added != null && added.Contains(item)) || AddedByOtherEnd(context, navigation, item, entity);
                     // A logged link this context already holds unchanged (saved by an earlier pass,
                     // applied again before the caller accepts its changes) keeps its stored state.
-                    if (isNew && entry.State != EntityState.Added && target.State != EntityState.Added
-                        && context.ObjectStateManager.GetObjectStateEntries(EntityState.Unchanged).Any(r => r.IsRelationship && r.EntitySet.ElementType == navigation.RelationshipType
-                            && entry.EntityKey.Equals(r.CurrentValues[navigation.FromEndMember.Name]) && target.EntityKey.Equals(r.CurrentValues[navigation.ToEndMember.Name])))
+                    if (isNew && entry.State != EntityState.Added && target.State != EntityState.Added && HoldsLinkUnchanged(context, navigation, entry, target))
                         continue;
                     context.ObjectStateManager.ChangeRelationshipState(entity, item, navigation.Name, isNew ? EntityState.Added : EntityState.Unchanged);
                 }
@@ -234,12 +232,17 @@ namespace MileLio.Entities
                         // A logged removal between entities this context already held, whose link it no longer
                         // holds, was deleted by an earlier pass (applied again before the caller accepts its changes).
                         if (context.ObjectStateManager.TryGetObjectStateEntry(item, out target) && target.State != EntityState.Added
-                            && !(tracked.Contains(entity) && tracked.Contains(item) && !context.ObjectStateManager.GetObjectStateEntries(EntityState.Unchanged).Any(r => r.IsRelationship
-                                && r.EntitySet.ElementType == navigation.RelationshipType && entry.EntityKey.Equals(r.CurrentValues[navigation.FromEndMember.Name]) && target.EntityKey.Equals(r.CurrentValues[navigation.ToEndMember.Name]))))
+                            && !(tracked.Contains(entity) && tracked.Contains(item) && !HoldsLinkUnchanged(context, navigation, entry, target)))
                             context.ObjectStateManager.ChangeRelationshipState(entity, item, navigation.Name, EntityState.Deleted);
                     }
                 }
             }
+        }
+
+        private static bool HoldsLinkUnchanged(ObjectContext context, NavigationProperty navigation, ObjectStateEntry entry, ObjectStateEntry target)
+        {
+            return context.ObjectStateManager.GetObjectStateEntries(EntityState.Unchanged).Any(r => r.IsRelationship && r.EntitySet.ElementType == navigation.RelationshipType
+                && entry.EntityKey.Equals(r.CurrentValues[navigation.FromEndMember.Name]) && target.EntityKey.Equals(r.CurrentValues[navigation.ToEndMember.Name]));
         }
 
         // A link of two collections may have been logged as added by the other end only (Sucursal.PlanesPagos.Add(plan)).
