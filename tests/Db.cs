@@ -134,6 +134,8 @@ namespace MileLio.Tests
                 IDListaPrecioValuacionSaldos = setup.GetAllEmptyObject<ListaPrecio>().First().ID,
                 Imagen = new Imagen { Nombre = "logo" + Tag, Img = new byte[] { 0x89, 0x50, 0x4E, 0x47 } },
                 TerminoPagoDefault = new TerminoPago { Codigo = Code("C"), Nombre = "Contado " + Tag, CantidadVencimientos = 1 },
+                // Receipts print the company's address.
+                Direccion = new Direccion { Calle = "Calle " + Tag, Numero = "1", Ciudad = "Montevideo" },
             };
             setup.SaveEmpresa(o.Empresa);
 

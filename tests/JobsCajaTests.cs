@@ -360,6 +360,46 @@ namespace MileLio.Tests
         }
 
         [Fact]
+        public void PaperReceiptIsPrintedOnItsPreprintedFormAndOneOfATypeWithNoPrintModeIsRefused()
+        {
+            var b = NuevaCaja();
+            Abrir(b);
+            var papel = new TipoDocumento
+            {
+                Codigo = Db.Code("RP"), Nombre = Db.Code("Recibo papel "), Prefijo = "R", Tipo = TipoDoc.RECIBO, ModoImpresion = ModoImpresion.Print,
+                CantViasImprimir = 1, IDTipoMovimientoCaja = reciboCobranza.Value.IDTipoMovimientoCaja,
+            };
+            Db.Server.SaveTipoDocumento(papel);
+            Assert.NotNull(carpetaExtensiones.Value);
+            var mapeo = b.GetMapeoImpresoraLocal(b.Pos.GetEntityID());
+            mapeo.Add(new MileLio.Common.BL.Model.MapeoImpresoraLocal
+            {
+                IDTipoDocumento = papel.ID, IDImpresoraVirtual = JobsVentasTests.Venta.Cat.Formulario.IDImpresora,
+                ImplImprimible = new MileLio.ImpresionFiscal.ImpresionFiscal().GetImprimibleID(), DireccionIPImpresora = "127.0.0.1", ModeloImpresora = Imprimible.MODELO_FISCAL_HASAR_2G_250,
+            });
+            b.SaveMapeoImpresoraLocal(mapeo, b.Pos.GetEntityID());
+            var siguiente = b.GetSiguienteNumeroPreimpreso(papel.GetEntityID());
+            var idCliente = NuevoCliente();
+            Func<TipoDocumento, Recibo> recibo = tipo =>
+            {
+                var r = new Recibo { TipoDocumento = tipo, IDMoneda = Db.Moneda.ID, IDUsuarioCobrador = Db.Admin.ID, IDCliente = idCliente, FechaDocumento = DateTime.Now, MontoTotal = 40, MontoPendienteAsignar = 40 };
+                var pago = new ReciboMedioPago { IDTipoMedioPago = efectivo.Value.ID, TipoMedioPago = efectivo.Value, IDMoneda = Db.Moneda.ID, Monto = 40, ValorCotizacion = 1 };
+                b.SaveRecibo(r, b.Pos.GetEntityID(), new List<ReciboMedioPago> { pago }, TipoConexion.Local);
+                return r;
+            };
+
+            var impreso = recibo(papel);
+            b.PrintRecibo(impreso.GetEntityID(), b.Pos.ID);
+            var leido = Db.Server.GetEmptyObjectByID<Recibo>(impreso.ID, null, true, x => x.Formularios);
+            Assert.Equal(siguiente.Serie + "-" + siguiente.Numero, leido.Formularios.Single().SerieYNroPreimpreso);
+            Assert.Equal(DateTime.Today, leido.FechaImpresion?.Date);
+            Assert.False(leido.SerieInterna.StartsWith("TEMP"));
+
+            var sinModo = recibo(reciboCobranza.Value);
+            Assert.Contains("no está configurado", Assert.ThrowsAny<Exception>(() => b.PrintRecibo(sinModo.GetEntityID(), b.Pos.ID)).Message);
+        }
+
+        [Fact]
         public void CollectionOfASaleIsChangedToAnotherPaymentTypeAndItsTillMovementsFollow()
         {
             var venta = JobsVentasTests.Venta.Vender(100);

@@ -284,13 +284,12 @@ namespace MileLio.Tests
         public void ElectronicReceiptIsSignedWithoutPrintingAndKeepsItsCfeNumber()
         {
             IxdeNix();
-            // a numeric tax number for the signer, as above; the receipt prints the company's address
+            // a numeric tax number for the signer, as above
             var empresa = Db.Server.GetObjectByID<Empresa>(Db.Empresa.ID, null, true, x => x.ConfiguracionContable, x => x.Direccion);
             var rutFixture = empresa.NroRegImpositivo;
             var ruc = "21" + Db.Tag;
             empresa.StartTracking();
             empresa.NroRegImpositivo = ruc;
-            empresa.Direccion = empresa.Direccion ?? new Direccion { Calle = "Calle " + Db.Tag, Numero = "1", Ciudad = "Montevideo" };
             Db.Server.SaveEmpresa(empresa);
             var bf = Db.SignInBranch(Db.Admin.NombreUsuario);
             var c = JobsVentasTests.Venta.Cat;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data.SqlClient;
 using System.Linq;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Utils;
@@ -95,18 +96,55 @@ namespace MileLio.Tests
         public void GroupHoldingARuleIsDeletedWithItsMembers()
         {
             var b = Db.Branch;
-            var regla = Regla("Factura.Total > 50", "AplicarDescuentoFactura(5)");
-            b.SaveReglaPromocion(regla);
+            var iva = new Impuesto { Codigo = Db.Code("IVA"), Nombre = Db.Code("IVA intereses "), Tasa = 22, Tipo = "IVA" };
+            Db.Server.SaveImpuesto(iva);
+            var tarjeta = new TarjetaCredito { Codigo = Db.Code("TC"), Nombre = Db.Code("Tarjeta "), Financiera = new Financiera() };
+            tarjeta.PlanesPagos.Add(new PlanPagos { Nombre = Db.Code("Plan "), Cuotas = 3, IDEmpresa = Db.Empresa.ID, IDImpuestoIvaInteres = iva.ID });
+            Db.Server.SaveTarjetaCreditoList(new List<TarjetaCredito> { tarjeta }, new List<TarjetaCredito>());
+            var plan = Db.Server.GetObjectByID<PlanPagos>(tarjeta.PlanesPagos.Single().ID);
             var grupo = new PromocionesGrupo
             {
                 Nombre = Db.Code("Grupo "), Descripcion = "Baja", IDEmpresa = Db.Empresa.ID, TipoPromocionComision = TipoPromocionComision.Ventas, VigenciaDesde = DateTime.Today,
             };
-            grupo.PromocionesEnGrupo.Add(new PromocionEnGrupo { IDPromocion = regla.ID, Orden = 1 });
+            var reglas = new[] { Regla("Factura.Total > 50", "AplicarDescuentoFactura(5)"), Regla("Factura.Total > 90", "AplicarDescuentoFactura(9)") };
+            foreach (var regla in reglas)
+            {
+                b.SaveReglaPromocion(regla);
+                grupo.PromocionesEnGrupo.Add(new PromocionEnGrupo { IDPromocion = regla.ID, Orden = grupo.PromocionesEnGrupo.Count + 1 });
+            }
+            // The first rule excludes the second, which disables a card plan.
+            grupo.PromocionesEnGrupo[0].PromocionesDeshabilita.Add(grupo.PromocionesEnGrupo[1]);
+            grupo.PromocionesEnGrupo[1].PlanesPagosDeshabilita.Add(plan);
             b.SaveGrupoPromociones(grupo);
+
+            // Members, exclusions and plan links of the group; its rules and the plan.
+            Func<string> filas = () =>
+            {
+                using (var cn = new SqlConnection(Db.Sql))
+                {
+                    cn.Open();
+                    var cmd = new SqlCommand("SELECT (SELECT COUNT(*) FROM Promocion_En_Grupo WHERE ID_Promociones_Grupo = @g), "
+                        + "(SELECT COUNT(*) FROM Promocion_En_Grupo_Promocion_En_Grupo WHERE ID_Promocion_En_Grupo_Promociones_Deshabilita = @m), "
+                        + "(SELECT COUNT(*) FROM Plan_Pagos_Promocion_En_Grupo WHERE ID_Plan_Pagos = @p), "
+                        + "(SELECT COUNT(*) FROM Promocion WHERE ID_Promocion IN (@r1, @r2)), (SELECT COUNT(*) FROM Plan_Pagos WHERE ID_Plan_Pagos = @p)", cn);
+                    cmd.Parameters.AddWithValue("@g", grupo.ID);
+                    cmd.Parameters.AddWithValue("@m", grupo.PromocionesEnGrupo[1].ID);
+                    cmd.Parameters.AddWithValue("@p", plan.ID);
+                    cmd.Parameters.AddWithValue("@r1", reglas[0].ID);
+                    cmd.Parameters.AddWithValue("@r2", reglas[1].ID);
+                    using (var r = cmd.ExecuteReader())
+                    {
+                        r.Read();
+                        return string.Join(" ", Enumerable.Range(0, 5).Select(i => Convert.ToInt64(r[i])));
+                    }
+                }
+            };
+            Assert.Equal("2 1 1 2 1", filas());
 
             Db.Server.DeletePromocionesGrupo(grupo.GetEntityID());
             Assert.DoesNotContain(Db.Server.GetAllPromocionesGrupo(null), x => x.ID == grupo.ID);
-            Assert.Empty(b.GetPromocionesEnGrupo(grupo.GetEntityID(), new List<EntityID<Promocion>> { regla.GetEntityID() }, null));
+            Assert.Empty(b.GetPromocionesEnGrupo(grupo.GetEntityID(), reglas.Select(x => x.GetEntityID()).ToList(), null));
+            Assert.Equal("0 0 0 2 1", filas());
         }
 
         [Fact]

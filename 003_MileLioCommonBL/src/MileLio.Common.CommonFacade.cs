@@ -108,9 +108,8 @@ namespace MileLio.Common.BL
 
                     TipoDocumento tipoDocumento = null;
                     tipoDocumento = ctx.EmptyTipoDocumentoSet.Single(x => x.IDTipoDocumento == recibo.IDTipoDocumento);
-                    // Only document types in NoImprimible mode pass here; every other print mode
-                    // is rejected before any numbering is touched.
-                    if (tipoDocumento.ModoImpresion != MileLio.Commons.Utils.ModoImpresion.NoImprimible)
+                    // A document type with no print mode is rejected before any numbering is touched.
+                    if (tipoDocumento.ModoImpresion == MileLio.Commons.Utils.ModoImpresion.NoDefinida)
                     {
                         throw new BusinessException(string.Format(Messages.ConfiguracionImpresoras_TipoDocNotConfiguredForPrinting, tipoDocumento.Nombre));
                     }
