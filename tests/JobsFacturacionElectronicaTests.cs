@@ -51,6 +51,18 @@ namespace MileLio.Tests
 
         static int IdEmpresaFE => (int)Db.Empresa.ID;
 
+        // The signer reads the company's tax number as a number (the fixture's has a letter): a test sets a numeric one
+        // meanwhile and puts back the one this gives.
+        static string Ruc(string ruc)
+        {
+            var empresa = Db.Server.GetObjectByID<Empresa>(Db.Empresa.ID, null, true, x => x.ConfiguracionContable, x => x.Direccion);
+            var antes = empresa.NroRegImpositivo;
+            empresa.StartTracking();
+            empresa.NroRegImpositivo = ruc;
+            Db.Server.SaveEmpresa(empresa);
+            return antes;
+        }
+
         static void IxdeNix() => ParametrosFE(ParametrosValues.FIRMADOR_CFE_URUGUAY_RZ, new Dictionary<string, string>
         {
             { ParametrosCodes.FE_ID_EMPRESA, IdEmpresaFE.ToString() }, { ParametrosCodes.FE_MAIL_EMISOR, "fe@empresa.uy" },
@@ -214,13 +226,8 @@ namespace MileLio.Tests
         public void ClosedSaleOfAnElectronicTypeIsSignedAndOnlyARejectedSignatureIsRemoved()
         {
             IxdeNix();
-            // the signer reads the company's tax number as a number (the fixture's has a letter): a numeric one meanwhile
-            var empresa = Db.Server.GetObjectByID<Empresa>(Db.Empresa.ID, null, true, x => x.ConfiguracionContable);
-            var rutFixture = empresa.NroRegImpositivo;
             var ruc = "21" + Db.Tag;
-            empresa.StartTracking();
-            empresa.NroRegImpositivo = ruc;
-            Db.Server.SaveEmpresa(empresa);
+            var rutFixture = Ruc(ruc);
             var bf = Db.SignInBranch(Db.Admin.NombreUsuario);
             var c = JobsVentasTests.Venta.Cat;
             var tipo = new TipoDocumento
@@ -274,9 +281,7 @@ namespace MileLio.Tests
             finally
             {
                 bf.DeleteCAE(ruc, "101", "C", "7000");
-                empresa.StartTracking();
-                empresa.NroRegImpositivo = rutFixture;
-                Db.Server.SaveEmpresa(empresa);
+                Ruc(rutFixture);
             }
         }
 
@@ -284,13 +289,8 @@ namespace MileLio.Tests
         public void ElectronicReceiptIsSignedWithoutPrintingAndKeepsItsCfeNumber()
         {
             IxdeNix();
-            // a numeric tax number for the signer, as above
-            var empresa = Db.Server.GetObjectByID<Empresa>(Db.Empresa.ID, null, true, x => x.ConfiguracionContable, x => x.Direccion);
-            var rutFixture = empresa.NroRegImpositivo;
             var ruc = "21" + Db.Tag;
-            empresa.StartTracking();
-            empresa.NroRegImpositivo = ruc;
-            Db.Server.SaveEmpresa(empresa);
+            var rutFixture = Ruc(ruc);
             var bf = Db.SignInBranch(Db.Admin.NombreUsuario);
             var c = JobsVentasTests.Venta.Cat;
             var tipo = new TipoDocumento
@@ -338,9 +338,7 @@ namespace MileLio.Tests
             finally
             {
                 bf.DeleteCAE(ruc, "101", "R", "3000");
-                empresa.StartTracking();
-                empresa.NroRegImpositivo = rutFixture;
-                Db.Server.SaveEmpresa(empresa);
+                Ruc(rutFixture);
             }
         }
     }
