@@ -32,14 +32,15 @@ namespace MileLio.Commons.Interfaces
         private string ClientAssertionType { get; set; }
         private long IdOrden { get; set; }
         /// <summary>
-        /// Set only by _backgroundWorker_RunWorkerCompleted; it is the sale id on approval, and
-        /// stays null or empty when the order was cancelled, timed out or closed from the popup.
+        /// Reset by Cobrar, set by _backgroundWorker_RunWorkerCompleted; it is the sale id on
+        /// approval, and stays null or empty when the order was cancelled, timed out or closed
+        /// from the popup.
         /// </summary>
         private string CobrarResult;
         private const string baseLogDir = @"C:\mileLio_Files\Logs\CalroFen\";
         /// <summary>
-        /// Static, so every instance shares one worker; a new Cobrar replaces the reference the
-        /// running DoWork reads for CancellationPending.
+        /// Static, so every instance shares one worker reference; a running DoWork checks
+        /// CancellationPending on its own worker.
         /// </summary>
         private static BackgroundWorker lecturaConfirmacionesDePago_BW;
         private EsperaPagoCalroFenPopup popupMensajeSantander;
@@ -72,6 +73,7 @@ namespace MileLio.Commons.Interfaces
                 Token = new Authentication().GetToken(SantanderClienteId, ClientAssertion, URL_AZURE_B2C);
                 LogData("Token obtenido");
 
+                CobrarResult = null;
                 lecturaConfirmacionesDePago_BW = new BackgroundWorker();
                 lecturaConfirmacionesDePago_BW.WorkerSupportsCancellation = true;
                 lecturaConfirmacionesDePago_BW.WorkerReportsProgress = true;
@@ -83,12 +85,12 @@ namespace MileLio.Commons.Interfaces
                 // UYU or USD, before any order is created.
                 Order Orden = GetOrder(amount, mileLioMonedaCod, NumeroDocumento);
                 LogData("Inicio creación de orden");
-                // The worker is started only after IdOrden is set, because DoWork polls using this
-                // field.
+                // The worker is started only after IdOrden is set, because DoWork polls the id it
+                // is given.
                 IdOrden = CreateOrden(Orden).OrderId;
                 LogData(StringUtils.FormatString("Orden creada OK, id: {0}", IdOrden));
 
-                lecturaConfirmacionesDePago_BW.RunWorkerAsync();
+                lecturaConfirmacionesDePago_BW.RunWorkerAsync(IdOrden);
                 popupMensajeSantander = new EsperaPagoCalroFenPopup();
 
                 //Dialog Result se envia desde el _backgroundWorker_RunWorkerCompleted 
@@ -96,10 +98,15 @@ namespace MileLio.Commons.Interfaces
 
                 // Closing the popup by hand leaves DialogResult unset, so only a true set by
                 // RunWorkerCompleted counts as confirmation; anything else asks the worker to stop
-                // at its next loop check.
+                // at its next loop check and waits for it, so a sale it finds meanwhile is kept.
                 if (userDidConfirm != true)
                 {
                     lecturaConfirmacionesDePago_BW.CancelAsync();
+                    while (lecturaConfirmacionesDePago_BW.IsBusy)
+                    {
+                        System.Windows.Threading.Dispatcher.CurrentDispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Background, new Action(() => { }));
+                        Thread.Sleep(50);
+                    }
                 }
 
                 // CobrarResult is the sale id; the invoice PATCH failing is swallowed and does not
@@ -322,6 +329,7 @@ namespace MileLio.Commons.Interfaces
         private void _backgroundWorker_DoWorkLeerConfirmacionesDePago(object sender, DoWorkEventArgs e)
         {
             BackgroundWorker worker = sender as BackgroundWorker;
+            long idOrden = (long)e.Argument;
 
             int i = 0;
             int max = 400;
@@ -332,7 +340,7 @@ namespace MileLio.Commons.Interfaces
             LogData(StringUtils.FormatString("Inicio de Confirmación de Pago"));
             while (i <= max && flag)
             {
-                if (lecturaConfirmacionesDePago_BW.CancellationPending)
+                if (worker.CancellationPending)
                 {
                     e.Cancel = true;
                     e.Result = null;
@@ -341,7 +349,7 @@ namespace MileLio.Commons.Interfaces
                 }
 
                 LogData(StringUtils.FormatString("Se va obtener el estado del pago"));
-                Confirmacion = GetConfirmacionPago(IdOrden, worker);
+                Confirmacion = GetConfirmacionPago(idOrden, worker);
                 LogData(StringUtils.FormatString("El estado del pago es {0}", Confirmacion.state));
                 // States 1 and 2 only update the popup text through ReportProgress (40 and 60 map
                 // to messages in ProgressChanged).
@@ -382,7 +390,7 @@ namespace MileLio.Commons.Interfaces
 
             while (i <= max && flag)
             {
-                if (lecturaConfirmacionesDePago_BW.CancellationPending)
+                if (worker.CancellationPending)
                 {
                     e.Cancel = true;
                     e.Result = null;
@@ -390,13 +398,13 @@ namespace MileLio.Commons.Interfaces
                 }
 
                 LogData(StringUtils.FormatString("Se va obtener el estado del pago"));
-                Confirmacion = GetConfirmacionPago(IdOrden, worker);
+                Confirmacion = GetConfirmacionPago(idOrden, worker);
                 LogData(StringUtils.FormatString("El estado del pago es {0}", Confirmacion.state));
                 if (Confirmacion.state == 5)
                 {
-                    // In this phase the order id, not the sale id, is returned and then used as
-                    // the sale id for the invoice update.
-                    e.Result = IdOrden;
+                    // As in the first phase, the sale id is the last path segment of the sale
+                    // link.
+                    e.Result = Confirmacion?.links?.sale?.href.Split('/').LastOrDefault();
                     return;
                 }
                 if (Confirmacion.state == 3)
@@ -440,7 +448,7 @@ namespace MileLio.Commons.Interfaces
                         {
                             // DialogResult must be set before the message boxes, since setting it
                             // ends ShowDialog in Cobrar.
-                            CobrarResult = Convert.ToString(e.Result);
+                            CobrarResult = "Orden cancelada".Equals(e.Result) ? null : Convert.ToString(e.Result);
                             popupMensajeSantander.DialogResult = true;
                         }
                         // e.Result is never null here because every non-cancelled DoWork path
@@ -454,9 +462,6 @@ namespace MileLio.Commons.Interfaces
                         {
                             MessageHandler.ShowErrorMessage(null, String.Format("La orden ha sido cancelada"));
                             LogData("Orden Cancelada");
-                            // Cleared after being set above so a cancelled order never reads as
-                            // approved.
-                            CobrarResult = null;
                         }
                     }
 
