@@ -39,6 +39,7 @@ namespace MileLio.Commons.Interfaces
 
 
                
+                CobrarResult = null;
                 lecturaConfirmacionesDePago_BW = new BackgroundWorker();
                 lecturaConfirmacionesDePago_BW.WorkerSupportsCancellation = true;
                 lecturaConfirmacionesDePago_BW.WorkerReportsProgress = true;
@@ -50,7 +51,15 @@ namespace MileLio.Commons.Interfaces
                 lecturaConfirmacionesDePago_BW.RunWorkerAsync();
                 popupMensajeMercadoPago = new EsperaPagoMercadoPagoPopup();
                 var r = popupMensajeMercadoPago.ShowDialog();
-                if (r != true) lecturaConfirmacionesDePago_BW.CancelAsync();
+                if (r != true)
+                {
+                    lecturaConfirmacionesDePago_BW.CancelAsync();
+                    while (lecturaConfirmacionesDePago_BW.IsBusy)
+                    {
+                        System.Windows.Threading.Dispatcher.CurrentDispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Background, new Action(() => { }));
+                        Thread.Sleep(50);
+                    }
+                }
 
                 return new InterfacePagosResult() { Aprobado = !CobrarResult.IsNullOrWhiteSpace(), ResultInfo = StringUtils.FormatString("paymentId:{0}", CobrarResult) };
 
@@ -219,6 +228,15 @@ namespace MileLio.Commons.Interfaces
                 httpWebRequest.ContentType = "application/json";
                 httpWebRequest.Method = "POST";
 
+                if (amount > 0)
+                {
+                    using (var streamWriter = new StreamWriter(httpWebRequest.GetRequestStream()))
+                    {
+                        streamWriter.Write(JsonConvert.SerializeObject(new { amount = amount }));
+                        streamWriter.Flush();
+                    }
+                }
+
                 var httpResponse = (HttpWebResponse)httpWebRequest.GetResponse();
                 using (var streamReader = new StreamReader(httpResponse.GetResponseStream()))
                 {
@@ -255,7 +273,7 @@ namespace MileLio.Commons.Interfaces
             int j = 200;
             while (i <= j)
             {
-                if (lecturaConfirmacionesDePago_BW.CancellationPending)
+                if (worker.CancellationPending)
                 {
                     e.Cancel = true;
                     e.Result = null;
@@ -272,6 +290,7 @@ namespace MileLio.Commons.Interfaces
 
                 System.Threading.Thread.Sleep(1500);
             }
+            EliminarOrden();
             e.Result = null;
         }
 
