@@ -547,15 +547,20 @@ namespace MileLio.Branch.BL
         #region Faltan RM
         public void ActualizarOrdenParcialTercerosID(long ordenParcialID, long idFactura, QueryHelper qHelper = null)
         {
-            // The context from GetContext is disposed by the using block even when it came from
-            // qHelper.
-            using (var context = this.GetContext(qHelper))
+            // GetContext may reuse the context held by qHelper. DisposeIfNeeded in finally only
+            // disposes a context created here.
+            var context = this.GetContext(qHelper);
+            try
             {
                 var ordenParcial = context.EmptyOrdenEntregaParcialSet.Where(x => x.IDOrdenEntregaParcial == ordenParcialID).FirstOrDefault();
                 // An unknown ordenParcialID gives null here, and the assignment then throws
                 // NullReferenceException.
                 ordenParcial.IDFacturaCompraTerceros = idFactura;
                 context.SaveChanges();
+            }
+            finally
+            {
+                base.DisposeIfNeeded(qHelper, context);
             }
         }
         #endregion
