@@ -527,6 +527,9 @@ namespace MileLio.Branch.BL
                 // The most recently modified stock movement of the document decides the location.
                 // The location's IDDeposito is then returned as the deposit.
                 var movStockGenerado = context.EmptyMovimientoStockSet.Where(x => x.IDDocumento == entityID.ID).OrderByDescending(x => x.FechaModificacion).FirstOrDefault();
+                // A document without stock movements has no deposit.
+                if (movStockGenerado == null)
+                    return null;
                 return new EntityID<Deposito>(context.EmptyDepositoUbicacionSet.Where(x => x.IDDepositoUbicacion == movStockGenerado.IDUbicacion).FirstOrDefault().IDDeposito);
             }
         }
