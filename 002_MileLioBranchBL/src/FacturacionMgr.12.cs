@@ -225,6 +225,11 @@ namespace MileLio.Branch.BL
                 if (mapeoImpresoras.IsImpresionCustomizada)
                 {
                     imprimible = docMgr.GetImprimible(mapeoImpresoras.ImplImprimible.Value);
+                    if (imprimible == null)
+                        throw new BusinessException("Error al cargar la impresión customizada: " +
+                                                    mapeoImpresoras.ImplImprimible.Value +
+                                                    ". Actualice las extensiones y reinicie la aplicación.\nSi el error persiste comuníquese con soporte",
+                                                    ExceptionType.ERROR);
                 }
                 else
                 {
@@ -427,10 +432,26 @@ namespace MileLio.Branch.BL
 
             if (mapeo != null)
             {
-                // The test always goes through the custom printable, even when the mapping is
-                // layout-based.
-                Imprimible imprimible = docMgr.GetImprimible(mapeo.ImplImprimible.Value);
-                imprimible.PrintTest(mapeo.NombreImpresoraSistema);
+                // The test goes through the custom printable, or through the stored layout when
+                // the mapping is layout-based.
+                if (mapeo.IsImpresionCustomizada)
+                {
+                    Imprimible imprimible = docMgr.GetImprimible(mapeo.ImplImprimible.Value);
+                    if (imprimible == null)
+                        throw new BusinessException("Error al cargar la impresión customizada: " +
+                                                    mapeo.ImplImprimible.Value +
+                                                    ". Actualice las extensiones y reinicie la aplicación.\nSi el error persiste comuníquese con soporte",
+                                                    ExceptionType.ERROR);
+                    imprimible.PrintTest(mapeo.NombreImpresoraSistema);
+                }
+                else
+                {
+                    var li = Context.EmptyReporteLayoutSet.Where(x => x.IDReporteLayout == mapeo.IDReporteLayout).FirstOrDefault();
+                    var printer = new DevExpress.XtraReports.UI.XtraReport();
+                    MileLio.Reports.ReportsUtils.LoadLayout(li.Layout, printer);
+                    printer.CreateDocument();
+                    printer.Print(mapeo.NombreImpresoraSistema);
+                }
             }
             else
                 throw new BusinessException("No hay una impresora de Ticket de Cambio configurada para realizar la prueba de Impresión", ExceptionType.WARNING);
