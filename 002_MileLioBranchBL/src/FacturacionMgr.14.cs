@@ -39,15 +39,17 @@ namespace MileLio.Branch.BL
             // passed.
             var depositoEfectivo = deposito ?? Sucursal.DepositoVentas;
 
+            var chequesFactura = new TrackableCollection<ChequeRecibido>();
             foreach (var cheque in fCompra.MediosPago.Where(x => x.ChequeIDBanco.HasValue).ToList())
             {
                 // Every cheque in the payments must already exist among received cheques; if none
                 // matches bank and number, FirstOrDefault returns null and the next line throws.
                 var chequeEnElCaso = Context.ChequesRecibidosSet.Where(x => x.ChequeIDBanco == cheque.ChequeIDBanco && x.ChequeNumero == cheque.ChequeNumero).FirstOrDefault();
                 chequeEnElCaso.FechaDeposito = DateTime.Now;
-                // The collection is replaced on each pass, so with several cheques only the last
-                // one stays linked to the invoice, although all get a deposit date.
-                current.Cheque_Recibido = new TrackableCollection<ChequeRecibido>() { chequeEnElCaso };
+                // Every cheque is gathered into one collection, so all of them stay linked to the
+                // invoice and all get a deposit date.
+                chequesFactura.Add(chequeEnElCaso);
+                current.Cheque_Recibido = chequesFactura;
             }
 
             current.RatioCostoPlaza = fCompra.RatioCostoPlaza;
