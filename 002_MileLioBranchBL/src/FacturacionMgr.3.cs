@@ -313,6 +313,10 @@ namespace MileLio.Branch.BL
         {
             // The base is the last count of any type before the new count's date.
             var arqueoBase = new FacturacionCommonMgr(Context, CallerUser, Empresa, Sucursal).GetUltimoArqueoCajaAntesDeFecha(null, newArqueo.Caja.GetEntityID(), newArqueo.Fecha);
+            if (arqueoBase == null)
+            {
+                return;
+            }
             List<long?> planesPagoACargar = arqueoBase.Valores.Where(x => x.IDPlanPagos.HasValue).Select(x => x.IDPlanPagos).ToList();
             if (planesPagoACargar.Any())
             {
