@@ -605,7 +605,7 @@ namespace MileLio.Branch.BL
                             // A value of -1 means the installment is due at month end. For
                             // example, a document dated 15 March with i = 1 gives 1 March + 3
                             // months - 1 day = 31 May.
-                            DateTime targetDate = baseDate.AddMonths(1 + i + 1);
+                            DateTime targetDate = baseDate.AddMonths(1 + (ImporteEntrega > 0 ? i - 1 : i) + 1);
                             venc.FechaVencimiento = targetDate.AddDays(-1);
                         }
                         else
