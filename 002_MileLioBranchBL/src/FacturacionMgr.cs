@@ -36,10 +36,11 @@ namespace MileLio.Branch.BL
 
         internal List<ChequeRecibido> GetChequesRecibidoADepositar(List<ConsultaMediosPagoData> chequesData)
         {
-            List<long> idsChequesRec = chequesData.Select(y => y.IDFacturaMedioPago).ToList();
-            // Matches each cheque by either its invoice payment id or its receipt payment id,
-            // because the data only carries IDFacturaMedioPago.
-            return Context.ChequesRecibidosSet.Where(x => idsChequesRec.Contains(x.IDFacturaMedioPago.Value) || idsChequesRec.Contains(x.IDReciboMedioPago.Value)).ToList();
+            // Receipt rows (EsFactura false) carry the receipt payment id in IDFacturaMedioPago, so
+            // each id is matched only against the cheque's payment id of its own kind.
+            List<long> idsChequesRec = chequesData.Where(y => y.EsFactura).Select(y => y.IDFacturaMedioPago).ToList();
+            List<long> idsChequesRecibo = chequesData.Where(y => !y.EsFactura).Select(y => y.IDFacturaMedioPago).ToList();
+            return Context.ChequesRecibidosSet.Where(x => idsChequesRec.Contains(x.IDFacturaMedioPago.Value) || idsChequesRecibo.Contains(x.IDReciboMedioPago.Value)).ToList();
         }
 
 
@@ -178,9 +179,23 @@ namespace MileLio.Branch.BL
                     movCajaExtorno.BatchID = guid.ToString();
                 }
 
+                // A leg booked in another cash drawer is reversed against that drawer's current opening.
+                bool usarAperturaMov = false;
+                long idCajaMov = movExtornar.IDCaja;
+                if (idCajaMov != Pos.IDCajaAcumula)
+                {
+                    POS posOtraCaja = Context.EmptyPOSSet.Where(x => x.IDCajaAcumula == idCajaMov).FirstOrDefault();
+                    var aperturaOtraCaja = posOtraCaja == null ? null : new FacturacionCommonMgr(Context, CallerUser, base.Empresa, Sucursal).GetAperturaCajaActual(posOtraCaja);
+                    if (aperturaOtraCaja != null)
+                    {
+                        movCajaExtorno.IDArqueoApertura = aperturaOtraCaja.Item1.ID;
+                        usarAperturaMov = true;
+                    }
+                }
+
                 // Passes the cotizacion of the original movement, so the reversal is valued at the
                 // same rate as the entry it cancels.
-                CreateMovimientoCaja(movCajaExtorno, false, false, movExtornar.Cotizacion);
+                CreateMovimientoCaja(movCajaExtorno, usarAperturaMov, false, movExtornar.Cotizacion);
                 // The original is saved as Extornado after its reversal is created. A second call
                 // is rejected by the Extornado check above.
                 Context.ApplyChanges(movExtornar);
