@@ -22,12 +22,12 @@ namespace MileLio.Branch.BL
         {
             // Negative amounts are only accepted for payment types flagged CierreCajaNegativo;
             // every other type must be counted as zero or more.
-            if (arqueo.Valores.Where(x => x.TipoMedioPago.CierreCajaNegativo == false).Any(x => x.MontoTeorico < 0 || x.MontoReal < 0))
+            if (arqueo.Valores.Where(x => x.TipoMedioPago == null || x.TipoMedioPago.CierreCajaNegativo == false).Any(x => x.MontoTeorico < 0 || x.MontoReal < 0))
                 throw new MileLio.Commons.Exceptions.BusinessException(ExceptionsMsgs.ArqueoCaja_ValoresNegativos);
 
             // Payment types not asked for in the count must have the counted amount equal to the
             // expected one, so they can never produce an adjustment.
-            if (arqueo.Valores.Where(x => x.TipoMedioPago.SolicitarEnArqueo == false).Any(x => x.MontoReal != x.MontoTeorico))
+            if (arqueo.Valores.Where(x => x.TipoMedioPago != null && x.TipoMedioPago.SolicitarEnArqueo == false).Any(x => x.MontoReal != x.MontoTeorico))
                 throw new ErrorDeProgramacionException("No puede haber diferencias en valores que no se deben \"Solicitar en Arqueo\"");
 
             // Outside a partial count, any non-MEDIO value off by more than 0.1 rejects the
@@ -39,7 +39,7 @@ namespace MileLio.Branch.BL
             // Cheques are checked like document values: a cheque MEDIO value off by more than 0.1
             // stops an opening or closing.
             if (arqueo.TipoArqueo != TipoArqueo.VISTO)
-                if (arqueo.Valores.Any(x => x.TipoValorArqueo == TipoValorArqueo.MEDIO && x.TipoMedioPago.TipoMPago == TipoMPago.Cheque && Math.Abs(x.MontoReal - x.MontoTeorico) > 0.1M))
+                if (arqueo.Valores.Any(x => x.TipoValorArqueo == TipoValorArqueo.MEDIO && x.TipoMedioPago != null && x.TipoMedioPago.TipoMPago == TipoMPago.Cheque && Math.Abs(x.MontoReal - x.MontoTeorico) > 0.1M))
                     throw new ErrorDeProgramacionException("No se puede guardar un arqueo con diferencias en los comprobantes");
 
             #region Pre-checks
