@@ -201,7 +201,8 @@ namespace MileLio.Common.BL
         /// </summary>
         public void StoreFileEntityInMemory(long entityTypeID)
         {
-            // The file and document ids stay zero until InsertNewDocID fills them.
+            // The file and document ids stay zero until InsertNewDocID fills them; EntityInDB fills
+            // only the file id.
             var fileEntity = new Entities.EntidadArchivoAdjunto(0, 0, entityTypeID);
             this.FileEntityToAdd.Add(fileEntity);
         }
@@ -276,12 +277,18 @@ namespace MileLio.Common.BL
         /// </summary>
         public void EntityInDB()
         {
-            // Saves the lists as they are, without the document id or path rewrite done by
-            // InsertNewDocID.
+            // Saves the lists without the document id or path rewrite done by InsertNewDocID;
+            // each entity gets the id of the file at the same position.
+            int counter = 0;
             foreach (var file in this.FilesToAdd)
             {
                 Facade.AddFile(file);
                 var id = file.ID;
+                if (counter < FileEntityToAdd.Count)
+                {
+                    FileEntityToAdd[counter].IDArchivo = id;
+                }
+                counter++;
             }
             foreach (var fileEntity in FileEntityToAdd)
             {
