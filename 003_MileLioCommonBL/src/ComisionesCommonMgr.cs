@@ -212,9 +212,11 @@ namespace MileLio.Common.BL
         internal List<PromocionEnGrupo> GetAllEffectiveComsReglas(DateTime d, Sucursal sucursal, TipoReglaComision tipoReglaComision, TipoEmpleado tipoEmpleado)
         {
             var comisionesGenerales = new List<PromocionEnGrupo>(15);
-            // The group can be null when none is in force on d. Iterating
-            // reglas.PromocionesEnGrupo then throws.
+            // The group can be null when none is in force on d. An empty
+            // rule list is returned then.
             var reglas = this.GetEffectiveComsGrupoReglas(d, IDsHelper.GetEntityID(sucursal));
+            if (reglas == null)
+                return comisionesGenerales;
 
             //reglas Generales
             foreach (var b in reglas.PromocionesEnGrupo)
