@@ -97,9 +97,10 @@ namespace MileLio.Common.BL
             // has no stock rows the caller gets an empty dictionary, not null.
             Dictionary<Sucursal, int> sucursalesCantidad = new Dictionary<Sucursal, int>();
 
-            // Unlike the other queries this disposes the context with using even when the caller
-            // passed a QueryHelper, so a shared context must not be used again after this call.
-            using (MileLioEntities ctx = GetContext(qHelper))
+            // Like the other queries, a context shared through a QueryHelper is left open for the
+            // caller, and only a context created here is disposed.
+            MileLioEntities ctx = GetContext(qHelper);
+            try
             {
                 // The dictionary is keyed by the Sucursal entity instance, so a later lookup only
                 // hits when it uses the same instance this query materialized, not an
@@ -112,6 +113,10 @@ namespace MileLio.Common.BL
                                            (resact, suc) => new { Cantidad = (int)resact.CantActual, Sucursal = suc })
                                          .ToDictionary(z => z.Sucursal,
                                                   z => z.Cantidad);
+            }
+            finally
+            {
+                DisposeIfNeeded(qHelper, ctx);
             }
 
             return sucursalesCantidad;
