@@ -434,9 +434,9 @@ namespace MileLio.Common.BL
                         // Splits only on separators outside double quotes. The lookahead accepts a
                         // separator only when an even number of quotes follows it to the end of
                         // the line. So with "," the line a,"b,c",d gives 3 values, and the quotes
-                        // stay in the middle value. FieldSeparator is placed into the pattern as
-                        // is, so a separator with regex meaning acts as pattern syntax.
-                        string[] values = Regex.Split(l, format.FieldSeparator + @"(?=(?:[^""]*""[^""]*"")*(?![^""]*""))");
+                        // stay in the middle value. FieldSeparator is escaped, so it always
+                        // matches as literal text.
+                        string[] values = Regex.Split(l, Regex.Escape(format.FieldSeparator) + @"(?=(?:[^""]*""[^""]*"")*(?![^""]*""))");
                         // Every data line must have exactly as many values as the format lists
                         // fields. The first mismatch stops the whole import, and nothing is
                         // returned.
