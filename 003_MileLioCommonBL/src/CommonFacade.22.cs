@@ -343,10 +343,9 @@ namespace MileLio.Common.BL
 
                             foreach (DocumentoFormulario formDoc in formulariosDoc)
                             {
-                                // The first row in forms whose id matches is used. The id match
-                                // ignores TipoRegistro, so a void row with the same id can match
-                                // here.
-                                var formNormal = forms.Where(x => x.IDDocFormularioOAnulacion == formDoc.ID).FirstOrDefault();
+                                // The first row in forms of type Formulario whose id matches is
+                                // used.
+                                var formNormal = forms.Where(x => x.TipoRegistro == TipoRegistroControl.Formulario && x.IDDocFormularioOAnulacion == formDoc.ID).FirstOrDefault();
                                 if (formNormal != null)
                                 {
                                     formDoc.StartTracking();
@@ -413,7 +412,7 @@ namespace MileLio.Common.BL
                             var formulariosAnu = context.EmptyAnulacionFormularioSet.Where(x => formsAnulacionesIds.Contains(x.IDAnulacionFormulario)).ToList();
                             foreach (AnulacionFormulario formAnu in formulariosAnu)
                             {
-                                var formNormal = forms.Where(x => x.IDDocFormularioOAnulacion == formAnu.ID).FirstOrDefault();
+                                var formNormal = forms.Where(x => x.TipoRegistro == TipoRegistroControl.AnulacionFormularios && x.IDDocFormularioOAnulacion == formAnu.ID).FirstOrDefault();
                                 if (formNormal != null)
                                 {
                                     formAnu.StartTracking();
