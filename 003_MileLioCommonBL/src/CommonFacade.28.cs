@@ -59,8 +59,9 @@ namespace MileLio.Common.BL
             try {
                 dynamic likes = client.Get("me?fields=likes");
                 dynamic profile = client.Get("me?fields=picture");
-                string pageImgUrl = profile.picture;
-                return new Tuple<int, Uri>(likes, new Uri(pageImgUrl));
+                string pageImgUrl = profile.picture.data.url;
+                int likesCount = Convert.ToInt32(likes.likes);
+                return new Tuple<int, Uri>(likesCount, new Uri(pageImgUrl));
             }
             catch (Exception ex) {
                 throw BLExceptionHandler.HandleException(ex);
