@@ -400,6 +400,7 @@ namespace MileLio.Common.BL
                             .Where(x => x.TipoDocumento.tModo == (int)ModoTipoDocumento.CFE && x.TipoDocumento.EsDevolucion == esDevolucion
                             && ((esB && x.NumRegImpositivo == null) || (!esB && x.NumRegImpositivo != null)))
                             .OrderByDescending(x => x.FechaDocumento)
+                            .ThenByDescending(x => x.NumeroInterno)
                             .FirstOrDefault();
                         // With no earlier invoice of that kind there is nothing to go from, so the
                         // caller gets null and not a guessed first number.
