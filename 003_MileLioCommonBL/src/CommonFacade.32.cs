@@ -215,12 +215,12 @@ namespace MileLio.Common.BL
                         command.Parameters.AddWithValue("@Referencia", Referencia ?? (object)DBNull.Value);
                         command.Parameters.AddWithValue("@LOG_MESSAGE", LOG_MESSAGE ?? (object)DBNull.Value);
                         // Both branches bind @Dato1 the same way. They differ only in whether the
-                        // insert is awaited or started through ExecuteNonQueryAsync without
-                        // waiting.
+                        // insert runs through ExecuteNonQuery or through ExecuteNonQueryAsync,
+                        // which completes before the command and connection are disposed.
                         if (async)
                         {
                             command.Parameters.AddWithValue("@Dato1", xmlData ?? (object)DBNull.Value);
-                            command.ExecuteNonQueryAsync(CancellationToken.None);
+                            command.ExecuteNonQueryAsync(CancellationToken.None).GetAwaiter().GetResult();
                         }
                         else
                         {
