@@ -265,6 +265,12 @@ namespace MileLio.Common.BL
                     // default connection.
                     stockMgr.ConfirmarRemito(remito, controlarSincronizacion: true);
                     ctx.SaveChanges();                    
+
+                    if (remito.IDPedido.HasValue)
+                    {
+                        ctx.ExecuteStoreProcedure("SP_UPDATE_ESTADO_PEDIDO", 30,
+                            new StoredProcedureParameter("ID_PEDIDO", remito.IDPedido.Value, DbType.Int64, false, ParameterDirection.Input));
+                    }
                 }
             }
             catch (Exception ex)
