@@ -157,7 +157,7 @@ namespace MileLio.Common.BL
                     // When the order has no billing branch, the current facade branch stands in as
                     // the destination of the final note.
                     var sucursalfacturacion = sucursalFacturacion.HasValue ? sucursalFacturacion.Value : Sucursal.IDSucursal;
-                    if (sucursalRetiro.ID != sucursalFacturacion)
+                    if (sucursalRetiro.ID != sucursalfacturacion)
                     {
                         // Only lines whose origin is the pickup branch go on the final note, and
                         // lines already at the billing branch are excluded. Lines moved by the
@@ -230,7 +230,7 @@ namespace MileLio.Common.BL
                 // caller unwrapped. It returns null when pickup and billing are the same branch.
                 var sucursalFacturacion = MileLioContext.GetEmptyOrdenWebSet().Where(x => x.IDOrdenWeb == ordenWebID.ID).Select(x => x.IDSucursalFacturacion).FirstOrDefault();
                 var sucursalfacturacion = sucursalFacturacion.HasValue ? sucursalFacturacion.Value : Sucursal.IDSucursal;
-                if (sucursalRetiro.ID != sucursalFacturacion)
+                if (sucursalRetiro.ID != sucursalfacturacion)
                 {
                     var articulosRetiroAux = lineas.Where(x => x.IDSucursalOrigen != sucursalfacturacion).Where(x => x.IDSucursalOrigen == sucursalRetiro.ID).ToList();
                     remitoRetiroAux = CreateRemitoOrdenWeb(ordenWebID, sucursalRetiro, new EntityID<Sucursal>(sucursalfacturacion), articulosRetiroAux, qHelper, categoriasProducto, remitoFinal: true, nroOrden: null);
