@@ -833,7 +833,7 @@ namespace MileLio.Common.BL
         {
             if (codeName.IsNullOrWhiteSpace())
                 return null;
-            foreach (var type in GetExtensionesTypes(typeof(IShopping)))
+            foreach (var type in GetExtensionesTypes(typeof(IShopping)) ?? new List<Type>())
             {
                 var shopping = type.GetConstructor(Type.EmptyTypes).Invoke(null) as IShopping;
                 if (shopping.CodeName == codeName)
