@@ -278,7 +278,7 @@ namespace MileLio.Common.BL
             // matching check in the loop.
             List<CategoriaClienteRetail> categoriasClienteRetail = null;
             ClienteCommonMgr mgCliente = null;
-            if (result.Where(x => x.IDCategoriaCliente != null).Any())
+            if (dictClientes.Values.Any(x => x.CategoriaClienteHabilitado && x.IDCategoriaCliente != null))
             {
                 mgCliente = new ClienteCommonMgr(Context, CallerUser, Empresa, Sucursal);
 
@@ -398,13 +398,14 @@ namespace MileLio.Common.BL
                     r.ClienteMayCodigo = clienteMayorista.Codigo;
                 }
 
+                r.IDCategoriaCliente = (cliente?.CategoriaClienteHabilitado == true) ? cliente?.IDCategoriaCliente : (long?)null;
                 if (r.IDCategoriaCliente != null)
                 {
                     var CategoriaClienteRetail = categoriasClienteRetail.First(x => x.ID == r.IDCategoriaCliente.Value);
                     r.CatogiraCliente = CategoriaClienteRetail.Nombre;
                     // The category price list depends on the note's origin branch, passed as its
                     // id.
-                    var listaPrecioCategoria = mgCliente.GetListaPreciosCategoriaCliente(CategoriaClienteRetail, new EntityID<Sucursal>(r.IDSucursalOrigen));
+                    var listaPrecioCategoria = mgCliente.GetListaPreciosCategoriaCliente(CategoriaClienteRetail, new EntityID<Sucursal>(dictSucursalOrigenDefault[r.IDDepositoOrigen].IDSucursal));
                     if (listaPrecioCategoria != null)
                     {
                         r.IDListaPreciosCategoriaCliente = listaPrecioCategoria.ID;
