@@ -71,7 +71,8 @@ namespace MileLio.Common.BL
                 long existente = Context.EmptyDocumentoSet.FilterEmpresa(Empresa).Where(x => x.IDTipoDocumento == idTipoDoc
                                                                     && x.SerieInterna == doc.SerieInterna
                                                                     && x.NumeroInterno == doc.NumeroInterno
-                                                                    && x.IDSucursal == idSucursal)
+                                                                    && x.IDSucursal == idSucursal
+                                                                    && x.IDDocumento != doc.ID)
                                                           .Select(x => x.IDDocumento)
                                                           .FirstOrDefault();
                 // The document's own row is excluded, so saving an existing document again is not
@@ -96,7 +97,8 @@ namespace MileLio.Common.BL
                 // excluyendo su propio documento se verifica si existe duplicado
                 long existente = Context.EmptyDocumentoSet.FilterEmpresa(Empresa).Where(x => modosContingencia.Contains(x.TipoDocumento.tModo)
                                                                                              && x.SerieInterna == doc.SerieInterna
-                                                                                             && x.NumeroInterno == doc.NumeroInterno)
+                                                                                             && x.NumeroInterno == doc.NumeroInterno
+                                                                                             && x.IDDocumento != doc.ID)
                                                                                   .Select(x => x.IDDocumento)
                                                                                   .FirstOrDefault();
                 if (existente > 0 && existente != doc.ID)
@@ -129,7 +131,7 @@ namespace MileLio.Common.BL
             try
             {
                 ConfiguracionCommonMgr confMgr = new ConfiguracionCommonMgr(Context, CallerUser, Empresa, Sucursal);
-                var types = confMgr.GetExtensionesTypes(typeof(IImpuesto));
+                var types = confMgr.GetExtensionesTypes(typeof(IImpuesto)) ?? new List<Type>();
 
                 foreach (Type type in types)
                 {
