@@ -142,11 +142,11 @@ namespace MileLio.Common.BL
             {
                 if (documento is IFactura)
                 {
-                    impresor.PrintFactura(documento as IFactura, i, textoVias?[i - 1] ?? "", facturaFooterText, 1L, mapeoImpresora.GetParamsImpresora());
+                    impresor.PrintFactura(documento as IFactura, i, (textoVias != null && textoVias.Length >= i ? textoVias[i - 1] : ""), facturaFooterText, 1L, mapeoImpresora.GetParamsImpresora());
                 }
                 else if (documento is IRemito)
                 {
-                    impresor.PrintRemito(documento as IRemito, i, textoVias?[i - 1] ?? "", mapeoImpresora.GetParamsImpresora());
+                    impresor.PrintRemito(documento as IRemito, i, (textoVias != null && textoVias.Length >= i ? textoVias[i - 1] : ""), mapeoImpresora.GetParamsImpresora());
                 }
                 else if (documento is IVale)
                 {
@@ -268,11 +268,11 @@ namespace MileLio.Common.BL
                 {
                     // The footer lines are read again for each factura copy.
                     List<string> facturaFooterText = new ConfiguracionCommonMgr(Context, CallerUser, Empresa, Sucursal).GetFacturaFooterLines();
-                    impresor.PrintFactura(documento as IFactura, i, textoVias?[i - 1] ?? "", facturaFooterText, 1L, mapeoImpresora.GetParamsImpresora());
+                    impresor.PrintFactura(documento as IFactura, i, (textoVias != null && textoVias.Length >= i ? textoVias[i - 1] : ""), facturaFooterText, 1L, mapeoImpresora.GetParamsImpresora());
                 }
                 else if (documento is IRemito)
                 {
-                    impresor.PrintRemito(documento as IRemito, i, textoVias?[i - 1] ?? "", mapeoImpresora.GetParamsImpresora());
+                    impresor.PrintRemito(documento as IRemito, i, (textoVias != null && textoVias.Length >= i ? textoVias[i - 1] : ""), mapeoImpresora.GetParamsImpresora());
                 }
                 else if (documento is IVale)
                 {
