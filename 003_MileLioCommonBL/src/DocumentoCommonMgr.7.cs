@@ -174,9 +174,9 @@ namespace MileLio.Common.BL
                     {
                         if (emptyNombre || ebo.Nombre.ToLower().StartsWith(nombreReporteComienzaCon.ToLower()))
                         {
-                            // When SoloPublico is true, a user copy of a built-in report is added
+                            // When SoloPublico is not true, a user copy of a built-in report is added
                             // only for the user who owns it.
-                            if (true.Equals(ebo.SoloPublico))
+                            if (!true.Equals(ebo.SoloPublico))
                             {
                                 if (ebo.IDUsuario == this.CallerUser.ID) //si es de usuario, solo se mustra al mismo usuario
                                 {
