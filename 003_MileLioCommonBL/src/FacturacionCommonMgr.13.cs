@@ -83,6 +83,7 @@ namespace MileLio.Common.BL
                     && (t.FacturaMedioPagoRecepcion.Factura.POS.IDCajaAcumula == idCaja || idCaja == -1)
                      && (t.FacturaMedioPagoRecepcion.IDMoneda == idMoneda || idMoneda == -1)
                     && t.FechaCreacion >= FechaDesde
+                    && t.FechaCreacion <= FechaHasta
                      && (idCliente == -1 || t.FacturaMedioPagoRecepcion.Factura.IDCliente == idCliente)
                     )
                     .ToList();
@@ -105,6 +106,7 @@ namespace MileLio.Common.BL
                     && (t.ReciboMedioPagoRecepcion.Recibo.POS.IDCajaAcumula == idCaja || idCaja == -1)
                   && (t.ReciboMedioPagoRecepcion.IDMoneda == idMoneda || idMoneda == -1)
                     && t.FechaCreacion >= FechaDesde
+                    && t.FechaCreacion <= FechaHasta
                      && (idCliente == -1 || t.ReciboMedioPagoRecepcion.Recibo.IDCliente == idCliente)
                     )
                     .ToList();
