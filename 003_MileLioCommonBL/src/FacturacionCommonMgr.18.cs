@@ -377,7 +377,7 @@ namespace MileLio.Common.BL
                             FechaDocumento = y.VencimientoCompra?.FacturaCompra?.FechaDocumento,
                             IDReciboDocumentoPago = y.IDReciboVencimientoPago,
                             IDRecibo = y.IDRecibo,
-                            DocuemntoPagoID = y.VencimientoCompra.IDFacturaCompra,
+                            DocuemntoPagoID = y.VencimientoCompra != null ? y.VencimientoCompra.IDFacturaCompra : -1,
                             SerieInterna = y.VencimientoCompra?.FacturaCompra != null ? y.VencimientoCompra.FacturaCompra.SerieInterna : string.Empty,
                             NumeroInterno = y.VencimientoCompra?.FacturaCompra != null ? y.VencimientoCompra.FacturaCompra.NumeroInterno : long.MinValue,
                             MontoPago = y.MontoPago,
@@ -385,9 +385,9 @@ namespace MileLio.Common.BL
                             ValorCotizacion = y.ValorCotizacion,
                             TipoDocumentoNombre = y.VencimientoCompra?.FacturaCompra != null && y.VencimientoCompra.FacturaCompra.TipoDocumento != null ? y.VencimientoCompra.FacturaCompra.TipoDocumento.Nombre : string.Empty,
                             MontoTotal = y.VencimientoCompra != null ? y.VencimientoCompra.Monto : decimal.Zero,
-                            MonedaSimbolo = y.VencimientoCompra.FacturaCompra!=null && y.VencimientoCompra.FacturaCompra.Moneda != null? y.VencimientoCompra.FacturaCompra.Moneda.Simbolo: null,
-                            Cuota = y.VencimientoCompra.Cuota,
-                            TotalCuotas = y.VencimientoCompra.TotalCuotas,
+                            MonedaSimbolo = y.VencimientoCompra?.FacturaCompra!=null && y.VencimientoCompra.FacturaCompra.Moneda != null? y.VencimientoCompra.FacturaCompra.Moneda.Simbolo: null,
+                            Cuota = y.VencimientoCompra != null ? y.VencimientoCompra.Cuota : 0,
+                            TotalCuotas = y.VencimientoCompra != null ? y.VencimientoCompra.TotalCuotas : 0,
                         }).ToList());
 
                     resDevolver.Add(item);
