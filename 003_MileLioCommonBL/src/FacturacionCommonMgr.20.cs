@@ -62,7 +62,7 @@ namespace MileLio.Common.BL
                     });
             var reciboMedioPagos = Context.EmptyReciboMedioPagoSet
                 .Where(x => x.Recibo.IDCliente == idCliente.ID && x.ChequeFecha != null
-                    && x.ChequeFecha > DateTime.Today).Select(x => new
+                    && x.ChequeFecha > DateTime.Today && x.Recibo.IDEmpresa == Empresa.ID).Select(x => new
                     {
                         Monto = x.Monto,
                         IDMoneda = x.IDMoneda
