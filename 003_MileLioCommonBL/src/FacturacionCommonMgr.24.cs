@@ -245,7 +245,7 @@ namespace MileLio.Common.BL
                     row.Comentarios,
                     row.SucursalCodigo,
                     row.Dato4,
-                    row.Vencimiento.Value,
+                    row.Vencimiento,
                     Empresa.ID,
                     row.CodigoGiftCard
                 );
