@@ -52,9 +52,9 @@ namespace MileLio.Common.BL
                                 ImportePagoMasDescuento, documento.ImportePendiente), ExceptionType.ERROR);
                         }
 
-                        // The absolute value is always subtracted, so a negative balance moves
-                        // further from zero rather than toward it.
-                        documento.ImportePendiente -= Math.Abs(ImportePagoMasDescuento);
+                        // The absolute value is applied with the sign of the balance, so a negative
+                        // balance moves toward zero as well.
+                        documento.ImportePendiente -= Math.Sign(documento.ImportePendiente.Value) * Math.Abs(ImportePagoMasDescuento);
                         context.ApplyChanges(documento);
                     }
                     else
@@ -105,7 +105,7 @@ namespace MileLio.Common.BL
                     }
 
 
-                    documento.ImportePendiente -= Math.Abs(ImportePagoMasDescuento);
+                    documento.ImportePendiente -= Math.Sign(documento.ImportePendiente.Value) * Math.Abs(ImportePagoMasDescuento);
                     context.ApplyChanges(documento);
 
 
@@ -165,7 +165,7 @@ namespace MileLio.Common.BL
                                 ImportePagoMasDescuento, documento.ImportePendiente), ExceptionType.ERROR);
                         }
 
-                        documento.ImportePendiente -= Math.Abs(ImportePagoMasDescuento);
+                        documento.ImportePendiente -= Math.Sign(documento.ImportePendiente.Value) * Math.Abs(ImportePagoMasDescuento);
                         context.ApplyChanges(documento);
                     }
                     else
@@ -215,7 +215,7 @@ namespace MileLio.Common.BL
                             ImportePagoMasDescuento, documento.ImportePendiente), ExceptionType.ERROR);
                     }
 
-                    documento.ImportePendiente -= Math.Abs(ImportePagoMasDescuento);
+                    documento.ImportePendiente -= Math.Sign(documento.ImportePendiente.Value) * Math.Abs(ImportePagoMasDescuento);
                     context.ApplyChanges(documento);
 
 
