@@ -175,9 +175,14 @@ namespace MileLio.Common.BL
 
             //3) Extornamos los movs del cajon de los FMP viejos
             var movsCajonViejos = factura.MovimientosCaja.Where(x => x.IDFacturaMedioPago.HasValue).ToList();
+            var batchesExtornados = new HashSet<string>();
             foreach (var mov in movsCajonViejos)
             {
-                this.ExtornarMovimientoCaja(Pos, mov.GetEntityID(), "Modificación de Cobranza",true);
+                // A batch is reversed whole by its first member, so the other members are skipped.
+                if (StringUtils.IsNullOrEmpty(mov.BatchID) || batchesExtornados.Add(mov.BatchID))
+                {
+                    this.ExtornarMovimientoCaja(Pos, mov.GetEntityID(), "Modificación de Cobranza",true);
+                }
                 // Unlinks the old movement from the payment line that is about to be deleted, so
                 // the delete does not leave it pointing at a removed row.
                 mov.IDFacturaMedioPago = default(long?);
