@@ -122,7 +122,7 @@ namespace MileLio.Common.BL
             // just as if it did not exist.
             if (ApplicationHelper.GetCurrentApplication() == ApplicationID.APP_SALES_ANDROID)
             {
-                if (!consulta.HabilitadaSales) { return null; }
+                if (consulta == null || !consulta.HabilitadaSales) { return null; }
                 return consulta;
             }
             return consulta;
