@@ -32,7 +32,9 @@ namespace MileLio.Common.BL.Model
             set
             {
                 LineaPedidoSKU.CantidadPedida = value;
+                CalularTotales();
                 Notify("LineaPedidoSKU");
+                Notify("TotalLinea");
             }
         }
 
