@@ -130,7 +130,7 @@ namespace MileLio.Common.BL.ParamObjects
 
         /// <summary>
         /// Returns null for a null filter. The XML holds IDs only, so entity names are lost on the
-        /// way out. IncluirImagen and Proveedor are not written.
+        /// way out. IncluirImagen is not written.
         /// </summary>
         public static string Serialize(ProductoFilterParam filter)
         {
@@ -224,9 +224,9 @@ namespace MileLio.Common.BL.ParamObjects
             filter.ALiquidar = retVal.ALiquidar;
             filter.IDProducto = retVal.IDProducto;
 
-            // Proveedor and IncluirImagen are not in the XML, so they keep their defaults, null
-            // and false.
+            // IncluirImagen is not in the XML, so it keeps its default, false.
             filter.TipoProducto = retVal.IDTipoProducto.HasValue ? Facade.GetEmptyObjectByID<Ent.TipoProducto>(retVal.IDTipoProducto.Value) : null;
+            filter.Proveedor = retVal.IDProveedor.HasValue ? Facade.GetEmptyObjectByID<Ent.Proveedor>(retVal.IDProveedor.Value) : null;
 
             return filter;
         }
@@ -254,7 +254,8 @@ namespace MileLio.Common.BL.ParamObjects
                 IncluirInactivos = this.IncluirInactivos,
                 ALiquidar = this.ALiquidar,
                 IDProducto = this.IDProducto,
-                IDTipoProducto = Ent.IDsHelper.IdOrNull(TipoProducto)
+                IDTipoProducto = Ent.IDsHelper.IdOrNull(TipoProducto),
+                IDProveedor = Ent.IDsHelper.IdOrNull(Proveedor)
             };
         }
 
@@ -391,6 +392,8 @@ namespace MileLio.Common.BL.ParamObjects
             public long? IDProducto { get; set; }
 
             public long? IDTipoProducto { get; set; }
+
+            public long? IDProveedor { get; set; }
 
         }
 
