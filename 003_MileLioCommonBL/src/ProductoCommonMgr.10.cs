@@ -83,7 +83,7 @@ namespace MileLio.Common.BL
                             decimal valorcosto = 0;
                             // Without conversion, the currency symbol is read from the product's
                             // currency even when the cost is zero.
-                            var simbolo = ConvertToMonedaLocal ? m_monedabase.Simbolo : item.MonedaProducto.Simbolo;
+                            var simbolo = ConvertToMonedaLocal ? m_monedabase.Simbolo : item.MonedaProducto?.Simbolo;
 
                             // A zero cost is stored as 0 with no conversion call.
                             if ((item.CostoProducto) != 0)
@@ -102,7 +102,7 @@ namespace MileLio.Common.BL
                         else
                         {
                             decimal costoSKU = 0;
-                            var simbolo = ConvertToMonedaLocal ? m_monedabase.Simbolo : item.MonedaSKU.Simbolo;
+                            var simbolo = ConvertToMonedaLocal ? m_monedabase.Simbolo : item.MonedaSKU?.Simbolo;
                             if (item.CostoSKU != 0)
                             {
                                 costoSKU = ConvertToMonedaLocal ? ConvertPrecioCotizInterbancaria(item.CostoSKU, item.MonedaSKU.GetEntityID(), m_monedabase.GetEntityID()) : item.CostoSKU;
