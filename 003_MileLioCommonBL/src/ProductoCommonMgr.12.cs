@@ -244,6 +244,7 @@ namespace MileLio.Common.BL
             if (listaPrecio == null)
                 throw new EntityNotFoundException(typeof(ListaPrecio), idListaPrecio.ID);
 
+            listaPrecio.StartTracking();
             listaPrecio.Activa = activar;
 
             Context.ApplyChanges(listaPrecio);
