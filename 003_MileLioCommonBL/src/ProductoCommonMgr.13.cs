@@ -71,7 +71,7 @@ namespace MileLio.Common.BL
                                                             .OrderBy(x => x.NroImagen)
                                                             .Select(x => x.Imagen).FirstOrDefault();
 
-                if (imagenPrincipal != null && imagenPrincipal.Img.Length == 1)
+                if (imagenPrincipal != null && imagenPrincipal.Img.Length <= 10)
                 {
                     var configCommonMgr = new ConfiguracionCommonMgr(Context, CallerUser, Empresa, Sucursal);
 
