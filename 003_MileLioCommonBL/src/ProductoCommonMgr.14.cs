@@ -102,7 +102,7 @@ namespace MileLio.Common.BL
 
             if (lBase == null) return lRetorno;
 
-            List<long> idsListasRelacionadas = lBase.ListasRelacionadas.Select(x => x.ID).ToList();
+            List<long> idsListasRelacionadas = lBase.ListasRelacionadas.Select(x => x.ListaPrecio.ID).ToList();
 
             // Loads the raw prices of the chosen list and its related lists. The join with the SKU
             // list drops prices whose SKU is not in lLista and attaches the SKU to each price. The
@@ -523,7 +523,7 @@ namespace MileLio.Common.BL
         {
             string codeSucursal = PropertiesManager.GetApplicationProperty("SucursalCodeDefault") as string;
             var lsucursalDefault = DAL((CommonDAL dal) => dal.GetSucursal(Context, codeSucursal));
-            Sucursal sucursalDefault = new Sucursal();
+            Sucursal sucursalDefault = lsucursalDefault ?? new Sucursal();
             var products = DAL((CommonDAL dal) => dal.GetParentProducts(Context, sucursalDefault)).ToList();
             // Returns null, not an empty list, when there are no products.
             if (products == null || !products.Any())
