@@ -124,7 +124,7 @@ namespace MileLio.Common.BL
 
                 try
                 {
-                    int.Parse(PropertiesManager.GetStaticApplicationProperty("ContainsQueryMax"));
+                    maxItems = int.Parse(PropertiesManager.GetStaticApplicationProperty("ContainsQueryMax"));
                 }
                 catch { }
 
