@@ -172,20 +172,28 @@ namespace MileLio.Common.BL
 			//que es mucho más corta, aligerando la cantidad de joins y laburo del optimizador. Sino solo se usa el IN.
 			bool allIdsSkuEmpresaSmallInQuery = szBaseQuery == 0 || ((double)szBaseQuery / filter.IdsSKUsEmpresa.Count) > optimizarJoinSKUsPct;
 			bool allCodBarrasSmallInQuery = szBaseQuery == 0 || ((double)szBaseQuery / filter.CodigosBarras.Count) > optimizarJoinSKUsPct;
-			// The ID list and the barcode list are paged in step, 1000 at a time. With 2500 IDs,
+			int cantChunksIdsSKUsEmpresa = Math.Max(1, (filter.IdsSKUsEmpresa.Count + skuEmpresaIDMaxChunk - 1) / skuEmpresaIDMaxChunk);
+			int cantChunksCodBarras = Math.Max(1, (filter.CodigosBarras.Count + skuEmpresaIDMaxChunk - 1) / skuEmpresaIDMaxChunk);
+			// Each chunk of the ID list is paired with each chunk of the barcode list, 1000 at a time. With 2500 IDs,
 			// passes 1 to 3 take items 0-999, 1000-1999 and 2000-2499, and pass 4 finds nothing
 			// and stops. The first pass always runs, even with both lists empty, so an unfiltered
-			// search still returns rows. Once one list runs out, later passes filter by the other
-			// list alone.
+			// search still returns rows. Once every pair of chunks has been queried, the loop
+			// stops.
 			while(true)
 			{
 				var currentQuery = baseQuery;
 				if(allIdsSkuEmpresaSmallInQuery)
 				{
-					idsSkuEmpresaToFilter = filter.IdsSKUsEmpresa.Skip(szIdsSKUsEmpresaIteracion * skuEmpresaIDMaxChunk)
+					idsSkuEmpresaToFilter = filter.IdsSKUsEmpresa.Skip((szIdsSKUsEmpresaIteracion / cantChunksCodBarras) * skuEmpresaIDMaxChunk)
 												.Take(skuEmpresaIDMaxChunk)
 												.ToList();
 
+				}
+				else
+				{
+					idsSkuEmpresaToFilter = filter.IdsSKUsEmpresa.Skip((szIdsSKUsEmpresaIteracion / cantChunksCodBarras) * skuEmpresaIDMaxChunk)
+												.Take(skuEmpresaIDMaxChunk)
+												.ToList();
 				}
 
 				szIdsSKUsEmpresaIteracion++;
@@ -202,10 +210,16 @@ namespace MileLio.Common.BL
 
 				if(allCodBarrasSmallInQuery)
 				{
-					codBarrasToFilter = filter.CodigosBarras.Skip(szCodBarrasIteracion * skuEmpresaIDMaxChunk)
+					codBarrasToFilter = filter.CodigosBarras.Skip((szCodBarrasIteracion % cantChunksCodBarras) * skuEmpresaIDMaxChunk)
 												.Take(skuEmpresaIDMaxChunk)
 												.ToList();
 
+				}
+				else
+				{
+					codBarrasToFilter = filter.CodigosBarras.Skip((szCodBarrasIteracion % cantChunksCodBarras) * skuEmpresaIDMaxChunk)
+												.Take(skuEmpresaIDMaxChunk)
+												.ToList();
 				}
 
 				szCodBarrasIteracion++;
@@ -218,7 +232,8 @@ namespace MileLio.Common.BL
 					hasNextCodBarrasIter = false;
 				}
 
-				if(!hasNextCodBarrasIter && !hasNextIdsSkuEmpresaIter && iteracionIdsSKUsEmpresaEpezada)
+				if((!hasNextCodBarrasIter && !hasNextIdsSkuEmpresaIter && iteracionIdsSKUsEmpresaEpezada)
+				   || szIdsSKUsEmpresaIteracion > cantChunksIdsSKUsEmpresa * cantChunksCodBarras)
 					break;
 				iteracionIdsSKUsEmpresaEpezada = true;
 
