@@ -109,10 +109,9 @@ namespace MileLio.Common.BL
            var unfiltered = new List<SKUEmpresa>();
            foreach (var item in returned)
            {
-               // An empty or null unit list means no filter. Matching is by exact management-unit
-               // ID only, so a variant in a child unit is dropped unless that child is also in the
-               // list.
-               if (!StringUtils.IsEmpty(unidadesGestionFiltrar) && !unidadesGestionFiltrar.Select(x => x.ID).ToList().Contains(item.ProductoEmpresa.Producto.UnidadGestion.ID))
+               // An empty or null unit list means no filter. A variant passes when its management
+               // unit is one of the listed units or a descendant of one of them.
+               if (!StringUtils.IsEmpty(unidadesGestionFiltrar) && !unidadesGestionFiltrar.SelectMany(x => GetDescendingIDsUnidadGestionArray(x, allUG)).Contains(item.ProductoEmpresa.Producto.UnidadGestion.ID))
                    continue;
                // A null or empty quality list lets every quality through; otherwise the variant's
                // quality ID must be one of the listed IDs.
