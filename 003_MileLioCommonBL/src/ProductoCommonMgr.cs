@@ -195,7 +195,7 @@ namespace MileLio.Common.BL
                     {
                         //Busco la ListaPrecio que cumple con el orden
                         var rowListaPrecioSucursal = listasPrecioSucursales.FirstOrDefault(x => x.Ordenbusqueda == ordenLista);
-                        if (rowListaPrecioSucursal != null)
+                        if (rowListaPrecioSucursal != null && rowListaPrecioSucursal.Vigente != false)
                         {
                             listaUsada = rowListaPrecioSucursal.ListaPrecio;
                         }
