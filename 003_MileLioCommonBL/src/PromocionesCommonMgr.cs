@@ -198,6 +198,7 @@ namespace MileLio.Common.BL
                         // discounts included. Here Discount is the new unit price with tax, not a
                         // percentage or an amount off.
                         fl.RemoveAllPromociones(TipoPromocionComision.Ventas);
+                        fl.DescuentoPromoReglas = 0;
                         fl.PrecioUnitarioImpuestoInc = action.Discount;
                         fl.PromocionesAplicadas.Add(new PromocionAplicada { DescuentoAplicado = (double)action.Discount, FactorPuntosGenerados = 1, IDPromocion = promocion.IDPromocion, IDPromocionesGrupo = promocion.IDPromocionesGrupo });
                         return true;
