@@ -56,9 +56,9 @@ namespace MileLio.Common.BL
             string strIntegratedSec = StringUtils.GetItemFromConnectionString(connectionStr, "Integrated Security");
             try
             {
-                // An empty or missing Integrated Security value means false. A value bool.Parse
-                // rejects is reported to support and also treated as false.
-                SubscriberIntegratedSecurity = !StringUtils.IsNullOrWhiteSpace(strIntegratedSec) && bool.Parse(strIntegratedSec);
+                // An empty or missing Integrated Security value means false, and SSPI means true.
+                // Any other value bool.Parse rejects is reported to support and also treated as false.
+                SubscriberIntegratedSecurity = !StringUtils.IsNullOrWhiteSpace(strIntegratedSec) && (strIntegratedSec.Trim().Equals("SSPI", StringComparison.OrdinalIgnoreCase) || bool.Parse(strIntegratedSec));
             }
             catch (Exception ex)
             {
