@@ -184,14 +184,14 @@ namespace MileLio.Common.BL
                         }
                         else
                         {
-                            // Both values are CantEstimada: the current line's against the stored
+                            // Both values are CantEntregada: the current line's against the stored
                             // line with the same ID. The difference is current minus stored, so a
                             // rise posts a positive movement and a fall a negative one. An
                             // unchanged value posts nothing.
-                            var cantOriginal = entregaSku.CantEstimada;
+                            var cantOriginal = entregaSku.CantEntregada;
                             var cantModificada = entregaOriginal.SKUs
                                                 .Where(x => x.ID == entregaSku.ID)
-                                                .First().CantEstimada;
+                                                .First().CantEntregada;
                             double diferencia = cantOriginal - cantModificada;
                             if (diferencia != 0)
                             {
