@@ -209,6 +209,8 @@ namespace MileLio.Common.BL
 
                 this.Context.ApplyChanges(skupedido);
             }
+
+            this.Context.SaveChanges();
             
             // Order status is recomputed only after all line quantities have been applied, once
             // per distinct order, with a 30-second timeout.
