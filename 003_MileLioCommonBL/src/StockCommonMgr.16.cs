@@ -182,7 +182,23 @@ namespace MileLio.Common.BL
                     consultaStockSucursal.CantDepositoUnidadUnidad = StockSKUSucursales.CalcularBultoUnidad(Sucursal.ID, Employee.ID, sSelData.PiezasPorCaja, cantDepos, 0);
                 }
 
-                retornoTable.Add(officeSKU.ID, skuSucursalesDic[officeSKU.ID]);
+                List<ConsultaStock> previos;
+                if (retornoTable.TryGetValue(officeSKU.ID, out previos))
+                {
+                    foreach (var previo in previos)
+                    {
+                        var actual = skuSucursalesDic[officeSKU.ID].Find(f => f.Sucursal.ID == previo.IDSucursal);
+                        if (actual == null)
+                            skuSucursalesDic[officeSKU.ID].Add(previo);
+                        else
+                        {
+                            actual.CantARemitir = previo.CantARemitir;
+                            actual.CantReservada = previo.CantReservada;
+                            actual.CantEnTransitoEnviada = previo.CantEnTransitoEnviada;
+                        }
+                    }
+                }
+                retornoTable[officeSKU.ID] = skuSucursalesDic[officeSKU.ID];
 
 
                 // If the SKU has alternative sub-branches, each one gets its own company stock. If
@@ -247,7 +263,7 @@ namespace MileLio.Common.BL
                 if (existsIDEmpl)
                 {
                     //salvo que existan depositos con IDEmplado y su cant sea > 0 los globales se ponen en 0
-                    bool theSame = depositosActivosUsoEmpl.Exists(e => e.Deposito.IDEmpleado == this.Employee.ID && e.CantDeposito > 0);
+                    bool theSame = retornoTable[officeSKU.ID].Exists(e => e.Deposito.Uso == DepositoUsoType.Publico && e.Deposito.IDEmpleado == this.Employee.ID && e.CantDeposito > 0);
 
                     if (!theSame)
                         depositosActivosUsoNoEmplGlob.ForEach(f => f.CantDeposito = 0d);
@@ -304,6 +320,8 @@ namespace MileLio.Common.BL
 
             foreach (var idSKUEmpresa in skusEmpresaFilter.Except(stock.Select(s => s.IDSKUEmpresa)))
             {
+                if (!retorno.ContainsKey(idSKUEmpresa))
+                    retorno.Add(idSKUEmpresa, new StockSKUSucursales(idSKUEmpresa));
                 retorno[idSKUEmpresa].SetStockSucursal(Sucursal, 0, 0, 0, 0);
             }
             #endregion
