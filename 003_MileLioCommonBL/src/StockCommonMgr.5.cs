@@ -115,11 +115,11 @@ namespace MileLio.Common.BL
                         throw new ErrorDeProgramacionException("El SKUEmpresa nunca puede ser null aca.");
                     }
 
-                    // The result of this query is not assigned, so remito.TipoDocumento is still
-                    // what it was on the next line.
+                    // When the document type is not loaded, it is read here so the line cap below
+                    // can be checked.
                     if (remito.TipoDocumento == null)
                     {
-                        Context.EmptyTipoDocumentoSet.Where(x => x.IDTipoDocumento == tipoDoc.ID).Single();
+                        remito.TipoDocumento = Context.EmptyTipoDocumentoSet.Where(x => x.IDTipoDocumento == tipoDoc.ID).Single();
                     }
 
                     // Forms printed on fixed sheets cap the number of lines. Once the current
