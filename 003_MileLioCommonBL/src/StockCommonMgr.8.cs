@@ -37,7 +37,7 @@ namespace MileLio.Common.BL
 			// Sucursales
 
 			var codSucursalesAll = remitosToImport.Select(x => x.SucursalOrigen).Distinct().ToList();
-			var codSucursalesDestino = remitosToImport.Select(x => x.SucursalDestino).Distinct().ToList();
+			var codSucursalesDestino = remitosToImport.Where(x => !x.SucursalDestino.IsNullOrEmpty()).Select(x => x.SucursalDestino).Distinct().ToList();
 			codSucursalesAll.AddRange(codSucursalesDestino);
 			codSucursalesAll = codSucursalesAll.Distinct().ToList();
 			// Origin and destination codes are merged and de-duplicated so one query loads every
