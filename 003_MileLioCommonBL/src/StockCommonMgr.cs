@@ -246,7 +246,7 @@ namespace MileLio.Common.BL
             }
 
             // Either a Documento entity or a positive IDDocumento satisfies the requirement.
-            if (requiereDocumento && movimiento.Documento == null && movimiento.IDDocumento <= 0)
+            if (requiereDocumento && movimiento.Documento == null && (movimiento.IDDocumento == null || movimiento.IDDocumento <= 0))
             {
                 throw new BusinessException(" El Tipo de Movimiento: " + movimiento.TipoMovimiento.Nombre + " requiere un Documento que respalde la transacción");
             }
@@ -335,6 +335,8 @@ namespace MileLio.Common.BL
                         Carton = movimiento.Carton,
                         IDCarton = movimiento.IDCarton,
                         IDSucursal = movimiento.IDSucursal,
+                        OrdenEntregaParcial = movimiento.OrdenEntregaParcial,
+                        Dato4 = movimiento.Dato4,
                     };
                     Context.ApplyChanges(movComp);
                 }
@@ -400,7 +402,7 @@ namespace MileLio.Common.BL
                 tipoMovimientoStock.GetEntityID(), 
                 ubicacionMovimiento.GetEntityID(), 
                 cantidadAPasar,
-                null,                
+                (EntityID<Documento>)null,
                 DateTime.Now,
                 observaciones);
 
@@ -408,7 +410,7 @@ namespace MileLio.Common.BL
                 tipoMovimientoStock2.GetEntityID(),
                 ubicacionMovimiento.GetEntityID(),
                 cantidadAPasar,
-                null,
+                (EntityID<Documento>)null,
                 DateTime.Now,
                 observaciones);            
         }
