@@ -146,13 +146,13 @@ namespace MileLio.Commons.Utils
             if (DateTime.TryParseExact(text, "dd/MM/yyyy", CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AssumeLocal, out dtResult))
                 return dtResult;
 
-            if (DateTime.TryParseExact(text, "dd/MM/yyyy h:mm:ss", CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AssumeLocal, out dtResult))
+            if (DateTime.TryParseExact(text, "dd/MM/yyyy H:mm:ss", CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AssumeLocal, out dtResult))
                 return dtResult;
 
-            if (DateTime.TryParseExact(text, "dd/MM/yy h:mm:ss", CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AssumeLocal, out dtResult))
+            if (DateTime.TryParseExact(text, "dd/MM/yy H:mm:ss", CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AssumeLocal, out dtResult))
                 return dtResult;
 
-            if (DateTime.TryParseExact(text, "dd/M/yyyy h:mm:ss", CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AssumeLocal, out dtResult))
+            if (DateTime.TryParseExact(text, "dd/M/yyyy H:mm:ss", CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AssumeLocal, out dtResult))
                 return dtResult;
 
             // Dots are removed only before the AM/PM formats, so a designator written as p.m. can
