@@ -48,7 +48,7 @@ namespace MileLio.Commons.Utils
         public override int GetHashCode()
         {
             if (ID == 0)
-                return base.GetHashCode(); ;
+                return 0;
 
             // The ID is truncated to int, so different IDs may share a hash. Equals still tells
             // them apart.
