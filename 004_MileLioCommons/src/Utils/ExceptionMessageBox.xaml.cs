@@ -69,8 +69,8 @@ namespace MileLio.Commons.Utils
     {
       try
       {
-        // Outside development or testing machines this button does nothing.
-        if (!ApplicationHelper.EsPCDesarrolloOTesting())
+        // Outside development or testing machines this button does nothing unless showContinuarOnProd is set.
+        if (!showContinuarOnProd && !ApplicationHelper.EsPCDesarrolloOTesting())
           return;
         try
         {
