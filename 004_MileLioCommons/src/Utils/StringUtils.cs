@@ -91,7 +91,8 @@ namespace MileLio.Commons.Utils
             try
             {
                 string tmp = connectionStr.Substring(connectionStr.IndexOf(key));
-                tmp = tmp.Substring(key.Length, tmp.IndexOf(";") - key.Length);
+                int end = tmp.IndexOf(";");
+                tmp = tmp.Substring(key.Length, (end < 0 ? tmp.Length : end) - key.Length);
                 return tmp;
             }
             catch
@@ -442,7 +443,7 @@ namespace MileLio.Commons.Utils
             texto = texto.Replace("Á", "A"); texto = texto.Replace("É", "E"); texto = texto.Replace("Í", "I"); texto = texto.Replace("Ó", "O"); texto = texto.Replace("Ú", "U");
             texto = texto.Replace("Ñ", "N"); texto = texto.Replace("Ç", "C");
 
-            texto = texto.Replace("à", "A"); texto = texto.Replace("è", "E"); texto = texto.Replace("ì", "I"); texto = texto.Replace("ò", "O"); texto = texto.Replace("ù", "U");
+            texto = texto.Replace("à", "a"); texto = texto.Replace("è", "e"); texto = texto.Replace("ì", "i"); texto = texto.Replace("ò", "o"); texto = texto.Replace("ù", "u");
             texto = texto.Replace("À", "A"); texto = texto.Replace("È", "E"); texto = texto.Replace("Ì", "I"); texto = texto.Replace("Ò", "O"); texto = texto.Replace("Ù", "U");
 
             texto = texto.Replace("ä", "a"); texto = texto.Replace("ë", "e"); texto = texto.Replace("ï", "i"); texto = texto.Replace("ö", "o"); texto = texto.Replace("ü", "u");
@@ -474,7 +475,7 @@ namespace MileLio.Commons.Utils
             texto = texto.Replace("ç", "c");
             texto = texto.Replace("Ç", "C");
 
-            texto = texto.Replace("à", "A"); texto = texto.Replace("è", "E"); texto = texto.Replace("ì", "I"); texto = texto.Replace("ò", "O"); texto = texto.Replace("ù", "U");
+            texto = texto.Replace("à", "a"); texto = texto.Replace("è", "e"); texto = texto.Replace("ì", "i"); texto = texto.Replace("ò", "o"); texto = texto.Replace("ù", "u");
             texto = texto.Replace("À", "A"); texto = texto.Replace("È", "E"); texto = texto.Replace("Ì", "I"); texto = texto.Replace("Ò", "O"); texto = texto.Replace("Ù", "U");
 
             texto = texto.Replace("ä", "a"); texto = texto.Replace("ë", "e"); texto = texto.Replace("ï", "i"); texto = texto.Replace("ö", "o"); texto = texto.Replace("ü", "u");
@@ -730,7 +731,7 @@ namespace MileLio.Commons.Utils
         }
         
         public static string ToExportStringFormat(object[] values, int[] fieldLength, char? decimalSeparator = '.',
-            int decimalPresicion = 2, string dateFormat = "dd/MM/yyyy}")
+            int decimalPresicion = 2, string dateFormat = "dd/MM/yyyy")
         {
             if (values.Length != fieldLength.Length)
             {
