@@ -164,7 +164,7 @@ namespace MileLio.Entities
             }
 
         
-            if(!this.Moneda.Equals(aux.Moneda)){
+            if(!object.Equals(this.Moneda, aux.Moneda)){
                 return false;
             }
             
