@@ -22,6 +22,8 @@ namespace MileLio.Entities
     public long ID {
       // Read-only mirror of IDArea, so callers can read the key without knowing the entity type.
       get { return _iDArea; }
+      // Present only so the serializer accepts the member; the key itself is restored through IDArea.
+      private set { }
     }
 
     [DataMember]
@@ -34,6 +36,7 @@ namespace MileLio.Entities
     [DataMember]
     public string IDPropertyName {
       get { return "IDArea"; }
+      private set { }
     }
 
     [DataMember]
@@ -44,6 +47,7 @@ namespace MileLio.Entities
     [DataMember]
     public bool HasOnePropertyID {
       get { return true; }
+      private set { }
     }
 
     [DataMember]
