@@ -725,11 +725,10 @@ namespace MileLio.Entities
         #region ISTEntity
         public void Validate()
         {
-            // The category check compares IDCategoriaProducto with 0, not with null, so a
-            // Categoria-type segment with a null IDCategoriaProducto and no Categoria passes this
-            // test and then fails inside MaxLargo.
+            // The category check treats a Categoria-type segment with a null or 0
+            // IDCategoriaProducto and no Categoria as missing its category.
             if (TipoItemCodigo == TipoItemCodigo.Categoria && 
-                IDCategoriaProducto == 0 && 
+                (IDCategoriaProducto == null || IDCategoriaProducto == 0) && 
                 Categoria == null)
             {
                 throw new InvalidPropertyValueException(this, "Categoria");
