@@ -19,7 +19,7 @@ using System.ComponentModel;
     {
         #region Primitive Properties
     
-        [DataMember]
+        [IgnoreDataMember]
         public long ID
         {
             // There is no single key, so any generic code that reads ID on this type fails with a
