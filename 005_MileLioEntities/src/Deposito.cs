@@ -1841,7 +1841,7 @@ namespace MileLio.Entities
                 throw new InvalidPropertyValueException(this, "Nombre", Nombre.Length, 250);
             if (string.IsNullOrEmpty(Codigo))
                 throw new InvalidPropertyValueException(this, "Codigo");
-            if (Codigo.Length > 100)
+            if (Codigo.Length > 45)
                 throw new InvalidPropertyValueException(this, "Codigo", Codigo.Length, 45);
             // Either a branch key or an attached Sucursal is enough. A Sucursal not yet saved can
             // still have key 0 while attached.
