@@ -31,16 +31,17 @@ namespace MileLio.Entities
         public long ID
         {
             get { return _iDEncResultado; }
+            private set { }
         }
     
         [DataMember]
         public static string StaticIDPropertyName { get { return "IDEncResultado"; } }
         [DataMember]
-        public string IDPropertyName { get { return "IDEncResultado"; } }
+        public string IDPropertyName { get { return "IDEncResultado"; } private set { } }
         [DataMember]
         public static bool StaticHasOnePropertyID { get { return true; } }
         [DataMember]
-        public bool HasOnePropertyID { get { return true; } }
+        public bool HasOnePropertyID { get { return true; } private set { } }
     
     
         [DataMember]
