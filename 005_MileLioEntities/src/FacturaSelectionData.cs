@@ -1046,6 +1046,8 @@ namespace MileLio.Entities
                 };
 
 
+            ret.AllMediosPago = ret._AllMediosPago.ToList();
+
             return ret;
         }
 
