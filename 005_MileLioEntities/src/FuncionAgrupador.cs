@@ -20,6 +20,7 @@ namespace MileLio.Entities
         {
             // This reads the same field as IDFuncionAgrupador.
             get { return _iDFuncionAgrupador; }
+            private set { _iDFuncionAgrupador = value; }
         }
         private System.Int64 _iDFuncionAgrupador;
     
@@ -30,13 +31,13 @@ namespace MileLio.Entities
         [DataMember]
         public static string StaticIDPropertyName { get; } = "IDFuncionAgrupador";
         [DataMember]
-        public string IDPropertyName { get; } = "IDFuncionAgrupador";
+        public string IDPropertyName { get; private set; } = "IDFuncionAgrupador";
     
             [DataMember]
         public static bool StaticHasOnePropertyID { get;  } = true;
         
         [DataMember]
-        public bool HasOnePropertyID { get; } = true;
+        public bool HasOnePropertyID { get; private set; } = true;
         [DataMember]
         public System.Int64 IDFuncionAgrupador
         {
