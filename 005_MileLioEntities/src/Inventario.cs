@@ -53,19 +53,19 @@ namespace MileLio.Entities
         private Usuario _usuarioResponsable;
 
         [DataMember]
-        public long ID { get { return _iDInventario;} }
+        public long ID { get { return _iDInventario;} private set { } }
     
         [DataMember]
         public static string StaticIDPropertyName {get{return "IDInventario";} }
     
         [DataMember]
-        public string IDPropertyName {get{return "IDInventario";} }
+        public string IDPropertyName {get{return "IDInventario";} private set { } }
    
         [DataMember]
         public static bool StaticHasOnePropertyID{ get{return true;} }
     
         [DataMember]
-        public bool HasOnePropertyID{ get{return true;} }
+        public bool HasOnePropertyID{ get{return true;} private set { } }
 
         [DataMember]
         public long IDInventario
