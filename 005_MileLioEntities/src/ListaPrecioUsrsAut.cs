@@ -14,7 +14,7 @@ namespace MileLio.Entities
 	[KnownType(typeof(Usuario))]
 	public partial class ListaPrecioUsrsAut : IObjectWithChangeTracker, INotifyPropertyChanged, ISTAuditableEntity, ISTEntity
 	{
-        [DataMember]
+        [IgnoreDataMember]
         public long ID
         {
         	get { throw new ErrorDeProgramacionException("La entidad 'ListaPrecioUsrsAut' tiene una clave compuesta, y por lo tanto no se puede llamar a la propiedad 'ID'"); }
