@@ -273,7 +273,7 @@ namespace MileLio.Entities
 
                         }else if (entity.GetType() == typeof(ClienteMayorista))
                         {
-                             if (typeof(ClienteMayorista).GetProperty(uc.Unique[0]) != null)
+                             if (typeof(Cliente).GetProperty(uc.Unique[0]) != null)
                                 loadedEntity = context.CreateQuery<Cliente>(entitySetName).OfType<Cliente>().Where(wherePart, parameters.ToArray()).Execute(MergeOption.AppendOnly).FirstOrDefault();
                             else
                                 loadedEntity = context.CreateQuery<T>(entitySetName).OfType<T>().Where(wherePart, parameters.ToArray()).Execute(MergeOption.AppendOnly).FirstOrDefault();
@@ -464,13 +464,17 @@ namespace MileLio.Entities
         {
 
             SqlConnection conn = GetSqlConnection();
+            bool openedHere = false;
 
             try
             {
                 if (conn.State != ConnectionState.Open)
+                {
                     conn.Open();
+                    openedHere = true;
+                }
 
-                SqlBulkCopy bulkCopy = new SqlBulkCopy(conn);
+                SqlBulkCopy bulkCopy = new SqlBulkCopy(conn, SqlBulkCopyOptions.Default, GetTransaction(conn));
                 bulkCopy.DestinationTableName = destinationTableName;
                 bulkCopy.WriteToServer(dataTable);
             }
@@ -478,9 +482,9 @@ namespace MileLio.Entities
             {
                 try
                 {
-                    // The connection is closed even if it was already open on entry, unlike
-                    // ExecuteQuery, which leaves it open.
-                    if (conn.State != ConnectionState.Closed)
+                    // The connection is closed only if it was opened here; ExecuteQuery
+                    // leaves it open.
+                    if (openedHere && conn.State != ConnectionState.Closed)
                         conn.Close();
                 }
                 catch
