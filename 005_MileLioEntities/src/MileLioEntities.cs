@@ -32,7 +32,7 @@ namespace MileLio.Entities {
         /// <summary>
         /// Campo que sirve como llave primaria de la tabla Carton SKU (tiene campo compuesto), por lo tanto no implementa esta prop
         /// </summary>
-        [DataMember]
+        [IgnoreDataMember]
         public long ID {get { throw new ErrorDeProgramacionException("La entidad 'CartonSKU' tiene una clave compuesta, y por lo tanto no se puede llamar a la propiedad 'ID'"); } }
 
         /// <summary>
@@ -612,10 +612,9 @@ namespace MileLio.Entities {
             if (entity == null) {
                 return false;
             }
-            // Equality is by the composite key only, so two distinct instances with the same
-            // IDCarton and IDSKUEmpresa compare equal, while GetHashCode stays per-instance;
-            // hash-based collections can therefore hold both as separate entries.
-            return this.IDCarton == entity.IDCarton && this.IDSKUEmpresa == entity.IDSKUEmpresa;
+            // Equality is per-instance, matching GetHashCode, so distinct instances never
+            // compare equal even when their IDCarton and IDSKUEmpresa coincide.
+            return ReferenceEquals(this, entity);
         }
     }
 
@@ -644,7 +643,7 @@ namespace MileLio.Entities {
         /// <summary>
         /// Campo que sirve como llave primaria de la tabla Carton SKU CartonSKUUF (tiene campo compuesto), por lo tanto no implementa esta prop
         /// </summary>
-        [DataMember]
+        [IgnoreDataMember]
         public long ID {get { throw new ErrorDeProgramacionException("La entidad 'CartonSKUUF' tiene una clave compuesta, y por lo tanto no se puede llamar a la propiedad 'ID'"); } }
 
         /// <summary>
@@ -1105,10 +1104,9 @@ namespace MileLio.Entities {
             if (entity == null) {
                 return false;
             }
-            // Equality uses all three key parts, so two instances with the same IDUnidadFisica,
-            // IDCarton and IDSKUEmpresa compare equal even though their hash codes come from the
-            // base object and differ.
-            return this.IDUnidadFisica == entity.IDUnidadFisica && this.IDCarton == entity.IDCarton && this.IDSKUEmpresa == entity.IDSKUEmpresa;
+            // Equality is per-instance, matching the hash codes that come from the base object,
+            // so distinct instances never compare equal even with the same key parts.
+            return ReferenceEquals(this, entity);
         }
     }
 }
