@@ -1018,7 +1018,7 @@ namespace MileLio.Entities
             if (CodigosBarrasAdicionales.Count < numero)
             {
                 var adicionales = CodigosBarrasAdicionales.Where(x => !x.CodigoBarras.Equals(this.SKUEmpresa.CodigoInterno.CodigoBarras)).ToList();
-                return adicionales[adicionales.Count - 1].CodigoBarras;
+                return adicionales.Count > 0 ? adicionales[adicionales.Count - 1].CodigoBarras : CodigosBarrasAdicionales[CodigosBarrasAdicionales.Count - 1].CodigoBarras;
             }
             // numero 1 maps to index 0. Numbers of zero or less are not checked here.
             return CodigosBarrasAdicionales[numero - 1].CodigoBarras;
