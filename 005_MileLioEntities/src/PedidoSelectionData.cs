@@ -155,14 +155,14 @@ namespace MileLio.Entities
 
         /// <summary>
         /// A client takes priority over the destination branch. The mapper stores empty strings
-        /// rather than nulls, so once mapped this returns the client name even when that name is
-        /// empty.
+        /// rather than nulls, so an empty client name counts as no client and the destination
+        /// branch is returned instead.
         /// </summary>
         public string Destino
         {
             get
             {
-                if (this.Cliente != null)
+                if (!string.IsNullOrEmpty(this.Cliente))
                 {
                     return this.Cliente;
                 }
@@ -182,7 +182,7 @@ namespace MileLio.Entities
         {
             get
             {
-                if (this.Cliente == null)
+                if (string.IsNullOrEmpty(this.Cliente))
                 {
                     return "";
                 }
