@@ -813,21 +813,18 @@ namespace MileLio.Entities
     
             ProductoImagen other = o2 as ProductoImagen;
     
-            // Two instances that are not the same reference are compared by a combined key value.
-            // For example, IDProducto 5 and IDImagen 7 give 5 + 10000000 + 7 = 10000012, and the
-            // other instance is equal only if its sum is the same.
-            long thisHash = this.IDProducto + 10000000L + this.IDImagen;
-            long otherHash = other.IDProducto + 10000000L + other.IDImagen;
+            // Two instances that are not the same reference are compared by their key parts.
+            // The other instance is equal only if both IDProducto and IDImagen are the same.
     
-            // If the combined value is zero or negative, equality falls back to reference
+            // If either key part is zero, equality falls back to reference
             // identity, so such instances are equal only to themselves.
-            if (thisHash <= 0)
+            if (this.IDProducto == 0 || this.IDImagen == 0)
             {
                 return ReferenceEquals(this, o2);
             }
             else
             {
-                return thisHash == otherHash;
+                return this.IDProducto == other.IDProducto && this.IDImagen == other.IDImagen;
             }
         }
     
