@@ -22,7 +22,7 @@ namespace MileLio.Entities
         /// Composite key entity: it has no single ID, so reading ID always throws. Callers must
         /// check HasOnePropertyID first, and it is false here.
         /// </summary>
-        [DataMember]
+        [IgnoreDataMember]
         public long ID
         {
             get { throw new ErrorDeProgramacionException("La entidad 'ProductoRelacionado' tiene una clave compuesta, y por lo tanto no se puede llamar a la propiedad 'ID'"); }
