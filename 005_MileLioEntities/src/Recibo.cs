@@ -80,7 +80,7 @@ namespace MileLio.Entities
                 throw new InvalidPropertyValueException(this, "Moneda");
             }
 
-            if ((this.IDProveedor == 0) && (this.IDCliente == 0) && (this.Cliente == null))
+            if (((this.IDProveedor ?? 0) == 0) && (this.Proveedor == null) && ((this.IDCliente ?? 0) == 0) && (this.Cliente == null))
             {
                 throw new InvalidPropertyValueException(this, "Cliente", "Proveedor o Cliente != NUll");
             }
