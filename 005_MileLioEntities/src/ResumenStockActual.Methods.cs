@@ -19,12 +19,15 @@ namespace MileLio.Entities
         }
 
         /// <summary>
-        /// Reference hash. Equals compares keys, so two equal instances can give different hashes;
-        /// hash-based collections will not treat them as one.
+        /// Key hash. Built from the same key parts that Equals compares, so equal instances
+        /// give the same hash in hash-based collections.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                return (this.IDSKUEmpresa.GetHashCode() * 397) ^ this.IDSucursal.GetHashCode();
+            }
         }
 
         public override bool Equals(object o)
