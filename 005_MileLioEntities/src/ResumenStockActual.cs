@@ -22,7 +22,7 @@ namespace MileLio.Entities
         /// Composite key (IDSKUEmpresa, IDSucursal): reading ID always throws, so generic code must
         /// check HasOnePropertyID first.
         /// </summary>
-        [DataMember]
+        [IgnoreDataMember]
         public long ID
         {
             get
