@@ -18,7 +18,7 @@ namespace MileLio.Entities {
 
         #region Primitive Properties
     
-        [DataMemberAttribute()]
+        [IgnoreDataMemberAttribute()]
         public global::System.Int64 ID {
             get {
                 // The key is the pair IDFallaMercaderia and IDSKUEmpresa, so there is no single ID
@@ -614,7 +614,7 @@ namespace MileLio.Entities {
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return IDSKUEmpresa.GetHashCode() ^ IDFallaMercaderia.GetHashCode();
         }
 
         #endregion
@@ -654,8 +654,10 @@ namespace MileLio.Entities {
         }
         public override string ToString()
         {
-            // This requires FallaMercaderia, SKUEmpresa and its CodigoInterno to be loaded.
-            return this.FallaMercaderia.Falla + " - " + this.SKUEmpresa.CodigoInterno.CodigoBarras;
+            // When FallaMercaderia, SKUEmpresa or its CodigoInterno is not loaded, the ID is shown instead.
+            string falla = this.FallaMercaderia != null ? this.FallaMercaderia.Falla + "" : this.IDFallaMercaderia.ToString();
+            string sku = this.SKUEmpresa != null && this.SKUEmpresa.CodigoInterno != null ? this.SKUEmpresa.CodigoInterno.CodigoBarras + "" : this.IDSKUEmpresa.ToString();
+            return falla + " - " + sku;
         }
     }
 
