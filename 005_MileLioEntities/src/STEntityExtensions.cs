@@ -72,9 +72,8 @@ namespace MileLio.Entities
                 foreach (var selector in selectors)
                 {
                     // Body.ToString() of a lambda like x => x.Prop gives "x.Prop"; dropping the
-                    // first two characters leaves "Prop", which only works when the parameter name
-                    // is one letter.
-                    var selectorBody = selector.Body.ToString().Substring(2);
+                    // parameter name and the following dot leaves "Prop".
+                    var selectorBody = selector.Body.ToString().Substring(selector.Parameters[0].Name.Length + 1);
                     // Any remaining dot means a nested path such as Parent.Child, which
                     // GetProperty cannot resolve by name, so it is rejected instead of failing
                     // later.
@@ -108,9 +107,9 @@ namespace MileLio.Entities
 
                 foreach (var selector in selectors)
                 {
-                    // Same one-letter-parameter rule as in StartTrackings: "x.Prop" becomes
+                    // Same rule as in StartTrackings: "x.Prop" becomes
                     // "Prop".
-                    var selectorBody = selector.Body.ToString().Substring(2);
+                    var selectorBody = selector.Body.ToString().Substring(selector.Parameters[0].Name.Length + 1);
                     if (selectorBody.IndexOf(".") != -1)
                         throw new ErrorDeProgramacionException("No se puede llamar a StopTrackings con expresiones indirectas");
                     var instancePropertySelector = entity.GetType().GetProperty(selectorBody).GetValue(entity, null);
