@@ -25,6 +25,7 @@ namespace MileLio.Entities
         public long ID
         {
             get { return IDSurtido; }
+            private set { }
         }
 
         /// <summary>
@@ -33,7 +34,7 @@ namespace MileLio.Entities
         [DataMember]
         public static string StaticIDPropertyName { get { return "IDSurtido"; } }
         [DataMember]
-        public string IDPropertyName { get { return "IDSurtido"; } }
+        public string IDPropertyName { get { return "IDSurtido"; } private set { } }
 
         /// <summary>
         /// The key is a single column, IDSurtido.
@@ -41,7 +42,7 @@ namespace MileLio.Entities
         [DataMember]
         public static bool StaticHasOnePropertyID { get { return true; } }
         [DataMember]
-        public bool HasOnePropertyID { get { return true; } }
+        public bool HasOnePropertyID { get { return true; } private set { } }
 
 
     
