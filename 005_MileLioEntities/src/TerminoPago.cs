@@ -63,8 +63,8 @@ using MileLio.Commons.Exceptions.Validation;
                 // Decimal division keeps the fraction, and Math.Round(decimal, 0) rounds halves to
                 // the even number. So 30 days over 4 instalments gives 7.5, which becomes 8, and
                 // 45 over 2 gives 22.5, which becomes 22. In monthly mode the day count is -1, so
-                // 1 instalment gives -1. A CantidadVencimientos of 0 throws DivideByZeroException,
-                // and Validate does not reject it.
+                // 1 instalment gives -1. A CantidadVencimientos of 0 throws DivideByZeroException;
+                // Validate rejects values below 1.
                 return (int)Math.Round((decimal)this.DiasVencimientoFactura / this.CantidadVencimientos, 0);
             }
         }
@@ -94,6 +94,9 @@ using MileLio.Commons.Exceptions.Validation;
 
             if (StringUtils.IsNullOrWhiteSpace(Nombre))
                 throw new InvalidPropertyValueException(this, "Nombre");
+
+            if (CantidadVencimientos < 1)
+                throw new InvalidPropertyValueException(this, "CantidadVencimientos");
 
             // Ptaje pago contado
             if (PtajePagoContado > 100 || PtajePagoContado < 0)
