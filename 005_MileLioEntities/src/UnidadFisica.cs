@@ -33,9 +33,10 @@ namespace MileLio.Entities
         [DataMember]
         public long ID
         {
-            // ID is a read-only view of the key field. It has no setter, so it never goes through
-            // the key-change check.
+            // ID is a read-only view of the key field. Its private setter ignores the value, so it
+            // never goes through the key-change check.
             get { return _iDUnidadFisica; }
+            private set { }
         }
     
         /// <summary>
@@ -46,7 +47,7 @@ namespace MileLio.Entities
         public static string StaticIDPropertyName { get { return "IDUnidadFisica"; } }
     
         [DataMember]
-        public string IDPropertyName { get { return "IDUnidadFisica"; } }
+        public string IDPropertyName { get { return "IDUnidadFisica"; } private set { } }
     
         /// <summary>
         /// This unit has a single-column key, which is IDUnidadFisica.
@@ -55,7 +56,7 @@ namespace MileLio.Entities
         public static bool StaticHasOnePropertyID { get { return true; }}
     
         [DataMember]
-        public bool HasOnePropertyID { get { return true; }}
+        public bool HasOnePropertyID { get { return true; } private set { } }
         [DataMember]
         public long IDUnidadFisica
         {
