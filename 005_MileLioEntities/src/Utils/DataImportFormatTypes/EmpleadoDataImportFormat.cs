@@ -53,15 +53,15 @@ namespace MileLio.Entities.Utils.DataImportFormatTypes
                     string user = GetStringTokenFromOrderedFields(tokens, valeFields, "Usuario");
                     string passUser = GetStringTokenFromOrderedFields(tokens, valeFields, "Password");
 
-                    // nroEmpleado.Value and tipoDocId.Value throw when the cell is blank, so such
-                    // a row fails with its row number. User name and password are copied as read,
-                    // including null.
+                    // nroEmpleado.Value throws when the cell is blank, so such a row fails with its
+                    // row number; a blank optional document type takes the default value. User name
+                    // and password are copied as read, including null.
                     var item = new EmpleadoSelectionData
                     {
                         NumeroEmpleado = nroEmpleado.Value,
                         Nombre = nombre,
                         Apellido = apellido,
-                        IDTipoDocumentoIdentidad = tipoDocId.Value,
+                        IDTipoDocumentoIdentidad = tipoDocId.GetValueOrDefault(),
                         DocumentoIdentidad = docId,
                         User = new Usuario()
                         {
