@@ -17,16 +17,22 @@ namespace MileLio.Entities.Utils
     public static class EntityObjectExtension
     {
         /// <summary>
-        /// Static and never cleared, so every clone ever made stays registered and is shared by all
-        /// threads; self-references may resolve to a copy from an earlier call.
+        /// Per thread and renewed on each top-level call, so only copies made by the current clone
+        /// are registered.
         /// </summary>
-        private static readonly List<SelfReferencesTracking> _tracking = new List<SelfReferencesTracking>();
+        [ThreadStatic]
+        private static List<SelfReferencesTracking> _tracking;
+
+        [ThreadStatic]
+        private static int _depth;
         
         public static EntityObject Clone(this EntityObject entityObject)
         {
             // Needs a public parameterless constructor, otherwise GetConstructor returns null and
             // Invoke throws before anything is tracked.
             Object newEntityObject = entityObject.GetType().GetConstructor(new Type[0]).Invoke(new object[0]);
+            if (_depth == 0)
+                _tracking = new List<SelfReferencesTracking>();
             // Registered before copying properties so a self-reference met further down the tree
             // can find this new copy.
             _tracking.Add(new SelfReferencesTracking
@@ -35,6 +41,7 @@ namespace MileLio.Entities.Utils
                                   OriginalKeys = entityObject.EntityKey,
                                   NewEntityObject = (EntityObject) newEntityObject
                               });
+            _depth++;
 
             foreach (PropertyInfo myObjectProperty in entityObject.GetType().GetProperties())
             {
@@ -140,6 +147,9 @@ namespace MileLio.Entities.Utils
                 }
             }
 
+            _depth--;
+            if (_depth == 0)
+                _tracking = null;
             return (EntityObject)newEntityObject;
         }
     }
