@@ -269,7 +269,7 @@ namespace MileLio.Entities
         public string GetCodigoBarrasAdicionales(int numero)
         {
             if (this.CodigosBarrasAdicionales == null || this.CodigosBarrasAdicionales.Count == 0) return this.SKUEmpresa.CodigoInterno;
-            if (this.CodigosBarrasAdicionales.Count < numero) return this.CodigosBarrasAdicionales.Where(x => !x.CodigoBarras.Equals(this.SKUEmpresa.CodigoInterno)).ToList()[this.CodigosBarrasAdicionales.Count - 1].CodigoBarras;
+            if (this.CodigosBarrasAdicionales.Count < numero) return this.CodigosBarrasAdicionales.Where(x => !x.CodigoBarras.Equals(this.SKUEmpresa.CodigoInterno)).LastOrDefault()?.CodigoBarras ?? this.SKUEmpresa.CodigoInterno;
             return this.CodigosBarrasAdicionales[numero - 1].CodigoBarras;
         }
     }
