@@ -544,14 +544,33 @@ namespace FacturacionElectronica_Facturante
         }
 
         /// <summary>
-        /// The CAEA counter is decremented only when a queued row was actually deleted. This keeps
-        /// the stored number in step when a document issued by contingency is signed again.
+        /// The CAEA counter is decremented only when a queued row was actually deleted and its
+        /// number is still the last one stored. This keeps the stored number in step when a
+        /// document issued by contingency is signed again.
         /// </summary>
         private void CheckAndDeleteFacturaPendiente(FacturaSelectionData factura)
         {
+            int numeroPendiente = GetNumeroCAEAPendiente(factura.ID);
             if (DeleteFacturaPendienteEnvio(factura.ID))
             {
-                DecrementNumberCAEA(GetDocumentType(factura), GetDocumentGeneralType(factura), Int32.Parse(POS_CAEA));
+                AuthotizationDataCAEA dataCAEA = GetAuthotizationDataCAEA(GetDocumentType(factura), GetDocumentGeneralType(factura), Int32.Parse(POS_CAEA));
+                if (dataCAEA != null && dataCAEA.LastNumber == numeroPendiente)
+                    DecrementNumberCAEA(GetDocumentType(factura), GetDocumentGeneralType(factura), Int32.Parse(POS_CAEA));
+            }
+        }
+
+        private int GetNumeroCAEAPendiente(long idDocumento)
+        {
+            using (SqlConnection conn = new SqlConnection(ConnectionString))
+            {
+                conn.Open();
+                SqlCommand command = conn.CreateCommand();
+                command.CommandText = "SELECT XML_GENERADO FROM ENVIO_PENDIENE_FACTURANTE WHERE ID_DOCUMENTO=@idDocument";
+                command.Parameters.AddWithValue("@idDocument", idDocumento);
+                object json = command.ExecuteScalar();
+                if (json == null || json == DBNull.Value) return 0;
+                List<RequestFirma> lstReqFirma = JsonConvert.DeserializeObject<List<RequestFirma>>((string)json);
+                return lstReqFirma?.FirstOrDefault()?.header?.detail?.authorizedNumber ?? 0;
             }
         }
 
@@ -1552,7 +1571,8 @@ namespace FacturacionElectronica_Facturante
 
             // The stored counter only moves for a new pending row. Re-issuing a document that is
             // already queued reuses the same number instead of consuming a new one.
-            // CheckAndDeleteFacturaPendiente undoes the increment when a queued row is removed.
+            // CheckAndDeleteFacturaPendiente undoes the increment when a queued row holding the
+            // last number is removed.
             if (!existCFEPendienteEnvio) //Si no existía la factura solo incremento el número. Si existe la envío pendiente solo actualizo la info.
                 IncrementNumberCAEA(lastNumberCAEA, factura.IDSucursal, Int32.Parse(POS_CAEA));
 
