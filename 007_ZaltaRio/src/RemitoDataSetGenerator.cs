@@ -79,10 +79,10 @@ namespace ZaltaRio
             else
             {
                 FEcabezal.FERECTipoDocRecep = 2;
-                // The branch tax number is parsed as a decimal to normalise it, which drops
-                // leading zeros, so "0021" becomes "21"; a non-numeric value throws
+                // The branch tax number is parsed as a decimal to normalise it and then padded
+                // to 12 digits, so "0021" becomes "000000000021"; a non-numeric value throws
                 // FormatException.
-                FEcabezal.FERECDocRecep = decimal.Parse(documento.NroRegImpositivoSucursal).ToString() ?? "";
+                FEcabezal.FERECDocRecep = decimal.Parse(documento.NroRegImpositivoSucursal).ToString().PadLeft(12, '0') ?? "";
                 FEcabezal.FERECRznSocRecep = remito.EmpresaNombre;
             }
 
