@@ -14,10 +14,11 @@ namespace Brilania.PromocionesCommons.Exceptions
         private Exception innerException { get; set; }
 
         /// <summary>
-        /// The rule, invoice and cause are held privately, and the base Exception receives no
-        /// message or inner exception.
+        /// The rule, invoice and cause are held privately, and the base Exception receives the
+        /// cause's message and the cause as inner exception.
         /// </summary>
         public RuleExcecutionException(IComsRule reglaAAplicar, IInvoice factura,Exception e)
+            : base(e != null ? e.Message : null, e)
         {
             Regla = reglaAAplicar;
             Factura = factura;
