@@ -46,9 +46,9 @@ namespace Brilania.PromocionesCommons
         public PromoAction(PromoActionsEnum action, decimal discount)
         {
             Action = action;
-            // This overload always caps at 100, even for ArticlePrice, so a price above 100 would
-            // be cut to 100.
-            this.Discount = Math.Min(discount, 100);
+            // Percentages are capped at 100; an ArticlePrice price is kept as given, as in the
+            // other overload.
+            this.Discount = (action != PromoActionsEnum.ArticlePrice) ? Math.Min(discount, 100) : discount;
             InvoiceArticleID = null;
             ShowMessage = false;
         }
