@@ -103,9 +103,9 @@ namespace Brilania.PromocionesCommons
             // to be manually unescaped here.
             pattern = pattern.Replace(@"\[", "[").Replace(@"\]", "]").Replace(@"\^", "^");
 
-            // The pattern has no anchors, so it matches anywhere in the input: "ab" finds a match
-            // in "xaby". Matching is case sensitive.
-            return Regex.IsMatch(input, pattern);
+            // The pattern is anchored, so it must match the whole input: "ab" does not match
+            // "xaby". Matching is case sensitive.
+            return Regex.IsMatch(input, @"\A" + pattern + @"\z");
         }
 
         /// <summary>
