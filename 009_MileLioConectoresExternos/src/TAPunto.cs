@@ -187,16 +187,24 @@ namespace MileLio.ConectoresExternos
 
                 return false;
             }
-            catch (Exception)
+            catch (BusinessException)
             {
-                return false;
+                throw;
+            }
+            catch (Exception ex)
+            {
+                throw new BusinessException("Ocurrió un error al leer la tarjeta con el componente TALink.\n" + ex.Message, ExceptionType.ERROR);
             }
             finally 
             {
                 try
                 {
                     if (ComponenteTA != null)
-                        ComponenteTA.Liberar();
+                    {
+                        TAPuntoICliente.TAPunto componente = ComponenteTA;
+                        ComponenteTA = null;
+                        componente.Liberar();
+                    }
                 }
                 catch(Exception)
                 {
