@@ -205,7 +205,7 @@ namespace MileLio.CreditValidation.TransactT4WS
                 // The amount sent excludes the tip and is expressed in hundredths. For example,
                 // Monto 150.00 with Propina 10.00 is sent as 14000.
                 TransActTransaccion.Monto = Convert.ToDouble((Monto - CreditValidatorParams.Propina) * 100);
-                TransActTransaccion.MontoPropina = (double)CreditValidatorParams.Propina;
+                TransActTransaccion.MontoPropina = Convert.ToDouble(CreditValidatorParams.Propina * 100);
                 TransActTransaccion.MonedaISO = ConvertFromMonedaMilelio(CreditValidatorParams.MileLioMonedaCode);
                 TransActTransaccion.Extendida.Cuotas = (int)CreditValidatorParams.Cuotas;
 
@@ -233,7 +233,10 @@ namespace MileLio.CreditValidation.TransactT4WS
                         {
                             TransActTransaccion.TarjetaId = ConvertFromCodTarjetaMilelio(CreditValidatorParams.TarjetaCod + "(D)");
                         }
-                        TransActTransaccion.TarjetaId = ConvertFromCodTarjetaMilelio(CreditValidatorParams.TarjetaCod);
+                        else
+                        {
+                            TransActTransaccion.TarjetaId = ConvertFromCodTarjetaMilelio(CreditValidatorParams.TarjetaCod);
+                        }
                     }
                 }
                 else
@@ -389,7 +392,10 @@ namespace MileLio.CreditValidation.TransactT4WS
             _backgroundWorker.RunWorkerAsync();
 
             popupMensaje = new LecturaTarjetaPopUp();
-            popupMensaje.ShowDialog();
+            if (popupMensaje.ShowDialog() != true)
+            {
+                throw new CreditValidationException("Error al realizar el Cierre de Lote.");
+            }
 
             return "Cierre Completado";
         }
@@ -888,7 +894,7 @@ namespace MileLio.CreditValidation.TransactT4WS
         /// <summary>
         /// Batch close uses the same post-then-poll pattern with the same 45-attempt limit. The
         /// result is not inspected beyond the finished flag. DoCloseOfTransactions reports
-        /// completion once the dialog closes.
+        /// completion only if the worker ends without error; an unfinished close is an error.
         /// </summary>
         private void _backgroundWorker_DoWorkCierreLote(object sender, DoWorkEventArgs e)
         {
@@ -924,6 +930,10 @@ namespace MileLio.CreditValidation.TransactT4WS
                             Thread.Sleep(responseCierre.Resp_TokenSegundosReConsultar * 1000);
                         }
                         counter++;
+                    }
+                    if (!terminado)
+                    {
+                        throw new CreditValidationException("El Cierre de Lote no finalizó.");
                     }
                 }
             }
