@@ -1054,7 +1054,7 @@ namespace Hasar
                 "|" + tipoCodigo.ToString() +
                 "|" + codigoDeBarras.LimitMaxLength(32, true).ToFiscalCharacters() +
                 "|" + (imprirNumeros ? "N" : "O") +
-                "|" + (imprimirEnElMomento ? "P" : "O")
+                "|" + (imprimirEnElMomento ? "P" : "A")
                 ;
 
             return this.IF_WRITE(texto);
@@ -1342,10 +1342,10 @@ namespace Hasar
         }
         
         /// <summary>
-        /// Maps the printer status word to a single FiscalError. The checks run from bit 2 upward
-        /// and the first set bit wins, so "0024" (bits 2 and 5) gives ERROR_IMPRESORA. Bit 7
-        /// returns SIN_ERROR and ends the scan, so TAPA_ABIERTA comes back only when bits 2 to 7
-        /// are all clear. Bits 0, 1 and 9 to 15 are not examined.
+        /// Maps the printer status word to a single FiscalError. The checks run from bit 2 upward,
+        /// except that bit 8 is checked before bit 7, and the first set bit wins, so "0024" (bits 2
+        /// and 5) gives ERROR_IMPRESORA. TAPA_ABIERTA comes back whenever bit 8 is set and bits 2 to
+        /// 6 are clear, also with bit 7. Bits 0, 1 and 9 to 15 are not examined.
         /// </summary>
         private static FiscalError GetPrinterError(string errCode)
         {
@@ -1377,14 +1377,14 @@ namespace Hasar
                 return FiscalError.BUFFER_IMPR_LLENO;
             }
 
-            if (binary[num - 7] == one)
-            {
-                return FiscalError.SIN_ERROR;
-            }
-
             if (binary[num - 8] == one)
             {
                 return FiscalError.TAPA_ABIERTA;
+            }
+
+            if (binary[num - 7] == one)
+            {
+                return FiscalError.SIN_ERROR;
             }
 
             return FiscalError.SIN_ERROR;
