@@ -448,9 +448,9 @@ namespace MileLio.CreditValidation.LAPOS
                     retorno.IDTerminal = res.Item2.terminalID;
                     retorno.Respuesta = res.Item2.hostMessage;
 
-                    // This is based on the Online flag the caller passed, not on the local online
-                    // value, so a user switch to offline inside DoQuery is not reflected here.
-                    retorno.AutorizacionManual = !data.Online;
+                    // This is based on the local online value, so a user switch to offline inside
+                    // DoQuery is reflected here.
+                    retorno.AutorizacionManual = !online;
                     retorno.CodComercio = configData.Sucursal;
                     retorno.Cuotas = data.Cuotas;
                     retorno.DevIVATexto = "";
@@ -508,7 +508,7 @@ namespace MileLio.CreditValidation.LAPOS
                     retorno.IDTerminal = res.Item2.terminalID;
                     retorno.Respuesta = res.Item2.hostMessage;
 
-                    retorno.AutorizacionManual = !data.Online;
+                    retorno.AutorizacionManual = !online;
                     retorno.CodComercio = configData.Sucursal;
                     retorno.Cuotas = data.Cuotas;
                     retorno.DevIVATexto = "";
