@@ -134,7 +134,7 @@ namespace MileLio.AsientosCommon {
                     // Newlines in comments are replaced with spaces so each line stays on one row.
                     // Original amount comes before local amount, matching columns 7 and 8 when
                     // reading.
-                    linea = item.Cta + fieldSeparator + item.Comentarios.Replace(Environment.NewLine, " ") + fieldSeparator + (item.EsDebe ? "D" : "C") + fieldSeparator + item.NombreAuxiliar + fieldSeparator + item.Auxiliar 
+                    linea = item.Cta + fieldSeparator + item.Comentarios.Replace(Environment.NewLine, " ").Replace(fieldSeparator, ' ') + fieldSeparator + (item.EsDebe ? "D" : "C") + fieldSeparator + item.NombreAuxiliar + fieldSeparator + item.Auxiliar 
                         + fieldSeparator + item.CC + fieldSeparator + item.CodMoneda + fieldSeparator + string.Format("{0:0.00}", item.ImporteMO) + fieldSeparator + string.Format("{0:0.00}", item.ImporteML) + fieldSeparator;
                     sw.WriteLine(linea);
                 }
