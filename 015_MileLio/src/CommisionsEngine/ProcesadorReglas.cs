@@ -588,10 +588,10 @@ namespace MileLio.CommisionsEngine
                                 throw new ArgumentException("Se esperaba 1 parámetros en la función APPLYSELECTEDITEMSDISCOUNT recibidos: " + parametros.Count);
                             }
 
-                            // Only articles that an earlier for-each pass marked as selected are
-                            // used. Without a for-each clause, none are marked and only the zero
-                            // action is produced.
-                            List<ArticleCadaApplication> cacheList = articleList.Where(x => x.SelectedForEachSame).ToList();
+                            // Only articles that a for-each pass marked as selected, and that no
+                            // earlier pass already promoted, are used. Without a for-each clause,
+                            // none are marked and only the zero action is produced.
+                            List<ArticleCadaApplication> cacheList = articleList.Where(x => x.SelectedForEachSame && !x.PromoAppliedMark).ToList();
                             if (cacheList.Count != 0)
                             {
                                 cacheList.ForEach(x =>
@@ -626,7 +626,7 @@ namespace MileLio.CommisionsEngine
                                 throw new ArgumentException("Se esperaba 1 parámetros en la función SETSELECTEDITEMSPRICE recibidos: " + parametros.Count);
                             }
 
-                            List<ArticleCadaApplication> cacheList = articleList.Where(x => x.SelectedForEachSame).ToList();
+                            List<ArticleCadaApplication> cacheList = articleList.Where(x => x.SelectedForEachSame && !x.PromoAppliedMark).ToList();
                             if (cacheList.Count != 0)
                             {
                                 cacheList.ForEach(x =>
@@ -802,8 +802,8 @@ namespace MileLio.CommisionsEngine
                             {
                                 cantidadAplicaciones += 1;
                                 // Selection is cumulative across passes. The selected-items
-                                // actions in the recursive call see every article chosen so far,
-                                // not only this group.
+                                // actions in the recursive call skip lines that an earlier pass
+                                // already promoted, so only this group is handled.
                                 listaMarcada.ForEach(x => { x.MarkAsSelectedForEachSame(); });
                                 // Runs the action once per completed group, without "for each"
                                 // handling. The results are summarized later by ExcecutePromo.
