@@ -440,11 +440,11 @@ namespace MileLio.Commons.ClassExplorerUtils
                     RulePropertyAttribute rulepropertyAttr = GetRulePropertyAttribute(met.ReturnParameter);
                     if (rulepropertyAttr != null && !rulepropertyAttr.Ignore)
                     {
-                        function.setReturnType(new ComplexObjectProperty(null, met.ReturnParameter.GetType()));
+                        function.setReturnType(new ComplexObjectProperty(null, met.ReturnParameter.ParameterType));
                     }
                     if (function.getReturnType() == null)
                     {
-                        function.setReturnType(met.ReturnParameter.GetType());
+                        function.setReturnType(met.ReturnParameter.ParameterType);
                     }
                     function.setParamsTypes(met.GetParameters());
                     function.setParamsDesription(attr.ParamsDesc);
