@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Media;
 using System.Threading;
 
@@ -119,7 +120,7 @@ namespace FingerReader
 
                 if (IsReadFingerOk == 1)
                 {
-                    if (DeviceManager.MXSaveFingerToFile(ref FingerBuf[0, 0], @"c:\test.bmp") != 1)
+                    if (DeviceManager.MXSaveFingerToFile(ref FingerBuf[0, 0], Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".bmp")) != 1)
                     {
                         throw new FigerPrintDeviceException("Ocurrió un error al guardar la huella digital.");
                     }
