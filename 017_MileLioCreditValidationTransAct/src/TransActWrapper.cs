@@ -332,15 +332,15 @@ namespace MileLio.CreditValidation.TransAct
                 log += "		Editable = " + editable.ToString() + Environment.NewLine;
                 log += "		Operación = " + CreditValidatorParams.Operacion.ToString() + Environment.NewLine;
                 log += "		Monto = " + monto.ToString() + Environment.NewLine;
-                // These conversions run while the log is built. An unmapped currency or card
-                // therefore throws before any value reaches the terminal, and the catch block
+                // These conversions run while the log is built. A non-empty unmapped currency or
+                // card therefore throws before any value reaches the terminal, and the catch block
                 // below records the error.
-                log += "		Moneda = " + ConvertFromMonedaMilelio(CreditValidatorParams.MileLioMonedaCode).ToString() + Environment.NewLine;
+                log += "		Moneda = " + (string.IsNullOrWhiteSpace(CreditValidatorParams.MileLioMonedaCode) ? "" : ConvertFromMonedaMilelio(CreditValidatorParams.MileLioMonedaCode).ToString()) + Environment.NewLine;
                 log += "		Nro Doc Original = " + CreditValidatorParams.NroDocOriginal + Environment.NewLine;
                 log += "		Nro Fanfold = " + CreditValidatorParams.NroDGI + Environment.NewLine;
                 log += "		Cuotas = " + CreditValidatorParams.Cuotas.ToString() + Environment.NewLine;
                 log += "		ConsumidorFinal = " + CreditValidatorParams.ConsumidorFinal + Environment.NewLine;
-                log += "		Tarjeta = " + ConvertFromCodTarjetaMilelio(CreditValidatorParams.TarjetaCod);
+                log += "		Tarjeta = " + (string.IsNullOrWhiteSpace(CreditValidatorParams.TarjetaCod) ? "" : ConvertFromCodTarjetaMilelio(CreditValidatorParams.TarjetaCod).ToString());
                 #endregion
 
                 switch (CreditValidatorParams.Operacion)
