@@ -1095,9 +1095,9 @@ namespace IO.Swagger.Model
                     hashCode = hashCode * 59 + this.ContractVersion.GetHashCode();
                 if (this.ResponseActions != null)
                     hashCode = hashCode * 59 + this.ResponseActions.GetHashCode();
-                // This adds the list's own reference-based hash code, not a hash of its elements.
+                // This adds a hash folded from the list's elements, in order, not the list's reference.
                 if (this.TransactionPromotionalMessage != null)
-                    hashCode = hashCode * 59 + this.TransactionPromotionalMessage.GetHashCode();
+                    hashCode = hashCode * 59 + this.TransactionPromotionalMessage.Aggregate(17, (h, m) => h * 59 + (m == null ? 0 : m.GetHashCode()));
                 if (this.QRData != null)
                     hashCode = hashCode * 59 + this.QRData.GetHashCode();
                 // The value depends on the current member values. An instance that is mutated
