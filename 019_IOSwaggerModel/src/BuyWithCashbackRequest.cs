@@ -346,6 +346,7 @@ namespace IO.Swagger.Model {
         (
           this.TicketsToPrint == input.TicketsToPrint ||
           this.TicketsToPrint != null &&
+          input.TicketsToPrint != null &&
           this.TicketsToPrint.SequenceEqual(input.TicketsToPrint)
         ) && 
         (
@@ -403,10 +404,11 @@ namespace IO.Swagger.Model {
           hashCode = hashCode * 59 + this.MerchantName.GetHashCode();
         if (this.MerchantCUIT != null)
           hashCode = hashCode * 59 + this.MerchantCUIT.GetHashCode();
-        // This uses the hash code of the list object itself rather than one built from its
-        // elements.
+        // This mixes in the hash code of each element in order, in step with the element-wise
+        // comparison in Equals.
         if (this.TicketsToPrint != null)
-          hashCode = hashCode * 59 + this.TicketsToPrint.GetHashCode();
+          foreach (var ticket in this.TicketsToPrint)
+            hashCode = hashCode * 59 + ticket.GetHashCode();
         if (this.DeviceID != null)
           hashCode = hashCode * 59 + this.DeviceID.GetHashCode();
         if (this.TransactionFacilitiesType != null)
