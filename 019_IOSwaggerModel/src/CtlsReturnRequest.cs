@@ -438,7 +438,8 @@ namespace IO.Swagger.Model
                     if (this.MerchantCUIT != null)
                     hash = hash * 59 + this.MerchantCUIT.GetHashCode();
                     if (this.TicketsToPrint != null)
-                    hash = hash * 59 + this.TicketsToPrint.GetHashCode();
+                    foreach (var ticket in this.TicketsToPrint)
+                    hash = hash * 59 + ticket.GetHashCode();
                     if (this.DeviceID != null)
                     hash = hash * 59 + this.DeviceID.GetHashCode();
                     if (this.TransactionFacilitiesType != null)
