@@ -946,6 +946,7 @@ namespace IO.Swagger.Model {
           (
               this.TransactionPromotionalMessage == input.TransactionPromotionalMessage ||
               this.TransactionPromotionalMessage != null &&
+              input.TransactionPromotionalMessage != null &&
               this.TransactionPromotionalMessage.SequenceEqual(input.TransactionPromotionalMessage)
           );
     }
@@ -1055,10 +1056,10 @@ namespace IO.Swagger.Model {
           hash = hash * 59 + this.ContractVersion.GetHashCode();
         if (this.ResponseActions != null)
           hash = hash * 59 + this.ResponseActions.GetHashCode();
-        // This line uses the list object's own GetHashCode, so the contribution depends on which
-        // List instance is held and not on its contents.
+        // This combines the hash codes of the list's elements, in order.
         if (this.TransactionPromotionalMessage != null)
-          hash = hash * 59 + this.TransactionPromotionalMessage.GetHashCode();
+          foreach (var message in this.TransactionPromotionalMessage)
+            hash = hash * 59 + (message != null ? message.GetHashCode() : 0);
         return hash;
       }
     }
