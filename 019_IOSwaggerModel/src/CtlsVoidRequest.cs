@@ -434,10 +434,11 @@ namespace IO.Swagger.Model
                     hashCode = hashCode * 59 + this.MerchantName.GetHashCode();
                 if (this.MerchantCUIT != null)
                     hashCode = hashCode * 59 + this.MerchantCUIT.GetHashCode();
-                // This adds the list object's own hash code, not a hash of its items, so the
-                // result depends on which list instance is held.
+                // This adds the hash of each item in order, so lists holding the same items give
+                // the same result whichever list instance is held.
                 if (this.TicketsToPrint != null)
-                    hashCode = hashCode * 59 + this.TicketsToPrint.GetHashCode();
+                    foreach (var ticket in this.TicketsToPrint)
+                        hashCode = hashCode * 59 + ticket.GetHashCode();
                 if (this.DeviceID != null)
                     hashCode = hashCode * 59 + this.DeviceID.GetHashCode();
                 if (this.TransactionFacilitiesType != null)
