@@ -962,6 +962,7 @@ namespace IO.Swagger.Model
                 (
                     this.TransactionPromotionalMessage == input.TransactionPromotionalMessage ||
                     this.TransactionPromotionalMessage != null &&
+                    input.TransactionPromotionalMessage != null &&
                     this.TransactionPromotionalMessage.SequenceEqual(input.TransactionPromotionalMessage)
                 );
         }
@@ -1065,9 +1066,10 @@ namespace IO.Swagger.Model
                     hashCode = hashCode * 59 + this.ContractVersion.GetHashCode();
                 if (this.ResponseActions != null)
                     hashCode = hashCode * 59 + this.ResponseActions.GetHashCode();
-                // The list contributes its own reference hash, not a hash of its elements.
+                // This combines the hash codes of the list's elements, in order.
                 if (this.TransactionPromotionalMessage != null)
-                    hashCode = hashCode * 59 + this.TransactionPromotionalMessage.GetHashCode();
+                    foreach (var message in this.TransactionPromotionalMessage)
+                        hashCode = hashCode * 59 + (message != null ? message.GetHashCode() : 0);
                 // Reordering these steps changes every hash value produced, though equal objects
                 // still agree with each other.
                 return hashCode;
