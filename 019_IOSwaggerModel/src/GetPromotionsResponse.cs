@@ -273,9 +273,10 @@ namespace IO.Swagger.Model {
                     hash = hash * 59 + this.Session.GetHashCode();
                     if (this.LastUpdateDateTime != null)
                     hash = hash * 59 + this.LastUpdateDateTime.GetHashCode();
-                    // This uses the list object's own hash code.
+                    // This combines the hash codes of the list's items in order.
                     if (this.Promotions != null)
-                    hash = hash * 59 + this.Promotions.GetHashCode();
+                    foreach (var promotion in this.Promotions)
+                    hash = hash * 59 + (promotion != null ? promotion.GetHashCode() : 0);
                     if (this.TerminalIdentification != null)
                     hash = hash * 59 + this.TerminalIdentification.GetHashCode();
                     if (this.LastContractVersionAvailable != null)
@@ -352,15 +353,15 @@ namespace IO.Swagger.Model {
             }
 
             // LastUpdateDateTime (string) maxLength
-            if(this.LastUpdateDateTime != null && this.LastUpdateDateTime.Length > 18) {
-                // As in the request, a non-null LastUpdateDateTime must be exactly 18 characters
-                // long.
-                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for LastUpdateDateTime, length must be less than 18.", new [] { "LastUpdateDateTime" });
+            if(this.LastUpdateDateTime != null && this.LastUpdateDateTime.Length > 19) {
+                // A non-null LastUpdateDateTime must be exactly 19 characters long, as in
+                // "yyyy-MM-dd HH:mm:ss".
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for LastUpdateDateTime, length must be less than 19.", new [] { "LastUpdateDateTime" });
             }
 
             // LastUpdateDateTime (string) minLength
-            if(this.LastUpdateDateTime != null && this.LastUpdateDateTime.Length < 18) {
-                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for LastUpdateDateTime, length must be greater than 18.", new [] { "LastUpdateDateTime" });
+            if(this.LastUpdateDateTime != null && this.LastUpdateDateTime.Length < 19) {
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for LastUpdateDateTime, length must be greater than 19.", new [] { "LastUpdateDateTime" });
             }
 
             // TerminalIdentification (string) maxLength
