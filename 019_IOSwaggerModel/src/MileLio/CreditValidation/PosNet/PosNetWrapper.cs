@@ -78,16 +78,13 @@ namespace MileLio.CreditValidation.PosNet
         {
             var response = ConfirmTransactionProcedure();
 
-            // A ResultCode other than -1 counts as not confirmed. The loop then polls
-            // GetLastTransaction with no limit and no delay until it returns -1, and confirms once
-            // more. If the terminal never answers, this call never returns.
+            // A ResultCode other than -1 counts as not confirmed. GetLastTransaction is then polled
+            // with a delay and a bounded number of attempts, and the transaction is confirmed once
+            // more.
             if (response.ResultCode != -1)
             {
                 GetLastTransactionResponse respGet;
-                do
-                {
-                    respGet = GetLastTransactionProcedure();
-                } while (respGet.ResultCode != -1);
+                respGet = WaitUntilSuccesfulConnection();
                 response = ConfirmTransactionProcedure();
             }
             return response.ResultCode == -1;
@@ -194,14 +191,16 @@ namespace MileLio.CreditValidation.PosNet
 
             // A ResultCode other than -1 means the void's outcome is unknown to the caller. The
             // last transaction is read back after reconnecting and becomes the result only if that
-            // read succeeds.
+            // read succeeds and it voids this request's original ticket.
             if (response.ResultCode != -1)
             {
                 GetLastTransactionResponse respGet;
 
                 respGet = WaitUntilSuccesfulConnection();
+                int ticketOriginal;
+                int.TryParse(validatorParams.NroTicketOriginal, out ticketOriginal);
 
-                if (respGet.ResultCode == -1)
+                if (respGet.ResultCode == -1 && respGet.OriginalTicketNumber == ticketOriginal)
                 {
                     ConfirmTransactionProcedure();
                     var cardCode = ConvertPosNetCardCode(CurrentPosNetCardCode);
@@ -441,8 +440,9 @@ namespace MileLio.CreditValidation.PosNet
                 
 
             // As with the void, the purchase result is taken from GetLastTransaction when the
-            // direct call did not succeed. A last transaction whose ResponseActions is "Refuse" is
-            // still confirmed on the terminal but is reported here as a failure.
+            // direct call did not succeed. A last transaction whose ResponseActions is "Refuse", or
+            // whose amount or installments differ from this request, is still confirmed on the
+            // terminal but is reported here as a failure.
             if (response.ResultCode != -1)
             {
                 GetLastTransactionResponse respGet;
@@ -453,7 +453,9 @@ namespace MileLio.CreditValidation.PosNet
                 if (respGet.ResultCode == -1)
                 {
                     ConfirmTransactionProcedure();
-                    if(respGet.ResponseActions != "Refuse")
+                    if(respGet.ResponseActions != "Refuse"
+                        && (decimal)respGet.TransactionAmount == Math.Round(validatorParams.Monto, 2)
+                        && (int)respGet.TransactionInstallments == (int)validatorParams.Cuotas)
                         return SendSuccessfulResponse(respGet, validatorParams, cardCode, true);
                 }
 
