@@ -167,20 +167,20 @@ namespace IO.Swagger.Model
         IEnumerable<System.ComponentModel.DataAnnotations.ValidationResult> IValidatableObject.Validate(ValidationContext validationContext)
         {
             // LastUpdateDateTime (string) maxLength
-            if(this.LastUpdateDateTime != null && this.LastUpdateDateTime.Length > 18)
+            if(this.LastUpdateDateTime != null && this.LastUpdateDateTime.Length > 19)
             {
-                // This check and the one below together accept only a length of exactly 18 when
+                // This check and the one below together accept only a length of exactly 19 when
                 // LastUpdateDateTime is set. Null passes, and DeviceID has no rule.
-                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for LastUpdateDateTime, length must be less than 18.", new [] { "LastUpdateDateTime" });
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for LastUpdateDateTime, length must be less than 19.", new [] { "LastUpdateDateTime" });
             }
 
             // LastUpdateDateTime (string) minLength
-            if(this.LastUpdateDateTime != null && this.LastUpdateDateTime.Length < 18)
+            if(this.LastUpdateDateTime != null && this.LastUpdateDateTime.Length < 19)
             {
-                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for LastUpdateDateTime, length must be greater than 18.", new [] { "LastUpdateDateTime" });
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for LastUpdateDateTime, length must be greater than 19.", new [] { "LastUpdateDateTime" });
             }
 
-            // An empty sequence means LastUpdateDateTime is either null or exactly 18 characters
+            // An empty sequence means LastUpdateDateTime is either null or exactly 19 characters
             // long.
             yield break;
         }
