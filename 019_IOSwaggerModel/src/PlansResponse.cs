@@ -322,9 +322,10 @@ namespace IO.Swagger.Model
                     hashCode = hashCode * 59 + this.Session.GetHashCode();
                 if (this.LastUpdateDateTime != null)
                     hashCode = hashCode * 59 + this.LastUpdateDateTime.GetHashCode();
-                // This adds the list object's own hash code, not a hash of its elements.
+                // This mixes in each element's hash code in order, matching the SequenceEqual test.
                 if (this.Plans != null)
-                    hashCode = hashCode * 59 + this.Plans.GetHashCode();
+                    foreach (var plan in this.Plans)
+                        hashCode = hashCode * 59 + (plan != null ? plan.GetHashCode() : 0);
                 if (this.TerminalIdentification != null)
                     hashCode = hashCode * 59 + this.TerminalIdentification.GetHashCode();
                 if (this.LastContractVersionAvailable != null)
@@ -415,18 +416,18 @@ namespace IO.Swagger.Model
             }
 
             // LastUpdateDateTime (string) maxLength
-            if(this.LastUpdateDateTime != null && this.LastUpdateDateTime.Length > 18)
+            if(this.LastUpdateDateTime != null && this.LastUpdateDateTime.Length > 19)
             {
-                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for LastUpdateDateTime, length must be less than 18.", new [] { "LastUpdateDateTime" });
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for LastUpdateDateTime, length must be less than 19.", new [] { "LastUpdateDateTime" });
             }
 
             // LastUpdateDateTime (string) minLength
-            if(this.LastUpdateDateTime != null && this.LastUpdateDateTime.Length < 18)
+            if(this.LastUpdateDateTime != null && this.LastUpdateDateTime.Length < 19)
             {
-                // With the maximum check above, this makes 18 the only length LastUpdateDateTime
-                // can have. A 17-character value fails here, a 19-character value fails there, and
+                // With the maximum check above, this makes 19 the only length LastUpdateDateTime
+                // can have. An 18-character value fails here, a 20-character value fails there, and
                 // no single value fails both.
-                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for LastUpdateDateTime, length must be greater than 18.", new [] { "LastUpdateDateTime" });
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for LastUpdateDateTime, length must be greater than 19.", new [] { "LastUpdateDateTime" });
             }
 
             // TerminalIdentification (string) maxLength
