@@ -1096,9 +1096,10 @@ namespace IO.Swagger.Model
                     hashCode = hashCode * 59 + this.ContractVersion.GetHashCode();
                 if (this.ResponseActions != null)
                     hashCode = hashCode * 59 + this.ResponseActions.GetHashCode();
-                // This uses the list's own GetHashCode, not a combination of its elements.
+                // This combines the hash codes of the list's elements, in order.
                 if (this.TransactionPromotionalMessage != null)
-                    hashCode = hashCode * 59 + this.TransactionPromotionalMessage.GetHashCode();
+                    foreach (var message in this.TransactionPromotionalMessage)
+                        hashCode = hashCode * 59 + (message != null ? message.GetHashCode() : 0);
                 if (this.QRData != null)
                     hashCode = hashCode * 59 + this.QRData.GetHashCode();
                 return hashCode;
