@@ -139,7 +139,8 @@ namespace IO.Swagger.Model
         if (this.Actions != null)
           hashCode = hashCode * 59 + this.Actions.GetHashCode();
         if (this.Layout != null)
-          hashCode = hashCode * 59 + this.Layout.GetHashCode();
+          foreach (var item in this.Layout)
+            hashCode = hashCode * 59 + (item == null ? 0 : item.GetHashCode());
         return hashCode;
       }
     }
