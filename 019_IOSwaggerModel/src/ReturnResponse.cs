@@ -977,6 +977,7 @@ namespace IO.Swagger.Model
                 (
                     this.TransactionPromotionalMessage == input.TransactionPromotionalMessage ||
                     this.TransactionPromotionalMessage != null &&
+                    input.TransactionPromotionalMessage != null &&
                     this.TransactionPromotionalMessage.SequenceEqual(input.TransactionPromotionalMessage)
                 );
         }
@@ -1084,10 +1085,10 @@ namespace IO.Swagger.Model
                     hashCode = hashCode * 59 + this.ContractVersion.GetHashCode();
                 if (this.ResponseActions != null)
                     hashCode = hashCode * 59 + this.ResponseActions.GetHashCode();
-                // The list adds its own GetHashCode here, not a hash of its elements. Two lists
-                // with equal messages can therefore give different hash codes.
+                // This combines the hash codes of the list's elements, in order.
                 if (this.TransactionPromotionalMessage != null)
-                    hashCode = hashCode * 59 + this.TransactionPromotionalMessage.GetHashCode();
+                    foreach (var message in this.TransactionPromotionalMessage)
+                        hashCode = hashCode * 59 + (message != null ? message.GetHashCode() : 0);
                 // With no field set, the result is the seed, 41.
                 return hashCode;
             }
