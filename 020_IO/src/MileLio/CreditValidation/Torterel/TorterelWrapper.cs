@@ -328,10 +328,11 @@ namespace MileLio.CreditValidation.Torterel {
                 if(reversalConfirmedResponse.ReversalData.ReversalStatus == ReversalData.ReversalStatusEnum.UNDOREVERSALDECLINED) {
                     throw new BusinessException("La transaccion fue CANCELADA");
                 }
-                // Unlike the payment loop there is no exemption for a processing state. From the
-                // 20th attempt an undo is requested on every pass until the status changes.
+                // Unlike the payment loop there is no exemption for a processing state. On the
+                // 20th attempt an undo is requested and the wait ends.
                 if(attempts >= 20 && reversalConfirmedResponse.ReversalData.ReversalStatus != ReversalData.ReversalStatusEnum.REVERSED) {
                     UndoOperation(null , reversalConfirmedResponse);
+                    throw new BusinessException("Se demoro demasiado tiempo en aceptar la transacción");
                 }
                 System.Threading.Thread.Sleep(1000);
                 ++attempts; //Limitador para hacer 20 intentos a lo sumo de confirmacion
@@ -396,6 +397,7 @@ namespace MileLio.CreditValidation.Torterel {
                 //Si ya se llego al tiempo limite se intenta anular la transaccion. Si la transaccion ya está confirmada se genera compensación. Si esta en procesando de move el poll limit
                 if(attempts >= 20 && confirmedPaymentResponse.PaymentData.PaymentStatus != "CONFIRMED" && confirmedPaymentResponse.PaymentData.PaymentStatus != "PROCESSING_PAYMENT") {
                     UndoOperation(confirmedPaymentResponse , null);
+                    throw new BusinessException("Se demoro demasiado tiempo en aceptar la transacción");
                 }
                 System.Threading.Thread.Sleep(1000);
                 ++attempts; //Limitador para hacer 20 intentos a lo sumo de confirmacion
