@@ -119,9 +119,9 @@ namespace MileLio.Server.BL
 			var monedas = Context.EmptyMonedaSet.ToDictionary(x => x.Codigo.ToUpper());
 			// Formato fecha-hora de archivo
 			var dt = DateTime.Now;
-			// Only the short time is kept, with no date, so imports of the same file in the same
+			// The short date and time are kept, so imports of the same file on the same day and
 			// minute get the same suffix.
-			string dtFormat = dt.ToShortTimeString();
+			string dtFormat = dt.ToShortDateString() + " " + dt.ToShortTimeString();
 
 			//Recupero codigo de cupones
 			var list = formato.LeerConciliacion(dir).Cast<CuponesConciliacion>();
