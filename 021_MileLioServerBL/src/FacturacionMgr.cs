@@ -141,7 +141,7 @@ namespace MileLio.Server.BL
             var listaPrecio = Context.EmptyListaPrecioSet
                 .Include(x => x.Moneda)
                 .Include(x => x.ListaBase.ListaPrecio)
-                .Where(l => l.Nombre.Equals(nombre, StringComparison.InvariantCultureIgnoreCase) &&
+                .Where(l => l.Nombre.ToLower() == nombre.ToLower() &&
                      l.IDEmpresa == this.Empresa.IDEmpresa).FirstOrDefault();
             return listaPrecio;
         }
@@ -219,14 +219,14 @@ namespace MileLio.Server.BL
                               select x).ToList();
 
             dbPrecios = (from x in Context.EmptyPrecioSKUSet
-                            where preciosDeleted.Contains(x.IDPrecioSKU)
+                            where x.IDListaPrecio == e.ID && preciosDeleted.Contains(x.IDPrecioSKU)
                             select x).ToList();
             foreach (var deleted in preciosDeleted)
             {
                 if (deleted > 0)
                 {
-                    // Single throws if a deleted ID no longer exists in the database. It also
-                    // matches rows from any list, not only e.
+                    // Single throws if a deleted ID no longer exists in the database or does not
+                    // belong to e.
                     var by = dbPrecios.Single(x => x.IDPrecioSKU == deleted);
                     Context.DeleteObject(by);
                 }
@@ -622,7 +622,7 @@ namespace MileLio.Server.BL
                         x.Recibo.Sucursal.Nombre
                     }).ToList();
 
-            fromDB.ForEach(x => { x.Modified = false; x.TarjetaCodigo = x.TarjetaCredito.Codigo; x.MonedaCodigo = x.Moneda.Codigo; });
+            fromDB.ForEach(x => { x.Modified = false; x.TarjetaCodigo = x.TarjetaCredito != null ? x.TarjetaCredito.Codigo : null; x.MonedaCodigo = x.Moneda.Codigo; });
 
             var toReturn = from x in toMatch
                 select new CuponesConciliacion
