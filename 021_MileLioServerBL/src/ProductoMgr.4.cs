@@ -99,9 +99,8 @@ namespace MileLio.Server.BL
                         break;
                     case TipoItemCodigo.Temporada:
                         // FirstOrDefault also covers an unknown season; as with size, the segment
-                        // is filled with padding. idTemporada must not be null, since its ID is
-                        // read inside the query.
-                        var q4 = Context.EmptyTemporadaSet.Where(x => x.IDTemporada == idTemporada.ID).Select(x => new { x.Codigo, x.Nombre }).FirstOrDefault();
+                        // is filled with padding. A null idTemporada is padded the same way.
+                        var q4 = idTemporada != null ? Context.EmptyTemporadaSet.Where(x => x.IDTemporada == idTemporada.ID).Select(x => new { x.Codigo, x.Nombre }).FirstOrDefault() : null;
                         if (q4 != null)
                         {
                             codigoInterno += FillCodigo(q4.Codigo, q4.Nombre, item);
