@@ -43,6 +43,7 @@ namespace MileLio.Server.BL
             if (prod == null)
                 throw new EntityNotFoundException(typeof(Producto), productoID.ID);
 
+            prod.StartTracking();
             prod.CodigoInterno = nuevoCodigo;
 
             Context.ApplyChanges(prod);
@@ -70,6 +71,7 @@ namespace MileLio.Server.BL
                                                                             valoresCategoriaProducto != null ?valoresCategoriaProducto.ToList() : null,
                                                                             valoresCategoriaSku != null ? valoresCategoriaSku.ToList(): null
                                                                           );
+                codigo.StartTracking();
                 codigo.CodigoBarras = nuevoCodigoBarraInterno;
                 Context.ApplyChanges(codigo);
             } 
