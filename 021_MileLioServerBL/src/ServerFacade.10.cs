@@ -72,7 +72,7 @@ namespace MileLio.Server.BL
                         TotalFinalIVAIncl = grp.Sum(x => x.TotalFinalIVAIncl * x.ValorCotizacion),
                         TotalImpuestos = grp.Sum(x => x.TotalImpuestos * x.ValorCotizacion),
                         MinCotizacion = grp.Min(x => x.ValorCotizacion),
-                        LineasImpuestos = grp.SelectMany(g => g.Lineas, (g, l) => new { g, l }).GroupBy(x => x.l.Impuesto, x => x.l).Select(lineasImpuestosGroup => new { Impuesto = lineasImpuestosGroup.Key, TotalLineasConDtoDoc = lineasImpuestosGroup.Sum(x => (double)x.TotalLinea * (1 - (x.Factura.DescuentoTotalPorcentaje / 100))) }),
+                        LineasImpuestos = grp.SelectMany(g => g.Lineas, (g, l) => new { g, l }).GroupBy(x => x.l.Impuesto, x => x.l).Select(lineasImpuestosGroup => new { Impuesto = lineasImpuestosGroup.Key, TotalLineasConDtoDoc = lineasImpuestosGroup.Sum(x => (double)x.TotalLinea * (1 - (x.Factura.DescuentoTotalPorcentaje / 100))), TotalLineasConDtoDocCotizado = lineasImpuestosGroup.Sum(x => (double)x.TotalLinea * (1 - (x.Factura.DescuentoTotalPorcentaje / 100)) * (double)x.Factura.ValorCotizacion) }),
                     }).ToList();
 
 
@@ -368,10 +368,9 @@ namespace MileLio.Server.BL
                             // multiplied by its own exchange rate in the grouping query.
                             documentValues[8] = doc.TotalFinalIVAIncl; //Importe total
 
-                            // Exempt lines in the group are converted with the lowest exchange
-                            // rate found in the group, while the totals use each invoice's own
-                            // rate, so groups with mixed exchange rates can fail the amount check.
-                            documentValues[9] = (decimal)doc.LineasImpuestos.Where(x => x.Impuesto == 0).Select(x => x.TotalLineasConDtoDoc).FirstOrDefault() * doc.MinCotizacion; //Importe operaciones exentas
+                            // Exempt lines in the group are converted with each invoice's own
+                            // exchange rate, the same way as the totals.
+                            documentValues[9] = (decimal)doc.LineasImpuestos.Where(x => x.Impuesto == 0).Select(x => x.TotalLineasConDtoDocCotizado).FirstOrDefault(); //Importe operaciones exentas
                             documentValues[10] = 0;
                             documentValues[11] = 0;
                             documentValues[12] = 0;
