@@ -379,13 +379,12 @@ namespace MileLio.Server.BL
 						// Accepts either a full date/time or a bare time of day. When DateTime
 						// parsing fails, the text is read as a TimeSpan and added to DateTime's
 						// default date, so "08:30" becomes 0001-01-01 08:30. If both parses fail,
-						// the TimeSpan stays zero and midnight of that default date is sent
-						// instead of null. The three blocks below follow the same rule.
+						// null is sent. The three blocks below follow the same rule.
 						if (!DateTime.TryParse(row["Horario_Completo_Apertura"].ToString(), out var x))
 						{
-							TimeSpan.TryParse(row["Horario_Completo_Apertura"].ToString(), out TimeSpan ori);
+							var parsed = TimeSpan.TryParse(row["Horario_Completo_Apertura"].ToString(), out TimeSpan ori);
 							var asddd = default(DateTime);
-							Horario_Completo_Apertura = asddd.Date + ori;
+							Horario_Completo_Apertura = parsed ? asddd.Date + ori : (DateTime?)null;
 						}
 						else
 						{
@@ -394,9 +393,9 @@ namespace MileLio.Server.BL
 						DateTime? Horario_Completo_Cierre;
 						if (!DateTime.TryParse(row["Horario_Completo_Cierre"].ToString(), out var x2))
 						{
-							TimeSpan.TryParse(row["Horario_Completo_Cierre"].ToString(), out TimeSpan ori);
+							var parsed = TimeSpan.TryParse(row["Horario_Completo_Cierre"].ToString(), out TimeSpan ori);
 							var asddd2 = default(DateTime);
-							Horario_Completo_Cierre = asddd2.Date + ori;
+							Horario_Completo_Cierre = parsed ? asddd2.Date + ori : (DateTime?)null;
 						}
 						else
 						{
@@ -405,9 +404,9 @@ namespace MileLio.Server.BL
 						DateTime? Horario_Parcial_Apertura;
 						if (!DateTime.TryParse(row["Horario_Parcial_Apertura"].ToString(), out var x3))
 						{
-							TimeSpan.TryParse(row["Horario_Parcial_Apertura"].ToString(), out TimeSpan ori);
+							var parsed = TimeSpan.TryParse(row["Horario_Parcial_Apertura"].ToString(), out TimeSpan ori);
 							var asddd3 = default(DateTime);
-							Horario_Parcial_Apertura = asddd3.Date + ori;
+							Horario_Parcial_Apertura = parsed ? asddd3.Date + ori : (DateTime?)null;
 						}
 						else
 						{
@@ -416,9 +415,9 @@ namespace MileLio.Server.BL
 						DateTime? Horario_Parcial_Cierre;
 						if (!DateTime.TryParse(row["Horario_Parcial_Cierre"].ToString(), out var x4))
 						{
-							TimeSpan.TryParse(row["Horario_Parcial_Cierre"].ToString(), out TimeSpan ori);
+							var parsed = TimeSpan.TryParse(row["Horario_Parcial_Cierre"].ToString(), out TimeSpan ori);
 							var asddd4 = default(DateTime);
-							Horario_Parcial_Cierre = asddd4.Date + ori;
+							Horario_Parcial_Cierre = parsed ? asddd4.Date + ori : (DateTime?)null;
 						}
 						else
 						{
