@@ -419,19 +419,18 @@ namespace MileLio.Server.BL
                         comm.Parameters.AddWithValue("@Prioridad_CATEGORIA", Prioridad_CATEGORIA);
                         comm.Parameters.AddWithValue("@Stock_Seguridad", Stock_Seguridad);
                         comm.Parameters.AddWithValue("@CodeECommerce", CodeECommerce != null ? CodeECommerce : (object)DBNull.Value);
-                        // The category values are passed as given; unlike NOMBRE_PRODUCTO and
-                        // CodeECommerce they are not mapped to DBNull, and a null value added this
-                        // way makes SqlCommand refuse to execute the command.
-                        comm.Parameters.AddWithValue("@cat1", cat1);
-                        comm.Parameters.AddWithValue("@cat2", cat2);
-                        comm.Parameters.AddWithValue("@cat3", cat3);
-                        comm.Parameters.AddWithValue("@cat4", cat4);
-                        comm.Parameters.AddWithValue("@cat5", cat5);
-                        comm.Parameters.AddWithValue("@cat6", cat6);
-                        comm.Parameters.AddWithValue("@cat7", cat7);
-                        comm.Parameters.AddWithValue("@cat8", cat8);
-                        comm.Parameters.AddWithValue("@cat9", cat9);
-                        comm.Parameters.AddWithValue("@cat10", cat10);
+                        // Like NOMBRE_PRODUCTO and CodeECommerce, a null category value is sent
+                        // as DBNull so the column is stored as SQL NULL.
+                        comm.Parameters.AddWithValue("@cat1", cat1 != null ? cat1 : (object)DBNull.Value);
+                        comm.Parameters.AddWithValue("@cat2", cat2 != null ? cat2 : (object)DBNull.Value);
+                        comm.Parameters.AddWithValue("@cat3", cat3 != null ? cat3 : (object)DBNull.Value);
+                        comm.Parameters.AddWithValue("@cat4", cat4 != null ? cat4 : (object)DBNull.Value);
+                        comm.Parameters.AddWithValue("@cat5", cat5 != null ? cat5 : (object)DBNull.Value);
+                        comm.Parameters.AddWithValue("@cat6", cat6 != null ? cat6 : (object)DBNull.Value);
+                        comm.Parameters.AddWithValue("@cat7", cat7 != null ? cat7 : (object)DBNull.Value);
+                        comm.Parameters.AddWithValue("@cat8", cat8 != null ? cat8 : (object)DBNull.Value);
+                        comm.Parameters.AddWithValue("@cat9", cat9 != null ? cat9 : (object)DBNull.Value);
+                        comm.Parameters.AddWithValue("@cat10", cat10 != null ? cat10 : (object)DBNull.Value);
 
                         int cantidad = comm.ExecuteNonQuery();
 
