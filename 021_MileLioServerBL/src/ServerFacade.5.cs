@@ -196,8 +196,8 @@ namespace MileLio.Server.BL
 
         /// <summary>
         /// Builds the VAT sub-journal by merging this system's invoices for the branch with those
-        /// from the external procedure. If the merged list is empty, datos.First() throws and no
-        /// report is returned.
+        /// from the external procedure. If the merged list is empty, the report is built with no
+        /// invoices.
         /// </summary>
         public MileLio.Reports.ReportesLegales.LibroIVASucursal GenerarSubDiarioIVAReport(DateTime desde, DateTime hasta, SucursalSelectionData sucursal, int startPage)
         {
@@ -296,7 +296,7 @@ namespace MileLio.Server.BL
                     // come first in the list.
                     datos.AddRange(datosOtrosSist);
 
-                    decimal montoGrav = datos.First().MontoGravadoConSigno;
+                    decimal montoGrav = datos.FirstOrDefault()?.MontoGravadoConSigno ?? 0;
 
                     #region datos en el reporte
 
@@ -423,7 +423,8 @@ namespace MileLio.Server.BL
 
                 // Contains compares entities from two different contexts, so the result depends on
                 // how the entities define equality.
-                bool contine = sku.SKU.Valores.Any(x => !skuChangeVCat.Valores.Contains(x));
+                bool contine = sku.SKU.Valores.Any(x => !skuChangeVCat.Valores.Contains(x))
+                               || skuChangeVCat.Valores.Any(x => !idvalores.Contains(x.IDValorCategoria));
 
                 if (contine)
                 {
