@@ -460,9 +460,9 @@ namespace MileLio.Server.BL
             var ctx = this.GetContext(qHelper);
             try
             {
-                // DateTime.Now carries the time of day. An end date stored at midnight is
-                // therefore already behind hoy for the rest of that day and is filtered out.
-                DateTime hoy = DateTime.Now;
+                // DateTime.Today is midnight of the current day, so an end date stored at
+                // midnight today is still kept for the whole of that day.
+                DateTime hoy = DateTime.Today;
                 List<PromocionFinanciera> res = null;
                 // In this mode a promotion that disables any promotion stays in the list even
                 // after it has expired. A null VigenciaHasta means no end date, so it is always
@@ -474,7 +474,7 @@ namespace MileLio.Server.BL
                 }
                 else
                 {
-                    // Only those with no end date or an end date from now on are kept. Both
+                    // Only those with no end date or an end date from today on are kept. Both
                     // branches sort by Nombre.
                     res = ctx.EmptyPromocionFinancieraSet.Where(
                     p => p.VigenciaHasta == null || p.VigenciaHasta >= hoy).OrderBy(x => x.Nombre).ToList();
