@@ -58,8 +58,8 @@ namespace MileLio.Server.BL
                         cmd.Parameters.AddWithValue("@Id_SKU", Id_SKU);
                         cmd.Parameters.AddWithValue("@web", web);
                         cmd.Parameters.AddWithValue("@HABILITADO", HABILITADO);
-                        // Only the product name and the e-commerce variant code are turned into
-                        // DBNull. The category values are passed as they come.
+                        // The product name, the e-commerce variant code and the category values
+                        // are turned into DBNull when null.
                         cmd.Parameters.AddWithValue("@NOMBRE_PRODUCTO", NOMBRE_PRODUCTO ?? (object)DBNull.Value);
                         // The SQL uses the names @Prioridad_HOME and @Prioridad_CATEGORIA, which
                         // differ from the method's argument names. Keep these two lines in step
@@ -68,16 +68,16 @@ namespace MileLio.Server.BL
                         cmd.Parameters.AddWithValue("@Prioridad_CATEGORIA", Prioridad_SKU_2);
                         cmd.Parameters.AddWithValue("@Stock_Seguridad", Stock_Seguridad);
                         cmd.Parameters.AddWithValue("@CodeECommerce", CodeECommerce_Variante??(object)DBNull.Value);
-                        cmd.Parameters.AddWithValue("@cat1", cat1);
-                        cmd.Parameters.AddWithValue("@cat2", cat2);
-                        cmd.Parameters.AddWithValue("@cat3", cat3);
-                        cmd.Parameters.AddWithValue("@cat4", cat4);
-                        cmd.Parameters.AddWithValue("@cat5", cat5);
-                        cmd.Parameters.AddWithValue("@cat6", cat6);
-                        cmd.Parameters.AddWithValue("@cat7", cat7);
-                        cmd.Parameters.AddWithValue("@cat8", cat8);
-                        cmd.Parameters.AddWithValue("@cat9", cat9);
-                        cmd.Parameters.AddWithValue("@cat10", cat10);
+                        cmd.Parameters.AddWithValue("@cat1", cat1 ?? (object)DBNull.Value);
+                        cmd.Parameters.AddWithValue("@cat2", cat2 ?? (object)DBNull.Value);
+                        cmd.Parameters.AddWithValue("@cat3", cat3 ?? (object)DBNull.Value);
+                        cmd.Parameters.AddWithValue("@cat4", cat4 ?? (object)DBNull.Value);
+                        cmd.Parameters.AddWithValue("@cat5", cat5 ?? (object)DBNull.Value);
+                        cmd.Parameters.AddWithValue("@cat6", cat6 ?? (object)DBNull.Value);
+                        cmd.Parameters.AddWithValue("@cat7", cat7 ?? (object)DBNull.Value);
+                        cmd.Parameters.AddWithValue("@cat8", cat8 ?? (object)DBNull.Value);
+                        cmd.Parameters.AddWithValue("@cat9", cat9 ?? (object)DBNull.Value);
+                        cmd.Parameters.AddWithValue("@cat10", cat10 ?? (object)DBNull.Value);
                        
                         var resultado = cmd.ExecuteNonQuery();
                         connection.Close();
@@ -172,7 +172,7 @@ namespace MileLio.Server.BL
                             cmd.Parameters.AddWithValue("@WEB", web);
                             cmd.Parameters.AddWithValue("@Atributo", atributo);
                             cmd.Parameters.AddWithValue("@Nombre", nombre);
-                            cmd.Parameters.AddWithValue("@TipoDato", tipo_dato);
+                            cmd.Parameters.AddWithValue("@TipoDato", tipo_dato ?? (object)DBNull.Value);
                             cmd.Parameters.AddWithValue("@query", query??(object)DBNull.Value);
                             cmd.Parameters.AddWithValue("@OLD_WEB", oldweb);
                             cmd.Parameters.AddWithValue("@OLD_ATRIBUTE", oldatribute);
@@ -247,7 +247,7 @@ namespace MileLio.Server.BL
                             cmd.Parameters.AddWithValue("@WEB", web);
                             cmd.Parameters.AddWithValue("@Atributo", atributo);
                             cmd.Parameters.AddWithValue("@Nombre", nombre);
-                            cmd.Parameters.AddWithValue("@TipoDato", tipo_dato);
+                            cmd.Parameters.AddWithValue("@TipoDato", tipo_dato ?? (object)DBNull.Value);
                             cmd.Parameters.AddWithValue("@query", query ?? (object)DBNull.Value);
                             var updateCategoriasDb = cmd.ExecuteNonQuery();
 
