@@ -558,8 +558,9 @@ namespace MileLio.Server.BL
             // the "today" query above. For example, if today is 15 March and fechaHasta is 20
             // June, fechaHasta becomes the end of 1 June. The loop then runs for April and May,
             // and June itself is never queried.
-            for (DateTime dt = DateTimeUtil.GetDateFloor(DateTime.Now.GetFirstDayOfMonth()).AddMonths(1);
-                 dt < fechaHasta;
+            var primerMes = DateTimeUtil.GetDateFloor(DateTime.Now.GetFirstDayOfMonth()).AddMonths(1);
+            for (DateTime dt = primerMes;
+                 dt < fechaHasta && dt < primerMes.AddMonths(12);
                  dt = dt.AddMonths(1))
             {
                 dt2 = dt;
@@ -582,9 +583,8 @@ namespace MileLio.Server.BL
                         res.Add(sArti.IDSkuEmpresa, s);
                     }
 
-                    // Keyed by dt2.Month, so a range covering more than twelve months reuses a
-                    // month number. Dictionary.Add then throws ArgumentException on the duplicate
-                    // key.
+                    // Keyed by dt2.Month. The loop covers at most twelve months, so each month
+                    // number is used only once.
                     s.Disponible.Add(dt2.Month, new DisponibleCant(sArti.CantPedida + sArti.CantEnTransitoRecibir, sArti.CantARemitir, sArti.CantDisponibleTeorica));
                 }
             }
