@@ -353,8 +353,8 @@ namespace MileLio.Server.BL
 
 
         /// <summary>
-        /// Returns stored limits in both directions plus unsaved 100% defaults for branch pairs
-        /// with no stored limit going out of this branch.
+        /// Returns stored limits in both directions plus unsaved 100% defaults between this branch
+        /// and each active branch of the company, in each direction with no stored limit.
         /// </summary>
         public List<StockSucursalLimite> GetAllLimitesStockSucursal(EntityID<Sucursal> sucursal)
         {
@@ -371,7 +371,10 @@ namespace MileLio.Server.BL
             resultado.AddRange(sucursalesOrigen);
             resultado.AddRange(sucursalesDestino);
 
-            List<Sucursal> sucursalesEmpresa = Context.EmptySucursalSet.ToList();
+            var idEmpresa = Empresa.IdOrMenos1IfNull();
+            List<Sucursal> sucursalesEmpresa = Context.EmptySucursalSet
+                .Where(x => x.IDSucursal == sucursal.ID || (!x.Borrado && (idEmpresa == -1 || x.IDEmpresa == idEmpresa)))
+                .ToList();
 
             if (sucursalesEmpresa != null)
             {
@@ -400,11 +403,12 @@ namespace MileLio.Server.BL
                 }
 
                 //En caso de ser una sucursal nueva sin limites de ptaje cargados, tambien cargamos los de origen
-                if (sucursalesEmpresa.Where(s => !sucursalesDestino.Select(so => so.IDSucursalDestino).Contains(s.IDSucursal)) != null)
+                IEnumerable<Sucursal> sucAsociarOrigen = sucursalesEmpresa.Where(s => !sucursalesDestino.Select(so => so.IDSucursalOrigen).Contains(s.IDSucursal));
+                if (sucAsociarOrigen != null)
                 {
-                    // Reuses the same branch set as the first loop, so incoming defaults are added
-                    // for branches with no outgoing limit from the selected branch.
-                    foreach (Sucursal s in sucAsociar)
+                    // Incoming defaults are added for branches with no stored limit going into the
+                    // selected branch.
+                    foreach (Sucursal s in sucAsociarOrigen)
                     {
                         if (s.ID != sucSelected.ID)
                         {
