@@ -133,7 +133,7 @@ namespace MileLio.CreditValidation.TransactT4Api
                 {
                     System.Threading.Thread.Sleep(5000);
                     cierreOK = TransActT4Tarjetas.CierreLote.ConsultarEstadoCierre(tokenCierre);
-                    if (!TransActT4Tarjetas.CierreLote.Respuesta.Finalizado)
+                    if (TransActT4Tarjetas.CierreLote.Respuesta.Finalizado && !cierreOK)
                     {
                         throw new CreditValidationException("Error Cerrando Lotes:  " + TransActT4Tarjetas.CierreLote.Respuesta.Estado);
                     }
