@@ -96,6 +96,9 @@ namespace MileLio.Tests
             var movsA = Movimientos(a, aperturaA.ID).Where(x => x.ID_Tipo_Movimiento_Caja == retiro.ID).ToList();
             Assert.Equal(new[] { -100m, 100m }, movsA.Select(x => x.Monto).OrderBy(x => x));
             Assert.Contains(Movimientos(b, aperturaB.ID), x => x.Monto == 40 && x.ID_Caja == cajaB.ID);
+            // Reversing the transfer takes its leg back out of the other till's own opening.
+            a.ExtornarMovimientoCaja(transf[0].GetEntityID());
+            Assert.Equal(0, Movimientos(b, aperturaB.ID).Sum(x => x.Monto));
 
             // A movement is reversed once only.
             Assert.ThrowsAny<Exception>(() => a.ExtornarMovimientoCaja(mov.GetEntityID()));
