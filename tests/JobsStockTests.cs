@@ -459,6 +459,11 @@ namespace MileLio.Tests
             Assert.Equal(new long?[] { retiro.Ventas.ID, Db.Sucursal.IDDepositoVentas }, remitos.Select(x => x.IDDepositoDestino));
             Assert.Equal(new[] { EstadoRemito.NUEVO, EstadoRemito.CONFIRMADO }, remitos.Select(x => Leer(a, x).EstadoRemito).ToArray());
 
+            // With no invoicing branch, the branch that runs it invoices: picked up there, no final note is due.
+            var o3 = new OrdenWeb { IDFactura = JobsVentasTests.Venta.Cerrar(JobsVentasTests.Venta.Nueva(sku)).Item2.ID, NumeroTracking = Db.Code("W"), IDSucursalRetiro = Db.Sucursal.ID, Estado = (int)OrdenWebEstado.ASIGNADO };
+            b.SaveOrdenWeb(o3);
+            Assert.Null(b.GenerateRemitoFinalForWebOrder(Id<OrdenWeb>(o3.ID), new List<OrdenWebLinea> { new OrdenWebLinea { IDSKUEmpresa = sku.ID, Cantidad = 1, IDSucursalOrigen = Db.Sucursal.ID, IDSucursal = Db.Sucursal.ID } }, Id<Sucursal>(Db.Sucursal.ID), categorias));
+
             b.CancelarOrdenWeb(Id<OrdenWeb>(o2.ID));
             Assert.Equal(OrdenWebEstado.CANCELADA, b.GetOrdenesWebByFilter(Id<OrdenWeb>(o2.ID)).Single().Estado);
             Assert.Empty(a.Server.GetRemitosByFilter(Id<Remito>(remitos[0].ID), null, null, null, null, null, null, null, null));
