@@ -732,6 +732,12 @@ namespace MileLio.Tests
             var foto = SF.GetFotoStockOtrasSucursales(new List<EntityID<Producto>> { Id<Producto>(sku.SKU.IDProducto) }, new List<long> { s.Sucursal.ID });
             Assert.Equal(10, foto[sku.ID].GetStockSucursal(s.Sucursal.ID));
             Assert.Equal(10, SF.GetCantidadActualEnSucursales(sku.ID).Single(x => x.Key.ID == s.Sucursal.ID).Value);
+            // Through a QueryHelper, the shared context stays open for the caller's next query.
+            using (var q = new Common.BL.Utils.QueryHelper())
+            {
+                SF.GetCantidadActualEnSucursales(sku.ID, q);
+                Assert.Equal(10, SF.GetCantidadActualEnSucursales(sku.ID, q).Single(x => x.Key.ID == s.Sucursal.ID).Value);
+            }
         }
     
 
