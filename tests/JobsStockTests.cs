@@ -129,7 +129,7 @@ namespace MileLio.Tests
 
         static TipoMovimientoStock TipoManual(Signo signo)
         {
-            var t = new TipoMovimientoStock { Codigo = Db.Code("AJ"), Nombre = Db.Code("Ajuste " + signo + " "), Signo = signo };
+            var t = new TipoMovimientoStock { Codigo = Db.Code("AJ"), Nombre = Db.Code("Ajuste " + signo + " "), Signo = signo, RequiereDocumento = false };
             SF.SaveTipoMovimientoStock(t);
             return t;
         }
