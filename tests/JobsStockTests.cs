@@ -707,6 +707,26 @@ namespace MileLio.Tests
             Assert.Empty(SF.GetOrdenesByFilter(null, TipoOrden.ORDEN, proveedor: Id<Proveedor>(prov.ID)));
         }
 
+        // Job 34: a goods-received note edited to fewer delivered units takes the difference back out of stock.
+        [Fact]
+        public void ReceivedNoteEditedMovesTheDeliveredDifference()
+        {
+            var s = NuevaSucursal();
+            var sku = NuevoSKU();
+            var prov = NuevoProveedor();
+            var o = new Orden { Fecha = DateTime.Today, TipoOrden = TipoOrden.REMITO_INGRESO, IDProveedor = prov.ID, IDSucursalRecepcion = s.Sucursal.ID, NroOrdenProveedor = Db.Code("RI") };
+            var e = new OrdenEntregaParcial { FechaEstimadaEntrega = DateTime.Today, FechaRecepcionReal = DateTime.Now, NroDocProveedor = Db.Code("RP"), IDProveedor = prov.ID, IDDepositoUbicacionIngreso = s.Ubicacion };
+            e.SKUs.Add(new OrdenEntregaParcialSKU { IDSKUEmpresa = sku.ID, CantEstimada = 5, CantEntregada = 5 });
+            o.EntregasParciales.Add(e);
+            var id = s.Server.SaveOrden(o, true);
+            Assert.Equal(5, EnDeposito(sku, s.Ventas));
+
+            o = SF.GetOrdenForEdit(id);
+            o.EntregasParciales.Single().SKUs.Single().CantEntregada = 3;
+            s.Server.SaveOrden(o, true);
+            Assert.Equal(3, EnDeposito(sku, s.Ventas));
+        }
+
         // Job 28: the stock queries add up the movements the test made, per deposit, per branch, at a date and in total.
         [Fact]
         public void StockQueriesAddUpTheMovements()
