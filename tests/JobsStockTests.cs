@@ -601,6 +601,17 @@ namespace MileLio.Tests
             Assert.Equal(0, Teorico(sku, a).CantARemitir);
         }
 
+        // Job 31: an accepted order whose every unit is marked not to send is settled.
+        [Fact]
+        public void OrderWithEveryUnitNotToSendIsSettled()
+        {
+            var a = NuevaSucursal();
+            var p = NuevoPedido(a, NuevaSucursal(), NuevoSKU(), 2);
+            a.Server.AceptarPedido(Id<Pedido>(p.ID));
+            a.Server.ActualizarCantidadesANoEnviarEnPedidos(new Dictionary<long, double> { { p.SKUs.Single().ID, 2 } });
+            Assert.Equal(EstadoPedido.REMITIDO, LeerPedido(p).EstadoPedido);
+        }
+
         // Job 31: a branch below its minimum stock gets a replenishment order, from another, up to its maximum; the
         // supplier's reorder list gives a product sold since the date with what was sold, is at hand and is to reorder.
         [Fact]
