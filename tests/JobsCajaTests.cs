@@ -296,6 +296,15 @@ namespace MileLio.Tests
             Assert.ThrowsAny<Exception>(() => cerrada.SaveRecibo(otro, cerrada.Pos.GetEntityID(), new List<ReciboMedioPago>(), TipoConexion.Local));
         }
 
+        [Fact]
+        public void ReceiptForNeitherACustomerNorASupplierIsRefused()
+        {
+            var b = NuevaCaja();
+            Abrir(b);
+            var recibo = new Recibo { TipoDocumento = reciboCobranza.Value, IDMoneda = Db.Moneda.ID, IDUsuarioCobrador = Db.Admin.ID, FechaDocumento = DateTime.Now, MontoTotal = 5, MontoPendienteAsignar = 5 };
+            Assert.Throws<Commons.Exceptions.Validation.InvalidPropertyValueException>(() => b.SaveRecibo(recibo, b.Pos.GetEntityID(), new List<ReciboMedioPago>(), TipoConexion.Local));
+        }
+
         // The branch's sales warehouse gets a default location once: the documents the code makes without
         // a warehouse (late-payment interest, VAT refunds of card promotions) are checked against it.
         static readonly Lazy<Deposito> depositoVentas = new Lazy<Deposito>(() =>
