@@ -11,7 +11,7 @@ namespace MileLio.Tests
         [InlineData("CAMISA ROJA", "CAMISA%", true)]
         [InlineData("CAMISA ROJA", "%ROJA", true)]
         [InlineData("CAMISA", "CAMIS_", true)]
-        [InlineData("CAMISA", "CAM_", true)]
+        [InlineData("CAMISA", "CAM_", false)]
         [InlineData("CAMISA", "PANT%", false)]
         [InlineData("A.B", "A_B", true)]
         [InlineData("AxB", "A.B", false)]
