@@ -184,6 +184,16 @@ namespace MileLio.Tests
                 foreach (var paso in new[] { "CheckAndDeleteFacturaPendiente", "InitDataCAEA" })
                     typeof(EFacturaFacturante).GetMethod(paso, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(firmador, new object[] { venta });
                 Assert.Equal("FB " + caea + "-1", firmador.FirmarFacturaFacturante(token, venta).documents.Single().fiscalData.fullNumber);
+                // a later invoice takes number 2; the first one signed again then takes 3, not the later one's 2
+                var numeros = new List<string>();
+                foreach (var v in new[] { Venta(id + 4, pos), venta })
+                {
+                    foreach (var paso in new[] { "CheckAndDeleteFacturaPendiente", "InitDataCAEA" })
+                        typeof(EFacturaFacturante).GetMethod(paso, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(firmador, new object[] { v });
+                    numeros.Add(firmador.FirmarFacturaFacturante(token, v).documents.Single().fiscalData.fullNumber);
+                }
+                Assert.Equal(new[] { "FB " + caea + "-2", "FB " + caea + "-3" }, numeros);
+                firmador.DeleteFactura(id + 4, true);
                 firmador.DeleteFactura(id + 2, true);
                 Assert.Null(Cola(id + 2));
             }
