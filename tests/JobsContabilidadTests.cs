@@ -88,6 +88,14 @@ namespace MileLio.Tests
         }
 
         [Fact]
+        public void VatSubJournalOfAMonthWithoutSalesIsEmpty()
+        {
+            var sucursal = new SucursalSelectionData { ID = Db.Sucursal.ID, Nombre = Db.Sucursal.Nombre, Codigo = Db.Sucursal.Codigo };
+            var libro = Db.Server.GenerarSubDiarioIVAReport(new DateTime(2001, 1, 1), new DateTime(2001, 1, 31), sucursal, 1);
+            Assert.Empty(((List<LibroIVAData>)libro.DataSource).Single().Facturas);
+        }
+
+        [Fact]
         public void RetailSalesBookForAfipHoldsTheSaleByPointOfSaleAndRate()
         {
             var s = Db.Server;
