@@ -194,6 +194,8 @@ namespace ModelGenerator
         {
             // An untracked auto-property that DocumentoCommonMgr.7 sets on layouts read from the database.
             "ReporteLayout.DesdeBD",
+            // On any entity: the members that describe its key, serialised with a setter that does nothing.
+            "ID", "IDPropertyName", "HasOnePropertyID",
         };
 
         static void ReadProperties(Ent e)
@@ -215,7 +217,7 @@ namespace ModelGenerator
                 t = under ?? t;
                 if (!Scalars.Contains(t) && !t.IsEnum)
                     continue;
-                if (Computed.Contains(e.Name + "." + p.Name))
+                if (Computed.Contains(e.Name + "." + p.Name) || Computed.Contains(p.Name))
                 {
                     Notes.Add($"left out (computed or client-only): {e.Name}.{p.Name}");
                     continue;
