@@ -351,9 +351,12 @@ namespace MileLio.Branch.BL
             }
 
             //Eliminamos los Movimientos de Caja de los MediosPagos originales
+            var batchesExtornados = new HashSet<string>();
             foreach (var movimientoOriginal in original.MovimientosCaja.Where(x => x.IDFacturaMedioPago.HasValue).ToList())
             {
-                this.ExtornarMovimientoCaja(movimientoOriginal.GetEntityID(), "Modificación de Cobranza", esModificacionCobranza: true);
+                // A batch is reversed whole by its first member, so the other members are skipped.
+                if (StringUtils.IsNullOrEmpty(movimientoOriginal.BatchID) || batchesExtornados.Add(movimientoOriginal.BatchID))
+                    this.ExtornarMovimientoCaja(movimientoOriginal.GetEntityID(), "Modificación de Cobranza", esModificacionCobranza: true);
                 //Rompemos la relacion con el MedioPago para que no de problemas al eliminar
                 movimientoOriginal.IDFacturaMedioPago = null;
                 movimientoOriginal.FacturaMedioPago = null;
@@ -442,8 +445,8 @@ namespace MileLio.Branch.BL
 
             // For each payment that has a cheque bank, a matching received cheque is marked as
             // deposited now, and an issued cheque with the same bank and number is set to
-            // Depositado. Each match replaces Cheque_Recibido, so only the last one found stays
-            // linked.
+            // Depositado. Every match is gathered into one collection, so all of them stay linked.
+            var chequesFactura = new TrackableCollection<ChequeRecibido>();
             foreach (var mpago in fCompra.MediosPago.Where(x => x.ChequeIDBanco != null).ToList())
             {
                 var cheque = Context.ChequesRecibidosSet.Where(x => x.ChequeIDBanco == mpago.ChequeIDBanco && x.ChequeNumero == mpago.ChequeNumero).FirstOrDefault();
@@ -451,7 +454,8 @@ namespace MileLio.Branch.BL
                 if (cheque != null)
                 {
                     cheque.FechaDeposito = DateTime.Now;
-                    fCompra.Cheque_Recibido = new TrackableCollection<ChequeRecibido> { cheque };
+                    chequesFactura.Add(cheque);
+                    fCompra.Cheque_Recibido = chequesFactura;
 
                 }
                 //ACTUALIZAR CHEQUE SI ESTA EN CARTERA
