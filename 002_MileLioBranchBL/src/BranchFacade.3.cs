@@ -22,12 +22,17 @@ namespace MileLio.Branch.BL
         /// </summary>
         public Dictionary<long, decimal> GetPreciosOrdenSKU(long idOrden, QueryHelper qHelper = null)
         {
-            using (var ctx = GetContext(qHelper))
+            var ctx = GetContext(qHelper);
+            try
             {
                 return ctx.EmptyOrdenSKUSet
                     .Where(x => x.IDOrden == idOrden)
                     .Select(x => new { IDSKUEmpresa = x.IDSKUEmpresa, PrecioUnitario = x.PrecioUnitario })
                     .ToDictionary(x => x.IDSKUEmpresa, x => x.PrecioUnitario);
+            }
+            finally
+            {
+                DisposeIfNeeded(qHelper, ctx);
             }
         }
 
@@ -36,11 +41,16 @@ namespace MileLio.Branch.BL
         /// </summary>
         public bool ExisteOrdenParcialAsociada(long idFactura, QueryHelper qHelper = null)
         {
-            using (var ctx = GetContext(qHelper))
+            var ctx = GetContext(qHelper);
+            try
             {
                 return ctx.EmptyOrdenEntregaParcialSet
                     .Where(x => x.IDFacturaCompraTerceros == idFactura)
                     .Any();
+            }
+            finally
+            {
+                DisposeIfNeeded(qHelper, ctx);
             }
         }
 
