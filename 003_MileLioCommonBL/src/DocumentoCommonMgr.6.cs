@@ -379,7 +379,7 @@ namespace MileLio.Common.BL
             {
                 List<Imprimible> imprimibles = new List<Imprimible>();
 
-                List<Type> types = new ConfiguracionCommonMgr(this.Context, this.CallerUser, this.Empresa, this.Sucursal).GetExtensionesTypes(typeof(Imprimible));
+                List<Type> types = new ConfiguracionCommonMgr(this.Context, this.CallerUser, this.Empresa, this.Sucursal).GetExtensionesTypes(typeof(Imprimible)) ?? new List<Type>();
 
                 foreach (Type type in types)
                 {
