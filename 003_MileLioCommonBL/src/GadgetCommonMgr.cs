@@ -64,7 +64,7 @@ namespace MileLio.Common.BL
             try
             {
                 var configmgr = new ConfiguracionCommonMgr(Context, CallerUser, Empresa, Sucursal);
-                var allTypes = configmgr.GetExtensionesTypes(typeof(IGadget));
+                var allTypes = configmgr.GetExtensionesTypes(typeof(IGadget)) ?? new List<Type>();
                 foreach (var type in allTypes)
                 {
                     // GadgetBase is skipped by its simple name and is never instantiated.
