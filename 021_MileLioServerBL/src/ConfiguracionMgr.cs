@@ -87,7 +87,7 @@ namespace MileLio.Server.BL
 
 		internal List<Commons.Interfaces.IConcileableTC> GetDllsConciliacionTC()
 		{
-			var typeList = new ConfiguracionCommonMgr(Context, CallerUser, Empresa, Sucursal).GetExtensionesTypes(typeof(Commons.Interfaces.IConcileableTC));
+			var typeList = new ConfiguracionCommonMgr(Context, CallerUser, Empresa, Sucursal).GetExtensionesTypes(typeof(Commons.Interfaces.IConcileableTC)) ?? new List<Type>();
 			var list = new List<Commons.Interfaces.IConcileableTC>();
 			foreach (var type in typeList)
 			{
