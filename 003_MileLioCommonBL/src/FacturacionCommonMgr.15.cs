@@ -91,10 +91,11 @@ namespace MileLio.Common.BL
             var tarjetas = planes.Select(x => x.TarjetaCredito).Distinct().ToList();
 
             DateTime now = DateTime.Now;
+            DateTime hoy = DateTime.Today;
             // With incluirVigentesAFuturo the start date is ignored, but expired promotions are
             // always excluded. A null VigenciaHasta means the promotion has no end date.
             var promosSucursal = Context.EmptyPromocionFinancieraSet.Include(x => x.Sucursales).Where(p => (incluirVigentesAFuturo || p.VigenciaDesde <= now)
-                && (p.VigenciaHasta == null || p.VigenciaHasta >= now));
+                && (p.VigenciaHasta == null || p.VigenciaHasta >= hoy));
             if (idSucursal != null)
             {
                 promosSucursal = promosSucursal.Where(p => p.Sucursales.Select(x => x.IDSucursal).Contains(idSucursal.ID));
