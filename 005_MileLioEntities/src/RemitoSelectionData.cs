@@ -132,9 +132,9 @@ namespace MileLio.Entities
         {
             get
             {
-                // Cliente is built by concatenation and is never null, so this check never returns
-                // "".
-                if (this.Cliente == null)
+                // Cliente is built by concatenation and is never null; with no customer it is
+                // blank, so a blank Cliente counts as no customer.
+                if (this.Cliente.IsNullOrWhiteSpace())
                     return "";
 
                 return $"{ClienteEmpresa} | {Direccion}";
