@@ -521,10 +521,7 @@ namespace MileLio.Server.BL
 
 
                 var documentosContent = docValuesCollection.Select(docValores => StringUtils.ToExportStringFormat(docValores, documentosFieldLength, null, 2, "yyyyMMdd")).ToList();
-                // Dates are passed in here with a format string that ends in a literal brace;
-                // alicuota rows have no date field, so the text file does not change because of
-                // it.
-                var alicuotasContent = alicuotaValuesCollection.Select(alicuotaValores => StringUtils.ToExportStringFormat(alicuotaValores, alicuotasFieldLength, null, 2, "dd/MM/yyyy}")).ToList();
+                var alicuotasContent = alicuotaValuesCollection.Select(alicuotaValores => StringUtils.ToExportStringFormat(alicuotaValores, alicuotasFieldLength, null, 2, "dd/MM/yyyy")).ToList();
 
                 File.WriteAllLines(Path.Combine(outputDirectory, documentosOutputFileName + ".TXT"), documentosContent);
                 File.WriteAllLines(Path.Combine(outputDirectory, alicuotasOutputFileName + ".TXT"), alicuotasContent);
