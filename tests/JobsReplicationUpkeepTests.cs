@@ -95,7 +95,7 @@ namespace MileLio.Tests
             Assert.True(fila.IsNull("Tiempo_Sin_Sincronizar_Envio_Alerta"));
             fila["Horario_Completo_Apertura"] = "09:00";
             fila["Horario_Completo_Cierre"] = "21:00";
-            // Every hour is given: an empty one becomes 01/01/0001, out of SQL Server's datetime range.
+            // Every hour is given: an empty one is saved as no hour (null).
             fila["Horario_Parcial_Apertura"] = "09:00";
             fila["Horario_Parcial_Cierre"] = "13:00";
             fila["Tipo_Horario_Lunes"] = true;

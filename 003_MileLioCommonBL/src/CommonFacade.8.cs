@@ -91,8 +91,8 @@ namespace MileLio.Common.BL
                 {
                     StockCommonMgr stockMgr = new StockCommonMgr(ctx, this.CallerUser, this.Empresa, this.Sucursal);
                     stockMgr.ActualizarCantidadesANoEnviarEnPedidos(pedidoSKuCantidades);
-                    // Changes are saved only after the manager has processed every entry. If
-                    // anything throws, this context saves nothing.
+                    // The manager saves the line quantities itself before it recomputes each
+                    // order's status, so they stay saved if that recomputation throws.
                     ctx.SaveChanges();
                 }
             }

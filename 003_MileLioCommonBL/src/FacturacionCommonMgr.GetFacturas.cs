@@ -86,7 +86,7 @@ namespace MileLio.Common.BL
             {
                 var ret = (FacturaSelectionData)new FacturaSelectionData().CreateSelectionDataFromEntity(f);
                 ret.MonedaCodigo = f.Moneda.Codigo;
-                // The payments as the purchases' look-up gives them (the conversion fills _AllMediosPago only).
+                // The payments as the purchases' look-up gives them (the conversion already fills AllMediosPago the same way).
                 ret.AllMediosPago = ret._AllMediosPago.ToList();
                 ret.Vencimientos = vencimientos[f.IDDocumento].Select(v => new FacturaVencimientoSelectionData
                 {
