@@ -166,16 +166,16 @@ namespace IO.Swagger.Model {
         IEnumerable<System.ComponentModel.DataAnnotations.ValidationResult> IValidatableObject.Validate(ValidationContext validationContext)
         {
             // LastUpdateDateTime (string) maxLength
-            if(this.LastUpdateDateTime != null && this.LastUpdateDateTime.Length > 18) {
+            if(this.LastUpdateDateTime != null && this.LastUpdateDateTime.Length > 19) {
                 // Together with the minimum check below, any non-null LastUpdateDateTime must be
-                // exactly 18 characters long.
-                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for LastUpdateDateTime, length must be less than 18.", new [] { "LastUpdateDateTime" });
+                // exactly 19 characters long.
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for LastUpdateDateTime, length must be less than 19.", new [] { "LastUpdateDateTime" });
             }
 
             // LastUpdateDateTime (string) minLength
-            if(this.LastUpdateDateTime != null && this.LastUpdateDateTime.Length < 18) {
-                // A value shorter than 18 characters fails here. A null value skips both checks.
-                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for LastUpdateDateTime, length must be greater than 18.", new [] { "LastUpdateDateTime" });
+            if(this.LastUpdateDateTime != null && this.LastUpdateDateTime.Length < 19) {
+                // A value shorter than 19 characters fails here. A null value skips both checks.
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for LastUpdateDateTime, length must be greater than 19.", new [] { "LastUpdateDateTime" });
             }
 
             // UserID (string) maxLength
