@@ -166,17 +166,17 @@ namespace IO.Swagger.Model
         IEnumerable<System.ComponentModel.DataAnnotations.ValidationResult> IValidatableObject.Validate(ValidationContext validationContext)
         {
             // LastUpdateDateTime (string) maxLength
-            if(this.LastUpdateDateTime != null && this.LastUpdateDateTime.Length > 18)
+            if(this.LastUpdateDateTime != null && this.LastUpdateDateTime.Length > 19)
             {
-                // Together with the minimum check below, the only accepted length is exactly 18. A
+                // Together with the minimum check below, the only accepted length is exactly 19. A
                 // null value passes both checks because each one tests for null first.
-                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for LastUpdateDateTime, length must be less than 18.", new [] { "LastUpdateDateTime" });
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for LastUpdateDateTime, length must be less than 19.", new [] { "LastUpdateDateTime" });
             }
 
             // LastUpdateDateTime (string) minLength
-            if(this.LastUpdateDateTime != null && this.LastUpdateDateTime.Length < 18)
+            if(this.LastUpdateDateTime != null && this.LastUpdateDateTime.Length < 19)
             {
-                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for LastUpdateDateTime, length must be greater than 18.", new [] { "LastUpdateDateTime" });
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for LastUpdateDateTime, length must be greater than 19.", new [] { "LastUpdateDateTime" });
             }
 
             // When every check passes, the sequence is empty, and an empty sequence means the
