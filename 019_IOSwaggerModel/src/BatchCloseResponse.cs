@@ -301,11 +301,11 @@ namespace IO.Swagger.Model
                     hashCode = hashCode * 59 + this.TransactionResponseType.GetHashCode();
                 if (this.Session != null)
                     hashCode = hashCode * 59 + this.Session.GetHashCode();
-                // List.GetHashCode is reference-based. Two responses can be Equals-equal through
-                // SequenceEqual over separate but equal lists and still get different hash codes,
-                // so dictionary lookup by value can miss.
+                // This combines the elements' hash codes in order, so two responses that are
+                // Equals-equal through SequenceEqual over separate but equal lists hash the same.
                 if (this.Hosts != null)
-                    hashCode = hashCode * 59 + this.Hosts.GetHashCode();
+                    foreach (var host in this.Hosts)
+                        hashCode = hashCode * 59 + (host != null ? host.GetHashCode() : 0);
                 if (this.TerminalIdentification != null)
                     hashCode = hashCode * 59 + this.TerminalIdentification.GetHashCode();
                 if (this.LastContractVersionAvailable != null)
