@@ -477,10 +477,10 @@ namespace IO.Swagger.Model
                     hashCode = hashCode * 59 + this.MerchantName.GetHashCode();
                 if (this.MerchantCUIT != null)
                     hashCode = hashCode * 59 + this.MerchantCUIT.GetHashCode();
-                // This line uses the list object's own GetHashCode, not a hash built from its
-                // elements.
+                // This line mixes in each element's hash code in order, not the list object's own.
                 if (this.TicketsToPrint != null)
-                    hashCode = hashCode * 59 + this.TicketsToPrint.GetHashCode();
+                    foreach (var ticket in this.TicketsToPrint)
+                        hashCode = hashCode * 59 + ticket.GetHashCode();
                 if (this.MerchandiseType != null)
                     hashCode = hashCode * 59 + this.MerchandiseType.GetHashCode();
                 if (this.DeviceID != null)
