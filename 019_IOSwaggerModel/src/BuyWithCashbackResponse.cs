@@ -1011,7 +1011,8 @@ namespace IO.Swagger.Model {
                 if (this.ResponseActions != null)
                     hashCode = hashCode * 59 + this.ResponseActions.GetHashCode();
                 if (this.TransactionPromotionalMessage != null)
-                    hashCode = hashCode * 59 + this.TransactionPromotionalMessage.GetHashCode();
+                    foreach (var message in this.TransactionPromotionalMessage)
+                        hashCode = hashCode * 59 + (message != null ? message.GetHashCode() : 0);
                 if (this.QRData != null)
                     hashCode = hashCode * 59 + this.QRData.GetHashCode();
                 return hashCode;
