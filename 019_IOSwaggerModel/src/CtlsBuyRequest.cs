@@ -399,10 +399,10 @@ namespace IO.Swagger.Model
                     hash = hash * 59 + this.MerchantName.GetHashCode();
                     if (this.MerchantCUIT != null)
                     hash = hash * 59 + this.MerchantCUIT.GetHashCode();
-                    // The list contributes its own GetHashCode result, not a combination of its
-                    // elements.
+                    // The list contributes a combination of its elements' hash codes, in order.
                     if (this.TicketsToPrint != null)
-                    hash = hash * 59 + this.TicketsToPrint.GetHashCode();
+                    foreach (var ticket in this.TicketsToPrint)
+                    hash = hash * 59 + ticket.GetHashCode();
                     if (this.DeviceID != null)
                     hash = hash * 59 + this.DeviceID.GetHashCode();
                     if (this.TransactionFacilitiesType != null)
