@@ -980,9 +980,10 @@ namespace IO.Swagger.Model
                     hashCode = hashCode * 59 + this.ContractVersion.GetHashCode();
                 if (this.ResponseActions != null)
                     hashCode = hashCode * 59 + this.ResponseActions.GetHashCode();
-                // The list contributes its own GetHashCode, not a hash built from its items.
+                // The list contributes a hash built from its items, in order.
                 if (this.TransactionPromotionalMessage != null)
-                    hashCode = hashCode * 59 + this.TransactionPromotionalMessage.GetHashCode();
+                    foreach (var message in this.TransactionPromotionalMessage)
+                        hashCode = hashCode * 59 + (message != null ? message.GetHashCode() : 0);
                 return hashCode;
             }
         }
