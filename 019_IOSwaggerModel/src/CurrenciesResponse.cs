@@ -318,9 +318,10 @@ namespace IO.Swagger.Model
                     hashCode = hashCode * 59 + this.Session.GetHashCode();
                 if (this.LastUpdateDateTime != null)
                     hashCode = hashCode * 59 + this.LastUpdateDateTime.GetHashCode();
-                // This uses the list object's own hash, not its elements.
+                // This uses the hashes of the list's elements, in order.
                 if (this.Currencies != null)
-                    hashCode = hashCode * 59 + this.Currencies.GetHashCode();
+                    foreach (var currency in this.Currencies)
+                        hashCode = hashCode * 59 + (currency != null ? currency.GetHashCode() : 0);
                 if (this.TerminalIdentification != null)
                     hashCode = hashCode * 59 + this.TerminalIdentification.GetHashCode();
                 if (this.LastContractVersionAvailable != null)
@@ -413,17 +414,17 @@ namespace IO.Swagger.Model
             }
 
             // LastUpdateDateTime (string) maxLength
-            if(this.LastUpdateDateTime != null && this.LastUpdateDateTime.Length > 18)
+            if(this.LastUpdateDateTime != null && this.LastUpdateDateTime.Length > 19)
             {
-                // Together with the minimum check below, the only accepted length is exactly 18,
+                // Together with the minimum check below, the only accepted length is exactly 19,
                 // the same rule as in the request.
-                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for LastUpdateDateTime, length must be less than 18.", new [] { "LastUpdateDateTime" });
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for LastUpdateDateTime, length must be less than 19.", new [] { "LastUpdateDateTime" });
             }
 
             // LastUpdateDateTime (string) minLength
-            if(this.LastUpdateDateTime != null && this.LastUpdateDateTime.Length < 18)
+            if(this.LastUpdateDateTime != null && this.LastUpdateDateTime.Length < 19)
             {
-                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for LastUpdateDateTime, length must be greater than 18.", new [] { "LastUpdateDateTime" });
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for LastUpdateDateTime, length must be greater than 19.", new [] { "LastUpdateDateTime" });
             }
 
             // TerminalIdentification (string) maxLength
