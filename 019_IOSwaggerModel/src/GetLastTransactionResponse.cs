@@ -936,6 +936,7 @@ namespace IO.Swagger.Model
                 (
                     this.Hosts == input.Hosts ||
                     this.Hosts != null &&
+                    input.Hosts != null &&
                     this.Hosts.SequenceEqual(input.Hosts)
                 ) &&
                 (
@@ -1126,6 +1127,7 @@ namespace IO.Swagger.Model
                 (
                     this.TransactionPromotionalMessage == input.TransactionPromotionalMessage ||
                     this.TransactionPromotionalMessage != null &&
+                    input.TransactionPromotionalMessage != null &&
                     this.TransactionPromotionalMessage.SequenceEqual(input.TransactionPromotionalMessage)
                 ) &&
                 (
@@ -1166,10 +1168,11 @@ namespace IO.Swagger.Model
                     hashCode = hashCode * 59 + this.TransactionResponseType.GetHashCode();
                 if (this.Session != null)
                     hashCode = hashCode * 59 + this.Session.GetHashCode();
-                // Hosts contributes the list object's own hash, so two separate lists with equal
-                // items generally give different values here.
+                // Hosts contributes its items' hashes in order, so two separate lists with equal
+                // items give the same value here.
                 if (this.Hosts != null)
-                    hashCode = hashCode * 59 + this.Hosts.GetHashCode();
+                    foreach (var host in this.Hosts)
+                        hashCode = hashCode * 59 + (host != null ? host.GetHashCode() : 0);
                 if (this.TransactionDate != null)
                     hashCode = hashCode * 59 + this.TransactionDate.GetHashCode();
                 if (this.TransactionTime != null)
@@ -1244,10 +1247,11 @@ namespace IO.Swagger.Model
                     hashCode = hashCode * 59 + this.ContractVersion.GetHashCode();
                 if (this.ResponseActions != null)
                     hashCode = hashCode * 59 + this.ResponseActions.GetHashCode();
-                // Like Hosts, this adds the hash of the list object itself rather than a hash of
-                // its items.
+                // Like Hosts, this adds the hashes of the list's items rather than the hash of the
+                // list object itself.
                 if (this.TransactionPromotionalMessage != null)
-                    hashCode = hashCode * 59 + this.TransactionPromotionalMessage.GetHashCode();
+                    foreach (var message in this.TransactionPromotionalMessage)
+                        hashCode = hashCode * 59 + (message != null ? message.GetHashCode() : 0);
                 if (this.QRData != null)
                     hashCode = hashCode * 59 + this.QRData.GetHashCode();
                 // The order of the steps above is part of the result. Reordering fields changes
