@@ -312,10 +312,11 @@ namespace IO.Swagger.Model {
                     hashCode = hashCode * 59 + this.Session.GetHashCode();
                 if (this.LastUpdateDateTime != null)
                     hashCode = hashCode * 59 + this.LastUpdateDateTime.GetHashCode();
-                // The list contributes its own GetHashCode here, while Equals compares the
-                // elements with SequenceEqual.
+                // The list contributes its elements' hash codes in order here, as Equals compares
+                // the elements with SequenceEqual.
                 if (this.PaymentMethods != null)
-                    hashCode = hashCode * 59 + this.PaymentMethods.GetHashCode();
+                    foreach (var paymentMethod in this.PaymentMethods)
+                        hashCode = hashCode * 59 + (paymentMethod != null ? paymentMethod.GetHashCode() : 0);
                 if (this.TerminalIdentification != null)
                     hashCode = hashCode * 59 + this.TerminalIdentification.GetHashCode();
                 if (this.LastContractVersionAvailable != null)
@@ -405,18 +406,18 @@ namespace IO.Swagger.Model {
             }
 
             // LastUpdateDateTime (string) maxLength
-            if(this.LastUpdateDateTime != null && this.LastUpdateDateTime.Length > 18)
+            if(this.LastUpdateDateTime != null && this.LastUpdateDateTime.Length > 19)
             {
-                // LastUpdateDateTime has both bounds set to 18, so only a value of exactly 18
-                // characters passes. A 17-character value fails the minimum check and a
-                // 19-character value fails the maximum check.
-                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for LastUpdateDateTime, length must be less than 18.", new [] { "LastUpdateDateTime" });
+                // LastUpdateDateTime has both bounds set to 19, so only a value of exactly 19
+                // characters passes. An 18-character value fails the minimum check and a
+                // 20-character value fails the maximum check.
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for LastUpdateDateTime, length must be less than 19.", new [] { "LastUpdateDateTime" });
             }
 
             // LastUpdateDateTime (string) minLength
-            if(this.LastUpdateDateTime != null && this.LastUpdateDateTime.Length < 18)
+            if(this.LastUpdateDateTime != null && this.LastUpdateDateTime.Length < 19)
             {
-                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for LastUpdateDateTime, length must be greater than 18.", new [] { "LastUpdateDateTime" });
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for LastUpdateDateTime, length must be greater than 19.", new [] { "LastUpdateDateTime" });
             }
 
             // TerminalIdentification (string) maxLength
