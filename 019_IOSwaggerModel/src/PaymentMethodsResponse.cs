@@ -354,10 +354,11 @@ namespace IO.Swagger.Model
                     hashCode = hashCode * 59 + this.Session.GetHashCode();
                 if (this.LastUpdateDateTime != null)
                     hashCode = hashCode * 59 + this.LastUpdateDateTime.GetHashCode();
-                // For a List this is the reference-based hash of the list object, not a hash of
-                // its elements.
+                // This combines the hashes of the list's elements in order, not the reference-based
+                // hash of the list object.
                 if (this.PaymentMethods != null)
-                    hashCode = hashCode * 59 + this.PaymentMethods.GetHashCode();
+                    foreach (var paymentMethod in this.PaymentMethods)
+                        hashCode = hashCode * 59 + (paymentMethod != null ? paymentMethod.GetHashCode() : 0);
                 if (this.TerminalIdentification != null)
                     hashCode = hashCode * 59 + this.TerminalIdentification.GetHashCode();
                 if (this.LastContractVersionAvailable != null)
@@ -448,18 +449,18 @@ namespace IO.Swagger.Model
             }
 
             // LastUpdateDateTime (string) maxLength
-            if(this.LastUpdateDateTime != null && this.LastUpdateDateTime.Length > 18)
+            if(this.LastUpdateDateTime != null && this.LastUpdateDateTime.Length > 19)
             {
                 // Together with the minimum check below, this requires LastUpdateDateTime to be
-                // exactly 18 characters whenever it is set. Any other length yields one of the two
+                // exactly 19 characters whenever it is set. Any other length yields one of the two
                 // results, and null yields none.
-                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for LastUpdateDateTime, length must be less than 18.", new [] { "LastUpdateDateTime" });
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for LastUpdateDateTime, length must be less than 19.", new [] { "LastUpdateDateTime" });
             }
 
             // LastUpdateDateTime (string) minLength
-            if(this.LastUpdateDateTime != null && this.LastUpdateDateTime.Length < 18)
+            if(this.LastUpdateDateTime != null && this.LastUpdateDateTime.Length < 19)
             {
-                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for LastUpdateDateTime, length must be greater than 18.", new [] { "LastUpdateDateTime" });
+                yield return new System.ComponentModel.DataAnnotations.ValidationResult("Invalid value for LastUpdateDateTime, length must be greater than 19.", new [] { "LastUpdateDateTime" });
             }
 
             // TerminalIdentification (string) maxLength
