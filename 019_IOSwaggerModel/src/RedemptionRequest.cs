@@ -425,9 +425,10 @@ namespace IO.Swagger.Model
                     hashCode = hashCode * 59 + this.MerchantName.GetHashCode();
                 if (this.MerchantCUIT != null)
                     hashCode = hashCode * 59 + this.MerchantCUIT.GetHashCode();
-                // The list's own GetHashCode is used here, not a hash of its elements.
+                // A hash of the list's elements, in order, is used here, not the list's own hash.
                 if (this.TicketsToPrint != null)
-                    hashCode = hashCode * 59 + this.TicketsToPrint.GetHashCode();
+                    foreach (var ticket in this.TicketsToPrint)
+                        hashCode = hashCode * 59 + ticket.GetHashCode();
                 if (this.ListCode != null)
                     hashCode = hashCode * 59 + this.ListCode.GetHashCode();
                 if (this.DeviceID != null)
