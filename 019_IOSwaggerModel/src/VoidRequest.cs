@@ -413,7 +413,8 @@ namespace IO.Swagger.Model
                 if (this.MerchantCUIT != null)
                     hashCode = hashCode * 59 + this.MerchantCUIT.GetHashCode();
                 if (this.TicketsToPrint != null)
-                    hashCode = hashCode * 59 + this.TicketsToPrint.GetHashCode();
+                    foreach (var ticket in this.TicketsToPrint)
+                        hashCode = hashCode * 59 + ticket.GetHashCode();
                 if (this.DeviceID != null)
                     hashCode = hashCode * 59 + this.DeviceID.GetHashCode();
                 if (this.TransactionFacilitiesType != null)
