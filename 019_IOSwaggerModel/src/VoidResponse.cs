@@ -1028,10 +1028,11 @@ namespace IO.Swagger.Model
                     hashCode = hashCode * 59 + this.ContractVersion.GetHashCode();
                 if (this.ResponseActions != null)
                     hashCode = hashCode * 59 + this.ResponseActions.GetHashCode();
-                // The list is hashed through the list object's own GetHashCode, not through its
-                // elements. Equals compares the elements one by one.
+                // The list is hashed through its elements in order, not through the list object's
+                // own GetHashCode, as Equals compares the elements one by one.
                 if (this.TransactionPromotionalMessage != null)
-                    hashCode = hashCode * 59 + this.TransactionPromotionalMessage.GetHashCode();
+                    foreach (var message in this.TransactionPromotionalMessage)
+                        hashCode = hashCode * 59 + (message != null ? message.GetHashCode() : 0);
                 // With every field null the result stays 41.
                 return hashCode;
             }
