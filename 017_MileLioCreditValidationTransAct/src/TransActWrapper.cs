@@ -390,7 +390,10 @@ namespace MileLio.CreditValidation.TransAct
                         {
                             ISOTransAct.IdTarjeta = ConvertFromCodTarjetaMilelio(CreditValidatorParams.TarjetaCod + "(D)");
                         }
-                        ISOTransAct.IdTarjeta = ConvertFromCodTarjetaMilelio(CreditValidatorParams.TarjetaCod);
+                        else
+                        {
+                            ISOTransAct.IdTarjeta = ConvertFromCodTarjetaMilelio(CreditValidatorParams.TarjetaCod);
+                        }
                     }
                 }
                 else
