@@ -341,7 +341,7 @@ namespace MileLio.CreditValidation.TransactT4Api
                 // The tip is subtracted before converting to cents. For example, Monto 100.00 with
                 // Propina 10 sends 9000.
                 TransActT4Tarjetas.Transaccion.Monto = Convert.ToDouble((montoImporteRedondeado - CreditValidatorParams.Propina) * 100); // Monto sin Propina
-                TransActT4Tarjetas.Transaccion.MontoPropina = (double)CreditValidatorParams.Propina;
+                TransActT4Tarjetas.Transaccion.MontoPropina = Convert.ToDouble(CreditValidatorParams.Propina * 100);
                 TransActT4Tarjetas.Transaccion.MontoTAP = Convert.ToDouble((montoImporteRedondeado - CreditValidatorParams.Propina) * 100); // Monto sin Propina
 
                 if (editable)
@@ -358,8 +358,10 @@ namespace MileLio.CreditValidation.TransactT4Api
                         {
                             TransActT4Tarjetas.Transaccion.TarjetaId = (int)ConvertFromCodTarjetaMilelio(CreditValidatorParams.TarjetaCod + "(D)");
                         }
-
-                        TransActT4Tarjetas.Transaccion.TarjetaId = (int)ConvertFromCodTarjetaMilelio(CreditValidatorParams.TarjetaCod);
+                        else
+                        {
+                            TransActT4Tarjetas.Transaccion.TarjetaId = (int)ConvertFromCodTarjetaMilelio(CreditValidatorParams.TarjetaCod);
+                        }
                     }
                 }
                 else
