@@ -10,7 +10,7 @@ using MileLio.Entities;
 
 namespace MileLio.Common.BL
 {
-    /// <summary>The DAL and raw-select entry points of ProductoCommonMgr.14.cs.</summary>
+    /// <summary>The DAL and raw-select entry points of ProductoCommonMgr.ConsultasDAL.cs.</summary>
     public partial class ProductoCommonMgr
     {
         internal long EmpresaID => Empresa.ID;
