@@ -3,7 +3,7 @@ namespace MileLio.Entities
     using System.Data.Entity.Core.Objects;
 
     /// <summary>
-    /// The entity sets read by the business layers, in the pattern of MileLioEntities.2.cs: the
+    /// The entity sets read by the business layers, in the pattern of MileLioEntities.ConstructorsAndObjectSets.cs: the
     /// Empty set has no Include paths, the plain set includes the entity's references, the
     /// underscore sets skip the Borrado filter. A derived type is read from its base type's set.
     /// </summary>
