@@ -111,7 +111,7 @@ namespace ModelGenerator
             foreach (string file in Directory.GetFiles(Root, "*.cs", SearchOption.AllDirectories).OrderBy(f => f))
             {
                 string rel = file.Substring(Root.Length + 1).Replace('\\', '/');
-                if (!Regex.IsMatch(rel, @"^0\d\d_")) continue;
+                if (!rel.StartsWith("src/")) continue;
                 string text = File.ReadAllText(file);
                 foreach (Match m in Regex.Matches(text, @"\.ExecuteStoreProcedure\s*\("))
                 {
@@ -140,7 +140,7 @@ namespace ModelGenerator
             }
 
             // ExecuteFunction<T_Result>("NAME", Param("P", arg), ...) in the context, typed by the method's signature.
-            string fx = File.ReadAllText(Path.Combine(Root, "005_MileLioEntities", "src", "MileLioEntities.Functions.cs"));
+            string fx = File.ReadAllText(Path.Combine(Root, "src", "MileLio", "Entities", "MileLioEntities.Functions.cs"));
             foreach (Match m in Regex.Matches(fx, @"public\s+[\w<>]+\s+(\w+)\s*\(([^)]*)\)\s*\{\s*return\s+ExecuteFunction(?:<(\w+)>)?\(\s*""(\w+)""([^;]*);"))
             {
                 var sig = m.Groups[2].Value.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)
@@ -154,7 +154,7 @@ namespace ModelGenerator
                     ps.Add(new FunctionParam { Name = pm.Groups[1].Value, Clr = clr });
                 }
                 Type result = m.Groups[3].Success ? Asm.GetType("MileLio.Entities." + m.Groups[3].Value) : null;
-                AddFunction(byName, m.Groups[4].Value, ps, result, "005_MileLioEntities/src/MileLioEntities.Functions.cs " + m.Groups[1].Value);
+                AddFunction(byName, m.Groups[4].Value, ps, result, "src/MileLio/Entities/MileLioEntities.Functions.cs " + m.Groups[1].Value);
             }
             Functions.AddRange(byName.Values.OrderBy(f => f.Name));
         }

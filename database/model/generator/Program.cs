@@ -36,7 +36,7 @@ namespace ModelGenerator
             // Files the build leaves out (second copies) are not read.
             var removed = new HashSet<string>(Regex.Matches(File.ReadAllText(Path.Combine(Root, "MileLio.csproj")), @"<Compile Remove=""([^""*]+)""")
                 .Cast<Match>().Select(m => m.Groups[1].Value));
-            var dirs = Directory.GetDirectories(Root).Select(Path.GetFileName).Where(d => Regex.IsMatch(d, "^0\\d\\d_")).OrderBy(d => d).ToList();
+            var dirs = Directory.GetDirectories(Root).Select(Path.GetFileName).Where(d => d == "src").OrderBy(d => d).ToList();
             Src = new Sources(Root, dirs, removed);
 
             BuildEntities();

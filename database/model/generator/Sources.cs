@@ -29,7 +29,7 @@ namespace ModelGenerator
                         continue;
                     string text = File.ReadAllText(file);
                     AllText.Add(text);
-                    if (!dir.StartsWith("005"))
+                    if (!rel.StartsWith("src/MileLio/Entities/"))
                         continue;
                     var classes = ClassDecl.Matches(text).Cast<Match>().ToList();
                     for (int i = 0; i < classes.Count; i++)
