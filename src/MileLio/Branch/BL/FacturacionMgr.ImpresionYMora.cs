@@ -381,8 +381,8 @@ namespace MileLio.Branch.BL
             Imprimible imprimible;
             if (mapeoImpresoras.IsImpresionCustomizada)
             {
-                var docomentoMgr = new DocumentoCommonMgr(Context, this.CallerUser, this.Empresa, this.Sucursal);
-                imprimible = docomentoMgr.GetImprimible(mapeoImpresoras.ImplImprimible.Value);
+                var documentoMgr = new DocumentoCommonMgr(Context, this.CallerUser, this.Empresa, this.Sucursal);
+                imprimible = documentoMgr.GetImprimible(mapeoImpresoras.ImplImprimible.Value);
                 // A missing custom printable means the extensions are out of date. Support is
                 // emailed before the user is told to update and restart.
                 if (imprimible == null)

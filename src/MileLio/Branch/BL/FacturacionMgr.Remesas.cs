@@ -43,22 +43,22 @@ namespace MileLio.Branch.BL
 
             foreach (ArqueoValorCajaDTO valor in arqueo.Valores.ToList())
             {
-                TipoMedioPagoEmpresa tmpe = null;
+                TipoMedioPagoEmpresa tipoMedioPagoEmpresa = null;
                 if (valor.TipoMedioPago != null)
                 {
-                    tmpe = valor.TipoMedioPago.TiposMediosPagoEmpresa.Where(x => x.IDEmpresa == Empresa.ID).FirstOrDefault();
+                    tipoMedioPagoEmpresa = valor.TipoMedioPago.TiposMediosPagoEmpresa.Where(x => x.IDEmpresa == Empresa.ID).FirstOrDefault();
                 }
                 // If the loaded payment method has no per-company row for this company, it is
                 // looked up again through the context. A value whose row is still missing is kept.
-                if (tmpe == null && valor.TipoMedioPago != null)
+                if (tipoMedioPagoEmpresa == null && valor.TipoMedioPago != null)
                 {
-                    tmpe = Context.EmptyTipoMedioPagoSet.Where(x => x.IDTipoMedioPago == valor.TipoMedioPago.ID).Select(x => x.TiposMediosPagoEmpresa.Where(e=> e.IDEmpresa == this.Empresa.ID).FirstOrDefault()).FirstOrDefault();
+                    tipoMedioPagoEmpresa = Context.EmptyTipoMedioPagoSet.Where(x => x.IDTipoMedioPago == valor.TipoMedioPago.ID).Select(x => x.TiposMediosPagoEmpresa.Where(e=> e.IDEmpresa == this.Empresa.ID).FirstOrDefault()).FirstOrDefault();
                 }
 
-                if (tmpe != null)
+                if (tipoMedioPagoEmpresa != null)
                 {
                     // A payment method that is not set for automatic transfer stays in the box.
-                    if (!tmpe.RemesaAutomatica)
+                    if (!tipoMedioPagoEmpresa.RemesaAutomatica)
                     {
                         arqueo.Valores.Remove(valor);
                     }

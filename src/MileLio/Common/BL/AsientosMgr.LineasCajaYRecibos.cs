@@ -48,7 +48,7 @@ namespace MileLio.Common.BL
             // names.
             var arq = Context.EmptyReciboSet.Where(x => idsDocumentos.Contains(x.IDDocumento));
 
-            var nombreEmitioRecibo = arq
+            var nombreEmisorRecibo = arq
                 .Select(x => new { x.IDDocumento, Proveedor = x.Proveedor.Nombre, Cliente = x.Cliente.Nombre }).ToList()
                 .ToDictionary(x => x.IDDocumento,
                 x => x);
@@ -182,8 +182,8 @@ namespace MileLio.Common.BL
                             // receipt's customer name, or the supplier when there is no customer.
                             // With neither, the name is null and only series and number are
                             // written.
-                            if (!empresasFacturas.TryGetValue(mov.IDDocumento.Value, out nombrePersona) && nombreEmitioRecibo.ContainsKey(mov.IDDocumento.Value)) {
-                                var use = nombreEmitioRecibo[mov.IDDocumento.Value];
+                            if (!empresasFacturas.TryGetValue(mov.IDDocumento.Value, out nombrePersona) && nombreEmisorRecibo.ContainsKey(mov.IDDocumento.Value)) {
+                                var use = nombreEmisorRecibo[mov.IDDocumento.Value];
                                 nombrePersona = use.Cliente ?? use.Proveedor;
                             }
 

@@ -111,10 +111,10 @@ namespace MileLio.Common.BL
 
 					// Forms and CFE data are removed in the same context and committed by the
 					// single SaveChanges below, after the signer has already deleted its copy.
-					DocumentoCommonMgr dmgr = new DocumentoCommonMgr(context, CallerUser, Empresa, Sucursal);
+					DocumentoCommonMgr documentoMgr = new DocumentoCommonMgr(context, CallerUser, Empresa, Sucursal);
 
-					dmgr.EliminarDocumentoFormularios(idDocumento, false);
-					dmgr.EliminarCFEData(idDocumento, false);
+					documentoMgr.EliminarDocumentoFormularios(idDocumento, false);
+					documentoMgr.EliminarCFEData(idDocumento, false);
 
 					firmador.DeleteFactura(idDocumento.ID, false);
 

@@ -265,7 +265,7 @@ namespace MileLio.Common.BL
                 // SKUs with barcodes, values and product. Removing them, or running them in
                 // another context, would leave those navigations unloaded in the returned order.
                 var listaImpuestos = ctx.EmptyImpuestoSet.ToList();
-                var calidaddes = ctx.EmptyCalidadSet.ToList();
+                var calidades = ctx.EmptyCalidadSet.ToList();
                 var talles = ctx.EmptyTalleSet.ToList();
                 var dus = ctx.DepositoUbicacionSet.Where(x => idsDU.Contains(x.IDDepositoUbicacion)).ToList();
                 var uds = ctx.EmptySKUEmpresaSet.Include(x => x.CodigosBarras).Include(x => x.SKU.Valores)

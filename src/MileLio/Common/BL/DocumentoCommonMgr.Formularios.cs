@@ -98,11 +98,11 @@ namespace MileLio.Common.BL
 
             // Reads the flag of the form being voided; First() throws if formularioID matches no
             // FormularioNumerador row, so an unknown form fails here before any voiding.
-            bool forumlarioUnicoEmpresa = Context.EmptyFormularioNumeradorSet.Where(x => x.IDImpresora == formularioID.ID).Select(x => x.NroUnicoEmpresa).First();
+            bool formularioUnicoEmpresa = Context.EmptyFormularioNumeradorSet.Where(x => x.IDImpresora == formularioID.ID).Select(x => x.NroUnicoEmpresa).First();
             // A printed form blocks the void when either form is company-wide (NroUnicoEmpresa) or
             // it is the same form, so company-wide numbering is checked across all forms. Only the
             // first matching document ID is reported.
-            Nullable<long> existeEnFormularios = Context.EmptyDocumentoFormularioSet.Where(x => ((x.Formulario.NroUnicoEmpresa || forumlarioUnicoEmpresa || x.IDFormulario == formularioID.ID)
+            Nullable<long> existeEnFormularios = Context.EmptyDocumentoFormularioSet.Where(x => ((x.Formulario.NroUnicoEmpresa || formularioUnicoEmpresa || x.IDFormulario == formularioID.ID)
                                                                                 && x.SeriePreImp == seriePreImpresa
                                                                                 && x.NumeroPreImp >= numeroPreImpresoDesde
                                                                                 && x.NumeroPreImp <= numeroImpresoHasta)).Select(x => (long?)x.IDDocumento).FirstOrDefault();
@@ -465,17 +465,17 @@ namespace MileLio.Common.BL
         /// </summary>
         internal void EliminarDocumentoFormularios(EntityID<Documento> factura, bool throwExceptions = true)
         {
-            var fActura = Context.EmptyDocumentoFormularioSet.Where(x => x.IDDocumento == factura.ID).ToList();
+            var formularios = Context.EmptyDocumentoFormularioSet.Where(x => x.IDDocumento == factura.ID).ToList();
 
             if (throwExceptions)
             {
-                if (fActura == null || !fActura.Any())
+                if (formularios == null || !formularios.Any())
                 {
                     throw new BusinessException(ExceptionsMsgs.EliminarFormularios_FacturaNotPrinted, ExceptionType.INFORMATION);
                 }
             }
 
-            fActura.ForEach(x => { Context.DeleteObject(x); });
+            formularios.ForEach(x => { Context.DeleteObject(x); });
         }
         #endregion
     }

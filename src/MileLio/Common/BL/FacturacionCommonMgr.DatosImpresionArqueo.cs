@@ -179,7 +179,7 @@ namespace MileLio.Common.BL
                         // These sales and tax summaries are recomputed and overwritten on every
                         // pass of the loop over form groups, so they hold the result of the last
                         // group that matched a known form; with no matching group they stay empty.
-                        var ffacturas = Context.EmptyFacturaSet.Where(x => x.IDArqueoApertura == arqueo.IDAperturaCaja && !x.Suspendida)
+                        var facturasDelArqueo = Context.EmptyFacturaSet.Where(x => x.IDArqueoApertura == arqueo.IDAperturaCaja && !x.Suspendida)
                                         .Select(x => new
                                             {
                                                 x.TotalImpuestos,
@@ -192,7 +192,7 @@ namespace MileLio.Common.BL
                         // Returns count as negative in both the taxed sales and the tax sums.
                         // monedas[x.Key.Value] throws if a document has no currency or a currency
                         // that is not loaded.
-                        resumenIVA = ffacturas.GroupBy(x => x.IDMoneda)
+                        resumenIVA = facturasDelArqueo.GroupBy(x => x.IDMoneda)
                             .Select(x => new CierreCajaResumenIVAData
                                 {
                                     Moneda = monedas[x.Key.Value],
@@ -210,7 +210,7 @@ namespace MileLio.Common.BL
                             resumenIVA = new List<CierreCajaResumenIVAData>();
                         }
                         /*******************'  REPORTE VENTAS CREDITO  *******************/
-                        resumenVentaCredito = ffacturas.Where(x => !x.EsContado).GroupBy(x => x.IDMoneda)
+                        resumenVentaCredito = facturasDelArqueo.Where(x => !x.EsContado).GroupBy(x => x.IDMoneda)
                             .Select(x => new CierreCajaResumenVentaData
                                 {
                                     Moneda = monedas[x.Key.Value],
@@ -220,7 +220,7 @@ namespace MileLio.Common.BL
                                 })
                             .ToList();
                         /*******************'  REPORTE VENTAS CONTADO  *******************/
-                        resumenVentaContado = ffacturas.Where(x => x.EsContado).GroupBy(x => x.IDMoneda)
+                        resumenVentaContado = facturasDelArqueo.Where(x => x.EsContado).GroupBy(x => x.IDMoneda)
                             .Select(x => new CierreCajaResumenVentaData
                                 {
                                     Moneda = monedas[x.Key.Value],

@@ -33,7 +33,7 @@ public partial class FacturacionCommonMgr : BLManager
 		var tipoDocumentos = Context.EmptyTipoDocumentoSet.ToList();
 		var tipoDocumentoIdentidads = Context.EmptyTipoDocumentoIdentidadSet.ToList(); //Demas de uso comun
 		var empresas = Context.EmptyEmpresaSet.ToList();
-		var calidads = Context.EmptyCalidadSet.ToList();   //Demas de uso comun
+		var calidades = Context.EmptyCalidadSet.ToList();   //Demas de uso comun
 		var talles = Context.EmptyTalleSet.ToList(); //Demas de uso comun
 		var tipoEmpleados = Context.EmptyTipoEmpleadoSet.ToList(); //Demas de uso comun
 		var promociones = Context.EmptyPromocionSet.ToList(); //No lo usa en ningun lado mas
@@ -55,7 +55,7 @@ public partial class FacturacionCommonMgr : BLManager
 		//---------------------
 		//MonedaCotizacion
 		var idsCotizaciones = mediosPago.Select(x => x.IDCotizacion).Distinct().ToList();
-		var monedaCotizacions = Context.EmptyMonedaCotizacionSet.Where(x => idsCotizaciones.Contains(x.IDMonedaCotizacion)).ToList();
+		var cotizacionesMoneda = Context.EmptyMonedaCotizacionSet.Where(x => idsCotizaciones.Contains(x.IDMonedaCotizacion)).ToList();
 
 		//---------------------
 		//SKUEmpresa

@@ -43,13 +43,13 @@ namespace MileLio.Common.BL
                 }).ToList();
 
             var monLocal = Empresa.IDMonedaLocal;
-            var fmu = new ProductoCommonMgr(Context, CallerUser, Empresa, Sucursal);
+            var productoMgr = new ProductoCommonMgr(Context, CallerUser, Empresa, Sucursal);
             // Without a branch, the branch of the first quote row is used; First throws if there
             // are none.
             var sucId = Sucursal != null ? Sucursal.ID : Context.EmptyMonedaCotizacionSet.Select(x => x.IDSucursal).First();
             foreach (var item in pendMonedas)
             {
-                pendFacts -= fmu.ConvertPrecio((decimal)item.MontoPendienteAsignar, new EntityID<Moneda>((long)item.IDMoneda), new EntityID<Moneda>((long)monLocal), false, new EntityID<Sucursal>(sucId));
+                pendFacts -= productoMgr.ConvertPrecio((decimal)item.MontoPendienteAsignar, new EntityID<Moneda>((long)item.IDMoneda), new EntityID<Moneda>((long)monLocal), false, new EntityID<Sucursal>(sucId));
             }
 
             // Only cheques dated after today count.
@@ -70,7 +70,7 @@ namespace MileLio.Common.BL
             decimal ch = 0;
             foreach (var item in chequesEnCartera.Concat(reciboMedioPagos).ToList())
             {
-                ch += fmu.ConvertPrecio(item.Monto, new EntityID<Moneda>((long)item.IDMoneda), new EntityID<Moneda>((long)monLocal), false, new EntityID<Sucursal>(sucId));
+                ch += productoMgr.ConvertPrecio(item.Monto, new EntityID<Moneda>((long)item.IDMoneda), new EntityID<Moneda>((long)monLocal), false, new EntityID<Sucursal>(sucId));
             }
             // Item1 is the balance, Item2 the cheques not yet due.
             return new Tuple<decimal, decimal>(pendFacts, ch);

@@ -37,7 +37,7 @@ namespace MileLio.Common.BL
             decimal precioLocal;
 
             DateTime hoy = CommonFacade.FechaActual();
-            FacturacionCommonMgr fmgr = new FacturacionCommonMgr(Context, CallerUser, Empresa, Sucursal);
+            FacturacionCommonMgr facturacionMgr = new FacturacionCommonMgr(Context, CallerUser, Empresa, Sucursal);
 
             //Pasar del origen a la moneda local
             if (monedaOrigen.ID == idMonedaLocal)
@@ -49,7 +49,7 @@ namespace MileLio.Common.BL
             {
                 // Both rates are taken for the same date, so one conversion never mixes rates from
                 // different days.
-                var cotizOrigen = fmgr.GetCotizacionInterbancaria(monedaOrigen, hoy, true);
+                var cotizOrigen = facturacionMgr.GetCotizacionInterbancaria(monedaOrigen, hoy, true);
                 //Regla del 3 simple, donde cotizOrigen es el valor de 1 <la moneda origen>, por lo que 
                 //precio * Cotización es el valor de precio <moneda origen> en moneda local
                 precioLocal = precio * cotizOrigen.Valor;
@@ -66,7 +66,7 @@ namespace MileLio.Common.BL
             {
                 //Si la cotización está representada en unidades de moneda local y no de la moneda destino,
                 //el precio con impuestos se convierte en local dividiendo.
-                var cotizDest = fmgr.GetCotizacionInterbancaria(monedaDestino, hoy, true);
+                var cotizDest = facturacionMgr.GetCotizacionInterbancaria(monedaDestino, hoy, true);
                 // The rate is the value of one unit of that currency in local currency, so
                 // dividing takes local back to the target. With a source rate of 40 and a target
                 // rate of 20, a price of 10 becomes 400 local and then 20 in the target.

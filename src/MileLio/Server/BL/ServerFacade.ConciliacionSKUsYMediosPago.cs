@@ -423,10 +423,10 @@ namespace MileLio.Server.BL
 
                 // Contains compares entities from two different contexts, so the result depends on
                 // how the entities define equality.
-                bool contine = sku.SKU.Valores.Any(x => !skuChangeVCat.Valores.Contains(x))
+                bool tieneValoresNuevos = sku.SKU.Valores.Any(x => !skuChangeVCat.Valores.Contains(x))
                                || skuChangeVCat.Valores.Any(x => !idvalores.Contains(x.IDValorCategoria));
 
-                if (contine)
+                if (tieneValoresNuevos)
                 {
                     skuChangeVCat.Valores.Clear();
 

@@ -399,10 +399,10 @@ namespace MileLio.Server.BL
             {
                 using (var ctx = CreateNewContext())
                 {                    
-                    var dmgr = new DocumentoMgr(ctx, this.CallerUser, this.Empresa, this.Sucursal);
+                    var documentoMgr = new DocumentoMgr(ctx, this.CallerUser, this.Empresa, this.Sucursal);
                     // Saving goes through DocumentoMgr rather than ApplyChanges, and tracking is
                     // reset only after the context has been saved.
-                    dmgr.SaveTipoDocumento(e);
+                    documentoMgr.SaveTipoDocumento(e);
                     
                     ctx.SaveChanges();
                     e.AcceptChanges();
