@@ -19,10 +19,10 @@ namespace MileLio.Branch.BL
         /// open and the invoice must be printed, not suspended, not already cancelled, and of a
         /// document type that allows cancellation. Any voucher sold or generated with it must be
         /// unused and not cancelled. obs becomes the credit note's remarks. serieDocumentoExtorno
-        /// and numeroDocumentomExtorno are used only when the credit note type has manual
+        /// and numeroDocumentoExtorno are used only when the credit note type has manual
         /// numbering.
         /// </summary>
-        internal Factura AnularFactura(EntityID<Factura> facturaID, string obs, string serieDocumentoExtorno, long numeroDocumentomExtorno)
+        internal Factura AnularFactura(EntityID<Factura> facturaID, string obs, string serieDocumentoExtorno, long numeroDocumentoExtorno)
         {
             LogHelper.LogFacturacionMessage("Iniciando Anular Factura");
             if (facturaID == null)
@@ -426,7 +426,7 @@ namespace MileLio.Branch.BL
             if (tipoDocContraDoc.Manual)
             {
                 nc.SerieInterna = serieDocumentoExtorno;
-                nc.NumeroInterno = numeroDocumentomExtorno;
+                nc.NumeroInterno = numeroDocumentoExtorno;
             }
 
             //Determino en que deposito se descargo la factura.

@@ -28,10 +28,10 @@ namespace MileLio.Branch.BL
         /// <summary>
         /// Crea un << MovimientoCaja >> a partir del << MovimientoCaja >> pasado como argumento
         /// </summary>        
-        internal void CreateMovimientoCaja(MovimientoCaja e, bool useIDAperturaFromMovimeinto = false, bool ChequearCajaAbieraSeaDeEsteMes = false, decimal? CotizacionAUtilizar = null)
+        internal void CreateMovimientoCaja(MovimientoCaja e, bool useIDAperturaFromMovimiento = false, bool chequearCajaAbiertaSeaDeEsteMes = false, decimal? CotizacionAUtilizar = null)
         {
             // Delegates to the common manager and adds this POS.
-            new FacturacionCommonMgr(this.Context, this.CallerUser, base.Empresa, this.Sucursal).CreateMovimientoCaja(e, this.Pos, useIDAperturaFromMovimeinto, ChequearCajaAbieraSeaDeEsteMes, CotizacionAUtilizar);
+            new FacturacionCommonMgr(this.Context, this.CallerUser, base.Empresa, this.Sucursal).CreateMovimientoCaja(e, this.Pos, useIDAperturaFromMovimiento, chequearCajaAbiertaSeaDeEsteMes, CotizacionAUtilizar);
         }
 
         internal List<ChequeRecibido> GetChequesRecibidoADepositar(List<ConsultaMediosPagoData> chequesData)
@@ -51,7 +51,7 @@ namespace MileLio.Branch.BL
         /// </summary>
         internal MovimientoCaja CreateMovimientoCaja(EntityID<TipoMovimientoCaja> tipoMovCajaID, EntityID<TipoMedioPago> tipoMedioPagoID, EntityID<Moneda> monedaID,
             EntityID<PlanPagos> planPagosID, decimal montoMonedaOrigen, string descripcion, string nroComprobante, bool manual, DateTime? fecha = null, EntityID<TipoDocumento> tipoDocVale = null,
-            Guid? batchID = null, decimal? CotizacionAUtilizar = null, bool ChequearCajaAbieraSeaDeEsteMes = false, List<long> idsChequesADepositar = null)
+            Guid? batchID = null, decimal? CotizacionAUtilizar = null, bool chequearCajaAbiertaSeaDeEsteMes = false, List<long> idsChequesADepositar = null)
         {
             if (tipoMovCajaID == null) throw new ArgumentNullException("tipoMovCajaID");
             if (tipoMedioPagoID == null) throw new ArgumentNullException("tipoMedioPagoID");
@@ -93,7 +93,7 @@ namespace MileLio.Branch.BL
             if (batchID != null)
                 e.BatchID = batchID.Value.ToString();
 
-            CreateMovimientoCaja(e,false,ChequearCajaAbieraSeaDeEsteMes, CotizacionAUtilizar);
+            CreateMovimientoCaja(e,false,chequearCajaAbiertaSeaDeEsteMes, CotizacionAUtilizar);
 
             return e;
         }

@@ -46,7 +46,7 @@ namespace MileLio.Common.BL
             return res;
         }
 
-        private void AgregarLineasDifCambio(ArqueoCaja apertura, ArqueoCaja cierreCaja, AsientoContable asiento, List<MovimientoCaja> movimientosCaja, ConfiguracionContableEmpresa confContEmpresa, Moneda MonedaLocal, List<ConfContableEmpresaGen> confConbtableEmpresaGen)
+        private void AgregarLineasDifCambio(ArqueoCaja apertura, ArqueoCaja cierreCaja, AsientoContable asiento, List<MovimientoCaja> movimientosCaja, ConfiguracionContableEmpresa confContEmpresa, Moneda MonedaLocal, List<ConfContableEmpresaGen> confContableEmpresaGen)
         {
             // Only currencies that moved at a rate other than 1, or that opened with a local
             // amount different from the foreign one, can produce a rate difference. The local
@@ -107,7 +107,7 @@ namespace MileLio.Common.BL
                         // A positive result is a gain, so it is credited; a negative result is a
                         // loss, so it is debited. Both lookups throw when the account is not
                         // configured for the currency.
-                        CuentaContable difCuenta = difCambio > 0 ? GetCuentaGen(confConbtableEmpresaGen, TipoCuentaContableGeneral.DIF_CAMBIO_GANADA, moneda) : GetCuentaGen(confConbtableEmpresaGen, TipoCuentaContableGeneral.DIF_CAMBIO_PERDIDA, moneda);
+                        CuentaContable difCuenta = difCambio > 0 ? GetCuentaGen(confContableEmpresaGen, TipoCuentaContableGeneral.DIF_CAMBIO_GANADA, moneda) : GetCuentaGen(confContableEmpresaGen, TipoCuentaContableGeneral.DIF_CAMBIO_PERDIDA, moneda);
 
                         SetCuentaToAsientoLinea(linea, cierreCaja.Caja.Sucursal, difCuenta, confContEmpresa.NombreAuxiliarSucursales);
                         linea.Comentarios = StringUtils.FormatString("DIF. CAMBIO {0}", difCambio > 0 ? "GANADA" : "PERDIDA");

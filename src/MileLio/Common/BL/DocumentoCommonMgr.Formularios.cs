@@ -463,9 +463,9 @@ namespace MileLio.Common.BL
         /// With throwExceptions false, a document without forms is accepted and nothing is deleted.
         /// Deletions are only marked in the context.
         /// </summary>
-        internal void EliminarDocumentoFormularios(EntityID<Documento> factura, bool throwExceptions = true)
+        internal void EliminarDocumentoFormularios(EntityID<Documento> idDocumento, bool throwExceptions = true)
         {
-            var formularios = Context.EmptyDocumentoFormularioSet.Where(x => x.IDDocumento == factura.ID).ToList();
+            var formularios = Context.EmptyDocumentoFormularioSet.Where(x => x.IDDocumento == idDocumento.ID).ToList();
 
             if (throwExceptions)
             {

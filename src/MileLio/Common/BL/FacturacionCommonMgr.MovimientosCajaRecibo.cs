@@ -67,15 +67,15 @@ namespace MileLio.Common.BL
     /// Unless told to use the movement's own opening, the movement is tied to the POS's open till
     /// session and must belong to that POS's till.
     /// </summary>
-    public void CreateMovimientoCaja(MovimientoCaja e, POS pos, bool useIDAperturaFromMovimeinto = false, bool ChequearCajaAbieraSeaDeEsteMes = false, Decimal? CotizacionAUtilizar = null)
+    public void CreateMovimientoCaja(MovimientoCaja e, POS pos, bool useIDAperturaFromMovimiento = false, bool chequearCajaAbiertaSeaDeEsteMes = false, Decimal? CotizacionAUtilizar = null)
     {
-      if (!useIDAperturaFromMovimeinto)
+      if (!useIDAperturaFromMovimiento)
       {
         // A null result means no session is open, so no movement may be recorded.
         Tuple<EntityID<ArqueoCaja>, DateTime> aperturaCajaActual = this.GetAperturaCajaActual(pos);
         if (aperturaCajaActual == null)
           throw new BusinessException(Messages.MovimientoCaja_CajaCerrada, ExceptionType.ERROR);
-        if (ChequearCajaAbieraSeaDeEsteMes && aperturaCajaActual.Item2.Month != DateTime.Today.Month)
+        if (chequearCajaAbiertaSeaDeEsteMes && aperturaCajaActual.Item2.Month != DateTime.Today.Month)
           throw new BusinessException(Messages.MovimientoCaja_CajaAbiertaMasUnMes, ExceptionType.ERROR);
         e.IDArqueoApertura = new long?(aperturaCajaActual.Item1.ID);
       }
@@ -84,7 +84,7 @@ namespace MileLio.Common.BL
       // A reference ID of zero means no till is set yet, so the POS's accumulating till is used.
       if (IDsHelper.ReferenceID<MovimientoCaja, Caja>(e, (Expression<Func<MovimientoCaja, Caja>>) (x => x.Caja)) == 0L)
         e.IDCaja = pos.IDCajaAcumula.Value;
-      if (!useIDAperturaFromMovimeinto && IDsHelper.ReferenceID<MovimientoCaja, Caja>(e, (Expression<Func<MovimientoCaja, Caja>>) (x => x.Caja)) != pos.IDCajaAcumula.Value)
+      if (!useIDAperturaFromMovimiento && IDsHelper.ReferenceID<MovimientoCaja, Caja>(e, (Expression<Func<MovimientoCaja, Caja>>) (x => x.Caja)) != pos.IDCajaAcumula.Value)
         throw new ErrorDeProgramacionException("Revisar si esto esta bien (Se esta borrando una factura de otra CAJA de otro POS)");
       long numSucursal;
       // The branch is read from the database only when the till entity is not loaded.
