@@ -594,7 +594,7 @@ namespace MileLio.Branch.BL
 						reciboRes.DocumentosPagos = recibo.DocumentosPagos;
 						reciboRes.VencimientosPagos = recibo.VencimientosPagos;
 
-						facturacionMgr.ActualizarConetidoRecibo(reciboRes, reciboRes.TipoDocumento);
+						facturacionMgr.ActualizarContenidoRecibo(reciboRes, reciboRes.TipoDocumento);
 					}
 
 					// A new manual receipt is saved and its changes accepted first, so its ID

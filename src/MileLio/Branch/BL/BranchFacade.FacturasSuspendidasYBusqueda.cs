@@ -210,7 +210,7 @@ namespace MileLio.Branch.BL
             {
                 using (var ctx = CreateNewContext())
                 {
-                    return new FacturacionCommonMgr(ctx, CallerUser, Empresa, Sucursal).GetFacturasForReaundacion(tipoDocumento, moneda);
+                    return new FacturacionCommonMgr(ctx, CallerUser, Empresa, Sucursal).GetFacturasForReanudacion(tipoDocumento, moneda);
                 }
             }
             catch (Exception ex)

@@ -657,7 +657,7 @@ namespace MileLio.Common.BL
                 using (MileLioEntities ctx = CreateNewContext())
                 {
                     DocumentoCommonMgr mgr = new DocumentoCommonMgr(ctx, CallerUser, Empresa, Sucursal);
-                    return mgr.GetReimprecionesdocumentos(fechaDesde, fechaHasta, idSucursal, idPOS, idTipoDoc);
+                    return mgr.GetReimpresionesDocumentos(fechaDesde, fechaHasta, idSucursal, idPOS, idTipoDoc);
                 }
             }
             catch (Exception ex)

@@ -153,7 +153,7 @@ namespace MileLio.Common.BL
                 using (var ctx = CreateEmptyContext()) {
                     // Static method, so it uses an empty context that has no caller user, company
                     // or branch.
-                    return SeguridadCommonMgr.GetUsuarioByMinuteae(ctx, minuteae);
+                    return SeguridadCommonMgr.GetUsuarioByMinutiae(ctx, minuteae);
                 }
             }
             catch (System.Exception ex) {

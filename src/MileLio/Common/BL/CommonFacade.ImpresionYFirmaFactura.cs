@@ -63,7 +63,7 @@ namespace MileLio.Common.BL
                         // queried again, so this branch's pending payments come from the database.
                         // Union also removes duplicates, using the element type's equality.
                         vencimientosPendientes.RemoveAll(x => x.Data.IDSucursal == Sucursal.ID);
-                        factura.FacturasClientePendientesPago = vencimientosPendientes.Union(GetVencimientosFromClienteInernal(factura.IDCliente.Value)).ToList();
+                        factura.FacturasClientePendientesPago = vencimientosPendientes.Union(GetVencimientosFromClienteInternal(factura.IDCliente.Value)).ToList();
                     }
                     else {
                         // If the pending payments can't be loaded, printing still goes ahead. The

@@ -222,7 +222,7 @@ namespace MileLio.Common.BL
             {
                 using (MileLioEntities ent = CreateNewContext())
                 {
-                    new ProductoCommonMgr(ent, CallerUser, Empresa, Sucursal).DeletePopiedadProducto(NombrePropiedad);
+                    new ProductoCommonMgr(ent, CallerUser, Empresa, Sucursal).DeletePropiedadProducto(NombrePropiedad);
 
                     // Changes made by the manager persist only once they are saved here.
                     ent.SaveChanges();

@@ -163,7 +163,7 @@ namespace MileLio.Common.BL
                         // Both branches dereference qHelper, so this method needs a non-null
                         // qHelper even though GetContext is handed it first.
                         var facturacionMgr = new FacturacionCommonMgr(qHelper.GetContext(), this.CallerUser, this.Empresa, this.Sucursal);
-                        return facturacionMgr.GetVentasPortArticutloHistorialEnUnidades(skusEmpresa, idsSucursales, fechaDesde, fechaHasta);
+                        return facturacionMgr.GetVentasPorArticuloHistorialEnUnidades(skusEmpresa, idsSucursales, fechaDesde, fechaHasta);
 
                     default:
                         facturacionMgr = new FacturacionCommonMgr(qHelper.GetContext(), this.CallerUser, this.Empresa, this.Sucursal);

@@ -390,7 +390,7 @@ namespace MileLio.Common.BL
                 using (MileLioEntities context = CreateNewContext())
                 {
                     DocumentoCommonMgr mgr = new DocumentoCommonMgr(context, this.CallerUser, Empresa, Sucursal);
-                    return mgr.GetAllReprteLayout(null, nombreReporteComienzaCon, tipoReporte, soloDB, includeXMLLayout);
+                    return mgr.GetAllReporteLayout(null, nombreReporteComienzaCon, tipoReporte, soloDB, includeXMLLayout);
                 }
             }
             catch (Exception ex)
@@ -408,7 +408,7 @@ namespace MileLio.Common.BL
                     DocumentoCommonMgr mgr = new DocumentoCommonMgr(context, this.CallerUser, Empresa, Sucursal);
                     // SingleOrDefault returns null when no layout has this ID and throws if more
                     // than one matches.
-                    return mgr.GetAllReprteLayout(id, null, null, soloDB, includeXMLLayout).SingleOrDefault();
+                    return mgr.GetAllReporteLayout(id, null, null, soloDB, includeXMLLayout).SingleOrDefault();
                 }
             }
             catch (Exception ex)

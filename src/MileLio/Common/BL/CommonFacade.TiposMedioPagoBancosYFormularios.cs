@@ -168,7 +168,7 @@ namespace MileLio.Common.BL
             MileLioEntities context = GetContext(qHelper);
             try
             {
-                return new FacturacionCommonMgr(context, CallerUser, Empresa, Sucursal).GetTipoMovimientoCajaCompensasionMedioPago();
+                return new FacturacionCommonMgr(context, CallerUser, Empresa, Sucursal).GetTipoMovimientoCajaCompensacionMedioPago();
             }
             catch (System.Exception ex)
             {
@@ -185,7 +185,7 @@ namespace MileLio.Common.BL
             MileLioEntities context = GetContext(qHelper);
             try
             {
-                return new FacturacionCommonMgr(context, CallerUser, Empresa, Sucursal).GetTipoMovimientoCajaCompensasionMoneda();
+                return new FacturacionCommonMgr(context, CallerUser, Empresa, Sucursal).GetTipoMovimientoCajaCompensacionMoneda();
             }
             catch (System.Exception ex)
             {

@@ -20,7 +20,7 @@ namespace MileLio.Common.BL
 			if (esSucursalDB )
 			{
 				LogHelper.LogFacturacionMessage("Iniciando carga de Vencimientos: Conexión local");
-				ventasList.AddRange(GetVencimientosFromClienteInernal(IDCliente,TipoConexion.Local));
+				ventasList.AddRange(GetVencimientosFromClienteInternal(IDCliente,TipoConexion.Local));
 				LogHelper.LogFacturacionMessage("Vencimientos Cargados: Conexión local");
 				if (!ConsultarSaldosDeTodaLaEmpresa) {
 					return ventasList;
@@ -35,7 +35,7 @@ namespace MileLio.Common.BL
 					{
 						LogHelper.LogFacturacionMessage("Iniciando carga de Vencimientos: Conexión Servidor");
 					}
-					todasSucursales.AddRange(GetVencimientosFromClienteInernal(IDCliente, TipoConexion.Servidor));
+					todasSucursales.AddRange(GetVencimientosFromClienteInternal(IDCliente, TipoConexion.Servidor));
 					if (esSucursalDB)
 					{
 						LogHelper.LogFacturacionMessage("Vencimientos Cargados: Servidor");
@@ -138,7 +138,7 @@ namespace MileLio.Common.BL
 			return todasSucursales;
 		}
 
-		private List<PagoFacturaSelectionData> GetVencimientosFromClienteInernal(long IDCliente, TipoConexion tipoConexion = TipoConexion.Local)
+		private List<PagoFacturaSelectionData> GetVencimientosFromClienteInternal(long IDCliente, TipoConexion tipoConexion = TipoConexion.Local)
 		{
 			var mainServerConnectionString = tipoConexion ==TipoConexion.Servidor ? GetMainServerConnectionString() : null;
 			using (var ctx = CreateNewContext(mainServerConnectionString))

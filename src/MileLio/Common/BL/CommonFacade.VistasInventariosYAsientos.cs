@@ -428,7 +428,7 @@ namespace MileLio.Common.BL
                 using (var context = this.CreateNewContext())
                 {
                     var mgr = new StockCommonMgr(context, this.CallerUser, this.Empresa, this.Sucursal);
-                    return mgr.GetInvetarioSKUs(idInventario);
+                    return mgr.GetInventarioSKUs(idInventario);
                 }
             }
             catch (Exception ex)

@@ -628,7 +628,7 @@ namespace MileLio.Common.BL
             try
             {
                 ProductoCommonMgr cc = new ProductoCommonMgr(ctx, CallerUser, Empresa, Sucursal);
-                return cc.GetSKUEmpersaForFacturacion(idSKUEmpresa, codigoBarras, calidadesFiltrar, allUnidadesGestionFiltradas, includeSustitutoYRelacionados);
+                return cc.GetSKUEmpresaForFacturacion(idSKUEmpresa, codigoBarras, calidadesFiltrar, allUnidadesGestionFiltradas, includeSustitutoYRelacionados);
             }
             catch (Exception ex)
             {

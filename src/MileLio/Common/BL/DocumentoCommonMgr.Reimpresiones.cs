@@ -11,7 +11,7 @@ namespace MileLio.Common.BL
         /// Document reprints between the dates when given, of the branch, terminal and document
         /// type when given, oldest first; like the form cancellations list.
         /// </summary>
-        public List<ReimprecionDocumentosSelectionData> GetReimprecionesdocumentos(DateTime? fechaDesde, DateTime? fechaHasta, long? idSucursal, long? idPOS, long? idTipoDoc)
+        public List<ReimprecionDocumentosSelectionData> GetReimpresionesDocumentos(DateTime? fechaDesde, DateTime? fechaHasta, long? idSucursal, long? idPOS, long? idTipoDoc)
         {
             IQueryable<ReimpresionDocumento> query = Context.EmptyReimpresionDocumentoSet;
             if (fechaDesde.HasValue) { var d = fechaDesde.Value; query = query.Where(x => x.FechaHora >= d); }

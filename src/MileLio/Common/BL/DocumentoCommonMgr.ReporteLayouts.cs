@@ -91,7 +91,7 @@ namespace MileLio.Common.BL
 
         }
 
-        public List<IReporteLayout> GetAllReprteLayout(long? id, string nombreReporteComienzaCon, TipoReporte? tipoReporte, bool soloDB, bool includeXMLLayout)
+        public List<IReporteLayout> GetAllReporteLayout(long? id, string nombreReporteComienzaCon, TipoReporte? tipoReporte, bool soloDB, bool includeXMLLayout)
         {
 
             var ret = new List<IReporteLayout>();

@@ -104,7 +104,7 @@ namespace MileLio.Common.BL
         }
 
         /// <summary>The branch's suspended invoices of that document type and currency, to resume one.</summary>
-        public List<FacturaSelectionData> GetFacturasForReaundacion(TipoDocumento tipoDocumento, Moneda moneda)
+        public List<FacturaSelectionData> GetFacturasForReanudacion(TipoDocumento tipoDocumento, Moneda moneda)
         {
             return GetFacturas(true, suspendidas: true, tipoDoc: tipoDocumento, moneda: moneda, idSucursal: Sucursal.GetEntityID());
         }

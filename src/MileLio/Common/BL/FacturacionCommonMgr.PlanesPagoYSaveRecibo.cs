@@ -338,7 +338,7 @@ namespace MileLio.Common.BL
             // Cash movements are generated before the paid documents are updated and the receipt
             // is applied.
             GenerateMovimientosDeCajaRecibo(recibo, tipoDoc, pos);
-            ActualizarConetidoRecibo(recibo, tipoDoc);
+            ActualizarContenidoRecibo(recibo, tipoDoc);
             Context.ApplyChanges(recibo);
         }
 
@@ -349,7 +349,7 @@ namespace MileLio.Common.BL
         /// </summary>
         /// <param name="recibo">Recibo que se está procesando</param>
         /// <param name="tipoDocumento">TipoDocumento asociado con el recibo.</param>
-        public void ActualizarConetidoRecibo(Recibo recibo, TipoDocumento tipoDocumento)
+        public void ActualizarContenidoRecibo(Recibo recibo, TipoDocumento tipoDocumento)
         {
             //Si el recibo no tiene afectado ningún documento pago ni la IDUI de documento origen, no tiene sentido.
             List<long> documentosCargadosID = recibo.DocumentosPagos.Select(x => x.IDDocumentoPago).ToList();

@@ -71,14 +71,14 @@ namespace MileLio.Common.BL
             return new Tuple<decimal, DateTime>(monto, ultimoArqueo.Fecha);
         }
 
-        public TipoMovimientoCaja GetTipoMovimientoCajaCompensasionMedioPago()
+        public TipoMovimientoCaja GetTipoMovimientoCajaCompensacionMedioPago()
         {
             return Context.EmptyTipoMovimientoCajaSet
                 .Include(x => x.RolAutoriza)
                 .Where(x => x.InternoSistema && x.Codigo == TipoMovimientoCaja_COMP_MEDIO_PAGO).FirstOrDefault();
         }
 
-        internal TipoMovimientoCaja GetTipoMovimientoCajaCompensasionMoneda()
+        internal TipoMovimientoCaja GetTipoMovimientoCajaCompensacionMoneda()
         {
             return Context.EmptyTipoMovimientoCajaSet
             .Include(x => x.RolAutoriza)

@@ -87,7 +87,7 @@ namespace MileLio.Common.BL
 
             return result;
         }
-        internal List<RptVentasPorArticulo> GetVentasPortArticutloHistorialEnUnidades(List<SKUEmpresaSelectionData> skusEmpresaSel, List<long> idsSucursales, DateTime? fechaDesde,
+        internal List<RptVentasPorArticulo> GetVentasPorArticuloHistorialEnUnidades(List<SKUEmpresaSelectionData> skusEmpresaSel, List<long> idsSucursales, DateTime? fechaDesde,
             DateTime? fechaHasta)
         {
             if (fechaHasta != null && fechaDesde != null && fechaHasta < fechaDesde)

@@ -131,7 +131,7 @@ namespace MileLio.Common.BL
             // The search starts from level 1 units and descends until a unit's code matches.
             foreach (var ug in allDb.Where(x=>x.Nivel==1).ToList())
             {
-                AgregarEstrucutraUGSiCumpleFiltro(ug, Filtercodes, allDb, AlloFinal);
+                AgregarEstructuraUGSiCumpleFiltro(ug, Filtercodes, allDb, AlloFinal);
             }
             // Distinct removes ancestors added once for each matching descendant.
             return new Tuple<List<UnidadGestion>, List<UnidadGestion>>(allDb, AlloFinal.Distinct().ToList());
@@ -142,7 +142,7 @@ namespace MileLio.Common.BL
         /// A matching unit adds itself, all its ancestors and all its descendants; a non-matching
         /// one passes the search to its children.
         /// </summary>
-        private void AgregarEstrucutraUGSiCumpleFiltro(UnidadGestion ug, List<string> filterCodes, List<UnidadGestion> allUG, List<UnidadGestion> result)
+        private void AgregarEstructuraUGSiCumpleFiltro(UnidadGestion ug, List<string> filterCodes, List<UnidadGestion> allUG, List<UnidadGestion> result)
         {
             if(filterCodes.Contains(ug.Codigo.ToUpper()))
             {
@@ -164,7 +164,7 @@ namespace MileLio.Common.BL
             }
             else
             {
-                ug.SubUnidadesGestion.ToList().ForEach(x => AgregarEstrucutraUGSiCumpleFiltro(x, filterCodes, allUG, result));
+                ug.SubUnidadesGestion.ToList().ForEach(x => AgregarEstructuraUGSiCumpleFiltro(x, filterCodes, allUG, result));
             }
 
         }
@@ -224,7 +224,7 @@ namespace MileLio.Common.BL
         /// Applies each change in order against the context; nothing is saved here, so the caller
         /// must save the context.
         /// </summary>
-        public void SavePopiedadesProducto(List<PropiedadProductoEdit> _changes)
+        public void SavePropiedadesProducto(List<PropiedadProductoEdit> _changes)
         {
             if (_changes.Any(x => x.ID_ProductoEmpresa == 0)) throw new ErrorDeProgramacionException("Todos los datos de propiedades deben tener cargado el ID_PRODUCTO_EMPRESA");
             if (_changes.Any(x => x.Nombre_Propiedad.IsNullOrWhiteSpace())) throw new ErrorDeProgramacionException("Todos los datos de propiedades deben tener cargado el Nombre de Propiedad");
@@ -294,7 +294,7 @@ namespace MileLio.Common.BL
         /// Deletes every property with this name for all products; changes are left in the context
         /// for the caller to save.
         /// </summary>
-        public void DeletePopiedadProducto(string NombrePropiedad)
+        public void DeletePropiedadProducto(string NombrePropiedad)
         {
             if (NombrePropiedad.IsNullOrWhiteSpace()) throw new ErrorDeProgramacionException("El Nombre de la Propiedad no puede ser Nulo");
 

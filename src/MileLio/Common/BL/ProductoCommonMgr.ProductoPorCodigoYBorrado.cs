@@ -10,7 +10,7 @@ namespace MileLio.Common.BL
 {
     public partial class ProductoCommonMgr : BLManager
     {
-        public SKUEmpresa? GetSKUEmpersaForFacturacion(EntityID<SKUEmpresa>? id, string codigoBarras,
+        public SKUEmpresa? GetSKUEmpresaForFacturacion(EntityID<SKUEmpresa>? id, string codigoBarras,
             List<Calidad> calidadesFiltrar, List<UnidadGestion> unidadesFiltrar, bool includeSustitutoYRelacionados = false) {
 
             var sKUEmpresa = default(SKUEmpresa?);

@@ -75,7 +75,7 @@ namespace MileLio.Common.BL
             return result;
         }
 
-        internal void SavePopiedadesSKU(List<PropiedadSKUEdit> _changes)
+        internal void SavePropiedadesSKU(List<PropiedadSKUEdit> _changes)
         {
             // Both checks run before any query so a batch with a missing SKU id or property name
             // changes nothing.

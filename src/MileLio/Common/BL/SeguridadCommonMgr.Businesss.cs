@@ -704,7 +704,7 @@ namespace MileLio.Common.BL
 
         public void SaveFingerPrint(EntityID<Usuario> usuario, byte[] registro, int finger)
         {
-            var sameFingerPrintIDUsuario = GetUsuarioByMinuteae(this.Context, registro);
+            var sameFingerPrintIDUsuario = GetUsuarioByMinutiae(this.Context, registro);
             if (sameFingerPrintIDUsuario != null)
                 throw new BusinessException(string.Format(Messages.FingerPrint_YaRegistrada, sameFingerPrintIDUsuario.NombreUsuario), ExceptionType.ERROR);
 
@@ -738,7 +738,7 @@ namespace MileLio.Common.BL
             this.Context.DeleteObject(minu);
         }
 
-        public static Usuario GetUsuarioByMinuteae(MileLioEntities ctx, byte[] minuteae)
+        public static Usuario GetUsuarioByMinutiae(MileLioEntities ctx, byte[] minutiae)
         {
             int skip = 0;
             const int take = 25;
@@ -747,7 +747,7 @@ namespace MileLio.Common.BL
             int cantidadLeida;
             do
             {
-                var minuteaes =
+                var minutiaes =
                     ctx.EmptyUsuarioMinutiaeSet
                         .Select(x => new { x.IDUsuario, x.Valor })
                         .OrderBy(x => x.IDUsuario)
@@ -757,22 +757,22 @@ namespace MileLio.Common.BL
 
                 skip += take;
 
-                foreach (var minuteae2 in minuteaes)
+                foreach (var minutiae2 in minutiaes)
                 {
-                    var minuteaeAComparar = minuteae2;
-                    var minuteae1 = Convert.FromBase64String(minuteaeAComparar.Valor);
+                    var minutiaeAComparar = minutiae2;
+                    var minutiae1 = Convert.FromBase64String(minutiaeAComparar.Valor);
 
-                    if (FingerReader.FingerPrintReader.CompareFingerPrints(minuteae, minuteae1) > minFingerPrintPercentaje)
+                    if (FingerReader.FingerPrintReader.CompareFingerPrints(minutiae, minutiae1) > minFingerPrintPercentaje)
                     {
                         //Si se encontró, traigo el usuario.
 
                         return ctx.UsuarioSet
-                            .Where(u => u.IDUsuario == minuteaeAComparar.IDUsuario)
+                            .Where(u => u.IDUsuario == minutiaeAComparar.IDUsuario)
                             .FirstOrDefault();
                     }
                 }
 
-                cantidadLeida = minuteaes.Count();
+                cantidadLeida = minutiaes.Count();
             }
             while (cantidadLeida >= take);
 

@@ -37,7 +37,7 @@ namespace MileLio.Common.BL
         }
 
         /// <summary>The SKUs of a stock count with their expected and counted quantities.</summary>
-        public List<InventarioSKUSelectionData> GetInvetarioSKUs(EntityID<Inventario> idInventario)
+        public List<InventarioSKUSelectionData> GetInventarioSKUs(EntityID<Inventario> idInventario)
         {
             long id = idInventario.ID;
             return Context.EmptyInventarioSKUSet.Where(x => x.IDInventario == id).Select(x => new InventarioSKUSelectionData

@@ -248,7 +248,7 @@ namespace MileLio.Server.BL
         /// </summary>
         /// <param name="internoActual"></param>
         /// <param name="internoNuevo"></param>
-        internal void UpateCodigoBarrasInterno(CodigoBarra internoActual, CodigoBarra internoNuevo)
+        internal void UpdateCodigoBarrasInterno(CodigoBarra internoActual, CodigoBarra internoNuevo)
         {
             var internoActualDb = internoActual == null ? null :
                 Context.EmptyCodigoBarraSet.Where(x => x.IDCodigoBarra == internoActual.IDCodigoBarra).FirstOrDefault();

@@ -326,7 +326,7 @@ namespace MileLio.Server.BL
             {
                 using (var context = CreateNewContext())
                 {
-                    new ProductoMgr(context, this.CallerUser, this.Empresa, this.Sucursal).UpateCodigoBarrasInterno(internoActual, internoNuevo);
+                    new ProductoMgr(context, this.CallerUser, this.Empresa, this.Sucursal).UpdateCodigoBarrasInterno(internoActual, internoNuevo);
                     context.SaveChanges();
                 }
             }
