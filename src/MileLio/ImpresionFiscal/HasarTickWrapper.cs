@@ -9,10 +9,10 @@ namespace MileLio.ImpresionFiscal
 {
     /// <summary>
     /// First-generation Hasar printer (715, 441) on a serial port, driven through HasarTick. The
-    /// operations of ImpresoraFiscalWrappper are sent as the printer's own commands: invoices as
+    /// operations of ImpresoraFiscalWrapper are sent as the printer's own commands: invoices as
     /// fiscal receipts, credit notes as DNFH with the original invoice in the embark number.
     /// </summary>
-    class HasarTickWrapper : ImpresoraFiscalWrappper
+    class HasarTickWrapper : ImpresoraFiscalWrapper
     {
         private const int VELOCIDAD_PUERTO = 9600;
         private const string DISPLAY = "0";

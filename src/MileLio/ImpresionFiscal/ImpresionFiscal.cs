@@ -898,7 +898,7 @@ namespace MileLio.ImpresionFiscal
         /// then positive lines truncated to 40 columns. The barcode is best effort. footer must not
         /// be null.
         /// </summary>
-        private void PrintTicketDeCambioPrivate(ImpresoraFiscalWrappper impr,
+        private void PrintTicketDeCambioPrivate(ImpresoraFiscalWrapper impr,
             IFactura factura,
             List<string> header,
             List<string> footer,
@@ -960,7 +960,7 @@ namespace MileLio.ImpresionFiscal
         /// the company VAT rate. Each is printed only when it rounds to at least 0.01, so negative
         /// rounding is never printed here.
         /// </summary>
-        private void ImprimirRedondeoYRecargos(IFactura factura, ImpresoraFiscalWrappper impr)
+        private void ImprimirRedondeoYRecargos(IFactura factura, ImpresoraFiscalWrapper impr)
         {
             double ivaEmpresa = factura.ImpuestoEmpresaTasa;
             if (Math.Round(factura.Redondeo, 2) >= .01M)

@@ -8,7 +8,7 @@ namespace MileLio.ImpresionFiscal
     /// </summary>
     static class ImpresoraFiscalFactory
     {
-        public static ImpresoraFiscalWrappper CreateInstance(ParametrosAccesoImpresora impFiscal)
+        public static ImpresoraFiscalWrapper CreateInstance(ParametrosAccesoImpresora impFiscal)
         {
             if (impFiscal.PrinterModelo == Imprimible.MODELO_FISCAL_HASAR_2G_250)
                 return new SMH250Wrapper(impFiscal.PinrterIP, impFiscal.PrinterPuerto, impFiscal.PrinterModelo);

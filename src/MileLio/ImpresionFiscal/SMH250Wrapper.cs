@@ -8,7 +8,7 @@ using MileLio.Commons.Utils;
 
 namespace MileLio.ImpresionFiscal
 {
-    class SMH250Wrapper : ImpresoraFiscalWrappper
+    class SMH250Wrapper : ImpresoraFiscalWrapper
     {
         private HasarImpresoraFiscalRG3561 impr;
         private String printerModelo;

@@ -10,12 +10,12 @@ namespace MileLio.ImpresionFiscal
     /// speaks to the printer only through these operations; ImpresoraFiscalFactory picks the
     /// implementation from the printer model.
     /// </summary>
-    abstract class ImpresoraFiscalWrappper : IDisposable
+    abstract class ImpresoraFiscalWrapper : IDisposable
     {
         protected readonly string DireccionIP;
         protected readonly string PrinterPuerto;
 
-        protected ImpresoraFiscalWrappper(string direccionIP, string printerPuerto)
+        protected ImpresoraFiscalWrapper(string direccionIP, string printerPuerto)
         {
             this.DireccionIP = direccionIP;
             this.PrinterPuerto = printerPuerto;
