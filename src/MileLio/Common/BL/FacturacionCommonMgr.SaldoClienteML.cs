@@ -49,7 +49,7 @@ namespace MileLio.Common.BL
             var sucId = Sucursal != null ? Sucursal.ID : Context.EmptyMonedaCotizacionSet.Select(x => x.IDSucursal).First();
             foreach (var item in pendMonedas)
             {
-                pendFacts -= productoMgr.ConvertPrecio((decimal)item.MontoPendienteAsignar, new EntityID<Moneda>((long)item.IDMoneda), new EntityID<Moneda>((long)monLocal), false, new EntityID<Sucursal>(sucId));
+                pendFacts -= productoMgr.ConvertPrecio(item.MontoPendienteAsignar, new EntityID<Moneda>((long)item.IDMoneda), new EntityID<Moneda>((long)monLocal), false, new EntityID<Sucursal>(sucId));
             }
 
             // Only cheques dated after today count.
