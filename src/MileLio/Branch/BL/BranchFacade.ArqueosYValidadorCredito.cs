@@ -67,8 +67,7 @@ namespace MileLio.Branch.BL
 			try
 			{
 				FacturacionMgr mgr = new FacturacionMgr(ctx, CallerUser, Sucursal, Pos);
-				bool res = mgr.IsCajaDelPOSAbierta();
-				return res;
+				return mgr.IsCajaDelPOSAbierta();
 			}
 			catch(Exception ex)
 			{
@@ -105,9 +104,7 @@ namespace MileLio.Branch.BL
 				{
 					var factMgr = new FacturacionMgr(ctx, CallerUser, Sucursal, Pos);
 
-					bool diferenciasNoAuditadas = factMgr.HayArqueosConDiferenciasNoAuditados();
-					
-					return diferenciasNoAuditadas;
+					return factMgr.HayArqueosConDiferenciasNoAuditados();
 				}
 			}
 			catch(Exception ex)
@@ -228,8 +225,7 @@ namespace MileLio.Branch.BL
 			try
 			{
 				SucursalCommonMgr sucMgr = new SucursalCommonMgr(ctx, CallerUser, Empresa, Sucursal);
-				List<SucursalEmpleadosVar> exceps = sucMgr.GetExcepcionesEmpleado(empleado, tipoEmpleado, fechaDesde, fechaHasta);
-				return exceps;
+				return sucMgr.GetExcepcionesEmpleado(empleado, tipoEmpleado, fechaDesde, fechaHasta);
 			}
 			catch(Exception ex)
 			{
@@ -626,9 +622,7 @@ namespace MileLio.Branch.BL
 			{
 				ConfiguracionMgr cMgr = new ConfiguracionMgr(ctx, CallerUser, Sucursal, Pos);
 				
-				IdentificacionTarjetaBanco idb = cMgr.CheckBINTarjeta(bin);
-				
-				return idb;
+				return cMgr.CheckBINTarjeta(bin);
 			}
 			catch(Exception ex)
 			{

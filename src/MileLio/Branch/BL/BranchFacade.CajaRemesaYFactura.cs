@@ -86,8 +86,7 @@ namespace MileLio.Branch.BL
                 using (MileLioEntities context = this.CreateNewContext())
                 {
                     var facMgr = new FacturacionMgr(context, CallerUser, Sucursal, Pos);
-                    var chequesADepositar = facMgr.GetChequesRecibidoADepositar(chequesData);
-                    return chequesADepositar;
+                    return facMgr.GetChequesRecibidoADepositar(chequesData);
                 }
             }
             catch (Exception e)

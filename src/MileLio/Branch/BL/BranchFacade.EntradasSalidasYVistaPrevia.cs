@@ -246,9 +246,7 @@ namespace MileLio.Branch.BL{
           var reporteLayout = ipEntities.EmptyReporteLayoutSet.Where(x => x.IDReporteLayout == mapeoImpresora.IDReporteLayout.Value).FirstOrDefault();
 
           var commonMgr = new DocumentoCommonMgr(ipEntities, CallerUser, Empresa, Sucursal);
-          var reporte = commonMgr.CreateDocumentReport(reporteLayout, documento);
-
-          return reporte;
+          return commonMgr.CreateDocumentReport(reporteLayout, documento);
         }
       }
       catch (Exception ex)
@@ -296,9 +294,7 @@ namespace MileLio.Branch.BL{
             throw new BusinessException("El reporte de impresión para OMS no está correctamente configurado");
 
           var commonMgr = new DocumentoCommonMgr(ipEntities, CallerUser, Empresa, Sucursal);
-          var reporte = commonMgr.CreateDocumentReport(reporteLayout, factura);
-
-          return reporte;
+          return commonMgr.CreateDocumentReport(reporteLayout, factura);
         }
       }
       catch (Exception ex)

@@ -26,8 +26,7 @@ namespace MileLio.Common.BL
             try
             {
                 StockCommonMgr mgr = new StockCommonMgr(ctx, CallerUser, Empresa, Sucursal);
-                List<ConsultaStock> res = mgr.GetConsultaStockSKUsEmpresa(idsProductos, idsSucursales, calcularStockTeorico);
-                return res;
+                return mgr.GetConsultaStockSKUsEmpresa(idsProductos, idsSucursales, calcularStockTeorico);
             }
             catch (Exception ex)
             {

@@ -244,8 +244,7 @@ namespace MileLio.Common.BL
                     storedParams.Add(new StoredProcedureParameter("LOGGED_POS", (object)Pos?.ID, System.Data.DbType.Int64, true, System.Data.ParameterDirection.Input));
                     //Ejecutamos sql
 
-                    DataTable tableResult = ctx.ExecuteQuery(QueryExecuted, storedParams.ToArray());
-                    return tableResult;
+                    return ctx.ExecuteQuery(QueryExecuted, storedParams.ToArray());
                 }                
             }
             catch (Exception ex)

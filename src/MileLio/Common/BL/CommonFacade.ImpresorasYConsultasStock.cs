@@ -525,8 +525,7 @@ namespace MileLio.Common.BL
                 // The call passes false for ignoreStockZero so that a SKU with zero stock still
                 // yields a row. FirstOrDefault then takes that single row, or null when the
                 // manager returns nothing.
-                var result = mgr.GetConsultaStockSKUEmpresaEnDeposito(new List<SKUEmpresaSelectionData>() { skuEmpresaSelection }, idDeposito, calcularReservados, false).FirstOrDefault();
-                return result;
+                return mgr.GetConsultaStockSKUEmpresaEnDeposito(new List<SKUEmpresaSelectionData>() { skuEmpresaSelection }, idDeposito, calcularReservados, false).FirstOrDefault();
             }
             catch (Exception ex)
             {
@@ -547,8 +546,7 @@ namespace MileLio.Common.BL
 
                 // Same as the entity overload, but the selection data is passed through as given
                 // with no conversion.
-                var result = mgr.GetConsultaStockSKUEmpresaEnDeposito(new List<SKUEmpresaSelectionData>() { skuEmpresa }, idDeposito, calcularReservados, false).FirstOrDefault();
-                return result;
+                return mgr.GetConsultaStockSKUEmpresaEnDeposito(new List<SKUEmpresaSelectionData>() { skuEmpresa }, idDeposito, calcularReservados, false).FirstOrDefault();
             }
             catch (Exception ex)
             {
@@ -570,8 +568,7 @@ namespace MileLio.Common.BL
             try
             {
                 var mgr = (new StockCommonMgr(ctx, CallerUser, Empresa, Sucursal));
-                var result = mgr.GetConsultaStockSKUEmpresaEnDeposito(skusEmpresa, idDeposito, calcularReservados, ignoreStockZero);
-                return result;
+                return mgr.GetConsultaStockSKUEmpresaEnDeposito(skusEmpresa, idDeposito, calcularReservados, ignoreStockZero);
             }
             catch (Exception ex)
             {
@@ -604,8 +601,7 @@ namespace MileLio.Common.BL
                 var mgr = (new StockCommonMgr(ctx, CallerUser, Empresa, Sucursal));
                 // No ignoreStockZero argument is passed, so the manager's default applies. The
                 // result is the single row for this SKU, or null.
-                var result = mgr.GetStocksRealAFecha(new List<SKUEmpresaSelectionData>() { skuEmpresaSelection }, idDeposito, fecha).FirstOrDefault();
-                return result;
+                return mgr.GetStocksRealAFecha(new List<SKUEmpresaSelectionData>() { skuEmpresaSelection }, idDeposito, fecha).FirstOrDefault();
             }
             catch (Exception ex)
             {
@@ -659,8 +655,7 @@ namespace MileLio.Common.BL
             try
             {
                 var mgr = (new StockCommonMgr(ctx, CallerUser, Empresa, Sucursal));
-                var result = mgr.GetStocksRealAFecha(new List<SKUEmpresaSelectionData>() { skuEmpresa }, idDeposito, fecha).FirstOrDefault();
-                return result;
+                return mgr.GetStocksRealAFecha(new List<SKUEmpresaSelectionData>() { skuEmpresa }, idDeposito, fecha).FirstOrDefault();
             }
             catch (Exception ex)
             {
@@ -812,8 +807,7 @@ namespace MileLio.Common.BL
             {
                 // Wraps the single SKU and single branch in lists for the batch method. First
                 // throws if no row comes back.
-                ConsultaStock retval = (new StockCommonMgr(ctx, CallerUser, Empresa, Sucursal)).GetConsultaStockSKUsEmpresa(new List<SKUEmpresaSelectionData>() { skuEmpresa }, new List<long>() { idSucursal }, calcularStockTeorico).First();
-                return retval;
+                return (new StockCommonMgr(ctx, CallerUser, Empresa, Sucursal)).GetConsultaStockSKUsEmpresa(new List<SKUEmpresaSelectionData>() { skuEmpresa }, new List<long>() { idSucursal }, calcularStockTeorico).First();
             }
             catch (Exception ex)
             {

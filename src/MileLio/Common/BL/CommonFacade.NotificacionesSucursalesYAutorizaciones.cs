@@ -179,9 +179,7 @@ namespace MileLio.Common.BL
         {
             var context = GetContext(qHelper);
 
-            var CanalesVenta = context.CanalesVentaSet.ToList();
-
-            return CanalesVenta;
+            return context.CanalesVentaSet.ToList();
         }
 
         public List<SucursalSelectionData> SearchSucursales(string codigo, string nombre, TipoSucursal? tipo, GrupoSucursales grupo,

@@ -54,9 +54,7 @@ namespace MileLio.Server.BL
                 
                 ProductoMgr mgr = new ProductoMgr(ctx, this.CallerUser, this.Empresa, this.Sucursal);
                 
-                List<Temporada> rta = mgr.GetAllTemporadasActivas();
-
-                return rta;
+                return mgr.GetAllTemporadasActivas();
             }
             catch (Exception e)
             {
@@ -528,8 +526,7 @@ namespace MileLio.Server.BL
             {
                 // Static: the shelf is created by SucursalMgr from the warehouse, aisle and
                 // shelving unit that are passed in.
-                DepositoEstante estante = SucursalMgr.AddEstante(deposito, pasillo, estanteria, orden);
-                return estante;
+                return SucursalMgr.AddEstante(deposito, pasillo, estanteria, orden);
             }
             catch (Exception exc)
             {
@@ -547,8 +544,7 @@ namespace MileLio.Server.BL
             {
                 // Static: the shelving unit is created by SucursalMgr for the given aisle, side
                 // and order.
-                DepositoEstanteria estanteria = SucursalMgr.AddEstanteria(deposito, pasillo, lado, orden);
-                return estanteria;
+                return SucursalMgr.AddEstanteria(deposito, pasillo, lado, orden);
             }
             catch (Exception exc)
             {
