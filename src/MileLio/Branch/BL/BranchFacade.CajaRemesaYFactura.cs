@@ -543,7 +543,7 @@ namespace MileLio.Branch.BL
         }
 
 
-        #region Faltan RM
+        #region Ordenes parciales de terceros
         public void ActualizarOrdenParcialTercerosID(long ordenParcialID, long idFactura, QueryHelper qHelper = null)
         {
             // GetContext may reuse the context held by qHelper. DisposeIfNeeded in finally only

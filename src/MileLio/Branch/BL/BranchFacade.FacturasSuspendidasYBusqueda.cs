@@ -563,7 +563,7 @@ namespace MileLio.Branch.BL
                     throw new ArgumentNullException("factura");
                 }
 
-                //No permito anular facturas de contingencia #71865
+                //No permito anular facturas de contingencia
                 CheckCanDeleteFacturaCFE(factura);
 
                 using (var ctx = CreateNewContext())

@@ -259,7 +259,7 @@ namespace MileLio.Common.BL
             }
             #endregion
         }
-        #region Receptac
+        #region SKUs, calidades, imagen y pasaje masivo de productos
         public List<long> GetAllIdSKUEmpresaOfProductos(List<EntityID<Producto>> Actuales, QueryHelper qHelper = null)
         {
             MileLioEntities ctx = GetContext(qHelper);

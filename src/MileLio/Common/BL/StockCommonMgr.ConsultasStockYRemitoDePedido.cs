@@ -21,7 +21,7 @@ namespace MileLio.Common.BL
     /// </summary>
     public partial class StockCommonMgr : BLManager
     {
-        #region Metodos transicionales temporales
+        #region Consultas de stock
 
         /// <summary>
         /// Metodo que analiza equivalencias y consulta stock 
