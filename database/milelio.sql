@@ -5560,7 +5560,7 @@ CREATE TABLE log_interfaces (
 CREATE TABLE tablas_custom_usuario (
   nombre_tabla text PRIMARY KEY);
 
--- web-shop catalogue (SqlBulkCopy and upserts of ServerFacade.11/.12 and ServerFacade_BL)
+-- web-shop catalogue (SqlBulkCopy and upserts of ServerFacade.SincronizacionYTablasCustom/.CategoriasWeb and ServerFacade_BL)
 CREATE TABLE categorias_web (
   id_producto bigint NOT NULL,
   web text NOT NULL,
@@ -5596,8 +5596,8 @@ CREATE TABLE categorias_web_atributos (
   tipo_categoria text NOT NULL,
   PRIMARY KEY (web, atributo, tipo_categoria));
 
--- bulk product import and price update (ServerFacade.8); ID_CAT_n/COD_CAT_n/NOM_CAT_n per category
--- id are added by the trigger on categoria_producto below (ServerFacade.8 fills one set per category)
+-- bulk product import and price update (ServerFacade.ImportacionProductosYPrecios); ID_CAT_n/COD_CAT_n/NOM_CAT_n per category
+-- id are added by the trigger on categoria_producto below (ServerFacade.ImportacionProductosYPrecios fills one set per category)
 CREATE TABLE __load_productos_entry (
   process_id bigint NOT NULL,
   row_date timestamp NOT NULL,
@@ -5656,7 +5656,7 @@ CREATE TABLE __load_productos_log (
   mensaje text);
 
 -- merge replication status and sync alerts (job 19)
--- the sync control counts replicated invoices on Factura's own replication flag (BranchFacade.8)
+-- the sync control counts replicated invoices on Factura's own replication flag (BranchFacade.SincroControlYCompras)
 ALTER TABLE dbo.Factura ADD COLUMN ACTIVE_FOR_REPLICATION boolean NOT NULL DEFAULT true;
 
 CREATE TABLE sysmergesubscriptions (
@@ -6652,7 +6652,7 @@ RETURNS TABLE (facturaid bigint, facturaidarqueoapertura bigint, facturaversiona
          f.medio_pago_tc_nombre_tarjeta, f.medio_pago_valor_cotizacion
     FROM filas f ORDER BY f.fecha_documento, f.id_documento, f.id_factura_linea NULLS LAST, f.medio_pago_id $$;
 
--- Bulk import (ServerFacade.8): staged rows of a process, results in __Load_Productos_Log
+-- Bulk import (ServerFacade.ImportacionProductosYPrecios): staged rows of a process, results in __Load_Productos_Log
 
 CREATE FUNCTION log_carga_productos(p_process_id bigint, p_tipo text, p_codigo text, p_mensaje text) RETURNS void LANGUAGE sql AS $$
   INSERT INTO dbo.__load_productos_log (process_id, tipo, codigo_producto, mensaje) VALUES ($1, $2, $3, $4) $$;
@@ -6878,7 +6878,7 @@ SELECT t.codigo, t.nombre, t.signo, true, false, false, false, false, false, 0, 
   ('TRANSFER_CAJA', 'Transferencia entre cajas', 0),
   ('REMESA', 'Remesa', 1)) t (codigo, nombre, signo);
 
--- the points tender: a sale counts every payment of payment type 5 as points spent (FacturacionMgr.7), so
+-- the points tender: a sale counts every payment of payment type 5 as points spent (FacturacionMgr.SuspensionYBusqueda), so
 -- that id is kept for it and no other type takes it
 INSERT INTO tipo_medio_pago (id_tipo_medio_pago, codigo, nombre, t_medio_pago, borrado, habilitado_cobranza, es_depositable,
     cierre_caja_negativo, solicitar_en_arqueo, modificar_cobranza_caja_cerrada, usr_creacion, fecha_creacion)

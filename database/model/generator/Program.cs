@@ -192,7 +192,7 @@ namespace ModelGenerator
         // [DataMember] read/write scalars that are computed or kept by the client only (left out of the model).
         static readonly HashSet<string> Computed = new HashSet<string>
         {
-            // An untracked auto-property that DocumentoCommonMgr.7 sets on layouts read from the database.
+            // An untracked auto-property that DocumentoCommonMgr.ReporteLayouts sets on layouts read from the database.
             "ReporteLayout.DesdeBD",
             // On any entity: the members that describe its key, serialised with a setter that does nothing.
             "ID", "IDPropertyName", "HasOnePropertyID",

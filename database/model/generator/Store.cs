@@ -10,10 +10,10 @@ namespace ModelGenerator
         // (or many-to-many association) name, columns by "Type.Property".
         static readonly Dictionary<string, string> TableOverrides = new Dictionary<string, string>
         {
-            // ProductoCommonMgr.4: Producto_Valores_Asignados(ID_PRODUCTO, id_valor_categoria), SKU_Valores_Asignados(ID_SKU, ...).
+            // ProductoCommonMgr.SKUsPuntoDeVenta: Producto_Valores_Asignados(ID_PRODUCTO, id_valor_categoria), SKU_Valores_Asignados(ID_SKU, ...).
             { "Producto_ValoresCategoria", "Producto_Valores_Asignados" },
             { "SKU_Valores", "SKU_Valores_Asignados" },
-            // FacturacionMgr.12: Transactional.FacturaVencimiento (below).
+            // FacturacionMgr.ImpresionYMora: Transactional.FacturaVencimiento (below).
             { "FacturaVencimiento", "FacturaVencimiento" },
         };
         // Foreign keys whose rows go with the row they point at: CommonFacade.DeleteInventario deletes the
@@ -30,14 +30,14 @@ namespace ModelGenerator
         };
         static readonly Dictionary<string, string> ColumnOverrides = new Dictionary<string, string>
         {
-            // BranchFacade.7 and EFacturaFacturante: Documento.ID_Sucursal_Emision, the branch that issued it.
+            // BranchFacade.CAEsRecibosYCupones and EFacturaFacturante: Documento.ID_Sucursal_Emision, the branch that issued it.
             { "Documento.IDSucursal", "ID_Sucursal_Emision" },
-            // ProductoCommonMgr.4: valor_categoria val ... val.ID_CATEGORIA_PRODUCTO.
+            // ProductoCommonMgr.SKUsPuntoDeVenta: valor_categoria val ... val.ID_CATEGORIA_PRODUCTO.
             { "ValorCategoria.IDCategoria", "ID_Categoria_Producto" },
             // EFacturaFacturante: UPDATE CFE_DATA SET Estado=@Estado.
             { "CFEData.tEstado", "Estado" },
         };
-        // Tables in another schema. FacturacionMgr.12 reads "select * from Transactional.FacturaVencimiento
+        // Tables in another schema. FacturacionMgr.ImpresionYMora reads "select * from Transactional.FacturaVencimiento
         // WHERE IDFacturaVencimiento IN (...)" into FacturaVencimiento by ExecuteStoreQuery, which matches
         // columns to property names: its columns are named as the properties.
         static readonly Dictionary<string, string> SchemaOverrides = new Dictionary<string, string>

@@ -113,7 +113,7 @@ namespace MileLio.Common.BL
             return ctx;
         }
 
-        /// <summary>Category column lists of the SQL queries, built once (CommonFacade.24 and .25).</summary>
+        /// <summary>Category column lists of the SQL queries, built once (CommonFacade.ConsultasSQL and .VistasInventariosYAsientos).</summary>
         private static string _ValoresColumnsStringForConsultaSQL;
         private static string _CodigosColumnsStringForConsultaSQL;
 

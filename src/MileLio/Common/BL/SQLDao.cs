@@ -6,7 +6,7 @@ using MileLio.Entities;
 namespace MileLio.Common.BL
 {
     /// <summary>
-    /// Stock queries of the branch stock lookup (StockCommonMgr.16), run on a context over the
+    /// Stock queries of the branch stock lookup (StockCommonMgr.StockSucursalesYReservas), run on a context over the
     /// configured connection (CommonFacade.ConnectionString). idEmpleado is the logged-in employee:
     /// the dispatch-note queries leave out deposits kept by another employee.
     /// </summary>

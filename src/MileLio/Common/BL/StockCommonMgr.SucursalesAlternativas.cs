@@ -9,7 +9,7 @@ using MileLio.Entities;
 
 namespace MileLio.Common.BL
 {
-    /// <summary>Members the branch stock lookup (StockCommonMgr.16) works with.</summary>
+    /// <summary>Members the branch stock lookup (StockCommonMgr.StockSucursalesYReservas) works with.</summary>
     public partial class StockCommonMgr
     {
         /// <summary>The logged-in employee (the caller's user).</summary>
