@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -70,9 +71,9 @@ namespace MileLio.Common.BL
         {
             try
             {
-                // The client is built from a fixed connection string; building it does not contact
-                // the account.
-                var blobServiceClient = new BlobServiceClient("DefaultEndpointsProtocol=https;AccountName=<account-name>;AccountKey=<account-key>;EndpointSuffix=core.windows.net");
+                // The client is built from the connection string of the appSetting BlobStorageConnectionString;
+                // building it does not contact the account.
+                var blobServiceClient = new BlobServiceClient(ConfigurationManager.AppSettings["BlobStorageConnectionString"]);
 
                 BlobService = new BlobService(blobServiceClient, _logger);
                 this.NombreContainer = nombreContainer;
