@@ -51,5 +51,14 @@ namespace MileLio.Tests
             Assert.Throws<InvalidPropertyValueException>(() => categoria.Validate());
             Assert.Equal(new[] { "Nombre" }, categoria.GetUniqueKeyProperties()[0].Unique);
         }
+
+        [Fact]
+        public void SizeRunItemsEqualByKeyAreFoundInAHashSet()
+        {
+            var items = new System.Collections.Generic.HashSet<CurvaTallesItem> { new CurvaTallesItem { IDCurvaTalles = 7, IDTalle = 3 } };
+
+            Assert.Contains(new CurvaTallesItem { IDCurvaTalles = 7, IDTalle = 3 }, items);
+            Assert.DoesNotContain(new CurvaTallesItem { IDCurvaTalles = 7, IDTalle = 4 }, items);
+        }
     }
 }

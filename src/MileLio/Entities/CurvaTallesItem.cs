@@ -594,7 +594,10 @@ namespace MileLio.Entities
         #endregion
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // The same rule as Equals: an unsaved item hashes by reference, any other by its key pair.
+            if (this.IDCurvaTalles <= 0 && this.IDTalle <= 0)
+                return base.GetHashCode();
+            return this.IDCurvaTalles.GetHashCode() ^ this.IDTalle.GetHashCode();
         }
 
 
