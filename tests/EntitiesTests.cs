@@ -60,5 +60,14 @@ namespace MileLio.Tests
             Assert.Contains(new CurvaTallesItem { IDCurvaTalles = 7, IDTalle = 3 }, items);
             Assert.DoesNotContain(new CurvaTallesItem { IDCurvaTalles = 7, IDTalle = 4 }, items);
         }
+
+        [Fact]
+        public void NewSizesEqualByValuesAreFoundInAHashSet()
+        {
+            var talles = new System.Collections.Generic.HashSet<Talle> { new Talle { Valor1 = "40", Valor2 = "L" } };
+
+            Assert.Contains(new Talle { Valor1 = "40", Valor2 = "L" }, talles);
+            Assert.DoesNotContain(new Talle { Valor1 = "42", Valor2 = "L" }, talles);
+        }
     }
 }

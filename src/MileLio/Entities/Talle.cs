@@ -755,11 +755,11 @@ namespace MileLio.Entities
         public override int GetHashCode()
         {
             // A positive key is used directly as the hash, so ID 5 hashes to 5. The cast to int is
-            // unchecked, so keys above int.MaxValue wrap. Without a key, the reference-based hash
-            // is used.
+            // unchecked, so keys above int.MaxValue wrap. Without a key, the hash comes from the
+            // three values that Equals compares.
             if (this.ID > 0)
                 return (int)this.ID;
-            else return base.GetHashCode();
+            else return (this.Valor1 + "|" + this.Valor2 + "|" + this.Valor3).GetHashCode();
         }
 
         public override bool Equals(object o)
