@@ -69,5 +69,13 @@ namespace MileLio.Tests
             Assert.Contains(new Talle { Valor1 = "40", Valor2 = "L" }, talles);
             Assert.DoesNotContain(new Talle { Valor1 = "42", Valor2 = "L" }, talles);
         }
+
+        [Fact]
+        public void DepotSelectionDataKeepsTheWebShippingFlag()
+        {
+            var data = (DepositoSelectionData)new DepositoSelectionData().CreateSelectionDataFromEntity(new Deposito { Nombre = "Central", EnvioWeb = true });
+
+            Assert.True(data.EnvioWeb);
+        }
     }
 }

@@ -31,9 +31,6 @@ namespace MileLio.Entities
 			return Commons.Utils.StringUtils.FormatString("{0} - {1}", this.Nombre, this.Sucursal);
         }
 
-        /// <summary>
-        /// EnvioWeb is not copied, so it keeps its default value on mapped instances.
-        /// </summary>
         public override EntitySelectionData<Deposito> CreateSelectionDataFromEntity(Deposito entity)
         {
             if (entity == null)
@@ -47,6 +44,7 @@ namespace MileLio.Entities
                 Nombre = entity.Nombre,
                 Sucursal = entity.Sucursal?.Nombre ?? "",
                 EsLogico = entity.EsLogico,
+                EnvioWeb = entity.EnvioWeb,
 				Codigo = entity.Codigo
             };
         }
