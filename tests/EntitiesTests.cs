@@ -77,5 +77,13 @@ namespace MileLio.Tests
 
             Assert.True(data.EnvioWeb);
         }
+
+        [Fact]
+        public void ReceiptPaymentWithTypeByKeyAndNoCurrencyIsRejectedForItsCurrency()
+        {
+            var pago = new ReciboMedioPago { IDRecibo = 1, IDTipoMedioPago = 5, IDMoneda = 0, Monto = 10 };
+
+            Assert.Throws<InvalidPropertyValueException>(() => pago.Validate());
+        }
     }
 }

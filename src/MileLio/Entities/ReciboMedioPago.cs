@@ -45,10 +45,9 @@ namespace MileLio.Entities
             if ( TipoMedioPago == null && (!IDTipoMedioPago.HasValue || IDTipoMedioPago == 0))
                 throw new InvalidPropertyValueException(this, "TipoMedioPago");
 
-            // The currency is not required for loyalty cards. TipoMedioPago is read without a null
-            // check, so this depends on the previous check having found a loaded TipoMedioPago; a
-            // type given only by its ID reaches this line with TipoMedioPago null.
-            if (IDMoneda == 0 && Moneda == null && this.TipoMedioPago.TipoMPago != TipoMPago.TarjetaFidelizacion)
+            // The currency is not required for loyalty cards. A type given only by its ID reaches
+            // this line with TipoMedioPago null, and then the currency is required.
+            if (IDMoneda == 0 && Moneda == null && this.TipoMedioPago?.TipoMPago != TipoMPago.TarjetaFidelizacion)
                 throw new InvalidPropertyValueException(this, "Moneda");
 
             if (TipoMedioPago != null)
