@@ -362,6 +362,24 @@ namespace MileLio.Tests
             Assert.DoesNotContain(log, r => r.ItemArray.Contains("ERROR") && r.ItemArray.Contains(p.CodigoInterno));
         }
 
+        [Fact]
+        public void OrderFileKeepsTheProductSkuSizeAndQuantityOfEachLine()
+        {
+            var formato = new DataImportFormat { Name = Db.Code("Ordenes"), Type = DataImportType.OrdenCompleta, Fields = "Referencia,Sucursal,FechaCreacion,NroOrdenProveedor,CantidadTotalEnviada,ProductoCodigo,CodigoInterno,Talle,Cantidad", FieldSeparator = ";" };
+            var archivo = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllLines(archivo, new[] { "Ref;Suc;Fecha;Nro;Total;Producto;SKU;Talle;Cantidad", "7;Central;01/03/2024;OC-1;5;P1;SKU1;40;3", "7;Central;01/03/2024;OC-1;5;P1;SKU2;42;2" });
+            var ordenes = Db.Server.ParseDataFile(archivo, formato, true).Cast<OrdenSelectionData>().ToList();
+            System.IO.File.Delete(archivo);
+
+            var lineas = Assert.Single(ordenes).Lineas.ToList();
+            Assert.Equal(2, lineas.Count);
+            Assert.Equal("P1", lineas[0].SKUEmpresa.ProductoCodigo);
+            Assert.Equal("SKU1", lineas[0].SKUEmpresa.CodigoInterno);
+            Assert.Equal("40", lineas[0].SKUEmpresa.TalleCodeAux);
+            Assert.Equal(3.0, lineas[0].Cantidad);
+            Assert.Equal(2.0, lineas[1].Cantidad);
+        }
+
         // Job 27
         [Fact]
         public void ImageNamedAfterAProductIsAttachedToItAndAFileIsKeptUntilDeleted()

@@ -31,6 +31,7 @@ namespace MileLio.Entities.Utils.DataImportFormatTypes
                 new DataImportFormatField("FechaEntregaComlpetoEstimado","FechaEntregaComlpetoEstimado",false),
                 new DataImportFormatField("Finalizado","Finalizado",false),
                 new DataImportFormatField("CantidadTotalEnviada", "CantidadTotalEnviada",true), 
+                new DataImportFormatField("ProductoCodigo","ProductoCodigo",false), 
                 new DataImportFormatField("CodigoInterno","CodigoInterno",false), 
                 new DataImportFormatField("Talle","Talle",false), 
                 new DataImportFormatField("Cantidad","Cantidad",false), 
@@ -116,7 +117,12 @@ namespace MileLio.Entities.Utils.DataImportFormatTypes
                     OrdenLineaSelectionData linea = new OrdenLineaSelectionData()
                     {
                         SKUEmpresa = new SKUEmpresaSelectionData()
-                    
+                        {
+                            ProductoCodigo = codigoProducto,
+                            CodigosBarra = new List<Tuple<string, bool, long>> { new Tuple<string, bool, long>(codigoSKU, true, 0) },
+                            TalleCodeAux = talle?.ToString()
+                        },
+                        Cantidad = Convert.ToDouble(cantidad)
                     };
                     // The line is attached before the order is added to the list. Either way, the
                     // line ends up in the order already held by the list.
