@@ -243,7 +243,7 @@ namespace MileLio.Tests
         }
 
         // EfacturaDataSetGenerator is internal to the signer; IxdeNix.FirmarFactura calls it before writing to the eFactura database.
-        private static IxdeNix_DataSet DataSetEFactura(FacturaSD documento)
+        private static IxdeNix_DataSet DataSetEFactura(IDocumentoSelectionData documento)
         {
             var generador = typeof(IxdeNix).Assembly.GetType("ZaltaRio.EfacturaDataSetGenerator");
             return (IxdeNix_DataSet)generador.GetMethod("CreateDataSet").Invoke(null, new object[] { 7, "fe@acme.uy", (short)2, "", "", "", "210000000012", false, false, true, documento });
@@ -271,6 +271,19 @@ namespace MileLio.Tests
             Assert.Equal(244m, linea.DETMontoItem);
             Assert.Equal("SKU1", ((IxdeNix_DataSet.FEDetalleDETCodItemsRow)Assert.Single(ds.FEDetalleDETCodItems.Rows)).DETCod);
             Assert.Empty(ds.FEReferencia.Rows);
+        }
+
+        [Fact]
+        public void IxdeNix_receipt_in_dollars_takes_the_rate_of_its_payment_in_dollars()
+        {
+            var recibo = new MileLio.Entities.ReciboSelectionData
+            {
+                ID = 99, FechaDocumento = new DateTime(2024, 3, 5), TipoDocumentoModo = ModoTipoDocumento.CFE, NroRegImpositivoSucursal = "210000000012",
+                EmpresaNombre = "ACME", SucursalNombre = "CENTRO", ClienteNombre = "CLIENTE", MonedaCodigo = "USD", MontoTotal = 100,
+            };
+            recibo.MediosPago.Add(new MileLio.Entities.ReciboMedioPagoSelectionData { TipoMedioPago = TipoMPago.Efectivo, MonedaCodigo = "USD", Monto = 100, ValorCotizacion = 39.5m });
+
+            Assert.Equal(39.5m, ((IxdeNix_DataSet.FEFacturaRow)Assert.Single(DataSetEFactura(recibo).FEFactura.Rows)).FETOTTpoCambio);
         }
 
         [Fact]

@@ -170,9 +170,13 @@ namespace ZaltaRio
 
             if (!recibo.MonedaCodigo.ToUpper().Equals("UYU"))
             {
-                // Any currency other than UYU gets a fixed exchange rate of 40; the code does not
-                // check for a null currency before calling ToUpper.
-                FEcabezal.FETOTTpoCambio = 40;
+                // Any currency other than UYU takes the rate to the local currency that the
+                // receipt's payment in that currency carries (the rate its till movement took);
+                // with no payment in it the rate stays unset. The code does not check for a null
+                // currency before calling ToUpper.
+                var pagoEnMoneda = recibo.MediosPago.FirstOrDefault(x => x.MonedaCodigo == recibo.MonedaCodigo);
+                if (pagoEnMoneda != null)
+                    FEcabezal.FETOTTpoCambio = pagoEnMoneda.ValorCotizacion;
             }
 
             FEcabezal.FETOTMntNoGrv = decimal.Zero;
