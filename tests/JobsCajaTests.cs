@@ -305,6 +305,43 @@ namespace MileLio.Tests
             Assert.Throws<Commons.Exceptions.Validation.InvalidPropertyValueException>(() => b.SaveRecibo(recibo, b.Pos.GetEntityID(), new List<ReciboMedioPago>(), TipoConexion.Local));
         }
 
+
+        [Fact]
+        public void ReceiptPaidByTwoCardsByKeyAndByPointsIsSavedAndSpendsThePoints()
+        {
+            var b = NuevaCaja();
+            Abrir(b);
+            var fidelizacion = new TarjetaFidelizacion { Nombre = Db.Code("Puntos "), IDEmpresa = Db.Empresa.ID, TasaConversionMLPuntos = 10, TasaConversionPuntosML = 2 };
+            Db.Server.SaveTarjetaFidelizacion(fidelizacion);
+            var cliente = JobsVentasTests.Venta.Cliente(new FidelizacionCliente { Numero = long.Parse(Db.Code("9").Substring(1)), IDTarjetaFidelizacion = fidelizacion.ID });
+            var fid = b.GetTarjetaFidelizacion((ClienteRetail)b.GetClienteForFacturacion(cliente.ID, null));
+            b.MovimientoFidelizacionManual(fid.GetEntityID(), 100, true, "carga");
+
+            var iva = new Impuesto { Codigo = Db.Code("IVA"), Nombre = Db.Code("IVA intereses "), Tasa = 22, Tipo = "IVA" };
+            Db.Server.SaveImpuesto(iva);
+            var tarjeta = new TarjetaCredito { Codigo = Db.Code("TC"), Nombre = Db.Code("Tarjeta "), Financiera = new Financiera() };
+            var plan = new PlanPagos { Nombre = "1 cuota " + Db.Tag, Cuotas = 1, IDEmpresa = Db.Empresa.ID, IDImpuestoIvaInteres = iva.ID };
+            tarjeta.PlanesPagos.Add(plan);
+            Db.Server.SaveTarjetaCreditoList(new List<TarjetaCredito> { tarjeta }, new List<TarjetaCredito>());
+            var tipoTarjeta = new TipoMedioPago { Codigo = Db.Code("TC"), Nombre = Db.Code("Tarjeta "), TipoMPago = TipoMPago.TarjetaCredito, HabilitadoCobranza = true };
+            Db.Server.SaveTipoMedioPago(tipoTarjeta);
+
+            // Two ordinary card payments, one of them naming its type by key only, and 20 paid with points (20 / 2 = 10 points).
+            var recibo = new Recibo
+            {
+                TipoDocumento = reciboCobranza.Value, IDMoneda = Db.Moneda.ID, IDUsuarioCobrador = Db.Admin.ID, IDCliente = cliente.ID,
+                FechaDocumento = DateTime.Now, MontoTotal = 120, MontoPendienteAsignar = 120,
+            };
+            var pagos = new List<ReciboMedioPago>
+            {
+                new ReciboMedioPago { IDTipoMedioPago = tipoTarjeta.ID, TipoMedioPago = tipoTarjeta, IDMoneda = Db.Moneda.ID, Monto = 60, ValorCotizacion = 1, TarjetaCreditoIDPlanPagos = plan.ID },
+                new ReciboMedioPago { IDTipoMedioPago = tipoTarjeta.ID, IDMoneda = Db.Moneda.ID, Monto = 40, ValorCotizacion = 1, TarjetaCreditoIDPlanPagos = plan.ID },
+                new ReciboMedioPago { IDTipoMedioPago = 5, IDMoneda = Db.Moneda.ID, Monto = 20, ValorCotizacion = 1, TarjetaFidIDFidelizacionCliente = fid.ID },
+            };
+            b.SaveRecibo(recibo, b.Pos.GetEntityID(), pagos, TipoConexion.Local);
+            Assert.Equal(120, b.GetRecibosByFilter(null, new EntityID<Cliente>(cliente.ID)).Single().MontoTotal);
+            Assert.Equal(90, b.SearchTarjetaFidelizacion(fid.Numero).Puntos);
+        }
         // The branch's sales warehouse gets a default location once: the documents the code makes without
         // a warehouse (late-payment interest, VAT refunds of card promotions) are checked against it.
         static readonly Lazy<Deposito> depositoVentas = new Lazy<Deposito>(() =>

@@ -189,15 +189,11 @@ namespace MileLio.Common.BL
 
             if (mediosPago != null)
             {
-                if (mediosPago.Any(mdp => mdp.TipoMPago == TipoMPago.TarjetaCredito))
+                // Every payment that names a loyalty customer spends that customer's points, as
+                // DeleteRecibo gives them back; the payment type need not be loaded.
+                foreach (ReciboMedioPago tarjetaMDP in mediosPago.Where(mdp => mdp.TarjetaFidIDFidelizacionCliente.HasValue))
                 {
-                    // The detection above checks mdp.TipoMPago, but this line selects by
-                    // TipoMedioPago.TipoMPago. SingleOrDefault throws if more than one card
-                    // payment matches.
-                    ReciboMedioPago tarjetaMDP = mediosPago.Where(mdp => mdp.TipoMedioPago.TipoMPago == TipoMPago.TarjetaCredito).SingleOrDefault();
-                    // A missing loyalty ID becomes 0, and First then throws unless a
-                    // FidelizacionCliente with ID 0 exists.
-                    long idFidelizacion = tarjetaMDP.TarjetaFidIDFidelizacionCliente ?? 0;
+                    long idFidelizacion = tarjetaMDP.TarjetaFidIDFidelizacionCliente.Value;
                     FidelizacionCliente fidelizacionCliente = Context.EmptyFidelizacionClienteSet.Include(x => x.TarjetaFidelizacion)
                         .Where(x => x.IDFidelizacionCliente == idFidelizacion).First();
                     fidelizacionCliente.StartTracking();
