@@ -294,6 +294,14 @@ namespace MileLio.Tests
             var cerrada = NuevaCaja();
             var otro = new Recibo { TipoDocumento = tipoRecibo, IDMoneda = Db.Moneda.ID, IDUsuarioCobrador = Db.Admin.ID, IDCliente = idCliente, FechaDocumento = DateTime.Now, MontoTotal = 5, MontoPendienteAsignar = 5 };
             Assert.ThrowsAny<Exception>(() => cerrada.SaveRecibo(otro, cerrada.Pos.GetEntityID(), new List<ReciboMedioPago>(), TipoConexion.Local));
+
+            // Once the till is closed, its receipts name the closing count.
+            Assert.NotNull(cierreZ.Value);
+            var conteo = b.CreateNewArqueoCaja(TipoArqueo.CIERRE_CAJA);
+            foreach (var v in conteo.Valores)
+                v.MontoReal = v.MontoTeorico;
+            var cierre = b.SaveArqueoCaja(conteo, false);
+            Assert.All(b.GetRecibosByFilter(null, new EntityID<Cliente>(idCliente)), x => Assert.Equal(cierre.ID, x.IDArqueoCierre));
         }
 
         [Fact]

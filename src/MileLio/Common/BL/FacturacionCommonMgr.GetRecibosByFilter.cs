@@ -216,9 +216,9 @@ namespace MileLio.Common.BL
 
             List<long> idsAperturas = res.Select(x => x.IDArqueoApertura).Distinct().ToList();
 
-            // This maps each opening session ID to the ID of the row found for it, which becomes
-            // IDArqueoCierre. ToDictionary throws if two matching rows share an opening ID.
-            var asss = Context.EmptyArqueoCajaSet.Where(x => x.tTipoArqueo == (int)TipoArqueo.APERTURA_CAJA && idsAperturas.Contains(x.IDAperturaCaja.Value))
+            // This maps each opening session ID to the ID of its closing count, which becomes
+            // IDArqueoCierre. ToDictionary throws if two closings share an opening ID.
+            var asss = Context.EmptyArqueoCajaSet.Where(x => x.tTipoArqueo == (int)TipoArqueo.CIERRE_CAJA && idsAperturas.Contains(x.IDAperturaCaja.Value))
                 .Select(x => new { IDApertura = x.IDAperturaCaja, IDCierre = x.IDArqueoCaja })
                 .ToDictionary(x => x.IDApertura);
 
