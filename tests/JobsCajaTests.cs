@@ -737,6 +737,8 @@ public class ConciliacionDePrueba : IConcileableTC
 
             var compra = b.GetFacturasCompra(null, apertura.GetEntityID()).Single();
             Assert.Equal(proveedor.ID, compra.IDProveedor);
+            // A back office opened by ids holds the company without its VAT, and reads it by the company's key to it.
+            Assert.Equal(ivaEmpresa.Value.ID, new MileLio.Server.BL.ServerFacade(Db.Admin.ID, Db.Empresa.ID, Db.Sucursal.ID).GetFacturasCompra(null, apertura.GetEntityID()).Single().ImpuestoEmpresaID);
             Assert.Equal(1000, Movimientos(b, apertura.ID).Where(x => x.ID_Tipo_Movimiento_Caja == pagoCompra.ID).Sum(x => x.Monto));
 
             // Deleting it reverses its till movement.

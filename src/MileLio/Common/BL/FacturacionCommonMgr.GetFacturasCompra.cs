@@ -269,7 +269,7 @@ namespace MileLio.Common.BL
 
             // First throws InvalidOperationException when the company has no tax set and the
             // fallback query finds no row.
-            var impuesto = Empresa.ImpuestoIVA != null ? Empresa.ImpuestoIVA : Context.EmptyImpuestoSet.Where(x => x.IDImpuesto == Empresa.IDEmpresa).First();
+            var impuesto = Empresa.ImpuestoIVA != null ? Empresa.ImpuestoIVA : Context.EmptyImpuestoSet.Where(x => x.IDImpuesto == Empresa.IDImpuestoIVA).First();
             // Document types and currencies are loaded whole into memory and keyed by ID for the
             // per-invoice lookups.
             var tiposDocumento = Context._EmptyTipoDocumentoSet.ToDictionary(x => x.IDTipoDocumento);
