@@ -178,6 +178,25 @@ namespace MileLio.Tests
             Assert.Equal(new[] { -5.25m, -5.25m }, new[] { linea.Diferencia, linea.DiferenciaML });
         }
 
+        // Job 16: a close told to delete the till's suspended sales deletes them, with their lines and payments.
+        [Fact]
+        public void ClosingThatDeletesSuspendedSalesDeletesThem()
+        {
+            var b = NuevaCaja();
+            var z = cierreZ.Value;
+            Abrir(b);
+            var venta = JobsVentasTests.Venta.Nueva(JobsVentasTests.Venta.Sku(30));
+            venta.MediosPago.Add(new FacturaMedioPago { IDTipoMedioPago = efectivo.Value.ID, TipoMedioPago = efectivo.Value, IDMoneda = Db.Moneda.ID, Monto = 10 });
+            var suspendida = b.SuspenderFactura(venta);
+
+            var cierre = b.CreateNewArqueoCaja(TipoArqueo.CIERRE_CAJA);
+            cierre.Valores.ToList().ForEach(x => x.MontoReal = x.MontoTeorico);
+            b.SaveArqueoCaja(cierre, true);
+
+            Assert.Contains("Facturas Suspendidas Eliminadas: 1", cierre.Comentarios);
+            Assert.Null(Db.Server.GetEmptyObjectByID<Factura>(suspendida));
+        }
+
         [Fact]
         public void TillStateAndAuditRules()
         {

@@ -227,6 +227,14 @@ namespace MileLio.Branch.BL
                         // with HTML line breaks.
                         if (x.ComandaVista != null && x.ComandaVista.WSTransID != null)
                             borradasConfirmadas += "</br>" + "FacturaSerie: " + x.SerieYNroInterno + " - " + "IDTransaccion: " + x.ComandaVista.WSTransID.Value;
+
+                        // Deleted as DeleteFacturaSuspendida does: its sold voucher, its links to
+                        // delivery notes, then the sale with its lines and payments.
+                        Context.LoadPropertiesIfNull(x, y => y.Lineas[0].PromocionesAplicadas, y => y.Remitos, y => y.ValeVendido);
+                        if (x.ValeVendido != null)
+                            Context.DeleteObject(x.ValeVendido);
+                        x.Remitos.Clear();
+                        Context.DeleteObject(x);
                     });
 
                 // These notes go to the DTO comments after the entity already copied them, so they
