@@ -46,6 +46,25 @@ namespace MileLio.Tests
         }
 
         [Fact]
+        public void PromotionRunsOnAnInvoiceWhoseSaleAndReturnLinesHaveNoInvoiceArticleID()
+        {
+            var f = new Factura { Moneda = new Moneda { IDMoneda = 1 } };
+            f.Lineas.Add(new FacturaLinea { PrecioUnitario = 100, Cantidad = 1 });
+            f.Lineas.Add(new FacturaLinea { PrecioUnitario = 100, Cantidad = -1 });
+            f.Lineas.Add(new FacturaLinea { PrecioUnitario = 40, Cantidad = 1, InvoiceArticleID = "C" });
+            var reglas = new List<PromocionEnGrupo>
+            {
+                Regla(1, 1, "Factura.Descuento = 0", "AplicarDescuentoFactura(5)"),
+                Regla(2, 2, "Factura.Descuento = 0", "AplicarDescuentoArticulo(10, Linea.PrecioUnitario < 80)"),
+            };
+
+            new PromocionesCommonMgr(null, new Usuario(), new Empresa(), new Sucursal("Central", 1)).EjecutarPromociones(f, reglas, null);
+
+            Assert.Equal(5, f.DescuentoPromoReglas);
+            Assert.Equal(10, f.Lineas[2].DescuentoPromoReglas);
+        }
+
+        [Fact]
         public void CommissionRuleIsTheFirstWhoseConditionHolds()
         {
             var alta = Regla(1, 1, "Factura.Descuento > 10", null, 3);

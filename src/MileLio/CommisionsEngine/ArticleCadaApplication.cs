@@ -41,7 +41,7 @@ namespace MileLio.CommisionsEngine
 
         /// <summary>
         /// Two wrappers are equal when they refer to the same InvoiceArticleID, or when both have
-        /// no article.
+        /// no article. Without an InvoiceArticleID, only a wrapper of the same article is equal.
         /// </summary>
         public override bool Equals(object obj)
         {
@@ -56,7 +56,7 @@ namespace MileLio.CommisionsEngine
             if (Article == null && other.Article != null)
                 return false;
 
-            if (Article.InvoiceArticleID.Equals(other.Article.InvoiceArticleID))
+            if (string.IsNullOrEmpty(Article.InvoiceArticleID) ? Article == other.Article : Article.InvoiceArticleID.Equals(other.Article.InvoiceArticleID))
                 return true;
 
             return false;
@@ -64,7 +64,8 @@ namespace MileLio.CommisionsEngine
 
         /// <summary>
         /// Hashes by InvoiceArticleID so wrappers for the same line land together in hash sets and
-        /// dictionaries. Without an ID, it falls back to the reference hash.
+        /// dictionaries. Without an ID, it hashes the article itself, and without an article it
+        /// falls back to the reference hash.
         /// </summary>
         public override int GetHashCode()
         {
@@ -76,7 +77,7 @@ namespace MileLio.CommisionsEngine
                 }
             }
 
-            return base.GetHashCode();
+            return Article != null ? Article.GetHashCode() : base.GetHashCode();
         }
     }   
 }

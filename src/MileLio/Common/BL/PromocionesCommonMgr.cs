@@ -161,7 +161,7 @@ namespace MileLio.Common.BL
 
                     if (action.InvoiceArticleID != null)
                     {
-                        var fl = factura.Lineas.Where(x => x.InvoiceArticleID.Equals(action.InvoiceArticleID)).FirstOrDefault();
+                        var fl = factura.Lineas.Where(x => action.InvoiceArticleID.Equals(x.InvoiceArticleID)).FirstOrDefault();
 
                         if (fl == null)
                             return false;
@@ -189,7 +189,7 @@ namespace MileLio.Common.BL
                     if (action.InvoiceArticleID != null)
                     {
                         //Buscar la línea de la factura
-                        var fl = factura.Lineas.Where(x => x.InvoiceArticleID.Equals(action.InvoiceArticleID)).FirstOrDefault();
+                        var fl = factura.Lineas.Where(x => action.InvoiceArticleID.Equals(x.InvoiceArticleID)).FirstOrDefault();
 
                         if (fl == null)
                             return false;
