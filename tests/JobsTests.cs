@@ -64,6 +64,22 @@ namespace MileLio.Tests
             Assert.Equal(10, f.Lineas[2].DescuentoPromoReglas);
         }
 
+        [Theory]
+        [InlineData("STARTSWITH")]
+        [InlineData("ENDSWITH")]
+        [InlineData("CONTAINS")]
+        public void TextRelationTakesANumericBusinessVariable(string relacion)
+        {
+            var f = Factura(0);
+            f.SerieInterna = "5A5";
+            var variables = new List<VariableNegocio> { new VariableNegocio { Nombre = "SERIE", ValorNum = 5 } };
+
+            new PromocionesCommonMgr(null, new Usuario(), new Empresa(), new Sucursal("Central", 1))
+                .EjecutarPromociones(f, new List<PromocionEnGrupo> { Regla(1, 1, "Factura.SerieInterna " + relacion + " SERIE", "AplicarDescuentoFactura(5)") }, variables);
+
+            Assert.Equal(5, f.DescuentoPromoReglas);
+        }
+
         [Fact]
         public void CommissionRuleIsTheFirstWhoseConditionHolds()
         {

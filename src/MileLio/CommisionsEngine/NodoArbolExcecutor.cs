@@ -240,7 +240,7 @@ namespace MileLio.CommisionsEngine
             }
 
             bool tipoRelacionParaNumerosOfechas = EsRelacionParaNumerosOfechas(nodoRelacion.TipoNodo);
-            bool relacionConCadenaNormal = nodoRelacion.TipoNodo == TiposNodo.startWith || nodoRelacion.TipoNodo == TiposNodo.like;
+            bool relacionConCadenaNormal = nodoRelacion.TipoNodo == TiposNodo.startWith || nodoRelacion.TipoNodo == TiposNodo.endsWith || nodoRelacion.TipoNodo == TiposNodo.contains || nodoRelacion.TipoNodo == TiposNodo.like;
 
             /* Si son fechas las tomamos tal cual están, no se deben formatear */
             bool ambasExpresionesSonDatetime = valor_izq is DateTime && valor_der is DateTime;
