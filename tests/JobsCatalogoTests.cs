@@ -7,6 +7,7 @@ using MileLio.Common.BL.ParamObjects;
 using MileLio.Commons.Exceptions;
 using MileLio.Commons.Properties;
 using MileLio.Commons.Utils;
+using MileLio.Data.DAL;
 using MileLio.Entities;
 using MileLio.Server.BL;
 using MileLio.Server.BL.ParamObjects;
@@ -402,6 +403,43 @@ namespace MileLio.Tests
             Assert.Equal("Contrato", leido.Descripcion);
             f.DeleteFile(leido);
             Assert.Null(f.GetFile(id));
+        }
+
+        [Fact]
+        public void StockOfAColourTakesTheThumbnailOfItsProductsImageOfThatColour()
+        {
+            var f = Db.Server;
+            var cat = new CategoriaProducto { Codigo = Db.Code("C"), Nombre = Db.Code("Color"), CantidadDigitos = 3 };
+            cat.Valores.Add(new ValorCategoria { Codigo = "1", Valor = "Rojo" });
+            cat.Valores.Add(new ValorCategoria { Codigo = "2", Valor = "Azul" });
+            f.SaveCategoria(cat);
+            var p = Catalogo.NuevoProducto();
+            f.SaveProducto(p);
+            var imagenes = cat.Valores.Select(x => new ImagenSelectionData { Nombre = p.CodigoInterno + "_" + x.Codigo + ".jpg", Img = new byte[] { 1 }, Thumbnail = new byte[] { 1, (byte)x.ID } }).ToList();
+            imagenes.ForEach(f.SaveImagen);
+            f.AsociarImagenesProductos();
+            var stocks = new List<Product2Selection>();
+            // Each colour's image is the first of that colour.
+            foreach (var color in cat.Valores)
+            {
+                var img = imagenes[cat.Valores.IndexOf(color)];
+                using (var cn = new System.Data.SqlClient.SqlConnection(Db.Sql))
+                {
+                    cn.Open();
+                    var cmd = new System.Data.SqlClient.SqlCommand("UPDATE Producto_Imagen SET ID_Categoria_Variante = @c, Nro_Imagen = 1 WHERE ID_Imagen = @i", cn);
+                    cmd.Parameters.AddWithValue("@c", color.ID);
+                    cmd.Parameters.AddWithValue("@i", img.ID);
+                    cmd.ExecuteNonQuery();
+                }
+                var stock = new SKUEmpresaSelectionData { IDProducto = p.ID, IDImagen = img.ID };
+                stock.ValoresSKUTupla.Add(new TuplaCategoriaValor { IDCategoria = cat.ID, IDValor = color.ID });
+                stocks.Add(new Product2Selection { Stocks = new List<SKUEmpresaSelectionData> { stock } });
+            }
+
+            using (var ctx = CommonFacade.CreateEmptyContext())
+                new ProductoCommonMgr(ctx, Db.Admin, Db.Empresa, Db.Sucursal).SetProductThumbnail(stocks);
+
+            Assert.Equal(cat.Valores.Select(x => new byte[] { 1, (byte)x.ID }), stocks.Select(x => x.Stocks[0].Thumbnail));
         }
 
         [Fact]

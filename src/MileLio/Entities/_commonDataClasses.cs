@@ -407,6 +407,7 @@ namespace MileLio.Entities
     {
         public long IDProducto { get; set; }
         public long? IDCategoriaVariante { get; set; }
+        public int? NroImagen { get; set; }
 
         [Browsable(false)]
         public byte[] Thumbnail { get; set; }

@@ -318,10 +318,11 @@ namespace MileLio.Common.BL
 
             var imagenesConVariante = SelectRaw<ProductoImagenSelectionData>()
                 .Where(x => SqlDsl.Where(idsProdConVariante.Contains(x.IDProducto) &&
-                                         x.IDCategoriaVariante == 3))
+                                         x.IDCategoriaVariante != null && x.NroImagen == 1))
                 .ToList();
 
-            // ToDictionary throws if two images share the same product and category pair.
+            // Keyed by product and color, as the stocks look them up; ToDictionary throws if two
+            // first images share the same product and color.
             var imagenesConVarianteDictionary =
                 imagenesConVariante.ToDictionary(x => new Tuple<long, long>(x.IDProducto, x.IDCategoriaVariante.Value));
 

@@ -66,7 +66,7 @@ namespace MileLio.Common.BL
                 var row = Activator.CreateInstance<T>();
                 foreach (var p in props)
                 {
-                    var source = p.Name == "ID" ? e.GetType().GetProperty("ID") : e.GetType().GetProperty(p.Name);
+                    var source = p.Name == "ID" ? (e.HasOnePropertyID ? e.GetType().GetProperty("ID") : null) : e.GetType().GetProperty(p.Name);
                     if (source != null && p.PropertyType.IsAssignableFrom(source.PropertyType))
                         p.SetValue(row, source.GetValue(e, null), null);
                 }
