@@ -612,6 +612,22 @@ namespace MileLio.Tests
             Assert.Equal(EstadoPedido.REMITIDO, LeerPedido(p).EstadoPedido);
         }
 
+        // Job 31: a stored order replicated with a line not yet saved keeps that line to itself: saved later, it is a line of its own.
+        [Fact]
+        public void ReplicatedStoredOrderKeepsItsUnsavedLine()
+        {
+            var a = NuevaSucursal();
+            var b = NuevaSucursal();
+            var otro = NuevoSKU();
+            var p = NuevoPedido(a, b, NuevoSKU(), 2);
+            p.SKUs.Add(new PedidoSKU { IDSKUEmpresa = otro.ID, CantidadPedida = 3 });
+            var copia = b.Server.ReplicarPedido(p);
+            b.Server.SavePedido(p);
+            // The line holds the key of its own row, not of the copy's.
+            Assert.DoesNotContain(copia.SKUs, x => x.ID == p.SKUs.Single(y => y.IDSKUEmpresa == otro.ID).ID);
+            Assert.Equal(new[] { 5.0, 5.0 }, new[] { LeerPedido(p).CantidadPedida, LeerPedido(copia).CantidadPedida });
+        }
+
         // Job 31: a branch below its minimum stock gets a replenishment order, from another, up to its maximum; the
         // supplier's reorder list gives a product sold since the date with what was sold, is at hand and is to reorder.
         [Fact]

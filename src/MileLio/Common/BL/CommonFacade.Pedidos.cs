@@ -17,8 +17,8 @@ namespace MileLio.Common.BL
     public partial class CommonFacade
     {
         /// <summary>
-        /// Saves a copy of the given order as a new document and returns it; the given UI object
-        /// also takes the new keys and is marked unchanged.
+        /// Saves a copy of the given order as a new document and returns it; a new (unsaved) UI
+        /// object also takes the new keys and is marked unchanged.
         /// </summary>
         public Pedido ReplicarPedido(Pedido pedidoUI)
         {
@@ -49,9 +49,11 @@ namespace MileLio.Common.BL
                     ctx.SaveChanges();
 
                     // IsNewEntity is checked after SaveChanges and before AcceptChanges, so it
-                    // still reflects the UI object's state from before the save.
-                    if (pedidoUI.IsNewEntity())
-                        pedidoUI.IDDocumento = pedidoToSave.IDDocumento;
+                    // still reflects the UI object's state from before the save. A stored UI
+                    // order stays as it was: only a new one becomes the saved copy.
+                    if (!pedidoUI.IsNewEntity())
+                        return pedidoToSave;
+                    pedidoUI.IDDocumento = pedidoToSave.IDDocumento;
 
                     foreach (var item in pedidoToSave.SKUs)
                     {
