@@ -1,6 +1,7 @@
 using System;
 using System.CodeDom.Compiler;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using MileLio.Branch.BL;
@@ -433,6 +434,52 @@ namespace MileLio.Tests
             var linea = b.SearchFactura(mora.GetEntityID(), true).Lineas.Single();
             Assert.Equal(articulo.ID, linea.IDSKUEmpresa);
             Assert.Equal(Math.Round(cuotas[0].Data.ImportePendiente.Value * 36m / 100 / 365 * 30, 2), Math.Round(linea.TotalLinea, 2));
+        }
+
+        // A branch database made now as a copy of the main one, what the replication snapshot gives a branch (as in
+        // JobsReplicationUpkeepTests): marked ES_SUCURSAL, with the main database as its server (its sync login set on
+        // the company, the branch's being that test's). Copies of earlier ones are dropped.
+        static int copias;
+        static string CopiaSucursal()
+        {
+            foreach (var codigo in new[] { ParametrosCodes.USUARIO_SINCRONIZACION, ParametrosCodes.PASSWORD_SINCRONIZACION })
+                Db.Parametro(Db.Empresa, codigo, "sa");
+            var nombre = "milelio_copia_" + Db.Tag + "_" + ++copias;
+            var sh = new ProcessStartInfo("bash", "-c \"for d in $(psql -qAtc \\\"select datname from pg_database where datname like 'milelio_copia_%'\\\" postgres); do psql -qc \\\"DROP DATABASE $d WITH (FORCE)\\\" postgres; done; psql -qc 'CREATE DATABASE " + nombre + "' postgres && pg_dump milelio | psql -q " + nombre + " > /dev/null && psql -q -v ON_ERROR_STOP=1 -f ../../../../stubs/SqlServer/helpers.sql " + nombre + "\"") { UseShellExecute = false };
+            foreach (var v in new[] { "PGHOST=127.0.0.1", "PGUSER=postgres", "PGPASSWORD=postgres" })
+                sh.EnvironmentVariables[v.Split('=')[0]] = v.Split('=')[1];
+            using (var proceso = Process.Start(sh)) { proceso.WaitForExit(); Assert.Equal(0, proceso.ExitCode); }
+            var conexion = "metadata=res://*/EFModel.csdl|res://*/EFModel.ssdl|res://*/EFModel.msl;provider=System.Data.SqlClient;provider connection string=\"Data Source=127.0.0.1;Initial Catalog="
+                + nombre + ";User ID=sa;Password=milelio;MultipleActiveResultSets=True;Connection Timeout=15\"";
+            using (var ctx = CommonFacade.CreateEmptyContext(conexion))
+            {
+                ctx.SetConfigurationDBValue("ES_SUCURSAL", "S");
+                ctx.SetConfigurationDBValue("PUBLISHER_SERVER_NAME", "127.0.0.1");
+                ctx.SetConfigurationDBValue("PUBLISHER_DB", "milelio");
+            }
+            return conexion;
+        }
+
+        // Runs the body signed in on the copy, and gives the process its main connection back after.
+        static void EnSucursal(string conexion, Action<BranchFacade> body)
+        {
+            var antes = CommonFacade.ConnectionString;
+            try { body(new BranchFacade(Db.Admin.NombreUsuario, Db.Clave, Db.Sucursal.GetEntityID(), Db.Pos.GetEntityID(), connectionString: conexion)); }
+            finally { CommonFacade.ConnectionString = antes; }
+        }
+
+        // Job 21 on a branch whose company has other branches: the client's rows are read on the branch and on the
+        // main server and compared. The branch's cash sale, with no instalments, on both, is listed.
+        [Fact]
+        public void BranchWithCompanyWideBalancesListsTheClientsRowsOfBothDatabases()
+        {
+            JobsStockTests.NuevaSucursal();
+            var cliente = JobsVentasTests.Venta.Cliente();
+            var f = JobsVentasTests.Venta.Nueva(JobsVentasTests.Venta.Sku(100));
+            f.IDCliente = cliente.ID;
+            var venta = JobsVentasTests.Venta.Cerrar(f).Item2;
+            var copia = CopiaSucursal();
+            EnSucursal(copia, b => Assert.Contains(b.GetVencimientosFromCliente(cliente.ID), x => x.TipoRegistro == "FACTURA" && x.Data.ID == venta.ID));
         }
 
         [Fact]

@@ -30,7 +30,7 @@ namespace MileLio.Tests
             public long Ubicacion => Ventas.IDUbicacionDefault.Value;
         }
 
-        static Suc NuevaSucursal()
+        internal static Suc NuevaSucursal()
         {
             var imagen = new Imagen { Nombre = Db.Code("img"), Img = new byte[] { 1 } };
             var s = new Sucursal

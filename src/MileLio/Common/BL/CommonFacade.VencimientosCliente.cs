@@ -56,13 +56,14 @@ namespace MileLio.Common.BL
 				var faltantes = todasSucursales.Where(x => x.Data.IDSucursal != Sucursal.ID).ToList();
 				//aca chequeamos los importes pendientes, siempre usamos el que este mas completo
 				var results = new List<PagoFacturaSelectionData>();
-				// Only instalment rows are paired, by instalment ID, and only against server rows
-				// of this branch; unpaired rows are handled by the checks below.
+				// Invoice rows (instalments, and invoices with none) are paired, by invoice and
+				// instalment ID, and only against server rows of this branch; unpaired rows are
+				// handled by the checks below.
 				var aComparar =
-					ventasList.Where(x => x.Vencimiento != null).ToList().Join(
-						todasSucursales.Where(x => x.Vencimiento != null).ToList(),
-						fLocal => fLocal.Vencimiento.ID,
-						fServer => fServer.Vencimiento.ID,
+					ventasList.Where(x => x.TipoRegistro != "RECIBO").ToList().Join(
+						todasSucursales.Where(x => x.TipoRegistro != "RECIBO").ToList(),
+						fLocal => new { fLocal.Data.ID, IDVencimiento = fLocal.Vencimiento?.ID },
+						fServer => new { fServer.Data.ID, IDVencimiento = fServer.Vencimiento?.ID },
 						(fLocal, fServer) => new { fLocal, fServer })
 						.Where(a => a.fServer.Data.IDSucursal==Sucursal.ID)
 					.Select(a => new { fLocal = a.fLocal, fServer = a.fServer }).ToList();
