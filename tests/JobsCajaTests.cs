@@ -469,7 +469,8 @@ namespace MileLio.Tests
         }
 
         // Job 21 on a branch whose company has other branches: the client's rows are read on the branch and on the
-        // main server and compared. The branch's cash sale, with no instalments, on both, is listed.
+        // main server and compared. The branch's cash sale, with no instalments, on both, is listed; so is a receipt on
+        // account that the server has and the branch has not got yet.
         [Fact]
         public void BranchWithCompanyWideBalancesListsTheClientsRowsOfBothDatabases()
         {
@@ -479,7 +480,17 @@ namespace MileLio.Tests
             f.IDCliente = cliente.ID;
             var venta = JobsVentasTests.Venta.Cerrar(f).Item2;
             var copia = CopiaSucursal();
-            EnSucursal(copia, b => Assert.Contains(b.GetVencimientosFromCliente(cliente.ID), x => x.TipoRegistro == "FACTURA" && x.Data.ID == venta.ID));
+            var caja = NuevaCaja();
+            Abrir(caja);
+            var recibo = new Recibo { TipoDocumento = reciboCobranza.Value, IDMoneda = Db.Moneda.ID, IDUsuarioCobrador = Db.Admin.ID, IDCliente = cliente.ID, FechaDocumento = DateTime.Now, MontoTotal = 40, MontoPendienteAsignar = 40 };
+            var pago = new ReciboMedioPago { IDTipoMedioPago = efectivo.Value.ID, TipoMedioPago = efectivo.Value, IDMoneda = Db.Moneda.ID, Monto = 40, ValorCotizacion = 1 };
+            caja.SaveRecibo(recibo, caja.Pos.GetEntityID(), new List<ReciboMedioPago> { pago }, TipoConexion.Local);
+            EnSucursal(copia, b =>
+            {
+                var filas = b.GetVencimientosFromCliente(cliente.ID);
+                Assert.Contains(filas, x => x.TipoRegistro == "FACTURA" && x.Data.ID == venta.ID);
+                Assert.Contains(filas, x => x.TipoRegistro == "RECIBO" && x.Data.ID == recibo.ID);
+            });
         }
 
         [Fact]

@@ -125,8 +125,8 @@ namespace MileLio.Common.BL
 
 				//agregamos los recidos a cuenta
 				var recibos = todasSucursales.Where(x => x.TipoRegistro == "RECIBO").ToList();
-				// Receipts are always taken from the server list, including other branches'
-				// receipts, so local receipt rows never reach the result.
+				// Receipts are taken from the server list, including other branches' receipts; a
+				// local receipt row reaches the result only as a row missing on the server.
 				results.AddRange(recibos);
 
 				// Union removes repeats that Equals treats as equal, since receipts from other
@@ -177,11 +177,10 @@ namespace MileLio.Common.BL
 				//vamos a buscar los recibos tambien
 				var sucursalId = tipoConexion == TipoConexion.Local ? IDsHelper.GetEntityID(Sucursal) : null;
 				{
-					// Receipts are read with TipoConexion.Local whatever the connection used for
-					// the invoices.
+					// Receipts are read over the same connection as the invoices.
 					var recibos = GetRecibosByFilter(
 						reciboID: null, idCliente: IDsHelper.GetEntityID(cliente),
-						idSucursal: sucursalId, tipoConexion: TipoConexion.Local);
+						idSucursal: sucursalId, tipoConexion: tipoConexion);
 					foreach(var rec in recibos)
 					{
 						var agregar = new PagoFacturaSelectionData(rec);
