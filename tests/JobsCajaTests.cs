@@ -493,6 +493,38 @@ namespace MileLio.Tests
             });
         }
 
+        // Job 21 on a branch printing over the server connection: a receipt printed again keeps its number, and the
+        // next receipt takes the number after the last one given, not after the reprinted one.
+        [Fact]
+        public void ReceiptReprintedOverTheServerConnectionLeavesTheNextNumberAfterTheLast()
+        {
+            var b = NuevaCaja();
+            Abrir(b);
+            var tipo = new TipoDocumento
+            {
+                Codigo = Db.Code("RN"), Nombre = Db.Code("Recibo sin imprimir "), Prefijo = "R", Tipo = TipoDoc.RECIBO, ModoImpresion = ModoImpresion.NoImprimible,
+                CantViasImprimir = 1, IDTipoMovimientoCaja = reciboCobranza.Value.IDTipoMovimientoCaja,
+            };
+            Db.Server.SaveTipoDocumento(tipo);
+            var idCliente = NuevoCliente();
+            var recibos = Enumerable.Range(0, 3).Select(i =>
+            {
+                var r = new Recibo { TipoDocumento = tipo, IDMoneda = Db.Moneda.ID, IDUsuarioCobrador = Db.Admin.ID, IDCliente = idCliente, FechaDocumento = DateTime.Now, MontoTotal = 10, MontoPendienteAsignar = 10 };
+                var pago = new ReciboMedioPago { IDTipoMedioPago = efectivo.Value.ID, TipoMedioPago = efectivo.Value, IDMoneda = Db.Moneda.ID, Monto = 10, ValorCotizacion = 1 };
+                b.SaveRecibo(r, b.Pos.GetEntityID(), new List<ReciboMedioPago> { pago }, TipoConexion.Local);
+                return r.GetEntityID();
+            }).ToList();
+            b.PrintRecibo(recibos[0], b.Pos.ID);
+            b.PrintRecibo(recibos[1], b.Pos.ID);
+            EnSucursal(CopiaSucursal(), s =>
+            {
+                s.PrintRecibo(recibos[0], b.Pos.ID, TipoConexion.Servidor);
+                s.PrintRecibo(recibos[2], b.Pos.ID, TipoConexion.Servidor);
+            });
+            var numeros = recibos.Select(r => Db.Server.GetEmptyObjectByID<Recibo>(r.ID).NumeroInterno).ToList();
+            Assert.Equal(new[] { numeros[0], numeros[0] + 1, numeros[0] + 2 }, numeros);
+        }
+
         [Fact]
         public void PaperReceiptIsPrintedOnItsPreprintedFormAndOneOfATypeWithNoPrintModeIsRefused()
         {

@@ -175,9 +175,10 @@ namespace MileLio.Common.BL
                             if (tipoDocumento.ModoImpresion == MileLio.Commons.Utils.ModoImpresion.Print)
                                 docMgr.RealPrintDocument(recibo, tipoDocumento, mapeo);
 
-                            // After printing, the serie and number read back from the document are
-                            // pushed to the main server in a separate context, so the next number
-                            // handed out centrally follows the one used here.
+                            // After printing, the counter on ctx, which the print took its number
+                            // from, is copied in a separate context to the one of the other
+                            // database, so its next number follows the last one given (a reprint
+                            // takes none).
                             if (tipoConexion == TipoConexion.Servidor && mainServerConnStr != null)
                             {
                                 var numeradorLocal = new DocumentoCommonMgr(ctx, CallerUser, Empresa, Sucursal).GetSucursalNumeradorDocumento(tipoDocumento.GetEntityID());                                
@@ -189,8 +190,8 @@ namespace MileLio.Common.BL
                                     numerador.StartTracking();
                                     //dejo el proximo numero que pude utilizar localmente
                                     //fijate que no necesito hacer padStart aca.
-                                    numerador.SerieInt = cmr.Serie;
-                                    numerador.NumeroInt = cmr.Numero;
+                                    numerador.SerieInt = numeradorLocal.SerieInt;
+                                    numerador.NumeroInt = numeradorLocal.NumeroInt;
                                     // This save runs on its own context and is not part of tx, so
                                     // it persists even if tx.Commit below fails.
                                     mainCtx.SaveChanges();
