@@ -1,7 +1,6 @@
 using System;
 using System.CodeDom.Compiler;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using MileLio.Branch.BL;
@@ -436,36 +435,16 @@ namespace MileLio.Tests
             Assert.Equal(Math.Round(cuotas[0].Data.ImportePendiente.Value * 36m / 100 / 365 * 30, 2), Math.Round(linea.TotalLinea, 2));
         }
 
-        // A branch database made now as a copy of the main one, what the replication snapshot gives a branch (as in
-        // JobsReplicationUpkeepTests): marked ES_SUCURSAL, with the main database as its server (its sync login set on
-        // the company, the branch's being that test's). Copies of earlier ones are dropped.
+        // A branch database made now as a copy of the main one (as in JobsReplicationUpkeepTests), its sync login set
+        // on the company (the branch's being that test's). Copies of earlier ones are dropped.
         static int copias;
         static string CopiaSucursal()
         {
             foreach (var codigo in new[] { ParametrosCodes.USUARIO_SINCRONIZACION, ParametrosCodes.PASSWORD_SINCRONIZACION })
                 Db.Parametro(Db.Empresa, codigo, "sa");
             var nombre = "milelio_copia_" + Db.Tag + "_" + ++copias;
-            var sh = new ProcessStartInfo("bash", "-c \"for d in $(psql -qAtc \\\"select datname from pg_database where datname like 'milelio_copia_%'\\\" postgres); do psql -qc \\\"DROP DATABASE $d WITH (FORCE)\\\" postgres; done; psql -qc 'CREATE DATABASE " + nombre + "' postgres && pg_dump milelio | psql -q " + nombre + " > /dev/null && psql -q -v ON_ERROR_STOP=1 -f ../../../../stubs/SqlServer/helpers.sql " + nombre + "\"") { UseShellExecute = false };
-            foreach (var v in new[] { "PGHOST=127.0.0.1", "PGUSER=postgres", "PGPASSWORD=postgres" })
-                sh.EnvironmentVariables[v.Split('=')[0]] = v.Split('=')[1];
-            using (var proceso = Process.Start(sh)) { proceso.WaitForExit(); Assert.Equal(0, proceso.ExitCode); }
-            var conexion = "metadata=res://*/EFModel.csdl|res://*/EFModel.ssdl|res://*/EFModel.msl;provider=System.Data.SqlClient;provider connection string=\"Data Source=127.0.0.1;Initial Catalog="
-                + nombre + ";User ID=sa;Password=milelio;MultipleActiveResultSets=True;Connection Timeout=15\"";
-            using (var ctx = CommonFacade.CreateEmptyContext(conexion))
-            {
-                ctx.SetConfigurationDBValue("ES_SUCURSAL", "S");
-                ctx.SetConfigurationDBValue("PUBLISHER_SERVER_NAME", "127.0.0.1");
-                ctx.SetConfigurationDBValue("PUBLISHER_DB", "milelio");
-            }
-            return conexion;
-        }
-
-        // Runs the body signed in on the copy, and gives the process its main connection back after.
-        static void EnSucursal(string conexion, Action<BranchFacade> body)
-        {
-            var antes = CommonFacade.ConnectionString;
-            try { body(new BranchFacade(Db.Admin.NombreUsuario, Db.Clave, Db.Sucursal.GetEntityID(), Db.Pos.GetEntityID(), connectionString: conexion)); }
-            finally { CommonFacade.ConnectionString = antes; }
+            JobsReplicationUpkeepTests.CopiarPrincipal("milelio_copia_", nombre);
+            return JobsReplicationUpkeepTests.Conexion(nombre);
         }
 
         // Job 21 on a branch whose company has other branches: the client's rows are read on the branch and on the
@@ -485,7 +464,7 @@ namespace MileLio.Tests
             var recibo = new Recibo { TipoDocumento = reciboCobranza.Value, IDMoneda = Db.Moneda.ID, IDUsuarioCobrador = Db.Admin.ID, IDCliente = cliente.ID, FechaDocumento = DateTime.Now, MontoTotal = 40, MontoPendienteAsignar = 40 };
             var pago = new ReciboMedioPago { IDTipoMedioPago = efectivo.Value.ID, TipoMedioPago = efectivo.Value, IDMoneda = Db.Moneda.ID, Monto = 40, ValorCotizacion = 1 };
             caja.SaveRecibo(recibo, caja.Pos.GetEntityID(), new List<ReciboMedioPago> { pago }, TipoConexion.Local);
-            EnSucursal(copia, b =>
+            JobsReplicationUpkeepTests.EnSucursal(copia, b =>
             {
                 var filas = b.GetVencimientosFromCliente(cliente.ID);
                 Assert.Contains(filas, x => x.TipoRegistro == "FACTURA" && x.Data.ID == venta.ID);
@@ -516,7 +495,7 @@ namespace MileLio.Tests
             }).ToList();
             b.PrintRecibo(recibos[0], b.Pos.ID);
             b.PrintRecibo(recibos[1], b.Pos.ID);
-            EnSucursal(CopiaSucursal(), s =>
+            JobsReplicationUpkeepTests.EnSucursal(CopiaSucursal(), s =>
             {
                 s.PrintRecibo(recibos[0], b.Pos.ID, TipoConexion.Servidor);
                 s.PrintRecibo(recibos[2], b.Pos.ID, TipoConexion.Servidor);

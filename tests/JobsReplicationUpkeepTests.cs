@@ -22,9 +22,28 @@ namespace MileLio.Tests
         const string Principal = "Data Source=127.0.0.1;Initial Catalog=milelio;User ID=sa;Password=milelio";
         // A new name each run: the stand-in keeps its PostgreSQL connections to a database open.
         static readonly string BaseSucursal = "milelio_suc21_" + Db.Tag;
-        static readonly string ConexionSucursal = "metadata=res://*/EFModel.csdl|res://*/EFModel.ssdl|res://*/EFModel.msl;provider=System.Data.SqlClient;provider connection string=\"Data Source=127.0.0.1;Initial Catalog="
-            + BaseSucursal + ";User ID=sa;Password=milelio;MultipleActiveResultSets=True;Connection Timeout=15\"";
+        static readonly string ConexionSucursal = Conexion(BaseSucursal);
         static readonly Lazy<bool> sucursal = new Lazy<bool>(CrearBaseSucursal);
+
+        // The EF connection to a database of the stand-in.
+        internal static string Conexion(string nombreBase) => "metadata=res://*/EFModel.csdl|res://*/EFModel.ssdl|res://*/EFModel.msl;provider=System.Data.SqlClient;provider connection string=\"Data Source=127.0.0.1;Initial Catalog="
+            + nombreBase + ";User ID=sa;Password=milelio;MultipleActiveResultSets=True;Connection Timeout=15\"";
+
+        // Copies the main database to nombreBase, marked ES_SUCURSAL with the main database as its publisher; the copies
+        // whose names start with prefijo are dropped first.
+        internal static void CopiarPrincipal(string prefijo, string nombreBase)
+        {
+            var sh = new ProcessStartInfo("bash", "-c \"for d in $(psql -qAtc \\\"select datname from pg_database where datname like '" + prefijo + "%'\\\" postgres); do psql -qc \\\"DROP DATABASE $d WITH (FORCE)\\\" postgres; done; psql -qc 'CREATE DATABASE " + nombreBase + "' postgres && pg_dump milelio | psql -q " + nombreBase + " > /dev/null && psql -q -v ON_ERROR_STOP=1 -f ../../../../stubs/SqlServer/helpers.sql " + nombreBase + "\"") { UseShellExecute = false };
+            foreach (var v in new[] { "PGHOST=127.0.0.1", "PGUSER=postgres", "PGPASSWORD=postgres" })
+                sh.EnvironmentVariables[v.Split('=')[0]] = v.Split('=')[1];
+            using (var p = Process.Start(sh)) { p.WaitForExit(); Assert.Equal(0, p.ExitCode); }
+            using (var ctx = CommonFacade.CreateEmptyContext(Conexion(nombreBase)))
+            {
+                ctx.SetConfigurationDBValue("ES_SUCURSAL", "S");
+                ctx.SetConfigurationDBValue("PUBLISHER_SERVER_NAME", "127.0.0.1");
+                ctx.SetConfigurationDBValue("PUBLISHER_DB", "milelio");
+            }
+        }
 
         // Before the copy the server asks for a sync check and the branch gets its sync login; the copy carries both.
         static bool CrearBaseSucursal()
@@ -32,26 +51,22 @@ namespace MileLio.Tests
             Assert.Equal("Validación Solicitada", Db.Server.SendSincroControlRequest(Db.Sucursal.Nombre));
             var ps = Db.Server.GetParametros(null, ParametrosCodes.USUARIO_SINCRONIZACION, ParametrosCodes.PASSWORD_SINCRONIZACION);
             Db.Server.SaveParametroInstList(ps.Select(p => new ParametroInst { IDParametro = p.ID, Entidad = Entidad.Sucursal, IDEntidadSistema = Db.Sucursal.ID, ValorPrimitivo = "sa" }).ToList(), new List<ParametroInst>());
-            var sh = new ProcessStartInfo("bash", "-c \"for d in $(psql -qAtc \\\"select datname from pg_database where datname like 'milelio_suc21_%'\\\" postgres); do psql -qc \\\"DROP DATABASE $d WITH (FORCE)\\\" postgres; done; psql -qc 'CREATE DATABASE " + BaseSucursal + "' postgres && pg_dump milelio | psql -q " + BaseSucursal + " > /dev/null && psql -q -v ON_ERROR_STOP=1 -f ../../../../stubs/SqlServer/helpers.sql " + BaseSucursal + "\"") { UseShellExecute = false };
-            foreach (var v in new[] { "PGHOST=127.0.0.1", "PGUSER=postgres", "PGPASSWORD=postgres" })
-                sh.EnvironmentVariables[v.Split('=')[0]] = v.Split('=')[1];
-            using (var p = Process.Start(sh)) { p.WaitForExit(); Assert.Equal(0, p.ExitCode); }
-            using (var ctx = CommonFacade.CreateEmptyContext(ConexionSucursal))
-            {
-                ctx.SetConfigurationDBValue("ES_SUCURSAL", "S");
-                ctx.SetConfigurationDBValue("PUBLISHER_SERVER_NAME", "127.0.0.1");
-                ctx.SetConfigurationDBValue("PUBLISHER_DB", "milelio");
-            }
+            CopiarPrincipal("milelio_suc21_", BaseSucursal);
             return true;
         }
 
-        // Runs the body signed in on the branch database, and gives the process its main connection back after.
+        // Runs the body signed in on a branch database, and gives the process its main connection back after.
+        internal static void EnSucursal(string conexion, Action<BranchFacade> body)
+        {
+            var antes = CommonFacade.ConnectionString;
+            try { body(new BranchFacade(Db.Admin.NombreUsuario, Db.Clave, new EntityID<Sucursal>(Db.Sucursal.ID), new EntityID<POS>(Db.Pos.ID), connectionString: conexion)); }
+            finally { CommonFacade.ConnectionString = antes; }
+        }
+
         static void EnSucursal(Action<BranchFacade> body)
         {
             Assert.True(sucursal.Value);
-            var antes = CommonFacade.ConnectionString;
-            try { body(new BranchFacade(Db.Admin.NombreUsuario, Db.Clave, new EntityID<Sucursal>(Db.Sucursal.ID), new EntityID<POS>(Db.Pos.ID), connectionString: ConexionSucursal)); }
-            finally { CommonFacade.ConnectionString = antes; }
+            EnSucursal(ConexionSucursal, body);
         }
 
         [Fact]
