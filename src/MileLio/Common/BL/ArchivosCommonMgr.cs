@@ -333,7 +333,7 @@ namespace MileLio.Common.BL
         /// <param name="documentID"></param>
         /// <param name="entityTypeID"></param>
         /// <param name="fileSelec"></param>
-        public async void DeleteFromAzure(long documentID, long entityTypeID, Entities.Archivos.ArchivoSelectionData fileSelec)
+        public async Task DeleteFromAzure(long documentID, long entityTypeID, Entities.Archivos.ArchivoSelectionData fileSelec)
         {
             Entities.Archivo file = Facade.GetFile(fileSelec.Ref);
             // Rebuilds the path of a saved file as entity name\document id\tick followed by the
