@@ -25,6 +25,7 @@ namespace MileLio.CreditValidation.TransactT4WS
         private ITarjetasCierre_400Cierre TransactTarjetasCierre;
         static private BackgroundWorker _backgroundWorker;
         private CreditValidatorResult result;
+        private Exception errorWorker;
         private LecturaTarjetaPopUp popupMensaje { get { return (LecturaTarjetaPopUp)popup; } set { popup = value; } }
         // Held as object so the class loads where WPF is absent (the tests run under Mono).
         private object popup;
@@ -140,6 +141,7 @@ namespace MileLio.CreditValidation.TransactT4WS
 
                 popupMensaje = new LecturaTarjetaPopUp();
                 popupMensaje.ShowDialog();
+                if (errorWorker != null) throw errorWorker;
 
                 return result;
             }
@@ -273,6 +275,7 @@ namespace MileLio.CreditValidation.TransactT4WS
 
                     popupMensaje = new LecturaTarjetaPopUp();
                     popupMensaje.ShowDialog();
+                    if (errorWorker != null) throw errorWorker;
                 }
                 // A fresh response object is created before each post. If the worker fails before
                 // polling, Aprobada reads as its default value instead of a previous transaction's
@@ -287,6 +290,7 @@ namespace MileLio.CreditValidation.TransactT4WS
 
                 popupMensaje = new LecturaTarjetaPopUp();
                 popupMensaje.ShowDialog();
+                if (errorWorker != null) throw errorWorker;
 
                 // This runs only after ShowDialog returns, which happens when the worker's
                 // completion handler closes the dialog. At that point RespConsulta is final.
@@ -718,11 +722,12 @@ namespace MileLio.CreditValidation.TransactT4WS
         /// <summary>
         /// This runs on the UI thread once the worker ends. Closing the dialog is what lets the
         /// waiting ShowDialog call return, so Close sits in finally and runs even if setting
-        /// DialogResult fails. An error in the worker is not rethrown here, so callers see it only
-        /// through the fields left unset.
+        /// DialogResult fails. An error in the worker is kept, and ReadCard and DoQuery throw it
+        /// once the dialog has closed.
         /// </summary>
         private void _backgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            errorWorker = e.Error;
 
             try
             {
