@@ -41,8 +41,8 @@ namespace MileLio.Tests
             Db.Server.SaveParametroInstList(nuevos, new List<ParametroInst>());
         }
 
-        // FE_* parameters. The manager caches them once per process (static), so the cache is emptied here to
-        // read the values just saved.
+        // FE_* parameters. The manager caches them (static) for the POS or branch last asked, so the cache is emptied
+        // here to read the values just saved.
         static void ParametrosFE(string firmador, Dictionary<string, string> valores)
         {
             Parametros(new Dictionary<string, string>(valores) { { ParametrosCodes.FE_FIRMADOR_CFE, firmador } });
@@ -98,6 +98,25 @@ namespace MileLio.Tests
 
             bf.DeleteCAE(ruc, "101", "A", "1000");
             Assert.Empty(bf.GetCAEs().Rows);
+        }
+
+        [Fact]
+        public void EachPosGetsTheSignerOfItsOwnElectronicInvoiceParameters()
+        {
+            IxdeNix();
+            var pos = new POS
+            {
+                Numero = 22, Descripcion = Db.Code("Caja sin FE "), IDSucursal = Db.Sucursal.ID, IDCajaAcumula = Db.Caja.ID, IDMonedaFacturacionDefault = Db.Moneda.ID,
+                IDTipoDocumentoFacturacionDefault = Db.TipoDocumento.ID, PuedeCerrarVta = true,
+            };
+            Db.Server.SavePOS(pos);
+            // The branch signs with IxdeNix, this POS of it with none.
+            Db.Parametro(pos, ParametrosCodes.FE_FIRMADOR_CFE, ParametrosValues.FIRMADOR_CFE_NINGUNO);
+            var otra = new BranchFacade(Db.Admin.NombreUsuario, Db.Clave, new EntityID<Sucursal>(Db.Sucursal.ID), new EntityID<POS>(pos.ID));
+
+            Assert.IsType<ZaltaRio.IxdeNix>(Db.Branch.GetFirmador());
+            Assert.Null(otra.GetFirmador());
+            Assert.IsType<ZaltaRio.IxdeNix>(Db.Branch.GetFirmador());
         }
 
         [Fact]

@@ -30,6 +30,7 @@ namespace MileLio.Common.BL
     public class ConfiguracionCommonMgr : BLManager
     {
         private static Dictionary<string, object> _parametrosFE;
+        private static ISTEntity _estructuraParametrosFE;
         private static List<Type> ExtensionesTypes;
         private static readonly object _ExtensionesTypesLock = new object();
         [DebuggerStepThrough]
@@ -1143,12 +1144,9 @@ namespace MileLio.Common.BL
         /// </summary>
         internal Dictionary<string, object> GetParametrosFacturacionElectronica(POS pos = null)
         {
-            //La cacheo por performance, sólo se obtienen los parámetros en la primer llamada
-            if (_parametrosFE == null)
+            //La cacheo por performance, se vuelven a obtener los parámetros sólo si se piden para otra estructura (el POS, o la Sucursal si no viene POS)
+            if (_parametrosFE == null || !object.Equals(_estructuraParametrosFE, (ISTEntity)pos ?? Sucursal))
             {
-                // The dictionary is static and filled only on the first call, so the POS or
-                // Sucursal passed then decides the values for every later call in the process,
-                // whatever POS is passed afterwards.
                 _parametrosFE = new Dictionary<string, object>();
                 // Only parameters whose code starts with "FE_" are loaded, so a new
                 // electronic-invoice setting must follow that prefix to appear here.
@@ -1157,6 +1155,7 @@ namespace MileLio.Common.BL
                 ISTEntity estructura = Sucursal;
                 if (pos != null)
                     estructura = pos;
+                _estructuraParametrosFE = estructura;
 
                 foreach (var p in paramsFacElectronica)
                 {
