@@ -430,6 +430,9 @@ namespace MileLio.Tests
                 Db.Pos.GetEntityID(), "hojas rotas", null, false, false);
 
             Assert.Equal(siguiente.Numero + 2, b.GetSiguienteNumeroPreimpreso(Venta.Cat.Factura.GetEntityID()).Numero);
+            // Listed with only a lower date bound, the other one left open.
+            Assert.Equal(2, b.GetAnulacionesFormularios(DateTime.Today, null, Db.Sucursal.GetEntityID(), Db.Pos.GetEntityID())
+                .Count(x => x.SerieOriginal == siguiente.Serie && x.NumeroOriginal >= siguiente.Numero && x.NumeroOriginal <= siguiente.Numero + 1));
             Assert.Throws<BusinessException>(() => b.SaveMapeoImpresoraLocal(new List<MapeoImpresoraLocal> { new MapeoImpresoraLocal { IDTipoDocumento = Venta.Cat.Factura.ID } }, Db.Pos.GetEntityID()));
         }
 

@@ -18,9 +18,7 @@ namespace MileLio.Common.BL
         internal List<AnulacionFormularioSelectionData> GetAnulacionesFormularios(DateTime? fechaDesde, DateTime? fechaHasta, EntityID<Sucursal> sucursalID, EntityID<POS> posID)
         {
 
-            // With a null fechaDesde or fechaHasta the comparison is never true, so no rows are
-            // returned.
-            var query = Context.EmptyAnulacionFormularioSet.Where(a => a.FechaHora >= (fechaDesde) && a.FechaHora <= (fechaHasta));
+            var query = Context.EmptyAnulacionFormularioSet.Where(a => (fechaDesde == null || a.FechaHora >= fechaDesde) && (fechaHasta == null || a.FechaHora <= fechaHasta));
 
             // posID is applied only when sucursalID is given as well; without a branch, every
             // terminal is included.
