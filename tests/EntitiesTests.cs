@@ -85,5 +85,27 @@ namespace MileLio.Tests
 
             Assert.Throws<InvalidPropertyValueException>(() => pago.Validate());
         }
+
+        [Fact]
+        public void CompositeKeyEntitiesSurviveADataContractRoundTrip()
+        {
+            var item = RoundTrip(new CurvaTallesItem { IDCurvaTalles = 7, IDTalle = 3, Cantidad = 2 });
+            Assert.Equal(7L, item.IDCurvaTalles);
+            Assert.Equal(3L, item.IDTalle);
+            Assert.Equal(2.0, item.Cantidad);
+            Assert.Equal(5L, RoundTrip(new ProductoImagen { IDProducto = 4, IDImagen = 5 }).IDImagen);
+            Assert.Equal(6L, RoundTrip(new EntidadArchivoAdjunto { IDArchivo = 6, IDEntidad = 8 }).IDArchivo);
+        }
+
+        private static T RoundTrip<T>(T entity)
+        {
+            var serializer = new System.Runtime.Serialization.DataContractSerializer(typeof(T));
+            using (var stream = new System.IO.MemoryStream())
+            {
+                serializer.WriteObject(stream, entity);
+                stream.Position = 0;
+                return (T)serializer.ReadObject(stream);
+            }
+        }
     }
 }

@@ -22,7 +22,7 @@ namespace MileLio.Entities
         /// There is no single key. Reading ID or IDPropertyName always throws, so callers must use
         /// IDCurvaTalles and IDTalle.
         /// </summary>
-        [DataMember]
+        [IgnoreDataMember]
         public long ID
         {
             get { throw new ErrorDeProgramacionException("La entidad 'CurvaTallesItem' tiene una clave compuesta, y por lo tanto no se puede llamar a la propiedad 'ID'"); }

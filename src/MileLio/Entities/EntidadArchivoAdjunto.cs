@@ -20,7 +20,7 @@ namespace MileLio.Entities
         /// The key is composite (IDArchivo, IDEntidad, IDTipoEntidad), so ID and IDPropertyName
         /// always throw. Check HasOnePropertyID before using either.
         /// </summary>
-        [DataMember]
+        [IgnoreDataMember]
         public long ID
         {
             get { throw new ErrorDeProgramacionException("La entidad 'EntidadArchivoAdjunto' tiene una clave compuesta, y por lo tanto no se puede llamar a la propiedad 'ID'"); }

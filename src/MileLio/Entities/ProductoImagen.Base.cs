@@ -36,7 +36,7 @@ namespace MileLio.Entities
         private Producto _producto;
         private ValorCategoria _categoriaVariante;
     
-        [DataMember]
+        [IgnoreDataMember]
         public long ID
         {
             // The key is the pair IDProducto and IDImagen, so there is no single ID and reading ID
