@@ -107,5 +107,18 @@ namespace MileLio.Tests
                 return (T)serializer.ReadObject(stream);
             }
         }
+
+        [Fact]
+        public void PromotionLineWrappersWithNoArticleCountOnceInAHashSet()
+        {
+            var tipo = typeof(MileLio.CommisionsEngine.ProcesadorReglas).Assembly.GetType("MileLio.CommisionsEngine.ArticleCadaApplication");
+            var wrappers = new System.Collections.Generic.HashSet<object>
+            {
+                Activator.CreateInstance(tipo, new object[] { null }),
+                Activator.CreateInstance(tipo, new object[] { null }),
+            };
+
+            Assert.Single(wrappers);
+        }
     }
 }

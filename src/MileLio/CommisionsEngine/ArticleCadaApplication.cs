@@ -65,7 +65,7 @@ namespace MileLio.CommisionsEngine
         /// <summary>
         /// Hashes by InvoiceArticleID so wrappers for the same line land together in hash sets and
         /// dictionaries. Without an ID, it hashes the article itself, and without an article it
-        /// falls back to the reference hash.
+        /// returns a constant, as all such wrappers are equal.
         /// </summary>
         public override int GetHashCode()
         {
@@ -77,7 +77,7 @@ namespace MileLio.CommisionsEngine
                 }
             }
 
-            return Article != null ? Article.GetHashCode() : base.GetHashCode();
+            return Article != null ? Article.GetHashCode() : 0;
         }
     }   
 }
