@@ -109,6 +109,14 @@ namespace MileLio.Tests
         }
 
         [Fact]
+        public void DepotWithoutItsBranchLoadedNamesItselfWithAnEmptyBranch()
+        {
+            var deposito = new Deposito { IDSucursal = 3, Nombre = "Central" };
+
+            Assert.Equal("/Central", deposito.NombreConSucursal);
+        }
+
+        [Fact]
         public void PromotionLineWrappersWithNoArticleCountOnceInAHashSet()
         {
             var tipo = typeof(MileLio.CommisionsEngine.ProcesadorReglas).Assembly.GetType("MileLio.CommisionsEngine.ArticleCadaApplication");

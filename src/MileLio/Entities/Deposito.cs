@@ -1812,7 +1812,7 @@ namespace MileLio.Entities
             EnvioWeb = true;
         }
 
-        public string NombreConSucursal { get { return Sucursal.Nombre + "/" + Nombre; } }
+        public string NombreConSucursal { get { return Sucursal?.Nombre + "/" + Nombre; } }
 
         /// <summary>
         /// Declares two uniqueness rules: Nombre within one Sucursal, and Codigo across all
