@@ -212,6 +212,27 @@ namespace MileLio.Tests
             Assert.Equal(ResourceHelper.GetExceptionMsg("Producto_SKUSinTalle", p.CodigoInterno), e.Message);
         }
 
+        [Fact]
+        public void ProductsSkuItemsAreListedForEveryCompanyWithoutACompanyAndForItsOwnWithOne()
+        {
+            var f = Db.Server;
+            var sinEmpresa = new ServerFacade(Db.Admin.ID, null, null);
+            var p = Catalogo.NuevoProducto();
+            // The product and its SKU also in another company.
+            var otra = sinEmpresa.GetAllEmptyObject<Empresa>().First(x => x.ID != Db.Empresa.ID);
+            var pe = new ProductoEmpresa { IDEmpresa = otra.ID, IDImpuesto = Catalogo.M.Iva.ID, HabilitadoVenta = true, Activo = true };
+            p.ProductosEmpresa.Add(pe);
+            var sku = p.SKUs.Single();
+            var skue = new SKUEmpresa { ProductoEmpresa = pe, IDEmpresa = otra.ID, IDCalidad = Catalogo.M.Calidad.ID, IDUnidadStock = Catalogo.M.Unidad.ID, IDUnidadVentas = Catalogo.M.Unidad.ID };
+            skue.CodigosBarras.Add(new CodigoBarra { CodigoBarras = Db.Code("O"), EsInterno = true });
+            sku.SKUsEmpresa.Add(skue);
+            f.SaveProducto(p);
+
+            var ids = new List<EntityID<Producto>> { p.GetEntityID() };
+            Assert.Equal(sku.SKUsEmpresa.Select(x => x.ID).OrderBy(x => x), sinEmpresa.GetAllIdSKUEmpresaOfProductos(ids).OrderBy(x => x));
+            Assert.Equal(sku.SKUsEmpresa.Single(x => x.IDEmpresa == Db.Empresa.ID).ID, f.GetAllIdSKUEmpresaOfProductos(ids).Single());
+        }
+
         // Job 24
         [Fact]
         public void CategoryValuesArePaddedMergedAndTheProductIsCategorisedForAWebShop()

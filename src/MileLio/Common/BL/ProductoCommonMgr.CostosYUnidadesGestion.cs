@@ -124,10 +124,8 @@ namespace MileLio.Common.BL
         {
             var idEmpresa = IDsHelper.IdOrMenos1IfNull(Empresa);
             var listIdsProductos = idsProducto.Select(x => x.ID).ToList();
-            // The filter compares idEmpresa to 1, so a company id of 1 lists the items of every
-            // company, not only its own.
             var idsSkuEmpresa = Context.EmptyProductoEmpresaSet.SelectMany(p => p.SKUsEmpresa, (p, s) => new { p, s })
-                .Where(ps => (idEmpresa == 1 || ps.p.IDEmpresa == idEmpresa) && listIdsProductos.Contains(ps.p.IDProducto))
+                .Where(ps => (idEmpresa == -1 || ps.p.IDEmpresa == idEmpresa) && listIdsProductos.Contains(ps.p.IDProducto))
                 .Select(ps => ps.s.IDSKUEmpresa);
 
             return idsSkuEmpresa.ToList();
