@@ -233,6 +233,23 @@ namespace MileLio.Tests
             Assert.Equal(sku.SKUsEmpresa.Single(x => x.IDEmpresa == Db.Empresa.ID).ID, f.GetAllIdSKUEmpresaOfProductos(ids).Single());
         }
 
+        [Fact]
+        public void SkuMovedToAnotherProductTakesThatProductsCompanyRow()
+        {
+            var f = Db.Server;
+            var a = Catalogo.NuevoProducto();
+            // A is in another company too, so B's row of the company is not numbered as B itself.
+            var otra = new ServerFacade(Db.Admin.ID, null, null).GetAllEmptyObject<Empresa>().First(x => x.ID != Db.Empresa.ID);
+            a.ProductosEmpresa.Add(new ProductoEmpresa { IDEmpresa = otra.ID, IDImpuesto = Catalogo.M.Iva.ID, HabilitadoVenta = true, Activo = true });
+            f.SaveProducto(a);
+            var b = Catalogo.NuevoProducto();
+            f.SaveProducto(b);
+
+            var skue = a.SKUs.Single().SKUsEmpresa.Single();
+            f.ChangeProductoOFSKU(skue.IDSKU, b.ID);
+            Assert.Equal(b.ProductosEmpresa.Single().ID, f.GetObjectByID<SKUEmpresa>(skue.ID).IDProductoEmpresa);
+        }
+
         // Job 24
         [Fact]
         public void CategoryValuesArePaddedMergedAndTheProductIsCategorisedForAWebShop()

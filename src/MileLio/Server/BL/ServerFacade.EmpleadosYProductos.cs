@@ -675,7 +675,7 @@ namespace MileLio.Server.BL
                     {
                         // FirstOrDefault can leave the link null when no row matches.
                         skusEmpresa.ProductoEmpresa = (from x in ctx.ProductoEmpresaSet
-                                                       where x.IDProductoEmpresa == productoSKU.IDProducto &&
+                                                       where x.IDProducto == productoSKU.IDProducto &&
                                                        x.IDEmpresa == this.Empresa.IDEmpresa
                                                        select x).FirstOrDefault();
                     }
