@@ -308,6 +308,16 @@ namespace MileLio.Tests
             Assert.Equal(numero, recibidos.Single().ChequeNumero);
             Assert.Equal(120, recibidos.Single().VentaSinSigno);
             Assert.True(b.CheckCheque(numero, banco.ID));
+            // A cheque numbered with letters and a separator is received too.
+            var conLetras = nuevo(70);
+            conLetras.Item2[0] = new ReciboMedioPago
+            {
+                IDTipoMedioPago = cheque.ID, TipoMedioPago = cheque, IDMoneda = Db.Moneda.ID, Monto = 70, ValorCotizacion = 1,
+                IDChequeBanco = banco.ID, ChequeNumero = "A-" + numero, ChequeSerie = "B", ChequeFecha = DateTime.Today.AddDays(30), ChequeTitular = "Titular",
+            };
+            b.SaveRecibo(conLetras.Item1, b.Pos.GetEntityID(), conLetras.Item2, TipoConexion.Local);
+            Assert.Contains(b.GetChequesRecibidos(DateTime.Today, DateTime.Today.AddDays(1), new EntityID<Caja>(b.Pos.IDCajaAcumula.Value), null, new EntityID<Cliente>(idCliente)), x => x.ChequeNumero == "A-" + numero);
+            Assert.True(b.CheckCheque("A-" + numero, banco.ID));
 
             // With no open till a receipt is refused.
             var cerrada = NuevaCaja();
@@ -849,6 +859,27 @@ public class ConciliacionDePrueba : IConcileableTC
             f.TerminosPago.Add(new FacturaTerminoPago { IDTerminoPago = Db.Empresa.IDTerminoPagoDefault, IDMoneda = Db.Moneda.ID, Monto = total });
             f.MediosPago.Add(new FacturaMedioPago { IDTipoMedioPago = efectivo.Value.ID, TipoMPago = TipoMPago.Efectivo, IDMoneda = Db.Moneda.ID, Monto = total, ValorCotizacion = 1 });
             return f;
+        }
+
+        [Fact]
+        public void PurchasePaidByAChequeNumberedWithLettersIsSavedAndDeleted()
+        {
+            Assert.NotNull(ivaEmpresa.Value);
+            var b = NuevaCaja();
+            var apertura = Abrir(b);
+            var tipo = new TipoDocumento { Codigo = Db.Code("FC"), Nombre = Db.Code("Compra "), Prefijo = "C", Tipo = TipoDoc.FACTURA_COMPRA, CantViasImprimir = 1, IDTipoMovimientoCaja = TipoMov("Pago compra", Signo.NEGATIVO).ID };
+            Db.Server.SaveTipoDocumento(tipo);
+            var cheque = new TipoMedioPago { Codigo = Db.Code("CH"), Nombre = Db.Code("Cheque "), TipoMPago = TipoMPago.Cheque };
+            Db.Server.SaveTipoMedioPago(cheque);
+            var banco = new Banco { Nombre = Db.Code("Banco"), IDPais = Db.Empresa.IDPais };
+            Db.Server.SaveBanco(banco);
+            var f = Compra(tipo, (JobsVentasTests.Venta.Sku(100), 1, 100));
+            f.MediosPago.Clear();
+            f.MediosPago.Add(new FacturaMedioPago { IDTipoMedioPago = cheque.ID, TipoMPago = TipoMPago.Cheque, IDMoneda = Db.Moneda.ID, Monto = 100, ValorCotizacion = 1, IDChequeBanco = banco.ID, ChequeNumero = Db.Code("A-") });
+
+            b.SaveFacturaCompra(f, new FacturaCompraParams { ProveedorActual = NuevoProveedor() });
+            b.EliminarFacturaCompra(new EntityID<FacturaCompra>(b.GetFacturasCompra(null, apertura.GetEntityID()).Single().ID), false);
+            Assert.Empty(b.GetFacturasCompra(null, apertura.GetEntityID()));
         }
 
         [Fact]

@@ -122,15 +122,14 @@ namespace MileLio.Branch.BL
 			{
 				using (var ctx = CreateNewContext())
                 {
-                    // This conversion throws for a non-numeric number before any query runs.
-                    // Received cheques are matched on the text, and issued cheques on the parsed
-                    // value.
-                    long chequeNumero = Convert.ToInt64(numeroCheeque);
+                    // Received cheques are matched on the text, and issued cheques, whose numbers
+                    // are numeric, on the parsed value when the number parses.
+                    bool numerico = long.TryParse(numeroCheeque, out long chequeNumero);
                     // True if the number and bank pair already exists among either received or
                     // issued cheques.
                     return ctx.ChequesRecibidosSet
                         .Where(x => x.ChequeNumero == numeroCheeque && x.ChequeIDBanco == idBanco).Any()
-                        || ctx.ChequeEmitidoSet
+                        || numerico && ctx.ChequeEmitidoSet
                         .Where(x => x.Numero == chequeNumero && x.IDBanco == idBanco).Any();
                 }
 			}	

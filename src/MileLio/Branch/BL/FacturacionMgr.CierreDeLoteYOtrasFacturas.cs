@@ -459,8 +459,8 @@ namespace MileLio.Branch.BL
 
                 }
                 //ACTUALIZAR CHEQUE SI ESTA EN CARTERA
-                var numero = Convert.ToInt64(mpago.ChequeNumero);
-                ChequeEmitido chequeEnCartera = Context.ChequeEmitidoSet.Where(x => x.IDBanco == mpago.ChequeIDBanco && x.Numero == numero).FirstOrDefault();
+                ChequeEmitido chequeEnCartera = long.TryParse(mpago.ChequeNumero, out long numero)
+                    ? Context.ChequeEmitidoSet.Where(x => x.IDBanco == mpago.ChequeIDBanco && x.Numero == numero).FirstOrDefault() : null;
                 if (chequeEnCartera != null)
                 {
                     chequeEnCartera.Estado = EstadoChequeEmitido.DEPOSITADO;

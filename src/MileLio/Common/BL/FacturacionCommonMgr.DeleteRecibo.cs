@@ -129,11 +129,11 @@ namespace MileLio.Common.BL
             foreach (var item in recibo.MediosPago.Where(x => x.IDChequeBanco.HasValue).ToList())
             {
                 //no se debe buscar en el recibo el valor sino en la tabla
-                long numeroCheque = Convert.ToInt64(item.ChequeNumero);
-
                 // The cheque state is looked up in the table by number and bank; a match means it
-                // was issued by us and is put back to pending delivery.
-                var chequeEmitido = Context.ChequeEmitidoSet.Where(x => x.Numero == numeroCheque && x.IDBanco == item.IDChequeBanco).FirstOrDefault();
+                // was issued by us and is put back to pending delivery. Issued cheques have numeric
+                // numbers, so one is looked for only when the number parses.
+                var chequeEmitido = long.TryParse(item.ChequeNumero, out long numeroCheque)
+                    ? Context.ChequeEmitidoSet.Where(x => x.Numero == numeroCheque && x.IDBanco == item.IDChequeBanco).FirstOrDefault() : null;
 
                 if (chequeEmitido != null)
                 {

@@ -119,10 +119,10 @@ namespace MileLio.Common.BL
                     cheque1.IDFacturaCompra = null;
                     Context.ApplyChanges(cheque1);
                 }
-                // Convert.ToInt64 throws if the cheque number is not numeric, which aborts the
-                // whole deletion.
-                long numeroCheque = Convert.ToInt64(medioPago.ChequeNumero);
-                var cheque2 = Context.ChequeEmitidoSet.Where(x => x.Numero == numeroCheque && x.IDBanco == medioPago.ChequeIDBanco).FirstOrDefault();
+                // Issued cheques have numeric numbers, so one is looked for only when the number
+                // parses.
+                var cheque2 = long.TryParse(medioPago.ChequeNumero, out long numeroCheque)
+                    ? Context.ChequeEmitidoSet.Where(x => x.Numero == numeroCheque && x.IDBanco == medioPago.ChequeIDBanco).FirstOrDefault() : null;
                 if (cheque2 != null)
                 {
                     // An issued cheque with the same number and bank goes back to not delivered.

@@ -276,10 +276,10 @@ namespace MileLio.Common.BL
             // change medios de pago.
             foreach (var mp in recibo.MediosPago.Where(x => x.IDChequeBanco != null).ToList())
             {
-                // Convert.ToInt64 throws on a non-numeric cheque number. Received cheques are
-                // matched on the string value instead.
-                var chequeNumero = Convert.ToInt64(mp.ChequeNumero);
-                var chequeEmitido = Context.ChequeEmitidoSet.Where(x => x.IDBanco == mp.IDChequeBanco && x.Numero == chequeNumero).FirstOrDefault();
+                // Issued cheques have numeric numbers, so one is looked for only when the number
+                // parses; any other number is matched among the received cheques on its text.
+                var chequeEmitido = long.TryParse(mp.ChequeNumero, out var chequeNumero)
+                    ? Context.ChequeEmitidoSet.Where(x => x.IDBanco == mp.IDChequeBanco && x.Numero == chequeNumero).FirstOrDefault() : null;
                 if (chequeEmitido != null)
                 {
                     // A cheque issued by the company becomes Entregado when paid out and goes back
