@@ -108,18 +108,17 @@ namespace MileLio.Common.BL
             if (Math.Abs(montoDocPagosOrigen + montoVencPagosOrigen + recibo.MontoPendienteAsignar - recibo.MontoTotal) > new decimal(0.2))
                 throw new BusinessException(String.Format("No se dispone de todos los documentos asociados para eliminar el Recibo {0}, realice esta operación desde mileLio Manager", recibo.SerieYNroInterno));
             {
-                // Points are added once per loyalty payment method, so two such methods return the
-                // total twice.
+                // Each loyalty payment method gives back the points it took.
                 foreach (var medioPago in recibo.MediosPago)
                 {
                     if (medioPago.TarjetaFidIDFidelizacionCliente != null)
                     {
                         //devuelvo los puntos consumidos a la tarjeta de fidelizacion del cliente
                         FidelizacionCliente tarjetaFid = Context.EmptyFidelizacionClienteSet.Include(x => x.TarjetaFidelizacion).Where(x => x.IDClienteRetail == recibo.IDCliente).FirstOrDefault();
-                        // Points returned are the whole receipt total divided by the card's
-                        // conversion rate, e.g. 500 at a rate of 10 gives back 50 points,
-                        // regardless of how much this payment method covered.
-                        tarjetaFid.Puntos += recibo.MontoTotal / tarjetaFid.TarjetaFidelizacion.TasaConversionPuntosML;
+                        // Points returned are this payment method's amount divided by the card's
+                        // conversion rate, as SaveRecibo took them off, e.g. 500 at a rate of 10
+                        // gives back 50 points.
+                        tarjetaFid.Puntos += medioPago.Monto / tarjetaFid.TarjetaFidelizacion.TasaConversionPuntosML;
                         Context.ApplyChanges(tarjetaFid);
                     }
                 }
