@@ -5308,7 +5308,7 @@ ALTER TABLE dbo.Recibo_Medio_Pago ADD CONSTRAINT FK_ReciboMedioPago_TarjetaFidFi
 ALTER TABLE dbo.Recibo_Medio_Pago ADD CONSTRAINT FK_ReciboMedioPago_Moneda FOREIGN KEY (ID_Moneda) REFERENCES dbo.Moneda (ID_Moneda) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Recibo_Medio_Pago ADD CONSTRAINT FK_ReciboMedioPago_TarjetaCreditoPlanPagos FOREIGN KEY (Tarjeta_Credito_ID_Plan_Pagos) REFERENCES dbo.Plan_Pagos (ID_Plan_Pagos) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Recibo_Medio_Pago ADD CONSTRAINT FK_ReciboMedioPago_TarjetaCreditoPromocionFinanciera FOREIGN KEY (Tarjeta_Credito_ID_Promocion) REFERENCES dbo.Promocion_Financiera (ID_Promocion_Financiera) DEFERRABLE INITIALLY IMMEDIATE;
-ALTER TABLE dbo.Recibo_Medio_Pago ADD CONSTRAINT FK_ReciboMedioPago_Recibo FOREIGN KEY (ID_Recibo) REFERENCES dbo.Recibo (ID_Documento) DEFERRABLE INITIALLY IMMEDIATE;
+ALTER TABLE dbo.Recibo_Medio_Pago ADD CONSTRAINT FK_ReciboMedioPago_Recibo FOREIGN KEY (ID_Recibo) REFERENCES dbo.Recibo (ID_Documento) ON DELETE CASCADE DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Recibo_Medio_Pago ADD CONSTRAINT FK_ReciboMedioPago_TipoMedioPago FOREIGN KEY (ID_Tipo_Medio_Pago) REFERENCES dbo.Tipo_Medio_Pago (ID_Tipo_Medio_Pago) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Recibo_Medio_Pago ADD CONSTRAINT FK_ReciboMedioPago_Vale FOREIGN KEY (Vale_ID_Documento) REFERENCES dbo.Vale (ID_Documento) DEFERRABLE INITIALLY IMMEDIATE;
 ALTER TABLE dbo.Recibo_Medio_Pago ADD CONSTRAINT FK_ReciboMedioPago_DocDevolucionIVAPromo FOREIGN KEY (Tarjeta_Credito_ID_Doc_Devolucion_IVA_Promo) REFERENCES dbo.Factura (ID_Documento) DEFERRABLE INITIALLY IMMEDIATE;

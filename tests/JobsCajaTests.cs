@@ -318,6 +318,9 @@ namespace MileLio.Tests
             b.SaveRecibo(conLetras.Item1, b.Pos.GetEntityID(), conLetras.Item2, TipoConexion.Local);
             Assert.Contains(b.GetChequesRecibidos(DateTime.Today, DateTime.Today.AddDays(1), new EntityID<Caja>(b.Pos.IDCajaAcumula.Value), null, new EntityID<Cliente>(idCliente)), x => x.ChequeNumero == "A-" + numero);
             Assert.True(b.CheckCheque("A-" + numero, banco.ID));
+            // Deleting its receipt deletes it.
+            b.DeleteRecibo(conLetras.Item1.GetEntityID(), b.Pos.GetEntityID());
+            Assert.False(b.CheckCheque("A-" + numero, banco.ID));
 
             // With no open till a receipt is refused.
             var cerrada = NuevaCaja();
@@ -378,6 +381,10 @@ namespace MileLio.Tests
             b.SaveRecibo(recibo, b.Pos.GetEntityID(), pagos, TipoConexion.Local);
             Assert.Equal(120, b.GetRecibosByFilter(null, new EntityID<Cliente>(cliente.ID)).Single().MontoTotal);
             Assert.Equal(90, b.SearchTarjetaFidelizacion(fid.Numero).Puntos);
+
+            // Deleting the receipt gives back the 10 points it took.
+            b.DeleteRecibo(recibo.GetEntityID(), b.Pos.GetEntityID());
+            Assert.Equal(100, b.SearchTarjetaFidelizacion(fid.Numero).Puntos);
         }
         // The branch's sales warehouse gets a default location once: the documents the code makes without
         // a warehouse (late-payment interest, VAT refunds of card promotions) are checked against it.

@@ -7,7 +7,7 @@ namespace MileLio
 {
     /// <summary>
     /// Include with a lambda path, as the managers write it: an index into a collection, or its
-    /// First/FirstOrDefault, steps into its elements, so x => x.Lineas[0].SKUEmpresa includes
+    /// First/FirstOrDefault/ElementAt, steps into its elements, so x => x.Lineas[0].SKUEmpresa includes
     /// "Lineas.SKUEmpresa" (x => x.Lineas.Select(l => l.SKUEmpresa) gives the same path). In the
     /// root namespace, so the parts find it before Entity Framework's own Include.
     /// </summary>
@@ -30,6 +30,8 @@ namespace MileLio
                 case MethodCallExpression c when c.Method.Name == "get_Item":
                     return IncludePath(c.Object);
                 case MethodCallExpression c when (c.Method.Name == "First" || c.Method.Name == "FirstOrDefault") && c.Arguments.Count == 1:
+                    return IncludePath(c.Arguments[0]);
+                case MethodCallExpression c when c.Method.Name == "ElementAt" && c.Arguments.Count == 2:
                     return IncludePath(c.Arguments[0]);
                 case MethodCallExpression c when c.Method.Name == "Select" && c.Arguments.Count == 2:
                     return IncludePath(c.Arguments[0]) + "." + IncludePath(((LambdaExpression)c.Arguments[1]).Body);

@@ -20,13 +20,15 @@ namespace ModelGenerator
         // stock-taking alone; StockCommonMgr.BorrarRemito deletes the note with its lines loaded;
         // BranchFacade.DeleteFacturaSuspendida/ReanudarFactura delete the suspended invoice with its lines (and their
         // applied promotions), payments and terms; PromocionesCommonMgr.DeletePromocionesGrupo deletes the group alone
-        // (its members go with it, and with them their links to plans, financial promotions and excluded rules).
+        // (its members go with it, and with them their links to plans, financial promotions and excluded rules);
+        // FacturacionCommonMgr.DeleteRecibo deletes the receipt with its payments loaded.
         static readonly HashSet<string> CascadeDeletes = new HashSet<string>
         {
             "FK_InventarioSKU_Inventario", "FK_RemitoLinea_Remito", "FK_FacturaLinea_Factura", "FK_PromocionAplicada_FacturaLinea",
             "FK_PromocionAplicada_Factura", "FK_FacturaMedioPago_Factura", "FK_Factura_TerminosPago", "FK_PromocionEnGrupo_PromocionesGrupo",
             "FK_Promocion_En_Grupo_Promocion_En_Grupo_Promocion_En_Grupo", "FK_Promocion_En_Grupo_Promocion_En_Grupo_Promocion_En_Grupo1",
             "FK_Plan_Pagos_Promocion_En_Grupo_Promocion_En_Grupo", "FK_Promocion_En_Grupo_Promocion_Financiera_Promocion_En_Grupo",
+            "FK_ReciboMedioPago_Recibo",
         };
         static readonly Dictionary<string, string> ColumnOverrides = new Dictionary<string, string>
         {
